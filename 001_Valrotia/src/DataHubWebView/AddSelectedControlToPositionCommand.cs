@@ -1,0 +1,14 @@
+using Valrotia.DataHubWebView;
+
+namespace DataHubWebView
+{
+    /// <summary>
+    /// No attribute or override: the caller sets Point and Size to place the control at a chosen
+    /// spot.
+    /// </summary>
+    public class AddSelectedControlToPositionCommand : AddControlCommand
+    {
+        public override string Text => string.Format(_("Add Control {0} "), CreatedControl.ControlName);
+        public override string Name => DataHubApplicationInfrastructure.COMMAND_ControlExplorer_AddSelectedControlToPage;
+    }
+}

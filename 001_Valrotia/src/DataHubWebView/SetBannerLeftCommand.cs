@@ -1,0 +1,19 @@
+using Valrotia.DataHubWebView;
+using Valrotia.DataHubWebView.Literals.DataHubSecurity.Group;
+using DataHubWebView.Core;
+
+namespace DataHubWebView
+{
+   /// <summary>
+   /// Assigns the given or selected page to the left banner; needs design mode and change-options
+   /// permission.
+   /// </summary>
+   [WebViewCommand]
+   [RequiresAllDataHubPermissions(Permission.WebView_DesignMode, Permission.WebView_DesignMode_ChangeOptions)]
+   public class SetBannerLeftCommand : SetBannersCommand
+   {
+      protected override BannerPosition BannerPosition { get { return Valrotia.DataHubWebView.BannerPosition.Left; } }
+      public override string Name { get { return CommandNames[Literals.CommandName.BannersSetLeft]; } }
+      public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_SetBannerLeft; } }
+   }
+}

@@ -1,0 +1,23 @@
+using System.Windows;
+using Valrotia.DataHubWebView;
+using Valrotia.DataHubWebView.Diagnostics;
+using Valrotia.DataHubWebView.Literals.DataHubSecurity.Group;
+
+namespace DataHubWebView
+{
+   /// <summary>
+   /// Opens the history of application status messages; needs run-mode permission and page view
+   /// rights.
+   /// </summary>
+   [WebViewCommand]
+   [RequiresAllDataHubPermissions(Permission.WebView_RunMode)]
+   [RequiresAnyWebPermissions(Permission.WebRunMode_ViewPage, Permission.WebRunMode_ViewOtherOwnerPage)]
+   public class ShowApplicationMessageHistoryCommand: MessageHistoryCommand
+   {
+      public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ViewApplicationMessageHistoryCommand; } }
+      public override string Name { get { return CommandNames[Literals.CommandName.ViewApplicationMessageHistory]; } }
+      public override string Tooltip { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ViewApplicationMessageHistoryCommandToolTip; } }
+
+      protected override Trace.TraceMessageType TraceMessageType { get { return Trace.TraceMessageType.Status; } }
+   }
+}

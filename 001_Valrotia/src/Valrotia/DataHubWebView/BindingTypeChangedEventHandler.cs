@@ -1,0 +1,9 @@
+using System;
+
+namespace Valrotia.DataHubWebView
+{
+    /// <summary>
+    /// Standard sender and args shape; the change details arrive in the args.
+    /// </summary>
+    public delegate void BindingTypeChangedEventHandler(Object sender, BindingTypeChangedEventArgs e);
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Net;
+
+namespace Valrotia.DataHubWebView
+{
+    public interface IAsyncReadQueueConnection
+    {
+        event EventHandler<StatusEventArgs> ConnectionSucceeded;
+        event EventHandler<StatusEventArgs> ConnectionFailed;
+        /// <summary>
+        /// Must be called before the WebClient starts its request for the headers to take effect.
+        /// </summary>
+        void AddSessionAndSecurityHeaders(WebClient client);
+        Boolean IsConnected { get; }
+    }
+}

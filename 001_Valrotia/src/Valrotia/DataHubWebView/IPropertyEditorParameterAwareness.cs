@@ -1,0 +1,13 @@
+using System;
+
+namespace Valrotia.DataHubWebView
+{
+    public interface IPropertyEditorParameterAwareness
+    {
+        Parameter Parameter { get; set; }
+        /// <summary>
+        /// BindNormally is get-only, unlike Parameter, so only the implementation sets it.
+        /// </summary>
+        Boolean BindNormally { get; }
+    }
+}

@@ -1,0 +1,77 @@
+using System;
+
+namespace Valrotia.DataHubWebView
+{
+	/// <summary>
+	/// AllowMultiple lets one property carry several editor tags, so readers must expect more than
+	/// one PropertyEditorTypeAttribute per property.
+	/// </summary>
+	[AttributeUsage (AttributeTargets.Property, AllowMultiple=true )]
+    public class PropertyEditorTypeAttribute : Attribute
+    {
+        private string m_EditorType;
+        private string m_EditorTypeClass;
+
+        public string EditorType
+        {
+            get { return m_EditorType; }
+
+            set { m_EditorType = value; }
+        }
+
+        public string EditorTypeClass
+        {
+            get { return m_EditorTypeClass; }
+
+            set { m_EditorTypeClass = value; }
+        }
+        
+        public override string ToString()
+        {
+            // Unset fields format as empty text, so output stays three lines.
+            return string.Format("{0}\n\tEditorType: {1}\n\tEditorTypeClass: {2}",
+                                 GetType().Name, EditorType, EditorTypeClass);
+        }
+    }
+
+    
+    /// <summary>
+    /// Only one value type is allowed per property; applying it twice is a compile error.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false)] 
+    public class PropertyEditorValueTypeAttribute : Attribute
+    {
+        private string m_ValueType;
+
+        public string ValueType
+        {
+            get { return m_ValueType; }
+
+            set { m_ValueType = value; }
+        }
+        public override string ToString()
+        {
+            return string.Format("{0}\n\tValueType: {1}",
+                                 GetType().Name, ValueType );
+        }
+    }
+
+    
+    public class VisibilityChangedEventArgs : EventArgs
+    {
+        public System.Windows.Visibility Visibility;
+    }
+
+
+    public class PropertyEditorPropertyChangedEventArgs : EventArgs
+    {
+        /// <summary>
+        /// Editor and PropertyPath are plain fields with no checks, so handlers should allow for
+        /// null.
+        /// </summary>
+        public PropertyEditor Editor;
+        public Object Property;
+        public string PropertyPath;
+    }
+    
+}

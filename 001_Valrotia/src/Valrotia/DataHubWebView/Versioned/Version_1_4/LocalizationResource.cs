@@ -1,0 +1,41 @@
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using Valrotia.DataHubWebView.Controls;
+using Valrotia.DataHubWebView.Diagnostics.Interfaces.Logging;
+using System.Windows.Browser;
+using Microsoft.Windows.Controls;
+using Microsoft.Windows.Data;
+using System.Runtime.InteropServices.Automation;
+
+namespace Valrotia.DataHubWebView.Versioned.Version_1_4
+{
+    /// <summary>
+    /// Version 1.4 per-culture label table. It converts to the current LocalizationResource by
+    /// converting each LabelKey in order.
+    /// </summary>
+    public class LocalizationResource : DependencyObject,
+        IVersionedClassConverter
+    {
+        private string _UICulture;
+        private ObservableCollection<LabelKey> _LabelKeys;
+
+        public string UICulture { get => _UICulture; set => _UICulture = value; }
+        public ObservableCollection<LabelKey> LabelKeys { get => _LabelKeys; set => _LabelKeys = value; }
+
+        object IVersionedClassConverter.ConvertToCurrent()
+        {
+            var newLocalizationResource = new Valrotia.DataHubWebView.LocalizationResource();
+            newLocalizationResource.UICulture = UICulture;
+            // Adds to the LabelKeys collection that the new object already holds, and never
+            // replaces that collection. A null LabelKeys here throws NullReferenceException. An
+            // empty one gives an empty table.
+            foreach (var key in LabelKeys)
+                newLocalizationResource.LabelKeys.Add(((IVersionedClassConverter)key).ConvertToCurrent() as Valrotia.DataHubWebView.LabelKey);
+
+            return newLocalizationResource;
+        }
+    }
+}

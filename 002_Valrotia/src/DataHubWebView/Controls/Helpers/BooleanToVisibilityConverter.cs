@@ -1,0 +1,34 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using System.Windows.Data;
+using System.Globalization;
+using Microsoft.Maps.MapControl;
+
+namespace Valrotia.DataHubWebView.Controls.Helpers
+{
+    public class BooleanToVisibilityConverter : IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // A non-bool value, including null, falls through and shows the element.
+            if (value is bool)
+            {
+                return (bool)value == true ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
+            }
+            return System.Windows.Visibility.Visible;
+        }
+        
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            // Null maps to false. Any non-null value is cast to UIElement, so only visual elements
+            // can be converted back.
+            if (value == null)
+                return false;
+
+            return (value as UIElement).Visibility == System.Windows.Visibility.Visible;
+        }
+    }
+}

@@ -1,0 +1,73 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+
+namespace Valrotia.DataHubWebView.Controls.Helpers
+{
+    public static class VisualTreeHelperExt
+    {
+        /// <summary>
+        /// Only an exact type match counts; derived types are skipped and the walk continues up the
+        /// tree. Returns null when no ancestor matches.
+        /// </summary>
+        public static DependencyObject TryFindParent(this DependencyObject child, Type parentType)
+        {
+            DependencyObject dpParent = GetParentObject(child);
+
+            if (dpParent == null)
+            {
+                return null;
+            }
+
+            // An exact type comparison, so a subclass of parentType is never returned.
+            if (dpParent.GetType() == parentType)
+            {
+                return dpParent;
+            }
+
+            return dpParent.TryFindParent(parentType);
+        }
+
+        public static DependencyObject GetParentObject(this DependencyObject child)
+        {
+            if (child == null)
+            {
+                return null;
+            }
+
+            // Handle ContentElement
+            if (child is ContentElement)
+            {
+                // Content elements are not Visuals, so VisualTreeHelper cannot be used for them.
+                DependencyObject dpParent = ContentOperations.GetParent(child as ContentElement);
+
+                if (dpParent != null)
+                {
+                    return dpParent;
+                }
+
+                FrameworkContentElement fce = child as FrameworkContentElement;
+                return fce != null ? fce.Parent : null;
+            }
+
+            // Handle `FrameworkElement`
+            FrameworkElement fe = child as FrameworkElement;
+
+            // The logical parent is preferred, falling back to the visual parent when the logical
+            // one is null.
+            if (fe != null)
+            {
+                DependencyObject dpParent = fe.Parent;
+
+                if (dpParent != null)
+                {
+                    return dpParent;
+                }
+            }
+
+            // Handle 2D and 3D visual, for other Visual-derived elements
+            return VisualTreeHelper.GetParent(child);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+namespace Valrotia.DataHubWebView.Controls
+{
+    /// <summary>
+    /// Used to determine if a confirmation prompt is displayed or not when logging out.
+    /// </summary>
+    public enum LogoutConfirmationPrompt
+    {
+        /// <summary>
+        /// Never is 0, so an unset value shows no prompt.
+        /// </summary>
+        Never,
+        Always,
+        UnsavedChanges
+    }
+}

@@ -1,0 +1,13 @@
+using Valrotia.DataHubWebView.Dialogs;
+using Valrotia.DataHubWebView.Helpers;
+
+namespace Valrotia.DataHubWebView
+{
+    /// <summary>
+    /// The "script" type key maps to a plain read-only text editor.
+    /// </summary>
+    [PropertyEditorType("script")]
+    public class ScriptPropertyEditor : ReadOnlyTextPropertyEditor
+    {
+    }
+}

@@ -1,0 +1,582 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using System.Security.Policy;
+using System.Threading;
+
+#pragma warning disable 1591
+
+namespace System.Runtime.CompilerServices
+{
+	/// <summary>
+	/// Declaring this attribute in System.Runtime.CompilerServices lets the compiler accept
+	/// extension method syntax against a framework reference that does not supply it. The namespace
+	/// and name must stay exactly as written, because the compiler looks the attribute up by full
+	/// name.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Class | AttributeTargets.Method)]
+	public sealed class ExtensionAttribute : Attribute
+	{
+		/// <summary>
+		/// NoInlining keeps each member as its own call frame, so the JIT never merges it into the
+		/// caller. The same attribute is applied to every member below.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public ExtensionAttribute()
+		{
+        }
+    }
+}
+namespace Valrotia
+{
+    /// <summary>
+    /// Derives from MarshalByRefObject so that calls from the host domain reach the instance living
+    /// in the plugin's own application domain through a proxy, instead of copying the object across
+    /// the boundary.
+    /// </summary>
+    public class AppDomainProxy : MarshalByRefObject
+    {
+        private System.Reflection.Assembly loadedAssembly;
+
+        private ThreadClass threadInstance;
+
+        private PluginClass pluginInstance;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override object InitializeLifetimeService()
+        {
+            // Returning null gives this object an infinite remoting lease, so a proxy held in
+            // another application domain is not disconnected after the default idle timeout.
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public Evidence Load(string assemblyname)
+        {
+            return null;
+        }
+        /// <summary>
+        /// Handler signature matches System.Threading.ThreadExceptionEventHandler, so it can be
+        /// attached to the Windows Forms thread exception event.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnThreadException(object sender, ThreadExceptionEventArgs e)
+        {
+        }
+        /// <summary>
+        /// Handler signature matches UnhandledExceptionEventHandler, so it can be attached to
+        /// AppDomain.UnhandledException.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void OnUnhandledException(object sender, UnhandledExceptionEventArgs e)
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public PluginClass Instantiate(string classname)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public ThreadClass InstantiateThread(string typename)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public AppDomainProxy()
+        {
+        }
+    }
+    public static class Extensions
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool IsInteger(object obj)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool IsFloat(object obj)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool IsNumeric(object obj)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static bool IsDateTime(object o)
+        {
+            return true;
+        }
+    }
+    public class SQLiteEffectivePermission
+    {
+        private string categoryName;
+
+        private string permissionName;
+
+        private object permissionValue;
+
+        public string Category
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return null; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {}
+        }
+
+        public string Permission
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return null; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {}
+        }
+
+        public object Value
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get { return null; }
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            set {}
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SQLiteEffectivePermission(string category, string permission, object value)
+        {
+        }
+    }
+    /// <summary>
+    /// EffectivePermissions is a public mutable list, so entries added directly bypass
+    /// AddPermission.
+    /// </summary>
+    public class SQLitePermissionSet
+    {
+        public List<SQLiteEffectivePermission> EffectivePermissions;
+
+        protected int PermissionFlags;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SQLiteEffectivePermission LookupPermission(string category, string permission)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void AddPermission(string category, string permission, object value)
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SQLitePermissionSet()
+        {
+        }
+    }
+    public class SQLiteTableColumn
+    {
+        public string DatabaseName;
+
+        public string ColumnName;
+
+        public string TableName;
+
+        public string TypeName;
+
+        public string CollationSequence;
+
+        public bool IsPrimaryKey;
+
+        public bool IsAutoIncrement;
+
+        public bool IsNotNull;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SQLiteTableColumn()
+        {
+        }
+    }
+    public class SQLiteResultSet
+    {
+        public int NRows;
+
+        public int NCols;
+
+        /// <summary>
+        /// ErrorCode and ErrorMessage describe a failed query. Check them before reading Rows or
+        /// the row and column counts.
+        /// </summary>
+        public int ErrorCode;
+
+        public int LastInsertRowID;
+
+        public string ErrorMessage;
+
+        public string[] ColumnNames;
+
+        public string[] ColumnTypeNames;
+
+        /// <summary>
+        /// Each row holds one object per column in the order of ColumnNames, so NCols should equal
+        /// the row array length.
+        /// </summary>
+        public List<object[]> Rows;
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public object GetRowCol(int row, int col)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public object GetRowCol(int row, string col)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SQLiteResultSet()
+        {
+        }
+    }
+    public class SQLiteDatabaseBase
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual SQLiteResultSet Query(string sqlquery)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void Close()
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SQLiteDatabaseBase()
+        {
+        }
+    }
+    /// <summary>
+    /// Marshalled by reference like AppDomainProxy, so one callback object serves a plugin across
+    /// the domain boundary. It also implements IDisposable, so holders should call Dispose when
+    /// they release it.
+    /// </summary>
+    public class DHCallbackBase : MarshalByRefObject, DHThreadCallbackInterface, IDisposable
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public override object InitializeLifetimeService()
+        {
+            // Same infinite-lease rule as in AppDomainProxy: a long-running plugin thread keeps
+            // its callback proxy valid.
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DataPoint RegisterPoint(string name)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DataPoint RegisterPoint(string domain, string name, PointRegister flags)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DataPoint RegisterPoint(string domain, string name)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DataPoint UnregisterPoint(string name)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DataPoint UnregisterPoint(string domain, string name)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual DataPoint ReadPoint(string fullname, PointCache<DataPoint> cache)
+        {
+            return null;
+        }
+        /// <summary>
+        /// Overloads taking a domain and a name, or a single name, sit beside this virtual one.
+        /// Only this overload and the other virtual members can be overridden, so derived classes
+        /// change registration behaviour here.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual DataPoint RegisterPoint(string fullname, PointRegister flags)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool WritePoint(string pointname, object value, PointQuality quality, double timestamp, PointVQTFlags vqtflags, PointWrite writeflags, bool sync)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool WritePoints(PointVQT[] vqt, PointWrite writeflags, bool sync)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool SelfTerminate()
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool RegisterDomain(string domain, DomainRegister flags, bool sync)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual DataPoint[] ReadPoints(DataPoint[] points)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool CreatePoint(string fullname, bool sync)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool BlockPointChanges(bool blocked)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool DataHubLog(int facility, int severity, string message)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual string DataHubCommand(string message, bool sync)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual DataDomain[] GetDomains(string pattern)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual DataPoint[] GetChildren(string parent, string pattern, bool recursive)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual string GammaEval(string command, GammaVerbosity verbosity)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual object PluginCall(string plugin_name, string function_name, bool forceExecution, int nargs, string[] args)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual HistoryBuffer HistoryQuery(int nargs, string[] args)
+        {
+            return null;
+        }
+        /// <summary>
+        /// The C# language requires every out parameter to be assigned on each return path, so
+        /// overrides must set both value and quality even when they return false.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool ReadStatusInt(string basename, string name, out long value, out PointQuality quality)
+        {
+            // These defaults (zero, and the default PointQuality) are what a caller sees unless an
+            // override assigns something else.
+            value = 0;
+            quality = default(PointQuality);
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool ReadStatusReal(string basename, string name, out double value, out PointQuality quality)
+        {
+            value = 0.0;
+            quality = default(PointQuality);
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool ReadStatusString(string basename, string name, out string value, out PointQuality quality)
+        {
+            value = null;
+            quality = default(PointQuality);
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool WriteStatus(string basename, string name, object value, PointQuality quality)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool WriteStatusInt(string basename, string name, long value, PointQuality quality)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool WriteStatusReal(string basename, string name, double value, PointQuality quality)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool WriteStatusString(string basename, string name, string value, PointQuality quality)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual string I18NLookup(string domain, string key)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void SetStatus(string value)
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void SetDescription(string value)
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void SetLabel(string value)
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void SetTypeName(string value)
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual string GetStatus()
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual string GetDescription()
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual string GetLabel()
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual string GetTypeName()
+        {
+            return null;
+        }
+        /// <summary>
+        /// Private and non-virtual, so derived classes cannot extend this cleanup; the public
+        /// Dispose is the only entry point.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void Dispose(bool disposing)
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public void Dispose()
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DHCallbackBase()
+        {
+        }
+    }
+    /// <summary>
+    /// This is the host-side callback set for the main plugin object: thread creation, settings
+    /// databases, authentication and permissions. DHCallbackBase is the per-thread counterpart, and
+    /// both expose the status read and write methods.
+    /// </summary>
+    public class DHMainCallbackBase : MarshalByRefObject, DHMainCallbackInterface
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual ThreadClass InstantiateThread(string classname, object arg)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void TerminateThread(ThreadClass thread)
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool DataHubLog(int facility, int severity, string message)
+        {
+            return true;
+        }
+        /// <summary>
+        /// The same out-parameter rule as the DHCallbackBase readers applies: overrides must assign
+        /// both value and quality on every path.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool ReadStatusInt(string basename, string name, out long value, out PointQuality quality)
+        {
+            value = 0;
+            quality = default(PointQuality);
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool ReadStatusReal(string basename, string name, out double value, out PointQuality quality)
+        {
+            value = 0.0;
+            quality = default(PointQuality);
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool ReadStatusString(string basename, string name, out string value, out PointQuality quality)
+        {
+            value = null;
+            quality = default(PointQuality);
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool WriteStatus(string basename, string name, object value, PointQuality quality)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool WriteStatusInt(string basename, string name, long value, PointQuality quality)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool WriteStatusReal(string basename, string name, double value, PointQuality quality)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool WriteStatusString(string basename, string name, string value, PointQuality quality)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual SQLiteDatabaseBase OpenSettingsDatabase()
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual SQLiteDatabaseBase OpenSQLiteDatabase(string filename)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool Authenticate(string username, string password_hash)
+        {
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual SQLitePermissionSet GetEffectivePermissions(string username)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void AddDataHubCommand(string name, int minargs, int maxargs, string description, uint auth_flags)
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual string I18NLookup(string domain, string key)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DHMainCallbackBase()
+        {
+        }
+    }
+}
+#pragma warning restore 1591

@@ -1,0 +1,295 @@
+using System ;
+
+namespace Valrotia {
+
+	/// <remarks>
+	/// A pseudo-enum class used to specify logging categories
+	/// </remarks>
+	public enum LogFacility
+	{
+		/// <summary>
+		/// Each facility has its own bit, so several can be OR-ed into one mask.
+		/// </summary>
+		DHF_TCP_SERVER = 0x0000001, //!< TCP/IP subsystem Server operations
+		DHF_TCP_SLAVE  = 0x0000002, //!< TCP/IP subsystem Slave operations
+		DHF_TCP_MASTER = 0x0000004, //!< TCP/IP subsystem Master operations
+		DHF_OPC_CLIENT = 0x0000008, //!< OPC subsystem Client operations
+		DHF_OPC_SERVER = 0x0000010, //!< OPC subsystem Server operations
+		DHF_DDE_CLIENT = 0x0000020, //!< DDE subsystem Client operations
+		DHF_DDE_SERVER = 0x0000040, //!< DDE subsystem Server operations
+		DHF_GENERAL    = 0x0000080  //!< General operations
+	}
+
+	/// <remarks>
+	/// A pseudo-enum class used to specify logging levels
+	/// </remarks>
+	public enum LogLevel
+	{
+		/// <summary>
+		/// Levels are single bits, so a mask can select any mix of levels rather than a threshold.
+		/// </summary>
+		DHTL_ERROR     = 0x0000001, //!< Error condition
+		DHTL_WARNING   = 0x0000002, //!< Warning condition
+		DHTL_INFO      = 0x0000004, //!< Informational condition
+		DHTL_DEBUG     = 0x0000008  //!< Debugging condition
+	}
+
+	/// <remarks>
+	/// A pseudo-enum class used to specify output verbosity
+	/// </remarks>
+	public enum GammaVerbosity
+	{
+		VERBOSE = 0x0000001, //!< Verbose output
+		SILENT  = 0x0000002  //!< Silent output
+	}
+
+	/// <remarks>
+	/// A pseudo-enum class used to specify domain registration options
+	/// </remarks>
+	public enum DomainRegister
+	{
+		ALL 		= 0x0000001, //!< Report all existing elements
+		FUTURE 		= 0x0000002, //!< Report all new elements
+		QUALIFY 	= 0x0000004, //!< Report new external qualified elements
+		ONCEONLY 	= 0x0000008, //!< Report only once
+		MODEL 		= 0x0000010, //!< Subscribe to data model changes
+		SYNC 		= 0x0000020, //!< Synchronize attributes
+		UNREGISTER 	= 0x0000040  //!< Unreport elements 
+	}
+
+	/// <remarks>
+	/// A pseudo-enum class used to specify point registration flags
+	/// </remarks>
+	public enum PointRegister 
+	{
+		/// <summary>
+		/// These reuse the DomainRegister bit values (4, 8, 0x20, 0x40) so the two can be cast
+		/// between each other. The values 1, 2 and 0x10 are left out on purpose.
+		/// </summary>
+		QUALIFY = 0x0000004, //!< Report new external qualified elements
+		ONCEONLY = 0x0000008, //!< Report only once
+		SYNC = 0x0000020, //!< Synchronize attributes
+		UNREGISTER = 0x0000040  //!< Unreport elements
+	}												  
+
+	/// <remarks>
+	/// A pseudo-enum class used to specify point update flags
+	/// </remarks>
+	public enum PointVQTFlags 
+	{	
+		NAME =  0x0000001, //!< Include point name
+		VALUE = 0x0000002, //!< Include point value
+		QUALITY = 0x0000004, //!< Include point quality
+		TIMESTAMP = 0x0000008, //!< Include point timestamp
+		/// <summary>
+		/// 0xe is 2 | 4 | 8. NAME (1) is not included, so pass VQT | NAME to get all four.
+		/// </summary>
+		VQT = 0x000000e //!< A convenience mask for VALUE | QUALITY | TIMESTAMP
+	} 
+
+	/// <remarks>
+	/// A pseudo-enum class used to specify point value change flags
+	/// </remarks>
+	public enum ChangeFlags
+	{
+          	/// <summary>
+          	/// These are bits that can be combined on a single change.
+          	/// </summary>
+          	ECHO =     0x0000001,//!< Echo value to originator
+          	WAITING =  0x0000002,//!< Awaiting definition
+          	FOREIGN =  0x0000004,//!< Originated from another node
+          	SYNCING =  0x0000008 //!< Synchronizing
+	}
+
+	/// <remarks>
+	/// A pseudo-enum class used to execute data-hub commands
+	/// </remarks>
+    public enum DataHubCommandFlags : uint
+	{
+		/// <summary>
+		/// The underlying type is uint because DH_CMD_HIDDEN (0x80000000) does not fit in an int.
+		/// </summary>
+		DH_AUTH_READ		= 0x00000001,
+		DH_AUTH_WRITE		= 0x00000002,
+		DH_AUTH_CREATE		= 0x00000004,
+		DH_AUTH_DELETE		= 0x00000008,
+		DH_AUTH_MODEL		= 0x00000010,
+		DH_AUTH_CONFIG		= 0x00000020,
+		DH_AUTH_CONNECT		= 0x00000040,
+		DH_AUTH_USE_TCP		= 0x00000100,
+		DH_AUTH_USE_DDE		= 0x00000200,
+		DH_AUTH_USE_OPC		= 0x00000400,
+		DH_AUTH_USE_SRR		= 0x00000800,
+		DH_AUTH_FORCE		= 0x00001000,
+		/// <summary>
+		/// This reserves bits 16 to 19. DH_CMD_LICENSED (0x00010000) falls inside this range.
+		/// </summary>
+		DH_AUTH_RSRV1		= 0x000f0000,
+		DH_AUTH_DCREATE		= 0x01000000,
+		DH_AUTH_DAUTO		= 0x02000000,
+		DH_AUTH_USER		= 0x04000000,
+		DH_AUTH_STOP		= 0x10000000, 
+		DH_AUTH_LOAD		= 0x20000000,
+		/// <summary>
+		/// 0x3ff0ffff covers the low 16 bits and bits 20 to 29. It leaves out RSRV1, LICENSED,
+		/// DOMNCMD and HIDDEN.
+		/// </summary>
+		DH_AUTH_ALL			= 0x3ff0ffff,
+		/// <summary>
+		/// This shares its bit with the lowest bit of DH_AUTH_RSRV1.
+		/// </summary>
+		DH_CMD_LICENSED		= 0x00010000,
+		DH_AUTH_DOMNCMD		= 0x40000000,
+		DH_CMD_HIDDEN		= 0x80000000,
+		/// <summary>
+		/// 0xC0010000 is HIDDEN | DOMNCMD | LICENSED, which are the command-only bits outside
+		/// DH_AUTH_ALL.
+		/// </summary>
+		DH_CMD_META			= 0xC0010000,
+		/// Combination access flags, recommended for anonymous access
+		DH_AUTH_ANON_SECURITY = DH_AUTH_READ | DH_AUTH_CONNECT | DH_AUTH_USE_TCP |
+			DH_AUTH_USE_DDE | DH_AUTH_USE_OPC | DH_AUTH_USE_SRR
+	}
+
+	/// <remarks>
+	/// A pseudo-enum class used to specify point types
+	/// </remarks>
+	public enum PointType
+	{
+		/// <summary>
+		/// No values are given, so these are numbered 0 to 3 in order. Reordering them changes the
+		/// stored values.
+		/// </summary>
+		STRING,            //!< String value
+		REAL,              //!< Real (Double) value 
+		INT32,             //!< Signed integer value 
+		VOID,              //!< Item method type 
+	}
+												  
+	/// <remarks>
+	/// A pseudo-enum class used to specify point variable access flags
+	/// </remarks>
+	public enum PointFlags 
+	{
+		/// Flag : element is readable
+		DH_ITEM_READABLE 		= 0x00000001,
+		/// Flag : element is writable
+		DH_ITEM_WRITABLE 		= 0x00000002,
+		/// Flag : element is write-locked
+		DH_ITEM_LOCKED			= 0x00000004,
+		/// Flag : element is a property
+		DH_ITEM_PROPERTY	 	= 0x00000008,
+		/// Flag : element is a subassembly
+		DH_ITEM_SUBASSEMBLY		= 0x00000010,
+		/// Flag : element is an assembly
+		DH_ITEM_ASSEMBLY		= 0x00000020,
+		/// Flag : element is an attribute
+		DH_ITEM_ATTRIBUTE		= 0x00000040,
+		/// Flag : element is a type_template
+		DH_ITEM_TYPE			= 0x00000080,
+		/// Flag : element is active
+		DH_ITEM_ACTIVE			= 0x00000100,
+		/// Flag : element is a private attribute
+		DH_ITEM_PRIVATE_ATTRIBUTE	= 0x00000200,
+		/// Flag : indicates OPC mirrored processing
+		DH_ITEM_PROCESSED		= 0x00000400,
+		/// Flag : indicates hidden item
+		DH_ITEM_HIDDEN			= 0x00000800,
+		/// Flag : indicates auto id variable
+		DH_ITEM_AUTO_ID			= 0x00001000,
+		/// Flag : ignores master write
+		DH_ITEM_NO_MASTER_WRITE		= 0x00002000,
+		/// Flag : ignores slave write
+		DH_ITEM_NO_SLAVE_WRITE		= 0x00004000,
+		/// Flag : indicates forced write
+		DH_ITEM_FORCE_WRITE		= 0x00008000,
+		/// Flag : indicates forced insignificance
+		DH_ITEM_FORCE_INSIG		= 0x00010000,
+		/// Flag : indicates free-standing variable
+		DH_ITEM_MIRROR_ONLY		= 0x00020000,
+		/// Flag : temporary values
+		DH_ITEM_TEMP_VALUE		= 0x00040000,
+		/// Flag : allow init write even if forced-write-read-only
+		DH_ITEM_FORCE_WRITE_RO		= 0x00100000,
+		/// Flag : uninitialized variable
+		DH_ITEM_UNINITIALIZED		= 0x00200000,
+		/// Flag : two or more initializations differ
+		DH_ITEM_FIRST_VALUE		= 0x00400000,
+		/// Flag : item is immutable
+		DH_ITEM_IMMUTABLE		= 0x00800000,
+		/// Mask : child element flags
+		DH_ITEM_CHILD			= DH_ITEM_PROPERTY | DH_ITEM_SUBASSEMBLY | DH_ITEM_ATTRIBUTE,
+		/// Item access mask
+		DH_ITEM_ACCESS_MASK		= DH_ITEM_READABLE | DH_ITEM_WRITABLE,
+		/// Mask : properties not included, type flag added
+		DH_ITEM_MODEL_BRANCH		= DH_ITEM_SUBASSEMBLY | DH_ITEM_ASSEMBLY | DH_ITEM_TYPE,
+		/// Mask : mirrored point flags
+		DH_POINT_FLAGS_MIRRORED = (DH_ITEM_UNINITIALIZED | DH_ITEM_HIDDEN)
+	}
+
+	/// <remarks>
+	/// A pseudo-enum class used to specify point quality codes
+	/// </remarks>
+	public enum PointQuality 
+	{
+		/// Mask : quality mask
+		QUALITY_MASK		= 0xc0,
+		/// Mask : status mask
+		STATUS_MASK			= 0xfc,
+		/// Mask : limit mask
+		LIMIT_MASK			= 0x03,
+		/// Quality : bad
+		BAD					= 0x00,
+		/// Quality : uncertain
+		UNCERTAIN			= 0x40,
+		/// Quality : good
+		GOOD				= 0xC0,
+		/// Status : configuration error
+		CONFIG_ERROR		= 0x04,
+		/// Status : remote connection not connected
+		NOT_CONNECTED		= 0x08,
+		/// Status : hardware failure
+		DEVICE_FAILURE		= 0x0C,
+		/// Status : sensor failure
+		SENSOR_FAILURE		= 0x10,
+		/// Status : data not updating
+		LAST_KNOWN			= 0x14,
+		/// Status : communications failure
+		COMM_FAILURE		= 0x18,
+		/// Status : temporarily out of service
+		OUT_OF_SERVICE		= 0x1C,
+		/// Status : data not updating
+		LAST_USABLE			= 0x44,
+		/// Status : calibration error
+		SENSOR_CAL			= 0x50,
+		/// Status : EGU limit exceeded
+		EGU_EXCEEDED		= 0x54,
+		/// Status : sub-normal value
+		SUB_NORMAL			= 0x58,
+		/// Status : local override active
+		LOCAL_OVERRIDE		= 0xD8,		
+		/// Status : uninitialized (overrides BAD flag)
+		INITIALIZING		= 0x20
+	}   
+
+	/// <remarks>
+	/// A pseudo-enum class used to control point write operations
+	/// </remarks>
+	public enum PointWrite
+	{
+		/// Can be read
+		READABLE = 1,
+		/// Can be written
+		WRITABLE = 2,
+		/// Write locked
+		LOCKED	= 4,
+		/// Master write ignored
+		NO_MASTER_WRITE = 0x00002000,
+		/// Slave write ignored
+		NO_SLAVE_WRITE	= 0x00004000,
+		/// Forced write
+		FORCE_WRITE		= 0x00008000,
+		/// Forced insignificance
+		FORCE_INSIGNIFICANT = 0x00010000
+	}
+}

@@ -1,0 +1,957 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing;
+using System.Threading;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Xml.Serialization;
+using System.Security.Cryptography;
+using System.Text;
+using System.Data;
+using System.Runtime.Hosting;
+using System.Runtime.Remoting.Lifetime;
+using Microsoft.Win32;
+using Common;
+using Valrotia.Database;
+
+namespace Valrotia
+{
+    public partial class PluginClass : MarshalByRefObject, ISponsor
+    {
+        public string m_ServiceName
+        {
+            get
+            {
+                return "DataHub";
+            }
+        }
+
+        public string m_InstallDir
+        {
+            get
+            {
+                return "Valrotia\\DataHub";
+            }
+        }
+
+        /// <summary>
+        /// Whichever thread constructs an instance becomes the thread that all marshalled calls
+        /// target. m_MainThreadId is static, so the most recently constructed instance sets it for
+        /// every plugin.
+        /// </summary>
+        public PluginClass()
+        {
+            this.m_ParentWindow = new WindowWrapper();
+            this.m_FirstActivation = false;
+            this.m_Callback = null;
+            this.m_HaveConfig = false;
+            this.m_LicenseAbbrev = "";
+            this.m_IconFile = "";
+            this.m_IconLabel = "";
+            this.m_ConfigLabel = "";
+            this.m_Manufacturer = "";
+            this.m_Publisher = "";
+            this.m_Copyright = "";
+            this.m_ConfigFile = "";
+            this.m_ConfigDir = "";
+            this.m_ProductName = "";
+            this.m_PluginName = "";
+            this.m_IconFile = "";
+            this.m_IconPath = "";
+            this.m_TranslationDomain = "";
+            this.m_IsConfigRun = false;
+            this.m_IsService = true;
+            this.m_InvokeDone = false;
+            this.m_InvokeTimeout = default(TimeSpan);
+            this.m_InvokeForm = null;
+            PluginClass.m_MainThreadId = Thread.CurrentThread.ManagedThreadId;
+        }
+
+        public string HKCURegistryKey
+        {
+            get
+            {
+                return "Software\\Valrotia\\DataHub";
+            }
+        }
+
+        public string HKLMRegistryKey
+        {
+            get
+            {
+                return "Software\\Valrotia\\DataHub";
+            }
+        }
+
+        /// <summary>
+        /// Walks the control tree depth first and translates each Text. Any exception stops the
+        /// rest of the walk silently.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public void TranslateFormText(Control parent)
+        {
+            try
+            {
+                if (parent == null) {
+                    return;
+                }
+                string translated = this.Translate(parent.Text);
+                // Text is only reassigned when translation changed it, which avoids needless
+                // redraws and TextChanged events.
+                if (parent.Text != translated) {
+                    parent.Text = translated;
+                }
+                foreach (Control child in parent.Controls) {
+                    this.TranslateFormText(child);
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
+        /// A null lease makes this remoting object live until its AppDomain unloads instead of
+        /// expiring after the default lease time.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public override object InitializeLifetimeService()
+        {
+            return null;
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public void SetCallback(DHMainCallbackBase callback)
+        {
+            this.m_Callback = callback;
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual void OnLoadComplete(string commandline)
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual void OnActivatePlugin()
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual void OnDeactivatePlugin()
+        {
+        }
+
+        /// <summary>
+        /// Called by the host to get the window handle of the configuration form. The form stays
+        /// hidden so the host can parent and show it. IntPtr.Zero means the plugin has no
+        /// configuration form.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public IntPtr OnInternalInitConfig(IntPtr parentHWND)
+        {
+            try
+            {
+                // m_HaveConfig is cleared first, so a form that fails to build or an exception
+                // leaves it false.
+                this.m_IsConfigRun = true;
+                this.m_HaveConfig = false;
+                if (parentHWND != IntPtr.Zero) {
+                    Control parentControl = Control.FromHandle(parentHWND);
+                    this.m_ParentWindow.AssignHandle(parentHWND, parentControl);
+                }
+                Form form = this.OnInitConfig();
+                if (form == null) {
+                    this.m_HaveConfig = false;
+                    return IntPtr.Zero;
+                }
+
+                form.Visible = false;
+                this.SetWindowIcon(form);
+                // Reading Handle forces the native window to be created before the handle is
+                // passed to the host.
+                IntPtr handle = form.Handle;
+                this.m_HaveConfig = true;
+                return handle;
+            }
+            catch (Exception ex)
+            {
+                // Errors are shown to the user in a dialog, not written to the log, and
+                // IntPtr.Zero is returned.
+                MessageBox.Show(ex.StackTrace, ex.Message);
+            }
+            return IntPtr.Zero;
+        }
+
+        /// <summary>
+        /// Runs d on the thread recorded in m_MainThreadId and, despite the name, blocks the caller
+        /// until d finishes or 120000 ms (two minutes) pass. It returns false only when an
+        /// exception is caught. After a timeout it logs and still returns true, so callers then
+        /// hand back whatever defaults their captured variables held.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool RunInMainlineAsync(lambdaExpression d)
+        {
+            try
+            {
+                object syncObject = new object();
+                lock (syncObject)
+                {
+                    // Already on the main thread, so d runs inline. Queuing it through BeginInvoke
+                    // here would have this thread wait on work that only it can run.
+                    if (PluginClass.m_MainThreadId == Thread.CurrentThread.ManagedThreadId) {
+                        d();
+                        return true;
+                    }
+
+                    // The invisible form is created lazily on first use from a worker thread.
+                    // BeginInvoke sends work to the thread that owns this form's handle.
+                    if (this.m_InvokeForm == null) {
+                        this.m_InvokeForm = new InvisibleForm();
+                    }
+
+                    EventHandler invoker = new EventHandler(this.InvokeCallback);
+                    IAsyncResult asyncResult = this.m_InvokeForm.BeginInvoke(invoker, new object[] {
+                        d,
+                        null
+                    });
+                    WaitHandle waitHandle = asyncResult.AsyncWaitHandle;
+                    // The form's message loop signals this wait handle once InvokeCallback has
+                    // run. The EventArgs argument is null, so InvokeCallback does not pulse
+                    // anything.
+                    if (waitHandle != null) {
+                        const int timeoutMs = 120000;
+                        bool signaled = waitHandle.WaitOne(timeoutMs, false);
+                        if (!signaled) {
+                            this.DataHubLog(PluginClass.Constants.PluginLogFacility, PluginClass.Constants.LogSeverityError, PluginClass.Constants.TimeoutMessagePrefix + 120000 + PluginClass.Constants.TimeoutMessageSuffix);
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Same marshalling as RunInMainlineAsync, but completion is signalled through Monitor.Wait
+        /// and PulseAll on syncObject instead of the async wait handle. It returns null on timeout
+        /// or on any caught exception.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public object RunInMainlineSync(lambdaExpression d)
+        {
+            object result = null;
+            try
+            {
+                EventArgs syncObject = new EventArgs();
+                object lockObject = syncObject;
+                bool lockTaken = false;
+                try
+                {
+                    // The lock on syncObject is taken before BeginInvoke. Monitor.Wait releases
+                    // it, so InvokeCallback can only pulse while this thread is waiting.
+                    Monitor.Enter(lockObject, ref lockTaken);
+                    if (PluginClass.m_MainThreadId == Thread.CurrentThread.ManagedThreadId) {
+                        result = d();
+                        return result;
+                    }
+
+                    if (this.m_InvokeForm == null) {
+                        this.m_InvokeForm = new InvisibleForm();
+                    }
+
+                    int timeoutMs = 120000;
+                    // 120000 ms × 10000 ticks per ms = 1,200,000,000 ticks, which is two minutes.
+                    this.m_InvokeTimeout = new TimeSpan(timeoutMs * 10000L);
+                    EventHandler invoker = new EventHandler(this.InvokeCallback);
+                    IAsyncResult asyncResult = this.m_InvokeForm.BeginInvoke(invoker, new object[] {
+                        d,
+                        syncObject
+                    });
+                    // Monitor.Wait returns false when the timeout elapses without a pulse. The
+                    // call then falls through to the log line and null.
+                    if (Monitor.Wait(syncObject, timeoutMs)) {
+                        return this.m_InvokeForm.EndInvoke(asyncResult);
+                    }
+
+                    this.DataHubLog(PluginClass.Constants.PluginLogFacility, PluginClass.Constants.LogSeverityError, PluginClass.Constants.TimeoutMessagePrefix + timeoutMs + PluginClass.Constants.TimeoutMessageSuffix);
+                }
+                finally
+                {
+                    if (lockTaken) {
+                        Monitor.Exit(lockObject);
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Runs on the main thread through the invisible form. A non-null e is the sync object of a
+        /// waiting RunInMainlineSync call and must be pulsed under its own lock.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        private void InvokeCallback(object d, EventArgs e)
+        {
+            object result = ((lambdaExpression)(d)).DynamicInvoke(null);
+            if (e == null) {
+                return;
+            }
+
+            // PulseAll must be called while holding the lock on e. Calling it without the lock
+            // throws SynchronizationLockException.
+            lock (e)
+            {
+                this.m_InvokeDone = true;
+                Monitor.PulseAll(e);
+            }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual Form OnInitConfig()
+        {
+            return null;
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual void OnApplyConfig()
+        {
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual void OnDestroyConfig()
+        {
+        }
+
+        /// <summary>
+        /// classname must be resolvable by Type.GetType, and the type needs a constructor taking
+        /// one argument. A missing type, a missing constructor or a failed cast to ThreadClass all
+        /// end in a caught exception and a null return.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public ThreadClass InstantiateThread(string classname, object arg)
+        {
+            try
+            {
+                // throwOnError is true, so an unknown name throws and lands in the catch instead
+                // of returning null.
+                Type type = Type.GetType(classname, true);
+                if (type == null) {
+                    return null;
+                }
+
+                Object instance = Activator.CreateInstance(type, new object[] {
+                    arg
+                });
+                if (instance == null) {
+                    return null;
+                }
+
+                ThreadClass thread = (ThreadClass)(instance);
+                return thread;
+            }
+            catch (Exception)
+            {
+            }
+            return null;
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public void TerminateThread(ThreadClass thread)
+        {
+            if (thread == null) {
+                return;
+            }
+
+            thread.abortThread();
+        }
+
+        /// <summary>
+        /// All callback calls go through the main thread. A null m_Callback throws inside the
+        /// delegate, and the failure is reported as false.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool DataHubLog(int facility, int severity, string message)
+        {
+            try
+            {
+                bool result = false;
+                // result is written inside the delegate and read after RunInMainlineAsync returns.
+                // This depends on that method blocking until the delegate has run.
+                if (!this.RunInMainlineAsync(() => {
+                    result = this.m_Callback.DataHubLog(facility, severity, message);
+                    return null;
+                })) {
+                    return false;
+                }
+                return result;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool DataHubLog(LogFacility facility, LogLevel severity, string message)
+        {
+            return this.DataHubLog((int)(facility), (int)(severity), message);
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool DataHubLog(string message)
+        {
+            return this.DataHubLog(PluginClass.Constants.PluginLogFacility, PluginClass.Constants.LogSeverityInfo, message);
+        }
+
+        /// <summary>
+        /// The out parameters are preset to 0 and Bad so that every failure path returns defined
+        /// values.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool ReadStatusInt(string basename, string pointname, out long value, out PointQuality quality)
+        {
+            value = 0L;
+            quality = PointQuality.Bad;
+            try
+            {
+                bool result = false;
+                long readValue = 0L;
+                PointQuality readQuality = PointQuality.Bad;
+                // A lambda cannot capture out parameters. The callback therefore writes to locals,
+                // which are copied out only after a successful marshalled call.
+                if (!this.RunInMainlineAsync(() => {
+                    result = this.m_Callback.ReadStatusInt(basename, pointname, out readValue, out readQuality);
+                    return null;
+                })) {
+                    return false;
+                }
+                value = readValue;
+                quality = readQuality;
+                return result;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool ReadStatusReal(string basename, string pointname, out double value, out PointQuality quality)
+        {
+            // On failure the caller sees 0.0 with Bad quality.
+            value = 0.0;
+            quality = PointQuality.Bad;
+            try
+            {
+                bool result = false;
+                double readValue = 0.0;
+                PointQuality readQuality = PointQuality.Bad;
+                if (!this.RunInMainlineAsync(() => {
+                    result = this.m_Callback.ReadStatusReal(basename, pointname, out readValue, out readQuality);
+                    return null;
+                })) {
+                    return false;
+                }
+                value = readValue;
+                quality = readQuality;
+                return result;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool ReadStatusString(string basename, string pointname, out string value, out PointQuality quality)
+        {
+            // On failure the caller sees an empty string with Bad quality, never null.
+            value = "";
+            quality = PointQuality.Bad;
+            try
+            {
+                bool result = false;
+                string readValue = "";
+                PointQuality readQuality = PointQuality.Bad;
+                if (!this.RunInMainlineAsync(() => {
+                    result = this.m_Callback.ReadStatusString(basename, pointname, out readValue, out readQuality);
+                    return null;
+                })) {
+                    return false;
+                }
+                value = readValue;
+                quality = readQuality;
+                return result;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// The value is boxed as object. The typed WriteStatus overloads below only choose the
+        /// boxed type.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool WriteStatus(string basename, string pointname, object value, PointQuality quality)
+        {
+            try
+            {
+                bool result = false;
+                if (!this.RunInMainlineAsync(() => {
+                    result = this.m_Callback.WriteStatus(basename, pointname, value, quality);
+                    return null;
+                })) {
+                    return false;
+                }
+                return result;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool WriteStatusInt(string basename, string pointname, long value, PointQuality quality)
+        {
+            return this.WriteStatus(basename, pointname, value, quality);
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool WriteStatusReal(string basename, string pointname, double value, PointQuality quality)
+        {
+            return this.WriteStatus(basename, pointname, value, quality);
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool WriteStatusString(string basename, string pointname, string value, PointQuality quality)
+        {
+            return this.WriteStatus(basename, pointname, value, quality);
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual SQLiteDatabaseBase OpenSettingsDatabase()
+        {
+            try
+            {
+                SQLiteDatabaseBase result = null;
+                if (!this.RunInMainlineAsync(() => {
+                    result = this.m_Callback.OpenSettingsDatabase(this.m_PluginName);
+                    return null;
+                })) {
+                    return null;
+                }
+                return result;
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Relative names are put under m_InstallDir unless they contain PathMarker or already
+        /// contain the install directory. The name is appended with no separator added, so any
+        /// separator must come from filename.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual SQLiteDatabaseBase OpenSQLiteDatabase(string filename)
+        {
+            try
+            {
+                SQLiteDatabaseBase result = null;
+                if (!this.RunInMainlineAsync(() => {
+                    // A null filename throws here. The exception ends in a null return.
+                    if ((filename.IndexOf(PluginClass.Constants.PathMarker) == -1) 
+                        && (filename.IndexOf(this.m_InstallDir) == -1)) {
+                        filename = this.m_InstallDir + filename;
+                    }
+                    result = this.m_Callback.OpenSQLiteDatabase(filename);
+                    return null;
+                })) {
+                    return null;
+                }
+                return result;
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual bool Authenticate(string username, string password_hash)
+        {
+            try
+            {
+                bool result = false;
+                if (!this.RunInMainlineAsync(() => {
+                    result = this.m_Callback.Authenticate(username, password_hash);
+                    return null;
+                })) {
+                    return false;
+                }
+                return result;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual SQLitePermissionSet GetEffectivePermissions(string username)
+        {
+            try
+            {
+                SQLitePermissionSet result = null;
+                if (!this.RunInMainlineAsync(() => {
+                    // The callback's permission data is wrapped in a new SQLitePermissionSet on
+                    // the main thread before it reaches the caller.
+                    result = new SQLitePermissionSet(this.m_Callback.GetEffectivePermissions(username));
+                    return null;
+                })) {
+                    return null;
+                }
+                return result;
+            }
+            catch
+            {
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Registers a console command with the server that is handled by this plugin's
+        /// ProcessDataHubCommand. Failures are swallowed, so the caller cannot tell whether
+        /// registration happened.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual void AddDataHubCommand(string name, int minargs, int maxargs, string description, uint auth_flags)
+        {
+            try
+            {
+                if (!this.RunInMainlineAsync(() => {
+                    this.m_Callback.AddDataHubCommand(this, name, minargs, maxargs, description, auth_flags);
+                    return null;
+                })) {
+                    return;
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Plugins that register commands must override this method. The base version answers every
+        /// command with error code 17.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual string ProcessDataHubCommand(string[] argv)
+        {
+            return this.CommandFailure(argv, 17, "");
+        }
+
+        /// <summary>
+        /// Response layout: SuccessCode, delimiter, SuccessCode, delimiter, then each argument
+        /// wrapped in delimiters, then the terminator. Writing D for the delimiter, argv {"a","b"}
+        /// gives the argument part "DaDDbD".
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public string CommandSuccess(string[] argv)
+        {
+            StringBuilder args = new StringBuilder();
+            foreach (string arg in argv) {
+                args.Append(PluginClass.Constants.ArgumentDelimiter);
+                args.Append(this.Translate(arg));
+                args.Append(PluginClass.Constants.ArgumentDelimiter);
+            }
+            return Convert.ToString(PluginClass.Constants.SuccessCode) + PluginClass.Constants.ArgumentDelimiter + PluginClass.Constants.SuccessCode + PluginClass.Constants.ArgumentDelimiter + args + PluginClass.Constants.ResponseTerminator;
+        }
+
+        /// <summary>
+        /// Same layout as CommandSuccess, with the numeric code, the delimiter and its text first.
+        /// A non-empty reason is added after the arguments, and codes with no case fall back to
+        /// UnknownErrorText.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public string CommandFailure(string[] argv, int errCode, string reason)
+        {
+            string reasonText = "";
+            StringBuilder args = new StringBuilder();
+            foreach (string arg in argv) {
+                args.Append(PluginClass.Constants.ArgumentDelimiter);
+                args.Append(this.Translate(arg));
+                args.Append(PluginClass.Constants.ArgumentDelimiter);
+            }
+            string codeText = Convert.ToString(errCode);
+            string errorText;
+            switch (errCode)
+            {
+                case PluginClass.Constants.SuccessCode:
+                    errorText = PluginClass.Constants.SuccessText;
+                    break;
+                case PluginClass.Constants.ErrorCode1:
+                    errorText = PluginClass.Constants.ErrorText1;
+                    break;
+                case PluginClass.Constants.ErrorCode2:
+                    errorText = PluginClass.Constants.ErrorText2;
+                    break;
+                case PluginClass.Constants.ErrorCode3:
+                    errorText = PluginClass.Constants.ErrorText3;
+                    break;
+                case PluginClass.Constants.ErrorCode4:
+                    errorText = PluginClass.Constants.ErrorText4;
+                    break;
+                case PluginClass.Constants.ErrorCode5:
+                    errorText = PluginClass.Constants.ErrorText5;
+                    break;
+                case PluginClass.Constants.ErrorCode6:
+                    errorText = PluginClass.Constants.ErrorText6;
+                    break;
+                case PluginClass.Constants.ErrorCode7:
+                    errorText = PluginClass.Constants.ErrorText7;
+                    break;
+                case PluginClass.Constants.ErrorCode8:
+                    errorText = PluginClass.Constants.ErrorText8;
+                    break;
+                case PluginClass.Constants.ErrorCode9:
+                    errorText = PluginClass.Constants.ErrorText9;
+                    break;
+                case PluginClass.Constants.ErrorCode10:
+                    errorText = PluginClass.Constants.ErrorText10;
+                    break;
+                case PluginClass.Constants.ErrorCode11:
+                    errorText = PluginClass.Constants.ErrorText11;
+                    break;
+                case PluginClass.Constants.ErrorCode12:
+                    errorText = PluginClass.Constants.ErrorText12;
+                    break;
+                case PluginClass.Constants.ErrorCode13:
+                    errorText = PluginClass.Constants.ErrorText13;
+                    break;
+                case PluginClass.Constants.ErrorCode14:
+                    errorText = PluginClass.Constants.ErrorText14;
+                    break;
+                case PluginClass.Constants.ErrorCode15:
+                    errorText = PluginClass.Constants.ErrorText15;
+                    break;
+                case PluginClass.Constants.ErrorCode16:
+                    errorText = PluginClass.Constants.ErrorText16;
+                    break;
+                case PluginClass.Constants.ErrorCode17:
+                    errorText = PluginClass.Constants.ErrorText17;
+                    break;
+                default:
+                    errorText = PluginClass.Constants.UnknownErrorText;
+                    break;
+            }
+            if (!String.IsNullOrEmpty(reason)) {
+                reasonText = PluginClass.Constants.ReasonPrefix + reason;
+            }
+
+            return codeText + PluginClass.Constants.ArgumentDelimiter + errorText + PluginClass.Constants.ArgumentDelimiter + args + reasonText + PluginClass.Constants.ResponseTerminator;
+        }
+
+        /// <summary>
+        /// As a sponsor, this asks for each renewal to extend the lease by 144 hours, which is six
+        /// days.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public TimeSpan Renewal(ILease lease)
+        {
+            return TimeSpan.FromHours(144.0);
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public string Translate(string english)
+        {
+            return english;
+        }
+
+        /// <summary>
+        /// An empty m_IconPath leaves the form's icon unchanged. A path that cannot be loaded
+        /// throws from the Icon constructor instead of returning false.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool SetWindowIcon(Form window)
+        {
+            if (this.m_IconPath.Length > 0) {
+                window.Icon = new Icon(this.m_IconPath);
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// filename is appended directly to m_InstallDir. A missing file returns
+        /// default(SettingsType), which is null for reference types. Parse errors are logged and
+        /// also return the default.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public SettingsType ReadConfigFile<SettingsType>(string filename)
+        {
+            string path = this.m_InstallDir + filename;
+            if (!File.Exists(path)) {
+                return default (SettingsType);
+            }
+
+            SettingsType settings;
+            XmlSerializer serializer = null;
+            FileStream fileStream = null;
+            BufferedStream bufferedStream = null;
+            try
+            {
+                serializer = new XmlSerializer(typeof(SettingsType));
+                // FileShare.ReadWrite lets the file be read while another process has it open for
+                // writing.
+                fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                // 32768 is the buffer size in bytes, which is 32 KB.
+                bufferedStream = new BufferedStream(fileStream, 32768);
+                object deserialized = serializer.Deserialize(bufferedStream);
+                settings = (SettingsType)(deserialized);
+            }
+            catch (Exception ex)
+            {
+                this.DataHubLog(PluginClass.Constants.PluginLogFacility, PluginClass.Constants.LogSeverityError, PluginClass.Constants.ReadConfigErrorPrefix + filename + PluginClass.Constants.ConfigErrorSeparator + ex.Message);
+                if (bufferedStream != null) {
+                    bufferedStream.Close();
+                }
+
+                if (fileStream != null) {
+                    fileStream.Close();
+                }
+
+                return default (SettingsType);
+            }
+            bufferedStream.Close();
+            fileStream.Close();
+            return settings;
+        }
+
+        /// <summary>
+        /// FileMode.Create truncates an existing file, so a failure partway through the write can
+        /// leave it incomplete. Errors are logged and reported as false.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool WriteConfigFile<SettingsType>(SettingsType settings, string filename)
+        {
+            string path = this.m_InstallDir + filename;
+            XmlSerializer serializer = null;
+            FileStream fileStream = null;
+            StreamWriter writer = null;
+            try
+            {
+                serializer = new XmlSerializer(typeof(SettingsType));
+                fileStream = new FileStream(path, FileMode.Create, FileAccess.Write);
+                writer = new StreamWriter(fileStream);
+                serializer.Serialize(writer, settings);
+            }
+            catch (Exception ex)
+            {
+                this.DataHubLog(PluginClass.Constants.PluginLogFacility, PluginClass.Constants.LogSeverityError, PluginClass.Constants.WriteConfigErrorPrefix + filename + PluginClass.Constants.ConfigErrorSeparator + ex.Message);
+                if (writer != null) {
+                    writer.Close();
+                }
+
+                if (fileStream != null) {
+                    fileStream.Close();
+                }
+
+                return false;
+            }
+            // The writer is closed before the stream so that its buffered text is flushed into the
+            // file.
+            writer.Close();
+            fileStream.Close();
+            return true;
+        }
+
+        private WindowWrapper m_ParentWindow;
+
+        private DHMainCallbackBase m_Callback;
+
+        private bool m_InvokeDone;
+
+        public bool m_FirstActivation;
+
+        public bool m_HaveConfig;
+
+        public string m_LicenseAbbrev;
+
+        public string m_IconLabel;
+
+        public string m_ConfigLabel;
+
+        public string m_Manufacturer;
+
+        public string m_Publisher;
+
+        public string m_Copyright;
+
+        public string m_ConfigFile;
+
+        public string m_ConfigDir;
+
+        public string m_ProductName;
+
+        public string m_PluginName;
+
+        public string m_IconFile;
+
+        public string m_IconPath;
+
+        public string m_TranslationDomain;
+
+        public bool m_IsConfigRun;
+
+        public bool m_IsService;
+
+        private TimeSpan m_InvokeTimeout;
+
+        private InvisibleForm m_InvokeForm;
+
+        public static int m_MainThreadId;
+
+        public static string STATUS_DOMAIN;
+
+        public static string BRANCH_MAINSTATUS;
+
+        public static string BRANCH_WEBSERVER;
+
+        public static string BRANCH_LABELSTATUS;
+
+        public static string BRANCH_CLIENTIDSTATUS;
+
+        public static string POINT_BASECLIENTCOUNT;
+
+        public static string POINT_CANBESERVER;
+
+        public static string POINT_CANBECLIENT;
+
+        /// <summary>
+        /// m_MainThreadId starts at 0 until the first instance is constructed. The point and branch
+        /// names are loaded once per AppDomain.
+        /// </summary>
+        static PluginClass()
+        {
+            PluginClass.m_MainThreadId = 0;
+            PluginClass.STATUS_DOMAIN = Initialization.Initializer.GetString(2056);
+            PluginClass.BRANCH_MAINSTATUS = Initialization.Initializer.GetString(2072);
+            PluginClass.BRANCH_WEBSERVER = Initialization.Initializer.GetString(2084);
+            PluginClass.BRANCH_LABELSTATUS = Initialization.Initializer.GetString(2106);
+            PluginClass.BRANCH_CLIENTIDSTATUS = Initialization.Initializer.GetString(2114);
+            PluginClass.POINT_BASECLIENTCOUNT = Initialization.Initializer.GetString(2134);
+            PluginClass.POINT_CANBESERVER = Initialization.Initializer.GetString(2176);
+            PluginClass.POINT_CANBECLIENT = Initialization.Initializer.GetString(2196);
+        }
+    }
+}

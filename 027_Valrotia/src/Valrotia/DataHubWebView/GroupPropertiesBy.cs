@@ -1,0 +1,13 @@
+namespace Valrotia.DataHubWebView
+{
+    /// <summary>
+    /// Properties group by one key at a time.
+    /// </summary>
+    public enum GroupPropertiesBy
+    {
+        None,
+        Category,
+        EditorType,
+        BindingType
+    }
+}

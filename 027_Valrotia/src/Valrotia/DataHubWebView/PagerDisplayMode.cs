@@ -1,0 +1,15 @@
+namespace Valrotia.DataHubWebView
+{
+    /// <summary>
+    /// There is no None member; an unset value (0) is FirstLastNumeric.
+    /// </summary>
+    public enum PagerDisplayMode
+    {
+        FirstLastNumeric,
+        FirstLastPreviousNext,
+        FirstLastPreviousNextNumeric,
+        Numeric,
+        PreviousNext,
+        PreviousNextNumeric
+    }
+}

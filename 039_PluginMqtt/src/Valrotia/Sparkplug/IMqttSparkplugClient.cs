@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using MQTTnet;
+using MQTTnet.Client.Subscribing;
+
+
+namespace Valrotia.Sparkplug
+{
+    public interface IMqttSparkplugClient
+    {
+        Dictionary<string, SparkplugNode> SparkplugNodes {get;set;}
+        void Disconnect(int rc);
+        string ClientId { get; }
+        void OnNodeCreated(SparkplugNode node);
+        void OnNodeDeath(SparkplugNode node);
+        void OnDeviceCreated(SparkplugNode node, SparkplugDevice device);
+
+    }
+}

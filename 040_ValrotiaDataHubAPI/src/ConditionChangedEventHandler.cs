@@ -1,0 +1,9 @@
+//////////////////////////////////////////////////////////////////////
+namespace Valrotia.DataHubAPI
+{
+  /// <summary>
+  /// Raised through IDataHubAlarmModel.ConditionChanged.
+  /// </summary>
+  public delegate void ConditionChangedEventHandler(object sender, ConditionChangedEventArgs e);
+  //////////////////////////////////////////////////////////////////////
+}

@@ -1,0 +1,16 @@
+//////////////////////////////////////////////////////////////////////
+namespace Valrotia.DataHubAPI
+{
+  //////////////////////////////////////////////////////////////////////
+  public enum DataHubConnectionType
+  {
+    None,
+    TCP,
+    WebSocket,
+    /// <summary>
+    /// Kept separate from WebSocket so a WASM client can take its own connection path.
+    /// </summary>
+    WasmWebSocket // for WASM client connecting through WebSocket
+  }
+  //////////////////////////////////////////////////////////////////////
+}

@@ -1,0 +1,49 @@
+namespace Valrotia.DataHub.Security
+{
+	using System;
+    using Plugin_AspHost;
+
+	/// <summary>
+	/// Request handler for the "/Session" URI prefix; its only action applies an optional session
+	/// timeout taken from the query string.
+	/// </summary>
+	public class SessionRequestThread : SecurityManagerRequestThreadBase
+	{
+		string m_SessionTimeout;
+
+		static SessionRequestThread()
+		{
+            MapMethodFieldInfo(typeof(Literals.UriMapping.Methods.Security.Session));
+		}
+
+		protected override string RootUriPrefix { get { return "/Session"; } }
+
+		protected override void ExtractCommonQueryParams(AspHostRequest request)
+        {
+            base.ExtractCommonQueryParams(request);
+            if (request.QueryParams.ContainsKey("timeout"))
+            {
+                this.m_SessionTimeout = request.QueryParams["timeout"];
+            }
+        }
+
+		void SetSessionProperties()
+		{
+			// A missing, empty or non-integer "timeout" leaves the session timeout unchanged, yet
+			// the reply is still "(success)".
+			if (!string.IsNullOrEmpty(m_SessionTimeout))
+			{
+				int timeout_int;
+				if (Int32.TryParse(m_SessionTimeout, out timeout_int))
+				{
+					m_Session.Timeout = timeout_int;
+				}
+			}
+
+            Send(HttpHead);
+            Send("(success)");
+		}
+
+	};
+
+}

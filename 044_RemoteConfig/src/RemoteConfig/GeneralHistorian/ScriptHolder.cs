@@ -1,0 +1,7 @@
+namespace RemoteConfig.GeneralHistorian {
+    /// <summary>
+    /// Exposed to scripts as the "app" variable.
+    /// </summary>
+    public class ScriptHolder {
+    }
+}

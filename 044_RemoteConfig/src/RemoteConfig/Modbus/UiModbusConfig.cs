@@ -1,0 +1,104 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Windows;
+using Valrotia.NancyApi.Model;
+
+namespace RemoteConfig.Modbus
+{
+    /// <summary>
+    /// View model for the Modbus settings page, with fixed pick lists for block and value types
+    /// plus the client and point currently selected.
+    /// </summary>
+    public class UiModbusConfig : UiFeatureConfig<ModbusSettings>, INotifyPropertyChanged
+    {
+        private ModbusClientSpec _selectedClient;
+        private ObservableCollection<IoBlockTypeDefinition> _ioBlockTypes;
+        private ObservableCollection<IoTypeDefinition> _ioTypes;
+        private ModbusPointOrRangeMap _selectedPoint;
+
+        public ModbusClientSpec SelectedClient
+        {
+            get => _selectedClient;
+            set
+            {
+                // Returning early on an equal value raises no PropertyChanged, so bindings do not
+                // refresh for a repeated assignment.
+                if (Equals(_selectedClient, value)) return;
+                _selectedClient = value;
+                OnPropertyChanged();
+            }
+        }
+        
+        public ObservableCollection<IoBlockTypeDefinition> IoBlockTypes
+        {
+            get => _ioBlockTypes;
+            set
+            {
+                if (Equals(_ioBlockTypes, value)) return;
+                _ioBlockTypes = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public ObservableCollection<IoTypeDefinition> IoTypes
+        {
+            get => _ioTypes;
+            set
+            {
+                if (Equals(_ioTypes, value)) return;
+                _ioTypes = value;
+                OnPropertyChanged();
+            }
+        }
+        public ModbusPointOrRangeMap SelectedPoint
+        {
+            get => _selectedPoint;
+            set
+            {
+                if (Equals(_selectedPoint, value)) return;
+                _selectedPoint = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public UiModbusConfig()
+        {
+            // The two flags are isInput then isDiscrete, so coils are discrete outputs and holding
+            // registers are non-discrete outputs.
+            IoBlockTypes = new ObservableCollection<IoBlockTypeDefinition>()
+            {
+                new IoBlockTypeDefinition(ModbusIoBlockType.DigitalOutput, "0: Digital Output (coil)", false, true),
+                new IoBlockTypeDefinition(ModbusIoBlockType.DigitalInput, "1: Digital Input (discrete)", true, true),
+                new IoBlockTypeDefinition(ModbusIoBlockType.AnalogInput, "3: Analog Input (input register)", true, false),
+                new IoBlockTypeDefinition(ModbusIoBlockType.AnalogOutput, "4: Analog Output (holding register)", false, false)
+            };
+            
+            // These are the value types offered for a point, listed signed first and then
+            // unsigned, then floating point.
+            IoTypes = new ObservableCollection<IoTypeDefinition>()
+            {
+                new IoTypeDefinition(ModbusPointType.Int8S, "8-bit Int"),
+                new IoTypeDefinition(ModbusPointType.Int16S, "16-bit Int"),
+                new IoTypeDefinition(ModbusPointType.Int32S, "32-bit Int"),
+                new IoTypeDefinition(ModbusPointType.Int64S, "64-bit Int"),
+                new IoTypeDefinition(ModbusPointType.Int8U, "8-bit UInt"),
+                new IoTypeDefinition(ModbusPointType.Int16U, "16-bit UInt"),
+                new IoTypeDefinition(ModbusPointType.Int32U, "32-bit UInt"),
+                new IoTypeDefinition(ModbusPointType.Int64U, "64-bit UInt"),
+                new IoTypeDefinition(ModbusPointType.Float32, "Float"),
+                new IoTypeDefinition(ModbusPointType.Float64, "Double"),
+            };
+        }
+
+        /// <summary>
+        /// Clearing the selections after the base reset keeps the client and point from still
+        /// pointing into the settings that were just reset.
+        /// </summary>
+        public override void Reset()
+        {
+            base.Reset();
+            SelectedClient = null;
+            SelectedPoint = null;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace RemoteConfig.OpcUa
+{
+    public enum UaLdsStatus
+    {
+        Success,
+        Failed,
+        Refreshing,
+    }
+}

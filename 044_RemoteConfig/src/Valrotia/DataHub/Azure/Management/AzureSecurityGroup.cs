@@ -1,0 +1,7 @@
+using Valrotia.NancyApi.Model;
+using Valrotia;
+using RemoteConfig.Extras;
+
+namespace Valrotia.DataHub.Azure.Management
+{
+}

@@ -1,0 +1,18 @@
+// C# SSharp Scripting API
+
+using System.Windows;
+
+using Valrotia;
+using Scripting.SSharp;
+using Scripting.SSharp.Runtime;
+
+namespace Valrotia
+{
+	public class LispString : Valrotia.DataHubAPI.LispString
+	{
+		/// <summary>
+		/// Passes the string straight to the base type.
+		/// </summary>
+		public LispString(string s) : base(s) { }
+	}
+}

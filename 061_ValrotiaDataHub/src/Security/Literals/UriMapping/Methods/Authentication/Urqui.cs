@@ -1,0 +1,6 @@
+namespace Valrotia.DataHub.Security.Literals.UriMapping.Methods.Authentication {
+    public static class Urqui {
+        public const string
+            Authenticate            = "authenticatewithurqui";
+    }
+}
