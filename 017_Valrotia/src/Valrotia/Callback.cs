@@ -1,5 +1,10 @@
 namespace Valrotia {
 	/// <summary>
+	/// Work handed to another thread; it returns its result, or null.
+	/// </summary>
+	public delegate object lambdaExpression();
+
+	/// <summary>
 	/// Contract the plugin uses to start and stop worker threads by class name.
 	/// </summary>
 	public interface DHMainCallbackInterface

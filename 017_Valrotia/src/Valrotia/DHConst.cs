@@ -17,7 +17,9 @@ namespace Valrotia {
 		DHF_OPC_SERVER = 0x0000010, //!< OPC subsystem Server operations
 		DHF_DDE_CLIENT = 0x0000020, //!< DDE subsystem Client operations
 		DHF_DDE_SERVER = 0x0000040, //!< DDE subsystem Server operations
-		DHF_GENERAL    = 0x0000080  //!< General operations
+		DHF_GENERAL    = 0x0000080, //!< General operations
+		General        = DHF_GENERAL,
+		Plugin         = 0x0000100  //!< Plugin operations
 	}
 
 	/// <remarks>
@@ -31,7 +33,11 @@ namespace Valrotia {
 		DHTL_ERROR     = 0x0000001, //!< Error condition
 		DHTL_WARNING   = 0x0000002, //!< Warning condition
 		DHTL_INFO      = 0x0000004, //!< Informational condition
-		DHTL_DEBUG     = 0x0000008  //!< Debugging condition
+		DHTL_DEBUG     = 0x0000008, //!< Debugging condition
+		Error          = DHTL_ERROR,
+		Warning        = DHTL_WARNING,
+		Info           = DHTL_INFO,
+		Debug          = DHTL_DEBUG
 	}
 
 	/// <remarks>
@@ -84,7 +90,11 @@ namespace Valrotia {
 		/// <summary>
 		/// 0xe is 2 | 4 | 8. NAME (1) is not included, so pass VQT | NAME to get all four.
 		/// </summary>
-		VQT = 0x000000e //!< A convenience mask for VALUE | QUALITY | TIMESTAMP
+		VQT = 0x000000e, //!< A convenience mask for VALUE | QUALITY | TIMESTAMP
+		Value = VALUE,
+		Quality = QUALITY,
+		Timestamp = TIMESTAMP,
+		SourceTime = 0x0000010 //!< The timestamp is the source's own time
 	} 
 
 	/// <remarks>
@@ -269,7 +279,11 @@ namespace Valrotia {
 		/// Status : local override active
 		LOCAL_OVERRIDE		= 0xD8,		
 		/// Status : uninitialized (overrides BAD flag)
-		INITIALIZING		= 0x20
+		INITIALIZING		= 0x20,
+		Bad					= BAD,
+		Uncertain			= UNCERTAIN,
+		Good				= GOOD,
+		NotConnected		= NOT_CONNECTED
 	}   
 
 	/// <remarks>
@@ -290,6 +304,21 @@ namespace Valrotia {
 		/// Forced write
 		FORCE_WRITE		= 0x00008000,
 		/// Forced insignificance
-		FORCE_INSIGNIFICANT = 0x00010000
+		FORCE_INSIGNIFICANT = 0x00010000,
+		/// Overwrite the current value
+		Overwrite		= FORCE_WRITE
+	}
+
+	/// <remarks>
+	/// What a thread's OnPointChange handler did with a point change
+	/// </remarks>
+	public enum PointChangeStatus
+	{
+		OK,
+		Ok = OK,
+		Success = OK,
+		Allow = OK,
+		Busy,
+		Blocked
 	}
 }

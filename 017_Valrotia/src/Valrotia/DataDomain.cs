@@ -20,27 +20,28 @@ namespace Valrotia
 
         public DataDomain(string name)
         {
+            m_name = name;
         }
 
         public String Name
-        {get { return null; } set { }}
+        {get { return m_name; } set { m_name = value; }}
         public int NPoints
-        {get { return 0; } set { }}
+        {get { return m_npoints; } set { m_npoints = value; }}
         public int NAssemblies
-        {get { return 0; } set { }}
+        {get { return m_nassemblies; } set { m_nassemblies = value; }}
         public int NAttributes
-        {get { return 0; } set { }}
+        {get { return m_nattributes; } set { m_nattributes = value; }}
         public int AutoCreated
-        {get { return 0; } set { }}
+        {get { return m_autocreated; } set { m_autocreated = value; }}
         public int NBridges
-        {get { return 0; } set { }}
+        {get { return m_nbridges; } set { m_nbridges = value; }}
 
         /// <summary>
         /// ICloneable returns object, so callers must cast the result to DataDomain.
         /// </summary>
         public object Clone()
         {
-            return null;
+            return MemberwiseClone();
         }
 
         /// <summary>
@@ -48,6 +49,12 @@ namespace Valrotia
         /// </summary>
         public void CopyFrom(DataDomain d)
         {
+            m_name = d.m_name;
+            m_npoints = d.m_npoints;
+            m_nassemblies = d.m_nassemblies;
+            m_nattributes = d.m_nattributes;
+            m_autocreated = d.m_autocreated;
+            m_nbridges = d.m_nbridges;
         }
    }
 }

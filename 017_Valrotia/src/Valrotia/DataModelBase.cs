@@ -8,22 +8,27 @@ namespace Valrotia
     {
         // model is similar to previous concept of a hierarchy - it is a library/database of 
         // point specifications obtained from an Omnibus server or from an XML file
-        Dictionary<string, DataDomain> m_domains;
+        Dictionary<string, DataDomain> m_domains = new Dictionary<string, DataDomain>();
+
+        public delegate void OnPointCreatedDelegate(DataPoint point);
+        public delegate void OnPointChangeDelegate(DataPoint point, PointVQT previous, ChangeFlags flags);
+        public delegate void OnDomainAddedDelegate(DataDomain domain);
+        public delegate void OnPointHierarchyChangedDelegate(DataPointBase point, DataPointBase oldparent);
 
         public event OnPointCreatedDelegate OnPointCreated
         {
-            add { }
-            remove { }
+            add { m_onPointCreated += value; }
+            remove { m_onPointCreated -= value; }
         }
         public event OnPointChangeDelegate OnPointChanged
         {
-            add { }
-            remove { }
+            add { m_onPointChanged += value; }
+            remove { m_onPointChanged -= value; }
         }
         public event OnDomainAddedDelegate OnDomainAdded
         {
-            add { }
-            remove { }
+            add { m_onDomainAdded += value; }
+            remove { m_onDomainAdded -= value; }
         }
         /// <summary>
         /// These backing delegates sit behind the public events, which use explicit add and remove
@@ -36,8 +41,8 @@ namespace Valrotia
 
         public event OnPointHierarchyChangedDelegate OnPointHierarchyChanged
         {
-            add { }
-            remove { }
+            add { m_onPointHierarchyChanged += value; }
+            remove { m_onPointHierarchyChanged -= value; }
         }
         protected DataModelBase()
         {
@@ -48,6 +53,16 @@ namespace Valrotia
         /// </summary>
         public void UpdateDomains(DataDomain[] domains)
         {
+            foreach (DataDomain domain in domains) {
+                DataDomain existing = LookupDomain(domain.Name);
+                if (existing != null) {
+                    existing.CopyFrom(domain);
+                }
+                else {
+                    m_domains.Add(domain.Name, (DataDomain)domain.Clone());
+                    m_onDomainAdded?.Invoke(m_domains[domain.Name]);
+                }
+            }
         }
 
         /// <summary>
@@ -55,7 +70,8 @@ namespace Valrotia
         /// </summary>
         public DataDomain LookupDomain(String name)
         {
-            return null;
+            DataDomain domain;
+            return m_domains.TryGetValue(name, out domain) ? domain : null;
         }
 
         /// <summary>
@@ -63,6 +79,7 @@ namespace Valrotia
         /// </summary>
         public void FireOnPointChange(DataPoint point, PointVQT previous, ChangeFlags flags)
         {
+            m_onPointChanged?.Invoke(point, previous, flags);
         }
 
         /// <summary>
@@ -70,10 +87,12 @@ namespace Valrotia
         /// </summary>
         public void FireOnHierarchyChange(DataPointBase point, DataPointBase oldparent)
         {
+            m_onPointHierarchyChanged?.Invoke(point, oldparent);
         }
 
         public void FireOnPointCreated(DataPoint point)
         {
+            m_onPointCreated?.Invoke(point);
         }
 
     }

@@ -20,48 +20,48 @@ namespace Valrotia
         private int m_naliases;
         public short CanonicalType
         {
-            get { return 0; }
-            set { }
+            get { return m_canonicaltype; }
+            set { m_canonicaltype = value; }
         }
         public short AccessRights
         {
-            get { return 0; }
-            set { }
+            get { return m_accessrights; }
+            set { m_accessrights = value; }
         }
         public ushort Propid
         {
-            get { return 0; }
-            set { }
+            get { return m_propid; }
+            set { m_propid = value; }
         }
         public int NRegistered
         {
-            get { return 0; }
-            set { }
+            get { return m_nregistered; }
+            set { m_nregistered = value; }
         }
         public int NPending
         {
-            get { return 0; }
-            set { }
+            get { return m_npending; }
+            set { m_npending = value; }
         }
         public int NProperties
         {
-            get { return 0; }
-            set { }
+            get { return m_nproperties; }
+            set { m_nproperties = value; }
         }
         public int NSubassemblies
         {
-            get { return 0; }
-            set { }
+            get { return m_nsubassemblies; }
+            set { m_nsubassemblies = value; }
         }
         public int NAttributes
         {
-            get { return 0; }
-            set { }
+            get { return m_nattributes; }
+            set { m_nattributes = value; }
         }
         public int NAliases
         {
-            get { return 0; }
-            set { }
+            get { return m_naliases; }
+            set { m_naliases = value; }
         }
         public DataPoint()
             : base()
@@ -78,6 +78,19 @@ namespace Valrotia
         /// </summary>
         public override void copy(DataPointBase basesrc)
         {
+            base.copy(basesrc);
+            DataPoint src = basesrc as DataPoint;
+            if (src != null) {
+                m_canonicaltype = src.m_canonicaltype;
+                m_accessrights = src.m_accessrights;
+                m_propid = src.m_propid;
+                m_nregistered = src.m_nregistered;
+                m_npending = src.m_npending;
+                m_nproperties = src.m_nproperties;
+                m_nsubassemblies = src.m_nsubassemblies;
+                m_nattributes = src.m_nattributes;
+                m_naliases = src.m_naliases;
+            }
         }
 
         /// <summary>
@@ -86,6 +99,19 @@ namespace Valrotia
         /// </summary>
         public override void clear()
         {
+            base.clear();
+            m_canonicaltype = m_accessrights = 0;
+            m_propid = 0;
+            m_nregistered = m_npending = m_nproperties = m_nsubassemblies = m_nattributes = m_naliases = 0;
+        }
+
+        /// <summary>
+        /// The point's full name; setting it names the point as Init does.
+        /// </summary>
+        public string PointName
+        {
+            get { return Name; }
+            set { Init(value); }
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -29,17 +30,19 @@ namespace Valrotia
         public DataModelBase m_Model;
         public Dictionary<string, DataPointBase> Children
         {
-            get { return null; }
-            private set { }
+            get { return m_children; }
+            private set { m_children = value; }
         }
         /// <summary>
         /// Keyed by string, so two children with the same key cannot both be held.
         /// </summary>
         Dictionary<string, DataPointBase> m_children;
+        public delegate void OnChangeDelegate(DataPointBase point, PointVQT previous, ChangeFlags flags);
+        public delegate void PointListenerStateDelegate(DataPointBase point, bool listening);
         public event OnChangeDelegate OnChanged
         {
-            add { }
-            remove { }
+            add { m_onChanged += value; }
+            remove { m_onChanged -= value; }
         }
         /// <summary>
         /// Backing delegate for OnChanged; the public event wraps it with explicit add and remove
@@ -48,8 +51,8 @@ namespace Valrotia
         OnChangeDelegate m_onChanged;
         public event PointListenerStateDelegate OnListenerStateChanged
         {
-            add { }
-            remove { }
+            add { m_onListenerStateChanged += value; }
+            remove { m_onListenerStateChanged -= value; }
         }
         /// <summary>
         /// Backing delegate for OnListenerStateChanged, wrapped the same way as m_onChanged.
@@ -70,14 +73,14 @@ namespace Valrotia
         DataDomain m_domain;
         public DataPointBase Parent
         {
-            get { return null; }
-            private set { }
+            get { return m_parent; }
+            private set { m_parent = value; }
         }
-        public bool IsAssembly { get { return true; } }
-        public bool IsAttribute { get { return true; } }
-        public bool IsProperty { get { return true; } }
-        public bool IsBranch { get { return true; } }
-        public bool IsValid { get { return true; } set { } }
+        public bool IsAssembly { get { return (m_flags & (int)PointFlags.DH_ITEM_ASSEMBLY) != 0; } }
+        public bool IsAttribute { get { return (m_flags & (int)PointFlags.DH_ITEM_ATTRIBUTE) != 0; } }
+        public bool IsProperty { get { return (m_flags & (int)PointFlags.DH_ITEM_PROPERTY) != 0; } }
+        public bool IsBranch { get { return m_children != null && m_children.Count > 0; } }
+        public bool IsValid { get { return m_IsValid; } set { m_IsValid = value; } }
         /// <summary>
         /// Lets subclasses such as DataPoint build an instance without a name and fill its fields
         /// later.
@@ -96,6 +99,14 @@ namespace Valrotia
         }
 		public void Init(string sname)
 		{
+            m_name = sname;
+            int colon = sname.IndexOf(':');
+            m_domainname = colon < 0 ? "" : sname.Substring(0, colon);
+            m_shortname = sname.Substring(colon + 1);
+            string[] elements = m_shortname.Split('.');
+            m_basename = elements[elements.Length - 1];
+            m_parentname = elements.Length > 1 ? elements[elements.Length - 2] : m_domainname;
+            m_IsValid = true;
 		}
 
         /// <summary>
@@ -104,12 +115,19 @@ namespace Valrotia
         /// </summary>
         public void RunOnChange(PointVQT previous, ChangeFlags flags)
         {
+            m_onChanged?.Invoke(this, previous, flags);
+            if (m_Model != null && this is DataPoint) {
+                m_Model.FireOnPointChange((DataPoint)this, previous, flags);
+            }
         }
 
 		public DataPointBase(string sname, PointType itype, string svalue, int iconf, 
 						PointQuality iquality, int isecurity, 
 						int ilocked, double timestamp, int flags)
 		{
+            Init(sname);
+            setValueFromString(svalue, itype);
+            setInfo(iconf, iquality, isecurity, ilocked, timestamp, flags);
 		}
 
         
@@ -118,6 +136,8 @@ namespace Valrotia
         /// </summary>
         public virtual void clear()
         {
+            m_value = null;
+            setInfo(0, PointQuality.BAD, 0, 0, 0, 0);
         }
 
         /// <summary>
@@ -125,16 +145,25 @@ namespace Valrotia
         /// </summary>
         public virtual void copy(DataPointBase src)
         {
+            m_value = src.m_value;
+            setInfo(src);
         }
 
         public void setInfo(int iconf, PointQuality iquality, 
                             int isecurity, int ilocked, 
                             double timestamp, int flags)
         {
+            m_confidence = iconf;
+            m_quality = iquality;
+            m_security = isecurity;
+            m_locked = ilocked;
+            m_timestamp = timestamp;
+            m_flags = flags;
         }
 
         public void setInfo(DataPointBase point)
         {
+            setInfo(point.m_confidence, point.m_quality, point.m_security, point.m_locked, point.m_timestamp, point.m_flags);
         }
 
         /// <summary>
@@ -143,196 +172,269 @@ namespace Valrotia
         /// </summary>
         public void Reparent(DataPointBase parent)
         {
+            DataPointBase oldparent = m_parent;
+            if (oldparent == parent) {
+                return;
+            }
+            if (oldparent != null) {
+                oldparent.RemoveChild(this);
+            }
+            m_parent = parent;
+            if (parent != null) {
+                parent.AddChild(this);
+            }
+            if (m_Model != null) {
+                m_Model.FireOnHierarchyChange(this, oldparent);
+            }
         }
 
         void AddChild(DataPointBase d)
         {
+            if (m_children == null) {
+                m_children = new Dictionary<string, DataPointBase>();
+            }
+            m_children[d.m_name] = d;
         }
 
         void RemoveChild(DataPointBase d)
         {
+            if (m_children != null) {
+                m_children.Remove(d.m_name);
+            }
         }
 
         public string getStringValue()
         {
-            return null;
+            return m_value == null ? "" : Convert.ToString(m_value, CultureInfo.InvariantCulture);
         }
         
         public double getDoubleValue()
         {
-            return 0;
+            double result;
+            if (m_value is string) {
+                return Double.TryParse((string)m_value, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : 0;
+            }
+            try { return Convert.ToDouble(m_value, CultureInfo.InvariantCulture); } catch { return 0; }
         }
 
         public int getIntValue()
         {
-            return 0;
+            try { return Convert.ToInt32(m_value is string ? getDoubleValue() : m_value, CultureInfo.InvariantCulture); } catch { return 0; }
         }
         
         /* return true if field typed from value */
         public bool setValueFromString(String value, PointType type)
         {
-            return true;
+            switch (type)
+            {
+                case PointType.INT32:
+                    int ivalue;
+                    if (!Int32.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out ivalue)) {
+                        return false;
+                    }
+                    m_value = ivalue;
+                    return true;
+                case PointType.REAL:
+                    double dvalue;
+                    if (!Double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out dvalue)) {
+                        return false;
+                    }
+                    m_value = dvalue;
+                    return true;
+                case PointType.STRING:
+                    m_value = value;
+                    return true;
+            }
+            return false;
         }
 
         public void setValueFromString(String value)
         {
+            if (!setValueFromString(value, PointType.INT32) && !setValueFromString(value, PointType.REAL)) {
+                setValueFromString(value, PointType.STRING);
+            }
         }
 
         // convert unix time (secs since 1/1/1970) to windows time (secs since 1/1/1900)
         public static double UnixTimeToWindowsTime(double secs)
         {
-            return 0;
+            return secs / SECS_PER_DAY + DAYS_TO_UNIX_TIME;
         }
 
         // convert unix time to windows double date
         public static double UnixTimeToWindowsTime(int secs, int nsecs)
         {
-            return 0;
+            return UnixTimeToWindowsTime(secs + nsecs / 1e9);
         }
 
         // convert windows time to unix time
         public static double WindowsTimeToUnixTime(double wdate)
         {
-            return 0;
+            return (wdate - DAYS_TO_UNIX_TIME) * SECS_PER_DAY;
         }
 
         // convert windows time to unix time (from 2 fields)
         public static int WindowsTimeToUnixTime(int[] secs_nsecs, double wdate)
         {
-            return 0;
+            double unix = WindowsTimeToUnixTime(wdate);
+            secs_nsecs[0] = (int)Math.Floor(unix);
+            secs_nsecs[1] = (int)Math.Round((unix - secs_nsecs[0]) * 1e9);
+            return secs_nsecs[0];
         }
 
         // set point timestamp from windows double date
         public void setTimeStamp(double windowstime)
         {
+            m_timestamp = windowstime;
         }
 
         // set timestamp from windows date time
         public void setTimeStamp(DateTime datetime)
         {
+            m_timestamp = datetime.ToUniversalTime().ToOADate();
         }
 
         public void setTimeStamp()
         {
+            setTimeStamp(DateTime.UtcNow);
         }
 
         public String getQualityString()
         {
-            return null;
+            switch (m_quality)
+            {
+                case PointQuality.GOOD: return "Good";
+                case PointQuality.BAD: return "Bad";
+                case PointQuality.UNCERTAIN: return "Uncertain";
+                case PointQuality.CONFIG_ERROR: return "Config Error";
+                case PointQuality.NOT_CONNECTED: return "Not Connected";
+                case PointQuality.DEVICE_FAILURE: return "Device Failure";
+                case PointQuality.SENSOR_FAILURE: return "Sensor Failure";
+                case PointQuality.LAST_KNOWN: return "Last Known";
+                case PointQuality.COMM_FAILURE: return "Comm Failure";
+                case PointQuality.OUT_OF_SERVICE: return "Out Of Service";
+                case PointQuality.LAST_USABLE: return "Last Usable";
+                case PointQuality.SENSOR_CAL: return "Sensor Cal";
+                case PointQuality.EGU_EXCEEDED: return "EGU Exceeded";
+                case PointQuality.SUB_NORMAL: return "Sub Normal";
+                case PointQuality.LOCAL_OVERRIDE: return "Local Override";
+                case PointQuality.INITIALIZING: return "Initializing";
+            }
+            return "0x" + ((int)m_quality).ToString("X2");
         }
 
         public String getDateString()
         {
-            return null;
+            return DateTime.FromOADate(m_timestamp).ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
         }
 
         // given a qualified name, return the unqualified one
         public static String unqualifyName(String pointname)
         {
-            return null;
+            return pointname.Substring(pointname.IndexOf(':') + 1);
         }
 
         // qualify a name by a domain
         public static String qualifyName(String domainname, String pointname)
         {
-            return null;
+            return pointname.IndexOf(':') >= 0 ? pointname : domainname + ":" + pointname;
         }
 
         public string Name
         {
-            get { return null; }
-            private set { }
+            get { return m_name; }
+            private set { Init(value); }
         }
 
         public string ParentName
         {
-            get { return null; } set { }
+            get { return m_parentname; } set { m_parentname = value; }
         }
 
         public string BaseName
         {
-            get { return null; }
-            private set { }
+            get { return m_basename; }
+            private set { m_basename = value; }
         }
         
         public int Confidence
         {
-            get { return 0; }
-            set { }
+            get { return m_confidence; }
+            set { m_confidence = value; }
         }
 
         public PointQuality Quality
         {
-            get { return default(PointQuality); }
-            set { }
+            get { return m_quality; }
+            set { m_quality = value; }
         }
 
         public int Locked
         {
-            get { return 0; }
-            set { }
+            get { return m_locked; }
+            set { m_locked = value; }
         }
 
         public int Security
         {
-            get { return 0; }
-            set { }
+            get { return m_security; }
+            set { m_security = value; }
         }
 
         public double Timestamp
         {
-            get { return 0; }
-            set { }
+            get { return m_timestamp; }
+            set { m_timestamp = value; }
         }
 
         public int Flags
         {
-            get { return 0; }
-            set { }
+            get { return m_flags; }
+            set { m_flags = value; }
         }
 
         public object Value
         {
-            get { return null; }
-            set { }
+            get { return m_value; }
+            set { m_value = value; }
         }
 
         public int IntVal
         {
-            get { return 0; }
+            get { return getIntValue(); }
         }
 
         public double DblVal
         {
-            get { return 0; }
+            get { return getDoubleValue(); }
         }
 
         public string StrVal
         {
-            get { return null; }
+            get { return getStringValue(); }
         }
 
         public String DomainName
         {
-            get { return null; }
-            set { }
+            get { return m_domainname; }
+            set { m_domainname = value; }
         }
 
         public DataDomain Domain
         {
-            get { return default(DataDomain); }
-            set { }
+            get { return m_domain; }
+            set { m_domain = value; }
         }
 
         public string FullName
         {
-            get { return null; }
+            get { return m_name; }
         }
 
         public string ShortName
         {
-            get { return null; }
-            set { }
+            get { return m_shortname; }
+            set { m_shortname = value; }
         }
     }
 }

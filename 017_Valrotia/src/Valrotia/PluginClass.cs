@@ -11,8 +11,6 @@ using System.Data;
 using System.Runtime.Hosting;
 using System.Runtime.Remoting.Lifetime;
 using Microsoft.Win32;
-using Common;
-using Valrotia.Database;
 
 namespace Valrotia
 {
@@ -26,11 +24,15 @@ namespace Valrotia
             }
         }
 
+        /// <summary>
+        /// The installation folder, with a trailing separator: the parent of the folder holding
+        /// the plugin's assembly, as for ThreadClass.m_InstallDir.
+        /// </summary>
         public string m_InstallDir
         {
             get
             {
-                return "Valrotia\\DataHub";
+                return Directory.GetParent(Path.GetDirectoryName(this.GetType().Assembly.Location)).FullName + Path.DirectorySeparatorChar;
             }
         }
 
@@ -63,8 +65,12 @@ namespace Valrotia
             this.m_IsService = true;
             this.m_InvokeDone = false;
             this.m_InvokeTimeout = default(TimeSpan);
-            this.m_InvokeForm = null;
+            // The form is made here, on the thread that becomes the main thread, so that its
+            // handle and BeginInvoke target that thread and not a worker.
+            this.m_InvokeForm = new InvisibleForm();
+            this.m_InvokeForm.CreateControl();
             PluginClass.m_MainThreadId = Thread.CurrentThread.ManagedThreadId;
+            PluginClass.m_MainThread = this;
         }
 
         public string HKCURegistryKey
@@ -159,14 +165,16 @@ namespace Valrotia
                     Control parentControl = Control.FromHandle(parentHWND);
                     this.m_ParentWindow.AssignHandle(parentHWND, parentControl);
                 }
-                Form form = this.OnInitConfig();
+                Control form = this.OnInitConfig();
                 if (form == null) {
                     this.m_HaveConfig = false;
                     return IntPtr.Zero;
                 }
 
                 form.Visible = false;
-                this.SetWindowIcon(form);
+                if (form is Form) {
+                    this.SetWindowIcon((Form)form);
+                }
                 // Reading Handle forces the native window to be created before the handle is
                 // passed to the host.
                 IntPtr handle = form.Handle;
@@ -203,12 +211,7 @@ namespace Valrotia
                         return true;
                     }
 
-                    // The invisible form is created lazily on first use from a worker thread.
                     // BeginInvoke sends work to the thread that owns this form's handle.
-                    if (this.m_InvokeForm == null) {
-                        this.m_InvokeForm = new InvisibleForm();
-                    }
-
                     EventHandler invoker = new EventHandler(this.InvokeCallback);
                     IAsyncResult asyncResult = this.m_InvokeForm.BeginInvoke(invoker, new object[] {
                         d,
@@ -256,10 +259,6 @@ namespace Valrotia
                     if (PluginClass.m_MainThreadId == Thread.CurrentThread.ManagedThreadId) {
                         result = d();
                         return result;
-                    }
-
-                    if (this.m_InvokeForm == null) {
-                        this.m_InvokeForm = new InvisibleForm();
                     }
 
                     int timeoutMs = 120000;
@@ -313,7 +312,7 @@ namespace Valrotia
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public virtual Form OnInitConfig()
+        public virtual Control OnInitConfig()
         {
             return null;
         }
@@ -329,36 +328,30 @@ namespace Valrotia
         }
 
         /// <summary>
-        /// classname must be resolvable by Type.GetType, and the type needs a constructor taking
-        /// one argument. A missing type, a missing constructor or a failed cast to ThreadClass all
-        /// end in a caught exception and a null return.
+        /// The host makes the thread: it creates the named ThreadClass, hands it its callbacks and
+        /// arg, and starts its Run on a thread of its own. A failure answers null.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public ThreadClass InstantiateThread(string classname, object arg)
         {
             try
             {
-                // throwOnError is true, so an unknown name throws and lands in the catch instead
-                // of returning null.
-                Type type = Type.GetType(classname, true);
-                if (type == null) {
-                    return null;
+                ThreadClass thread = (ThreadClass)this.RunInMainlineSync(() => this.m_Callback.InstantiateThread(classname, arg));
+                if (thread != null) {
+                    thread.PluginClassInstance = this;
                 }
-
-                Object instance = Activator.CreateInstance(type, new object[] {
-                    arg
-                });
-                if (instance == null) {
-                    return null;
-                }
-
-                ThreadClass thread = (ThreadClass)(instance);
                 return thread;
             }
             catch (Exception)
             {
             }
             return null;
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public ThreadClass InstantiateThread(Type type, object arg)
+        {
+            return this.InstantiateThread(type.FullName, arg);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -544,7 +537,7 @@ namespace Valrotia
             {
                 SQLiteDatabaseBase result = null;
                 if (!this.RunInMainlineAsync(() => {
-                    result = this.m_Callback.OpenSettingsDatabase(this.m_PluginName);
+                    result = this.m_Callback.OpenSettingsDatabase();
                     return null;
                 })) {
                     return null;
@@ -640,7 +633,7 @@ namespace Valrotia
             try
             {
                 if (!this.RunInMainlineAsync(() => {
-                    this.m_Callback.AddDataHubCommand(this, name, minargs, maxargs, description, auth_flags);
+                    this.m_Callback.AddDataHubCommand(name, minargs, maxargs, description, auth_flags);
                     return null;
                 })) {
                     return;
@@ -775,7 +768,20 @@ namespace Valrotia
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public string Translate(string english)
         {
-            return english;
+            string translated = null;
+            if (this.m_Callback != null) {
+                this.RunInMainlineAsync(() => {
+                    translated = this.m_Callback.I18NLookup(this.m_TranslationDomain, english);
+                    return null;
+                });
+            }
+            return translated ?? english;
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public string _(string english)
+        {
+            return this.Translate(english);
         }
 
         /// <summary>
@@ -921,6 +927,11 @@ namespace Valrotia
 
         public static int m_MainThreadId;
 
+        /// <summary>
+        /// The plugin most recently constructed, which owns the main thread.
+        /// </summary>
+        public static PluginClass m_MainThread;
+
         public static string STATUS_DOMAIN;
 
         public static string BRANCH_MAINSTATUS;
@@ -936,6 +947,65 @@ namespace Valrotia
         public static string POINT_CANBESERVER;
 
         public static string POINT_CANBECLIENT;
+
+        /// <summary>
+        /// The codes, separators and texts of command replies and log lines.
+        /// </summary>
+        public static class Constants
+        {
+            public const int PluginLogFacility = (int)LogFacility.Plugin;
+            public const int LogSeverityError = (int)LogLevel.DHTL_ERROR;
+            public const int LogSeverityInfo = (int)LogLevel.DHTL_INFO;
+            public const string TimeoutMessagePrefix = "Main thread did not answer within ";
+            public const string TimeoutMessageSuffix = " ms";
+            public const string ReadConfigErrorPrefix = "Cannot read configuration file ";
+            public const string WriteConfigErrorPrefix = "Cannot write configuration file ";
+            public const string ConfigErrorSeparator = ": ";
+            /// <summary>
+            /// A name holding this is a full path, not one under the installation folder.
+            /// </summary>
+            public const string PathMarker = ":";
+            public const string ArgumentDelimiter = "\"";
+            public const string ResponseTerminator = "";
+            public const string ReasonPrefix = ": ";
+            public const int SuccessCode = 0;
+            public const string SuccessText = "Success";
+            public const string UnknownErrorText = "Unknown error";
+            public const int ErrorCode1 = 1;
+            public const string ErrorText1 = "Error 1";
+            public const int ErrorCode2 = 2;
+            public const string ErrorText2 = "Error 2";
+            public const int ErrorCode3 = 3;
+            public const string ErrorText3 = "Error 3";
+            public const int ErrorCode4 = 4;
+            public const string ErrorText4 = "Error 4";
+            public const int ErrorCode5 = 5;
+            public const string ErrorText5 = "Error 5";
+            public const int ErrorCode6 = 6;
+            public const string ErrorText6 = "Error 6";
+            public const int ErrorCode7 = 7;
+            public const string ErrorText7 = "Error 7";
+            public const int ErrorCode8 = 8;
+            public const string ErrorText8 = "Error 8";
+            public const int ErrorCode9 = 9;
+            public const string ErrorText9 = "Error 9";
+            public const int ErrorCode10 = 10;
+            public const string ErrorText10 = "Error 10";
+            public const int ErrorCode11 = 11;
+            public const string ErrorText11 = "Error 11";
+            public const int ErrorCode12 = 12;
+            public const string ErrorText12 = "Error 12";
+            public const int ErrorCode13 = 13;
+            public const string ErrorText13 = "Error 13";
+            public const int ErrorCode14 = 14;
+            public const string ErrorText14 = "Error 14";
+            public const int ErrorCode15 = 15;
+            public const string ErrorText15 = "Error 15";
+            public const int ErrorCode16 = 16;
+            public const string ErrorText16 = "Error 16";
+            public const int ErrorCode17 = 17;
+            public const string ErrorText17 = "Command not handled by this plugin";
+        }
 
         /// <summary>
         /// m_MainThreadId starts at 0 until the first instance is constructed. The point and branch

@@ -64,6 +64,19 @@ namespace Valrotia
             }
         }
 
+        /// <summary>
+        /// As LookupOrCreate(name); a given referencePoints map also records the point under its
+        /// name.
+        /// </summary>
+        public T LookupOrCreate(string name, Dictionary<string, DataPoint> referencePoints)
+        {
+            T dp = LookupOrCreate(name);
+            if (referencePoints != null) {
+                referencePoints[name] = dp;
+            }
+            return dp;
+        }
+
         public Dictionary<string, T>.ValueCollection GetPoints()
         {
             return points.Values;

@@ -13,30 +13,49 @@ namespace Valrotia
         PointQuality m_quality;
         double m_timestamp;
         PointVQTFlags m_flags;
+        public PointVQT()
+        {
+        }
+
         public PointVQT(string name, object value, PointQuality quality, double timestamp, PointVQTFlags flags)
         {
+            m_name = name;
+            m_value = value;
+            m_quality = quality;
+            m_timestamp = timestamp;
+            m_flags = flags;
         }
 
         /// <summary>
         /// Same as the five-argument constructor, but takes no flags.
         /// </summary>
         public PointVQT(string name, object value, PointQuality quality, double timestamp)
+            : this(name, value, quality, timestamp, default(PointVQTFlags))
         {
         }
 
         public string Name
-        {get { return null; } set { }}
+        {get { return m_name; } set { m_name = value; }}
 
         public object Value
-        {get { return null; } set { }}
+        {get { return m_value; } set { m_value = value; }}
 
         public PointQuality Quality
-        {get { return default(PointQuality); } set { }}
+        {get { return m_quality; } set { m_quality = value; }}
 
         public double Timestamp
-        {get { return 0; } set { }}
+        {get { return m_timestamp; } set { m_timestamp = value; }}
+
+        public string PointName
+        {get { return m_name; } set { m_name = value; }}
+
+        public object PointValue
+        {get { return m_value; } set { m_value = value; }}
+
+        public PointQuality PointQuality
+        {get { return m_quality; } set { m_quality = value; }}
 
         public PointVQTFlags Flags
-        {get { return default(PointVQTFlags); } set { }}
+        {get { return m_flags; } set { m_flags = value; }}
     }
 }

@@ -23,6 +23,8 @@ namespace Valrotia
 
         #region IsTerminating event
 
+        public delegate void IsTerminatingDelegate(ThreadClass sender);
+
         public event IsTerminatingDelegate IsTerminating;
 
         #endregion
@@ -121,18 +123,7 @@ namespace Valrotia
 
         #region Allow the host to (implicilty) set the plugin's arguent, as an object.
 
-        public object Argument
-        {
-            get
-            {
-                // Throws if PluginClassInstance has not been set.
-                return PluginClassInstance.Argument;
-            }
-            set
-            {
-                PluginClassInstance.Argument = value;
-            }
-        }
+        public object Argument { get; set; }
 
         #endregion
 
@@ -361,6 +352,11 @@ namespace Valrotia
         /// Queues the delegate for the hosting thread and returns at once; its return value is
         /// discarded and any exception surfaces on the hosting thread during the drain.
         /// </summary>
+        public bool RunInThreadAsync(Action d)
+        {
+            return RunInThreadAsync(() => { d(); return null; });
+        }
+
         public bool RunInThreadAsync(lambdaExpression d)
         {
             if (m_callbacks == null)
@@ -397,9 +393,55 @@ namespace Valrotia
             //This event handler should be overridden 
         }
 
+        public virtual PointChangeStatus OnPointChange(Valrotia.DataPoint point, PointVQT previous, ChangeFlags flags)
+        {
+            //This event handler should be overridden 
+            return PointChangeStatus.OK;
+        }
+
+        /// <summary>
+        /// Called on the hosting thread for each point change the host delivers: the thread's own
+        /// point object takes the new value, quality and time, then the handlers and the point's
+        /// OnChanged listeners see it with the previous state.
+        /// </summary>
+        public PointChangeStatus DispatchPointChange(PointVQT vqt, ChangeFlags flags)
+        {
+            DataPoint point = LookupOrCreatePoint(vqt.Name);
+            if (point == null)
+                return PointChangeStatus.OK;
+            PointVQT previous = new PointVQT(point.Name, point.Value, point.Quality, point.Timestamp);
+            point.Value = vqt.Value;
+            point.Quality = vqt.Quality;
+            point.Timestamp = vqt.Timestamp;
+            OnPointChange(point, flags);
+            PointChangeStatus status = OnPointChange(point, previous, flags);
+            point.RunOnChange(previous, flags);
+            return status;
+        }
+
+        /// <summary>
+        /// The thread's own object for a point, made on first use. The base class keeps none, so
+        /// each call makes a new one; threads with a point cache override both lookups.
+        /// </summary>
+        public virtual DataPoint LookupOrCreatePoint(string name, Dictionary<string, DataPoint> referencePoints = null)
+        {
+            return new DataPoint(name);
+        }
+
+        public virtual DataPoint LookupExistingPoint(string name)
+        {
+            return null;
+        }
+
         public virtual void OnCommand()
         {
             //This event handler should be overridden 
+        }
+
+        public virtual string OnCommand(string[] args)
+        {
+            //This event handler should be overridden 
+            return null;
         }
 
         public virtual void OnHierarchyChange(string pointName)
@@ -428,6 +470,24 @@ namespace Valrotia
         public virtual void OnTerminate()
         {
             //This event handler should be overridden 
+        }
+
+        /// <summary>
+        /// Called on the hosting thread when the host stops it: the thread cleans up, then its
+        /// IsTerminating listeners hear of it.
+        /// </summary>
+        public void DispatchTerminate()
+        {
+            OnTerminate();
+            IsTerminating?.Invoke(this);
+        }
+
+        /// <summary>
+        /// Asks the host to stop this thread.
+        /// </summary>
+        public void abortThread()
+        {
+            SelfTerminate();
         }
 
         #endregion
@@ -976,8 +1036,8 @@ namespace Valrotia
             // Reads one named point without caching and takes the first result; the method always
             // returns true.
             DataPoint point = ReadPoints(new string[] { name }, false)[0];
-            value = point.PointValue.GetAsInt64();
-            quality = point.PointQuality;
+            value = point.getIntValue();
+            quality = point.Quality;
             return true;
         }
 
@@ -991,8 +1051,8 @@ namespace Valrotia
         {
             string name = basename + "." + pointname;
             DataPoint point = ReadPoints(new string[] { name }, false)[0];
-            value = point.PointValue.GetAsReal64();
-            quality = point.PointQuality;
+            value = point.getDoubleValue();
+            quality = point.Quality;
             return true;
         }
 
@@ -1006,8 +1066,8 @@ namespace Valrotia
         {
             string name = basename + "." + pointname;
             DataPoint point = ReadPoints(new string[] { name }, false)[0];
-            value = point.PointValue.GetAsString();
-            quality = point.PointQuality;
+            value = point.getStringValue();
+            quality = point.Quality;
             return true;
         }
 

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using Plugin;
 
 namespace Plugin_Fieldgate
 {

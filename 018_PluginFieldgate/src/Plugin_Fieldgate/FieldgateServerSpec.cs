@@ -18,10 +18,10 @@ namespace Plugin_Fieldgate
 
         /// <summary>
         /// DataSet, Devices and LastReadSucceeded are runtime state, skipped by XML serialization
-        /// and by CopyFrom, so a copied spec starts with them null or false.
+        /// and by CopyFrom, so a copied spec starts with no data set, no devices and false.
         /// </summary>
         private FieldgateData _dataSet;
-        private Dictionary<string, FieldgateDevice> _devices;
+        private Dictionary<string, FieldgateDevice> _devices = new Dictionary<string, FieldgateDevice>();
         private bool _lastReadSucceeded;
 
         /// <summary>
@@ -139,8 +139,7 @@ namespace Plugin_Fieldgate
         /// </summary>
         public FieldgateServerSpec(FieldgateServerSpec orig)
         {
-            // The runtime fields stay unset after copying, so a copy cannot be polled until
-            // DataSet and Devices are assigned.
+            // The runtime fields are not copied: a copy starts with no data set and no devices.
             CopyFrom(orig);
         }
 

@@ -3,8 +3,6 @@
 using System.Windows;
 
 using Valrotia;
-using Scripting.SSharp;
-using Scripting.SSharp.Runtime;
 
 namespace Valrotia
 {

@@ -52,7 +52,8 @@ namespace Valrotia
         [MethodImpl(MethodImplOptions.NoInlining)]
         public Evidence Load(string assemblyname)
         {
-            return null;
+            this.loadedAssembly = System.Reflection.Assembly.Load(assemblyname);
+            return this.loadedAssembly.Evidence;
         }
         /// <summary>
         /// Handler signature matches System.Threading.ThreadExceptionEventHandler, so it can be
@@ -61,6 +62,7 @@ namespace Valrotia
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnThreadException(object sender, ThreadExceptionEventArgs e)
         {
+            this.pluginInstance?.DataHubLog(LogFacility.DHF_GENERAL, LogLevel.DHTL_ERROR, e.Exception.ToString());
         }
         /// <summary>
         /// Handler signature matches UnhandledExceptionEventHandler, so it can be attached to
@@ -69,20 +71,45 @@ namespace Valrotia
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnUnhandledException(object sender, UnhandledExceptionEventArgs e)
         {
+            this.pluginInstance?.DataHubLog(LogFacility.DHF_GENERAL, LogLevel.DHTL_ERROR, e.ExceptionObject.ToString());
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public PluginClass Instantiate(string classname)
         {
-            return null;
+            this.pluginInstance = (PluginClass)Activator.CreateInstance(this.FindType(classname));
+            return this.pluginInstance;
         }
+        /// <summary>
+        /// The thread class needs a public constructor without arguments; its argument is set
+        /// afterwards through ThreadClass.Argument.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public ThreadClass InstantiateThread(string typename)
         {
-            return null;
+            this.threadInstance = (ThreadClass)Activator.CreateInstance(this.FindType(typename));
+            return this.threadInstance;
+        }
+        /// <summary>
+        /// Looks in the loaded plugin assembly first, then in every assembly of this domain. An
+        /// unknown name throws TypeLoadException.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private Type FindType(string typename)
+        {
+            Type type = this.loadedAssembly?.GetType(typename) ?? Type.GetType(typename);
+            foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies()) {
+                type = type ?? assembly.GetType(typename);
+            }
+            if (type == null) {
+                throw new TypeLoadException(typename);
+            }
+            return type;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public AppDomainProxy()
         {
+            AppDomain.CurrentDomain.UnhandledException += this.OnUnhandledException;
+            System.Windows.Forms.Application.ThreadException += this.OnThreadException;
         }
     }
     public static class Extensions
@@ -119,30 +146,33 @@ namespace Valrotia
         public string Category
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return null; }
+            get { return categoryName; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { categoryName = value; }
         }
 
         public string Permission
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return null; }
+            get { return permissionName; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { permissionName = value; }
         }
 
         public object Value
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return null; }
+            get { return permissionValue; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set {}
+            set { permissionValue = value; }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SQLiteEffectivePermission(string category, string permission, object value)
         {
+            categoryName = category;
+            permissionName = permission;
+            permissionValue = value;
         }
     }
     /// <summary>
@@ -158,15 +188,29 @@ namespace Valrotia
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SQLiteEffectivePermission LookupPermission(string category, string permission)
         {
-            return null;
+            return EffectivePermissions.Find(p => p.Category == category && p.Permission == permission);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPermission(string category, string permission, object value)
         {
+            EffectivePermissions.Add(new SQLiteEffectivePermission(category, permission, value));
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SQLitePermissionSet()
         {
+            EffectivePermissions = new List<SQLiteEffectivePermission>();
+        }
+        /// <summary>
+        /// Copies the host's permission set, so the caller gets its own list.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public SQLitePermissionSet(SQLitePermissionSet source)
+            : this()
+        {
+            if (source != null) {
+                EffectivePermissions.AddRange(source.EffectivePermissions);
+                PermissionFlags = source.PermissionFlags;
+            }
         }
     }
     public class SQLiteTableColumn
@@ -221,12 +265,12 @@ namespace Valrotia
         [MethodImpl(MethodImplOptions.NoInlining)]
         public object GetRowCol(int row, int col)
         {
-            return null;
+            return Rows[row][col];
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public object GetRowCol(int row, string col)
         {
-            return null;
+            return Rows[row][Array.IndexOf(ColumnNames, col)];
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SQLiteResultSet()
@@ -266,27 +310,210 @@ namespace Valrotia
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataPoint RegisterPoint(string name)
         {
-            return null;
+            return this.RegisterPoint(name, (PointRegister)0);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataPoint RegisterPoint(string domain, string name, PointRegister flags)
         {
-            return null;
+            return this.RegisterPoint(DataPointBase.qualifyName(domain, name), flags);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataPoint RegisterPoint(string domain, string name)
         {
-            return null;
+            return this.RegisterPoint(domain, name, (PointRegister)0);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataPoint UnregisterPoint(string name)
         {
-            return null;
+            return this.RegisterPoint(name, PointRegister.UNREGISTER);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DataPoint UnregisterPoint(string domain, string name)
         {
-            return null;
+            return this.UnregisterPoint(DataPointBase.qualifyName(domain, name));
+        }
+        /// <summary>
+        /// Registers each name in turn; the result has one point per name, in the same order.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual DataPoint[] RegisterPoints(string[] names, PointRegister flags)
+        {
+            return Array.ConvertAll(names, name => this.RegisterPoint(name, flags));
+        }
+        /// <summary>
+        /// Reads the point's current value, quality and time from the host; null when the host
+        /// has no such point.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DataPoint LookupPoint(string name)
+        {
+            return this.ReadPoint(name, null);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DataPoint[] ReadPoints(string[] names, bool toCache)
+        {
+            return this.ReadPoints(Array.ConvertAll(names, name => new DataPoint(name)));
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool WritePoint(string pointname, object value, PointQuality quality, double timestamp)
+        {
+            return this.WritePoint(pointname, value, quality, timestamp, PointVQTFlags.VQT, (PointWrite)0, false);
+        }
+        /// <summary>
+        /// Writes the value with good quality, stamped now.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool WritePoint(string pointname, object value)
+        {
+            return this.WritePoint(pointname, value, PointQuality.GOOD, DateTime.UtcNow.ToOADate());
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool WritePoints(PointVQT[] vqt, PointWrite writeflags)
+        {
+            return this.WritePoints(vqt, writeflags, false);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool WritePoints(PointVQT[] vqt)
+        {
+            return this.WritePoints(vqt, (PointWrite)0);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DataPoint CreateDataPoint(string name)
+        {
+            return new DataPoint(name);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DataDomain CreateDataDomain()
+        {
+            return new DataDomain();
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DataPoint[] CreateDataPointArray(int count)
+        {
+            return new DataPoint[count];
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DataDomain[] CreateDataDomainArray(int count)
+        {
+            return new DataDomain[count];
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool DataHubLog(LogFacility facility, LogLevel severity, string message)
+        {
+            return this.DataHubLog((int)facility, (int)severity, message);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool DataHubLog(string message)
+        {
+            return this.DataHubLog(LogFacility.DHF_GENERAL, LogLevel.DHTL_INFO, message);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool RegisterDomain(string domain, DomainRegister flags)
+        {
+            return this.RegisterDomain(domain, flags, false);
+        }
+        /// <summary>
+        /// Reports every point of the domain, now and as they come.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool RegisterDomain(string domain)
+        {
+            return this.RegisterDomain(domain, DomainRegister.ALL | DomainRegister.FUTURE);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public bool CreatePoint(string fullname)
+        {
+            return this.CreatePoint(fullname, false);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string DataHubCommand(string message)
+        {
+            return this.DataHubCommand(message, true);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string GammaEval(string command)
+        {
+            return this.GammaEval(command, GammaVerbosity.SILENT);
+        }
+        /// <summary>
+        /// Fetches the domains that match the pattern and brings the model's domain table up to
+        /// date with them.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public DataDomain[] RefreshDomainInfo(string pattern, DataModelBase model)
+        {
+            DataDomain[] domains = this.GetDomains(pattern);
+            if (domains != null && model != null) {
+                model.UpdateDomains(domains);
+            }
+            return domains;
+        }
+        /// <summary>
+        /// The historian queries go to the host's HistoryQuery as a query kind followed by its
+        /// arguments, times in UNIX seconds.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public HistoryBuffer HistorianQueryRaw(string pointname, DateTime starttime, double duration_secs, bool outerbounds)
+        {
+            return this.HistorianQueryRaw(pointname, DataPointBase.WindowsTimeToUnixTime(starttime.ToUniversalTime().ToOADate()), duration_secs, outerbounds);
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public HistoryBuffer HistorianQueryRaw(string pointname, double starttime, double duration_secs, bool outerbounds)
+        {
+            return this.HistoryQuery(5, new string[] { "Raw", pointname, R(starttime), R(duration_secs), outerbounds ? "1" : "0" });
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public HistoryBuffer HistorianQueryStatistic(string statname, string pointname, double starttime, double duration_secs, double calculationPeriod)
+        {
+            return this.HistoryQuery(6, new string[] { "Statistic", statname, pointname, R(starttime), R(duration_secs), R(calculationPeriod) });
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public HistoryBuffer HistorianQueryInterpolated(string pointname, double starttime, double duration_secs, double calculationPeriod)
+        {
+            return this.HistoryQuery(5, new string[] { "Interpolated", pointname, R(starttime), R(duration_secs), R(calculationPeriod) });
+        }
+        private static string R(double d)
+        {
+            return d.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+        }
+        /// <summary>
+        /// Sets the quality of every point in the domain; the host's bridge does the work.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void ResetAllQualities(string domain, PointQuality quality, bool isSlave, bool force)
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public string Translate(string english)
+        {
+            return this.I18NLookup(null, english) ?? english;
+        }
+        public string HKCURegistryKey
+        {
+            get { return "Software\\Valrotia\\DataHub"; }
+        }
+        public string HKLMRegistryKey
+        {
+            get { return "Software\\Valrotia\\DataHub"; }
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual int GetPointQueueDepth()
+        {
+            return 0;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void SetPointQueueDepth(int depth)
+        {
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual int GetPointQueueCount()
+        {
+            return 0;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual int GetPointPendingCount()
+        {
+            return 0;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual DataPoint ReadPoint(string fullname, PointCache<DataPoint> cache)
@@ -572,6 +799,16 @@ namespace Valrotia
         public virtual string I18NLookup(string domain, string key)
         {
             return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual string DataHubCommand(string command)
+        {
+            return null;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool SetScriptFiles(ScriptSpecification[] scriptSpecs)
+        {
+            return false;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public DHMainCallbackBase()

@@ -1,0 +1,126 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Valrotia
+{
+    /// <summary>
+    /// One historical sample: a value, its quality, and its time in UNIX seconds (XAxis).
+    /// </summary>
+    public class HistoryValue
+    {
+        public object ValueObj;
+
+        public double XAxis;
+
+        public PointQuality Quality = PointQuality.GOOD;
+
+        public HistoryValue()
+        {
+        }
+
+        public HistoryValue(object value, double xaxis)
+        {
+            ValueObj = value;
+            XAxis = xaxis;
+        }
+
+        public HistoryValue(object value, double xaxis, PointQuality quality)
+            : this(value, xaxis)
+        {
+            Quality = quality;
+        }
+
+        /// <summary>
+        /// The value as a number; a value that is not numeric reads as 0.
+        /// </summary>
+        public double Value
+        {
+            get { try { return Convert.ToDouble(ValueObj, System.Globalization.CultureInfo.InvariantCulture); } catch { return 0; } }
+            set { ValueObj = value; }
+        }
+
+        public object PointValue
+        {
+            get { return ValueObj; }
+            set { ValueObj = value; }
+        }
+
+        public PointQuality PointQuality
+        {
+            get { return Quality; }
+            set { Quality = value; }
+        }
+
+        public double Timestamp
+        {
+            get { return XAxis; }
+            set { XAxis = value; }
+        }
+
+        public static DateTime UnixTimeToDateTime(double secs)
+        {
+            return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(secs);
+        }
+    }
+
+    /// <summary>
+    /// A series of historical samples in time order, as answered by a historian query.
+    /// </summary>
+    public class HistoryBuffer
+    {
+        public HistoryValue[] Values;
+
+        public HistoryBuffer()
+            : this(0)
+        {
+        }
+
+        /// <summary>
+        /// Allocates count empty samples, to be filled in place through Values.
+        /// </summary>
+        public HistoryBuffer(int count)
+        {
+            Values = new HistoryValue[count];
+            for (int i = 0; i < count; i++) {
+                Values[i] = new HistoryValue();
+            }
+        }
+
+        public int Count
+        {
+            get { return Values.Length; }
+        }
+
+        public void Add(HistoryValue value)
+        {
+            Array.Resize(ref Values, Values.Length + 1);
+            Values[Values.Length - 1] = value;
+        }
+
+        /// <summary>
+        /// Adds each token as one sample value.
+        /// </summary>
+        public void Add(string[] values)
+        {
+            foreach (string value in values) {
+                Add(new HistoryValue(value, 0));
+            }
+        }
+
+        /// <summary>
+        /// Drops the unfilled samples left at the end.
+        /// </summary>
+        public void ShortenToFit()
+        {
+            Values = Values.Where(v => v != null && (v.ValueObj != null || v.XAxis != 0)).ToArray();
+        }
+
+        public static HistoryBuffer Append(params HistoryBuffer[] buffers)
+        {
+            HistoryBuffer result = new HistoryBuffer();
+            result.Values = buffers.Where(b => b != null).SelectMany(b => b.Values).ToArray();
+            return result;
+        }
+    }
+}
