@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 
 namespace zalriNo
@@ -6,15 +5,15 @@ namespace zalriNo
     public partial class CAppManager
     {
         /// <summary>
-        /// Returns the path of the hcap application list, StartupConfig.xml in the program's base
-        /// folder, or null when the program has no base folder.
+        /// Returns the path of the hcap application list, StartupConfig.xml in the folder of this
+        /// assembly, or null when the assembly has no folder (loaded from bytes).
         /// </summary>
         public static string GetStartupConfigFilePath()
         {
-            string baseDir = AppDomain.CurrentDomain.BaseDirectory;
-            if (string.IsNullOrEmpty(baseDir))
+            string location = typeof(CAppManager).Assembly.Location;
+            if (string.IsNullOrEmpty(location))
                 return null;
-            return Path.Combine(baseDir, "StartupConfig.xml");
+            return Path.Combine(Path.GetDirectoryName(location), "StartupConfig.xml");
         }
     }
 }
