@@ -162,6 +162,7 @@ namespace DataHub
                 Unload(hp.Plugin);
             }
             OnMain(() => Application.ExitThread());
+            mainThread.Join(5000);
         }
 
         HostThread[] ThreadsOf(HostPlugin hp)
