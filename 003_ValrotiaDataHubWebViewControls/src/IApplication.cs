@@ -110,10 +110,9 @@ namespace Valrotia.DataHubWebView.Controls
     {
         string Credential { get; }
         /// <summary>
-        /// Location is the Bing Maps Silverlight Control type, so anything using this contract must
-        /// reference that library.
+        /// Location is the project's own stand-in for the Bing Maps Silverlight Control type.
         /// </summary>
-        Microsoft.Maps.MapControl.Location UserLocation { get;  }
+        WebView.Stubs.Maps.MapControl.Location UserLocation { get;  }
    }
 
     public class EditorModeChangedEventArgs : EventArgs
@@ -124,6 +123,12 @@ namespace Valrotia.DataHubWebView.Controls
         public EditorModes EditorMode { get { return m_EditorMode; } }
 
         public bool IsKioskView { get { return m_IsKioskView; } }
+
+        public EditorModeChangedEventArgs(EditorModes editorMode, bool isKioskView)
+        {
+            m_EditorMode = editorMode;
+            m_IsKioskView = isKioskView;
+        }
     }
 
     public class CultureEventArgs : EventArgs
@@ -131,6 +136,11 @@ namespace Valrotia.DataHubWebView.Controls
         private CultureInfo m_CultureInfo;
 
         public CultureInfo CultureInfo { get { return m_CultureInfo; } }
+
+        public CultureEventArgs(CultureInfo cultureInfo)
+        {
+            m_CultureInfo = cultureInfo;
+        }
     }
 
     /// <summary>
@@ -146,5 +156,12 @@ namespace Valrotia.DataHubWebView.Controls
         public string Text { get { return m_Text; } }
         public double Percent { get { return m_Percent; } }
         public bool IsBestFit { get { return m_IsBestFit; } }
+
+        public ZoomEventArgs(string text, double percent, bool isBestFit)
+        {
+            m_Text = text;
+            m_Percent = percent;
+            m_IsBestFit = isBestFit;
+        }
     }
 }

@@ -102,6 +102,16 @@ namespace Valrotia.DataHubWebView.Controls
         /// </summary>
         public string CommandName;
         public object Parameter;
+
+        public CommandEventArgs()
+        {
+        }
+
+        public CommandEventArgs(string commandName, object parameter)
+        {
+            CommandName = commandName;
+            Parameter = parameter;
+        }
     }
 
     public class CommandRequestedEventArgs : CommandEventArgs
@@ -134,6 +144,11 @@ namespace Valrotia.DataHubWebView.Controls
         public PageEventArgs()
         {
         }
+
+        public PageEventArgs(IPage page)
+        {
+            Page = page;
+        }
     }
 
     public class PageElementEventArgs : EventArgs
@@ -142,6 +157,11 @@ namespace Valrotia.DataHubWebView.Controls
 
         public PageElementEventArgs()
         {
+        }
+
+        public PageElementEventArgs(IPageElement pageElement)
+        {
+            PageElement = pageElement;
         }
     }
 
@@ -153,6 +173,12 @@ namespace Valrotia.DataHubWebView.Controls
         public PageElementParameterEventArgs()
         {
         }
+
+        public PageElementParameterEventArgs(IPageElement pageElement, IPageElementParameter parameter)
+        {
+            PageElement = pageElement;
+            Parameter = parameter;
+        }
     }
 
     public class ToolTipEventArgs : EventArgs
@@ -160,6 +186,13 @@ namespace Valrotia.DataHubWebView.Controls
         public ToolTipReasons Reason;
         public IPageElement HostingElement;
         public string ToolTipText;
+
+        public ToolTipEventArgs(IPageElement hostingElement, ToolTipReasons reason, string toolTipText)
+        {
+            HostingElement = hostingElement;
+            Reason = reason;
+            ToolTipText = toolTipText;
+        }
     }
 
     public class ShortcutKeyEventArgs : EventArgs

@@ -45,6 +45,14 @@ namespace Valrotia.DataHubWebView.Diagnostics
             public TraceMessageType Type;
             public TraceMessageSeverity Severity;
 
+            public TraceMessageEventArgs(string message, TraceMessageType type, TraceMessageSeverity severity)
+            {
+                Timestamp = DateTime.Now;
+                Message = message;
+                Type = type;
+                Severity = severity;
+            }
+
             #region Public methods (overrides)
 
             /// <summary>

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Threading;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Literals;
+using Configuration = Valrotia.DataHubWebView.Literals.Configuration;
 
 namespace Valrotia.DataHubWebView.Diagnostics
 {

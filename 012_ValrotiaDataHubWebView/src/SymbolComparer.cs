@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Symbol = Valrotia.DataHubWebView.Versioned.Version_8_0.Symbol;
 
 namespace Valrotia.DataHubWebView
 {
@@ -14,6 +13,11 @@ namespace Valrotia.DataHubWebView
 		/// hashes.
 		/// </summary>
 		public bool IsVersionSensitive = false;
+
+		public SymbolComparer(bool isVersionSensitive)
+		{
+			IsVersionSensitive = isVersionSensitive;
+		}
 		
 		public bool Equals(Symbol x, Symbol y)
 		{

@@ -1,5 +1,3 @@
-using Valrotia.DataHubWebView.Constants;
-
 namespace Valrotia.DataHubWebView.Literals.Configuration.Audit {
     /// <summary>
     /// Holds the global audit switch; the field is public and static, so every reader shares one

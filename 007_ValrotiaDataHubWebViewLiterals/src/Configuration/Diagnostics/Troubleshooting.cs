@@ -1,5 +1,3 @@
-using Valrotia.DataHubWebView.Constants;
-
 namespace Valrotia.DataHubWebView.Literals.Configuration.Diagnostics {
     public static class Troubleshooting {
         /// <summary>

@@ -108,6 +108,19 @@ namespace Valrotia.DataHubWebView
             // default constructor
         }
 
+        public OptionAttribute(string categoryKey)
+        {
+            m_CategoryKey = categoryKey;
+        }
+
+        /// <summary>
+        /// Used for options registered at run time rather than declared on a member.
+        /// </summary>
+        public OptionAttribute(bool isDynamic)
+        {
+            m_IsDynamic = isDynamic;
+        }
+
         #endregion
 
         #region ToString()

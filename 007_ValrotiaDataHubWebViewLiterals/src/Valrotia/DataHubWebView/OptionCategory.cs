@@ -1,6 +1,5 @@
 using System.Reflection;
 
-using Valrotia.DataHubWebView.Constants;
 using Valrotia.DataHubWebView.Controls;
 
 
@@ -14,7 +13,7 @@ namespace Valrotia.DataHubWebView {
         private string m_CategoryKey = ""; //unique ID for the whole system
         private string m_Category = ""; //the culture-aware display name
         private MemberInfo m_OwningMemberInfo = null;
-        private OptionAccessibility m_Accessibility = OptionAccessibility.Enabled;
+        private OptionAccessibility m_Accessibility = OptionAccessibility.Public;
         /// <summary>
         /// Reset to defaults is allowed unless a category turns it off.
         /// </summary>

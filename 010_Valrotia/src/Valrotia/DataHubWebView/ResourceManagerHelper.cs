@@ -34,18 +34,35 @@ namespace Valrotia.DataHubWebView
         {
             public CultureInfo Culture;
             public string ResourceId;
+
+            public MissingResourceEventArgs(CultureInfo culture, string resourceId)
+            {
+                Culture = culture;
+                ResourceId = resourceId;
+            }
         }
         public static event EventHandler<MissingResourceEventArgs> MissingResource;
 
         public partial class CultureEventArgs : EventArgs
         {
             public CultureInfo Culture;
+
+            public CultureEventArgs(CultureInfo culture)
+            {
+                Culture = culture;
+            }
         }
 
         public partial class CultureFileEventArgs : EventArgs
         {
             public string CultureCode;
             public string Filename;
+
+            public CultureFileEventArgs(string cultureCode, string filename)
+            {
+                CultureCode = cultureCode;
+                Filename = filename;
+            }
         }
 
         #endregion
@@ -201,9 +218,9 @@ namespace Valrotia.DataHubWebView
                 {
                     AvailableCultures.Add(ci);
                 }
-                // Listeners are only notified once the root visual exists, so files processed
+                // Listeners are only notified once the main window exists, so files processed
                 // during startup raise no LanguageContentChanged event.
-                if (Application.Current.RootVisual != null && LanguageContentChanged != null)
+                if (Application.Current.MainWindow != null && LanguageContentChanged != null)
                 {
                     LanguageContentChanged(null, new CultureEventArgs(ci));
                 }

@@ -60,9 +60,9 @@ namespace Valrotia.Helper
         {
             // Builds a one-element markup string such as <UserControl xmlns="..."
             // Margin="1,2,3,4"/> and lets the platform's parser convert the text. The value is
-            // inserted as it stands, so a quote or "<" inside it breaks the markup and Load
+            // inserted as it stands, so a quote or "<" inside it breaks the markup and Parse
             // throws.
-            object obj = XamlReader.Load(String.Format("<{0} {1} {2} {3}=\"{4}\"/>", type.Name, XamlSchema, extraxmlns != null ? extraxmlns : "", propname, value));
+            object obj = XamlReader.Parse(String.Format("<{0} {1} {2} {3}=\"{4}\"/>", type.Name, XamlSchema, extraxmlns != null ? extraxmlns : "", propname, value));
             // The property name must match a public instance property on the parsed element;
             // otherwise prop is null and the next line throws.
             PropertyInfo prop = obj.GetType().GetProperty(propname, BindingFlags.GetProperty | BindingFlags.FlattenHierarchy | BindingFlags.Instance | BindingFlags.Public);
@@ -660,7 +660,7 @@ namespace Valrotia.Helper
         [MethodImpl(MethodImplOptions.NoInlining)] 
         public static T XMLDeserialize<T>(string s)
         {
-            return (T)XamlReader.Load(s);
+            return (T)XamlReader.Parse(s);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] 
@@ -910,7 +910,7 @@ namespace Valrotia.Helper
                     string xaml = string.Format("<{0} {1}>{2}</{0}>", conversionType.Name, "xmlns=\"http://schemas.microsoft.com/winfx/2006/xaml/presentation\"", text);
                     try
                     {
-                        return XamlReader.Load(xaml);
+                        return XamlReader.Parse(xaml);
                     }
                     catch
                     {

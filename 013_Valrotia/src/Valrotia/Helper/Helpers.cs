@@ -48,6 +48,11 @@ namespace Valrotia.Helper
             : this(false)
         {
         }
+
+        public XamlWriterClassAttribute(bool neverWrite)
+        {
+            NeverWrite = neverWrite;
+        }
     }
     [AttributeUsage(AttributeTargets.Property, AllowMultiple = true)]
     public partial class XamlWriterMemberAttribute : Attribute
@@ -87,6 +92,12 @@ namespace Valrotia.Helper
         public XamlWriterMemberAttribute(bool isPageData, bool alwaysWrite)
             : this(isPageData, alwaysWrite, (object)null)
         {
+        }
+        public XamlWriterMemberAttribute(bool isPageData, bool alwaysWrite, object defaultValue)
+        {
+            IsPageData = isPageData;
+            AlwaysWrite = alwaysWrite;
+            DefaultValue = defaultValue;
         }
         /// <summary>
         /// DefaultValue is not part of this text, only the two flags.
