@@ -37,7 +37,7 @@ namespace Valrotia.DataHubWebView.Diagnostics
         {
             try
             {
-                using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication())
+                using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForAssembly())
                 {
                     try
                     {

@@ -436,7 +436,7 @@ namespace Valrotia.DataHubWebView.Diagnostics
 
             CheckIsolatedStorageFreeSpace(false, false);
 
-            IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication();
+            IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForAssembly();
 
             try
             {
@@ -584,7 +584,7 @@ namespace Valrotia.DataHubWebView.Diagnostics
                         return;
                     }
 
-                    using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication())
+                    using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForAssembly())
                     {
                         if (!isoStore.FileExists(logFilename))
                         {
@@ -750,7 +750,7 @@ namespace Valrotia.DataHubWebView.Diagnostics
 
             try
             {
-                using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication())
+                using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForAssembly())
                 {
                     long freespace = isoStore.AvailableFreeSpace;
                     long quota = isoStore.Quota;
@@ -790,7 +790,7 @@ namespace Valrotia.DataHubWebView.Diagnostics
 
             try
             {
-                using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication())
+                using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForAssembly())
                 {
                     long freespace = isoStore.AvailableFreeSpace;
                     long used = isoStore.UsedSize;

@@ -7,6 +7,11 @@ namespace Valrotia.DataHubWebView.Resources
     public class MyTextStringsResourceManager : MyResourceManager
     {
         private static IList<string> m_NonLocalizedTextStrings;
+
+        public MyTextStringsResourceManager() : base(typeof(TextStrings))
+        {
+        }
+
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         static MyTextStringsResourceManager()
         {
