@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Threading;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Literals;
+using Configuration = Valrotia.DataHubWebView.Literals.Configuration;
 
 namespace Valrotia.DataHubWebView.Diagnostics
 {
@@ -435,7 +436,7 @@ namespace Valrotia.DataHubWebView.Diagnostics
 
             CheckIsolatedStorageFreeSpace(false, false);
 
-            IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication();
+            IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForAssembly();
 
             try
             {
@@ -583,7 +584,7 @@ namespace Valrotia.DataHubWebView.Diagnostics
                         return;
                     }
 
-                    using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication())
+                    using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForAssembly())
                     {
                         if (!isoStore.FileExists(logFilename))
                         {
@@ -749,7 +750,7 @@ namespace Valrotia.DataHubWebView.Diagnostics
 
             try
             {
-                using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication())
+                using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForAssembly())
                 {
                     long freespace = isoStore.AvailableFreeSpace;
                     long quota = isoStore.Quota;
@@ -789,7 +790,7 @@ namespace Valrotia.DataHubWebView.Diagnostics
 
             try
             {
-                using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForApplication())
+                using (IsolatedStorageFile isoStore = IsolatedStorageFile.GetUserStoreForAssembly())
                 {
                     long freespace = isoStore.AvailableFreeSpace;
                     long used = isoStore.UsedSize;
