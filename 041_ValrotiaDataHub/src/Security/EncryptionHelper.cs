@@ -2,7 +2,7 @@ using System;
 
 namespace Valrotia.DataHub.Security
 {
-    public static class EncryptionHelper
+    public static partial class EncryptionHelper
     {
         public class SymmetricTransform
         {

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 
 namespace Valrotia.DataHub.Security
 {
-    public static class EncryptionHelper
+    public static partial class EncryptionHelper
     {
         public static bool IsValidMD5(string hash)
         {

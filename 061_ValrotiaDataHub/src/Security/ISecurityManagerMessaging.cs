@@ -1,5 +1,4 @@
 using System;
-using Valrotia.DataHub.Security.Serialization.Message;
 
 namespace Valrotia.DataHub.Security
 {

@@ -88,8 +88,8 @@ namespace Valrotia.DataHub.Serialization
             }
 
             // determine common formats
-            string commonFormatContent = (useBackslash ? Literals.ContentFolders.FormatStrings.FilePath.ContentCommonUri : "/{0}/{1}/{2}"); 
-            string commonFormatOrg = (useBackslash ? Literals.ContentFolders.FormatStrings.FilePath.ContentOrganizationUri : "/{0}/{1}/{2}/{3}");
+            string commonFormatContent = (useBackslash ? Configuration.Literals.ContentFolders.FormatStrings.FilePath.ContentCommonUri : "/{0}/{1}/{2}"); 
+            string commonFormatOrg = (useBackslash ? Configuration.Literals.ContentFolders.FormatStrings.FilePath.ContentOrganizationUri : "/{0}/{1}/{2}/{3}");
             bool shadowableCommon = false;
             bool shadowableOrg = false;
             string shadowableFile = null;
