@@ -16,7 +16,13 @@ namespace Valrotia.DataHubAPI
     /// <summary>
     /// VQT is VALUE|QUALITY|TIMESTAMP = 0x0E and leaves NAME out.
     /// </summary>
-    VQT = 0x000E
+    VQT = 0x000E,
+    // The names PointVQT uses for the same bits; ValueTypeValid marks PointVQT.ValueType as set.
+    None = 0,
+    ValueValid = VALUE,
+    QualityValid = QUALITY,
+    TimestampValid = TIMESTAMP,
+    ValueTypeValid = 0x0010
   }
   //////////////////////////////////////////////////////////////////////
 }

@@ -117,22 +117,22 @@ namespace Valrotia
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsInteger(object obj)
         {
-            return true;
+            return Valrotia.DataHubAPI.Extensions.IsInteger(obj);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsFloat(object obj)
         {
-            return true;
+            return Valrotia.DataHubAPI.Extensions.IsFloat(obj);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsNumeric(object obj)
         {
-            return true;
+            return Valrotia.DataHubAPI.Extensions.IsNumeric(obj);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsDateTime(object o)
         {
-            return true;
+            return o is DateTime || (o is string && DateTime.TryParse((string)o, out _));
         }
     }
     public class SQLiteEffectivePermission
