@@ -513,10 +513,6 @@ namespace Valrotia.DataHubAPI
         /// </summary>
         public DataHubStatus writePoint(DataPoint point, bool create, bool waitForEcho)
         {
-            object value = point.Value;
-            PointType type = value == null || value is string ? PointType.STRING
-                : Extensions.IsInteger(value) ? PointType.INT64
-                : Extensions.IsFloat(value) ? PointType.REAL : PointType.STRING;
             int[] time = new int[2];
             if (point.Timestamp != 0)
             {
@@ -530,7 +526,7 @@ namespace Valrotia.DataHubAPI
             {
                 AwaitingEcho.Add(point.Name);
             }
-            return writeCommand(string.Format("(write {0} {1} {2} {3} {4} {5} {6} {7} {8} {9})", Escaped(point.Name), (int)type,
+            return writeCommand(string.Format("(write {0} {1} {2} {3} {4} {5} {6} {7} {8} {9})", Escaped(point.Name), (int)DataPointBase.GetPointType(point.Value),
                 Escaped(point.getStringValue()), point.Confidence, (int)point.Quality, point.Security, point.Locked,
                 time[0], time[1], point.Flags));
         }

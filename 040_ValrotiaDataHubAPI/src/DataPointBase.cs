@@ -244,6 +244,17 @@ namespace Valrotia.DataHubAPI
       return value == null ? "" : Convert.ToString(value, CultureInfo.InvariantCulture);
     }
 
+    /// <summary>
+    /// The point type that carries the value: INT64 for integers, REAL for floating point
+    /// numbers, else STRING.
+    /// </summary>
+    public static PointType GetPointType(object value)
+    {
+      if (value == null || value is string)
+        return PointType.STRING;
+      return Extensions.IsInteger(value) ? PointType.INT64 : Extensions.IsFloat(value) ? PointType.REAL : PointType.STRING;
+    }
+
     public static bool GetDoubleValue(string text, out object value)
     {
       double d;

@@ -35,7 +35,7 @@ namespace DataHub
         }
     }
 
-    public unsafe class Host : IDisposable
+    public unsafe partial class Host : IDisposable
     {
         /// <summary>
         /// The domain of names given without one.
@@ -161,6 +161,7 @@ namespace DataHub
             foreach (HostPlugin hp in loaded.ToArray()) {
                 Unload(hp.Plugin);
             }
+            ListenPort = 0;
             OnMain(() => Application.ExitThread());
         }
 
@@ -250,6 +251,7 @@ namespace DataHub
                 }
             }
             notices.ForEach(n => n());
+            PointWritten?.Invoke(vqt);
             return true;
         }
 

@@ -16,11 +16,16 @@ namespace DataHub
         public static int Main(string[] args)
         {
             if (args.Length == 0) {
-                Console.Error.WriteLine("usage: DataHub.exe <plugin class> [<plugin class>...]");
+                Console.Error.WriteLine("usage: DataHub.exe [-port <data port>] <plugin class> [<plugin class>...]");
                 return 2;
             }
             using (Host host = new Host())
             {
+                int port = Array.IndexOf(args, "-port");
+                if (port >= 0) {
+                    host.ListenPort = int.Parse(args[port + 1]);
+                    args = args.Where((arg, i) => i != port && i != port + 1).ToArray();
+                }
                 List<PluginClass> plugins = args.Select(name => host.Load(name)).ToList();
                 Console.WriteLine(Usage);
                 string line;
