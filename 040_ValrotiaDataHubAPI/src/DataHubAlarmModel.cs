@@ -475,8 +475,15 @@ namespace Valrotia.DataHubAPI
             return list;
         }
 
+        /// <summary>
+        /// Drops everything parsed and every subscriber, the view model among them.
+        /// </summary>
         public void Dispose()
         {
+            Clear(true);
+            EventOccurred = null;
+            ConditionChanged = null;
+            AckRequested = null;
         }
     }
 }
