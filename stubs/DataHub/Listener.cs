@@ -92,6 +92,10 @@ namespace DataHub
             catch (ObjectDisposedException)
             {
             }
+            catch (InvalidOperationException)
+            {
+                // Stopped before the first accept.
+            }
         }
 
         void Written(PointVQT vqt)
@@ -209,6 +213,18 @@ namespace DataHub
         }
 
         void Answer(string[] args)
+        {
+            try
+            {
+                Serve(args);
+            }
+            catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException)
+            {
+                Send("(error " + (int)Api.DataHubStatus.CMD_SYNTAX_ERROR + " " + Escaped(e.Message) + " " + Escaped(args[0]) + " " + Escaped(string.Join(" ", args.Skip(1))) + ")");
+            }
+        }
+
+        void Serve(string[] args)
         {
             string command = args[0];
             string parms = command == "auth" ? args.ElementAtOrDefault(1) : string.Join(" ", args.Skip(1));
