@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
@@ -7,7 +8,7 @@ using System.Windows.Forms;
 namespace Valrotia
 {
     // Every object in the name hierarchy derives from DataPointBase
-    public partial class DataPointBase : MarshalByRefObject
+    public partial class DataPointBase : MarshalByRefObject, INotifyPropertyChanged
     {
         protected string m_name;		// complete name of point
         protected string m_basename;	// last element in name (fails membership test if base too long)
@@ -58,6 +59,15 @@ namespace Valrotia
         /// Backing delegate for OnListenerStateChanged, wrapped the same way as m_onChanged.
         /// </summary>
         PointListenerStateDelegate m_onListenerStateChanged;
+        /// <summary>
+        /// Raised by OnPropertyChanged, which derived points call when one of their own
+        /// properties changes.
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged;
+        public virtual void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
         public string VariantTypeName;
         /// <summary>
         /// Days from the OLE Automation date epoch (30 Dec 1899) to the Unix epoch (1 Jan 1970).

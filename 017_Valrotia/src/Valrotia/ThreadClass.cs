@@ -514,9 +514,19 @@ namespace Valrotia
             return result;
         }
 
-        public DataPoint RegisterPoint(string name)
+        public virtual DataPoint RegisterPoint(string name)
         {
             DataPoint result = RunInThread<DataPoint>(() => m_callbacks.RegisterPoint(name));
+            return result;
+        }
+
+        /// <summary>
+        /// Registers each name in turn; the result has one point per name, null where the hub has
+        /// none.
+        /// </summary>
+        public virtual DataPoint[] RegisterPoints(string[] names)
+        {
+            DataPoint[] result = RunInThread<DataPoint[]>(() => m_callbacks.RegisterPoints(names, (PointRegister)0));
             return result;
         }
 
@@ -527,7 +537,7 @@ namespace Valrotia
             return result;
         }
 
-        public DataPoint UnregisterPoint(string name)
+        public virtual DataPoint UnregisterPoint(string name)
         {
             DataPoint result = RunInThread<DataPoint>(() => m_callbacks.UnregisterPoint(name));
             return result;

@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
 namespace Valrotia.Historian
 {
     /// <summary>
@@ -17,6 +21,24 @@ namespace Valrotia.Historian
         public override void Initialize(HistorianThread owner, HistorianSettings settings)
         {
             base.Initialize(owner, settings);
+        }
+
+        /// <summary>
+        /// Neither a read nor a write target: nothing is created, written or found.
+        /// </summary>
+        public Task<bool> CreateDatabase(string databaseName, TimeSpan retentionPeriod)
+        {
+            return Task.FromResult(false);
+        }
+
+        public Task<bool> Write(IEnumerable<PointVQT> points)
+        {
+            return Task.FromResult(false);
+        }
+
+        public HistoryBuffer Query(string[] args)
+        {
+            return new HistoryBuffer();
         }
 
         /// <summary>

@@ -402,6 +402,14 @@ namespace Valrotia.Historian {
         //
         public virtual void AckForwardingChunk(String uniqeId, String forwardingStrategy, String checkPoint) {
         }
+
+        //
+        // Moves the read location of a forwarding client to the supplied check point. A
+        // historian that is no forwarding source has nothing to reset and answers false.
+        //
+        public virtual bool ResetForwardingCheckpoint(String uniqueId, String forwardingStrategy, String checkPoint) {
+            return false;
+        }
     }
 
 

@@ -10,7 +10,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 
-using GalaxyPlugin;
 
 
 namespace Valrotia.Historian

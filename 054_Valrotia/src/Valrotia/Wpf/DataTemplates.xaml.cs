@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Interop;
-using Scintilla;
-using ISecurityAndConfiguration;
-using SharpConfigTool;
 using Ookii.Dialogs.Wpf;
 using System.ServiceProcess;
 using ICSharpCode.SharpZipLib.Zip;
