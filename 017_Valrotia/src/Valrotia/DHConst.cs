@@ -60,7 +60,8 @@ namespace Valrotia {
 		ONCEONLY 	= 0x0000008, //!< Report only once
 		MODEL 		= 0x0000010, //!< Subscribe to data model changes
 		SYNC 		= 0x0000020, //!< Synchronize attributes
-		UNREGISTER 	= 0x0000040  //!< Unreport elements 
+		UNREGISTER 	= 0x0000040, //!< Unreport elements 
+		NOEVENT 	= 0x0000080  //!< Do not report current values on registering
 	}
 
 	/// <remarks>
@@ -174,6 +175,7 @@ namespace Valrotia {
 		REAL,              //!< Real (Double) value 
 		INT32,             //!< Signed integer value 
 		VOID,              //!< Item method type 
+		INT64,             //!< Signed 64-bit integer value
 	}
 												  
 	/// <remarks>

@@ -6,7 +6,7 @@ namespace Valrotia
     /// Holds the name and counts for one domain. ICloneable lets callers take a separate copy
     /// instead of sharing the live instance.
     /// </summary>
-    public class DataDomain : MarshalByRefObject, ICloneable
+    public class DataDomain : MarshalByRefObject, ICloneable, System.ComponentModel.INotifyPropertyChanged
     {
         string m_name;
         int m_npoints;
@@ -35,6 +35,18 @@ namespace Valrotia
         {get { return m_autocreated; } set { m_autocreated = value; }}
         public int NBridges
         {get { return m_nbridges; } set { m_nbridges = value; }}
+
+        bool m_ischecked;
+        /// <summary>
+        /// Whether the whole domain is ticked in a point selection tree.
+        /// </summary>
+        public bool IsChecked
+        {
+            get { return m_ischecked; }
+            set { if (m_ischecked != value) { m_ischecked = value; PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs("IsChecked")); } }
+        }
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 
         /// <summary>
         /// ICloneable returns object, so callers must cast the result to DataDomain.

@@ -215,21 +215,40 @@ namespace Valrotia
 
         public string getStringValue()
         {
-            return m_value == null ? "" : Convert.ToString(m_value, CultureInfo.InvariantCulture);
+            return StringValueOf(m_value);
         }
         
         public double getDoubleValue()
         {
-            double result;
-            if (m_value is string) {
-                return Double.TryParse((string)m_value, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : 0;
-            }
-            try { return Convert.ToDouble(m_value, CultureInfo.InvariantCulture); } catch { return 0; }
+            return DoubleValueOf(m_value);
         }
 
         public int getIntValue()
         {
-            try { return Convert.ToInt32(m_value is string ? getDoubleValue() : m_value, CultureInfo.InvariantCulture); } catch { return 0; }
+            return IntValueOf(m_value);
+        }
+
+        /// <summary>
+        /// A value as text, number or whole number, as a point reads it; what does not convert
+        /// reads as "" or 0.
+        /// </summary>
+        public static string StringValueOf(object value)
+        {
+            return value == null ? "" : Convert.ToString(value, CultureInfo.InvariantCulture);
+        }
+
+        public static double DoubleValueOf(object value)
+        {
+            double result;
+            if (value is string) {
+                return Double.TryParse((string)value, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : 0;
+            }
+            try { return Convert.ToDouble(value, CultureInfo.InvariantCulture); } catch { return 0; }
+        }
+
+        public static int IntValueOf(object value)
+        {
+            try { return Convert.ToInt32(value is string ? DoubleValueOf(value) : value, CultureInfo.InvariantCulture); } catch { return 0; }
         }
         
         /* return true if field typed from value */
@@ -344,6 +363,42 @@ namespace Valrotia
             return pointname.Substring(pointname.IndexOf(':') + 1);
         }
 
+        // given a qualified name, return the unqualified one and its domain ("" when none)
+        public static String unqualifyName(String pointname, out String domainname)
+        {
+            int colon = pointname.IndexOf(':');
+            domainname = colon < 0 ? "" : pointname.Substring(0, colon);
+            return pointname.Substring(colon + 1);
+        }
+
+        // a pattern is a regular expression anchored at both ends ("^...$"), standing for every
+        // name it matches
+        public static bool NameIsPattern(String name)
+        {
+            return name != null && name.StartsWith("^") && name.EndsWith("$");
+        }
+
+        // anchor a regular expression at both ends, unless it already is
+        public static String MakePattern(String pattern)
+        {
+            return (pattern.StartsWith("^") ? "" : "^") + pattern + (pattern.EndsWith("$") ? "" : "$");
+        }
+
+        // the regular expression of a pattern without its anchors
+        public static String TrimPattern(String pattern)
+        {
+            return NameIsPattern(pattern) ? pattern.Substring(1, pattern.Length - 2) : pattern;
+        }
+
+        // a pattern for every point of one domain ("^domain:.*$")
+        public static bool NameIsDomainPattern(String name, out String domainname)
+        {
+            string body = TrimPattern(name);
+            bool isDomain = NameIsPattern(name) && body.EndsWith(":.*") && body.IndexOf(':') == body.Length - 3;
+            domainname = isDomain ? body.Substring(0, body.Length - 3) : null;
+            return isDomain;
+        }
+
         // qualify a name by a domain
         public static String qualifyName(String domainname, String pointname)
         {
@@ -423,6 +478,58 @@ namespace Valrotia
         {
             get { return getStringValue(); }
         }
+
+        /// <summary>
+        /// False until the point has received a value.
+        /// </summary>
+        public bool HasValue
+        {
+            get { return m_value != null; }
+        }
+
+        public PointType ValueType
+        {
+            get { return ValueTypeOf(m_value); }
+        }
+
+        /// <summary>
+        /// Strings are STRING, whole numbers INT64, other numbers REAL, no value VOID.
+        /// </summary>
+        public static PointType ValueTypeOf(object value)
+        {
+            if (value == null)
+                return PointType.VOID;
+            if (value is string)
+                return PointType.STRING;
+            if (value is double || value is float || value is decimal)
+                return PointType.REAL;
+            return value is IConvertible && ((IConvertible)value).GetTypeCode() >= TypeCode.SByte && ((IConvertible)value).GetTypeCode() <= TypeCode.UInt64 ? PointType.INT64 : PointType.STRING;
+        }
+
+        public bool IsGoodQuality
+        {
+            get { return (m_quality & PointQuality.QUALITY_MASK) == PointQuality.GOOD; }
+        }
+
+        public string UnqualifiedName
+        {
+            get { return unqualifyName(m_name); }
+        }
+
+        bool m_isChecked;
+        /// <summary>
+        /// Whether the point is ticked in a point selection tree.
+        /// </summary>
+        public bool IsChecked
+        {
+            get { return m_isChecked; }
+            set { if (m_isChecked != value) { m_isChecked = value; OnPropertyChanged("IsChecked"); } }
+        }
+
+        /// <summary>
+        /// The tree item that holds the point's item in a point selection tree.
+        /// </summary>
+        public System.Windows.Controls.ItemsControl ParentTreeViewItem { get; set; }
 
         public String DomainName
         {

@@ -58,6 +58,15 @@ namespace Valrotia
             set { XAxis = value; }
         }
 
+        /// <summary>
+        /// The value as it stands in a Lisp reply: a string quoted and escaped, a number as it
+        /// is.
+        /// </summary>
+        public string LispValue
+        {
+            get { return ValueObj is string ? LispString.EscapedString((string)ValueObj, true) : DataPointBase.StringValueOf(ValueObj); }
+        }
+
         public static DateTime UnixTimeToDateTime(double secs)
         {
             return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(secs);

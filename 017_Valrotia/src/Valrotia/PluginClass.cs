@@ -117,6 +117,64 @@ namespace Valrotia
         }
 
         /// <summary>
+        /// Translates the texts of a WPF tree through the main plugin: each string Text, Content,
+        /// Header and ToolTip, depth first along the logical tree.
+        /// </summary>
+        public static void TranslateXamlTextByTree(System.Windows.DependencyObject root)
+        {
+            if (PluginClass.m_MainThread != null) {
+                TranslateXamlTree(root, PluginClass.m_MainThread._);
+            }
+        }
+
+        public static void TranslateXamlTree(System.Windows.DependencyObject root, Func<string, string> translate)
+        {
+            if (root == null) {
+                return;
+            }
+            foreach (System.Windows.DependencyProperty property in new[] { System.Windows.Controls.TextBlock.TextProperty, System.Windows.Controls.ContentControl.ContentProperty, System.Windows.Controls.HeaderedContentControl.HeaderProperty, System.Windows.FrameworkElement.ToolTipProperty }) {
+                string text = root.ReadLocalValue(property) as string;
+                if (!String.IsNullOrEmpty(text)) {
+                    root.SetValue(property, translate(text));
+                }
+            }
+            foreach (object child in System.Windows.LogicalTreeHelper.GetChildren(root)) {
+                TranslateXamlTree(child as System.Windows.DependencyObject, translate);
+            }
+        }
+
+        /// <summary>
+        /// Expands {config} and {install} in a stored path to the main plugin's folders.
+        /// </summary>
+        public static string RewritePlaceholders(string value)
+        {
+            if (String.IsNullOrEmpty(value) || PluginClass.m_MainThread == null) {
+                return value;
+            }
+            return value.Replace("{config}", PluginClass.m_MainThread.m_ConfigDir).Replace("{install}", PluginClass.m_MainThread.m_InstallDir);
+        }
+
+        /// <summary>
+        /// Puts {config} and {install} back for the main plugin's folders, the configuration
+        /// folder first, so stored paths move with an installation.
+        /// </summary>
+        public static string InsertPlaceholders(string value)
+        {
+            if (String.IsNullOrEmpty(value) || PluginClass.m_MainThread == null) {
+                return value;
+            }
+            string configDir = PluginClass.m_MainThread.m_ConfigDir;
+            string installDir = PluginClass.m_MainThread.m_InstallDir;
+            if (!String.IsNullOrEmpty(configDir)) {
+                value = value.Replace(configDir, "{config}");
+            }
+            if (!String.IsNullOrEmpty(installDir)) {
+                value = value.Replace(installDir, "{install}");
+            }
+            return value;
+        }
+
+        /// <summary>
         /// A null lease makes this remoting object live until its AppDomain unloads instead of
         /// expiring after the default lease time.
         /// </summary>
@@ -144,6 +202,14 @@ namespace Valrotia
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public virtual void OnDeactivatePlugin()
+        {
+        }
+
+        /// <summary>
+        /// Called once every plugin of the hub has been loaded and activated.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual void OnAllPluginsLoaded()
         {
         }
 
@@ -288,6 +354,16 @@ namespace Valrotia
             {
             }
             return null;
+        }
+
+        public bool RunInMainlineAsync(Action d)
+        {
+            return this.RunInMainlineAsync(() => { d(); return null; });
+        }
+
+        public object RunInMainlineSync(Action d)
+        {
+            return this.RunInMainlineSync(() => { d(); return null; });
         }
 
         /// <summary>
@@ -782,6 +858,67 @@ namespace Valrotia
         public string _(string english)
         {
             return this.Translate(english);
+        }
+
+        /// <summary>
+        /// Translates through the given translation domain instead of the plugin's own.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public string _(string domain, string english)
+        {
+            string translated = null;
+            if (this.m_Callback != null) {
+                this.RunInMainlineAsync(() => {
+                    translated = this.m_Callback.I18NLookup(domain, english);
+                    return null;
+                });
+            }
+            return translated ?? english;
+        }
+
+        /// <summary>
+        /// One of the hub's application settings by name, or null.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public object GetSetting(string name)
+        {
+            return this.RunInMainlineSync(() => this.m_Callback.GetSetting(name));
+        }
+
+        /// <summary>
+        /// True when the hub runs as a cloud (SkkyHub) configuration.
+        /// </summary>
+        public bool IsCloudConfiguration
+        {
+            get { return (this.RunInMainlineSync(() => this.m_Callback.IsCloudConfiguration()) as bool?) ?? false; }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public LicenseInfo GetLicenseInfo()
+        {
+            return this.RunInMainlineSync(() => this.m_Callback.GetLicenseInfo()) as LicenseInfo;
+        }
+
+        /// <summary>
+        /// True when the hub's licence table holds a node licence of the named type.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool HaveNodeLicense(string name)
+        {
+            LicenseInfo info = this.GetLicenseInfo();
+            return info != null && info.HaveNodeLicense(name);
+        }
+
+        /// <summary>
+        /// The licence codes switched off in the hub's feature settings.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public string[] GetDisabledLicenseCodes(out string message)
+        {
+            string text = null;
+            string[] codes = this.RunInMainlineSync(() => this.m_Callback.GetDisabledLicenseCodes(out text)) as string[];
+            message = text;
+            return codes ?? new string[0];
         }
 
         /// <summary>

@@ -10,11 +10,16 @@ namespace Valrotia
     public class PointCache<T> : IEnumerable<T>
         where T : DataPoint, new()
     {
-        private Dictionary<string, T> points;
+        protected Dictionary<string, T> m_Hash;
+
+        /// <summary>
+        /// An explicit cache holds only the points added to it: LookupOrCreate makes none.
+        /// </summary>
+        protected bool IsExplicitAdd { get; set; }
 
         public PointCache()
         {
-            points = new Dictionary<string, T>();
+            m_Hash = new Dictionary<string, T>();
         }
 
         /// <summary>
@@ -23,12 +28,12 @@ namespace Valrotia
         /// </summary>
         public IEnumerator<T> GetEnumerator()
         {
-            return points.Values.GetEnumerator();
+            return m_Hash.Values.GetEnumerator();
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
         {
-            return points.Values.GetEnumerator();
+            return m_Hash.Values.GetEnumerator();
         }
 
         /// <summary>
@@ -37,8 +42,8 @@ namespace Valrotia
         /// </summary>
         public T Lookup(string name)
         {
-            if (points.ContainsKey(name)) {
-                return points[name];
+            if (m_Hash.ContainsKey(name)) {
+                return m_Hash[name];
             }
 
             return null;
@@ -52,8 +57,11 @@ namespace Valrotia
         {
             lock (this)
             {
-                if (points.ContainsKey(name)) {
-                    return points[name];
+                if (m_Hash.ContainsKey(name)) {
+                    return m_Hash[name];
+                }
+                if (IsExplicitAdd) {
+                    return null;
                 }
 
                 T dp = new T();
@@ -79,7 +87,7 @@ namespace Valrotia
 
         public Dictionary<string, T>.ValueCollection GetPoints()
         {
-            return points.Values;
+            return m_Hash.Values;
         }
 
         /// <summary>
@@ -90,11 +98,11 @@ namespace Valrotia
         {
             lock (this)
             {
-                if(points.ContainsKey(point.PointName)){
-                    points[point.PointName] = point;
+                if(m_Hash.ContainsKey(point.PointName)){
+                    m_Hash[point.PointName] = point;
                 }
                 else {
-                    points.Add(point.PointName, point);
+                    m_Hash.Add(point.PointName, point);
                 }
                 return point;
             }

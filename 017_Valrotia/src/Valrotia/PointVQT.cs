@@ -34,6 +34,14 @@ namespace Valrotia
         {
         }
 
+        /// <summary>
+        /// The point's current name, value, quality and time.
+        /// </summary>
+        public PointVQT(DataPoint point)
+            : this(point.Name, point.Value, point.Quality, point.Timestamp)
+        {
+        }
+
         public string Name
         {get { return m_name; } set { m_name = value; }}
 
@@ -57,5 +65,23 @@ namespace Valrotia
 
         public PointVQTFlags Flags
         {get { return m_flags; } set { m_flags = value; }}
+
+        /// <summary>
+        /// The timestamp (a UTC OLE Automation date) as a UTC DateTime.
+        /// </summary>
+        public DateTime DateTime
+        {get { return DateTime.SpecifyKind(DateTimeHelper.FromOADatePrecise(m_timestamp), DateTimeKind.Utc); }}
+
+        public int IntVal
+        {get { return DataPointBase.IntValueOf(m_value); }}
+
+        public double DblVal
+        {get { return DataPointBase.DoubleValueOf(m_value); }}
+
+        public string StrVal
+        {get { return DataPointBase.StringValueOf(m_value); }}
+
+        public PointType ValueType
+        {get { return DataPointBase.ValueTypeOf(m_value); }}
     }
 }

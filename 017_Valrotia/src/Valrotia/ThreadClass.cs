@@ -27,6 +27,21 @@ namespace Valrotia
 
         public event IsTerminatingDelegate IsTerminating;
 
+        /// <summary>
+        /// Raised when the host asks the thread to stop, before OnTerminate cleans up.
+        /// </summary>
+        public event IsTerminatingDelegate TerminationRequested;
+
+        /// <summary>
+        /// True once the host has asked the thread to stop.
+        /// </summary>
+        public bool IsTerminated { get; private set; }
+
+        /// <summary>
+        /// Raised with the name of each domain the hub reports as new.
+        /// </summary>
+        public event EventHandler<string> DomainCreated;
+
         #endregion
 
         #region Add the 'm_InstallDir' property
@@ -123,7 +138,7 @@ namespace Valrotia
 
         #region Allow the host to (implicilty) set the plugin's arguent, as an object.
 
-        public object Argument { get; set; }
+        public dynamic Argument { get; set; }
 
         #endregion
 
@@ -467,6 +482,16 @@ namespace Valrotia
             OnPointCreated(pointName);
         }
 
+        public virtual void OnDomainCreated(string domainName)
+        {
+            DomainCreated?.Invoke(this, domainName);
+        }
+
+        public void DispatchDomainCreated(string domainName)
+        {
+            OnDomainCreated(domainName);
+        }
+
         public virtual void OnTerminate()
         {
             //This event handler should be overridden 
@@ -478,6 +503,8 @@ namespace Valrotia
         /// </summary>
         public void DispatchTerminate()
         {
+            IsTerminated = true;
+            TerminationRequested?.Invoke(this);
             OnTerminate();
             IsTerminating?.Invoke(this);
         }
@@ -517,7 +544,25 @@ namespace Valrotia
         public virtual DataPoint RegisterPoint(string name)
         {
             DataPoint result = RunInThread<DataPoint>(() => m_callbacks.RegisterPoint(name));
-            return result;
+            return OwnPoint(result);
+        }
+
+        /// <summary>
+        /// The thread's own object for a point the host answered with, taking the host's value,
+        /// quality and time while it has no value of its own yet; null stays null.
+        /// </summary>
+        DataPoint OwnPoint(DataPoint hostPoint)
+        {
+            if (hostPoint == null)
+                return null;
+            DataPoint point = LookupOrCreatePoint(hostPoint.Name);
+            if (point != hostPoint && !point.HasValue)
+            {
+                point.Value = hostPoint.Value;
+                point.Quality = hostPoint.Quality;
+                point.Timestamp = hostPoint.Timestamp;
+            }
+            return point;
         }
 
         /// <summary>
@@ -527,7 +572,7 @@ namespace Valrotia
         public virtual DataPoint[] RegisterPoints(string[] names)
         {
             DataPoint[] result = RunInThread<DataPoint[]>(() => m_callbacks.RegisterPoints(names, (PointRegister)0));
-            return result;
+            return result == null ? null : Array.ConvertAll(result, OwnPoint);
         }
 
         public DataPoint UnregisterPoint(DataPointBase point)
@@ -558,7 +603,9 @@ namespace Valrotia
         {
             
             DataPoint[] result = RunInThread<DataPoint[]>(()=>m_callbacks.ReadPoints(names,toCache));
-            return result;
+            // Points read to the cache are the thread's own objects, so handlers on them see the
+            // changes the thread receives.
+            return toCache && result != null ? Array.ConvertAll(result, OwnPoint) : result;
         }
 
         public DataPoint[] ReadPoints(DataPoint[] datapoints)
@@ -714,6 +761,110 @@ namespace Valrotia
         {
             bool result = RunInThread<bool>(() => m_callbacks.RegisterDomain(domain));
             return result;
+        }
+
+        /// <summary>
+        /// The hub's licence table, read through the plugin's main object.
+        /// </summary>
+        public LicenseInfo GetLicenseInfo()
+        {
+            return PluginClassInstance.GetLicenseInfo();
+        }
+
+        /// <summary>
+        /// Asks the hub's licence server for a licence of the given type; false when none is
+        /// granted.
+        /// </summary>
+        public bool AcquireLicense(string licenseType)
+        {
+            bool result = RunInThread<bool>(() => m_callbacks.AcquireLicense(licenseType));
+            return result;
+        }
+
+        /// <summary>
+        /// Runs a command on the thread labelled threadLabel of the named plugin, as its OnCommand
+        /// takes it (the command first, then its arguments), and returns the reply's elements;
+        /// null when no such thread answers.
+        /// </summary>
+        public string[] CallPluginThread(string pluginName, string threadLabel, string command, string[] args)
+        {
+            string[] argv = new string[args.Length + 1];
+            argv[0] = command;
+            args.CopyTo(argv, 1);
+            string reply = RunInThread<string>(() => m_callbacks.CallPluginThread(pluginName, threadLabel, argv));
+            return reply == null ? null : new LispString(reply).GetNextExpression();
+        }
+
+        /// <summary>
+        /// Reads a GetForwardingChunk reply (see HistorianThread.OnCommand): the checkpoint, then
+        /// the point names with their column numbers, then one record of value, quality, time and
+        /// index per value. An error reply or none gives null.
+        /// </summary>
+        public Valrotia.DequeNET.ConcurrentDeque<T> ParseForwardedData<T>(string[] data, out object checkpoint)
+            where T : Valrotia.Historian.HistorianVQT, new()
+        {
+            checkpoint = null;
+            if (data == null || data.Length < 8 || data[0] == "error")
+                return null;
+            checkpoint = data[1];
+            Dictionary<string, string> names = new Dictionary<string, string>();
+            foreach (string[] entry in ParseList(data[6]))
+                names[entry[1]] = entry[0];
+            Valrotia.DequeNET.ConcurrentDeque<T> points = new Valrotia.DequeNET.ConcurrentDeque<T>();
+            foreach (string[] record in ParseList(data[7]))
+            {
+                Dictionary<string, string> fields = new Dictionary<string, string>();
+                for (int i = 1; i < record.Length; i++)
+                {
+                    string[] field = new LispString(record[i]).GetNextExpression();
+                    fields[field[0]] = field.Length > 1 ? field[1] : "";
+                }
+                double number;
+                T point = new T();
+                point.Name = names[record[0]];
+                point.Value = Double.TryParse(fields["0"], NumberStyles.Float, CultureInfo.InvariantCulture, out number) ? (object)number : fields["0"];
+                point.Quality = (PointQuality)Int32.Parse(fields["1"], CultureInfo.InvariantCulture);
+                point.Timestamp = Double.Parse(fields["2"], CultureInfo.InvariantCulture);
+                point.Index = Valrotia.Historian.HistorianThread.StringToIndex(Valrotia.Historian.IndexType.Unknown, fields["3"]);
+                points.PushRight(point);
+            }
+            return points;
+        }
+
+        /// <summary>
+        /// The elements of a list written as text, each one parsed as a list of its own.
+        /// </summary>
+        static IEnumerable<string[]> ParseList(string list)
+        {
+            string[] items = new LispString(list).GetNextExpression() ?? new string[0];
+            foreach (string item in items)
+                yield return new LispString(item).GetNextExpression();
+        }
+
+        public IEnumerable<DataHubClientInfo> GetAllClientInfo()
+        {
+            DataHubClientInfo[] result = RunInThread<DataHubClientInfo[]>(() => m_callbacks.GetAllClientInfo());
+            return result;
+        }
+
+        public IEnumerable<DataHubClientInfo> GetTunnelInfo()
+        {
+            DataHubClientInfo[] result = RunInThread<DataHubClientInfo[]>(() => m_callbacks.GetTunnelInfo());
+            return result;
+        }
+
+        public object CallPluginThreadFunction(DataHubClientInfo target, string function, bool force, string[] args)
+        {
+            object result = RunInThread<object>(() => m_callbacks.CallPluginThreadFunction(target, function, force, args));
+            return result;
+        }
+
+        /// <summary>
+        /// Hands a history buffer to the hub as a handle it can resolve back to the buffer.
+        /// </summary>
+        public IntPtr HistoryBufferToNativeBuffer(HistoryBuffer buffer)
+        {
+            return System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(buffer));
         }
 
         public bool BlockPointChanges(bool block)
@@ -1220,6 +1371,19 @@ namespace Valrotia
             // hand-off per control.
             string result = RunInThread<string>(() => m_callbacks.Translate(english));
             return result;
+        }
+
+        public string _(string english)
+        {
+            return Translate(english);
+        }
+
+        /// <summary>
+        /// Translates the texts of a WPF tree (see PluginClass.TranslateXamlTree).
+        /// </summary>
+        public void TranslateXamlText(System.Windows.DependencyObject root)
+        {
+            PluginClass.TranslateXamlTree(root, _);
         }
         #endregion
 

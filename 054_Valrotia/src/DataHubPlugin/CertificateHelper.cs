@@ -520,4 +520,28 @@ namespace DataHubPlugin
             return issuer;
         }
     }
+    /// <summary>
+    /// The byte sizes of the parts of an RSA private key of the given modulus size, as
+    /// RSAParameters takes them: the modulus and private exponent fill the key size, the primes
+    /// and their exponents and coefficient half of it, the public exponent three bytes.
+    /// </summary>
+    internal class RSAParameterTraits
+    {
+        public int size_Mod;
+        public int size_Exp;
+        public int size_D;
+        public int size_P;
+        public int size_Q;
+        public int size_DP;
+        public int size_DQ;
+        public int size_InvQ;
+
+        public RSAParameterTraits(int modulusLengthInBits)
+        {
+            size_Mod = modulusLengthInBits / 8;
+            size_Exp = 3;
+            size_D = size_Mod;
+            size_P = size_Q = size_DP = size_DQ = size_InvQ = size_Mod / 2;
+        }
+    }
 }

@@ -265,6 +265,15 @@ namespace Valrotia
         /// </summary>
         public const int Confirmed = 32;
         /// <summary>
+        /// The names the alarm model and view use for the same flags: a condition stays in the
+        /// active list while it still needs an acknowledgement; confirming and requesting an
+        /// acknowledgement are the ack operations that go out whatever the condition needs.
+        /// </summary>
+        public const int Acknowledged = Acked;
+        public const int AcknowledgeRequired = NeedAck;
+        public const int Retain = NeedAck;
+        public const int Ack_Operations = BeginAck | Confirmed;
+        /// <summary>
         /// Integer value to contain the actual state flag
         /// </summary>
         private int Value { get; set; }

@@ -533,7 +533,7 @@ namespace Valrotia
         }
 
 
-        public SettingsProperty(string name, string placeholder, string label, string type, string enumType, string category, int sortOrder, object value, SettingsPropertyData propData)
+        public SettingsProperty(string name, string placeholder, string label, string type, string enumType, string category, int sortOrder, object value, SettingsPropertyData propData = null)
         {
             this.Name = name;
             this.Placeholder = placeholder;
@@ -548,7 +548,7 @@ namespace Valrotia
             this.SetValue(value);
         }
 
-        public SettingsProperty(string name, string placeholder, string label, string type, Type enumType, string category, int sortOrder, object value, SettingsPropertyData propData)
+        public SettingsProperty(string name, string placeholder, string label, string type, Type enumType, string category, int sortOrder, object value, SettingsPropertyData propData = null)
             : this(name, placeholder, label, type, enumType.FullName, category, sortOrder, value, propData)
         {
         }

@@ -36,11 +36,9 @@ namespace Valrotia.Historian
     /// The configuration of one historian connection, as the connection list and the historian
     /// thread share it.
     /// </summary>
-    public interface IHistorianConnection
+    public interface IHistorianConnection : IConnectionConfig<HistorianConnection, DataPoint>
     {
-        Guid Id { get; set; }
-
-        string Label { get; set; }
+        new string Label { get; set; }
 
         bool IsReadConnection { get; set; }
 
@@ -51,6 +49,10 @@ namespace Valrotia.Historian
         HistorianSettings Settings { get; set; }
 
         IHistorianConnection Copy();
+
+        void SetIdentity(Guid id);
+
+        void RebuildSettings();
 
         void CopyFrom(IHistorianConnection other);
     }

@@ -1068,7 +1068,7 @@ namespace Valrotia.Historian
                             CheckArguments(args, 2, 2);
                             // just add the point to the historian database configuration
                             bool success = AddPoint(args[1]);
-                            result = "(success " + LispString.EscapedString(args[0], quoted: true) + " " + LispString.EscapedString(args[1], quoted: true) + ")";
+                            result = "(success " + LispString.EscapedString(args[0], argIsQuoted: true) + " " + LispString.EscapedString(args[1], argIsQuoted: true) + ")";
                             break;
                         }
                     case "HistLength":
@@ -1086,7 +1086,7 @@ namespace Valrotia.Historian
                                 t2 - t1);
 
                             result = string.Format("({0} {1} {2})", args[0],
-                                LispString.EscapedString(args[1], quoted: true), count);
+                                LispString.EscapedString(args[1], argIsQuoted: true), count);
 
                             break;
                         }
@@ -1102,7 +1102,7 @@ namespace Valrotia.Historian
                                 break;
                             }
                             result = String.Format("({0} {1} {2} {3} {4})", args[0],
-                                LispString.EscapedString(args[1], quoted: true), last.LispValue, last.XAxis, last.Quality);
+                                LispString.EscapedString(args[1], argIsQuoted: true), last.LispValue, last.XAxis, last.Quality);
                             break;
                         }
                     case "HistLatest":
@@ -1116,7 +1116,7 @@ namespace Valrotia.Historian
                                 break;
                             }
                             result = String.Format("({0} {1} {2} {3} {4})", args[0],
-                                LispString.EscapedString(args[1], quoted: true), last.LispValue, last.XAxis, last.Quality);
+                                LispString.EscapedString(args[1], argIsQuoted: true), last.LispValue, last.XAxis, last.Quality);
                             break;
                         }
                     case "Interpolate":
@@ -1160,8 +1160,8 @@ namespace Valrotia.Historian
                                 }
 
                                 // construct the VQT response string
-                                sb.Append("(" + LispString.EscapedString(args[0], quoted: false) + " ");
-                                sb.Append(LispString.EscapedString(checkpoint, quoted: true) + " ");
+                                sb.Append("(" + LispString.EscapedString(args[0], argIsQuoted: false) + " ");
+                                sb.Append(LispString.EscapedString(checkpoint, argIsQuoted: true) + " ");
                                 // Header: 4 fields per record, then the count of unique names,
                                 // then the total record count.
                                 sb.Append(4 + " " + uniquepoints + " " + numrecords);
@@ -1169,7 +1169,7 @@ namespace Valrotia.Historian
                                 sb.Append(" (");                               //normaltags start
                                 foreach (var name in realNameIndicies.Keys)
                                 {
-                                    sb.Append(string.Format(" ({0} {1} {2})", LispString.EscapedString(name, quoted: true), realNameIndicies[name][0], realNameIndicies[name][1]));    //normaltags   
+                                    sb.Append(string.Format(" ({0} {1} {2})", LispString.EscapedString(name, argIsQuoted: true), realNameIndicies[name][0], realNameIndicies[name][1]));    //normaltags   
                                 }
                                 sb.Append(")");                                // normaltags end
                                 sb.Append(" (");                               //nodetags start
@@ -1205,7 +1205,7 @@ namespace Valrotia.Historian
                             string forwardingInstance = args[2];
                             string forwardingCheckpoint = args[3];
                             HistorianClient.AckForwardingChunk(historianPluginName, forwardingInstance, forwardingCheckpoint);
-                            result = "(success " + LispString.EscapedString(args[0], quoted: true) + " " + LispString.EscapedString(args[1], quoted: true) + ")";
+                            result = "(success " + LispString.EscapedString(args[0], argIsQuoted: true) + " " + LispString.EscapedString(args[1], argIsQuoted: true) + ")";
                             break;
                         }
 
@@ -1218,12 +1218,12 @@ namespace Valrotia.Historian
                             bool succeeded = ResetForwardingCheckpoint(historianPluginName, forwardingInstance, desiredCheckPoint);
                             if (succeeded)
                             {
-                                result = "(success " + LispString.EscapedString(args[0], quoted: true) + " " + LispString.EscapedString(args[1], quoted: true) + ")";
+                                result = "(success " + LispString.EscapedString(args[0], argIsQuoted: true) + " " + LispString.EscapedString(args[1], argIsQuoted: true) + ")";
 
                             }
                             else
                             {
-                                result = "(error \"-1: (" + LispString.EscapedString(args[0], quoted: true) + " " + LispString.EscapedString(args[1], quoted: true) + "): Reset failed\")";
+                                result = "(error \"-1: (" + LispString.EscapedString(args[0], argIsQuoted: true) + " " + LispString.EscapedString(args[1], argIsQuoted: true) + "): Reset failed\")";
                             }
                             break;
                         }

@@ -125,7 +125,7 @@ namespace Valrotia
             return Valrotia.DataHubAPI.Extensions.IsFloat(obj);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static bool IsNumeric(object obj)
+        public static bool IsNumeric(this object obj)
         {
             return Valrotia.DataHubAPI.Extensions.IsNumeric(obj);
         }
@@ -545,6 +545,47 @@ namespace Valrotia
         {
             return true;
         }
+        /// <summary>
+        /// Asks the hub's licence server for a licence of the type; with no server none is
+        /// granted.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool AcquireLicense(string licenseType)
+        {
+            return false;
+        }
+        /// <summary>
+        /// Runs argv on the thread labelled threadLabel of the named plugin and returns its reply;
+        /// null when there is no such thread.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual string CallPluginThread(string pluginName, string threadLabel, string[] argv)
+        {
+            return null;
+        }
+        /// <summary>
+        /// The hub's client connections (TCP, WebSocket, tunnels); none when the hub has no
+        /// network clients.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual DataHubClientInfo[] GetAllClientInfo()
+        {
+            return new DataHubClientInfo[0];
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual DataHubClientInfo[] GetTunnelInfo()
+        {
+            return new DataHubClientInfo[0];
+        }
+        /// <summary>
+        /// Calls a function of the plugin that serves the client connection, named by its
+        /// plugin address.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public object CallPluginThreadFunction(DataHubClientInfo target, string function, bool force, string[] args)
+        {
+            return this.PluginCall("0x" + target.PluginAddress.ToUInt64().ToString("X"), function, force, args.Length, args);
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual bool RegisterDomain(string domain, DomainRegister flags, bool sync)
         {
@@ -778,6 +819,36 @@ namespace Valrotia
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual SQLiteDatabaseBase OpenSQLiteDatabase(string filename)
+        {
+            return null;
+        }
+        /// <summary>
+        /// The hub's licence table; null when the hub has none.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual LicenseInfo GetLicenseInfo()
+        {
+            return null;
+        }
+        /// <summary>
+        /// The licence codes switched off in the hub's feature settings.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual string[] GetDisabledLicenseCodes(out string message)
+        {
+            message = null;
+            return new string[0];
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool IsCloudConfiguration()
+        {
+            return false;
+        }
+        /// <summary>
+        /// One of the hub's application settings by name; null when it has no such setting.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual object GetSetting(string name)
         {
             return null;
         }

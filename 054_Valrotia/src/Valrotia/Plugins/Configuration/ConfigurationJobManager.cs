@@ -1,4 +1,4 @@
-using Valrotia.DataHub.ManagerAccessor;
+using static Valrotia.DataHub.ManagerAccessor;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
