@@ -9,7 +9,7 @@ namespace DataHub
     /// <summary>
     /// The hub's side of a plugin's main callbacks.
     /// </summary>
-    public class HostMainCallback : BrideNor.CMainCallback
+    public partial class HostMainCallback : BrideNor.CMainCallback
     {
         readonly HostPlugin owner;
 
@@ -77,7 +77,7 @@ namespace DataHub
     /// <summary>
     /// The hub's side of a plugin thread's callbacks.
     /// </summary>
-    public class HostThreadCallbacks : BrideNor.CCallbackContainer
+    public partial class HostThreadCallbacks : BrideNor.CCallbackContainer
     {
         readonly HostThread thread;
 

@@ -35,7 +35,7 @@ namespace DataHub
         }
     }
 
-    public unsafe class Host : IDisposable
+    public unsafe partial class Host : IDisposable
     {
         /// <summary>
         /// The domain of names given without one.

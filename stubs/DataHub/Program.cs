@@ -22,6 +22,7 @@ namespace DataHub
             using (Host host = new Host())
             {
                 List<PluginClass> plugins = args.Select(name => host.Load(name)).ToList();
+                host.AllLoaded();
                 Console.WriteLine(Usage);
                 string line;
                 while ((line = Console.ReadLine()) != null) {

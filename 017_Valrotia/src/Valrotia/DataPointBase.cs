@@ -527,9 +527,10 @@ namespace Valrotia
         }
 
         /// <summary>
-        /// The tree item that holds the point's item in a point selection tree.
+        /// The tree item (a WPF ItemsControl) that holds the point's item in a point selection
+        /// tree; typed dynamic so the point loads where WPF does not.
         /// </summary>
-        public System.Windows.Controls.ItemsControl ParentTreeViewItem { get; set; }
+        public dynamic ParentTreeViewItem { get; set; }
 
         public String DomainName
         {

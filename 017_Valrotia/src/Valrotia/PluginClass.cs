@@ -314,7 +314,7 @@ namespace Valrotia
             object result = null;
             try
             {
-                EventArgs syncObject = new EventArgs();
+                InvokeResult syncObject = new InvokeResult();
                 object lockObject = syncObject;
                 bool lockTaken = false;
                 try
@@ -338,7 +338,10 @@ namespace Valrotia
                     // Monitor.Wait returns false when the timeout elapses without a pulse. The
                     // call then falls through to the log line and null.
                     if (Monitor.Wait(syncObject, timeoutMs)) {
-                        return this.m_InvokeForm.EndInvoke(asyncResult);
+                        this.m_InvokeForm.EndInvoke(asyncResult);
+                        // The invoker returns nothing; the delegate's result comes back on the
+                        // sync object.
+                        return syncObject.Result;
                     }
 
                     this.DataHubLog(PluginClass.Constants.PluginLogFacility, PluginClass.Constants.LogSeverityError, PluginClass.Constants.TimeoutMessagePrefix + timeoutMs + PluginClass.Constants.TimeoutMessageSuffix);
@@ -377,6 +380,7 @@ namespace Valrotia
             if (e == null) {
                 return;
             }
+            ((InvokeResult)e).Result = result;
 
             // PulseAll must be called while holding the lock on e. Calling it without the lock
             // throws SynchronizationLockException.
@@ -385,6 +389,15 @@ namespace Valrotia
                 this.m_InvokeDone = true;
                 Monitor.PulseAll(e);
             }
+        }
+
+        /// <summary>
+        /// The sync object of a waiting RunInMainlineSync call, carrying back the delegate's
+        /// result.
+        /// </summary>
+        class InvokeResult : EventArgs
+        {
+            public object Result;
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]

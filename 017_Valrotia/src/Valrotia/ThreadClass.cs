@@ -224,6 +224,7 @@ namespace Valrotia
         public void RecordThread(int threadID, ThreadClass thread)
         {
             tm_threadRegistry[threadID] = thread;
+            thread.ThreadID = threadID;
         }
 
         /// <summary>

@@ -756,8 +756,6 @@ namespace Valrotia
             // Enum text survives only if it names a member. An unknown name converts to null.
             Add(SettingType.Enum, (prop, value) => prop.GetEnumValue((value != null) ? value.ToString() : null)?.ToString(), (prop, value) => prop.GetEnumValue(value));
             Add(SettingType.Editor, (prop, value) => value == null ? null : value.ToString());
-
-            Valrotia.Wpf.PropertyItemTemplateSelector.Add(SettingType.Editor, typeof(Valrotia.Wpf.DataTemplates));
         }
 
         private static double ParseDouble(string value)

@@ -11,9 +11,14 @@ namespace Valrotia.Wpf
     /// </summary>
     public class PropertyItemTemplateSelector : DataTemplateSelector
     {
+        /// <summary>
+        /// Editor documents open in the templates of DataTemplates unless a plugin adds its own.
+        /// Registered here and not by SettingType, so the settings work without WPF loaded.
+        /// </summary>
         static PropertyItemTemplateSelector()
         {
             DataTemplateControlTypes = new Dictionary<string, Type>();
+            Add(SettingType.Editor, typeof(Valrotia.Wpf.DataTemplates));
         }
 
         public DataTemplate IntegerTemplate { get; set; }
