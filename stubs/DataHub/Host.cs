@@ -161,6 +161,7 @@ namespace DataHub
             foreach (HostPlugin hp in loaded.ToArray()) {
                 Unload(hp.Plugin);
             }
+            ListenPort = 0;
             OnMain(() => Application.ExitThread());
         }
 
@@ -250,6 +251,7 @@ namespace DataHub
                 }
             }
             notices.ForEach(n => n());
+            PointWritten?.Invoke(vqt);
             return true;
         }
 
