@@ -533,7 +533,7 @@ namespace Valrotia
         }
 
 
-        public SettingsProperty(string name, string placeholder, string label, string type, string enumType, string category, int sortOrder, object value, SettingsPropertyData propData)
+        public SettingsProperty(string name, string placeholder, string label, string type, string enumType, string category, int sortOrder, object value, SettingsPropertyData propData = null)
         {
             this.Name = name;
             this.Placeholder = placeholder;
@@ -548,7 +548,7 @@ namespace Valrotia
             this.SetValue(value);
         }
 
-        public SettingsProperty(string name, string placeholder, string label, string type, Type enumType, string category, int sortOrder, object value, SettingsPropertyData propData)
+        public SettingsProperty(string name, string placeholder, string label, string type, Type enumType, string category, int sortOrder, object value, SettingsPropertyData propData = null)
             : this(name, placeholder, label, type, enumType.FullName, category, sortOrder, value, propData)
         {
         }
@@ -756,8 +756,6 @@ namespace Valrotia
             // Enum text survives only if it names a member. An unknown name converts to null.
             Add(SettingType.Enum, (prop, value) => prop.GetEnumValue((value != null) ? value.ToString() : null)?.ToString(), (prop, value) => prop.GetEnumValue(value));
             Add(SettingType.Editor, (prop, value) => value == null ? null : value.ToString());
-
-            Valrotia.Wpf.PropertyItemTemplateSelector.Add(SettingType.Editor, typeof(Valrotia.Wpf.DataTemplates));
         }
 
         private static double ParseDouble(string value)
