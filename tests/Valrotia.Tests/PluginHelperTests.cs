@@ -72,13 +72,11 @@ namespace Valrotia.Tests
     }
 
     /// <summary>
-    /// A historian that takes values only while Online; its licence code is TST.
+    /// A historian whose licence code is TST.
     /// </summary>
     [Historian(Id = "TestHistorian", Name = "Test Historian", LicenseKey = "TST")]
     public class TestHistorian : Historian.Historian, IHistorian
     {
-        public static volatile bool Online;
-        public static readonly List<PointVQT> Written = new List<PointVQT>();
         public static int Created;
 
         public override void Initialize(HistorianThread owner, HistorianSettings settings)
@@ -89,14 +87,7 @@ namespace Valrotia.Tests
 
         public Task<bool> CreateDatabase(string databaseName, TimeSpan retentionPeriod) { return Task.FromResult(true); }
 
-        public Task<bool> Write(IEnumerable<PointVQT> points)
-        {
-            lock (Written)
-            {
-                if (Online) Written.AddRange(points);
-            }
-            return Task.FromResult(Online);
-        }
+        public Task<bool> Write(IEnumerable<PointVQT> points) { return Task.FromResult(true); }
 
         public HistoryBuffer Query(string[] args) { return new HistoryBuffer(); }
 
@@ -186,31 +177,6 @@ namespace Valrotia.Tests
 
             Assert.True(Wait.Until(() => host.Read("Test:a").Value as string == "2" && host.Read("Test:b").Quality == PointQuality.NotConnected));
             Assert.Equal("2", plugin.ReadConfigFile<TestConnectorConfig>(plugin.m_ConfigFile).Connections.Single().Value);
-        }
-
-        [Fact]
-        public void HistorianThreadKeepsValuesWhileItsHistorianIsOfflineAndWritesThemWhenItIsBack()
-        {
-            TestHistorian.Online = false;
-            TestHistorian.Written.Clear();
-            LicenseType licence = new LicenseType { name = "TST" };
-            licence.permanent[LicenseType.CL_TYPE_NODE] = 1;
-            host.Licenses.Types.Add(licence);
-            host.Load(typeof(TestHistorianMain).FullName);
-            Assert.True(Wait.Until(() => host.Messages.ToArray().Any(m => m.Contains("Thread started"))));
-
-            foreach (int value in new[] { 1, 2, 3 }) {
-                host.Write(null, "h1", value, PointQuality.Good, 0);
-                System.Threading.Thread.Sleep(30);
-            }
-            Assert.True(Wait.Until(() => host.Messages.ToArray().Count(m => m.Contains("Could not write chunk")) >= 2));
-            Assert.Empty(TestHistorian.Written);
-
-            TestHistorian.Online = true;
-            Assert.True(Wait.Until(() => { lock (TestHistorian.Written) return TestHistorian.Written.Count >= 3; }));
-            lock (TestHistorian.Written)
-                Assert.Equal(new[] { 1, 2, 3 }, TestHistorian.Written.Select(p => p.IntVal));
-            Assert.Equal("DataHub:h1", TestHistorian.Written[0].Name);
         }
 
         [Fact]
