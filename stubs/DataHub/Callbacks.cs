@@ -91,9 +91,20 @@ namespace DataHub
             get { return thread.Host; }
         }
 
+        /// <summary>
+        /// Hands back the thread's own object for the point (its LookupOrCreatePoint), holding
+        /// the hub's value, quality and time, as the native bridge does.
+        /// </summary>
         public override DataPoint RegisterPoint(string fullname, PointRegister flags)
         {
-            return Host.Register(thread, fullname, flags);
+            DataPoint hub = Host.Register(thread, fullname, flags);
+            DataPoint own = thread.Thread.LookupOrCreatePoint(hub.Name);
+            if (own == null)
+                return hub;
+            own.Value = hub.Value;
+            own.Quality = hub.Quality;
+            own.Timestamp = hub.Timestamp;
+            return own;
         }
 
         public override DataPoint ReadPoint(string fullname, PointCache<DataPoint> cache)

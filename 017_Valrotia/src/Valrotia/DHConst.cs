@@ -19,7 +19,8 @@ namespace Valrotia {
 		DHF_DDE_SERVER = 0x0000040, //!< DDE subsystem Server operations
 		DHF_GENERAL    = 0x0000080, //!< General operations
 		General        = DHF_GENERAL,
-		Plugin         = 0x0000100  //!< Plugin operations
+		Plugin         = 0x0000100, //!< Plugin operations
+		PlugInThreadManager = Plugin
 	}
 
 	/// <remarks>
@@ -37,7 +38,17 @@ namespace Valrotia {
 		Error          = DHTL_ERROR,
 		Warning        = DHTL_WARNING,
 		Info           = DHTL_INFO,
-		Debug          = DHTL_DEBUG
+		Debug          = DHTL_DEBUG,
+		Normal         = DHTL_INFO,
+		Detailed       = DHTL_DEBUG
+	}
+
+	/// <remarks>
+	/// Logging levels as plain numbers, for DataHubLog(int facility, int severity, string)
+	/// </remarks>
+	public static class LOG_CLASSES
+	{
+		public const int LOG_FAIL = (int)LogLevel.DHTL_ERROR;
 	}
 
 	/// <remarks>
@@ -94,7 +105,8 @@ namespace Valrotia {
 		Value = VALUE,
 		Quality = QUALITY,
 		Timestamp = TIMESTAMP,
-		SourceTime = 0x0000010 //!< The timestamp is the source's own time
+		SourceTime = 0x0000010, //!< The timestamp is the source's own time
+		ForceChange = 0x0000020 //!< Deliver the change even when value and quality are unchanged
 	} 
 
 	/// <remarks>
@@ -108,7 +120,9 @@ namespace Valrotia {
           	ECHO =     0x0000001,//!< Echo value to originator
           	WAITING =  0x0000002,//!< Awaiting definition
           	FOREIGN =  0x0000004,//!< Originated from another node
-          	SYNCING =  0x0000008 //!< Synchronizing
+          	SYNCING =  0x0000008,//!< Synchronizing
+          	OriginLocal = ECHO, //!< The change comes back to the thread that made it
+          	NonVolatileAttributes = 0x0000010 //!< Only attributes other than the value changed
 	}
 
 	/// <remarks>
@@ -234,7 +248,9 @@ namespace Valrotia {
 		/// Mask : properties not included, type flag added
 		DH_ITEM_MODEL_BRANCH		= DH_ITEM_SUBASSEMBLY | DH_ITEM_ASSEMBLY | DH_ITEM_TYPE,
 		/// Mask : mirrored point flags
-		DH_POINT_FLAGS_MIRRORED = (DH_ITEM_UNINITIALIZED | DH_ITEM_HIDDEN)
+		DH_POINT_FLAGS_MIRRORED = (DH_ITEM_UNINITIALIZED | DH_ITEM_HIDDEN),
+		Readable = DH_ITEM_READABLE,
+		Writable = DH_ITEM_WRITABLE
 	}
 
 	/// <remarks>
@@ -283,7 +299,10 @@ namespace Valrotia {
 		Bad					= BAD,
 		Uncertain			= UNCERTAIN,
 		Good				= GOOD,
-		NotConnected		= NOT_CONNECTED
+		NotConnected		= NOT_CONNECTED,
+		Comm_Failure		= COMM_FAILURE,
+		/// The bits good and local-override (manual) qualities share; as a quality it is GOOD
+		GoodOrManualMask	= 0xC0
 	}   
 
 	/// <remarks>

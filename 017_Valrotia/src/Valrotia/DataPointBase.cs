@@ -387,10 +387,10 @@ namespace Valrotia
             set { m_timestamp = value; }
         }
 
-        public int Flags
+        public PointFlags Flags
         {
-            get { return m_flags; }
-            set { m_flags = value; }
+            get { return (PointFlags)m_flags; }
+            set { m_flags = (int)value; }
         }
 
         public object Value

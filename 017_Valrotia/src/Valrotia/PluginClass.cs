@@ -191,13 +191,23 @@ namespace Valrotia
         }
 
         /// <summary>
+        /// Work for the main thread that returns nothing.
+        /// </summary>
+        public delegate void lambdaExpression();
+
+        public bool RunInMainlineAsync(lambdaExpression d)
+        {
+            return this.RunInMainlineAsync(() => { d(); return null; });
+        }
+
+        /// <summary>
         /// Runs d on the thread recorded in m_MainThreadId and, despite the name, blocks the caller
         /// until d finishes or 120000 ms (two minutes) pass. It returns false only when an
         /// exception is caught. After a timeout it logs and still returns true, so callers then
         /// hand back whatever defaults their captured variables held.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public bool RunInMainlineAsync(lambdaExpression d)
+        public bool RunInMainlineAsync(Valrotia.lambdaExpression d)
         {
             try
             {
@@ -243,7 +253,7 @@ namespace Valrotia
         /// or on any caught exception.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public object RunInMainlineSync(lambdaExpression d)
+        public object RunInMainlineSync(Valrotia.lambdaExpression d)
         {
             object result = null;
             try
@@ -297,7 +307,7 @@ namespace Valrotia
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private void InvokeCallback(object d, EventArgs e)
         {
-            object result = ((lambdaExpression)(d)).DynamicInvoke(null);
+            object result = ((Valrotia.lambdaExpression)(d)).DynamicInvoke(null);
             if (e == null) {
                 return;
             }

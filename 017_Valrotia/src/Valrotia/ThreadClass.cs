@@ -339,6 +339,11 @@ namespace Valrotia
             }
         }
 
+        public void RunInThread(Action d)
+        {
+            RunInThread(() => { d(); return null; });
+        }
+
         /// <summary>
         /// The cast throws if the delegate returns a value of another type; a null result casts to
         /// null for reference types but throws for value types such as bool.
@@ -1210,6 +1215,11 @@ namespace Valrotia
             // hand-off per control.
             string result = RunInThread<string>(() => m_callbacks.Translate(english));
             return result;
+        }
+
+        public string _(string english)
+        {
+            return Translate(english);
         }
         #endregion
 

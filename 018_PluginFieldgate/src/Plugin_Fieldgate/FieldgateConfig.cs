@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Globalization;
 using System.Windows.Forms;
+using Plugin_Modbus;
 
 namespace Plugin_Fieldgate
 {
@@ -87,7 +88,7 @@ namespace Plugin_Fieldgate
                     settings.RefreshRate = rate;
             };
             listView1.ItemChecked += (s, e) => ((FieldgateServerSpec)e.Item.Tag).Enabled = e.Item.Checked;
-            listView1.DoubleClick += (s, e) => EditSelected();
+            listView1.ItemActivate += (s, e) => EditSelected();
             button1.Click += (s, e) => {
                 FieldgateServerSpec spec = new FieldgateServerSpec("http://", "Fieldgate") { Enabled = true };
                 settings.Servers.Add(spec);
