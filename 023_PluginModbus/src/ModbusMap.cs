@@ -746,6 +746,10 @@ namespace Plugin_Modbus
         }
         private object ConvertToType(object value, ModbusType type)
         {
+            // Linear and range results are doubles, which ConvertUnion would turn into 0, so they
+            // are converted by value.
+            if (ModbusUtilities.IsFloat(value))
+                return ConvertToTypeX(value, type);
             object result = 0;
             try {
                 switch (type) {
