@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using DataHub;
 using Plugin_Modbus;
 using Xunit;
@@ -21,7 +22,7 @@ namespace Valrotia.Tests
             + "<Point PointName=\"input\" Block=\"MB_DI\" Type=\"b1\" Address=\"5\" />";
 
         readonly ModbusSlave slave = new ModbusSlave();
-        readonly Host host = new Host { Out = Console.Error };
+        readonly Host host = new Host { Out = TextWriter.Null };
 
         public ModbusTests()
         {
@@ -53,6 +54,16 @@ namespace Valrotia.Tests
         {
             DataPoint point = host.Read(name);
             return point == null ? null : point.Value;
+        }
+
+        static void Enter(Control window, string name, string text)
+        {
+            window.Controls.Find(name, true)[0].Text = text;
+        }
+
+        static void Click(Control window, string name)
+        {
+            ((Button)window.Controls.Find(name, true)[0]).PerformClick();
         }
 
         string Command(params string[] argv)
@@ -139,6 +150,43 @@ namespace Valrotia.Tests
             Assert.Contains(host.Messages.ToArray(), m => m.Contains("failed with exception code IllegalDataAddress"));
             slave.Dispose();
             Assert.True(Wait.Until(() => Command("ModbusQuerySlave", "S1").Contains("(Status \"Connect Fail\")")));
+        }
+
+        /// <summary>
+        /// The slave and point windows are opened here as the config control's add buttons open
+        /// them: those go through 054's ShowDialogSemiModal, whose user32 calls fail under Mono.
+        /// </summary>
+        [Fact]
+        public void ConfigDialogAppliesAnAddedSlaveAndPoint()
+        {
+            ModbusMain plugin = (ModbusMain)host.Load("Plugin_Modbus.ModbusMain");
+            Form dialog = host.OpenConfig(plugin);
+            slave.InputRegisters[9] = 77;
+            host.OnMain(() => {
+                ModbusConfigControl config = (ModbusConfigControl)dialog.Controls[0];
+                ModbusClientSpec spec = new ModbusClientSpec { Name = config.Settings.GenerateUniqueName() };
+                ClientConfigWindow slaveWindow = new ClientConfigWindow(config.Settings) { ClientSpec = spec, Plugin = plugin };
+                slaveWindow.Show();
+                Enter(slaveWindow, "TBHost", "127.0.0.1");
+                Enter(slaveWindow, "TBPort", slave.Port.ToString());
+                Enter(slaveWindow, "TBDataDomain", "MB3");
+                Enter(slaveWindow, "TBPollingRateMs", "100");
+                DataPointMapWindow pointWindow = new DataPointMapWindow(new ModbusPointMap(), null, spec.Points);
+                pointWindow.Show();
+                ((ComboBox)pointWindow.Controls.Find("CBIoType", true)[0]).SelectedIndex = 1;
+                Enter(pointWindow, "TBPointName", "level");
+                Enter(pointWindow, "TBAddress", "9");
+                Click(pointWindow, "BOk");
+                Assert.Equal(DialogResult.OK, pointWindow.DialogResult);
+                spec.Points.Add(pointWindow.Point);
+                Click(slaveWindow, "BOk");
+                Assert.Equal(DialogResult.OK, slaveWindow.DialogResult);
+                config.Settings.ClientSettings.Clients.Add(spec);
+                Click(dialog, "OK");
+            });
+            Assert.True(Wait.Until(() => Equals((ushort)77, Value("MB3:level"))));
+            ModbusSettings saved = plugin.ReadConfigFile<ModbusSettings>(plugin.m_ConfigFile);
+            Assert.Equal("MB_AI", saved.ClientSettings.Clients.Single(c => c.Name == "MB000").Points.Single().Block);
         }
     }
 }
