@@ -1,6 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Valrotia
 {
@@ -77,6 +78,72 @@ namespace Valrotia
                     point.Timestamp = source.Timestamp;
                 }
             }
+        }
+
+        /// <summary>
+        /// Places the point in the model's tree as a branch (an assembly) below parent, or at the
+        /// top of its domain when parent is null.
+        /// </summary>
+        public void AddBranch(T point, T parent)
+        {
+            point.Flags |= PointFlags.DH_ITEM_ASSEMBLY;
+            point.Reparent(parent);
+        }
+
+        /// <summary>
+        /// Places the point in the model's tree as an attribute (a value) of parent, or at the
+        /// top of its domain when parent is null.
+        /// </summary>
+        public void AddAttribute(T point, T parent)
+        {
+            point.Flags |= PointFlags.DH_ITEM_ATTRIBUTE;
+            point.Reparent(parent);
+        }
+
+        /// <summary>
+        /// The hub commands that declare the domain's tree: an assembly per branch with its
+        /// attributes and sub-branches and an instance of each top branch; attributes at the top
+        /// belong to one "_root" instance.
+        /// </summary>
+        public string[] BuildDataHubModel(string domain)
+        {
+            List<string> commands = new List<string>();
+            List<T> top = Points.Where(p => p.DomainName == domain && p.Parent == null && (p.IsAssembly || p.IsAttribute)).ToList();
+            foreach (T branch in top.Where(p => p.IsAssembly)) {
+                AddAssemblyCommands(commands, domain, branch);
+                commands.Add(string.Format("(instance {0} {1} {1})", Quoted(domain), Quoted(branch.BaseName)));
+            }
+            if (top.Any(p => !p.IsAssembly)) {
+                commands.Add(string.Format("(assembly {0} _root)", Quoted(domain)));
+                top.Where(p => !p.IsAssembly).ToList().ForEach(p => commands.Add(AttributeCommand(domain, "_root", p)));
+                commands.Add(string.Format("(instance {0} _root _root)", Quoted(domain)));
+            }
+            return commands.ToArray();
+        }
+
+        static void AddAssemblyCommands(List<string> commands, string domain, DataPointBase branch)
+        {
+            commands.Add(string.Format("(assembly {0} {1})", Quoted(domain), Quoted(branch.BaseName)));
+            foreach (DataPointBase child in branch.Children == null ? new DataPointBase[0] : branch.Children.Values.ToArray()) {
+                if (child.IsAssembly) {
+                    AddAssemblyCommands(commands, domain, child);
+                    commands.Add(string.Format("(subassembly {0} {1} {2} {2})", Quoted(domain), Quoted(branch.BaseName), Quoted(child.BaseName)));
+                }
+                else {
+                    commands.Add(AttributeCommand(domain, branch.BaseName, child));
+                }
+            }
+        }
+
+        static string AttributeCommand(string domain, string assembly, DataPointBase attribute)
+        {
+            return string.Format("(private_attribute {0} {1} {2} {3} {4} \"\" 0)", Quoted(domain), Quoted(assembly), Quoted(attribute.BaseName),
+                Quoted(attribute.VariantTypeName ?? "empty"), (attribute.Flags & PointFlags.Writable) != 0 ? "rw" : "r");
+        }
+
+        static string Quoted(string s)
+        {
+            return LispString.EscapedString(s, true);
         }
 
         /// <summary>

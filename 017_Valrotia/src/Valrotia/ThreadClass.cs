@@ -355,6 +355,11 @@ namespace Valrotia
             }
         }
 
+        public void RunInThread(Action d)
+        {
+            RunInThread(() => { d(); return null; });
+        }
+
         /// <summary>
         /// The cast throws if the delegate returns a value of another type; a null result casts to
         /// null for reference types but throws for value types such as bool.
