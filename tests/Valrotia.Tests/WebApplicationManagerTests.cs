@@ -5,6 +5,8 @@ using Xunit;
 
 namespace Valrotia.Tests
 {
+    using ConfigurationSet = WebApplicationManager.ConfigurationSet;
+
     /// <summary>
     /// 042's host and group configuration saved and read back as XML.
     /// </summary>
