@@ -18,6 +18,7 @@ namespace Valrotia {
 		DHF_DDE_CLIENT = 0x0000020, //!< DDE subsystem Client operations
 		DHF_DDE_SERVER = 0x0000040, //!< DDE subsystem Server operations
 		DHF_GENERAL    = 0x0000080, //!< General operations
+		System = DHF_GENERAL, DATAHUB = DHF_GENERAL, CONFIG = DHF_GENERAL, ODBC = DHF_GENERAL,
 		General        = DHF_GENERAL,
 		Plugin         = 0x0000100  //!< Plugin operations
 	}
@@ -31,6 +32,7 @@ namespace Valrotia {
 		/// Levels are single bits, so a mask can select any mix of levels rather than a threshold.
 		/// </summary>
 		DHTL_ERROR     = 0x0000001, //!< Error condition
+		ERR = DHTL_ERROR, EMERG = DHTL_ERROR,
 		DHTL_WARNING   = 0x0000002, //!< Warning condition
 		DHTL_INFO      = 0x0000004, //!< Informational condition
 		DHTL_DEBUG     = 0x0000008, //!< Debugging condition
@@ -46,7 +48,8 @@ namespace Valrotia {
 	public enum GammaVerbosity
 	{
 		VERBOSE = 0x0000001, //!< Verbose output
-		SILENT  = 0x0000002  //!< Silent output
+		SILENT  = 0x0000002, //!< Silent output
+		NoPrompt = 0x0000004 //!< Output without the prompt
 	}
 
 	/// <remarks>

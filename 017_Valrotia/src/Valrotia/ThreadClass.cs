@@ -772,6 +772,14 @@ namespace Valrotia
         }
 
         /// <summary>
+        /// One of the hub's application settings, read through the plugin's main object.
+        /// </summary>
+        public object GetSetting(string name)
+        {
+            return PluginClassInstance.GetSetting(name);
+        }
+
+        /// <summary>
         /// Asks the hub's licence server for a licence of the given type; false when none is
         /// granted.
         /// </summary>

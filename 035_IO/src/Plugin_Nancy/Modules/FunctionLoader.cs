@@ -28,7 +28,7 @@ namespace Plugin_Nancy.Modules
         /// Looks the export up in the running executable itself rather than in a separate DLL.
         /// </summary>
         public static T LoadFunction<T>(string functionName) where T : class {
-            return LoadFunction<T>( Application.ExecutablePath, functionName);
+            return LoadFunction<T>( System.Windows.Forms.Application.ExecutablePath, functionName);
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Plugin_Nancy.Modules.Bridging
                 conf.Transforms = new List<BridgeTransform>();
 
                 // Read all bridge tokens
-                string[][] readTokens = loader.GetAllProperties("bridge");
+                List<string[]> readTokens = loader.GetAllProperties("bridge");
                 // Each bridge token lists source, destination, flags and then six numbers at fixed
                 // positions 1 to 9; the write format below must keep that same order.
                 foreach (var token in readTokens)

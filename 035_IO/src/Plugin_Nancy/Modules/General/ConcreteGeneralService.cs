@@ -103,7 +103,7 @@ namespace Plugin_Nancy.Modules.General
         if (body.StartOnLogin == true)
         {
           // The path is quoted so that an executable path containing spaces still launches.
-          var value = "\"" + Application.ExecutablePath + "\"";
+          var value = "\"" + System.Windows.Forms.Application.ExecutablePath + "\"";
           rkApp.SetValue(exeName, value);
         }
         else if(rkApp.GetValue(exeName) != null)

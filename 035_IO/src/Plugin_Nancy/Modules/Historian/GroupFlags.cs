@@ -4,6 +4,7 @@ namespace Plugin_Nancy.Modules.Historian {
     /// independent of it.
     /// </summary>
     internal enum GroupFlags   {
+        None = 0,
         DEADBAND_ABSOLUTE = 0x00000001, /* use absolute value deadband */ 
         DEADBAND_RELATIVE = 0x00000002, /* use relative value deadband */ 
         DEADBAND_TIME = 0x00000004, /* use time deadband */ 

@@ -48,7 +48,7 @@ namespace Plugin_Nancy.Modules.Licensing
             var oldConfiguration = this.GetConfiguration(context);
 
             // Keys whose hash is empty are dropped and are neither added nor removed.
-            var newKeys = body.LicenseInfo.Keys.Where(k => !string.IsNullOrEmpty(k.GetHash())).ToList();
+            var newKeys = body.LicenseInfo.Keys.Where(k => !string.IsNullOrEmpty(LicensingHelper.GetHash(k))).ToList();
 
             var keysToAdd = newKeys;
 
@@ -76,7 +76,7 @@ namespace Plugin_Nancy.Modules.Licensing
 
             foreach (var uiKey in keysToAdd)
             {
-                if (!string.IsNullOrEmpty(uiKey.GetHash()))
+                if (!string.IsNullOrEmpty(LicensingHelper.GetHash(uiKey)))
                 {
                     NancyThread.Current.PluginClassInstance.RunInMainlineSync(() => dh_LicenseAddString(context2, uiKey.Key, 0));
                 }

@@ -1,0 +1,266 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Xml.Serialization;
+using Nancy;
+using Valrotia;
+
+namespace Plugin_Nancy.Modules
+{
+    /// <summary>
+    /// What the services share: commands to the hub, configuration files, logging, value
+    /// conversions, the copy between the plugins' classes and the API models, and templates.
+    /// </summary>
+    public class ConcreteHelper
+    {
+        /// <summary>
+        /// A template file of a template type: its name without the extension, and its text.
+        /// </summary>
+        public class TemplateFile
+        {
+            public string FileName { get; set; }
+
+            public string Body { get; set; }
+        }
+
+        public static string DataHubCommand(string command)
+        {
+            return NancyThread.Current.DataHubCommand(command);
+        }
+
+        internal static string DataHubCommand(ConfigBuilder builder)
+        {
+            return DataHubCommand(builder.ToString());
+        }
+
+        /// <summary>
+        /// Asks the hub to reload the named plugin, so that it reads its configuration file again.
+        /// </summary>
+        public static string SendReloadCommand(string pluginName)
+        {
+            return DataHubCommand("(reload_plugin " + LispString.EscapedString(pluginName, true) + ")");
+        }
+
+        public static void Log(LogFacility facility, LogLevel level, string format, params object[] args)
+        {
+            NancyThread.Current.DataHubLog(facility, level, args.Length == 0 ? format : string.Format(format, args));
+        }
+
+        /// <summary>
+        /// Writes the text as the whole file, in UTF-8.
+        /// </summary>
+        public static void WriteConfigFile(string fileName, string contents)
+        {
+            File.WriteAllText(fileName, contents, Encoding.UTF8);
+        }
+
+        /// <summary>
+        /// Writes the settings as XML, as the plugin itself writes them.
+        /// </summary>
+        public static void WriteConfigFile<T>(T settings, string fileName)
+        {
+            using (StreamWriter writer = new StreamWriter(fileName, false, Encoding.UTF8))
+            {
+                new XmlSerializer(typeof(T)).Serialize(writer, settings);
+            }
+        }
+
+        public static T ReadConfigFile<T>(string fileName)
+        {
+            using (StreamReader reader = new StreamReader(fileName))
+            {
+                return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+            }
+        }
+
+        /// <summary>
+        /// As the configuration files write booleans: a number is true when not zero; "t" or
+        /// "true" (any case) is true; other text is false; null or empty gives null.
+        /// </summary>
+        public static bool? ToBool(string text)
+        {
+            if (string.IsNullOrEmpty(text)) {
+                return null;
+            }
+            long number;
+            if (long.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out number)) {
+                return number != 0;
+            }
+            return text.Equals("t", StringComparison.OrdinalIgnoreCase) || text.Equals("true", StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
+        /// "0x" and the value in upper-case hex, as LispConfigLoader reads it back.
+        /// </summary>
+        public static string ToHex(int value)
+        {
+            return "0x" + value.ToString("X", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Decimal, or hex after "0x", as the configuration files write numbers; other text gives 0.
+        /// </summary>
+        public static int ToInt(string text)
+        {
+            return NancyThread.ParseInt32(text);
+        }
+
+        public static int ToInt(int? value, int defaultValue)
+        {
+            return value ?? defaultValue;
+        }
+
+        /// <summary>
+        /// The flag's value when the option is set, else 0: the bits of a flags word one option at a
+        /// time.
+        /// </summary>
+        public static int ToInt(bool? value, int flag)
+        {
+            return value == true ? flag : 0;
+        }
+
+        public static int ToInt(bool? value, Enum flag)
+        {
+            return ToInt(value, Convert.ToInt32(flag, CultureInfo.InvariantCulture));
+        }
+
+        /// <summary>
+        /// Copies each readable property of source to the writable property of target with the
+        /// same name (without case), converting between similar types: nullable and plain values,
+        /// enums and their names or numbers, numbers of other sizes, text, lists item by item, and
+        /// objects of other classes property by property. A null value is copied only when
+        /// copyNullsToNulls is set; properties that do not convert are left as they are.
+        /// </summary>
+        public static void CopySimilarTypes(object target, object source, bool copyNullsToNulls = true)
+        {
+            if (target == null || source == null) {
+                return;
+            }
+            foreach (PropertyInfo targetProperty in target.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)) {
+                if (!targetProperty.CanWrite || targetProperty.GetIndexParameters().Length > 0) {
+                    continue;
+                }
+                PropertyInfo sourceProperty = source.GetType().GetProperty(targetProperty.Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+                if (sourceProperty == null || !sourceProperty.CanRead || sourceProperty.GetIndexParameters().Length > 0) {
+                    continue;
+                }
+                try
+                {
+                    object value = sourceProperty.GetValue(source, null);
+                    if (value == null) {
+                        if (copyNullsToNulls && (!targetProperty.PropertyType.IsValueType || Nullable.GetUnderlyingType(targetProperty.PropertyType) != null)) {
+                            targetProperty.SetValue(target, null, null);
+                        }
+                        continue;
+                    }
+                    object converted;
+                    if (ConvertValue(value, targetProperty.PropertyType, targetProperty.GetValue(target, null), copyNullsToNulls, out converted)) {
+                        targetProperty.SetValue(target, converted, null);
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+
+        static bool ConvertValue(object value, Type type, object existing, bool copyNullsToNulls, out object converted)
+        {
+            Type plain = Nullable.GetUnderlyingType(type) ?? type;
+            converted = value;
+            if (type.IsInstanceOfType(value)) {
+                return true;
+            }
+            if (plain.IsEnum) {
+                converted = value is string ? Enum.Parse(plain, (string)value, true) : Enum.ToObject(plain, System.Convert.ToInt64(value, CultureInfo.InvariantCulture));
+                return true;
+            }
+            if (plain == typeof(string)) {
+                converted = System.Convert.ToString(value, CultureInfo.InvariantCulture);
+                return true;
+            }
+            if (value is Enum && plain.IsPrimitive) {
+                converted = System.Convert.ChangeType(System.Convert.ToInt64(value, CultureInfo.InvariantCulture), plain, CultureInfo.InvariantCulture);
+                return true;
+            }
+            if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(plain)) {
+                converted = System.Convert.ChangeType(value, plain, CultureInfo.InvariantCulture);
+                return true;
+            }
+            Type itemType = plain.IsArray ? plain.GetElementType() : plain.GetInterfaces().Concat(new[] { plain })
+                .Where(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IList<>)).Select(i => i.GetGenericArguments()[0]).FirstOrDefault();
+            if (itemType != null && value is IEnumerable) {
+                IList items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(itemType));
+                foreach (object item in (IEnumerable)value) {
+                    object convertedItem = null;
+                    if (item == null || ConvertValue(item, itemType, null, copyNullsToNulls, out convertedItem)) {
+                        items.Add(convertedItem);
+                    }
+                }
+                if (plain.IsArray) {
+                    Array array = Array.CreateInstance(itemType, items.Count);
+                    items.CopyTo(array, 0);
+                    converted = array;
+                }
+                else {
+                    converted = plain.IsAssignableFrom(items.GetType()) ? items : Activator.CreateInstance(plain, items);
+                }
+                return true;
+            }
+            if (plain.IsClass && !(value is IConvertible)) {
+                converted = existing ?? Activator.CreateInstance(plain, true);
+                CopySimilarTypes(converted, value, copyNullsToNulls);
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// Adds the plugin's script documentation items, with their children, to the children of
+        /// the API's item.
+        /// </summary>
+        public static void FillDocItems(IEnumerable<Valrotia.Wpf.ScriptDocItem> items, IO.Swagger.config.Models.ScriptDocItem target)
+        {
+            if (target.Children == null) {
+                target.Children = new List<IO.Swagger.config.Models.ScriptDocItem>();
+            }
+            foreach (Valrotia.Wpf.ScriptDocItem item in items) {
+                IO.Swagger.config.Models.ScriptDocItem docItem = IO.Swagger.config.Models.ScriptDocItem.Builder()
+                    .Name(item.Name)
+                    .Body(item.Body)
+                    .Description(item.Description)
+                    .Children(new List<IO.Swagger.config.Models.ScriptDocItem>())
+                    .Build();
+                FillDocItems(item.Children, docItem);
+                target.Children.Add(docItem);
+            }
+        }
+
+        /// <summary>
+        /// The user's template files of the type (the files with the extension in its template
+        /// folder), by name.
+        /// </summary>
+        public List<TemplateFile> GetTemplates(NancyContext context, string templateType, string extension)
+        {
+            string folder = Valrotia.Wpf.ScriptDocItem.TemplateFolderPath(templateType, false);
+            if (!Directory.Exists(folder)) {
+                return new List<TemplateFile>();
+            }
+            return Directory.GetFiles(folder, "*." + extension).OrderBy(f => f, StringComparer.OrdinalIgnoreCase)
+                .Select(f => new TemplateFile { FileName = Path.GetFileNameWithoutExtension(f), Body = File.ReadAllText(f) }).ToList();
+        }
+
+        public T DeserializeTemplateXml<T>(string xml)
+        {
+            using (StringReader reader = new StringReader(xml))
+            {
+                return (T)new XmlSerializer(typeof(T)).Deserialize(reader);
+            }
+        }
+    }
+}
