@@ -112,7 +112,7 @@ namespace Nancy
                 .SelectMany(Types).ToArray();
             container = new TinyIoCContainer(types);
             List<Type> modules = new List<Type>();
-            foreach (Type type in types.Where(t => typeof(NancyModule).IsAssignableFrom(t) && t.IsClass && !t.IsAbstract)) {
+            foreach (Type type in types.Where(t => TinyIoCContainer.IsImplementation(t, typeof(NancyModule)))) {
                 try
                 {
                     container.Resolve(type);
@@ -182,7 +182,7 @@ namespace Nancy.TinyIoc
                 {
                     object instance;
                     if (!singletons.TryGetValue(type, out instance)) {
-                        Type[] implementations = types.Where(t => type.IsAssignableFrom(t) && t.IsClass && !t.IsAbstract).ToArray();
+                        Type[] implementations = types.Where(t => IsImplementation(t, type)).ToArray();
                         if (implementations.Length != 1) {
                             throw new InvalidOperationException("Unable to resolve " + type.FullName + ": " + implementations.Length + " implementations");
                         }
@@ -193,6 +193,22 @@ namespace Nancy.TinyIoc
                 }
             }
             return Construct(type);
+        }
+
+        /// <summary>
+        /// A class that can be made and is a baseType; a class that cannot be loaded (its fields'
+        /// types are missing) is none.
+        /// </summary>
+        internal static bool IsImplementation(Type candidate, Type baseType)
+        {
+            try
+            {
+                return candidate.IsClass && !candidate.IsAbstract && baseType.IsAssignableFrom(candidate);
+            }
+            catch (TypeLoadException)
+            {
+                return false;
+            }
         }
 
         object Construct(Type type)

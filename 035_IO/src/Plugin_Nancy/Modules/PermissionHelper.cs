@@ -71,11 +71,39 @@ namespace Plugin_Nancy.Modules
          {
             if (m_NancyModuleNames == null)
             {
-               var types = Assembly.GetExecutingAssembly().GetTypes();
+               var types = LoadableTypes(Assembly.GetExecutingAssembly());
                m_NancyModuleNames = types.Where(t => typeof(NancyModule).IsAssignableFrom(t)).Where(t => t.IsClass && !t.IsAbstract).Select(t => t.Name).ToList();
             }
             return m_NancyModuleNames;
          }
+      }
+
+      /// <summary>
+      /// The assembly's classes that load here. The plugin shares its assembly with WPF parts, whose
+      /// classes do not load where WPF is missing; those are left out.
+      /// </summary>
+      private static IEnumerable<Type> LoadableTypes(Assembly assembly)
+      {
+         Type[] types;
+         try
+         {
+            types = assembly.GetTypes();
+         }
+         catch (ReflectionTypeLoadException e)
+         {
+            types = e.Types;
+         }
+         return types.Where(t => {
+            try
+            {
+               // Comparing loads the class, which throws where it cannot be loaded.
+               return t != null && (typeof(NancyModule).IsAssignableFrom(t) || t.IsClass);
+            }
+            catch (TypeLoadException)
+            {
+               return false;
+            }
+         }).ToList();
       }
 
       /// <summary>
