@@ -15,10 +15,11 @@ namespace Valrotia {
 		DHF_TCP_MASTER = 0x0000004, //!< TCP/IP subsystem Master operations
 		DHF_OPC_CLIENT = 0x0000008, //!< OPC subsystem Client operations
 		DHF_OPC_SERVER = 0x0000010, //!< OPC subsystem Server operations
+		Opc = DHF_OPC_CLIENT, OpcDa = DHF_OPC_CLIENT, OpcAe = DHF_OPC_CLIENT,
 		DHF_DDE_CLIENT = 0x0000020, //!< DDE subsystem Client operations
 		DHF_DDE_SERVER = 0x0000040, //!< DDE subsystem Server operations
 		DHF_GENERAL    = 0x0000080, //!< General operations
-		System = DHF_GENERAL, DATAHUB = DHF_GENERAL, CONFIG = DHF_GENERAL, ODBC = DHF_GENERAL,
+		System = DHF_GENERAL, Actions = DHF_GENERAL, DATAHUB = DHF_GENERAL, CONFIG = DHF_GENERAL, ODBC = DHF_GENERAL,
 		General        = DHF_GENERAL,
 		Plugin         = 0x0000100  //!< Plugin operations
 	}

@@ -221,6 +221,36 @@ namespace Plugin_Nancy.Modules
         }
 
         /// <summary>
+        /// The import specification as one Lisp list of (name value) pairs, by property name:
+        /// text quoted, booleans 1 or 0, enums by name, the columns as a list of such lists; unset
+        /// values are left out.
+        /// </summary>
+        public static string ImportSpecToLisp(IO.Swagger.config.Models.ImportSpecification spec)
+        {
+            return ToLisp(spec);
+        }
+
+        static string ToLisp(object value)
+        {
+            if (value is string) {
+                return LispString.EscapedString((string)value, true);
+            }
+            if (value is bool) {
+                return (bool)value ? "1" : "0";
+            }
+            if (value is Enum || value is IConvertible) {
+                return System.Convert.ToString(value, CultureInfo.InvariantCulture);
+            }
+            if (value is IEnumerable) {
+                return "(" + string.Join(" ", ((IEnumerable)value).Cast<object>().Where(v => v != null).Select(ToLisp)) + ")";
+            }
+            IEnumerable<string> pairs = value.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)
+                .Select(p => new { p.Name, Value = p.GetValue(value, null) }).Where(p => p.Value != null)
+                .Select(p => "(" + p.Name + " " + ToLisp(p.Value) + ")");
+            return "(" + string.Join(" ", pairs) + ")";
+        }
+
+        /// <summary>
         /// Adds the plugin's script documentation items, with their children, to the children of
         /// the API's item.
         /// </summary>

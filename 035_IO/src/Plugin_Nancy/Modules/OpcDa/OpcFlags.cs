@@ -23,7 +23,12 @@ namespace Plugin_Nancy.Modules.OpcDa {
         READABLE = 0x00100000, /* link source is readable */ 
         WRITABLE = 0x00200000, /* link source is writeable */ 
         ZERO_BAD_DATA = 0x00400000, /* write zero when source is bad */ 
-        SEND_ONLY_GOOD = 0x00800000 /* ignore point updates with bad status */
+        SEND_ONLY_GOOD = 0x00800000, /* ignore point updates with bad status */
+        // The names the OPC DA service writes these bits under.
+        OPCFLAG_HEARTBEAT = ACTIVE, OPCFLAG_FORCET_DA3 = FORCE_DA3, OPCFLAG_NEVERT_DA3 = NEVER_DA3, OPCFLAG_LOADALLPOINTS = AUTO_ITEMS,
+        OPCFLAG_MANUAL_SELECTION = MANUAL_ITEMS, OPCFLAG_NEVERBROWSETO = NEVER_BROWSE_TO, OPCFLAG_NOINPROC = NO_IN_PROCESS_SERVER,
+        OPCFLAG_READONLY = READ_ONLY, OPCFLAG_SEND_ONLY_GOOD_DATA = SEND_ONLY_GOOD, OPCFLAG_REQUEST_DATA_TIMESTAMP = OVERRIDE_TIME,
+        OPCFLAG_USE_PROPERTIES = AUTO_PROPERTIES, OPCFLAG_ZERO_FAILED_QUALITY = ZERO_BAD_DATA, OPCFLAG_LOAD_METADATA = LOAD_EU
     };
 
     /// <summary>

@@ -8,6 +8,7 @@ namespace IO.Swagger.config.Modules
     using System.Threading;
 
     using Valrotia;
+    using Valrotia.DataHub.Extensions;
     using Microsoft.Win32;
     using Nancy;
     using Nancy.Extensions;
@@ -744,7 +745,7 @@ namespace IO.Swagger.config.Modules
             // Any reply that contains "error" is reported as ErrorCode.Unknown, and the raw reply
             // is passed back as the message.
             return ApiResponse.Builder()
-                .Code( res.Contains("error") ? ErrorCode.Unknown : ErrorCode.None )
+                .Code( res.Contains("error") ? ErrorCode.Error : ErrorCode.None )
                 .Message( res )
                 .Build();
         }
