@@ -78,7 +78,7 @@ namespace Valrotia.Tests
             Assert.Contains("(port 8082)", saved);
             Assert.Contains("(doc_root \"/srv/www\")", saved);
             Assert.Contains(host.Messages.ToArray(), m => m == "hub command: (reload_plugin \"Web Server\")");
-            Assert.Contains("\"Port\":8082", Send("GET", "/config/webserver", "admin").Body);
+            Assert.Contains("<Port>8082</Port>", Send("GET", "/config/webserver", "admin", accept: "application/xml").Body);
         }
 
         [Fact]
@@ -124,11 +124,11 @@ namespace Valrotia.Tests
             public string Body, ContentType, Authenticate;
         }
 
-        Answer Send(string method, string path, string user = null, string body = null, string password = "secret")
+        Answer Send(string method, string path, string user = null, string body = null, string password = "secret", string accept = "application/json")
         {
             HttpWebRequest request = WebRequest.CreateHttp("http://127.0.0.1:" + port + path);
             request.Method = method;
-            request.Accept = "application/json";
+            request.Accept = accept;
             if (user != null) {
                 request.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(user + ":" + password));
             }
