@@ -52,7 +52,7 @@ namespace Plugin_Security
 		}
 
 
-		public override Form OnInitConfig()
+		public override Control OnInitConfig()
 		{
 			cw=new ConfigWindow();
 			cw.Plugin = this;

@@ -22,8 +22,9 @@ namespace Plugin_Security
             base.Run();
 
             // The editor window needs a single-threaded apartment. This is set at the start of
-            // Run, before any form is created on this thread.
-            System.Threading.Thread.CurrentThread.SetApartmentState(System.Threading.ApartmentState.STA);
+            // Run, before any form is created on this thread; a thread that is one already is left as it is.
+            if (System.Threading.Thread.CurrentThread.GetApartmentState() != System.Threading.ApartmentState.STA)
+                System.Threading.Thread.CurrentThread.SetApartmentState(System.Threading.ApartmentState.STA);
 
             SecurityThreadArg arg = Argument as SecurityThreadArg;
             Plugin = arg.Plugin;

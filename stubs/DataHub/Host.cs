@@ -35,7 +35,7 @@ namespace DataHub
         }
     }
 
-    public unsafe class Host : IDisposable
+    public unsafe partial class Host : IDisposable
     {
         /// <summary>
         /// The domain of names given without one.
@@ -70,6 +70,7 @@ namespace DataHub
             Plugin_DotNet_Exports.GetPointPendingCount = &GetPointPendingCount;
             Plugin_DotNet_Exports.OpenSettingsDatabase = &OpenSettingsDatabase;
             Plugin_DotNet_Exports.CloseSettingsDatabase = &CloseSettingsDatabase;
+            Plugin_DotNet_Exports.QuerySettingsDatabase = &QuerySettingsDatabase;
         }
 
         /// <summary>
@@ -483,15 +484,6 @@ namespace DataHub
         {
             return ThreadOf(plugin).QueueCount;
         }
-
-        static void* OpenSettingsDatabase(CDataHubPluginClass* plugin)
-        {
-            return null;
-        }
-
-        static void CloseSettingsDatabase(CDataHubPluginClass* plugin, void* db)
-        {
-        }
     }
 
     /// <summary>
@@ -548,6 +540,7 @@ namespace DataHub
             Thread.PluginHandle = (IntPtr)native;
             Thread.Argument = arg;
             os = new Thread(Loop) { IsBackground = true, Name = classname };
+            os.SetApartmentState(ApartmentState.STA);
         }
 
         public int QueueCount
@@ -598,6 +591,7 @@ namespace DataHub
                         delivery(Thread);
                     }
                     Thread.RunWaitingAsyncMessages();
+                    Application.DoEvents();
                 }
             }
             catch (Exception e)

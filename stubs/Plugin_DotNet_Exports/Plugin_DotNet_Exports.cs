@@ -52,4 +52,11 @@ public static unsafe class Plugin_DotNet_Exports
     public static delegate*<CDataHubPluginClass*, void*> OpenSettingsDatabase;
 
     public static delegate*<CDataHubPluginClass*, void*, void> CloseSettingsDatabase;
+
+    /// <summary>
+    /// Runs SQL on an open settings database. It answers the SQLite result code (0 when the
+    /// statement ran) and gives the column names and types, the rows, the last inserted
+    /// row's ID and the error message.
+    /// </summary>
+    public static delegate*<CDataHubPluginClass*, void*, string, out string[], out string[], out System.Collections.Generic.List<object[]>, out int, out string, int> QuerySettingsDatabase;
 }

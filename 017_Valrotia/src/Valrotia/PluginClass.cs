@@ -68,7 +68,7 @@ namespace Valrotia
             // The form is made here, on the thread that becomes the main thread, so that its
             // handle and BeginInvoke target that thread and not a worker.
             this.m_InvokeForm = new InvisibleForm();
-            this.m_InvokeForm.CreateControl();
+            IntPtr invokeHandle = this.m_InvokeForm.Handle;
             PluginClass.m_MainThreadId = Thread.CurrentThread.ManagedThreadId;
             PluginClass.m_MainThread = this;
         }

@@ -84,6 +84,16 @@ namespace BrideNor
                 this.m_db = null;
             }
         }
+
+        public override unsafe SQLiteResultSet Query(string sqlquery)
+        {
+            SQLiteResultSet result = new SQLiteResultSet();
+            result.ErrorCode = Plugin_DotNet_Exports.QuerySettingsDatabase((CDataHubPluginClass *)this.m_Class, this.m_db, sqlquery,
+                out result.ColumnNames, out result.ColumnTypeNames, out result.Rows, out result.LastInsertRowID, out result.ErrorMessage);
+            result.NRows = result.Rows.Count;
+            result.NCols = result.ColumnNames.Length;
+            return result;
+        }
     }
 
 
