@@ -26,6 +26,10 @@ namespace DataHub
             // made anew on the next open.
             SqliteConnection connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = file, Pooling = false }.ToString());
             connection.Open();
+            // The plugins' SQL quotes some strings with double quotes, as SQLite takes them by default;
+            // this build of SQLite has that turned off.
+            int enabled;
+            raw.sqlite3_db_config(connection.Handle, raw.SQLITE_DBCONFIG_DQS_DML, 1, out enabled);
             return (void*)GCHandle.ToIntPtr(GCHandle.Alloc(connection));
         }
 

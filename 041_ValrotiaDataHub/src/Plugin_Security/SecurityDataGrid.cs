@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Valrotia;
 
@@ -397,7 +398,8 @@ namespace Plugin_Security
                 }
                 showSelectAllColumns = false;
 
-                DataGridViewColumn col2 = Columns.GetLastColumn(DataGridViewElementStates.Visible, DataGridViewElementStates.None);
+                // The last visible column in display order (Mono's Columns.GetLastColumn finds none).
+                DataGridViewColumn col2 = Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).Last();
                 col2.AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
                 col2.MinimumWidth = 50;
             }

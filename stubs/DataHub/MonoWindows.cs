@@ -1,0 +1,44 @@
+// Host stand-in support for plugin threads that show windows (the native hub runs each plugin
+// thread with its own message loop, as Windows allows). Under Mono's X11 driver, ScrollWindow
+// copies the area and then blocks until the X server's GraphicsExpose/NoExpose reply for that
+// window comes; with windows on two threads (the hub's main thread and a plugin thread) the
+// other thread's event loop can read that reply first, and the wait never ends. The wait is
+// skipped here and the scrolled window is repainted whole instead.
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using HarmonyLib;
+
+namespace DataHub
+{
+    static class MonoWindows
+    {
+        static bool applied;
+
+        public static void Apply()
+        {
+            MethodInfo wait = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11")?
+                .GetMethod("ProcessGraphicsExpose", BindingFlags.NonPublic | BindingFlags.Instance);
+            if (wait == null || applied) {
+                return;
+            }
+            applied = true;
+            try
+            {
+                new Harmony("DataHub.MonoWindows").Patch(wait, prefix: new HarmonyMethod(typeof(MonoWindows).GetMethod(nameof(RepaintInstead), BindingFlags.NonPublic | BindingFlags.Static)));
+            }
+            catch (Exception e)
+            {
+                // Where the patch cannot be made, windows on plugin threads may hang as described.
+                Console.Error.WriteLine("DataHub: windows on plugin threads may hang: " + e.Message);
+            }
+        }
+
+        static bool RepaintInstead(object hwnd)
+        {
+            IntPtr handle = (IntPtr)hwnd.GetType().GetProperty("Handle").GetValue(hwnd);
+            Control.FromHandle(handle)?.Invalidate();
+            return false;
+        }
+    }
+}
