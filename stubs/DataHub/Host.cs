@@ -70,6 +70,8 @@ namespace DataHub
             Plugin_DotNet_Exports.GetPointPendingCount = &GetPointPendingCount;
             Plugin_DotNet_Exports.OpenSettingsDatabase = &OpenSettingsDatabase;
             Plugin_DotNet_Exports.CloseSettingsDatabase = &CloseSettingsDatabase;
+            Plugin_DotNet_Exports.QuerySettingsDatabase = &QuerySettingsDatabase;
+            MonoWindows.Apply();
         }
 
         /// <summary>
@@ -486,15 +488,6 @@ namespace DataHub
         {
             return ThreadOf(plugin).QueueCount;
         }
-
-        static void* OpenSettingsDatabase(CDataHubPluginClass* plugin)
-        {
-            return null;
-        }
-
-        static void CloseSettingsDatabase(CDataHubPluginClass* plugin, void* db)
-        {
-        }
     }
 
     /// <summary>
@@ -551,6 +544,7 @@ namespace DataHub
             Thread.PluginHandle = (IntPtr)native;
             Thread.Argument = arg;
             os = new Thread(Loop) { IsBackground = true, Name = classname };
+            os.SetApartmentState(ApartmentState.STA);
         }
 
         public int QueueCount
@@ -601,6 +595,7 @@ namespace DataHub
                         delivery(Thread);
                     }
                     Thread.RunWaitingAsyncMessages();
+                    Application.DoEvents();
                 }
             }
             catch (Exception e)
