@@ -69,7 +69,7 @@ namespace Plugin_QuickTrend
                 }
                 // The thread receives the shared mConfig object itself, so its edits are what
                 // SaveConfig later writes.
-                mQuickTrendManager = InstantiateThread( null, mConfig ) as QuickTrendThread;
+                mQuickTrendManager = InstantiateThread( "Plugin_QuickTrend.QuickTrendThread", mConfig ) as QuickTrendThread;
                 mQuickTrendManager.IsTerminating += new ThreadClass.IsTerminatingDelegate( QuickTrendManager_IsTerminating );
                 mRunning = true;
             }
@@ -80,7 +80,7 @@ namespace Plugin_QuickTrend
         }
 
         //Create new config window
-        public override Form OnInitConfig()
+        public override Control OnInitConfig()
         {
             mDisplay = new QuickTrendConfigWindow();
             mDisplay.m_Plugin = this;

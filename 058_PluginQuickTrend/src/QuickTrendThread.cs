@@ -6,6 +6,7 @@ using Valrotia;
 using ColorPalettes;
 
 using ZedGraph;
+using DataPoint = Valrotia.DataPoint;
 using System.Reflection;
 
 namespace Plugin_QuickTrend
@@ -32,7 +33,7 @@ namespace Plugin_QuickTrend
 
         private string m_un = "[+]";
 
-        UsageCounter m_ColorList; // color generator
+        ColorCycler m_ColorList; // color generator
 
         private Timer tmrTreewalker;
 
@@ -137,16 +138,16 @@ namespace Plugin_QuickTrend
             // Gives each instance a distinct id in the order it was created.
             m_QuickPlotID = ++m_idSeed;
             m_points = new PointCache<MyPoint>();
-            m_ColorList = new UsageCounter();
+            m_ColorList = new ColorCycler();
         }
 
         /// <summary>
         /// This method implements the PointCache interface and creates new 
         /// point cache entries on-demand
         /// </summary>
-        public override DataPoint LookupPoint(string name)
+        public override DataPoint LookupOrCreatePoint(string name, Dictionary<string, DataPoint> referencePoints = null)
         {
-            return (m_points.LookupOrCreate(name) as DataPoint);
+            return (m_points.LookupOrCreate(name, referencePoints) as DataPoint);
         }
 
         /// <summary>
@@ -506,7 +507,7 @@ namespace Plugin_QuickTrend
         {
             if (!String.IsNullOrEmpty(name))
             {
-                MyPoint p = LookupPoint(name) as MyPoint;
+                MyPoint p = LookupOrCreatePoint(name) as MyPoint;
                 if (p != null)
                 {
                     p.HasSelectedChild = true;
@@ -815,6 +816,14 @@ namespace Plugin_QuickTrend
             RefreshDetailGrid();
         }
 
+        /// <summary>
+        /// The tree is owner drawn; its nodes are drawn as the system draws them.
+        /// </summary>
+        private void PointTree_DrawNode(object sender, DrawTreeNodeEventArgs e)
+        {
+            e.DrawDefault = true;
+        }
+
         private void RefreshDetailGrid()
         {
             PointTree_VisibleChanged(m_Form.PointTree, new EventArgs());
@@ -920,6 +929,14 @@ namespace Plugin_QuickTrend
             // before searching.
             st = st.ToUniversalTime();
             SearchFrom(st);
+        }
+
+        /// <summary>
+        /// Shows the span that starts at the given UTC time and loads its data.
+        /// </summary>
+        private void SearchFrom(DateTime start)
+        {
+            DoSearch(start.ToOADate());
         }
 
         /// <summary>
@@ -1129,8 +1146,8 @@ namespace Plugin_QuickTrend
 
             foreach (PointConfig pconf in Config.Points)
             {
-                // LookupPoint creates missing cache entries, so p is expected to be non-null here.
-                MyPoint p = LookupPoint(pconf.Name) as MyPoint;
+                // LookupOrCreatePoint creates missing cache entries, so p is expected to be non-null here.
+                MyPoint p = LookupOrCreatePoint(pconf.Name) as MyPoint;
                 pconf.Point = p;
                 p.Config = pconf;
                 AddPoint(pconf, true);
@@ -1341,7 +1358,7 @@ namespace Plugin_QuickTrend
             {
                 MyPoint p = pc.Point;
                 if (p != null)
-                    p.ResetBuffer();
+                    p.ExtendX();
             }
         }
 
@@ -1752,6 +1769,17 @@ namespace Plugin_QuickTrend
         {
         }
 
+        /// <summary>
+        /// The closed window lets go of its points: their curves, change callbacks, colours and
+        /// registrations. The trend set keeps them, to be saved and shown again.
+        /// </summary>
+        private void ReleaseWindow()
+        {
+            IsClosing = true;
+            tmrTreewalker.Stop();
+            RemoveConfigPoints(Config);
+        }
+
         #endregion
 
         #region Point Callbacks
@@ -1905,11 +1933,11 @@ namespace Plugin_QuickTrend
 
                 if (p.Config.ColorName.Equals("Default"))
                 {
-                    p.Config.ColorName = m_ColorList.TakeLeastUsed();
+                    p.Config.ColorName = m_ColorList.GetColor();
                 }
                 else
                 {
-                    m_ColorList.Increment(p.Config.ColorName);
+                    m_ColorList.ReserveColor(p.Config.ColorName);
                 }
 
                 Color c1 = p.Config.PointColor;
@@ -1928,7 +1956,7 @@ namespace Plugin_QuickTrend
             {
                 DetachPointCallbacks(p.Config);
                 UnregisterMyPoint(p);
-                m_ColorList.Decrement(p.Config.ColorName);
+                m_ColorList.ReleaseColor(p.Config.ColorName);
                 if (p.GraphCurve != null)
                 {
                     zg.GraphPane.CurveList.Remove(p.GraphCurve);
@@ -1968,6 +1996,42 @@ namespace Plugin_QuickTrend
         {
             UnregisterPoint(p);
             p.OnChanged -= OnDataChanged;
+        }
+
+        /// <summary>
+        /// A new value of a charted point is added to its curve on the window's thread, scaled
+        /// and offset as configured, and its time becomes the newest time that can be drawn.
+        /// </summary>
+        private void OnDataChanged(DataPointBase basepoint, PointVQT previous, ChangeFlags flags)
+        {
+            if (m_Form == null || IsClosing)
+                return;
+            if (m_Form.InvokeRequired)
+            {
+                m_Form.Invoke(new PointVqtChangeHandler(OnDataChanged), basepoint, previous, flags);
+                return;
+            }
+            MyPoint p = basepoint as MyPoint;
+            if (p == null || p.Config == null || p.GraphCurve == null)
+                return;
+            // The extended point only carried the last value up to now; the new value replaces it.
+            if (p.Extended)
+            {
+                p.GraphCurve.RemovePoint(p.GraphCurve.NPts - 1);
+                p.Extended = false;
+            }
+            double y = p.getDoubleValue() * p.Config.Scale + p.Config.Offset;
+            // A square curve holds the previous value up to the new value's time.
+            if (p.Config.IsSquare && p.GraphCurve.NPts > 0)
+            {
+                p.GraphCurve.AddPoint(p.Timestamp, p.GraphCurve.Points[p.GraphCurve.NPts - 1].Y);
+            }
+            p.GraphCurve.AddPoint(p.Timestamp, y);
+            p.ChangedDuringTick = true;
+            if (p.Timestamp > LastRealDataTime)
+            {
+                LastRealDataTime = p.Timestamp;
+            }
         }
         #endregion
 

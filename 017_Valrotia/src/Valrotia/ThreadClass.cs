@@ -1211,6 +1211,11 @@ namespace Valrotia
             string result = RunInThread<string>(() => m_callbacks.Translate(english));
             return result;
         }
+
+        public string _(string english)
+        {
+            return Translate(english);
+        }
         #endregion
 
         #endregion
