@@ -1312,7 +1312,7 @@ namespace Plugin_QuickTrend
                         // When toNow is set the duration is passed as -1, so the actual span is
                         // measured from start to the current time; 86400 converts the OLE day
                         // fraction to seconds.
-                        double actualSecs = (durationSecs == -1) ? (DateTime.Now.ToOADate() - start) * 86400 : durationSecs;
+                        double actualSecs = (durationSecs == -1) ? (DateTime.Now.ToUniversalTime().ToOADate() - start) * 86400 : durationSecs;
                         HistoryBuffer buffer;
                         // More than 2048 raw samples are fetched as statistics instead, one bucket
                         // per actualSecs / 2048 seconds, so a one-day span of 86400 s gives
@@ -2012,7 +2012,8 @@ namespace Plugin_QuickTrend
                 return;
             }
             MyPoint p = basepoint as MyPoint;
-            if (p == null || p.Config == null || p.GraphCurve == null)
+            // A point that has never had a value (it has no time) has nothing to draw.
+            if (p == null || p.Config == null || p.GraphCurve == null || p.Timestamp == 0)
                 return;
             // The extended point only carried the last value up to now; the new value replaces it.
             if (p.Extended)

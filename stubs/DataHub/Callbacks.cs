@@ -93,7 +93,7 @@ namespace DataHub
 
         public override DataPoint RegisterPoint(string fullname, PointRegister flags)
         {
-            return Host.Register(thread, fullname, flags);
+            return Host.OwnPoint(thread, Host.Register(thread, fullname, flags));
         }
 
         public override DataPoint ReadPoint(string fullname, PointCache<DataPoint> cache)
@@ -155,13 +155,18 @@ namespace DataHub
 
         public override DataPoint[] GetChildren(string parent, string pattern, bool recursive)
         {
-            return Host.Children(parent, pattern, recursive);
+            return Array.ConvertAll(Host.Children(parent, pattern, recursive), p => Host.OwnPoint(thread, p));
         }
 
         public override string GammaEval(string command, GammaVerbosity verbosity)
         {
             Host.Print("gamma: " + command);
-            return "";
+            return Host.HistorianCall(command) ?? "";
+        }
+
+        public override HistoryBuffer HistoryQuery(int nargs, string[] args)
+        {
+            return Host.HistoryQuery(args);
         }
 
         public override void ResetAllQualities(string domain, PointQuality quality, bool isSlave, bool force)

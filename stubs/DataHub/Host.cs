@@ -3,7 +3,7 @@
 // 060_Valrotia calls (Plugin_DotNet_Exports), loads plugins through the project's own
 // AppDomainProxy and bridge classes (CMainCallback, CCallbackContainer), runs their life cycle
 // and threads, delivers point changes, and opens their configuration dialogs. It has no Gamma
-// interpreter, historian, licensing or network of its own.
+// interpreter, licensing or network of its own; its history is a plain one in memory (History.cs).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -35,7 +35,7 @@ namespace DataHub
         }
     }
 
-    public unsafe class Host : IDisposable
+    public unsafe partial class Host : IDisposable
     {
         /// <summary>
         /// The domain of names given without one.
@@ -245,6 +245,7 @@ namespace DataHub
                 point.Value = vqt.Value;
                 point.Quality = vqt.Quality;
                 point.Timestamp = vqt.Timestamp;
+                RecordHistory(vqt);
                 foreach (HostThread thread in point.Listeners.Where(t => t != writer)) {
                     notices.Add(() => thread.Enqueue(t => t.DispatchPointChange(vqt, (ChangeFlags)0)));
                 }
@@ -337,7 +338,7 @@ namespace DataHub
 
         static Regex Wildcard(string pattern)
         {
-            return new Regex("^" + Regex.Escape(pattern ?? "*").Replace("\\*", ".*").Replace("\\?", ".") + "$");
+            return new Regex("^" + Regex.Escape(string.IsNullOrEmpty(pattern) ? "*" : pattern).Replace("\\*", ".*").Replace("\\?", ".") + "$");
         }
 
         public DataDomain[] Domains(string pattern)
@@ -352,12 +353,12 @@ namespace DataHub
         }
 
         /// <summary>
-        /// The points below parent ("domain:" or "domain:branch") whose last name part matches
-        /// the pattern; only the next level unless recursive.
+        /// The points below parent ("domain", "domain:" or "domain:branch") whose last name part
+        /// matches the pattern (empty: all); only the next level unless recursive.
         /// </summary>
         public DataPoint[] Children(string parent, string pattern, bool recursive)
         {
-            string prefix = parent.EndsWith(":") ? parent : parent + ".";
+            string prefix = parent.EndsWith(":") ? parent : parent.Contains(":") ? parent + "." : parent + ":";
             Regex match = Wildcard(pattern);
             lock (points)
             {

@@ -450,31 +450,36 @@ namespace Valrotia
         }
         /// <summary>
         /// The historian queries go to the host's HistoryQuery as a query kind followed by its
-        /// arguments, times in UNIX seconds.
+        /// arguments, times in UNIX seconds. A double start time is a Windows (OLE automation) date
+        /// in UTC, as its callers give it (QuickTrend, OPC UA, the historian commands).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public HistoryBuffer HistorianQueryRaw(string pointname, DateTime starttime, double duration_secs, bool outerbounds)
         {
-            return this.HistorianQueryRaw(pointname, DataPointBase.WindowsTimeToUnixTime(starttime.ToUniversalTime().ToOADate()), duration_secs, outerbounds);
+            return this.HistorianQueryRaw(pointname, starttime.ToUniversalTime().ToOADate(), duration_secs, outerbounds);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public HistoryBuffer HistorianQueryRaw(string pointname, double starttime, double duration_secs, bool outerbounds)
         {
-            return this.HistoryQuery(5, new string[] { "Raw", pointname, R(starttime), R(duration_secs), outerbounds ? "1" : "0" });
+            return this.HistoryQuery(5, new string[] { "Raw", pointname, U(starttime), R(duration_secs), outerbounds ? "1" : "0" });
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public HistoryBuffer HistorianQueryStatistic(string statname, string pointname, double starttime, double duration_secs, double calculationPeriod)
         {
-            return this.HistoryQuery(6, new string[] { "Statistic", statname, pointname, R(starttime), R(duration_secs), R(calculationPeriod) });
+            return this.HistoryQuery(6, new string[] { "Statistic", statname, pointname, U(starttime), R(duration_secs), R(calculationPeriod) });
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public HistoryBuffer HistorianQueryInterpolated(string pointname, double starttime, double duration_secs, double calculationPeriod)
         {
-            return this.HistoryQuery(5, new string[] { "Interpolated", pointname, R(starttime), R(duration_secs), R(calculationPeriod) });
+            return this.HistoryQuery(5, new string[] { "Interpolated", pointname, U(starttime), R(duration_secs), R(calculationPeriod) });
         }
         private static string R(double d)
         {
             return d.ToString("R", System.Globalization.CultureInfo.InvariantCulture);
+        }
+        private static string U(double windowstime)
+        {
+            return R(DataPointBase.WindowsTimeToUnixTime(windowstime));
         }
         /// <summary>
         /// Sets the quality of every point in the domain; the host's bridge does the work.
