@@ -79,10 +79,10 @@ namespace DataHub
         {
             ManualResetEvent ready = new ManualResetEvent(false);
             mainThread = new Thread(() => {
-                main = new Control();
+                main = new MainThreadForm();
                 main.CreateControl();
                 ready.Set();
-                Application.Run();
+                Application.Run(new ApplicationContext((Form)main));
             });
             mainThread.SetApartmentState(ApartmentState.STA);
             mainThread.IsBackground = true;
