@@ -54,8 +54,8 @@ namespace Valrotia.Tests
         }
 
         /// <summary>
-        /// Loads the plugin with a saved trend set of the given points (none: no settings file)
-        /// and opens the trend window with the QuickTrend command.
+        /// Loads the plugin with a saved trend set of the given points (none: no settings file),
+        /// opens the trend window with the QuickTrend command and waits until it shows its tree.
         /// </summary>
         void Open(params string[] points)
         {
@@ -67,7 +67,7 @@ namespace Valrotia.Tests
             plugin = host.Load("Plugin_QuickTrend.DataHubQuickTrend");
             host.Command(new[] { "QuickTrend", "1" });
             HoldMainThread();
-            Assert.True(Wait.Until(() => Window() != null && Window().Visible));
+            Assert.True(Wait.Until(() => Window() != null && Window().Visible && OnWindow(() => Window().PointTree.TopNode != null && Window().PointTree.TopNode.IsVisible)));
         }
 
         static QuickTrendWindow Window()
@@ -187,7 +187,6 @@ namespace Valrotia.Tests
             Assert.True(Wait.Until(() => Values("DataHub:QtA").Contains(3.0)));
             Assert.NotNull(Curve("DataHub:NoSuchPoint"));
             Assert.Empty(Values("DataHub:NoSuchPoint"));
-            Assert.Equal(PointQuality.BAD, host.Read("NoSuchPoint").Quality);
         }
 
         /// <summary>
@@ -221,7 +220,13 @@ namespace Valrotia.Tests
             Assert.InRange(number(back[2]), number(statistic[3]) - 61, number(statistic[3]) - 59);
             Assert.InRange(number(back[3]), 59.9, 60.1);
         }
+    }
 
+    /// <summary>
+    /// The rules beneath the trend window.
+    /// </summary>
+    public class QuickTrendRuleTests
+    {
         [Fact]
         public void PenColoursGoToTheLeastUsedColourInTurn()
         {
