@@ -282,8 +282,8 @@ namespace Valrotia.Data
                     // so every row is marked once any master row exists.
                     for (var index = 0; index < dataRelation.PrimaryKey.Count; index++)
                     {
-                        if (masterRow.ItemArray[dataRelation.PrimaryKey[index].ColumnName].Value ==
-                            childRow.ItemArray[dataRelation.ForeignKey[index].ColumnName].Value)
+                        if (Equals(masterRow.ItemArray[dataRelation.PrimaryKey[index].ColumnName].Value,
+                            childRow.ItemArray[dataRelation.ForeignKey[index].ColumnName].Value))
                         {
                             count++;
                         }

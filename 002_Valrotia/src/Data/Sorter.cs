@@ -412,13 +412,14 @@ namespace Valrotia.Data
                     // for asc type
                     if (stringPartType == StringPartType.Asc)
                     {
-                        // Ordinal comparison orders by character code, so "Z" sorts before "a".
-                        return string.Compare(value1.ToString(), value2.ToString(), StringComparison.Ordinal);
+                        // Ordinal comparison orders by character code, so "Z" sorts before "a". Its
+                        // result is a character difference, brought to -1, 0 or 1.
+                        return Math.Sign(string.Compare(value1.ToString(), value2.ToString(), StringComparison.Ordinal));
                     }
 
                     // and for desc type
                     // the negative is used to reverse the result.
-                    return -1 * string.Compare(value1.ToString(), value2.ToString(), StringComparison.Ordinal);
+                    return -1 * Math.Sign(string.Compare(value1.ToString(), value2.ToString(), StringComparison.Ordinal));
             }
 
             // Reached only for a type name not listed above, and only when neither value is
