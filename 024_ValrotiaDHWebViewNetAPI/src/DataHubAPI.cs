@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Valrotia.DataHubAPI;
 using System.Linq;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
@@ -10,6 +9,9 @@ using System.Security.Cryptography;
 
 namespace Valrotia.DHWebViewNetAPI
 {
+    // Inside the namespace, so these names win over the plugin framework's Valrotia.DataPoint and kin.
+    using Valrotia.DataHubAPI;
+
     public class ViewModelChangedArgs : EventArgs
     {
         public DataModelViewModel<DataHubPoint> Model { get; set; }

@@ -3,13 +3,15 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Collections.ObjectModel;
-using Valrotia.DataHubAPI;
 using System.Security.Cryptography;
 using System.Text;
 using Valrotia.ValrotiaAPI;
 
 namespace Valrotia.DHWebViewNetAPI
 {
+    // Inside the namespace, so these names win over the plugin framework's Valrotia.DataPoint and kin.
+    using Valrotia.DataHubAPI;
+
     public class DataHubConnector : Valrotia.DataHubAPI.DataHubConnector<DataHubPoint>, INotifyPropertyChanged
     {
         private static DataHubConnector _CurrentInstance;
@@ -79,7 +81,7 @@ namespace Valrotia.DHWebViewNetAPI
             DataHubAPI.PointRegistered += DataHubAPI_PointRegistered;
             DataHubAPI.PointUnregistered += DataHubAPI_PointUnregistered;
 
-            AlarmModels = new Dictionary<string, DataHubAlarmModel<DataHubPoint>>();
+            AlarmModels = new Dictionary<string, DataHubAlarmModel>();
             
             IsEnabled = true;
 
@@ -214,7 +216,7 @@ namespace Valrotia.DHWebViewNetAPI
 
                 Send(string.Format("(client \"{0}\" \"{1}\")", DHCONNECTION_ApplicationName, DHCONNECTION_LicenseType));
 
-                foreach (DataHubAlarmModel<DataHubPoint> v in AlarmModels.Values)
+                foreach (DataHubAlarmModel v in AlarmModels.Values)
                 {
                     v.Clear(false);
                 }
@@ -409,7 +411,7 @@ namespace Valrotia.DHWebViewNetAPI
         /// <summary>
         /// The alarm models of this data source, keyed by domain name.
         /// </summary>
-        public Dictionary<string, DataHubAlarmModel<DataHubPoint>> AlarmModels { get; set; }
+        public Dictionary<string, DataHubAlarmModel> AlarmModels { get; set; }
 
 
 
@@ -418,9 +420,9 @@ namespace Valrotia.DHWebViewNetAPI
         /// </summary>
         /// <param name="domainName"></param>
         /// <returns></returns>
-        public DataHubAlarmModel<DataHubPoint> GetAlarmModel(string domainName)
+        public DataHubAlarmModel GetAlarmModel(string domainName)
         {
-            DataHubAlarmModel<DataHubPoint> alarmModel = null;
+            DataHubAlarmModel alarmModel = null;
 
             if (string.IsNullOrEmpty(domainName))
                 return null;
@@ -448,12 +450,12 @@ namespace Valrotia.DHWebViewNetAPI
         /// </summary>
         /// <param name="domain"></param>
         /// <returns></returns>
-        public DataHubAlarmModel<DataHubPoint> AddAlarmDomain(string domain)
+        public DataHubAlarmModel AddAlarmDomain(string domain)
         {
-            DataHubAlarmModel<DataHubPoint> model = null;
+            DataHubAlarmModel model = null;
             if (!string.IsNullOrEmpty(domain))
             {
-                model = new DataHubAlarmModel<DataHubPoint>(Model, domain);
+                model = new DataHubAlarmModel(domain);
 
                 AlarmModels.Add(domain, model);
             }
@@ -489,7 +491,7 @@ namespace Valrotia.DHWebViewNetAPI
         public AlarmViewModel GetAlarmViewModel(string domainName)
         {
             AlarmViewModel model = null;
-            DataHubAlarmModel<DataHubPoint> alarmModel = GetAlarmModel(domainName);
+            DataHubAlarmModel alarmModel = GetAlarmModel(domainName);
 
             if (alarmModel != null)
             {

@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
-using Valrotia.DataHubAPI;
 
 namespace Valrotia.DHWebViewNetAPI
 {
+    // Inside the namespace, so these names win over the plugin framework's Valrotia.DataPoint and kin.
+    using Valrotia.DataHubAPI;
+
     /// <summary>
     /// Wraps a DataPoint with table data derived from its value and a keyed list of change
     /// listeners, and exposes value, quality and timestamp through IVqt.
@@ -147,6 +149,11 @@ namespace Valrotia.DHWebViewNetAPI
                 }
             }
         }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Calls the change listeners, then tells bindings that any property may have changed.
+        /// </summary>
         public void NotifyPointChanged()
         {
             // Iterates over a copy so a listener may add or remove delegates while being notified;
@@ -159,6 +166,7 @@ namespace Valrotia.DHWebViewNetAPI
                 }
                 catch { }
             }
+            PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(string.Empty));
         }
         
         public bool HasFlag(PointFlags flag)

@@ -1,7 +1,9 @@
-using Valrotia.DataHubAPI;
 
 namespace Valrotia.DHWebViewNetAPI
 {
+    // Inside the namespace, so these names win over the plugin framework's Valrotia.DataPoint and kin.
+    using Valrotia.DataHubAPI;
+
     /// <summary>
     /// Information about a point being bound
     /// </summary>

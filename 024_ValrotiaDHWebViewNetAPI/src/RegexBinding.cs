@@ -1,10 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
-using Valrotia.DataHubAPI;
 
 namespace Valrotia.DHWebViewNetAPI
 {
+    // Inside the namespace, so these names win over the plugin framework's Valrotia.DataPoint and kin.
+    using Valrotia.DataHubAPI;
+
     /// <summary>
     /// The information associated with a regex binding.
     /// This stores the details of any point in the datahub
