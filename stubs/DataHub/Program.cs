@@ -27,6 +27,7 @@ namespace DataHub
                     args = args.Where((arg, i) => i != port && i != port + 1).ToArray();
                 }
                 List<PluginClass> plugins = args.Select(name => host.Load(name)).ToList();
+                host.AllLoaded();
                 Console.WriteLine(Usage);
                 string line;
                 while ((line = Console.ReadLine()) != null) {
