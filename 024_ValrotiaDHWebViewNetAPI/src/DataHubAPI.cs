@@ -243,16 +243,16 @@ namespace Valrotia.DHWebViewNetAPI
         public static Exception setPoint(DataHubPoint point, object value, object quality, object timestamp, bool force)
         {
             DataHubConnector connector = getConnector();
-            PointQuality q = PointQuality.PQ_GOOD;
+            PointQuality q = PointQuality.GOOD;
             Exception e = null;
 
             if (point != null)
             {
-                if (force || point.HasFlag(PointFlags.PF_INTERLOCKED) || !point.HasFlag(PointFlags.PF_READONLY))
+                if (force || point.HasFlag(PointFlags.DH_ITEM_WRITABLE) || !point.HasFlag(PointFlags.DH_ITEM_READABLE))
                 {
                     DataHubPoint p;
 
-                    p = new DataHubPoint(point.Name, PointType.EXTERNAL, "", 100, PointQuality.PQ_BAD, 0, 0, 0, 0, 0);
+                    p = new DataHubPoint(point.Name, PointType.STRING, "", 100, PointQuality.BAD, 0, 0, 0, 0, 0);
                     p.IsInternal = point.IsInternal;
 
                     if (!p.IsInternal)
@@ -302,7 +302,7 @@ namespace Valrotia.DHWebViewNetAPI
                         }
                         else if (point.IsInternal)
                         {
-                            point.RunOnChange(oldvqt, ChangeFlags.CF_VALUE);
+                            point.RunOnChange(oldvqt, (ChangeFlags)0);
 
                             point.NotifyPointChanged();
                         }

@@ -198,7 +198,7 @@ namespace Valrotia.DHWebViewNetAPI
                 }
                 else
                 {
-                    point = new DataHubPoint(pointname, PointType.UNKNOWN, "0", 0, PointQuality.PQ_BAD, 0, 0, 0, 0, 0);
+                    point = new DataHubPoint(pointname, PointType.VOID, "0", 0, PointQuality.BAD, 0, 0, 0, 0, 0);
                     point.IsInternal = isInternal;
                     m_varcache.Add(pointname, point);
                     m_ObservableVarCollection.Add(new DataPointViewModel(point, null));
@@ -480,7 +480,7 @@ namespace Valrotia.DHWebViewNetAPI
         /// <param name="e"></param>
         void model_AckRequested(object sender, AckRequestEventArgs e)
         {
-            DataHubAPI.setPoint(e.PointName, e.PointValue, PointQuality.PQ_GOOD, null, false);
+            DataHubAPI.setPoint(e.PointName, e.PointValue, PointQuality.GOOD, null, false);
         }
 
         /// <summary>

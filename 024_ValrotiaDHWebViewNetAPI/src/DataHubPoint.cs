@@ -67,7 +67,7 @@ namespace Valrotia.DHWebViewNetAPI
         /// </summary>
         private void SetTableDataFromValue(DataPointBase point, PointVQT previous, ChangeFlags flags)
         {
-            if (this.PointType == PointType.DP_DT_STRING)
+            if (this.PointType == PointType.STRING)
             {
                 string strVal = this.getStringValue();
                 if (arrayRegex.IsMatch(strVal))
@@ -169,6 +169,23 @@ namespace Valrotia.DHWebViewNetAPI
             PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(string.Empty));
         }
         
+        /// <summary>
+        /// Sets the time; the point keeps it as a UTC OLE Automation date, so a local time is
+        /// converted and any other is taken as UTC.
+        /// </summary>
+        public void setTimeStamp(DateTime time)
+        {
+            this.Timestamp = (time.Kind == DateTimeKind.Local ? time.ToUniversalTime() : time).ToOADate();
+        }
+
+        /// <summary>
+        /// Sets the time to now.
+        /// </summary>
+        public void setTimeStamp()
+        {
+            setTimeStamp(DateTime.UtcNow);
+        }
+
         public bool HasFlag(PointFlags flag)
         {
             return (this.Flags & (int)flag) != 0;
@@ -188,9 +205,8 @@ namespace Valrotia.DHWebViewNetAPI
                 // A point counts as undefined only when it has no value or an int zero, bad
                 // quality and a zero timestamp.
                 if ((this.Value == null || (this.Value is int && (int)this.Value == 0)) &&
-                        this.Quality == PointQuality.DP_QUALITY_BAD &&
-                        this.Seconds == 0 &&
-                        this.Nanoseconds == 0)
+                        this.Quality == PointQuality.BAD &&
+                        this.Timestamp == 0)
                 {
                     return true;
                 }
@@ -214,28 +230,28 @@ namespace Valrotia.DHWebViewNetAPI
                 if (value.IsReal())
                 {
                     this.Value = Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
-                    this.PointType = PointType.DP_DT_DOUBLE;
+                    this.PointType = PointType.REAL;
                 }
                 else if (value.IsInt())
                 {
                     this.Value = Convert.ToInt32(value);
-                    this.PointType = PointType.DP_DT_INT;
+                    this.PointType = PointType.INT64;
                 }
                 else if (value is string)
                 {
                     this.Value = (string)value;
-                    this.PointType = PointType.DP_DT_STRING;
+                    this.PointType = PointType.STRING;
                 }
                 else if (value is bool)
                 {
                     // Booleans are stored as int 1 or 0.
                     this.Value = (bool)value ? 1 : 0;
-                    this.PointType = PointType.DP_DT_INT;
+                    this.PointType = PointType.INT64;
                 }
                 else
                 {
                     this.Value = value.ToString();
-                    this.PointType = PointType.DP_DT_STRING;
+                    this.PointType = PointType.STRING;
                 }
             }
         }

@@ -412,11 +412,12 @@ namespace Valrotia.DataHubAPI
         }
 
         /// <summary>
-        /// Takes a point or echo message into the model's point and runs its change.
+        /// Takes a point or echo message into the model's point and runs its change. The point is
+        /// found through lookupPoint, so a derived connector sees the points the hub sends first.
         /// </summary>
         private void UpdatePoint(string[] args)
         {
-            T point = Model.LookupOrCreatePoint(args[1]);
+            T point = lookupPoint(args[1]) as T;
             if (point == null)
             {
                 return;
