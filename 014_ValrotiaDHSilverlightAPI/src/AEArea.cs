@@ -47,6 +47,17 @@ namespace Valrotia.DHSilverlightAPI
 		/// Dotted path from the root, e.g. "Plant.Line1" for area Line1 under root Plant. This is
 		/// rebuilt on every read.
 		/// </summary>
+		public AEArea(DataHubAlarmModel model, string name, AEArea parent)
+		{
+			Model = model;
+			Name = name;
+			Parent = parent;
+			Children = new Dictionary<string, AEArea>();
+			Sources = new Dictionary<string, AESource>();
+			if (parent != null)
+				parent.Children.Add(name, this);
+		}
+
 		public string Path
 		{
 			get

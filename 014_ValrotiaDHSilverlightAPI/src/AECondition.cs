@@ -102,6 +102,12 @@ namespace Valrotia.DHSilverlightAPI
 			set { _subconditions = value; }
 		}
 
+		public AECondition(DataHubAlarmModel model)
+		{
+			Model = model;
+			Subconditions = new Dictionary<string, AESubCondition>();
+		}
+
 		/// <summary>
 		/// Returns the model's result for the request. This object's own State is not changed here.
 		/// </summary>

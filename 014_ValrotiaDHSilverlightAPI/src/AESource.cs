@@ -39,6 +39,14 @@ namespace Valrotia.DHSilverlightAPI
 			set { _events = value; }
 		}
 
+		public AESource(string name)
+		{
+			Name = name;
+			Areas = new List<AEArea>();
+			Conditions = new Dictionary<string, AECondition>();
+			Events = new List<AEEvent>();
+		}
+
 		public AEArea AddArea(AEArea area)
 		{
 			// The check stops an area from being listed twice and registers this source with the

@@ -14,6 +14,17 @@ namespace Valrotia.DHSilverlightAPI
 		public const int Acked = 4;
 		public const int NeedAck = 8;
 
+		/// <summary>
+		/// The names the alarm views and the model test: no flag, active, acknowledged, enabled
+		/// (in normal service), and needing an acknowledgement after returning to normal.
+		/// </summary>
+		public const int NONE = 0;
+		public const int ACTIVE = Active;
+		public const int AST_ACTIVE = Active;
+		public const int AST_ACK = Acked;
+		public const int AST_NORMAL = Enabled;
+		public const int RTN_NOT_ACK = NeedAck;
+
 		int Value;
 
 		/// <summary>
@@ -31,6 +42,11 @@ namespace Valrotia.DHSilverlightAPI
 		}
 
 		public AEStateFlags() : this(0) { }
+
+		public AEStateFlags(int flags)
+		{
+			Value = flags;
+		}
 
 		/// <summary>
 		/// Returns a new instance and leaves both operands unchanged, e.g. Active | Acked gives 6.

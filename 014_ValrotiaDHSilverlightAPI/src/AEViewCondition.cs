@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using System.Collections.ObjectModel;
-using Valrotia.DHSilverlightAPI.Views;
 namespace Valrotia.DHSilverlightAPI
 {
     /// <summary>
@@ -50,6 +49,13 @@ namespace Valrotia.DHSilverlightAPI
         public AECondition Parent;
 
         private AlarmViewModel ViewModel;
+
+        public AEViewCondition(AlarmViewModel viewModel, AECondition parent)
+        {
+            ViewModel = viewModel;
+            Parent = parent;
+            UpdateInfo();
+        }
 
         public AEStateFlags State
         {

@@ -227,7 +227,7 @@ namespace Valrotia.DHSilverlightAPI
 
         public static string ComputeMD5Hash(string text)
         {
-            MD5Managed managed = new MD5Managed();
+            MD5 managed = MD5.Create();
             byte[] bytes = Encoding.UTF8.GetBytes(text);
             return BitConverter.ToString(managed.ComputeHash(bytes)).Replace("-", "").ToLower();
         }

@@ -72,6 +72,11 @@ namespace Valrotia.DHSilverlightAPI
 		/// <summary>
 		/// Sets id, type and value together; Name is left unchanged.
 		/// </summary>
+		public AEAttribute(string name)
+		{
+			Name = name;
+		}
+
 		public void SetState(int id, int vartype, object value)
 		{
 			Id = id;
@@ -135,6 +140,12 @@ namespace Valrotia.DHSilverlightAPI
 			{
 				conditions = value;
 			}
+		}
+		public AECategory(string name)
+		{
+			Name = name;
+			Attributes = new List<AEAttribute>();
+			Conditions = new List<AECondition>();
 		}
 	}
 	public class AESubCondition
@@ -463,6 +474,11 @@ namespace Valrotia.DHSilverlightAPI
 				}
 				return Source.Name;
 			}
+		}
+
+		public AEEvent()
+		{
+			Attributes = new List<AEAttribute>();
 		}
 
 		public AEEvent(DataHubAlarmModel model, string pointval)

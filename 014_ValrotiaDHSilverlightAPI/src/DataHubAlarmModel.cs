@@ -11,7 +11,6 @@ using System.Windows.Browser;
 using System.ComponentModel;
 using System.Windows.Threading;
 using Valrotia.DHSilverlightAPI;
-using Scripting.Silverlight.Lisp;
 
 namespace Valrotia.DHSilverlightAPI
 {
@@ -40,6 +39,20 @@ namespace Valrotia.DHSilverlightAPI
         private string Domain { get; set; }
 
         private List<AEEvent> Events { get; set; }
+
+        /// <summary>
+        /// The alarm model of a domain: it follows the domain's points through a pattern binding.
+        /// </summary>
+        public DataHubAlarmModel(DataHubModel dataModel, string domain)
+        {
+            DataModel = dataModel;
+            Domain = domain;
+            Areas = new Dictionary<string, AEArea>();
+            Categories = new Dictionary<string, AECategory>();
+            Events = new List<AEEvent>();
+            ViewModel = new AlarmViewModel(this);
+            PointRegexBinding = DataHubAPI.addRegexBinding("^" + System.Text.RegularExpressions.Regex.Escape(domain) + ":", OPCAEPointChangeHandler, null);
+        }
 
         private void OPCAEPointChangeHandler(DataHubPoint point, object userdata)
         {

@@ -8,6 +8,10 @@ namespace Valrotia.DHSilverlightAPI
 	{ 
 		public override Boolean IsAssembly { get { return true; } }
 
+		public DataHubAssembly(String name, DataHubModel parentModel) : base(parentModel, name)
+		{
+		}
+
 		public override DataHubModelPoint Instantiate(DataHubModelPoint parent, String domainName, String pointName)
 		{
 

@@ -17,6 +17,27 @@ namespace Valrotia.DHSilverlightAPI
 		// preparation for migrating this model to native code. It will be null
 		// for most attributes
 		public DataHubModelType AttributeType { get; set; } 
+
+		public DataHubAttribute(DataHubModel parentModel, String name, DataHubModelType type) : base(parentModel, name)
+		{
+			_AccessType = DataHubModelPoint.AccessType.READWRITE;
+			_Confidence = 100;
+			AttributeType = type;
+		}
+
+		/// <summary>
+		/// The access is a name (READ, WRITE, READWRITE) or its number; anything else reads and
+		/// writes.
+		/// </summary>
+		public DataHubAttribute(DataHubModel parentModel, String name, String variantType, String accessType,
+			String defaultValue, Int32 confidence) : this(parentModel, name, null)
+		{
+			DataHubModelPoint.AccessType access;
+			_AccessType = Enum.TryParse(accessType, true, out access) ? access : DataHubModelPoint.AccessType.READWRITE;
+			_VariantType = variantType;
+			_DefaultValueString = defaultValue;
+			_Confidence = confidence;
+		}
 		public DataHubModelPoint.AccessType AccessType	// Defaults to ReadWrite
 		{
 			// When a type is set, every access passes through to it and the local backing field is

@@ -12,6 +12,12 @@ namespace Valrotia.DHSilverlightAPI
 		{
             public string Domain { get; private set; }
             public DomainChangeAction Action { get; private set; }
+
+            public DomainsChangedEventArgs(string domain, DomainChangeAction action)
+            {
+                Domain = domain;
+                Action = action;
+            }
 		}
 
 		public delegate void TreeChangedEventHandler(object sender, TreeChangedEventArgs e);
@@ -19,12 +25,24 @@ namespace Valrotia.DHSilverlightAPI
         {
             public string Domain { get; private set; }
             public string ChildName { get; private set; }
+
+            public TreeChangedEventArgs(string domain, string childName)
+            {
+                Domain = domain;
+                ChildName = childName;
+            }
         }
 		public delegate void PointChangedEventHandler(object sender, PointChangedEventArgs e);
         public partial class PointChangedEventArgs : EventArgs
         {
             public DataHubModelPoint Point { get; private set; }
             public DataHubModel Model { get; private set; }
+
+            public PointChangedEventArgs(DataHubModel model, DataHubModelPoint point)
+            {
+                Model = model;
+                Point = point;
+            }
         }
 
 		public delegate void DefaultAlarmDomainChangedHandler(object sender, DomainsChangedEventArgs e);
@@ -55,6 +73,19 @@ namespace Valrotia.DHSilverlightAPI
         {
             get { return (AlarmViewModel)GetValue(AlarmModelProperty); }
             set { SetValue(AlarmModelProperty, value); }
+        }
+
+        /// <summary>
+        /// Starts with no domains; the model commands it passes on are those DataHubModel
+        /// handles, and "domain", which only makes the domain.
+        /// </summary>
+        public DataHubDataSet()
+        {
+            DomainModels = new Dictionary<string, DataHubModel>();
+            ModelCommands = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            foreach (string command in new[] { "domain", "assembly", "subassembly", "private_attribute", "property", "instance" })
+                ModelCommands.Add(command, command);
+            BindableDomains = new System.Collections.ObjectModel.ObservableCollection<DataHubModel>();
         }
 
         public event DomainsChangedEventHandler DomainsChangedEvent;

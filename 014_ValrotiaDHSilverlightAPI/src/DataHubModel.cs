@@ -38,6 +38,17 @@ namespace Valrotia.DHSilverlightAPI
 
         public ObservableCollection<DataHubModelPoint> BindableChildLeaves { get; set; }
 
+        public DataHubModel() {
+            TopLevelAssemblies = new Dictionary<string, DataHubAssembly>();
+            AllAssemblies = new Dictionary<string, DataHubAssembly>();
+            TopLevelPoints = new Dictionary<string, DataHubModelPoint>();
+            AllPoints = new Dictionary<string, DataHubModelPoint>();
+            AllTypes = new Dictionary<string, DataHubModelType>();
+            TopLevelAttributes = new Dictionary<string, DataHubAttribute>();
+            BindableBranchChildren = new ObservableCollection<DataHubModelPoint>();
+            BindableChildLeaves = new ObservableCollection<DataHubModelPoint>();
+        }
+
         public DataHubAlarmModel SetAlarmDomain(string domain) {
             AlarmModel = new DataHubAlarmModel(this, domain);
             return AlarmModel;

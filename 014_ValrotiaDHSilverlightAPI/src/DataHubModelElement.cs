@@ -22,6 +22,18 @@ namespace Valrotia.DHSilverlightAPI
 	{
 		#region Constructor
 
+		public DataHubModelElement(DataHubModel parentModel, String name)
+		{
+			ParentModel = parentModel;
+			Name = name;
+			FullName = name;
+			Subassemblies = new Dictionary<String, DataHubAssembly>();
+			Attributes = new Dictionary<String, DataHubAttribute>();
+			Properties = new Dictionary<String, DataHubProperty>();
+			BindableBranchChildren = new ObservableCollection<DataHubModelElement>();
+			BindableLeafChildren = new ObservableCollection<DataHubModelElement>();
+		}
+
 		#endregion
 
 		#region Model data

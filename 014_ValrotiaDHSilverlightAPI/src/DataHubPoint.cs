@@ -197,6 +197,17 @@ namespace Valrotia.DHSilverlightAPI
             NotifyValueChanged();
         }
 
+        /// <summary>
+        /// A point as the hub describes it: the value text is read as the given type code.
+        /// </summary>
+        public DataHubPoint(string name, int type, string svalue, int iconf, int iquality, int isecurity, int ilocked,
+            int iseconds, int inanoseconds, PointFlags flags)
+        {
+            setName(name);
+            setValueFromString(svalue, type);
+            setInfo(iconf, iquality, isecurity, ilocked, iseconds, inanoseconds, flags);
+        }
+
         public void setInfo(int iconf, int iquality, int isecurity, int ilocked, int iseconds, int inanoseconds, PointFlags flags)
         {
             m_confidence = iconf;

@@ -11,6 +11,13 @@ namespace Valrotia.DHSilverlightAPI
 		// Each attribute has one or more fixed properties
 		public int PropertyId;
 
+		public DataHubProperty(DataHubModel parentModel, String name, String variantType, String accessType,
+			String defaultValue, Int32 confidence, int propertyId)
+			: base(parentModel, name, variantType, accessType, defaultValue, confidence)
+		{
+			PropertyId = propertyId;
+		}
+
 		public override Boolean IsProperty { get { return true; } }
 		public override Boolean IsAttribute { get { return false; } }
 		public override Boolean IsAttributeOrProperty { get { return true; } }

@@ -112,6 +112,12 @@ public class BindingData
     {
         public DataHubPoint.PointChangedDelegate m_delegate { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
         public Object m_userdata { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+
+        public BindingData(DataHubPoint.PointChangedDelegate ev, Object userdata)
+        {
+            m_delegate = ev;
+            m_userdata = userdata;
+        }
     }
 /// <summary>
 /// Links one point name to its callback data and an index.
@@ -121,6 +127,13 @@ public class PointBinding
         public String m_name { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
         public BindingData m_data { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
         public int m_index { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
+
+        public PointBinding(String name, DataHubPoint.PointChangedDelegate ev, Object userdata, int index)
+        {
+            m_name = name;
+            m_data = new BindingData(ev, userdata);
+            m_index = index;
+        }
     }
 
     /// <summary>
@@ -135,6 +148,15 @@ public class PointBinding
         public Object Userdata { [MethodImpl(MethodImplOptions.NoInlining)] get; [MethodImpl(MethodImplOptions.NoInlining)] private set; }
         private Regex MyRegex;
 
+        public RegexBinding(String regex, DataHubPoint.PointChangedDelegate ev, Object userdata)
+        {
+            PointBindings = new List<PointBinding>();
+            Expression = regex;
+            Event = ev;
+            Userdata = userdata;
+            MyRegex = new Regex(regex);
+        }
+
 [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddPointBinding(PointBinding binding)
         {
@@ -144,7 +166,6 @@ public class PointBinding
 [MethodImpl(MethodImplOptions.NoInlining)]
         public Boolean IsMatch(string pointname)
         {
-            // Throws if MyRegex has not been set, since nothing in this class assigns it.
             return MyRegex.IsMatch(pointname);
         }
     }

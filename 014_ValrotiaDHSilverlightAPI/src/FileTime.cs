@@ -12,6 +12,15 @@ namespace Valrotia.DHSilverlightAPI
 		private UInt32 Low;
 		private UInt32 High;
 
+		/// <summary>
+		/// Reads "(low high)", the two 32-bit halves as unsigned decimals.
+		/// </summary>
+		public FileTime(string lisptime)
+		{
+			string[] halves = new Valrotia.DataHubAPI.LispString(lisptime).GetNextExpression();
+			SetLowHigh(UInt32.Parse(halves[0]), UInt32.Parse(halves[1]));
+		}
+
 		public Int64 SetLowHigh(UInt32 lo, UInt32 hi)
 		{
 			Low = lo;

@@ -24,6 +24,18 @@ namespace Valrotia.DHSilverlightAPI
         private List<string> PendingOutputs = new List<string>();
         private object m_ConnectionLock = new object();
         private int MinContentLength = 32 * 1024;
+
+        /// <summary>
+        /// Connects through the web server of the application's host on the given port.
+        /// </summary>
+        public HTTPConnector(DataHubEventConsumer consumer, System.Windows.Threading.Dispatcher dispatcher, int port, string applicationName, string licenseType)
+            : base(consumer, dispatcher, applicationName, licenseType)
+        {
+            m_hostname = GetApplicationHostSource().Host;
+            m_port = port;
+            m_ReadSemaphore = new AutoResetEvent(false);
+            m_WriteSemaphore = new AutoResetEvent(false);
+        }
         /// <summary>
         /// Set both semaphores so any thread blocked in WaitOne wakes up, sees m_IsRunning false
         /// and leaves its loop.
@@ -262,8 +274,8 @@ namespace Valrotia.DHSilverlightAPI
             {
                 m_ReturnConnection = new WebClient();
                 m_ReturnConnection.OpenWriteCompleted += new OpenWriteCompletedEventHandler(ReturnConnection_OpenWriteCompleted);
-                m_ReturnConnection.AllowReadStreamBuffering = false;
-                m_ReturnConnection.AllowWriteStreamBuffering = false;
+                // .NET's WebClient has no AllowRead/WriteStreamBuffering switches to turn off
+                // (Silverlight's); it does not buffer the upload.
                 m_ReturnConnection.Headers["Content-Length"] = "32768";
                 m_ReturnConnection.DownloadProgressChanged += new DownloadProgressChangedEventHandler(ClientConnection_DownloadProgressChanged);
                 m_ReturnConnection.OpenWriteAsync(m_UrlOut, "POST", this);

@@ -8,6 +8,7 @@ namespace Valrotia.DHSilverlightAPI
 	[Flags]
 	public enum PointFlags
 	{
+		EMPTY = 0x0,
 		READABLE = 0x1,
 		WRITABLE = 0x2,
 		LOCKED = 0x4,

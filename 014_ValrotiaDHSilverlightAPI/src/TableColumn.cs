@@ -135,10 +135,11 @@ namespace Valrotia.DHSilverlightAPI
         }
 		
 		/// <summary>
-        /// This method overrides the standard equals method
+        /// This method compares columns by name, type name and ODBC type. WPF seals
+        /// DependencyObject.Equals, so it hides that method and is reached through a TableColumn.
         /// </summary>
         /// <param name="obj"> obj is the object to be compared</param>
-        public override bool Equals(object obj)
+        public new bool Equals(object obj)
         {
             if (obj is TableColumn)
             {
@@ -156,11 +157,11 @@ namespace Valrotia.DHSilverlightAPI
         }
 		
 		/// <summary>
-        /// This method override the GetHashCode method of class Object.
+        /// This method hides the GetHashCode method of class Object (sealed in WPF's DependencyObject).
         /// It returnes the hash code of TableColumn which contains the Name of 
         /// tablecolumn followed by the datatype of the column..
         /// </summary>
-        public override int GetHashCode()
+        public new int GetHashCode()
         {
             return (Name + TypeName + OdbcType.ToString()).GetHashCode();
         }

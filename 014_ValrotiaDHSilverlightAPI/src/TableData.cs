@@ -8,6 +8,7 @@ using System.Xml.Linq;
 using System.Windows;
 using System.Text;
 using System.Windows.Controls;
+using Valrotia.TormeVik;
 using System.Text.RegularExpressions;
 using System.Linq;
 

@@ -16,6 +16,11 @@ namespace Valrotia.DHSilverlightAPI
     {
         private TableData Data;
 
+        public TableRow(TableData data)
+        {
+            Data = data;
+        }
+
         /// <summary>
         /// This method checks if the column name passed in is present in this row.
         /// </summary>

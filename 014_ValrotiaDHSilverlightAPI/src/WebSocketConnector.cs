@@ -19,6 +19,17 @@ namespace Valrotia.DHSilverlightAPI
 		int _port;
 
         /// <summary>
+        /// Connects through the page's script WebSocket to the hub at host and port.
+        /// </summary>
+        public WebSocketConnector(DataHubEventConsumer consumer, System.Windows.Threading.Dispatcher dispatcher, string host, int port,
+            string applicationName, string licenseType)
+            : base(consumer, dispatcher, applicationName, licenseType)
+        {
+            Host = host;
+            Port = port;
+        }
+
+        /// <summary>
         /// Property for Sender name.
         /// </summary>
 		public string MyName

@@ -22,6 +22,12 @@ namespace Valrotia.TormeVik
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			private set;
         }
+
+        public CollectionHoldChangedEventArgs(Int32 holdCount, Boolean isHeld)
+        {
+            HoldCount = holdCount;
+            IsHeld = isHeld;
+        }
     }
 	
 	public partial class ObservableCollectionWithHold<T> : ObservableCollection<T>
