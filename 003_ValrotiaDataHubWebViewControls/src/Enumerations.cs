@@ -39,6 +39,8 @@ namespace Valrotia.DataHubWebView.Controls
         /// <summary>
         /// New is 0, the value an unassigned State field holds.
         /// </summary>
-        New, Accepted, Rejected, Completed, Failed
+        New, Accepted, Rejected, Completed, Failed,
+        // A command the application dealt with, and one it ran (WV.ExecuteCommand takes both as done).
+        Handled, Executed
     }
 }

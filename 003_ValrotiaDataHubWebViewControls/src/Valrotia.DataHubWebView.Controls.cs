@@ -61,6 +61,8 @@ namespace Valrotia.DataHubWebView.Controls
         Information = 0,
         Warning,
         Error,
+        // The scripts' short name of Information.
+        Info = Information,
     }
 
     /// <summary>
@@ -97,7 +99,9 @@ namespace Valrotia.DataHubWebView.Controls
         Public, 
         Assembly,
         Module,
-        DeclaringType 
+        DeclaringType,
+        // Shown to the user but not changeable (WV.RegisterOptionCategory).
+        ReadOnly
     }
 
     #endregion Enums

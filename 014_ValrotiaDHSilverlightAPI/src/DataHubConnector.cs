@@ -102,13 +102,32 @@ namespace Valrotia.DHSilverlightAPI
             m_port = port;
         }
 
+        public string Organization
+        {
+            get { return Options.Organization; }
+        }
+
+        public string Username
+        {
+            get { return Options.Username; }
+        }
+
+        /// <summary>
+        /// The password as the hub's web server takes it (DataHubAPI.EncodePassword).
+        /// </summary>
+        public string PasswordHash
+        {
+            get { return DataHubAPI.EncodePassword(Options.Password ?? string.Empty); }
+        }
+
         /// <summary>
         /// The login is "organization/user" when an organization is given. With resetConnection a
         /// live connection is closed and opened again with it.
         /// </summary>
         public void setUsername(string organization, string username, string password, bool resetConnection)
         {
-            base.setUsername(string.IsNullOrEmpty(organization) ? username : organization + "/" + username, password);
+            Options.Organization = organization;
+            base.setUsername(username, password);
             if (resetConnection && m_connstate == DHC_STATE_CONNECTED)
             {
                 closeConnection("User changed", false, true);
@@ -119,11 +138,9 @@ namespace Valrotia.DHSilverlightAPI
         /// <summary>
         /// The domain the page works in when it names none.
         /// </summary>
-        public string DefaultDomain { get; private set; }
-
         public void setDefaultDomain(string domain)
         {
-            DefaultDomain = domain;
+            Options.DefaultDomain = domain;
         }
 
         /// <summary>

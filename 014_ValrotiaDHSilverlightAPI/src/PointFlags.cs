@@ -9,6 +9,12 @@ namespace Valrotia.DHSilverlightAPI
 	public enum PointFlags
 	{
 		EMPTY = 0x0,
+		/// <summary>
+		/// Readable without WRITABLE is read-only (DataHubAPI.setPoint); a dynamic point is a
+		/// page variable made at run time, whose value is not kept.
+		/// </summary>
+		ReadOnly = READABLE,
+		Dynamic = TEMP_VALUE,
 		READABLE = 0x1,
 		WRITABLE = 0x2,
 		LOCKED = 0x4,

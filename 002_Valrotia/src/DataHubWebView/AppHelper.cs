@@ -20,7 +20,7 @@ namespace Valrotia.DataHubWebView
     {
       // The "as" cast yields null instead of throwing when the root visual is unset or does not
       // implement IApplication.
-      return Application.Current.RootVisual as IApplication;
+      return Application.Current?.MainWindow?.Content as IApplication;
     }
   }
 #pragma warning restore 1591

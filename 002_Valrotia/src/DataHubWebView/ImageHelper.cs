@@ -88,7 +88,9 @@ namespace Valrotia.DataHubWebView
       bitmapImage.CreateOptions = BitmapCreateOptions.None;
       // The stream wraps the given array without copying and is read-only; a null array throws
       // before any image is returned.
-      bitmapImage.SetSource(new MemoryStream(bytes, 0, bytes.Length, false));
+      bitmapImage.BeginInit();
+      bitmapImage.StreamSource = new MemoryStream(bytes, 0, bytes.Length, false);
+      bitmapImage.EndInit();
       return bitmapImage;
     }
 
@@ -159,6 +161,17 @@ namespace Valrotia.DataHubWebView
       public string[] callStack;
       public object owner;
       Uri uriSource;
+
+      /// <summary>
+      /// Keeps where the image was made (the call stack now), for the allocation report.
+      /// </summary>
+      public BitmapAllocationState(object owner, ImageSource imageSource, Uri uriSource)
+      {
+        this.owner = owner;
+        this.imageSource = imageSource;
+        this.uriSource = uriSource;
+        callStack = Environment.StackTrace.Split('\n');
+      }
     }
   }
 }

@@ -17,6 +17,14 @@ namespace Valrotia.DataHubWebView
 		private object _eventArgs;
 		private ScriptExpression _expression;
 
+		public IntrinsicObjects(object me, IPageElement element, object eventArgs, ScriptExpression expression)
+		{
+			Me = me;
+			Element = element;
+			EventArgs = eventArgs;
+			__Expression = expression;
+		}
+
 		[Promote(true)]
 		public object Me
 		{

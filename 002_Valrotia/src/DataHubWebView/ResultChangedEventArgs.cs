@@ -8,6 +8,12 @@ namespace Valrotia.DataHubWebView
 	public class ResultChangedEventArgs : System.EventArgs
 	{
 		private object _result;
+
+		public ResultChangedEventArgs(object result)
+		{
+			Result = result;
+		}
+
 		/// <summary>
 		/// Only settable inside this class, so handlers can read the result but not replace it.
 		/// </summary>

@@ -10,12 +10,15 @@ using System.Reflection;
 using System.ComponentModel;
 using Scripting.SSharp;
 using Scripting.SSharp.Runtime;
-using Valrotia.DHSilverlightAPI;
 using Valrotia.DataHubWebView.Controls;
 
 
 namespace Valrotia.DataHubWebView
 {
+    // Inside the namespace, so DataHubAPI and PointFlags are the WebView API's and not the
+    // namespace Valrotia.DataHubAPI or the plugin framework's Valrotia.PointFlags.
+    using Valrotia.DHSilverlightAPI;
+
     public static class ScriptHelper
     {
         /// <summary>
@@ -33,10 +36,10 @@ namespace Valrotia.DataHubWebView
 
         static ScriptHelper()
         {
-            // This runs on first use of any ScriptHelper member, so RootVisual must already be set
-            // by then. Each cast gives null when the root visual does not implement that
-            // interface.
-            m_Application = Application.Current.RootVisual as IApplication;
+            // This runs on first use of any ScriptHelper member, so the root visual (the main
+            // window's content) must already be set by then. Each cast gives null when the root
+            // visual does not implement that interface.
+            m_Application = Application.Current?.MainWindow?.Content as IApplication;
             m_ApplicationConnection = m_Application as IApplicationConnection;
             m_ApplicationData = m_Application as IApplicationData;
             m_ApplicationDiagnostics = m_Application as IApplicationDiagnostics;
@@ -138,8 +141,8 @@ namespace Valrotia.DataHubWebView
             RuntimeHost.AssemblyManager.AddAssembly(typeof(System.Xml.Linq.XDocument).Assembly);
             RuntimeHost.AssemblyManager.AddAssembly(typeof(Valrotia.DHSilverlightAPI.TableData).Assembly);
             RuntimeHost.AssemblyManager.AddAssembly(typeof(System.Windows.Data.PagedCollectionView).Assembly);
-            RuntimeHost.AssemblyManager.AddAssembly(typeof(Microsoft.Maps.MapControl.Map).Assembly);
-            RuntimeHost.AssemblyManager.AddAssembly(typeof(Microsoft.Maps.MapControl.Location).Assembly);
+            // The map types stand in 016 (WebView.Stubs.Maps.MapControl).
+            RuntimeHost.AssemblyManager.AddAssembly(typeof(WebView.Stubs.Maps.MapControl.Location).Assembly);
         }
 
         /// <summary>

@@ -12,6 +12,12 @@ namespace Valrotia.DataHubWebView
 		private string _name;
 		private object _value;
 
+		public ScriptVariable(string name, object value)
+		{
+			_name = name;
+			_value = value;
+		}
+
 		public string Name
 		{
 			get

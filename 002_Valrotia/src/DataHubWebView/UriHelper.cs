@@ -22,7 +22,7 @@ namespace Valrotia.DataHubWebView
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static Uri CreateUri(string uri)
         {
-            var application = Application.Current.RootVisual as IApplication;
+            var application = Application.Current?.MainWindow?.Content as IApplication;
             Uri result = new Uri(uri, UriKind.RelativeOrAbsolute);
             if (!result.IsAbsoluteUri)
             {

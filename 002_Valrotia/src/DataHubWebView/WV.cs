@@ -32,7 +32,7 @@ namespace Valrotia.DataHubWebView
 
       static WV()
       {
-         m_Application = Application.Current.RootVisual as IApplication;
+         m_Application = Application.Current?.MainWindow?.Content as IApplication;
          m_ApplicationConnection = m_Application as IApplicationConnection;
          m_ApplicationData = m_Application as IApplicationData;
          m_ApplicationDiagnostics = m_Application as IApplicationDiagnostics;
@@ -459,6 +459,26 @@ namespace Valrotia.DataHubWebView
          private List<ScriptVariable> _scriptVars;
          private ScriptExpression _se;
 
+         /// <summary>
+         /// A timer whose ticks call the script function; it stops with its page.
+         /// </summary>
+         internal WebViewTimer(object tickHandler, object owner)
+         {
+            _tickHandler = tickHandler;
+            _scriptVars = new List<ScriptVariable> { new ScriptVariable("fnptr", tickHandler) };
+            _se = new ScriptExpression(owner) { ScriptText = "fnptr();" };
+            base.Tick += Timer_Tick;
+            IPage page = owner as IPage ?? (owner is IPageElement ? ((IPageElement)owner).HostingPage : ScriptHelper.CurrentPage);
+            if (page != null)
+            {
+               page.PageUnloading += WebViewTimer_PageUnloaded;
+            }
+            if (m_Application != null)
+            {
+               m_Application.PageLoading += WebViewTimer_PageFinalized;
+            }
+         }
+
          /// <summary>Hides the base class's tick event.
          /// <para>To create a Tick event delegate for the WebViewTimer use the WV.CreateTimer(...) method, supplying the event handler delegate as the first parameter.</para>
          /// </summary>
@@ -506,6 +526,14 @@ namespace Valrotia.DataHubWebView
          public object Handler;
          public object Data;
          public string XpathSearch;
+
+         public WebRequestData(string url, object handler, string xpathSearch, object data)
+         {
+            Url = url;
+            Handler = handler;
+            XpathSearch = xpathSearch;
+            Data = data;
+         }
       }
 
       /// <summary>Makes a web request using the URL, storing the response in ResultHandler.

@@ -12,6 +12,23 @@ namespace Valrotia.DataHubWebView.Controls {
 		#endregion
 
 
+		#region Constructors
+
+		/// <summary>
+		/// An item whose key is the text of its value.
+		/// </summary>
+		public ItemPickerItem(object item) : this(item == null ? null : item.ToString(), item, null) {
+		}
+
+		public ItemPickerItem(string key, object value, string toolTip) {
+			m_Key = key;
+			m_Value = value;
+			m_ToolTip = toolTip;
+		}
+
+		#endregion
+
+
 		#region Public Properties
 
 		public string Key {

@@ -7,7 +7,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Text;
 
-using Microsoft.Maps.MapControl;
 
 using Valrotia.DataHubWebView;
 using System.Collections.ObjectModel;

@@ -5,7 +5,6 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using System.Windows.Data;
 using System.Globalization;
-using Microsoft.Maps.MapControl;
 
 namespace Valrotia.DataHubWebView.Controls.Helpers
 {
