@@ -119,8 +119,14 @@ namespace Valrotia.DHSilverlightAPI
             }
         }
 
+        /// <summary>
+        /// Tells the listeners of a new value, unless the point is held: a hold (a transaction)
+        /// keeps the notice back until its release.
+        /// </summary>
         private void NotifyValueChanged()
         {
+            if (m_held == 0)
+                NotifyPointChanged();
         }
 
         public void NotifyPointChanged()
