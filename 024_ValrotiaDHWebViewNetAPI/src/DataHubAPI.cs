@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Valrotia.DataHubAPI;
 using System.Linq;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
@@ -10,6 +9,9 @@ using System.Security.Cryptography;
 
 namespace Valrotia.DHWebViewNetAPI
 {
+    // Inside the namespace, so these names win over the plugin framework's Valrotia.DataPoint and kin.
+    using Valrotia.DataHubAPI;
+
     public class ViewModelChangedArgs : EventArgs
     {
         public DataModelViewModel<DataHubPoint> Model { get; set; }
@@ -241,16 +243,16 @@ namespace Valrotia.DHWebViewNetAPI
         public static Exception setPoint(DataHubPoint point, object value, object quality, object timestamp, bool force)
         {
             DataHubConnector connector = getConnector();
-            PointQuality q = PointQuality.PQ_GOOD;
+            PointQuality q = PointQuality.GOOD;
             Exception e = null;
 
             if (point != null)
             {
-                if (force || point.HasFlag(PointFlags.PF_INTERLOCKED) || !point.HasFlag(PointFlags.PF_READONLY))
+                if (force || point.HasFlag(PointFlags.DH_ITEM_WRITABLE) || !point.HasFlag(PointFlags.DH_ITEM_READABLE))
                 {
                     DataHubPoint p;
 
-                    p = new DataHubPoint(point.Name, PointType.EXTERNAL, "", 100, PointQuality.PQ_BAD, 0, 0, 0, 0, 0);
+                    p = new DataHubPoint(point.Name, PointType.STRING, "", 100, PointQuality.BAD, 0, 0, 0, 0, 0);
                     p.IsInternal = point.IsInternal;
 
                     if (!p.IsInternal)
@@ -300,7 +302,7 @@ namespace Valrotia.DHWebViewNetAPI
                         }
                         else if (point.IsInternal)
                         {
-                            point.RunOnChange(oldvqt, ChangeFlags.CF_VALUE);
+                            point.RunOnChange(oldvqt, (ChangeFlags)0);
 
                             point.NotifyPointChanged();
                         }
