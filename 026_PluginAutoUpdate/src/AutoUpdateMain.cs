@@ -10,7 +10,6 @@ using System.Windows.Forms.Integration;
 using System.Xml;
 using System.Xml.Schema;
 using Valrotia;
-using Valrotia.Configuration;
 using Valrotia.Historian;
 using Valrotia.Plugins.Configuration;
 using DataHubPlugin;

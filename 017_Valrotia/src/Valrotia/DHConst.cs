@@ -21,6 +21,7 @@ namespace Valrotia {
 		DHF_GENERAL    = 0x0000080, //!< General operations
 		System = DHF_GENERAL, Actions = DHF_GENERAL, DATAHUB = DHF_GENERAL, CONFIG = DHF_GENERAL, ODBC = DHF_GENERAL,
 		General        = DHF_GENERAL,
+		Application    = DHF_GENERAL, Other = DHF_GENERAL,
 		Plugin         = 0x0000100, //!< Plugin operations
 		PlugInThreadManager = Plugin
 	}
@@ -43,7 +44,9 @@ namespace Valrotia {
 		Info           = DHTL_INFO,
 		Debug          = DHTL_DEBUG,
 		Normal         = DHTL_INFO,
-		Detailed       = DHTL_DEBUG
+		Detailed       = DHTL_DEBUG,
+		Information    = DHTL_INFO,
+		Security       = 0x0000010  //!< Security-relevant event
 	}
 
 	/// <remarks>

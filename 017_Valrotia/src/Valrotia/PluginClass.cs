@@ -10,7 +10,10 @@ using System.Text;
 using System.Data;
 using System.Runtime.Hosting;
 using System.Runtime.Remoting.Lifetime;
+using System.Linq;
+using System.Net;
 using Microsoft.Win32;
+using Valrotia.Plugins.Configuration;
 
 namespace Valrotia
 {
@@ -73,6 +76,17 @@ namespace Valrotia
             PluginClass.m_MainThread = this;
         }
 
+        /// <summary>
+        /// The version of the hub's .NET plugins, as built.
+        /// </summary>
+        public string Version
+        {
+            get
+            {
+                return this.GetType().Assembly.GetName().Version.ToString();
+            }
+        }
+
         public string HKCURegistryKey
         {
             get
@@ -125,6 +139,14 @@ namespace Valrotia
             if (PluginClass.m_MainThread != null) {
                 TranslateXamlTree(root, PluginClass.m_MainThread._);
             }
+        }
+
+        /// <summary>
+        /// Translates the texts of a WPF tree through this plugin.
+        /// </summary>
+        public void TranslateXamlText(System.Windows.DependencyObject root)
+        {
+            TranslateXamlTree(root, _);
         }
 
         public static void TranslateXamlTree(System.Windows.DependencyObject root, Func<string, string> translate)
@@ -494,6 +516,15 @@ namespace Valrotia
         public bool DataHubLog(string message)
         {
             return this.DataHubLog(PluginClass.Constants.PluginLogFacility, PluginClass.Constants.LogSeverityInfo, message);
+        }
+
+        /// <summary>
+        /// Sends a command to the hub, such as "(enable_license CODE 1 0)", and answers its reply.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public string DataHubCommand(string command)
+        {
+            return this.RunInMainlineSync(() => this.m_Callback.DataHubCommand(command)) as string;
         }
 
         /// <summary>
@@ -904,6 +935,54 @@ namespace Valrotia
         }
 
         /// <summary>
+        /// Raised when a configuration job needs the plugins' part of its metadata, such as the
+        /// file server's install branch.
+        /// </summary>
+        public static event EventHandler<ConfigurationJobMetadataEventArgs> ConfigurationJobMetadataRequest;
+
+        /// <summary>
+        /// The addresses at which the file server may hold a file of an install branch: one for
+        /// each server of the hub's "FileServerUrl" setting (comma-separated).
+        /// </summary>
+        public string[] GetUrlAlternatives(string branch, string fileName)
+        {
+            string servers = this.GetSetting("FileServerUrl") as string ?? "";
+            return servers.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(server => server.Trim().TrimEnd('/') + "/" + branch + "/" + fileName).ToArray();
+        }
+
+        /// <summary>
+        /// The text at the first of the addresses that answers; null when none does.
+        /// </summary>
+        public string DownloadStringFromWebServer(string[] urls)
+        {
+            foreach (string url in urls) {
+                try
+                {
+                    using (WebClient client = new WebClient()) {
+                        return client.DownloadString(url);
+                    }
+                }
+                catch (WebException)
+                {
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Has the hub install its newest version from the file server, which stops the hub;
+        /// false with the reason when it cannot.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool DoFileServerUpdate(out string message)
+        {
+            string text = null;
+            bool done = (this.RunInMainlineSync(() => this.m_Callback.DoFileServerUpdate(out text)) as bool?) ?? false;
+            message = text;
+            return done;
+        }
+
+        /// <summary>
         /// True when the hub runs as a cloud (SkkyHub) configuration.
         /// </summary>
         public bool IsCloudConfiguration
@@ -937,6 +1016,12 @@ namespace Valrotia
             string[] codes = this.RunInMainlineSync(() => this.m_Callback.GetDisabledLicenseCodes(out text)) as string[];
             message = text;
             return codes ?? new string[0];
+        }
+
+        public string[] GetDisabledLicenseCodes()
+        {
+            string message;
+            return this.GetDisabledLicenseCodes(out message);
         }
 
         /// <summary>

@@ -850,6 +850,16 @@ namespace Valrotia
             return false;
         }
         /// <summary>
+        /// Installs the hub's newest version from the file server, which stops the hub; false
+        /// with the reason when it cannot.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool DoFileServerUpdate(out string message)
+        {
+            message = null;
+            return false;
+        }
+        /// <summary>
         /// One of the hub's application settings by name; null when it has no such setting.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
