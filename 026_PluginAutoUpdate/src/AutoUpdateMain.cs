@@ -515,7 +515,8 @@ namespace Plugin_AutoUpdate
             return 0;
         }
 
-        private ConfigurationPanel ConfigurationPanel;
+        // The WPF panel, typed dynamic so the plugin loads where WPF does not.
+        private dynamic ConfigurationPanel;
 
         /// <summary>
         ///     Set status.

@@ -121,6 +121,14 @@ namespace Plugin_AutoUpdate
                 m_Command = args.Command;
                 m_Config = args.Config;
                 MainThread = args.MainThread;
+                // The update server's public key, from the file the settings name in the Secrets
+                // folder of the configuration.
+                string keyFile = Path.Combine(MainThread.m_ConfigDir, "Secrets", PluginClass.RewritePlaceholders(m_Config.LicensePublicKeyFile));
+                if (File.Exists(keyFile))
+                {
+                    AsymmetricKey = RSA.Create();
+                    AsymmetricKey.FromXmlString(File.ReadAllText(keyFile));
+                }
                 switch (m_Command)
                 {
                     case "TellServer_Restart":
@@ -879,9 +887,13 @@ sc start ""{PluginClassInstance.m_ServiceName}""
                         else
                         {
                             byte[] buffer = m_HttpReader.ReadUpdaterDocument(AsymmetricKey, ClientUid, filename);
-                            // WriteFile reports errors through its return value and does not
-                            // throw, so a failed write here still counts as transferred.
+                            // A file that was not written, or whose checksum differs from the
+                            // manifest's, fails the update.
                             WriteFile(srcfile, buffer);
+                            if (!IsSameFile(srcfile, e))
+                            {
+                                throw new IOException("Checksum differs from the manifest: " + filename);
+                            }
                         }
 
                         filestransferred++;

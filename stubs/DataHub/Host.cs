@@ -71,6 +71,7 @@ namespace DataHub
             Plugin_DotNet_Exports.OpenSettingsDatabase = &OpenSettingsDatabase;
             Plugin_DotNet_Exports.CloseSettingsDatabase = &CloseSettingsDatabase;
             Plugin_DotNet_Exports.QuerySettingsDatabase = &QuerySettingsDatabase;
+            OfferLicenseFunctions();
             MonoWindows.Apply();
         }
 

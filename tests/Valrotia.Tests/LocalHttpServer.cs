@@ -52,6 +52,9 @@ namespace Valrotia.Tests
 
         public void Dispose()
         {
+            // Stop first: under Mono, Close alone leaves the serving thread waiting in GetContext.
+            if (listener.IsListening)
+                listener.Stop();
             listener.Close();
         }
     }

@@ -223,7 +223,9 @@ namespace Valrotia
         /// </summary>
         public void RecordThread(int threadID, ThreadClass thread)
         {
-            tm_threadRegistry[threadID] = thread;
+            // Threads start and stop on their own OS threads, so the shared registry is locked.
+            lock (tm_threadRegistry)
+                tm_threadRegistry[threadID] = thread;
             thread.ThreadID = threadID;
         }
 
@@ -232,7 +234,8 @@ namespace Valrotia
         /// </summary>
         public void ForgetThread(int threadID, ThreadClass thread)
         {
-            tm_threadRegistry.Remove(threadID);
+            lock (tm_threadRegistry)
+                tm_threadRegistry.Remove(threadID);
         }
 
         #endregion
