@@ -49,9 +49,9 @@ namespace Plugin_WebAppDownloadManager
                 // Without the web server's Root setting, no path can be resolved, so the request
                 // is refused.
                 if (ReadStatusString(
-                                        branch: PluginClass.BRANCH_WEBSERVER,
-                                        dataName: "Root",
-                                        status: out httpRootPath,
+                                        basename: PluginClass.BRANCH_WEBSERVER,
+                                        pointname: "Root",
+                                        value: out httpRootPath,
                                         quality: out htmlRootQuality))
                 {
                     // If we have the root path, the combine it with the 

@@ -11,6 +11,7 @@ namespace Valrotia {
 		/// Each facility has its own bit, so several can be OR-ed into one mask.
 		/// </summary>
 		DHF_TCP_SERVER = 0x0000001, //!< TCP/IP subsystem Server operations
+		HTTPServer = DHF_TCP_SERVER,
 		DHF_TCP_SLAVE  = 0x0000002, //!< TCP/IP subsystem Slave operations
 		DHF_TCP_MASTER = 0x0000004, //!< TCP/IP subsystem Master operations
 		DHF_OPC_CLIENT = 0x0000008, //!< OPC subsystem Client operations
@@ -21,6 +22,7 @@ namespace Valrotia {
 		DHF_GENERAL    = 0x0000080, //!< General operations
 		System = DHF_GENERAL, Actions = DHF_GENERAL, DATAHUB = DHF_GENERAL, CONFIG = DHF_GENERAL, ODBC = DHF_GENERAL,
 		General        = DHF_GENERAL,
+		Application    = DHF_GENERAL,
 		Plugin         = 0x0000100, //!< Plugin operations
 		PlugInThreadManager = Plugin
 	}
@@ -40,6 +42,7 @@ namespace Valrotia {
 		DHTL_DEBUG     = 0x0000008, //!< Debugging condition
 		Error          = DHTL_ERROR,
 		Warning        = DHTL_WARNING,
+		Warn           = DHTL_WARNING,
 		Info           = DHTL_INFO,
 		Debug          = DHTL_DEBUG,
 		Normal         = DHTL_INFO,
@@ -60,6 +63,7 @@ namespace Valrotia {
 	public enum GammaVerbosity
 	{
 		VERBOSE = 0x0000001, //!< Verbose output
+		Verbose = VERBOSE,
 		SILENT  = 0x0000002, //!< Silent output
 		NoPrompt = 0x0000004 //!< Output without the prompt
 	}

@@ -738,6 +738,37 @@ namespace Valrotia
             }
         }
 
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        /// <summary>
+        /// The same, with the flags as a flag enum (CommandAuthFlags).
+        /// </summary>
+        public void AddDataHubCommand(string name, int minargs, int maxargs, string description, Enum auth_flags)
+        {
+            this.AddDataHubCommand(name, minargs, maxargs, description, Convert.ToUInt32(auth_flags));
+        }
+
+        /// <summary>
+        /// Sends a command to the hub, "(name args...)", and returns its reply; null when it cannot
+        /// be sent.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public string DataHubCommand(string command)
+        {
+            return this.RunInMainlineSync(() => this.m_Callback.DataHubCommand(command)) as string;
+        }
+
+        /// <summary>
+        /// Asks the hub's ASP host to serve url (a path, or "*.ext" for a file type) with a new
+        /// thread of the given ThreadClass type for each request: the declareasp command, with
+        /// the assembly file and class name of the handler.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public string DeclareASP(string url, Type handler, bool active, bool isInternal)
+        {
+            return this.DataHubCommand(String.Format("(declareasp {0} {1} {2} {3} {4})", LispString.EscapedString(url, true),
+                LispString.EscapedString(handler.Assembly.Location, true), LispString.EscapedString(handler.FullName, true), active ? "t" : "nil", isInternal ? "t" : "nil"));
+        }
+
         /// <summary>
         /// Plugins that register commands must override this method. The base version answers every
         /// command with error code 17.
@@ -1034,6 +1065,28 @@ namespace Valrotia
             writer.Close();
             fileStream.Close();
             return true;
+        }
+
+        /// <summary>
+        /// As WriteConfigFile, with the reason of a failure in errorMsg (null when written).
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool WriteConfigFile<SettingsType>(SettingsType settings, string filename, out string errorMsg)
+        {
+            errorMsg = null;
+            try
+            {
+                using (StreamWriter writer = new StreamWriter(this.m_InstallDir + filename))
+                {
+                    new XmlSerializer(typeof(SettingsType)).Serialize(writer, settings);
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                errorMsg = ex.Message;
+                return false;
+            }
         }
 
         private WindowWrapper m_ParentWindow;

@@ -810,6 +810,15 @@ namespace Valrotia
         }
 
         /// <summary>
+        /// As CallPluginThread, with the command as the first of args, answering the reply as it
+        /// came (a string), unparsed; null when no such thread answers.
+        /// </summary>
+        public object CallPluginThreadRaw(string pluginName, string threadLabel, params string[] args)
+        {
+            return RunInThread<string>(() => m_callbacks.CallPluginThread(pluginName, threadLabel, args));
+        }
+
+        /// <summary>
         /// Reads a GetForwardingChunk reply (see HistorianThread.OnCommand): the checkpoint, then
         /// the point names with their column numbers, then one record of value, quality, time and
         /// index per value. An error reply or none gives null.

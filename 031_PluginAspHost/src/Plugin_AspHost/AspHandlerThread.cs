@@ -5,7 +5,6 @@ using System.Text;
 using System.Runtime.Remoting.Messaging;
 
 using Valrotia;
-using Valrotia.Utilities;
 using System.IO;
 using System.Xml.Serialization;
 

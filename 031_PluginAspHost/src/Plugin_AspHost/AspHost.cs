@@ -1,6 +1,5 @@
 using System;
 using Valrotia;
-using Valrotia.Utilities;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using System.Reflection;

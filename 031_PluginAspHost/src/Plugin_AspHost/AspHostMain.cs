@@ -315,10 +315,9 @@ namespace Plugin_AspHost
             // The compiled page lives only in memory and is loaded into this AppDomain, so it
             // cannot be unloaded until the process ends.
             parameters.GenerateInMemory = true;
-            // Pages can only use types from these two assemblies beyond the default set, and both
-            // are looked up beside the host executable.
-            parameters.ReferencedAssemblies.Add(toppath + @"\DataHubPlugin.dll");
-            parameters.ReferencedAssemblies.Add(toppath + @"\Plugin_AspHost.dll");
+            // Pages can only use types from the plugin framework (DataHubPlugin) and this plugin
+            // beyond the default set; here both are built into the assembly that holds this class.
+            parameters.ReferencedAssemblies.Add(typeof(AspHostMain).Assembly.Location);
 
             // Compile code
             CompilerResults results = provider.CompileAssemblyFromSource(parameters, new[] { code });

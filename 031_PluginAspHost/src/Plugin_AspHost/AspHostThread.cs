@@ -110,10 +110,10 @@ namespace Plugin_AspHost
 
         foreach (MimePart part in message.Body as Multipart) {
           var param = part.ContentDisposition.Parameters;
-          if (part.ContentObject != null && !string.IsNullOrEmpty(part.FileName)) {
+          if (part.Content != null && !string.IsNullOrEmpty(part.FileName)) {
             // it's a file...
             var pipe = new MemoryStream();
-            part.ContentObject.DecodeTo(pipe);
+            part.Content.DecodeTo(pipe);
 
             Request.Files.Add(part.FileName, new AspHostPostedFile(part.FileName, pipe));
           } else if (part is TextPart) {

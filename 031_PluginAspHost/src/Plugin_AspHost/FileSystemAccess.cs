@@ -13,6 +13,10 @@ namespace Plugin_AspHost
         Delete = 0x04,
         CreateFile = 0x08,
         CreateDir = 0x10,
+        /// <summary>
+        /// Reading and adding, without deleting.
+        /// </summary>
+        ReadAppend = Read | Write | CreateFile | CreateDir,
     }
 
     public enum FileSystemFunction

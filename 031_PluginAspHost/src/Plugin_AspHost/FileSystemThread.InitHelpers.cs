@@ -116,7 +116,7 @@ namespace Plugin_AspHost
                 settings.Version = GetAssemblyVersionAsString();
 
                 string errorMsg;
-                bool err = PluginClassInstance.WriteConfigFile(Settings, path, out errorMsg);
+                bool err = !PluginClassInstance.WriteConfigFile(Settings, path, out errorMsg);
 
                 ManagerAccessor.SecurityManagerHelper.InsertSignificantEvent
                     (

@@ -9,7 +9,6 @@ namespace Plugin_AspHost
     using System.Text;
     using Valrotia;
     using Valrotia.DataHub;
-    using Valrotia.DataHub.ServerPlugins;
 
     /// <summary>
     /// Stream over an OpenSSL session on a socket. The stream owns m_ctx and m_ssl. Close and the
@@ -242,8 +241,8 @@ namespace Plugin_AspHost
                 {
                     error = API.SSL_get_error(m_ssl, readCount);
                 }                               
-            } while (error == (int)SSL_ERROR.SSL_ERROR_WANT_READ
-                  || error == (int)SSL_ERROR.SSL_ERROR_WANT_WRITE);
+            } while (error == (int)OpenSslErrors.SSL_ERROR_WANT_READ
+                  || error == (int)OpenSslErrors.SSL_ERROR_WANT_WRITE);
 
             // we now need to copy the data if we got any...
             if (readCount >= 0 && offset > 0)
@@ -289,8 +288,8 @@ namespace Plugin_AspHost
                         API.WSAGetLastError();
                 }
             }
-            while (error == (int)SSL_ERROR.SSL_ERROR_WANT_READ
-                || error == (int)SSL_ERROR.SSL_ERROR_WANT_WRITE);
+            while (error == (int)OpenSslErrors.SSL_ERROR_WANT_READ
+                || error == (int)OpenSslErrors.SSL_ERROR_WANT_WRITE);
         }
         #endregion
     }

@@ -6,7 +6,7 @@ using Valrotia.DataHub;
 using System.IO;
 using System.Runtime.Remoting.Messaging;
 using System.Text.RegularExpressions;
-using WebApplicationManager;
+using Valrotia.WebAppDownloadManager;
 
 namespace Plugin_AspHost
 {
@@ -111,7 +111,7 @@ namespace Plugin_AspHost
 
         private void SendManifest(string htmlRoot, string requestPath)
         {
-            WebApplicationManager.WebManifest webManifest = new WebApplicationManager.WebManifest();
+            WebManifest webManifest = new WebManifest();
 
             // Even if it is a file, use its directory.
             requestPath = Path.GetDirectoryName(requestPath);

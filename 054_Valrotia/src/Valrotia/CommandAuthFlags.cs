@@ -21,6 +21,10 @@ namespace Valrotia
         USE_OPC         = 0x00000400,
         USE_SRR         = 0x00000800,
         FORCE           = 0x00001000,
+        /// <summary>
+        /// The hub runs the command off its main thread.
+        /// </summary>
+        ProcessInBackgroundThread = 0x00002000,
 
         /// <summary>
         /// RSRV1 spans bits 16-19, overlapping LICENSED, STREAMED and SERVEROK.

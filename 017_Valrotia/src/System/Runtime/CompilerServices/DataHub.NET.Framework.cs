@@ -569,6 +569,13 @@ namespace Valrotia
             return null;
         }
         /// <summary>
+        /// The error number of the last failed native call on this thread (a socket or TLS call).
+        /// </summary>
+        public static int Errno()
+        {
+            return System.Runtime.InteropServices.Marshal.GetLastWin32Error();
+        }
+        /// <summary>
         /// The hub's client connections (TCP, WebSocket, tunnels); none when the hub has no
         /// network clients.
         /// </summary>
