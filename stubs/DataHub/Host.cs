@@ -164,6 +164,7 @@ namespace DataHub
                 Unload(hp.Plugin);
             }
             ListenPort = 0;
+            WebPort = 0;
             OnMain(() => Application.ExitThread());
             mainThread.Join(5000);
         }
@@ -411,6 +412,10 @@ namespace DataHub
             string[] argv = new LispString(message).GetNextExpression() ?? new string[0];
             if (argv.Length > 0 && commands.ContainsKey(argv[0])) {
                 return Command(argv);
+            }
+            string web = WebCommand(argv);
+            if (web != null) {
+                return web;
             }
             Print("hub command: " + message, true);
             return "(error \"" + (argv.Length > 0 ? argv[0] : "") + ": not served by the host stand-in\")";

@@ -2,6 +2,7 @@
 // commands on standard input (see Host.cs for what it stands in for).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text;
 using Valrotia;
@@ -16,7 +17,7 @@ namespace DataHub
         public static int Main(string[] args)
         {
             if (args.Length == 0) {
-                Console.Error.WriteLine("usage: DataHub.exe [-port <data port>] <plugin class> [<plugin class>...]");
+                Console.Error.WriteLine("usage: DataHub.exe [-port <data port>] [-webport <web port> [-webroot <folder>]] <plugin class> [<plugin class>...]");
                 return 2;
             }
             using (Host host = new Host())
@@ -25,6 +26,13 @@ namespace DataHub
                 if (port >= 0) {
                     host.ListenPort = int.Parse(args[port + 1]);
                     args = args.Where((arg, i) => i != port && i != port + 1).ToArray();
+                }
+                foreach (string option in new[] { "-webroot", "-webport" }) {
+                    int at = Array.IndexOf(args, option);
+                    if (at >= 0) {
+                        if (option == "-webroot") host.WebRoot = Path.GetFullPath(args[at + 1]); else host.WebPort = int.Parse(args[at + 1]);
+                        args = args.Where((arg, i) => i != at && i != at + 1).ToArray();
+                    }
                 }
                 List<PluginClass> plugins = args.Select(name => host.Load(name)).ToList();
                 host.AllLoaded();

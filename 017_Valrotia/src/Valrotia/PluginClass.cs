@@ -984,14 +984,14 @@ namespace Valrotia
         }
 
         /// <summary>
-        /// filename is appended directly to m_InstallDir. A missing file returns
+        /// filename is appended directly to m_InstallDir unless it is a full path. A missing file returns
         /// default(SettingsType), which is null for reference types. Parse errors are logged and
         /// also return the default.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public SettingsType ReadConfigFile<SettingsType>(string filename)
         {
-            string path = this.m_InstallDir + filename;
+            string path = Path.IsPathRooted(filename) ? filename : this.m_InstallDir + filename;
             if (!File.Exists(path)) {
                 return default (SettingsType);
             }
@@ -1036,7 +1036,7 @@ namespace Valrotia
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public bool WriteConfigFile<SettingsType>(SettingsType settings, string filename)
         {
-            string path = this.m_InstallDir + filename;
+            string path = Path.IsPathRooted(filename) ? filename : this.m_InstallDir + filename;
             XmlSerializer serializer = null;
             FileStream fileStream = null;
             StreamWriter writer = null;
@@ -1076,7 +1076,7 @@ namespace Valrotia
             errorMsg = null;
             try
             {
-                using (StreamWriter writer = new StreamWriter(this.m_InstallDir + filename))
+                using (StreamWriter writer = new StreamWriter(Path.IsPathRooted(filename) ? filename : this.m_InstallDir + filename))
                 {
                     new XmlSerializer(typeof(SettingsType)).Serialize(writer, settings);
                 }

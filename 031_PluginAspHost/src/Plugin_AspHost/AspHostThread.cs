@@ -285,7 +285,7 @@ namespace Plugin_AspHost
 
         if (m.Index > p) {
           s = body.Substring(p, m.Index - p);
-          output.AppendFormat("writec(_fptr, {0});\n", LispString.EscapedString(s));
+          output.AppendFormat("writec(_fptr, {0});\n", LispString.EscapedString(s, true));
           p = m.Index;
         }
 
@@ -302,7 +302,7 @@ namespace Plugin_AspHost
 
       if (p < body.Length) {
         s = body.Substring(p, body.Length - p);
-        output.AppendFormat("writec(_fptr, {0});", LispString.EscapedString(s));
+        output.AppendFormat("writec(_fptr, {0});", LispString.EscapedString(s, true));
       }
 
       return output.ToString();
@@ -315,7 +315,7 @@ namespace Plugin_AspHost
       output.Append("try {\n");
 
       foreach (var p in request.HttpParams.Keys) {
-        output.Append(string.Format("local {0} = {1};\n", LispString.EscapedSymbol(p), LispString.EscapedString(request.HttpParams[p])));
+        output.Append(string.Format("local {0} = {1};\n", LispString.EscapedSymbol(p), LispString.EscapedString(request.HttpParams[p], true)));
       }
 
       var comma = true;
@@ -324,7 +324,7 @@ namespace Plugin_AspHost
       foreach (var p in request.QueryParams.Keys) {
         if (!comma)
           output.Append(", ");
-        output.AppendFormat("[{0}, {1}]", LispString.EscapedString(p), LispString.EscapedString(request.QueryParams[p]));
+        output.AppendFormat("[{0}, {1}]", LispString.EscapedString(p, true), LispString.EscapedString(request.QueryParams[p], true));
         comma = false;
       }
 
@@ -422,7 +422,7 @@ namespace Plugin_AspHost
 
         if (m.Index > p) {
           s = body.Substring(p, m.Index - p);
-          output.AppendFormat("_output.Append({0});\n", LispString.EscapedString(s));
+          output.AppendFormat("_output.Append({0});\n", LispString.EscapedString(s, true));
           p = m.Index;
         }
 
@@ -439,7 +439,7 @@ namespace Plugin_AspHost
 
       if (p < body.Length) {
         s = body.Substring(p, body.Length - p);
-        output.AppendFormat("_output.Append({0});", LispString.EscapedString(s));
+        output.AppendFormat("_output.Append({0});", LispString.EscapedString(s, true));
       }
 
       return output.ToString();
@@ -460,7 +460,7 @@ namespace Plugin_AspHost
         var fieldName = Regex.Replace(p, "[^A-Za-z0-9_]", "_");
         if (fieldName.Length == 0 || char.IsDigit(fieldName[0]))
           fieldName = "_" + fieldName;
-        output.Append(string.Format("private String {0} = {1};\n", fieldName, LispString.EscapedString(request.HttpParams[p])));
+        output.Append(string.Format("private String {0} = {1};\n", fieldName, LispString.EscapedString(request.HttpParams[p], true)));
       }
 
       output.Append("        public String _Result { get; set; }");
