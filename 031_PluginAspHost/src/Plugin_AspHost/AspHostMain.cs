@@ -54,7 +54,7 @@ namespace Plugin_AspHost
             AddDataHubCommand("refreshasp", 1, 1, "(refreshasp)", Valrotia.CommandAuthFlags.ProcessInBackgroundThread);
 
             // Read config file
-            ReadConfigFile(m_ConfigFile);
+            ReadConfigFile(Path.Combine(m_InstallDir, m_ConfigFile));
         }
 
         public override void OnAllPluginsLoaded()
@@ -126,16 +126,14 @@ namespace Plugin_AspHost
                     newurl.IsSent = oldurl.IsSent;
                 }
             }
-            // Tell datahub to update its URLs
-            TransmitUrlsToWebServer(newConfig.Urls, newConfig.InternalUrls);
-
-            // Config must still hold the old lists while TransmitUrlsToWebServer runs, because it
-            // reads the new lists from Config and the old ones from its arguments; swapping
-            // earlier would make old and new identical and remove nothing.
+            // Tell datahub to update its URLs: TransmitUrlsToWebServer reads the new lists from
+            // Config and the old ones from its arguments.
+            AspHostConfig oldConfig = Config;
             Config = newConfig;
+            TransmitUrlsToWebServer(oldConfig.Urls, oldConfig.InternalUrls);
 
             // Save config file already!
-            WriteConfigFile(m_ConfigFile);
+            WriteConfigFile(Path.Combine(m_InstallDir, m_ConfigFile));
         }
 
         public override void OnDestroyConfig()
