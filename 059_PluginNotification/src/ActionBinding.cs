@@ -6,7 +6,6 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
-using DataSetType = System.Collections.Generic.SortedDictionary<string, Valrotia.Record>;
 using PropertyType = System.Collections.Generic.SortedDictionary<string, object>;
 
 namespace Plugin_Notification
@@ -313,11 +312,11 @@ namespace Plugin_Notification
         }
 
 
-        public bool Write(string name, object value)
+        public bool Write(string name, object value, double? time = null)
         {
             // Timestamps are UTC OLE Automation dates, for example noon on the first day after the
             // base date gives 1.5.
-            return this.Write(name, value, PointQuality.Good, DateTime.Now.ToUniversalTime().ToOADate());
+            return this.Write(name, value, PointQuality.Good, time ?? DateTime.Now.ToUniversalTime().ToOADate());
         }
         public bool Write(string name, object value, PointQuality quality, double timestamp)
         {

@@ -1,7 +1,6 @@
 using System;
 using static Plugin_Notification.NotificationMain;
 using Valrotia;
-using DeviceFramework;
 using System.ComponentModel;
 using Scripting.SSharp.Runtime;
 using Plugin_Notification.Functions;

@@ -58,7 +58,7 @@ namespace Plugin_Notification
     {
       ActionDefinitions=new ObservableCollection<ActionDefinition>();
       Notifiers=new ObservableCollection<Notifier>();
-      var collection=Historian.GetHistorianTypes(typeof(ProcessorAttribute),false);
+      var collection=Valrotia.Historian.Historian.GetHistorianTypes(typeof(ProcessorAttribute),false);
       ProcessorList=new ObservableCollection<HistorianPluginType>(collection);
       WindowSettings=new ConfigurationSet();
       IsEnabled=true;

@@ -72,11 +72,11 @@ namespace Plugin_Notification
         {
             // Registers how a script setting is turned into a string for storage and back into a
             // ScriptDefinition.
-            Valrotia.SettingType.Add(Constants.ScriptDefinitionTemplate,
+            Valrotia.SettingType.Add(Plugin_Notification.Constants.ScriptDefinitionTemplate,
                 (prop, value) => value == null ? null : value.ToString(),   // setting to string
                 (prop, value) => new ScriptDefinition() { ScriptText = value });  // string to setting
 
-            PropertyItemTemplateSelector.Add(Constants.ScriptDefinitionTemplate, typeof(DataTemplates));
+            PropertyItemTemplateSelector.Add(Plugin_Notification.Constants.ScriptDefinitionTemplate, typeof(DataTemplates));
 
             // A missing or unreadable file yields null, so a default configuration is used
             // instead.

@@ -128,18 +128,7 @@ namespace Plugin_Notification
         {
             base.Run();
 
-            // initialize instance variables
-            this.MyPointCache = new ExplicitPointCache<NotificationPoint>();
-            this.DomainsRegistered = new HashSet<string>();
-            this.Accumulators = new AccumulatorList<PointRange>();
-            this.ScriptEnvironment = new ScriptEnvironment(this);
-            this.ScriptEnvironment.InitializeEngine();
-
-            // create empty structures
-            this.LiveActionBindings = new List<ActionBinding>();
-            this.RegexActionBindings = new Dictionary<Guid, ActionBinding>();
-            this.PointActionBindings = new Dictionary<string, List<ActionBinding>>();
-            this.Config = new NotificationConfig();
+            this.Initialize();
 
             // get the configuration from the argument in the constructor
             var config = (this.Argument as NotificationConfig);
@@ -157,6 +146,25 @@ namespace Plugin_Notification
 
             // initialize timer for 1-second intervals
             this.OneSecondTickTimer = new Timer(OnOneSecondTick, null, 1000, 1000);
+        }
+
+        /// <summary>
+        /// Creates the thread's point cache, script engine and empty binding structures.
+        /// </summary>
+        protected void Initialize()
+        {
+            // initialize instance variables
+            this.MyPointCache = new ExplicitPointCache<NotificationPoint>();
+            this.DomainsRegistered = new HashSet<string>();
+            this.Accumulators = new AccumulatorList<PointRange>();
+            this.ScriptEnvironment = new ScriptEnvironment(this);
+            this.ScriptEnvironment.InitializeEngine();
+
+            // create empty structures
+            this.LiveActionBindings = new List<ActionBinding>();
+            this.RegexActionBindings = new Dictionary<Guid, ActionBinding>();
+            this.PointActionBindings = new Dictionary<string, List<ActionBinding>>();
+            this.Config = new NotificationConfig();
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Xml.Serialization;
-using DataSetType = System.Collections.Generic.SortedDictionary<string, Valrotia.Record>;
 
 namespace Plugin_Notification
 {

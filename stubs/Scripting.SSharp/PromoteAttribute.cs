@@ -11,6 +11,10 @@ namespace Scripting.SSharp.Runtime
     [AttributeUsage(AttributeTargets.All, AllowMultiple = false, Inherited = true)]
     public class PromoteAttribute : Attribute
     {
+        public PromoteAttribute() : this(true)
+        {
+        }
+
         public PromoteAttribute(bool promote)
         {
             Promote = promote;

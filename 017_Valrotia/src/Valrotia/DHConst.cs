@@ -20,7 +20,9 @@ namespace Valrotia {
 		DHF_GENERAL    = 0x0000080, //!< General operations
 		General        = DHF_GENERAL,
 		Plugin         = 0x0000100, //!< Plugin operations
-		PlugInThreadManager = Plugin
+		PlugInThreadManager = Plugin,
+		ThreadClass    = Plugin,      //!< Plugin thread operations
+		Configuration  = DHF_GENERAL  //!< Configuration operations
 	}
 
 	/// <remarks>
@@ -40,7 +42,9 @@ namespace Valrotia {
 		Info           = DHTL_INFO,
 		Debug          = DHTL_DEBUG,
 		Normal         = DHTL_INFO,
-		Detailed       = DHTL_DEBUG
+		Detailed       = DHTL_DEBUG,
+		Information    = DHTL_INFO,
+		Diagnostic     = DHTL_DEBUG
 	}
 
 	/// <remarks>
@@ -72,7 +76,11 @@ namespace Valrotia {
 		MODEL 		= 0x0000010, //!< Subscribe to data model changes
 		SYNC 		= 0x0000020, //!< Synchronize attributes
 		UNREGISTER 	= 0x0000040, //!< Unreport elements 
-		NOEVENT 	= 0x0000080  //!< Do not report current values on registering
+		NOEVENT 	= 0x0000080, //!< Do not report current values on registering
+		Change		= ALL,		 //!< Report the changes of the existing elements
+		Exception	= ALL,		 //!< Report by exception: each change as it happens
+		Create		= FUTURE,	 //!< Report the elements made later
+		Metadata	= MODEL		 //!< Report data model changes
 	}
 
 	/// <remarks>
@@ -107,7 +115,10 @@ namespace Valrotia {
 		Quality = QUALITY,
 		Timestamp = TIMESTAMP,
 		SourceTime = 0x0000010, //!< The timestamp is the source's own time
-		ForceChange = 0x0000020 //!< Deliver the change even when value and quality are unchanged
+		ForceChange = 0x0000020, //!< Deliver the change even when value and quality are unchanged
+		UserData_CacheValue = VALUE, //!< Keep the written value as the point's value
+		Timestamp_UseFlags = TIMESTAMP, //!< Use the timestamp given
+		Quality_UseFlags = QUALITY //!< Use the quality given
 	} 
 
 	/// <remarks>
@@ -174,6 +185,14 @@ namespace Valrotia {
 		/// Combination access flags, recommended for anonymous access
 		DH_AUTH_ANON_SECURITY = DH_AUTH_READ | DH_AUTH_CONNECT | DH_AUTH_USE_TCP |
 			DH_AUTH_USE_DDE | DH_AUTH_USE_OPC | DH_AUTH_USE_SRR
+	}
+
+	/// <remarks>
+	/// The value type of a point in a data model, numbered as the COM VARIANT types
+	/// </remarks>
+	public enum VariantType
+	{
+		BString = 8,       //!< String value (VT_BSTR)
 	}
 
 	/// <remarks>
@@ -252,7 +271,10 @@ namespace Valrotia {
 		/// Mask : mirrored point flags
 		DH_POINT_FLAGS_MIRRORED = (DH_ITEM_UNINITIALIZED | DH_ITEM_HIDDEN),
 		Readable = DH_ITEM_READABLE,
-		Writable = DH_ITEM_WRITABLE
+		Writable = DH_ITEM_WRITABLE,
+		Writeable = DH_ITEM_WRITABLE,
+		/// A lasting (not temporary) point of a model, readable
+		Permanent = DH_ITEM_READABLE
 	}
 
 	/// <remarks>
@@ -304,7 +326,9 @@ namespace Valrotia {
 		NotConnected		= NOT_CONNECTED,
 		Comm_Failure		= COMM_FAILURE,
 		/// The bits good and local-override (manual) qualities share; as a quality it is GOOD
-		GoodOrManualMask	= 0xC0
+		GoodOrManualMask	= 0xC0,
+		/// A value put in place of the live one (local override)
+		Substituted			= LOCAL_OVERRIDE
 	}   
 
 	/// <remarks>
@@ -312,6 +336,7 @@ namespace Valrotia {
 	/// </remarks>
 	public enum PointWrite
 	{
+		None = 0,
 		/// Can be read
 		READABLE = 1,
 		/// Can be written

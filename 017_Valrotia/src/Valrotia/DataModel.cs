@@ -101,6 +101,41 @@ namespace Valrotia
         }
 
         /// <summary>
+        /// Declares a point in the tree: the name after the domain is split at the separator, each
+        /// part but the last a branch below the one before, the last an attribute with the flags
+        /// and the value type.
+        /// </summary>
+        public T AddToDataModel(string name, char separator, PointFlags flags, VariantType type)
+        {
+            int colon = name.IndexOf(':');
+            string path = name.Substring(0, colon + 1);
+            string[] parts = name.Substring(colon + 1).Split(separator);
+            T parent = null;
+            for (int i = 0; i < parts.Length - 1; i++) {
+                path += (parent == null ? "" : ".") + parts[i];
+                T branch = LookupOrCreatePoint(path);
+                AddBranch(branch, parent);
+                parent = branch;
+            }
+            T point = LookupOrCreatePoint(path + (parent == null ? "" : ".") + parts[parts.Length - 1]);
+            point.Flags |= flags;
+            // The hub's name of the value type.
+            point.VariantTypeName = type == VariantType.BString ? "bstr" : null;
+            AddAttribute(point, parent);
+            return point;
+        }
+
+        /// <summary>
+        /// Sends the hub the commands that declare the domain's tree.
+        /// </summary>
+        public void Emit(string domain)
+        {
+            foreach (string command in BuildDataHubModel(domain)) {
+                m_Thread.DataHubCommand(command);
+            }
+        }
+
+        /// <summary>
         /// The hub commands that declare the domain's tree: an assembly per branch with its
         /// attributes and sub-branches and an instance of each top branch; attributes at the top
         /// belong to one "_root" instance.

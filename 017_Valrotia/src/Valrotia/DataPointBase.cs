@@ -452,6 +452,15 @@ namespace Valrotia
             set { m_timestamp = value; }
         }
 
+        /// <summary>
+        /// The timestamp as a UTC date.
+        /// </summary>
+        public DateTime Date
+        {
+            get { return DateTime.SpecifyKind(DateTime.FromOADate(m_timestamp), DateTimeKind.Utc); }
+            set { setTimeStamp(value); }
+        }
+
         public PointFlags Flags
         {
             get { return (PointFlags)m_flags; }

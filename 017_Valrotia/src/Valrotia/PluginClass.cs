@@ -120,6 +120,14 @@ namespace Valrotia
         /// Translates the texts of a WPF tree through the main plugin: each string Text, Content,
         /// Header and ToolTip, depth first along the logical tree.
         /// </summary>
+        /// <summary>
+        /// Translates the texts of a WPF tree in the plugin's own translation domain.
+        /// </summary>
+        public void TranslateXamlText(System.Windows.DependencyObject root)
+        {
+            TranslateXamlTree(root, _);
+        }
+
         public static void TranslateXamlTextByTree(System.Windows.DependencyObject root)
         {
             if (PluginClass.m_MainThread != null) {
@@ -446,6 +454,11 @@ namespace Valrotia
         public ThreadClass InstantiateThread(Type type, object arg)
         {
             return this.InstantiateThread(type.FullName, arg);
+        }
+
+        public T InstantiateThread<T>(object arg) where T : ThreadClass
+        {
+            return (T)this.InstantiateThread(typeof(T), arg);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -958,7 +971,7 @@ namespace Valrotia
         /// also return the default.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public SettingsType ReadConfigFile<SettingsType>(string filename)
+        public SettingsType ReadConfigFile<SettingsType>(string filename, XmlAttributeOverrides overrides = null)
         {
             string path = this.m_InstallDir + filename;
             if (!File.Exists(path)) {
@@ -971,7 +984,7 @@ namespace Valrotia
             BufferedStream bufferedStream = null;
             try
             {
-                serializer = new XmlSerializer(typeof(SettingsType));
+                serializer = overrides == null ? new XmlSerializer(typeof(SettingsType)) : new XmlSerializer(typeof(SettingsType), overrides);
                 // FileShare.ReadWrite lets the file be read while another process has it open for
                 // writing.
                 fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
@@ -1005,19 +1018,31 @@ namespace Valrotia
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public bool WriteConfigFile<SettingsType>(SettingsType settings, string filename)
         {
+            string errMsg;
+            return WriteConfigFile(settings, filename, null, out errMsg);
+        }
+
+        /// <summary>
+        /// As above, with the serializer's attribute overrides; errMsg holds the failure, or null.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool WriteConfigFile<SettingsType>(SettingsType settings, string filename, XmlAttributeOverrides overrides, out string errMsg)
+        {
+            errMsg = null;
             string path = this.m_InstallDir + filename;
             XmlSerializer serializer = null;
             FileStream fileStream = null;
             StreamWriter writer = null;
             try
             {
-                serializer = new XmlSerializer(typeof(SettingsType));
+                serializer = overrides == null ? new XmlSerializer(typeof(SettingsType)) : new XmlSerializer(typeof(SettingsType), overrides);
                 fileStream = new FileStream(path, FileMode.Create, FileAccess.Write);
                 writer = new StreamWriter(fileStream);
                 serializer.Serialize(writer, settings);
             }
             catch (Exception ex)
             {
+                errMsg = ex.Message;
                 this.DataHubLog(PluginClass.Constants.PluginLogFacility, PluginClass.Constants.LogSeverityError, PluginClass.Constants.WriteConfigErrorPrefix + filename + PluginClass.Constants.ConfigErrorSeparator + ex.Message);
                 if (writer != null) {
                     writer.Close();

@@ -35,6 +35,14 @@ namespace Valrotia
         }
 
         /// <summary>
+        /// Timestamped now.
+        /// </summary>
+        public PointVQT(string name, object value, PointQuality quality)
+            : this(name, value, quality, DateTime.UtcNow.ToOADate())
+        {
+        }
+
+        /// <summary>
         /// The point's current name, value, quality and time.
         /// </summary>
         public PointVQT(DataPoint point)

@@ -19,6 +19,11 @@ namespace Valrotia
 
         public int ThreadID { get; private set; }
 
+        /// <summary>
+        /// The OS thread the plugin thread runs on.
+        /// </summary>
+        public System.Threading.Thread Thread { get; private set; }
+
         #endregion
 
         #region IsTerminating event
@@ -225,6 +230,8 @@ namespace Valrotia
         {
             tm_threadRegistry[threadID] = thread;
             thread.ThreadID = threadID;
+            // Recorded on the thread itself, as it starts.
+            thread.Thread = System.Threading.Thread.CurrentThread;
         }
 
         /// <summary>
@@ -757,7 +764,7 @@ namespace Valrotia
             return result;
         }
 
-        public bool RegisterDomain(string domain, DomainRegister flags)
+        public virtual bool RegisterDomain(string domain, DomainRegister flags)
         {
             bool result = RunInThread<bool>(() => m_callbacks.RegisterDomain(domain, flags));
             return result;

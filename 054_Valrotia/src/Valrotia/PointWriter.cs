@@ -30,7 +30,7 @@ namespace Valrotia
                 DataPoint point = args[0] as DataPoint;
                 object value = args[1];
                 // Used when no quality is given.
-                Valrotia.DataHub.Framework.PointQuality quality = DataHub.Framework.PointQuality.QUALITY_MASK;
+                PointQuality quality = PointQuality.QUALITY_MASK;
                 double timestamp = DateTimeHelper.ToOADatePrecise(DateTime.Now.ToUniversalTime()); // default
 
                 // optional quality
@@ -38,13 +38,13 @@ namespace Valrotia
                 {
                     object q = args[2];
 
-                    if (q is Valrotia.DataHub.Framework.PointQuality)
+                    if (q is PointQuality)
                     {
-                        quality = (Valrotia.DataHub.Framework.PointQuality)q;
+                        quality = (PointQuality)q;
                     }
                     else if (q is int)
                     {
-                        quality = (Valrotia.DataHub.Framework.PointQuality)((int)q);
+                        quality = (PointQuality)((int)q);
                     }
                     else if (q is string)
                     {
@@ -55,7 +55,7 @@ namespace Valrotia
                             int iq;
                             if (int.TryParse((string)q, out iq))
                             {
-                                quality = (Valrotia.DataHub.Framework.PointQuality)iq;
+                                quality = (PointQuality)iq;
                             }
                         }
                     }

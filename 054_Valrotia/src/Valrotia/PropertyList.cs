@@ -853,7 +853,7 @@ namespace Valrotia
         public Valrotia.Historian.HistorianSettings Settings { get; set; }
         public List<ScriptVariable> Variables { get; set; }
 
-        public AspPropertyData(Valrotia.Wpf.ScriptDocItem docRoot, string templateFolderName, string multiplePointsPropertyName)
+        public AspPropertyData(Valrotia.Wpf.ScriptDocItem docRoot, string templateFolderName, string multiplePointsPropertyName = null)
         {
             DocItems = docRoot;
             TemplateFolderName = templateFolderName;

@@ -3,7 +3,6 @@ using System.Net.Mail;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using Valrotia;
-using Valrotia.DataHubServer;
 
 namespace Plugin_Notification.Notifiers
 {

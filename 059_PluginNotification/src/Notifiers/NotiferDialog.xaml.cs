@@ -91,7 +91,7 @@ namespace Plugin_Notification.Notifiers
             this.Loaded += NotifierDialog_Loaded;
 
             // Only plugin types tagged with NotifierAttribute are offered in the combo box.
-            var pluginTypes = Historian.GetHistorianTypes(typeof(NotifierAttribute), false);
+            var pluginTypes = Valrotia.Historian.Historian.GetHistorianTypes(typeof(NotifierAttribute), false);
             this.NotifierTypes = new ObservableCollection<HistorianPluginType>(pluginTypes);
 
             // Restores the saved window size and position under the key "NotifierDialog".

@@ -4,7 +4,6 @@ using System.Timers;
 
 using Valrotia;
 using Valrotia.Historian;
-using Valrotia.UtilityTypes;
 
 using DataHubPlugin;
 

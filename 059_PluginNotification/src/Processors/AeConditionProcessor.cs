@@ -145,7 +145,7 @@ namespace Plugin_Notification.Processors
                     var cmds = model.BuildDataHubModel(designator);
                     foreach (string cmd in cmds)
                     {
-                        Owner.DataHubCommand(cmd, DataHubCommandFlags.RemoveDataHubModel);
+                        Owner.DataHubCommand(cmd);
                     }
                 }
                 Models.Clear();
@@ -313,7 +313,7 @@ namespace Plugin_Notification.Processors
                         Description = message,
                         Severity = severity,
                         Expression = string.Empty,
-                        State = default(ConditionState),
+                        State = 0,
                         TimeLastActive = new FileTime(0u, 0u)
                     };
                     status.Subconditions.Add(subCondition);
@@ -322,10 +322,10 @@ namespace Plugin_Notification.Processors
             return status;
         }
 
-        public override void AddDocItems(ActionDefinition action, Wpf.ScriptDocItem rootItem)
+        public override void AddDocItems(ActionDefinition action, Valrotia.Wpf.ScriptDocItem rootItem)
         {
             base.AddDocItems(action, rootItem);
-            var rootConditionItem = new Wpf.ScriptDocItem("Condition", null, "", rootItem);
+            var rootConditionItem = new Valrotia.Wpf.ScriptDocItem("Condition", null, "", rootItem);
             rootConditionItem.AddDocsFromPropertyDescriptions(typeof(AEConditionStatus), "cond.");
             // EventTime is hidden from the script docs, leaving the Timestamp string to show the
             // time.

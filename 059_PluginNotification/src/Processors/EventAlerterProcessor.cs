@@ -38,10 +38,10 @@ namespace Plugin_Notification.Processors
             }
         }
 
-        public override void AddDocItems(ActionDefinition action, Wpf.ScriptDocItem rootItem)
+        public override void AddDocItems(ActionDefinition action, Valrotia.Wpf.ScriptDocItem rootItem)
         {
             base.AddDocItems(action, rootItem);
-            var rootConditionItem = new Wpf.ScriptDocItem("Event", null, "", rootItem);
+            var rootConditionItem = new Valrotia.Wpf.ScriptDocItem("Event", null, "", rootItem);
             rootConditionItem.AddDocsFromPropertyDescriptions(typeof(AEEvent), "event.");
         }
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Valrotia;
-using Valrotia.DataHubServer;
 
 namespace Plugin_Notification.Processors
 {

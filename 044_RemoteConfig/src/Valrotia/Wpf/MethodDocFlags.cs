@@ -11,5 +11,10 @@ namespace Valrotia.Wpf
         None = 0,
         OnlyPromoted = 0x0001,
         Semicolons   = 0x0002,
+        /// <summary>
+        /// Method and parameter descriptions are always shown; these name that for the caller.
+        /// </summary>
+        ShowMethodDescription    = 0x0004,
+        ShowParameterDescription = 0x0008,
     }
 }
