@@ -104,6 +104,15 @@ using System.Windows.Interop;
 
 
         /// <summary>
+        /// Script settings open in the templates of DataTemplates. Registered with the page and not
+        /// on activation, so the plugin runs where WPF is missing.
+        /// </summary>
+        static NotificationConfigControl()
+        {
+            PropertyItemTemplateSelector.Add(Plugin_Notification.Constants.ScriptDefinitionTemplate, typeof(DataTemplates));
+        }
+
+        /// <summary>
         /// Owner and Config are set before InitializeComponent so bindings resolve against a
         /// populated DataContext from the start.
         /// </summary>

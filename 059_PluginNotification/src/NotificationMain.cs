@@ -22,7 +22,9 @@ namespace Plugin_Notification
     /// </summary>
     public class NotificationMain : PluginClass
     {
-        NotificationConfigControl ConfigWindow = null;
+        // Typed object so that the plugin loads where WPF is missing (Mono); it holds the
+        // NotificationConfigControl of the open config page.
+        object ConfigWindow = null;
         public NotificationConfig Config = null;
         NotificationThread ProcessingThread = null;
         public string Status = null;
@@ -76,8 +78,6 @@ namespace Plugin_Notification
                 (prop, value) => value == null ? null : value.ToString(),   // setting to string
                 (prop, value) => new ScriptDefinition() { ScriptText = value });  // string to setting
 
-            PropertyItemTemplateSelector.Add(Plugin_Notification.Constants.ScriptDefinitionTemplate, typeof(DataTemplates));
-
             // A missing or unreadable file yields null, so a default configuration is used
             // instead.
             Config = LoadConfiguration();
@@ -101,8 +101,9 @@ namespace Plugin_Notification
             WorkingElementHost host = new WorkingElementHost();
             // The page edits a copy; the live configuration changes only through OnApplyConfig.
             NotificationConfig tmpConfig = new NotificationConfig(Config);
-            ConfigWindow = new NotificationConfigControl(this, tmpConfig);
-            host.Child = ConfigWindow;
+            NotificationConfigControl configWindow = new NotificationConfigControl(this, tmpConfig);
+            ConfigWindow = configWindow;
+            host.Child = configWindow;
             // The handle is created now so the WPF child is hosted before DataHubUI places the
             // control.
             host.CreateHandle();
@@ -117,7 +118,7 @@ namespace Plugin_Notification
         {
             // configuration string will have been stored in the properties
             // of the thread record
-            NotificationConfig tmpConfig = ConfigWindow.Config;
+            NotificationConfig tmpConfig = ((NotificationConfigControl)ConfigWindow).Config;
             UpdateConfiguration(tmpConfig);
         }
 
@@ -140,7 +141,7 @@ namespace Plugin_Notification
                     TerminateThread(ProcessingThread);
                     // If the thread has not stopped on its own after 30 seconds, it is
                     // interrupted.
-                    OneShotTimer timeOut = new OneShotTimer(ConfigWindow.Dispatcher, new TimeSpan(0, 0, 30), () =>
+                    OneShotTimer timeOut = new OneShotTimer(((NotificationConfigControl)ConfigWindow).Dispatcher, new TimeSpan(0, 0, 30), () =>
                     {
                         if ((ProcessingThread != null) && (Status == "StopPending"))
                         {

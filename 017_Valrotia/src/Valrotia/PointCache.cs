@@ -13,7 +13,8 @@ namespace Valrotia
         protected Dictionary<string, T> m_Hash;
 
         /// <summary>
-        /// An explicit cache holds only the points added to it: LookupOrCreate makes none.
+        /// An explicit cache holds only the points added to it: LookupOrCreate makes a new point
+        /// without keeping it.
         /// </summary>
         protected bool IsExplicitAdd { get; set; }
 
@@ -60,13 +61,11 @@ namespace Valrotia
                 if (m_Hash.ContainsKey(name)) {
                     return m_Hash[name];
                 }
-                if (IsExplicitAdd) {
-                    return null;
-                }
-
                 T dp = new T();
                 dp.PointName = name;
-                Add(dp);
+                if (!IsExplicitAdd) {
+                    Add(dp);
+                }
 
                 return dp;
             }

@@ -124,8 +124,7 @@ namespace Valrotia
             // registered under their short name.
             AddNamespace(typeof(CollectionBase).Assembly, @"^System\.Collections\..+");
             AddType(typeof(Math));
-            AddAssembly(typeof(DoubleAnimation));
-            AddAssembly(typeof(Storyboard));
+            AddWpfAnimation();
             AddType(typeof(TimeSpan));
             AddType(typeof(DateTime));
             // Aliases let scripts write Double, Int32 and the like instead of the C# keywords.
@@ -149,6 +148,27 @@ namespace Valrotia
             // beginning "System.Linq." only match when another character comes between the dot and
             // "Linq".
             AddNamespace(typeof(System.Linq.Enumerable).Assembly, @"^System\..Linq\..+$");
+        }
+
+        /// <summary>
+        /// Offers scripts WPF's animation types; where WPF is missing (Mono) there are none.
+        /// </summary>
+        void AddWpfAnimation()
+        {
+            try
+            {
+                AddWpfAnimationAssemblies();
+            }
+            catch (Exception e) when (e is FileNotFoundException || e is TypeLoadException)
+            {
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        void AddWpfAnimationAssemblies()
+        {
+            AddAssembly(typeof(DoubleAnimation));
+            AddAssembly(typeof(Storyboard));
         }
 
         public void AddType(string alias, Type type)

@@ -260,6 +260,18 @@ namespace Valrotia.Historian {
         // Returns available types that are marked with the supplied
         // attribute type.
         //
+        /// <summary>
+        /// The assembly's types, less those that cannot be loaded here (such as WPF types under
+        /// Mono).
+        /// </summary>
+        static IEnumerable<Type> LoadableTypes(Assembly assembly) {
+            try {
+                return assembly.GetTypes();
+            } catch (ReflectionTypeLoadException e) {
+                return e.Types.Where(t => t != null);
+            }
+        }
+
         public static List<HistorianPluginType> GetHistorianTypes(Type attributeType, Boolean includeFailedPlugins = false) {
             var disabledLicenseCodes = PluginClass.m_MainThread.GetDisabledLicenseCodes(out var message);
             // Licence codes match case-insensitively; the message from the lookup is not used.
@@ -275,7 +287,7 @@ namespace Valrotia.Historian {
                         // Select is lazy and runs inside AddRange, so any exception from GetTypes
                         // or attribute reading reaches the empty catch and drops the whole
                         // assembly.
-                        var assemblyTypes = assembly.GetTypes().Select(x => {
+                        var assemblyTypes = LoadableTypes(assembly).Select(x => {
                             // dynamic lets either attribute kind supply Name, Id and LicenseKey by
                             // name, as they share no base class; an attribute lacking them throws.
                             dynamic attributes = Attribute.GetCustomAttribute(x, attributeType, true);

@@ -1,0 +1,331 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Threading;
+using DataHub;
+using Plugin_Notification;
+using Plugin_Notification.Notifiers;
+using Plugin_Notification.Processors;
+using Xunit;
+
+namespace Valrotia.Tests
+{
+    /// <summary>
+    /// The Notification plugin started by the host stand-in, with an SMTP server and HTTP peers on
+    /// 127.0.0.1. The hub holds no licence, so the processors (licence NOT) refuse to act; the
+    /// notifiers' delivery and the processors' rules beneath that gate are driven directly.
+    /// </summary>
+    public class NotificationTests : IDisposable
+    {
+        readonly Host host = new Host { Out = TextWriter.Null };
+        readonly SmtpPeer smtp = new SmtpPeer();
+        readonly List<string> requests = new List<string>();
+        readonly LocalHttpServer http;
+
+        public NotificationTests()
+        {
+            http = new LocalHttpServer(request => {
+                lock (requests)
+                {
+                    requests.Add(request.HttpMethod + " " + request.Url.AbsolutePath + " " + request.Headers["Authorization"] + " "
+                        + new StreamReader(request.InputStream).ReadToEnd());
+                }
+                return "{}";
+            });
+            // The SMTP peer's certificate is its own, made for the test.
+            ServicePointManager.ServerCertificateValidationCallback = (s, c, ch, e) => true;
+        }
+
+        public void Dispose()
+        {
+            ServicePointManager.ServerCertificateValidationCallback = null;
+            host.Dispose();
+            http.Dispose();
+            smtp.Dispose();
+        }
+
+        static string Setting(string name, object value)
+        {
+            return "<SettingsProperty><Name>" + name + "</Name><Value>" + SecurityElementEscape(value) + "</Value></SettingsProperty>";
+        }
+
+        static string SecurityElementEscape(object value)
+        {
+            return System.Security.SecurityElement.Escape(value.ToString());
+        }
+
+        /// <summary>
+        /// One Stateless action on the trigger point DataHub:Level (above 50 sends an email), and
+        /// an Email, an HTTP, an alarm and a WhatsApp notifier whose peers are on 127.0.0.1.
+        /// </summary>
+        void WriteSettings(string actionType = "Stateless")
+        {
+            string file = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(typeof(PluginClass).Assembly.Location)), "config", "Notification.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, "<NotificationConfig><IsEnabled>true</IsEnabled><ActionDefinitions><ActionDefinition>"
+                + "<IsEnabled>true</IsEnabled><Name>HighLevel</Name><ActionType>" + actionType + "</ActionType>"
+                + "<PointDefinitions><PointDefinition><VariableName>Level</VariableName><IsTrigger>true</IsTrigger><VariableType>Point</VariableType></PointDefinition></PointDefinitions>"
+                + "<ActionStates><ActionState><IsEnabled>true</IsEnabled>"
+                + "<Property><Name>Name</Name><Value>High</Value><Type>String</Type></Property>"
+                + "<Property><Name>EntryConditionScript</Name><Value>Level.Value &gt; 50</Value><Type>ScriptDefinition</Type></Property>"
+                + "<Property><Name>EnterScript</Name><Value>Email.Send(\"\", \"ops@example.com\", \"High level\", \"Level \" + Level.Value);</Value><Type>ScriptDefinition</Type></Property>"
+                + "</ActionState></ActionStates>"
+                + "<ActionBindings><ActionBinding><IsEnabled>true</IsEnabled><PointBindings><PointBinding><StringValue>DataHub:Level</StringValue><VariableName>Level</VariableName></PointBinding></PointBindings></ActionBinding></ActionBindings>"
+                + "</ActionDefinition></ActionDefinitions><Notifiers>"
+                + "<EmailNotifier><Name>Email</Name><IsEnabled>true</IsEnabled><Settings>" + Setting("SmtpHost", "127.0.0.1") + Setting("SmtpPort", smtp.Port)
+                + Setting("FromEmail", "hub@example.com") + "</Settings></EmailNotifier>"
+                + "<HttpNotifier><Name>Http</Name><IsEnabled>true</IsEnabled><Settings>" + Setting("Method", "Post") + "</Settings></HttpNotifier>"
+                + "<AlarmNotifier><Name>Alarm</Name><IsEnabled>true</IsEnabled><Settings>" + Setting("AlarmDomain", "AE") + "</Settings></AlarmNotifier>"
+                + "<WhatsAppNotifier><Name>WhatsApp</Name><IsEnabled>true</IsEnabled><Settings>" + Setting("AccountSid", "AC1") + Setting("AuthToken", "secret")
+                + Setting("FromPhone", "+15550001") + Setting("ServiceUrl", http.Url) + "</Settings></WhatsAppNotifier>"
+                + "</Notifiers></NotificationConfig>");
+        }
+
+        /// <summary>
+        /// Loads the plugin and returns its running notification thread.
+        /// </summary>
+        NotificationThread Start(string actionType = "Stateless")
+        {
+            WriteSettings(actionType);
+            host.Load("Plugin_Notification.NotificationMain");
+            NotificationThread thread = null;
+            Assert.True(Wait.Until(() => (thread = host.ThreadsOf(NotificationMain.Current).OfType<NotificationThread>().FirstOrDefault()) != null
+                && thread.Config != null && thread.Config.Notifiers.Count == 4 && thread.Config.Notifiers.All(n => n.Owner == thread)), string.Join("\n", host.Messages));
+            return thread;
+        }
+
+        T Notifier<T>(NotificationThread thread) where T : Notifier
+        {
+            return thread.Config.Notifiers.OfType<T>().Single();
+        }
+
+        [Fact]
+        public void PointCrossingTheConditionIsRefusedWithoutALicence()
+        {
+            Start();
+            host.Write(null, "Level", 72.5, PointQuality.GOOD, 0);
+            Assert.True(Wait.Until(() => host.Messages.ToArray().Any(m => m.Contains("Stateless Processor: No available license of type NOT"))), NotificationConfig.ProcessorList.Count + string.Join("\n", host.Messages));
+            Thread.Sleep(500);
+            Assert.Empty(smtp.Messages);
+        }
+
+        [Fact]
+        public void EmailNotifierSendsTheMessageToTheSmtpServer()
+        {
+            NotificationThread thread = Start();
+            Assert.True(Notifier<EmailNotifier>(thread).Send("", "ops@example.com", "High level", "Level 72.5 at Tank1"));
+            Assert.True(Wait.Until(() => smtp.Messages.Count == 1));
+            string mail = smtp.Messages.Single();
+            Assert.Contains("MAIL FROM:<hub@example.com>", mail);
+            Assert.Contains("RCPT TO:<ops@example.com>", mail);
+            Assert.Contains("Subject: High level", mail);
+            Assert.Contains("Level 72.5 at Tank1", mail);
+        }
+
+        [Fact]
+        public void RefusingSmtpServerShowsInThePluginLog()
+        {
+            smtp.Refuse = true;
+            NotificationThread thread = Start();
+            Notifier<EmailNotifier>(thread).Send("", "ops@example.com", "High level", "Level 72.5");
+            Assert.True(Wait.Until(() => host.Messages.ToArray().Any(m => m.Contains("Could not deliver message using notifier Email: Delivery failed"))));
+            Assert.Contains(host.Messages.ToArray(), m => m.Contains("[Notification] Email: 554"));
+        }
+
+        [Fact]
+        public void HttpNotifierCallsTheUrlWithTheConfiguredMethodAndBody()
+        {
+            NotificationThread thread = Start();
+            Notifier<HttpNotifier>(thread).Send(http.Url + "alert", "", "", "{\"level\":72.5}");
+            Assert.True(Wait.Until(() => requests.Count == 1));
+            Assert.Equal("POST /alert  {\"level\":72.5}", requests.Single());
+        }
+
+        [Fact]
+        public void WhatsAppNotifierPostsToTheServiceWithItsChannelPrefix()
+        {
+            NotificationThread thread = Start();
+            Notifier<WhatsAppNotifier>(thread).Send("", "+15559999", null, "Tank1 high");
+            Assert.True(Wait.Until(() => requests.Count == 1));
+            Assert.Equal("POST /2010-04-01/Accounts/AC1/Messages.json Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("AC1:secret"))
+                + " To=whatsapp%3a%2b15559999&From=whatsapp%3a%2b15550001&Body=Tank1+high", requests.Single());
+        }
+
+        [Fact]
+        public void AlarmNotifierRaisesAnEventInTheHub()
+        {
+            NotificationThread thread = Start();
+            Assert.True(thread.RunInThread<bool>(() => Notifier<AlarmNotifier>(thread).SendEvent("Tank1", "Level high", "Process", 500)));
+            Assert.True(Wait.Until(() => host.Read("AE:EventHistory.LastEvent") != null));
+            string ev = host.Read("AE:EventHistory.LastEvent").getStringValue();
+            Assert.StartsWith("(event 1 () \"Tank1\" \"Level high\" (", ev);
+            Assert.EndsWith(") \"Process\" 500 ())", ev);
+        }
+
+        [Fact]
+        public void SlidingWindowKeepsTheSamplesWithinItsSpan()
+        {
+            NotificationThread thread = Start();
+            Plugin_Notification.Functions.SlidingWindowAccumulator window = null;
+            thread.RunInThread(() => { window = new ApplicationMethods(thread, thread.ScriptEnvironment, null).Statistics("DataHub:Level", 60); });
+            double t0 = DateTime.UtcNow.ToOADate(), second = 1.0 / 86400;
+            host.Write(null, "Level", 10.0, PointQuality.GOOD, t0);
+            host.Write(null, "Level", 20.0, PointQuality.GOOD, t0 + 30 * second);
+            Assert.True(Wait.Until(() => window.Count == 2));
+            Assert.Equal(15.0, window.Average, 6);
+            host.Write(null, "Level", 40.0, PointQuality.GOOD, t0 + 61 * second);
+            Assert.True(Wait.Until(() => window.Average > 29));
+            Assert.Equal(2, window.Count);
+            Assert.Equal(30.0, window.Average, 6);
+        }
+
+        [Fact]
+        public void StatefulProcessorHoldsAStateWhoseExitConditionFailsAndLeavesItOtherwise()
+        {
+            NotificationThread thread = Start("Stateful");
+            host.Write(null, "Level", 72.5, PointQuality.GOOD, 0);
+            Assert.True(Wait.Until(() => host.Messages.ToArray().Any(m => m.Contains("Stateful Processor: No available license of type NOT"))));
+            ActionBinding binding = thread.LiveActionBindings.Single();
+            StatefulProcessor processor = (StatefulProcessor)binding.GetProcessor(thread);
+            Assert.False(processor.IsEnabled);
+            ActionState high = binding.ActionDefinition.ActionStates.Single();
+            NotificationPoint level = (NotificationPoint)thread.LookupExistingPoint("DataHub:Level");
+            thread.RunInThread(() => {
+                // Scripts give no true here (they are not interpreted), so an exit condition
+                // never holds and the state stays locked.
+                binding.CurrentState = high;
+                high.Properties.Set(Plugin_Notification.Constants.ExitConditionScript, "Level.Value < 40");
+                processor.ProcessAction(binding, level);
+                Assert.True(processor.IsStateLocked);
+                Assert.Same(high, binding.CurrentState);
+                // On a bad-quality trigger an OnlyGoodQuality state's exit condition is not
+                // asked, and with no state's entry condition true the binding leaves the state.
+                level.Quality = PointQuality.BAD;
+                processor.ProcessAction(binding, level);
+                Assert.False(processor.IsStateLocked);
+                Assert.Null(binding.CurrentState);
+                // A chosen new state is entered unless the current one is locked.
+                processor.NewState = high;
+                processor.IsStateLocked = true;
+                processor.ProcessStateEntry(binding, level);
+                Assert.Null(binding.CurrentState);
+                processor.IsStateLocked = false;
+                processor.ProcessStateEntry(binding, level);
+                Assert.Same(high, binding.CurrentState);
+            });
+            Assert.Contains(host.Messages.ToArray(), m => m.Contains("Error in script expression: HighLevel - High") && m.Contains("not interpreted"));
+        }
+    }
+
+    /// <summary>
+    /// An SMTP server on 127.0.0.1 that offers STARTTLS and keeps each mail's commands and text;
+    /// when Refuse is set it answers every mail with 554.
+    /// </summary>
+    sealed class SmtpPeer : IDisposable
+    {
+        readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+        readonly X509Certificate2 certificate;
+        public readonly List<string> Messages = new List<string>();
+        public volatile bool Refuse;
+
+        public SmtpPeer()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "smtp-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string key = Path.Combine(folder, "key.pem"), cert = Path.Combine(folder, "cert.pem"), pfx = Path.Combine(folder, "cert.pfx");
+            Command.Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 2 -subj /CN=127.0.0.1 -keyout " + key + " -out " + cert);
+            Command.Run("openssl", "pkcs12 -export -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1 -passout pass:test -inkey " + key + " -in " + cert + " -out " + pfx);
+            certificate = new X509Certificate2(pfx, "test");
+            Directory.Delete(folder, true);
+            listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        public int Port
+        {
+            get { return ((IPEndPoint)listener.LocalEndpoint).Port; }
+        }
+
+        void Serve()
+        {
+            try
+            {
+                while (true)
+                {
+                    using (TcpClient client = listener.AcceptTcpClient())
+                    {
+                        try
+                        {
+                            Converse(client.GetStream());
+                        }
+                        catch (IOException)
+                        {
+                        }
+                    }
+                }
+            }
+            catch (SocketException)
+            {
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+        }
+
+        void Converse(Stream stream)
+        {
+            StringBuilder mail = new StringBuilder();
+            StreamReader reader = new StreamReader(stream, Encoding.ASCII);
+            Action<string> reply = line => { byte[] b = Encoding.ASCII.GetBytes(line + "\r\n"); stream.Write(b, 0, b.Length); stream.Flush(); };
+            reply("220 127.0.0.1 ESMTP");
+            for (string line; (line = reader.ReadLine()) != null;)
+            {
+                string verb = line.Split(' ')[0].ToUpperInvariant();
+                if (verb == "EHLO")
+                    reply(stream is SslStream ? "250 127.0.0.1" : "250-127.0.0.1\r\n250 STARTTLS");
+                else if (verb == "STARTTLS")
+                {
+                    reply("220 ready");
+                    SslStream tls = new SslStream(stream);
+                    tls.AuthenticateAsServer(certificate);
+                    stream = tls;
+                    reader = new StreamReader(stream, Encoding.ASCII);
+                }
+                else if (verb == "MAIL" && Refuse)
+                    reply("554 no mail accepted here");
+                else if (verb == "DATA")
+                {
+                    reply("354 go ahead");
+                    for (string data; (data = reader.ReadLine()) != null && data != ".";)
+                        mail.AppendLine(data);
+                    lock (Messages)
+                    {
+                        Messages.Add(mail.ToString());
+                    }
+                    reply("250 queued");
+                }
+                else if (verb == "QUIT")
+                {
+                    reply("221 bye");
+                    return;
+                }
+                else
+                {
+                    mail.AppendLine(line);
+                    reply(verb == "RSET" || verb == "NOOP" || verb == "MAIL" || verb == "RCPT" ? "250 ok" : "502 not here");
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            listener.Stop();
+        }
+    }
+}
