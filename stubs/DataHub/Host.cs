@@ -3,7 +3,7 @@
 // 060_Valrotia calls (Plugin_DotNet_Exports), loads plugins through the project's own
 // AppDomainProxy and bridge classes (CMainCallback, CCallbackContainer), runs their life cycle
 // and threads, delivers point changes, and opens their configuration dialogs. It has no Gamma
-// interpreter, historian, licensing or network of its own.
+// interpreter, licensing or network of its own; its history is a plain one in memory (History.cs).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -70,6 +70,8 @@ namespace DataHub
             Plugin_DotNet_Exports.GetPointPendingCount = &GetPointPendingCount;
             Plugin_DotNet_Exports.OpenSettingsDatabase = &OpenSettingsDatabase;
             Plugin_DotNet_Exports.CloseSettingsDatabase = &CloseSettingsDatabase;
+            Plugin_DotNet_Exports.QuerySettingsDatabase = &QuerySettingsDatabase;
+            MonoWindows.Apply();
         }
 
         /// <summary>
@@ -79,10 +81,10 @@ namespace DataHub
         {
             ManualResetEvent ready = new ManualResetEvent(false);
             mainThread = new Thread(() => {
-                main = new Control();
+                main = new MainThreadForm();
                 main.CreateControl();
                 ready.Set();
-                Application.Run();
+                Application.Run(new ApplicationContext((Form)main));
             });
             mainThread.SetApartmentState(ApartmentState.STA);
             mainThread.IsBackground = true;
@@ -247,6 +249,7 @@ namespace DataHub
                 point.Value = vqt.Value;
                 point.Quality = vqt.Quality;
                 point.Timestamp = vqt.Timestamp;
+                RecordHistory(vqt);
                 foreach (HostThread thread in point.Listeners.Where(t => t != writer)) {
                     notices.Add(() => thread.Enqueue(t => t.DispatchPointChange(vqt, (ChangeFlags)0)));
                 }
@@ -340,7 +343,7 @@ namespace DataHub
 
         static Regex Wildcard(string pattern)
         {
-            return new Regex("^" + Regex.Escape(pattern ?? "*").Replace("\\*", ".*").Replace("\\?", ".") + "$");
+            return new Regex("^" + Regex.Escape(string.IsNullOrEmpty(pattern) ? "*" : pattern).Replace("\\*", ".*").Replace("\\?", ".") + "$");
         }
 
         public DataDomain[] Domains(string pattern)
@@ -355,12 +358,12 @@ namespace DataHub
         }
 
         /// <summary>
-        /// The points below parent ("domain:" or "domain:branch") whose last name part matches
-        /// the pattern; only the next level unless recursive.
+        /// The points below parent ("domain", "domain:" or "domain:branch") whose last name part
+        /// matches the pattern (empty: all); only the next level unless recursive.
         /// </summary>
         public DataPoint[] Children(string parent, string pattern, bool recursive)
         {
-            string prefix = parent.EndsWith(":") ? parent : parent + ".";
+            string prefix = parent.EndsWith(":") ? parent : parent.Contains(":") ? parent + "." : parent + ":";
             Regex match = Wildcard(pattern);
             lock (points)
             {
@@ -486,15 +489,6 @@ namespace DataHub
         {
             return ThreadOf(plugin).QueueCount;
         }
-
-        static void* OpenSettingsDatabase(CDataHubPluginClass* plugin)
-        {
-            return null;
-        }
-
-        static void CloseSettingsDatabase(CDataHubPluginClass* plugin, void* db)
-        {
-        }
     }
 
     /// <summary>
@@ -551,6 +545,7 @@ namespace DataHub
             Thread.PluginHandle = (IntPtr)native;
             Thread.Argument = arg;
             os = new Thread(Loop) { IsBackground = true, Name = classname };
+            os.SetApartmentState(ApartmentState.STA);
         }
 
         public int QueueCount
@@ -601,6 +596,7 @@ namespace DataHub
                         delivery(Thread);
                     }
                     Thread.RunWaitingAsyncMessages();
+                    Application.DoEvents();
                 }
             }
             catch (Exception e)

@@ -219,7 +219,7 @@ namespace Valrotia.Tests
                 processor.ProcessStateEntry(binding, level);
                 Assert.Same(high, binding.CurrentState);
             });
-            Assert.Contains(host.Messages.ToArray(), m => m.Contains("Error in script expression: HighLevel - High") && m.Contains("not interpreted"));
+            Assert.Contains(host.Messages.ToArray(), m => m.Contains("Error in script expression: HighLevel - High") && m.Contains("does not interpret scripts"));
         }
     }
 
