@@ -52,12 +52,7 @@ namespace Valrotia.Tests
 
         static string Setting(string name, object value)
         {
-            return "<SettingsProperty><Name>" + name + "</Name><Value>" + SecurityElementEscape(value) + "</Value></SettingsProperty>";
-        }
-
-        static string SecurityElementEscape(object value)
-        {
-            return System.Security.SecurityElement.Escape(value.ToString());
+            return "<SettingsProperty><Name>" + name + "</Name><Value>" + System.Security.SecurityElement.Escape(value.ToString()) + "</Value></SettingsProperty>";
         }
 
         /// <summary>
