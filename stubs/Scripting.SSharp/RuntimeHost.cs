@@ -18,31 +18,105 @@ namespace Scripting.SSharp.Runtime
 
     /// <summary>
     /// The types scripts may name: each added by its alias, and the public types of each added
-    /// assembly by their names.
+    /// assembly by their names. Every assembly and type passes the OnBeforeAdd hooks, which may
+    /// cancel it.
     /// </summary>
     public class AssemblyManager : IAssemblyManager
     {
-        private readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+        protected readonly List<Assembly> WorkingAssemblies = new List<Assembly>();
+        protected readonly Dictionary<string, Type> Types = new Dictionary<string, Type>();
+        protected readonly Dictionary<string, Type> ShortTypes = new Dictionary<string, Type>();
+        protected readonly Dictionary<string, List<Type>> Namespaces = new Dictionary<string, List<Type>>();
 
-        public void AddAssembly(Assembly assembly)
+        /// <summary>
+        /// Loads the working assemblies and registers their types.
+        /// </summary>
+        public void Initialize()
+        {
+            LoadAssemblies();
+            ScanAssemblies();
+        }
+
+        /// <summary>
+        /// The assemblies to start with: none but those added.
+        /// </summary>
+        protected virtual void LoadAssemblies()
+        {
+        }
+
+        protected virtual void ScanAssemblies()
+        {
+            foreach (Assembly assembly in WorkingAssemblies.ToArray())
+            {
+                ScanAssembly(assembly);
+            }
+        }
+
+        void ScanAssembly(Assembly assembly)
         {
             foreach (Type type in assembly.GetExportedTypes())
             {
-                if (!types.ContainsKey(type.Name))
+                if (!OnBeforeAddType(assembly, type).Cancel)
                 {
-                    types.Add(type.Name, type);
+                    RegisterType(type);
                 }
             }
         }
 
+        protected virtual AssemblyHandlerEventArgs OnBeforeAddAssembly(Assembly assembly)
+        {
+            return new AssemblyHandlerEventArgs(assembly);
+        }
+
+        protected virtual AssemblyTypeHandlerEventArgs OnBeforeAddType(Assembly assembly, Type type)
+        {
+            return new AssemblyTypeHandlerEventArgs(assembly, type);
+        }
+
+        public void AddAssembly(Assembly assembly)
+        {
+            if (WorkingAssemblies.Contains(assembly) || OnBeforeAddAssembly(assembly).Cancel)
+            {
+                return;
+            }
+            WorkingAssemblies.Add(assembly);
+            ScanAssembly(assembly);
+        }
+
         public void AddType(string alias, Type type)
         {
-            types[alias] = type;
+            if (!OnBeforeAddType(type.Assembly, type).Cancel)
+            {
+                ShortTypes[alias] = type;
+            }
+        }
+
+        /// <summary>
+        /// Registers the type by its full name, its namespace and, unless the name is taken, its
+        /// short name.
+        /// </summary>
+        protected void RegisterType(Type type)
+        {
+            Types[type.FullName] = type;
+            if (!ShortTypes.ContainsKey(type.Name))
+            {
+                ShortTypes.Add(type.Name, type);
+            }
+            string ns = type.Namespace ?? "";
+            List<Type> list;
+            if (!Namespaces.TryGetValue(ns, out list))
+            {
+                Namespaces[ns] = list = new List<Type>();
+            }
+            if (!list.Contains(type))
+            {
+                list.Add(type);
+            }
         }
 
         public bool HasType(string alias)
         {
-            return types.ContainsKey(alias);
+            return ShortTypes.ContainsKey(alias) || Types.ContainsKey(alias);
         }
     }
 
@@ -51,7 +125,14 @@ namespace Scripting.SSharp.Runtime
         public static IAssemblyManager AssemblyManager { get; set; }
 
         /// <summary>
-        /// Prepares the host; without an assembly manager set before, it takes a new one.
+        /// Decides which members scripts may bind to.
+        /// </summary>
+        public static DefaultObjectBinding Binder { get; set; }
+
+        public static readonly ScopeFactory ScopeFactory = new ScopeFactory();
+
+        /// <summary>
+        /// Prepares the host; without an assembly manager or binder set before, it takes new ones.
         /// </summary>
         public static void Initialize()
         {
@@ -59,6 +140,11 @@ namespace Scripting.SSharp.Runtime
             {
                 AssemblyManager = new AssemblyManager();
             }
+            if (Binder == null)
+            {
+                Binder = new DefaultObjectBinding();
+            }
+            (AssemblyManager as AssemblyManager)?.Initialize();
         }
 
         public static void AddType(string alias, Type type)
@@ -70,13 +156,24 @@ namespace Scripting.SSharp.Runtime
         {
             return AssemblyManager.HasType(alias);
         }
+
+        /// <summary>
+        /// Readies a new context for scripts: it starts with its global scope.
+        /// </summary>
+        public static void InitializeScript(ScriptContext context)
+        {
+            context.Result = null;
+        }
     }
 
     /// <summary>
-    /// The variables and functions a script sees, by name.
+    /// The variables and functions a script sees, by name; a name not found here is looked up in
+    /// the parent scope.
     /// </summary>
     public interface IScriptScope
     {
+        IScriptScope Parent { get; }
+
         object GetItem(string id, bool throwException);
 
         void SetItem(string id, object value);
@@ -84,27 +181,53 @@ namespace Scripting.SSharp.Runtime
 
     public class ScriptScope : IScriptScope
     {
-        private readonly Dictionary<string, object> items = new Dictionary<string, object>();
+        protected readonly Dictionary<string, object> items = new Dictionary<string, object>();
+
+        public ScriptScope() : this(null)
+        {
+        }
+
+        public ScriptScope(IScriptScope parent)
+        {
+            Parent = parent;
+        }
+
+        public IScriptScope Parent { get; private set; }
 
         /// <summary>
         /// An unknown name gives null, or throws when throwException is set.
         /// </summary>
-        public object GetItem(string id, bool throwException)
+        public virtual object GetItem(string id, bool throwException)
         {
             object value;
             if (items.TryGetValue(id, out value))
             {
                 return value;
             }
+            if (Parent != null)
+            {
+                return Parent.GetItem(id, throwException);
+            }
             if (throwException)
             {
-                throw new KeyNotFoundException("Script item not found: " + id);
+                throw new ScriptIdNotFoundException(id);
             }
             return null;
         }
 
+        /// <summary>
+        /// Sets the value in the scope that holds the name, else in this one.
+        /// </summary>
         public void SetItem(string id, object value)
         {
+            for (ScriptScope scope = this; scope != null; scope = scope.Parent as ScriptScope)
+            {
+                if (scope.items.ContainsKey(id))
+                {
+                    scope.items[id] = value;
+                    return;
+                }
+            }
             items[id] = value;
         }
     }
@@ -113,18 +236,34 @@ namespace Scripting.SSharp.Runtime
     {
         IScriptScope Scope { get; }
 
+        object Result { get; set; }
+
         object GetItem(string id, bool throwException);
+
+        T GetItemAs<T>(string id, bool throwException);
 
         void SetItem(string id, object value);
     }
 
-    public class ScriptContext : IScriptContext
+    /// <summary>
+    /// The state of running scripts: the current scope (the local scopes of runs stack on the
+    /// global one through Parent), its functions and the last result.
+    /// </summary>
+    public class ScriptContext : IScriptContext, IDisposable
     {
-        public IScriptScope Scope { get; } = new ScriptScope();
+        public IScriptScope Scope { get; private set; } = new ScriptScope();
+
+        public object Result { get; set; }
 
         public object GetItem(string id, bool throwException)
         {
             return Scope.GetItem(id, throwException);
+        }
+
+        public T GetItemAs<T>(string id, bool throwException)
+        {
+            object value = GetItem(id, throwException);
+            return value is T ? (T)value : default(T);
         }
 
         public void SetItem(string id, object value)
@@ -133,11 +272,46 @@ namespace Scripting.SSharp.Runtime
         }
 
         /// <summary>
+        /// Makes the scope the current one; its parent is the scope it returns to.
+        /// </summary>
+        public IScriptScope CreateScope(IScriptScope scope)
+        {
+            Scope = scope;
+            return scope;
+        }
+
+        public void RemoveLocalScope()
+        {
+            if (Scope.Parent != null)
+            {
+                Scope = Scope.Parent;
+            }
+        }
+
+        /// <summary>
+        /// Puts a new instance of the function type into the context under the name.
+        /// </summary>
+        public void SetFunction<T>(string name) where T : IInvokable, new()
+        {
+            ScopeServices.SetFunction<T>(this, name);
+        }
+
+        /// <summary>
         /// Whether a function of that name is in the scope.
         /// </summary>
         public bool HasFunctionDefinition(string name)
         {
-            return Scope.GetItem(name, false) is IInvokable;
+            return GetFunctionDefinition(name) != null;
+        }
+
+        public IInvokable GetFunctionDefinition(string name)
+        {
+            return Scope.GetItem(name, false) as IInvokable;
+        }
+
+        public void Dispose()
+        {
+            Scope = new ScriptScope();
         }
     }
 
@@ -159,6 +333,11 @@ namespace Scripting.SSharp.Runtime
         public static void SetFunction<T>(IScriptContext context, string name) where T : IInvokable, new()
         {
             context.SetItem(name, new T());
+        }
+
+        public static T GetItemAs<T>(IScriptContext context, string id)
+        {
+            return context.GetItemAs<T>(id, false);
         }
     }
 }

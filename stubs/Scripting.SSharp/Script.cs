@@ -5,7 +5,7 @@ using Scripting.SSharp.Runtime;
 
 namespace Scripting.SSharp
 {
-    public class Script
+    public class Script : IDisposable
     {
         public string Code { get; private set; }
 
@@ -26,6 +26,11 @@ namespace Scripting.SSharp
         public object Execute()
         {
             throw new NotSupportedException("The S# stand-in does not interpret scripts.");
+        }
+
+        public void Dispose()
+        {
+            Context = null;
         }
     }
 }
