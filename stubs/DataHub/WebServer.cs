@@ -38,7 +38,8 @@ namespace DataHub
             {
                 web?.Dispose();
                 web = value > 0 ? new WebServer(this, value) : null;
-                WebRoot = webRoot;
+                if (web != null)
+                    WebRoot = webRoot;
             }
         }
 
