@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Valrotia;
 using System.Windows.Forms;
-using Plugin_Camera.Forms;
 using System.Windows;
 using Plugin_Camera.Filters;
 using System.Drawing.Imaging;
@@ -207,6 +206,38 @@ namespace Plugin_Camera
         public override void OnDestroyConfig()
         {
             ConfigWindow = null;
+        }
+
+        /// <summary>
+        /// Keeps a window's place and size in the user's registry under keyname.
+        /// </summary>
+        public void SaveWindowPosition(System.Windows.Window window, System.Drawing.Rectangle rect, string keyname)
+        {
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(HKCURegistryKey))
+            {
+                key.SetValue(keyname, string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", rect.X, rect.Y, rect.Width, rect.Height));
+            }
+        }
+
+        /// <summary>
+        /// Puts the window where SaveWindowPosition left it; nothing kept, nothing changes.
+        /// </summary>
+        public void RestoreWindowPosition(System.Windows.Window window, string keyname, bool positionOnly = false)
+        {
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(HKCURegistryKey))
+            {
+                string[] place = ((key == null ? null : key.GetValue(keyname)) as string ?? "").Split(',');
+                if (place.Length == 4)
+                {
+                    window.Left = int.Parse(place[0], CultureInfo.InvariantCulture);
+                    window.Top = int.Parse(place[1], CultureInfo.InvariantCulture);
+                    if (!positionOnly)
+                    {
+                        window.Width = int.Parse(place[2], CultureInfo.InvariantCulture);
+                        window.Height = int.Parse(place[3], CultureInfo.InvariantCulture);
+                    }
+                }
+            }
         }
 
 

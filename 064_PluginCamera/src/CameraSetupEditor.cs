@@ -136,7 +136,7 @@ namespace Plugin_Camera
 			{
 				CBResolutionSelect.Items.Add(new ResolutionSelection(cap));
 
-				if ((_Setup.Resolution.Width == cap.FrameSize.Width && _Setup.Resolution.Height == cap.FrameSize.Height) || cap == caps[caps.Count - 1] && CBResolutionSelect.SelectedValue == null)
+				if (_Setup.Resolution == new ResolutionSelection(cap).ToString() || cap == caps[caps.Count - 1] && CBResolutionSelect.SelectedValue == null)
 					CBResolutionSelect.SelectedValue = CBResolutionSelect.Items[CBResolutionSelect.Items.Count - 1];
 			}
 		}
@@ -199,7 +199,7 @@ namespace Plugin_Camera
 			
 			ResolutionSelection rs = CBResolutionSelect.SelectedValue as ResolutionSelection;
 
-			Setup.Resolution = rs.Capabilities.FrameSize;
+			Setup.Resolution = rs.ToString();
 			Setup.Thread.StopCamera();
 			Setup.Thread.StartPreview();
 		}

@@ -1,4 +1,5 @@
 using Accord.Video;
+using Accord.Video.DirectShow;
 using Valrotia;
 using Plugin_Camera.Configuration;
 using Plugin_Camera.Filters;
@@ -319,6 +320,61 @@ namespace Plugin_Camera
             }
             Preview.Show();
             SizePreviewToImage(imageSize);
+        }
+
+        /// <summary>
+        /// The setup dialog's preview (CameraSetupEditor): a camera thread of the dialog's own,
+        /// outside the hub, showing the camera it is set up with in the preview window.
+        /// </summary>
+        public CameraThread(int frameRate) : this()
+        {
+        }
+
+        public string DataDomain { get; set; }
+
+        public string PointPrefix { get; set; }
+
+        public bool IsPaused { get; private set; }
+
+        public bool IsPlaying
+        {
+            get { return Preview != null && !IsPaused; }
+        }
+
+        public bool IsStopped
+        {
+            get { return Preview == null; }
+        }
+
+        public void StartPreview()
+        {
+            IsPaused = false;
+            if (CurrentCameraSetup != null)
+            {
+                ShowPreview(CurrentCameraSetup.ImageSize);
+            }
+        }
+
+        public void Pause()
+        {
+            IsPaused = true;
+        }
+
+        public void StopCamera()
+        {
+            if (CurrentCameraSetup != null)
+            {
+                DisconnectCamera();
+            }
+        }
+
+        /// <summary>
+        /// The largest capture size of the thread's USB camera; null without one.
+        /// </summary>
+        public VideoCapabilities GetMaximumCapabilities()
+        {
+            VideoCaptureDevice device = CurrentCameraSetup == null ? null : CurrentCameraSetup.Device as VideoCaptureDevice;
+            return device == null ? null : device.VideoCapabilities.OrderBy(x => x.FrameSize.Width * x.FrameSize.Height).LastOrDefault();
         }
 
         private void Preview_Closing(object sender, System.ComponentModel.CancelEventArgs e)

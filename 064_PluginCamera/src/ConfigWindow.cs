@@ -53,7 +53,7 @@ namespace Plugin_Camera
 		private void CBEnableCamera_Click(object o, RoutedEventArgs x)
 		{
 			if (Config != null)
-				Config.Enabled = CBEnableCamera.IsChecked == true;
+				Config.IsEnabled = CBEnableCamera.IsChecked == true;
 		}
 
 		private string GetDeviceName(string moniker)

@@ -10,6 +10,8 @@ namespace Plugin_Camera
 			Capabilities = capabilities;
 		}
 
+		public VideoCapabilities Capabilities { get; private set; }
+
 		/// <summary>
 		/// Two selections are equal when their frame sizes match, whatever their other
 		/// capabilities. Null never equals.

@@ -111,7 +111,8 @@ namespace Valrotia {
 		Quality = QUALITY,
 		Timestamp = TIMESTAMP,
 		SourceTime = 0x0000010, //!< The timestamp is the source's own time
-		ForceChange = 0x0000020 //!< Deliver the change even when value and quality are unchanged
+		ForceChange = 0x0000020, //!< Deliver the change even when value and quality are unchanged
+		LOCAL_ONLY = 0x0000040 //!< Keep the value in this hub: do not pass it on to other nodes
 	} 
 
 	/// <remarks>
@@ -127,7 +128,8 @@ namespace Valrotia {
           	FOREIGN =  0x0000004,//!< Originated from another node
           	SYNCING =  0x0000008,//!< Synchronizing
           	OriginLocal = ECHO, //!< The change comes back to the thread that made it
-          	NonVolatileAttributes = 0x0000010 //!< Only attributes other than the value changed
+          	NonVolatileAttributes = 0x0000010, //!< Only attributes other than the value changed
+          	CreatedInRecoveryMode = 0x0000020 //!< The point was made again while the hub recovers its state
 	}
 
 	/// <remarks>
@@ -178,6 +180,14 @@ namespace Valrotia {
 		/// Combination access flags, recommended for anonymous access
 		DH_AUTH_ANON_SECURITY = DH_AUTH_READ | DH_AUTH_CONNECT | DH_AUTH_USE_TCP |
 			DH_AUTH_USE_DDE | DH_AUTH_USE_OPC | DH_AUTH_USE_SRR
+	}
+
+	/// <remarks>
+	/// The value type of a point in a data model, numbered as the COM VARIANT types
+	/// </remarks>
+	public enum VariantType
+	{
+		VARIANT = 12,      //!< Any value type (VT_VARIANT)
 	}
 
 	/// <remarks>
@@ -256,7 +266,9 @@ namespace Valrotia {
 		/// Mask : mirrored point flags
 		DH_POINT_FLAGS_MIRRORED = (DH_ITEM_UNINITIALIZED | DH_ITEM_HIDDEN),
 		Readable = DH_ITEM_READABLE,
-		Writable = DH_ITEM_WRITABLE
+		Writable = DH_ITEM_WRITABLE,
+		/// A point of a model that clients both read and write
+		BIM = DH_ITEM_ACCESS_MASK
 	}
 
 	/// <remarks>
@@ -316,6 +328,8 @@ namespace Valrotia {
 	/// </remarks>
 	public enum PointWrite
 	{
+		/// A plain write
+		NORMAL = 0,
 		/// Can be read
 		READABLE = 1,
 		/// Can be written

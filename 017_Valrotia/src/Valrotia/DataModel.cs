@@ -101,6 +101,29 @@ namespace Valrotia
         }
 
         /// <summary>
+        /// Places the named point in the model's tree: each part of the name after the domain up
+        /// to the last separator is a branch below the one before, the point an attribute of the
+        /// last branch, with the flags and the value type.
+        /// </summary>
+        public T AddToDataModel(string name, char separator, PointFlags flags, VariantType type)
+        {
+            string[] parts = DataPointBase.unqualifyName(name).Split(separator);
+            string path = name.Substring(0, name.Length - DataPointBase.unqualifyName(name).Length);
+            T parent = null;
+            for (int i = 0; i < parts.Length - 1; i++) {
+                path += (parent == null ? "" : separator.ToString()) + parts[i];
+                T branch = LookupOrCreatePoint(path);
+                AddBranch(branch, parent);
+                parent = branch;
+            }
+            T point = LookupOrCreatePoint(name);
+            point.Flags |= flags;
+            point.VariantTypeName = type.ToString().ToLowerInvariant();
+            AddAttribute(point, parent);
+            return point;
+        }
+
+        /// <summary>
         /// The hub commands that declare the domain's tree: an assembly per branch with its
         /// attributes and sub-branches and an instance of each top branch; attributes at the top
         /// belong to one "_root" instance.

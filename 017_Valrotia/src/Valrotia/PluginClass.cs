@@ -214,6 +214,14 @@ namespace Valrotia
         }
 
         /// <summary>
+        /// Called when the hub asks the plugin to read its configuration file again.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual void OnReloadConfig()
+        {
+        }
+
+        /// <summary>
         /// Called by the host to get the window handle of the configuration form. The form stays
         /// hidden so the host can parent and show it. IntPtr.Zero means the plugin has no
         /// configuration form.

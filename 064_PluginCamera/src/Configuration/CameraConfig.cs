@@ -1,4 +1,5 @@
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Xml.Serialization;
 
@@ -33,7 +34,7 @@ namespace Plugin_Camera.Configuration
 
         public bool Equals(CameraConfig other)
         {
-            return true;
+            return other != null && IsEnabled == other.IsEnabled && Cameras.SequenceEqual(other.Cameras);
         }
 
         public CameraConfig Copy()
@@ -44,12 +45,12 @@ namespace Plugin_Camera.Configuration
         }
 
         /// <summary>
-        /// Only IsEnabled is carried over here, so a copy made through Copy starts with an empty
-        /// camera list from the constructor.
+        /// Takes the other configuration's settings and a copy of each of its cameras.
         /// </summary>
         public void CopyFrom(CameraConfig other)
         {
             IsEnabled = other.IsEnabled;
+            Cameras = new ObservableCollection<CameraSetup>(other.Cameras.Select(x => x.Copy()));
         }
     }
 }

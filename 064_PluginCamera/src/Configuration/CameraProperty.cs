@@ -59,6 +59,31 @@ namespace Plugin_Camera.Configuration
         public static readonly DependencyProperty EnabledProperty = DependencyProperty.Register("IsEnabled", typeof(bool), typeof(CameraProperty), null);
 
         /// <summary>
+        /// CameraTypes DependencyProperty: by default a property applies to every camera type.
+        /// </summary>
+        public static readonly DependencyProperty CameraTypesProperty = DependencyProperty.Register("CameraTypes", typeof(CameraType), typeof(CameraProperty), new PropertyMetadata(CameraType.ALL));
+
+        /// <summary>
+        /// The value the property starts with, its kind and flags, as the default properties give
+        /// them.
+        /// </summary>
+        [XmlAttribute]
+        public string DataValue;
+
+        [XmlAttribute]
+        public CameraPropertyType Type;
+
+        [DefaultValue(0)]
+        [XmlAttribute]
+        public int Flags;
+
+        /// <summary>
+        /// The camera setup the property belongs to; not written to XML.
+        /// </summary>
+        [XmlIgnore]
+        public CameraSetup Owner;
+
+        /// <summary>
         /// Name of DataPoint that represents the property / or the Name (Exposure, FPS, etc.)
         /// </summary>
         [DefaultValue("")]
@@ -112,6 +137,17 @@ namespace Plugin_Camera.Configuration
         }
 
         /// <summary>
+        /// The camera types the property applies to.
+        /// </summary>
+        [XmlAttribute]
+        [DefaultValue(CameraType.ALL)]
+        public CameraType CameraTypes
+        {
+            get { return (CameraType)GetValue(CameraTypesProperty); }
+            set { SetValue(CameraTypesProperty, value); }
+        }
+
+        /// <summary>
         /// XmlSerializer needs this public parameterless constructor; the derived types need one
         /// too.
         /// </summary>
@@ -140,17 +176,47 @@ namespace Plugin_Camera.Configuration
 
         public virtual void CopyFrom(CameraProperty other)
         {
-            
+            Name = other.Name;
+            PointName = other.PointName;
+            Auto = other.Auto;
+            IsWritable = other.IsWritable;
+            MinValue = other.MinValue;
+            MaxValue = other.MaxValue;
+            CanWrite = other.CanWrite;
+            IsEnabled = other.IsEnabled;
+            CameraTypes = other.CameraTypes;
         }
 
         /// <summary>
-        /// The base version treats every pair as equal; subclasses add their own checks on top of
-        /// it.
+        /// The base version compares the fields every property has; subclasses add their own
+        /// checks on top of it.
         /// </summary>
         public virtual bool Equals(CameraProperty other)
         {
-            return true;
+            return other != null && Name == other.Name && PointName == other.PointName && Auto == other.Auto
+                && IsWritable == other.IsWritable && MinValue == other.MinValue && MaxValue == other.MaxValue
+                && CanWrite == other.CanWrite && IsEnabled == other.IsEnabled && CameraTypes == other.CameraTypes;
         }
+
+        /// <summary>
+        /// The plain-field snapshot the camera thread works with.
+        /// </summary>
+        public virtual CameraPropertyInfo ToCameraPropertyInfo()
+        {
+            return new CameraPropertyInfo(this);
+        }
+    }
+
+    /// <summary>
+    /// The kinds of the default camera properties.
+    /// </summary>
+    public enum CameraPropertyType
+    {
+        Brightness,
+        Focus,
+        Exposure,
+        ExposureDuration,
+        WhiteBalanceDuration
     }
 
     [XmlRoot]
@@ -209,6 +275,10 @@ namespace Plugin_Camera.Configuration
             return (CameraProperty)x;
         }
 
+        public override CameraPropertyInfo ToCameraPropertyInfo()
+        {
+            return new SetupPropertyInfo(this);
+        }
     }
 
    
@@ -273,9 +343,13 @@ namespace Plugin_Camera.Configuration
             if (x == null)
                 return false;
 
-            // The base check always passes, so equality depends only on ControlProperty.
             return base.Equals(other) &&
                 ControlProperty == x.ControlProperty;
+        }
+
+        public override CameraPropertyInfo ToCameraPropertyInfo()
+        {
+            return new AccordPropertyInfo(this);
         }
 
     }

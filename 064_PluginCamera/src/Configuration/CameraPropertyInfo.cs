@@ -1,3 +1,6 @@
+using System;
+using System.Globalization;
+using System.Reflection;
 using Accord.Video.DirectShow;
 
 namespace Plugin_Camera.Configuration
@@ -30,6 +33,8 @@ namespace Plugin_Camera.Configuration
 
         public bool CanWrite;
 
+        public CameraType CameraTypes;
+
         public CameraPropertyInfo(CameraProperty prop)
         {
             Name = prop.Name;
@@ -41,6 +46,7 @@ namespace Plugin_Camera.Configuration
             MinValue = prop.MinValue;
             MaxValue = prop.MaxValue;
             CanWrite = prop.CanWrite;
+            CameraTypes = prop.CameraTypes;
         }
 
         /// <summary>
@@ -61,20 +67,37 @@ namespace Plugin_Camera.Configuration
 
     }
 
+    /// <summary>
+    /// A property of the camera setup itself: the member of CameraSetupInfo of the same name
+    /// (Width, FrameMs, IsEnabled, BytesSent...). A name the setup does not have reads as null.
+    /// </summary>
     public class SetupPropertyInfo : CameraPropertyInfo
     {
         public SetupPropertyInfo(CameraProperty prop)
             : base(prop)
         { }
 
-        public override object GetValue(CameraSetupInfo camera)
+        PropertyInfo Member
         {
-            return base.GetValue(camera);
+            get { return typeof(CameraSetupInfo).GetProperty(Name ?? ""); }
         }
 
+        public override object GetValue(CameraSetupInfo camera)
+        {
+            return Member == null ? base.GetValue(camera) : Member.GetValue(camera);
+        }
+
+        /// <summary>
+        /// The value is converted to the member's type; false when the setup has no such member
+        /// or it cannot be written.
+        /// </summary>
         public override bool SetValue(CameraSetupInfo camera, object value)
         {
-            return base.SetValue(camera, value);
+            PropertyInfo member = Member;
+            if (member == null || member.GetSetMethod() == null)
+                return false;
+            member.SetValue(camera, Convert.ChangeType(value, member.PropertyType, CultureInfo.InvariantCulture));
+            return true;
         }
     }
 
@@ -84,19 +107,32 @@ namespace Plugin_Camera.Configuration
 
         public AccordPropertyInfo(CameraProperty prop)
             : base(prop)
-        { }
-
-        public override object GetValue(CameraSetupInfo camera)
         {
-            return base.GetValue(camera);
+            ControlProperty = ((AccordProperty)prop).ControlProperty;
         }
 
         /// <summary>
-        /// Always returns true and ignores value.
+        /// The camera control value of a USB camera; null for other cameras or when the device
+        /// does not give it.
+        /// </summary>
+        public override object GetValue(CameraSetupInfo camera)
+        {
+            VideoCaptureDevice device = camera.Device as VideoCaptureDevice;
+            int value;
+            CameraControlFlags flags;
+            if (device == null || !device.GetCameraProperty(ControlProperty, out value, out flags))
+                return base.GetValue(camera);
+            return value;
+        }
+
+        /// <summary>
+        /// Sets the camera control of a USB camera, automatic when Auto is set; false when the
+        /// camera is not a USB camera or refuses it.
         /// </summary>
         public override bool SetValue(CameraSetupInfo camera, object value)
         {
-            return true;
+            VideoCaptureDevice device = camera.Device as VideoCaptureDevice;
+            return device != null && device.SetCameraProperty(ControlProperty, Convert.ToInt32(value, CultureInfo.InvariantCulture), Auto ? CameraControlFlags.Auto : CameraControlFlags.Manual);
         }
 
     }

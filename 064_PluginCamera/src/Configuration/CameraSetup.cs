@@ -1,5 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Windows;
 using System.Xml.Serialization;
 
@@ -73,6 +74,40 @@ namespace Plugin_Camera.Configuration
         [XmlElement]
 		public ObservableCollection<CameraProperty> Properties { get; set; }
 
+        /// <summary>
+        /// The kind of camera and where it is: the USB device's moniker, or the addresses and
+        /// login of an HTTP camera.
+        /// </summary>
+        [XmlAttribute]
+		public CameraType CameraType { get; set; }
+
+        [XmlAttribute]
+		public string Moniker { get; set; }
+
+        [XmlAttribute]
+		public string JpegUrl { get; set; }
+
+        [XmlAttribute]
+		public string MjpegUrl { get; set; }
+
+        [XmlAttribute]
+		public string UserName { get; set; }
+
+        [XmlAttribute]
+		public string Password { get; set; }
+
+        /// <summary>
+        /// The running thread of this camera in the plugin.
+        /// </summary>
+        [XmlIgnore]
+		public CameraThread SubThread { get; set; }
+
+        /// <summary>
+        /// The preview thread of the setup dialog editing this camera.
+        /// </summary>
+        [XmlIgnore]
+		public CameraThread Thread { get; set; }
+
         
 		/// <summary>
 		/// Not written to XML, so a loaded or copied setup keeps the value its constructor leaves
@@ -110,19 +145,33 @@ namespace Plugin_Camera.Configuration
 			Properties = new ObservableCollection<CameraProperty>();
         }
 
+        /// <summary>
+        /// Every setting the file holds is the same, the properties too.
+        /// </summary>
         public bool Equals(CameraSetup other)
         {
-            return true;
+            return other != null && IsSameCamera(other) && Name == other.Name && Width == other.Width && Height == other.Height
+                && ScaleWidth == other.ScaleWidth && ScaleHeight == other.ScaleHeight && PreserveAspectRatio == other.PreserveAspectRatio
+                && FrameMs == other.FrameMs && Quality == other.Quality && IsScaled == other.IsScaled && Resolution == other.Resolution
+                && IsEnabled == other.IsEnabled && DataDomain == other.DataDomain && PointPrefix == other.PointPrefix
+                && UserName == other.UserName && Password == other.Password
+                && Properties.Count == other.Properties.Count && Properties.Zip(other.Properties, (a, b) => a.Equals(b)).All(x => x);
         }
 
+        /// <summary>
+        /// The same device: the same kind of camera at the same moniker or addresses.
+        /// </summary>
         public bool IsSameCamera(CameraSetup other)
         {
-            return true;
+            return CameraType == other.CameraType && Moniker == other.Moniker && JpegUrl == other.JpegUrl && MjpegUrl == other.MjpegUrl;
         }
 
+        /// <summary>
+        /// The same camera entry of the configuration, known by its name, whatever its settings.
+        /// </summary>
         public bool IsSameSetup(CameraSetup other)
         {
-            return true;
+            return Name == other.Name;
         }
 
         public CameraSetup Copy()
@@ -151,6 +200,13 @@ namespace Plugin_Camera.Configuration
             DataDomain = other.DataDomain;
             PointPrefix = other.PointPrefix;
             Properties = other.Properties;
+            CameraType = other.CameraType;
+            Moniker = other.Moniker;
+            JpegUrl = other.JpegUrl;
+            MjpegUrl = other.MjpegUrl;
+            UserName = other.UserName;
+            Password = other.Password;
+            SubThread = other.SubThread;
         }
 
         /// <summary>
@@ -171,18 +227,41 @@ namespace Plugin_Camera.Configuration
         }
 
         /// <summary>
+        /// Height over width of the capture size; HasAspectRatio when both are set.
+        /// </summary>
+        public bool HasAspectRatio
+        {
+            get { return Width > 0 && Height > 0; }
+        }
+
+        public double AspectRatio
+        {
+            get { return (double)Height / Width; }
+        }
+
+        /// <summary>
+        /// Captures at the given size, named as the resolution list names it ("640 x 480").
+        /// </summary>
+        public void UseMaximumResolution(System.Drawing.Size size)
+        {
+            Width = size.Width;
+            Height = size.Height;
+            Resolution = size.Width + " x " + size.Height;
+        }
+
+        /// <summary>
         /// Appends to whatever is already in Properties, so calling this more than once adds the
         /// entries again. Every entry starts with the value "0".
         /// </summary>
         public void AddDefaultProperties()
         {
-            Properties.Add(new CameraProperty() { DataName = "Brightness", Name = "Brightness", DataValue = "0", Type = CameraPropertyType.Brightness });
+            Properties.Add(new CameraProperty() { PointName = "Brightness", Name = "Brightness", DataValue = "0", Type = CameraPropertyType.Brightness });
             // Same DataName and Type as the entry above, differing only in Flags = 1.
-            Properties.Add(new CameraProperty() { DataName = "Brightness", Name = "Brightness", DataValue = "0", Type = CameraPropertyType.Brightness, Flags = 1 });
-            Properties.Add(new CameraProperty() { DataName = "Focus", Name = "Focus", DataValue = "0", Type = CameraPropertyType.Focus });
-            Properties.Add(new CameraProperty() { DataName = "Exposure", Name = "Exposure", DataValue = "0", Type = CameraPropertyType.Exposure });
-            Properties.Add(new CameraProperty() { DataName = "ExposureDuration", Name = "Exposure Duration", DataValue = "0", Type = CameraPropertyType.ExposureDuration });
-            Properties.Add(new CameraProperty() { DataName = "WhiteBalanceDuration", Name = "White Balance", DataValue = "0", Type = CameraPropertyType.WhiteBalanceDuration });
+            Properties.Add(new CameraProperty() { PointName = "Brightness", Name = "Brightness", DataValue = "0", Type = CameraPropertyType.Brightness, Flags = 1 });
+            Properties.Add(new CameraProperty() { PointName = "Focus", Name = "Focus", DataValue = "0", Type = CameraPropertyType.Focus });
+            Properties.Add(new CameraProperty() { PointName = "Exposure", Name = "Exposure", DataValue = "0", Type = CameraPropertyType.Exposure });
+            Properties.Add(new CameraProperty() { PointName = "ExposureDuration", Name = "Exposure Duration", DataValue = "0", Type = CameraPropertyType.ExposureDuration });
+            Properties.Add(new CameraProperty() { PointName = "WhiteBalanceDuration", Name = "White Balance", DataValue = "0", Type = CameraPropertyType.WhiteBalanceDuration });
         }
     }
 }

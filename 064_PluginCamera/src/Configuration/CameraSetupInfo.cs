@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using Accord.Video.DirectShow;
+using Accord.Video;
 
 namespace Plugin_Camera.Configuration
 {
@@ -42,11 +42,18 @@ namespace Plugin_Camera.Configuration
         public long BytesPerSecond { get; private set; }
         public string DataDomain { get; set; }
 
+        public CameraType CameraType { get; set; }
+        public string Moniker { get; set; }
+        public string JpegUrl { get; set; }
+        public string MjpegUrl { get; set; }
+        public string UserName { get; set; }
+        public string Password { get; set; }
+
         public CameraSetup Parent { get; set; }
 
         public List<CameraPropertyInfo> Properties { get; set; }
 
-        public VideoCaptureDevice Device { get; set; }
+        public IVideoSource Device { get; set; }
 
         private DateTime bpsTime;
 
@@ -59,8 +66,8 @@ namespace Plugin_Camera.Configuration
 
             IsEnabled = setup.IsEnabled;
             Name = setup.Name;
-            Width = setup.OutputWidth;
-            Height = setup.OutputHeight;
+            Width = setup.Width;
+            Height = setup.Height;
             ScaleWidth = setup.ScaleWidth;
             ScaleHeight = setup.ScaleHeight;
             PreserveAspectRatio = setup.PreserveAspectRatio;
@@ -75,11 +82,25 @@ namespace Plugin_Camera.Configuration
             Properties = setup.Properties.Select(x => x.ToCameraPropertyInfo()).ToList();
 
             DataDomain = setup.DataDomain;
+            CameraType = setup.CameraType;
+            Moniker = setup.Moniker;
+            JpegUrl = setup.JpegUrl;
+            MjpegUrl = setup.MjpegUrl;
+            UserName = setup.UserName;
+            Password = setup.Password;
             BytesSent = 0L;
             BytesPerSecond = 0L;
 
             // Starts the first one-second window for CalcBps.
             bpsTime = DateTime.Now;
+        }
+
+        /// <summary>
+        /// True when the property is meant for this setup's kind of camera.
+        /// </summary>
+        public bool PropertyApplies(CameraPropertyInfo prop)
+        {
+            return (prop.CameraTypes & CameraType) != 0;
         }
 
         /// <summary>
