@@ -23,7 +23,9 @@ namespace Plugin_Camera
     {
         public static CameraMain Current;
 
-        private ConfigWindow ConfigWindow;
+        // Typed dynamic so that the plugin loads where WPF is missing (Mono); it holds the
+        // ConfigWindow of the open config page.
+        private dynamic ConfigWindow;
         private CameraConfig Config;
 
         public static FilterLoader Filters;
@@ -166,7 +168,7 @@ namespace Plugin_Camera
                 {
                     // The config window holds its own copy, so its reference to the ended thread
                     // must be cleared too.
-                    match = ConfigWindow.Config.Cameras.FirstOrDefault(x => x.SubThread == sender);
+                    match = ((CameraConfig)ConfigWindow.Config).Cameras.FirstOrDefault(x => x.SubThread == sender);
                     if (match != null)
                     {
                         match.SubThread = null;

@@ -24,7 +24,9 @@ namespace Plugin_Camera
     public class CameraThread : ThreadClass
     {
         protected DateTime LastFrameTime;
-        public ViewWindow Preview { get; protected set; }
+        // Typed dynamic so that the thread loads where WPF is missing (Mono); it holds the
+        // ViewWindow of the open preview.
+        public dynamic Preview { get; protected set; }
         public CameraSetupInfo CurrentCameraSetup { get; protected set; }
         private Dictionary<string, CameraPropertyInfo> PropertyLookupByPoint;
         private Dictionary<string, CameraPropertyInfo> PropertyLookupByName;
@@ -44,8 +46,12 @@ namespace Plugin_Camera
         {
             base.Run();
             // Set to STA because WPF objects such as the preview window and bitmap encoders are
-            // used on this thread.
-            Thread.CurrentThread.SetApartmentState(ApartmentState.STA);
+            // used on this thread. A thread that is STA already is left as it is (Mono refuses
+            // the call on a running thread even then).
+            if (Thread.CurrentThread.GetApartmentState() != ApartmentState.STA)
+            {
+                Thread.CurrentThread.SetApartmentState(ApartmentState.STA);
+            }
             CameraSetupInfo cs = Argument as CameraSetupInfo;
             ApplyConfig(cs);
         }
@@ -300,7 +306,9 @@ namespace Plugin_Camera
         public virtual void ChangeCamera(CameraSetupInfo cs, object cam)
         {
             CurrentCameraSetup = cs;
-            if (cs != null)
+            // Only with a preview open, so that the WPF sizing is not reached where WPF is
+            // missing (Mono).
+            if (cs != null && Preview != null)
             {
                 SizePreviewToImage(cs.ImageSize);
             }
@@ -315,7 +323,7 @@ namespace Plugin_Camera
                 {
                     Preview.Title = CurrentCameraSetup.Name;
                 }
-                Preview.Closing += Preview_Closing;
+                ((Window)Preview).Closing += Preview_Closing;
                 (PluginClassInstance as CameraMain).RestoreWindowPosition((Window)Preview, "CameraPreviewSize");
             }
             Preview.Show();
@@ -490,7 +498,7 @@ namespace Plugin_Camera
                     {
                         // Counts base64 characters, about 4/3 of the JPEG size, e.g. a 30,000 byte
                         // image adds 40,000.
-                        CurrentCameraSetup.BytesSent += imageString.Length;
+                        CurrentCameraSetup.CalcBps(CurrentCameraSetup.BytesSent, imageString.Length);
                         WriteProperty("BytesSent", CurrentCameraSetup.BytesSent);
                         WriteProperty("BytesPerSecond", CurrentCameraSetup.BytesPerSecond);
                     }

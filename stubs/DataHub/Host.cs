@@ -523,6 +523,8 @@ namespace DataHub
         public readonly ThreadClass Thread;
         public readonly int Id;
         public readonly HashSet<string> FutureDomains = new HashSet<string>();
+        // ThreadClass's registry of threads is one plain dictionary: its threads record in turn.
+        static readonly object Registry = new object();
         public int QueueDepth = 1000;
         public volatile bool Blocked;
         public string Status, Label, Description, TypeName;
@@ -584,7 +586,7 @@ namespace DataHub
         void Loop()
         {
             int managedId = System.Threading.Thread.CurrentThread.ManagedThreadId;
-            Thread.RecordThread(managedId, Thread);
+            lock (Registry) Thread.RecordThread(managedId, Thread);
             try
             {
                 Thread.Run();
@@ -611,7 +613,7 @@ namespace DataHub
             {
                 Host.Print("thread " + os.Name + " failed to terminate: " + e);
             }
-            Thread.ForgetThread(managedId, Thread);
+            lock (Registry) Thread.ForgetThread(managedId, Thread);
             Host.Forget(this);
         }
     }

@@ -49,14 +49,15 @@ namespace Plugin_Camera.Configuration
         public double MaxValue;
 
         /// <summary>
-        /// CanWrite DependencyProperty.
+        /// CanWrite DependencyProperty. This and IsEnabled name their default (false), which
+        /// Mono's WindowsBase does not take from the type.
         /// </summary>
-        public static readonly DependencyProperty CanWriteProperty = DependencyProperty.Register("CanWrite", typeof(bool), typeof(CameraProperty), null);
+        public static readonly DependencyProperty CanWriteProperty = DependencyProperty.Register("CanWrite", typeof(bool), typeof(CameraProperty), new PropertyMetadata(false));
 
         /// <summary>
         /// IsEnabled DependencyProperty.
         /// </summary>
-        public static readonly DependencyProperty EnabledProperty = DependencyProperty.Register("IsEnabled", typeof(bool), typeof(CameraProperty), null);
+        public static readonly DependencyProperty EnabledProperty = DependencyProperty.Register("IsEnabled", typeof(bool), typeof(CameraProperty), new PropertyMetadata(false));
 
         /// <summary>
         /// CameraTypes DependencyProperty: by default a property applies to every camera type.

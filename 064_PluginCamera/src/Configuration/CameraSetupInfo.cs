@@ -149,7 +149,7 @@ namespace Plugin_Camera.Configuration
         /// o is the BytesSent value before this call and x is the number of bytes just sent. For
         /// example, o = 5000 and x = 200 give delta = 200.
         /// </summary>
-        private void CalcBps(long o, long x)
+        public void CalcBps(long o, long x)
         {
             BytesSent += x;
             var delta = BytesSent - o;

@@ -66,7 +66,19 @@ namespace Plugin_Camera.Filters
 			if (assembly == null)
 				return;
 
-			foreach (Type type in assembly.GetTypes())
+			Type[] types;
+			try
+			{
+				types = assembly.GetTypes();
+			}
+			catch (ReflectionTypeLoadException e)
+			{
+				// Where some of the assembly's types cannot load (WPF is missing under Mono), the
+				// others are still scanned.
+				types = Array.FindAll(e.Types, Loads);
+			}
+
+			foreach (Type type in types)
 			{
 				// Keeps only concrete classes implementing IFrameFilter. The FrameFilter base is
 				// excluded because it returns frames unchanged.
@@ -78,6 +90,18 @@ namespace Plugin_Camera.Filters
 					definition.ClassName = type.FullName;
 					Filters.Add(definition);
 				}
+			}
+		}
+
+		private static bool Loads(Type type)
+		{
+			try
+			{
+				return type != null && (typeof(IFrameFilter).IsAssignableFrom(type) || true);
+			}
+			catch (TypeLoadException)
+			{
+				return false;
 			}
 		}
 
