@@ -93,11 +93,17 @@ namespace Plugin_Camera.Filters
 			}
 		}
 
+		/// <summary>
+		/// True when the type loads together with the types it derives from.
+		/// </summary>
 		private static bool Loads(Type type)
 		{
+			if (type == null)
+				return false;
 			try
 			{
-				return type != null && (typeof(IFrameFilter).IsAssignableFrom(type) || true);
+				typeof(IFrameFilter).IsAssignableFrom(type);
+				return true;
 			}
 			catch (TypeLoadException)
 			{
