@@ -1,4 +1,5 @@
 using Accord.Video;
+using Accord.Video.DirectShow;
 using Valrotia;
 using Plugin_Camera.Configuration;
 using Plugin_Camera.Filters;
@@ -23,7 +24,9 @@ namespace Plugin_Camera
     public class CameraThread : ThreadClass
     {
         protected DateTime LastFrameTime;
-        public ViewWindow Preview { get; protected set; }
+        // Typed dynamic so that the thread loads where WPF is missing (Mono); it holds the
+        // ViewWindow of the open preview.
+        public dynamic Preview { get; protected set; }
         public CameraSetupInfo CurrentCameraSetup { get; protected set; }
         private Dictionary<string, CameraPropertyInfo> PropertyLookupByPoint;
         private Dictionary<string, CameraPropertyInfo> PropertyLookupByName;
@@ -43,8 +46,12 @@ namespace Plugin_Camera
         {
             base.Run();
             // Set to STA because WPF objects such as the preview window and bitmap encoders are
-            // used on this thread.
-            Thread.CurrentThread.SetApartmentState(ApartmentState.STA);
+            // used on this thread. A thread that is STA already is left as it is (Mono refuses
+            // the call on a running thread even then).
+            if (Thread.CurrentThread.GetApartmentState() != ApartmentState.STA)
+            {
+                Thread.CurrentThread.SetApartmentState(ApartmentState.STA);
+            }
             CameraSetupInfo cs = Argument as CameraSetupInfo;
             ApplyConfig(cs);
         }
@@ -299,7 +306,9 @@ namespace Plugin_Camera
         public virtual void ChangeCamera(CameraSetupInfo cs, object cam)
         {
             CurrentCameraSetup = cs;
-            if (cs != null)
+            // Only with a preview open, so that the WPF sizing is not reached where WPF is
+            // missing (Mono).
+            if (cs != null && Preview != null)
             {
                 SizePreviewToImage(cs.ImageSize);
             }
@@ -314,11 +323,66 @@ namespace Plugin_Camera
                 {
                     Preview.Title = CurrentCameraSetup.Name;
                 }
-                Preview.Closing += Preview_Closing;
+                ((Window)Preview).Closing += Preview_Closing;
                 (PluginClassInstance as CameraMain).RestoreWindowPosition((Window)Preview, "CameraPreviewSize");
             }
             Preview.Show();
             SizePreviewToImage(imageSize);
+        }
+
+        /// <summary>
+        /// The setup dialog's preview (CameraSetupEditor): a camera thread of the dialog's own,
+        /// outside the hub, showing the camera it is set up with in the preview window.
+        /// </summary>
+        public CameraThread(int frameRate) : this()
+        {
+        }
+
+        public string DataDomain { get; set; }
+
+        public string PointPrefix { get; set; }
+
+        public bool IsPaused { get; private set; }
+
+        public bool IsPlaying
+        {
+            get { return Preview != null && !IsPaused; }
+        }
+
+        public bool IsStopped
+        {
+            get { return Preview == null; }
+        }
+
+        public void StartPreview()
+        {
+            IsPaused = false;
+            if (CurrentCameraSetup != null)
+            {
+                ShowPreview(CurrentCameraSetup.ImageSize);
+            }
+        }
+
+        public void Pause()
+        {
+            IsPaused = true;
+        }
+
+        public void StopCamera()
+        {
+            if (CurrentCameraSetup != null)
+            {
+                DisconnectCamera();
+            }
+        }
+
+        /// <summary>
+        /// The largest capture size of the thread's USB camera; null without one.
+        /// </summary>
+        public VideoCapabilities GetMaximumCapabilities()
+        {
+            VideoCaptureDevice device = CurrentCameraSetup == null ? null : CurrentCameraSetup.Device as VideoCaptureDevice;
+            return device == null ? null : device.VideoCapabilities.OrderBy(x => x.FrameSize.Width * x.FrameSize.Height).LastOrDefault();
         }
 
         private void Preview_Closing(object sender, System.ComponentModel.CancelEventArgs e)
@@ -434,7 +498,7 @@ namespace Plugin_Camera
                     {
                         // Counts base64 characters, about 4/3 of the JPEG size, e.g. a 30,000 byte
                         // image adds 40,000.
-                        CurrentCameraSetup.BytesSent += imageString.Length;
+                        CurrentCameraSetup.CalcBps(CurrentCameraSetup.BytesSent, imageString.Length);
                         WriteProperty("BytesSent", CurrentCameraSetup.BytesSent);
                         WriteProperty("BytesPerSecond", CurrentCameraSetup.BytesPerSecond);
                     }

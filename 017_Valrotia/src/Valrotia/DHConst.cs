@@ -126,7 +126,8 @@ namespace Valrotia {
 		ForceChange = 0x0000020, //!< Deliver the change even when value and quality are unchanged
 		UserData_CacheValue = VALUE, //!< Keep the written value as the point's value
 		Timestamp_UseFlags = TIMESTAMP, //!< Use the timestamp given
-		Quality_UseFlags = QUALITY //!< Use the quality given
+		Quality_UseFlags = QUALITY, //!< Use the quality given
+		LOCAL_ONLY = 0x0000040 //!< Keep the value in this hub: do not pass it on to other nodes
 	} 
 
 	/// <remarks>
@@ -142,7 +143,8 @@ namespace Valrotia {
           	FOREIGN =  0x0000004,//!< Originated from another node
           	SYNCING =  0x0000008,//!< Synchronizing
           	OriginLocal = ECHO, //!< The change comes back to the thread that made it
-          	NonVolatileAttributes = 0x0000010 //!< Only attributes other than the value changed
+          	NonVolatileAttributes = 0x0000010, //!< Only attributes other than the value changed
+          	CreatedInRecoveryMode = 0x0000020 //!< The point was made again while the hub recovers its state
 	}
 
 	/// <remarks>
@@ -201,6 +203,7 @@ namespace Valrotia {
 	public enum VariantType
 	{
 		BString = 8,       //!< String value (VT_BSTR)
+		VARIANT = 12,      //!< Any value type (VT_VARIANT)
 	}
 
 	/// <remarks>
@@ -282,7 +285,9 @@ namespace Valrotia {
 		Writable = DH_ITEM_WRITABLE,
 		Writeable = DH_ITEM_WRITABLE,
 		/// A lasting (not temporary) point of a model, readable
-		Permanent = DH_ITEM_READABLE
+		Permanent = DH_ITEM_READABLE,
+		/// A point of a model that clients both read and write
+		BIM = DH_ITEM_ACCESS_MASK
 	}
 
 	/// <remarks>
@@ -344,7 +349,9 @@ namespace Valrotia {
 	/// </remarks>
 	public enum PointWrite
 	{
+		/// A plain write
 		None = 0,
+		NORMAL = None,
 		/// Can be read
 		READABLE = 1,
 		/// Can be written

@@ -120,7 +120,7 @@ namespace Valrotia
             T point = LookupOrCreatePoint(path + (parent == null ? "" : ".") + parts[parts.Length - 1]);
             point.Flags |= flags;
             // The hub's name of the value type.
-            point.VariantTypeName = type == VariantType.BString ? "bstr" : null;
+            point.VariantTypeName = type == VariantType.BString ? "bstr" : type.ToString().ToLowerInvariant();
             AddAttribute(point, parent);
             return point;
         }
