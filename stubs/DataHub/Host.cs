@@ -165,6 +165,7 @@ namespace DataHub
                 Unload(hp.Plugin);
             }
             ListenPort = 0;
+            WebPort = 0;
             OnMain(() => Application.ExitThread());
             mainThread.Join(5000);
         }
@@ -413,6 +414,10 @@ namespace DataHub
             if (argv.Length > 0 && commands.ContainsKey(argv[0])) {
                 return Command(argv);
             }
+            string web = WebCommand(argv);
+            if (web != null) {
+                return web;
+            }
             Print("hub command: " + message, true);
             return "(error \"" + (argv.Length > 0 ? argv[0] : "") + ": not served by the host stand-in\")";
         }
@@ -524,6 +529,8 @@ namespace DataHub
         public readonly ThreadClass Thread;
         public readonly int Id;
         public readonly HashSet<string> FutureDomains = new HashSet<string>();
+        // ThreadClass's registry of threads is one plain dictionary: its threads record in turn.
+        static readonly object Registry = new object();
         public int QueueDepth = 1000;
         public volatile bool Blocked;
         public string Status, Label, Description, TypeName;
@@ -585,7 +592,7 @@ namespace DataHub
         void Loop()
         {
             int managedId = System.Threading.Thread.CurrentThread.ManagedThreadId;
-            Thread.RecordThread(managedId, Thread);
+            lock (Registry) Thread.RecordThread(managedId, Thread);
             try
             {
                 Thread.Run();
@@ -612,7 +619,7 @@ namespace DataHub
             {
                 Host.Print("thread " + os.Name + " failed to terminate: " + e);
             }
-            Thread.ForgetThread(managedId, Thread);
+            lock (Registry) Thread.ForgetThread(managedId, Thread);
             Host.Forget(this);
         }
     }

@@ -11,6 +11,7 @@ namespace Valrotia {
 		/// Each facility has its own bit, so several can be OR-ed into one mask.
 		/// </summary>
 		DHF_TCP_SERVER = 0x0000001, //!< TCP/IP subsystem Server operations
+		HTTPServer = DHF_TCP_SERVER,
 		DHF_TCP_SLAVE  = 0x0000002, //!< TCP/IP subsystem Slave operations
 		DHF_TCP_MASTER = 0x0000004, //!< TCP/IP subsystem Master operations
 		DHF_OPC_CLIENT = 0x0000008, //!< OPC subsystem Client operations
@@ -23,7 +24,9 @@ namespace Valrotia {
 		General        = DHF_GENERAL,
 		Application    = DHF_GENERAL, Other = DHF_GENERAL,
 		Plugin         = 0x0000100, //!< Plugin operations
-		PlugInThreadManager = Plugin
+		PlugInThreadManager = Plugin,
+		ThreadClass    = Plugin,      //!< Plugin thread operations
+		Configuration  = DHF_GENERAL  //!< Configuration operations
 	}
 
 	/// <remarks>
@@ -41,11 +44,13 @@ namespace Valrotia {
 		DHTL_DEBUG     = 0x0000008, //!< Debugging condition
 		Error          = DHTL_ERROR,
 		Warning        = DHTL_WARNING,
+		Warn           = DHTL_WARNING,
 		Info           = DHTL_INFO,
 		Debug          = DHTL_DEBUG,
 		Normal         = DHTL_INFO,
 		Detailed       = DHTL_DEBUG,
 		Information    = DHTL_INFO,
+		Diagnostic     = DHTL_DEBUG,
 		Security       = 0x0000010  //!< Security-relevant event
 	}
 
@@ -63,6 +68,7 @@ namespace Valrotia {
 	public enum GammaVerbosity
 	{
 		VERBOSE = 0x0000001, //!< Verbose output
+		Verbose = VERBOSE,
 		SILENT  = 0x0000002, //!< Silent output
 		NoPrompt = 0x0000004 //!< Output without the prompt
 	}
@@ -79,7 +85,11 @@ namespace Valrotia {
 		MODEL 		= 0x0000010, //!< Subscribe to data model changes
 		SYNC 		= 0x0000020, //!< Synchronize attributes
 		UNREGISTER 	= 0x0000040, //!< Unreport elements 
-		NOEVENT 	= 0x0000080  //!< Do not report current values on registering
+		NOEVENT 	= 0x0000080, //!< Do not report current values on registering
+		Change		= ALL,		 //!< Report the changes of the existing elements
+		Exception	= ALL,		 //!< Report by exception: each change as it happens
+		Create		= FUTURE,	 //!< Report the elements made later
+		Metadata	= MODEL		 //!< Report data model changes
 	}
 
 	/// <remarks>
@@ -114,7 +124,11 @@ namespace Valrotia {
 		Quality = QUALITY,
 		Timestamp = TIMESTAMP,
 		SourceTime = 0x0000010, //!< The timestamp is the source's own time
-		ForceChange = 0x0000020 //!< Deliver the change even when value and quality are unchanged
+		ForceChange = 0x0000020, //!< Deliver the change even when value and quality are unchanged
+		UserData_CacheValue = VALUE, //!< Keep the written value as the point's value
+		Timestamp_UseFlags = TIMESTAMP, //!< Use the timestamp given
+		Quality_UseFlags = QUALITY, //!< Use the quality given
+		LOCAL_ONLY = 0x0000040 //!< Keep the value in this hub: do not pass it on to other nodes
 	} 
 
 	/// <remarks>
@@ -130,7 +144,8 @@ namespace Valrotia {
           	FOREIGN =  0x0000004,//!< Originated from another node
           	SYNCING =  0x0000008,//!< Synchronizing
           	OriginLocal = ECHO, //!< The change comes back to the thread that made it
-          	NonVolatileAttributes = 0x0000010 //!< Only attributes other than the value changed
+          	NonVolatileAttributes = 0x0000010, //!< Only attributes other than the value changed
+          	CreatedInRecoveryMode = 0x0000020 //!< The point was made again while the hub recovers its state
 	}
 
 	/// <remarks>
@@ -181,6 +196,15 @@ namespace Valrotia {
 		/// Combination access flags, recommended for anonymous access
 		DH_AUTH_ANON_SECURITY = DH_AUTH_READ | DH_AUTH_CONNECT | DH_AUTH_USE_TCP |
 			DH_AUTH_USE_DDE | DH_AUTH_USE_OPC | DH_AUTH_USE_SRR
+	}
+
+	/// <remarks>
+	/// The value type of a point in a data model, numbered as the COM VARIANT types
+	/// </remarks>
+	public enum VariantType
+	{
+		BString = 8,       //!< String value (VT_BSTR)
+		VARIANT = 12,      //!< Any value type (VT_VARIANT)
 	}
 
 	/// <remarks>
@@ -259,7 +283,12 @@ namespace Valrotia {
 		/// Mask : mirrored point flags
 		DH_POINT_FLAGS_MIRRORED = (DH_ITEM_UNINITIALIZED | DH_ITEM_HIDDEN),
 		Readable = DH_ITEM_READABLE,
-		Writable = DH_ITEM_WRITABLE
+		Writable = DH_ITEM_WRITABLE,
+		Writeable = DH_ITEM_WRITABLE,
+		/// A lasting (not temporary) point of a model, readable
+		Permanent = DH_ITEM_READABLE,
+		/// A point of a model that clients both read and write
+		BIM = DH_ITEM_ACCESS_MASK
 	}
 
 	/// <remarks>
@@ -311,7 +340,9 @@ namespace Valrotia {
 		NotConnected		= NOT_CONNECTED,
 		Comm_Failure		= COMM_FAILURE,
 		/// The bits good and local-override (manual) qualities share; as a quality it is GOOD
-		GoodOrManualMask	= 0xC0
+		GoodOrManualMask	= 0xC0,
+		/// A value put in place of the live one (local override)
+		Substituted			= LOCAL_OVERRIDE
 	}   
 
 	/// <remarks>
@@ -319,6 +350,9 @@ namespace Valrotia {
 	/// </remarks>
 	public enum PointWrite
 	{
+		/// A plain write
+		None = 0,
+		NORMAL = None,
 		/// Can be read
 		READABLE = 1,
 		/// Can be written

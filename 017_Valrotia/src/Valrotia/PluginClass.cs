@@ -134,19 +134,19 @@ namespace Valrotia
         /// Translates the texts of a WPF tree through the main plugin: each string Text, Content,
         /// Header and ToolTip, depth first along the logical tree.
         /// </summary>
+        /// <summary>
+        /// Translates the texts of a WPF tree in the plugin's own translation domain.
+        /// </summary>
+        public void TranslateXamlText(System.Windows.DependencyObject root)
+        {
+            TranslateXamlTree(root, _);
+        }
+
         public static void TranslateXamlTextByTree(System.Windows.DependencyObject root)
         {
             if (PluginClass.m_MainThread != null) {
                 TranslateXamlTree(root, PluginClass.m_MainThread._);
             }
-        }
-
-        /// <summary>
-        /// Translates the texts of a WPF tree through this plugin.
-        /// </summary>
-        public void TranslateXamlText(System.Windows.DependencyObject root)
-        {
-            TranslateXamlTree(root, _);
         }
 
         public static void TranslateXamlTree(System.Windows.DependencyObject root, Func<string, string> translate)
@@ -232,6 +232,14 @@ namespace Valrotia
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public virtual void OnAllPluginsLoaded()
+        {
+        }
+
+        /// <summary>
+        /// Called when the hub asks the plugin to read its configuration file again.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual void OnReloadConfig()
         {
         }
 
@@ -470,6 +478,11 @@ namespace Valrotia
             return this.InstantiateThread(type.FullName, arg);
         }
 
+        public T InstantiateThread<T>(object arg) where T : ThreadClass
+        {
+            return (T)this.InstantiateThread(typeof(T), arg);
+        }
+
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void TerminateThread(ThreadClass thread)
         {
@@ -516,15 +529,6 @@ namespace Valrotia
         public bool DataHubLog(string message)
         {
             return this.DataHubLog(PluginClass.Constants.PluginLogFacility, PluginClass.Constants.LogSeverityInfo, message);
-        }
-
-        /// <summary>
-        /// Sends a command to the hub, such as "(enable_license CODE 1 0)", and answers its reply.
-        /// </summary>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public string DataHubCommand(string command)
-        {
-            return this.RunInMainlineSync(() => this.m_Callback.DataHubCommand(command)) as string;
         }
 
         /// <summary>
@@ -767,6 +771,37 @@ namespace Valrotia
             catch (Exception)
             {
             }
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        /// <summary>
+        /// The same, with the flags as a flag enum (CommandAuthFlags).
+        /// </summary>
+        public void AddDataHubCommand(string name, int minargs, int maxargs, string description, Enum auth_flags)
+        {
+            this.AddDataHubCommand(name, minargs, maxargs, description, Convert.ToUInt32(auth_flags));
+        }
+
+        /// <summary>
+        /// Sends a command to the hub, "(name args...)", and returns its reply; null when it cannot
+        /// be sent.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public string DataHubCommand(string command)
+        {
+            return this.RunInMainlineSync(() => this.m_Callback.DataHubCommand(command)) as string;
+        }
+
+        /// <summary>
+        /// Asks the hub's ASP host to serve url (a path, or "*.ext" for a file type) with a new
+        /// thread of the given ThreadClass type for each request: the declareasp command, with
+        /// the assembly file and class name of the handler.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public string DeclareASP(string url, Type handler, bool active, bool isInternal)
+        {
+            return this.DataHubCommand(String.Format("(declareasp {0} {1} {2} {3} {4})", LispString.EscapedString(url, true),
+                LispString.EscapedString(handler.Assembly.Location, true), LispString.EscapedString(handler.FullName, true), active ? "t" : "nil", isInternal ? "t" : "nil"));
         }
 
         /// <summary>
@@ -1038,14 +1073,14 @@ namespace Valrotia
         }
 
         /// <summary>
-        /// filename is appended directly to m_InstallDir. A missing file returns
+        /// filename is appended directly to m_InstallDir unless it is a full path. A missing file returns
         /// default(SettingsType), which is null for reference types. Parse errors are logged and
         /// also return the default.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public SettingsType ReadConfigFile<SettingsType>(string filename)
+        public SettingsType ReadConfigFile<SettingsType>(string filename, XmlAttributeOverrides overrides = null)
         {
-            string path = this.m_InstallDir + filename;
+            string path = Path.IsPathRooted(filename) ? filename : this.m_InstallDir + filename;
             if (!File.Exists(path)) {
                 return default (SettingsType);
             }
@@ -1056,7 +1091,7 @@ namespace Valrotia
             BufferedStream bufferedStream = null;
             try
             {
-                serializer = new XmlSerializer(typeof(SettingsType));
+                serializer = overrides == null ? new XmlSerializer(typeof(SettingsType)) : new XmlSerializer(typeof(SettingsType), overrides);
                 // FileShare.ReadWrite lets the file be read while another process has it open for
                 // writing.
                 fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
@@ -1090,19 +1125,31 @@ namespace Valrotia
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public bool WriteConfigFile<SettingsType>(SettingsType settings, string filename)
         {
-            string path = this.m_InstallDir + filename;
+            string errMsg;
+            return WriteConfigFile(settings, filename, null, out errMsg);
+        }
+
+        /// <summary>
+        /// As above, with the serializer's attribute overrides; errMsg holds the failure, or null.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool WriteConfigFile<SettingsType>(SettingsType settings, string filename, XmlAttributeOverrides overrides, out string errMsg)
+        {
+            errMsg = null;
+            string path = Path.IsPathRooted(filename) ? filename : this.m_InstallDir + filename;
             XmlSerializer serializer = null;
             FileStream fileStream = null;
             StreamWriter writer = null;
             try
             {
-                serializer = new XmlSerializer(typeof(SettingsType));
+                serializer = overrides == null ? new XmlSerializer(typeof(SettingsType)) : new XmlSerializer(typeof(SettingsType), overrides);
                 fileStream = new FileStream(path, FileMode.Create, FileAccess.Write);
                 writer = new StreamWriter(fileStream);
                 serializer.Serialize(writer, settings);
             }
             catch (Exception ex)
             {
+                errMsg = ex.Message;
                 this.DataHubLog(PluginClass.Constants.PluginLogFacility, PluginClass.Constants.LogSeverityError, PluginClass.Constants.WriteConfigErrorPrefix + filename + PluginClass.Constants.ConfigErrorSeparator + ex.Message);
                 if (writer != null) {
                     writer.Close();
@@ -1119,6 +1166,15 @@ namespace Valrotia
             writer.Close();
             fileStream.Close();
             return true;
+        }
+
+        /// <summary>
+        /// As WriteConfigFile, with the reason of a failure in errorMsg (null when written).
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool WriteConfigFile<SettingsType>(SettingsType settings, string filename, out string errorMsg)
+        {
+            return WriteConfigFile(settings, filename, null, out errorMsg);
         }
 
         private WindowWrapper m_ParentWindow;

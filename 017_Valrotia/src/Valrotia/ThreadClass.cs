@@ -19,6 +19,11 @@ namespace Valrotia
 
         public int ThreadID { get; private set; }
 
+        /// <summary>
+        /// The OS thread the plugin thread runs on.
+        /// </summary>
+        public System.Threading.Thread Thread { get; private set; }
+
         #endregion
 
         #region IsTerminating event
@@ -223,10 +228,10 @@ namespace Valrotia
         /// </summary>
         public void RecordThread(int threadID, ThreadClass thread)
         {
-            // Threads start and stop on their own OS threads, so the shared registry is locked.
-            lock (tm_threadRegistry)
-                tm_threadRegistry[threadID] = thread;
+            tm_threadRegistry[threadID] = thread;
             thread.ThreadID = threadID;
+            // Recorded on the thread itself, as it starts.
+            thread.Thread = System.Threading.Thread.CurrentThread;
         }
 
         /// <summary>
@@ -234,8 +239,7 @@ namespace Valrotia
         /// </summary>
         public void ForgetThread(int threadID, ThreadClass thread)
         {
-            lock (tm_threadRegistry)
-                tm_threadRegistry.Remove(threadID);
+            tm_threadRegistry.Remove(threadID);
         }
 
         #endregion
@@ -760,7 +764,7 @@ namespace Valrotia
             return result;
         }
 
-        public bool RegisterDomain(string domain, DomainRegister flags)
+        public virtual bool RegisterDomain(string domain, DomainRegister flags)
         {
             bool result = RunInThread<bool>(() => m_callbacks.RegisterDomain(domain, flags));
             return result;
@@ -810,6 +814,15 @@ namespace Valrotia
             args.CopyTo(argv, 1);
             string reply = RunInThread<string>(() => m_callbacks.CallPluginThread(pluginName, threadLabel, argv));
             return reply == null ? null : new LispString(reply).GetNextExpression();
+        }
+
+        /// <summary>
+        /// As CallPluginThread, with the command as the first of args, answering the reply as it
+        /// came (a string), unparsed; null when no such thread answers.
+        /// </summary>
+        public object CallPluginThreadRaw(string pluginName, string threadLabel, params string[] args)
+        {
+            return RunInThread<string>(() => m_callbacks.CallPluginThread(pluginName, threadLabel, args));
         }
 
         /// <summary>
