@@ -10,6 +10,15 @@ namespace Valrotia.DataHubWebView
   /// </summary>
   public class GroupCanvas : DynamicCanvas
   {
+    public GroupCanvas()
+    {
+      Loaded += GroupCanvas_Loaded;
+      SizeChanged += GroupCanvas_SizeChanged;
+      // The children follow the canvas size, not the reverse.
+      SizeHeightToContent = false;
+      SizeWidthToContent = false;
+    }
+
     /// <summary>
     /// We need to store the original position and size info of each element so we can resize and
     /// position them accordingly.

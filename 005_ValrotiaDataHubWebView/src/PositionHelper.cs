@@ -3,6 +3,7 @@ namespace Valrotia.DataHubWebView
     using System;
     using System.Collections;
     using System.Collections.Generic;
+    using System.Linq;
     using System.Windows;
     using System.Windows.Browser;
     using System.Windows.Controls;
@@ -117,7 +118,7 @@ namespace Valrotia.DataHubWebView
         {
             // Every child is cast to FrameworkElement, so a panel holding any other UIElement
             // throws an invalid cast exception. The size argument is not used.
-            using (IEnumerator<UIElement> enumerator = parent.Children.GetEnumerator())
+            using (IEnumerator<UIElement> enumerator = parent.Children.Cast<UIElement>().GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {

@@ -12,6 +12,12 @@ namespace Valrotia.DataHubWebView
   /// </summary>
   public partial class ScaleCanvas : GroupCanvas
   {
+    public ScaleCanvas()
+    {
+      // The clip's rectangle is sized by ResizeElements.
+      Clip = new RectangleGeometry();
+    }
+
     /// <summary>
     /// "on/off" flag that tells us whether to maintain aspect ratio of our underlying content
     /// </summary>

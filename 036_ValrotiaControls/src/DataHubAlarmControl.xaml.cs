@@ -415,7 +415,7 @@ namespace Valrotia.Controls
 
         AEViewCondition AlarmBeingAcknowledged = null;
 
-        private void AlarmModel_ConditionChanged(object sender, ConditionChangedEventArgs e)
+        private void AlarmModel_ConditionChanged(object sender, Valrotia.DataHubAPI.ConditionChangedEventArgs e)
         {
             m_AlarmConditionChangedThrottle_SomethingChanged = true;
         }

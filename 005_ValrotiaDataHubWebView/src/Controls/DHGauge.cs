@@ -70,7 +70,17 @@ namespace Valrotia.DataHubWebView.Controls
       set { SetValue( ValueIntProperty, value ); }
     }
 
-    public static void OnValueChanged( DependencyObject d, DependencyPropertyChangedEventArgs e ) { }
+    /// <summary>
+    /// A value that arrives through a binding or animation bypasses the setter: the text and
+    /// integer forms follow it here.
+    /// </summary>
+    public static void OnValueChanged( DependencyObject d, DependencyPropertyChangedEventArgs e )
+    {
+      var g = d as DHGauge;
+      double value = ( double )e.NewValue;
+      g.ValueString = value.ToString( CultureInfo.InvariantCulture.NumberFormat );
+      g.ValueInt = ( int )value;
+    }
 
     public static readonly DependencyProperty IsDataContextProperty =
         DependencyProperty.Register
@@ -97,6 +107,11 @@ namespace Valrotia.DataHubWebView.Controls
     #endregion Properties
 
     #region Constructors
+    public DHGauge()
+    {
+      Loaded += DHGauge_Loaded;
+    }
+
     private void DHGauge_Loaded( object sender, RoutedEventArgs e )
     {
       // The handler removes itself so the data context is set only once.
@@ -105,12 +120,21 @@ namespace Valrotia.DataHubWebView.Controls
     }
     #endregion Constructors
 
+    /// <summary>
+    /// With IsDataContext the gauge is the data context of its content, so the gauge face and
+    /// labels in its content bind to Value, ValueString and ValueInt.
+    /// </summary>
     void SetDataContext()
     {
+      if ( IsDataContext )
+      {
+        DataContext = this;
+      }
     }
 
     public void Dispose()
     {
+      Loaded -= DHGauge_Loaded;
     }
   }
 }

@@ -5,6 +5,8 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Input;
 using System.Diagnostics.CodeAnalysis;
+using TextOrientation = Valrotia.DataHubWebView.Controls.GaugeScale.ETextOrientation;
+using TextPosition = Valrotia.DataHubWebView.Controls.GaugeScale.ETextPosition;
 
 namespace Valrotia.DataHubWebView.Controls
 {

@@ -9,8 +9,10 @@ namespace Valrotia.DataHubWebView.Controls
     /// Adds a handler set that lives on this type, plus hosting setters, to the alarm control. Each
     /// handler only forwards to the base method of the same name.
     /// </summary>
-    public class AlarmTable : DataHubAlarmControl
+    public class AlarmTable : DataHubAlarmControl, IHostAware
     {
+        protected IApplication HostingApplication;
+
         /// <summary>
         /// These methods hide the base handlers with "new" rather than override them, so code that
         /// calls through a DataHubAlarmControl reference still runs the base version directly.
