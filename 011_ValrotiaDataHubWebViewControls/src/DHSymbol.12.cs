@@ -31,6 +31,22 @@ namespace Valrotia.DataHubWebView.Controls
 
             public Exception LoadError;
 
+            public XamlStyleFile(string filename, string xaml)
+            {
+                this.Filename = filename;
+                this.RawXaml = xaml;
+            }
+
+            public void AddXamlStylesChanged(EventHandler handler)
+            {
+                this.XamlStylesChanged += handler;
+            }
+
+            public void RemoveXamlStylesChanged(EventHandler handler)
+            {
+                this.XamlStylesChanged -= handler;
+            }
+
             public object XamlObject
             {
                 [SuppressIldasm]
@@ -56,7 +72,7 @@ namespace Valrotia.DataHubWebView.Controls
                         // If the markup parses but its root is not a UserControl, the cast yields
                         // null without an exception. LoadError then stays null even though no
                         // styles are available.
-                        this._XamlObject = XamlReader.Load(this.RawXaml) as UserControl;
+                        this._XamlObject = XamlReader.Parse(this.RawXaml) as UserControl;
                     }
                     catch (Exception exc)
                     {
@@ -103,7 +119,7 @@ namespace Valrotia.DataHubWebView.Controls
         }
 
         [SuppressIldasm]
-        private bool MatchesSelectedVersion(Symbol s)
+        private bool MatchesSelectedVersion(DataHubWebView.Symbol s)
         {
             // Both version checks read Value directly, so they assume the version has been set.
             // They also assume the symbol has a parent map.
@@ -111,7 +127,7 @@ namespace Valrotia.DataHubWebView.Controls
         }
 
         [SuppressIldasm]
-        private bool MatchesPreferredVersion(Symbol s)
+        private bool MatchesPreferredVersion(DataHubWebView.Symbol s)
         {
             return s.ParentSymbolMap.SymbolSetVersion == this.PreferredSymbolVersion.Value;
         }

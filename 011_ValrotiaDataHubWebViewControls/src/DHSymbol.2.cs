@@ -7,7 +7,7 @@ namespace Valrotia.DataHubWebView.Controls {
     /// a symbol with human-readable values is to set the SymbolID. You can also specify the SymbolVersion if there has been
     /// more than one version of the symbol and you need to use a specific version.
     /// </summary>
-    public partial class DHSymbol : System.Windows.Controls.Primitives.ToggleButton, Controls.IControlInitialization, Controls.IControlSupportedBehavior, Host.IHostAware, System.IDisposable {
+    public partial class DHSymbol : System.Windows.Controls.Primitives.ToggleButton, Controls.IControlInitialization, Controls.IControlSupportedBehavior, IHostAware, System.IDisposable {
         /// <summary>
         /// Use this to specify the SymbolID of the symbol you want to display.
         /// </summary>
@@ -156,48 +156,48 @@ namespace Valrotia.DataHubWebView.Controls {
         /// <summary>
         /// Use this to find out what symbol sets are available. The full list can be filtered with the Filter property.
         /// </summary>
-        public System.Collections.Generic.IEnumerable<ItemPickerControl.ItemPickerItem> AvailableSymbolSets {
+        public System.Collections.Generic.IEnumerable<ItemPickerItem> AvailableSymbolSets {
             // There is no setter, so callers can only read this list. The value must be stored in
             // AvailableSymbolSetsProperty from inside the class.
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
                 // The cast accepts null, so callers must allow for a missing list as well as an
                 // empty one.
-                return ((System.Collections.Generic.IEnumerable<ItemPickerControl.ItemPickerItem>)(this.GetValue(DHSymbol.AvailableSymbolSetsProperty)));
+                return ((System.Collections.Generic.IEnumerable<ItemPickerItem>)(this.GetValue(DHSymbol.AvailableSymbolSetsProperty)));
             }
         }
         
         /// <summary>
         /// Use this to find out what symbol categories are available. The full list can be filtered with the CategoryFilter property.
         /// </summary>
-        public System.Collections.Generic.IEnumerable<ItemPickerControl.ItemPickerItem> AvailableSymbolCategories {
+        public System.Collections.Generic.IEnumerable<ItemPickerItem> AvailableSymbolCategories {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ((System.Collections.Generic.IEnumerable<ItemPickerControl.ItemPickerItem>)(this.GetValue(DHSymbol.AvailableSymbolCategoriesProperty)));
+                return ((System.Collections.Generic.IEnumerable<ItemPickerItem>)(this.GetValue(DHSymbol.AvailableSymbolCategoriesProperty)));
             }
         }
         
         /// <summary>
         /// Use this to find out what symbols match the specified filter. The default is to match everything.
         /// </summary>
-        public System.Collections.Generic.IEnumerable<ItemPickerControl.ItemPickerItem> MatchingSymbols {
+        public System.Collections.Generic.IEnumerable<ItemPickerItem> MatchingSymbols {
             // This list is read-only to callers and reflects the filters at the time of the last
             // rebuild.
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ((System.Collections.Generic.IEnumerable<ItemPickerControl.ItemPickerItem>)(this.GetValue(DHSymbol.MatchingSymbolsProperty)));
+                return ((System.Collections.Generic.IEnumerable<ItemPickerItem>)(this.GetValue(DHSymbol.MatchingSymbolsProperty)));
             }
         }
         
         /// <summary>
         /// Use this to find out what symbol versions match the specified symbol ID and filter.
         /// </summary>
-        public System.Collections.Generic.IEnumerable<ItemPickerControl.ItemPickerItem> MatchingSymbolVersions {
+        public System.Collections.Generic.IEnumerable<ItemPickerItem> MatchingSymbolVersions {
             // The versions offered depend on both the selected symbol ID and the filters, so
             // either one changing can make this list out of date until it is recomputed.
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
             get {
-                return ((System.Collections.Generic.IEnumerable<ItemPickerControl.ItemPickerItem>)(this.GetValue(DHSymbol.MatchingSymbolVersionsProperty)));
+                return ((System.Collections.Generic.IEnumerable<ItemPickerItem>)(this.GetValue(DHSymbol.MatchingSymbolVersionsProperty)));
             }
         }
         

@@ -12,14 +12,13 @@ namespace Valrotia.DataHubWebView.Controls {
     using System.Runtime.CompilerServices;
     using Valrotia.DataHubWebView.Controls.Helpers;
 
-    using TraceLog = Internal.TraceLog;
     using System.Windows.Browser;
 
     /// <summary>
     /// Represents a Symbol control.  This is a content control with custom
     /// styling and logic, that can optionally be data-bound to a <see cref="DHTag"/>.
     /// </summary>
-    public partial class DHSymbol : ToggleButton, IControlInitialization, IControlSupportedBehavior, Helpers.IHostAware, IDisposable {
+    public partial class DHSymbol : ToggleButton, IControlInitialization, IControlSupportedBehavior, IHostAware, IDisposable {
 
         #region Dependency Properties
         #region Blink
@@ -789,13 +788,13 @@ namespace Valrotia.DataHubWebView.Controls {
                 string savedSymbolSet = SymbolSet;
                 // This builds a new list on every call, with one ItemPickerItem per name in the
                 // order the helper yields them. Duplicate names become separate items with the
-                // same Label.
-                SetValue(AvailableSymbolSetsProperty, symbolSetCollection.Select(i => new ItemPickerItem { Label = i }).ToList());
+                // same Key.
+                SetValue(AvailableSymbolSetsProperty, symbolSetCollection.Select(i => new ItemPickerItem(i)).ToList());
                 // SymbolSet is read before the available list is replaced, so the check below
                 // tests the value held before the replacement. Assigning it again afterwards puts
                 // that value back, or moves to the fallback name if the new list has no such
-                // label.
-                if (AvailableSymbolSets.Any(i => i.Label == savedSymbolSet))
+                // key.
+                if (AvailableSymbolSets.Any(i => i.Key == savedSymbolSet))
                 {
                     this.SymbolSet = savedSymbolSet;
                 }
@@ -866,7 +865,7 @@ namespace Valrotia.DataHubWebView.Controls {
                 IEnumerable<string> symbolCategoryCollection = SymbolMapHelper.GetSymbolCategoriesBySymbolSet(SymbolSet);
                 if (symbolCategoryCollection != null)
                 {
-                    SetValue(AvailableSymbolCategoriesProperty, symbolCategoryCollection.Select(i => new ItemPickerItem { Label = i }).ToList());
+                    SetValue(AvailableSymbolCategoriesProperty, symbolCategoryCollection.Select(i => new ItemPickerItem(i)).ToList());
                     // Matching symbols are refreshed only after the category list has been
                     // replaced, so the refresh runs against the new set's categories.
                     SetMatchingSymbols();

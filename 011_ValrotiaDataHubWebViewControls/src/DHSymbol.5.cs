@@ -48,7 +48,7 @@ namespace Valrotia.DataHubWebView.Controls
                     SelectedSymbolVersion = SymbolVersion;
                 }
 
-                IList<Symbol> matchingSymbols = SymbolMapHelper.GetSymbolsByID(SymbolSet, SelectedSymbolID);
+                IList<DataHubWebView.Symbol> matchingSymbols = SymbolMapHelper.GetSymbolsByID(SymbolSet, SelectedSymbolID);
                 this.SetValue(SelectedSymbolsProperty, matchingSymbols);
 
                 if (matchingSymbols != null && matchingSymbols.Count > 0)
@@ -57,7 +57,7 @@ namespace Valrotia.DataHubWebView.Controls
                     // Lists every version found for this ID, oldest symbol set version first.
                     this.SetValue(MatchingSymbolVersionsProperty, matchingSymbols.OrderBy(a => a.ParentSymbolMap.SymbolSetVersion).Select(a => new ItemPickerItem(a)).ToList());
 
-                    Symbol matchMatch = null;
+                    DataHubWebView.Symbol matchMatch = null;
 
                     // Lookup order is the selected version (only when versionSpecific), then the
                     // preferred version, then the newest symbol set version. The final step always

@@ -9,6 +9,7 @@ using System.Windows.Media.Animation;
 using System.Collections.Generic;
 using System.Windows.Controls.Primitives;
 using Valrotia.DataHubWebView.Controls.Symbol;
+using Valrotia.Helper;
 
 namespace Valrotia.DataHubWebView.Controls
 {
@@ -230,7 +231,7 @@ namespace Valrotia.DataHubWebView.Controls
 
             // Every visual descendant that is a UIElement gets a rotation timeline, and null is
             // passed so that each one is created fresh on the new storyboard.
-            foreach (DependencyObject descendant in this.GetVisualDescendants())
+            foreach (DependencyObject descendant in this.SearchVisualTree(typeof(DependencyObject)))
             {
                 if (descendant is UIElement)
                 {

@@ -6,6 +6,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using Valrotia.DataHubWebView.Controls.Symbol;
+using Valrotia.Helper;
 
 namespace Valrotia.DataHubWebView.Controls
 {
@@ -104,9 +105,89 @@ namespace Valrotia.DataHubWebView.Controls
             doubleAnimation.EasingFunction = easingFunc;
         }
 
+        /// <summary>
+        /// Add move storyboard if not already added; built like the rotation storyboard, with each
+        /// element's move animating the property its MoveTargetProperty names.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void BuildMoveStoryboard()
         {
+            m_MoveStoryboardRebuilt = true;
+            DetermineConditionOutputs();
+
+            if (Resources.Contains(STORYBOARD_Move))
+            {
+                BeginStopStoryboard(Resources[STORYBOARD_Move] as Storyboard, false, null);
+                foreach (Timeline timeline in (Resources[STORYBOARD_Move] as Storyboard).Children)
+                {
+                    m_AnimationTargets.Remove(timeline);
+                }
+            }
+
+            Storyboard move = new Storyboard();
+            m_Storyboards.Add(move);
+            move.Duration = MoveRateAsDuration;
+            move.AutoReverse = MoveAutoReverse;
+            move.RepeatBehavior = RepeatBehavior.Forever;
+            AddResource(this, move, STORYBOARD_Move);
+
+            foreach (DependencyObject descendant in this.SearchVisualTree(typeof(DependencyObject)))
+            {
+                if (descendant is UIElement)
+                {
+                    SetMoveTimelineProperties(move, descendant as UIElement);
+                }
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private void SetMoveTimelineProperties(Storyboard sb, UIElement element)
+        {
+            MoveType type = (MoveType)element.GetValue(MoveTypeProperty);
+            string target = (string)element.GetValue(MoveTargetPropertyProperty);
+            double from = (double)element.GetValue(MoveFromProperty);
+            double to = (double)element.GetValue(MoveToProperty);
+            double by = (double)element.GetValue(MoveByProperty);
+            bool inv = (bool)element.GetValue(MoveInverseProperty);
+            double speed = (double)element.GetValue(MoveSpeedRatioProperty);
+
+            if (type == default(MoveType) || string.IsNullOrEmpty(target))
+                return;
+            if (from == to && by == 0)
+                return;
+
+            if (speed < 0)
+            {
+                speed = -speed;
+                inv = !inv;
+            }
+            m_SupportsMove = true;
+
+            DoubleAnimation doubleAnimation = new DoubleAnimation();
+            Storyboard.SetTarget(doubleAnimation, element);
+            Storyboard.SetTargetProperty(doubleAnimation, new PropertyPath(target));
+            m_AnimationTargets.Add(doubleAnimation, element);
+            StoryboardAddChild(sb, doubleAnimation);
+            doubleAnimation.Duration = sb.Duration;
+            doubleAnimation.AutoReverse = sb.AutoReverse;
+            doubleAnimation.RepeatBehavior = sb.RepeatBehavior;
+
+            // As with rotation, the inverse flag and a negative MoveRate each reverse the move.
+            bool check = inv ^ this.MoveRate < 0;
+            if (by != 0)
+            {
+                doubleAnimation.By = check ? -by : by;
+            }
+            else
+            {
+                doubleAnimation.From = check ? to : from;
+                doubleAnimation.To = check ? from : to;
+            }
+
+            doubleAnimation.SpeedRatio = speed;
+            doubleAnimation.FillBehavior = (FillBehavior)element.GetValue(MoveFillBehaviorProperty);
+            doubleAnimation.EasingFunction = CreateEasingFunctionBase((EasingFunction)element.GetValue(MoveEasingFunctionProperty),
+                (EasingMode)element.GetValue(MoveEasingModeProperty), (int)element.GetValue(MoveEasingArg1Property), (int)element.GetValue(MoveEasingArg2Property));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

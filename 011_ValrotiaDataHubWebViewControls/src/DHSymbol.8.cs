@@ -8,15 +8,9 @@ using System.Windows;
 using System.Windows.Automation.Peers;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using System.Windows.Controls.Toolkit;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using Valrotia.DataHubWebView.AdvFlow;
 using Valrotia.DataHubWebView.Controls;
-using Valrotia.DataHubWebView.Controls.Chart;
-using Valrotia.UtilityLibrary;
-using SilverlightClipboard;
-using UtilityLibrary;
 #endregion
 
 namespace Valrotia.DataHubWebView.Controls

@@ -9,9 +9,8 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using System.Windows.Resources;
 
-using Valrotia.DataHubWebView.Controls.Helpers;
-using Valrotia.DataHubWebView.Controls.SymbolHelpers;
 
+using Valrotia.DataHubWebView.Controls.Helpers;
 using System.Windows.Media;
 namespace Valrotia.DataHubWebView.Controls
 {

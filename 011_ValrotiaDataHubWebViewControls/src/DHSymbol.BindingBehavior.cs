@@ -10,10 +10,8 @@ using System.Windows.Data;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
+using Valrotia.Helper;
 
-using Valrotia.DataHubWebView.Interfaces;
-using Valrotia.DataHubWebView.Helpers;
-using Valrotia.DataHubWebView.Symbol.Helpers;
 
 namespace Valrotia.DataHubWebView.Controls
 {
@@ -47,7 +45,7 @@ namespace Valrotia.DataHubWebView.Controls
          // Now begin clue mining in the visual tree and try to bind all of this control's behaviors
          // to all Target DPs that can be found
          //
-         foreach (DependencyObject target in this.GetVisualDescendants())
+         foreach (DependencyObject target in this.SearchVisualTree(typeof(DependencyObject)))
          {
             /// Try to find names of Target DPs in each control and create a XamlElementBinding
             /// for the target element and Target DP
@@ -296,7 +294,7 @@ namespace Valrotia.DataHubWebView.Controls
          AddResource(this, sb, STORYBOARD_Blink);
 
          //apply the storyboard to all elements that are animatable
-         foreach (DependencyObject target in this.GetVisualDescendants())
+         foreach (DependencyObject target in this.SearchVisualTree(typeof(DependencyObject)))
          {
             // Only UIElements get blink timelines; other descendants in the visual tree are
             // skipped.

@@ -32,19 +32,15 @@ namespace Valrotia.DataHubWebView.Controls
                                                             Valrotia.DataHubWebView.SymbolMapHelper.GetSymbols(
                                                             SymbolSet, CategoryFilter, NameFilter, DescriptionFilter)
                                                        orderby symbol.Description
-                                                       select new ItemPickerItem()
-                                                       {
-                                                           Content = symbol.Description,
-                                                           Tag = symbol.SymbolID
-                                                       }).ToList();
+                                                       select new ItemPickerItem(symbol.Description, symbol.SymbolID, null)).ToList();
 
                 SetValue(DHSymbol.MatchingSymbolsProperty, symbols);
 
                 // The previous choice survives only if it is still among the matches. Otherwise
                 // the first match by description is taken, which is null when nothing matches.
-                if (!symbols.Any(d => d.Tag == state.savedSymbolID))
+                if (!symbols.Any(d => (string)d.Value == state.savedSymbolID))
                 {
-                    SelectedSymbolID = SymbolID = symbols.Select(d => d.Tag).FirstOrDefault();
+                    SelectedSymbolID = SymbolID = symbols.Select(d => (string)d.Value).FirstOrDefault();
                 }
                 else
                 {
@@ -209,7 +205,7 @@ namespace Valrotia.DataHubWebView.Controls
                         {
                             if (SymbolMapSymbol != null)
                             {
-                                double latestSymbolVersion = SymbolMapHelper.GetSymbolsByID(SymbolSet, SymbolID).Max(d => d.Version);
+                                double latestSymbolVersion = SymbolMapHelper.GetSymbolsByID(SymbolSet, SymbolID).Max(d => d.ParentSymbolMap.SymbolSetVersion);
 
                                 // A preferred version above 0 that the symbol already shows is
                                 // kept. In every other case the symbol moves to the highest
@@ -342,7 +338,7 @@ namespace Valrotia.DataHubWebView.Controls
                             if (upgradeFromXamlFileParameter != null
                                 && upgradeFromXamlFileParameter.Value != null)
                             {
-                                Symbol symbol = null;
+                                DataHubWebView.Symbol symbol = null;
 
                                 if (upgradeFromXamlStyleParameter != null
                                     && upgradeFromXamlStyleParameter.Value != null)
@@ -416,7 +412,7 @@ namespace Valrotia.DataHubWebView.Controls
                             {
                                 // The saved ID is looked up as culture-invariant text in the
                                 // "Symbol Factory" set.
-                                Symbol symbol = SymbolMapHelper.GetSymbolByID("Symbol Factory",
+                                DataHubWebView.Symbol symbol = SymbolMapHelper.GetSymbolByID("Symbol Factory",
                                                                      StringExtensions.ToStringCultureInvariant(targetSymbolID.Value));
 
                                 if (symbol != null)
@@ -472,7 +468,7 @@ namespace Valrotia.DataHubWebView.Controls
                 if (errorMessage != null)
                 {
                     m_Trace.TraceWarning(errorMessage);
-                    this.SetParameterInformationString("SymbolID", errorMessage, reset: true, preserve: true, inFull: true);
+                    this.SetParameterInformationString("SymbolID", errorMessage, true, true, true);
                     m_SymbolNeedsUpgradeFromBeta = false;
                 }
             }

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Animation;
 using Valrotia.DataHubWebView.Controls.Helpers;
-using Valrotia.DataHubWebView.Controls.Symbols;
 
 namespace Valrotia.DataHubWebView.Controls
 {
@@ -23,11 +22,6 @@ namespace Valrotia.DataHubWebView.Controls
 
 		#region fields
 
-		/// <summary>
-		/// This field is static, so every DHSymbol in the application shares one
-		/// filename-to-style-file map. Changes made through one instance are seen by all of them.
-		/// </summary>
-		private static IDictionary<string, XamlStyleFile> m_XamlStyleFiles;
 		private XamlStyleFile m_ControlTemplateFile;
 		private IDictionary<string, ObservableCollection<XamlElementBinding>> m_XamlElementBindings;
 		/// <summary>
@@ -183,171 +177,6 @@ namespace Valrotia.DataHubWebView.Controls
 
 		#endregion
 
-		#region dependency property identifiers
-
-		public static readonly DependencyProperty SymbolSetProperty;
-		public static readonly DependencyProperty SymbolIDProperty;
-		public static readonly DependencyProperty SymbolVersionProperty;
-		public static readonly DependencyProperty CategoryFilterProperty;
-		public static readonly DependencyProperty NameFilterProperty;
-		public static readonly DependencyProperty DescriptionFilterProperty;
-		public static readonly DependencyProperty SymbolIDFilterProperty;
-		public static readonly DependencyProperty AvailableSymbolSetsProperty;
-		public static readonly DependencyProperty AvailableSymbolCategoriesProperty;
-		public static readonly DependencyProperty MatchingSymbolsProperty;
-		public static readonly DependencyProperty MatchingSymbolVersionsProperty;
-		public static readonly DependencyProperty SelectedSymbolIDProperty;
-		public static readonly DependencyProperty SelectedSymbolVersionProperty;
-		public static readonly DependencyProperty SelectedSymbolsProperty;
-		public static readonly DependencyProperty SymbolMapSymbolProperty;
-		public static readonly DependencyProperty AutoUpgradeSymbolVersionProperty;
-		public static readonly DependencyProperty PreferredSymbolVersionProperty;
-		public static readonly DependencyProperty UpgradeFromXamlFilenameProperty;
-		public static readonly DependencyProperty UpgradeFromXamlStyleProperty;
-		public static readonly DependencyProperty UpgradeInstructionsProperty;
-		public static readonly DependencyProperty XamlStyleFilenameProperty;
-		public static readonly DependencyProperty XamlStyleKeyProperty;
-		public static readonly DependencyProperty StyleNameProperty;
-		public static readonly DependencyProperty StyleDescriptionProperty;
-		public static readonly DependencyProperty SupportedBehaviorProperty;
-		public static readonly DependencyProperty BaseColorProperty;
-		public static readonly DependencyProperty AccentColor1Property;
-		public static readonly DependencyProperty AccentColor2Property;
-		public static readonly DependencyProperty ShadowColorProperty;
-		public static readonly DependencyProperty GlassinessProperty;
-		public static readonly DependencyProperty ConditionProperty;
-		public static readonly DependencyProperty IsConditionBooleanProperty;
-		public static readonly DependencyProperty LookupTableMatchTypeProperty;
-		public static readonly DependencyProperty ConditionFormatStringProperty;
-		public static readonly DependencyProperty ConditionIsValidProperty;
-		public static readonly DependencyProperty CurrentTableIndexProperty;
-		public static readonly DependencyProperty CurrentTableIndexStringProperty;
-		public static readonly DependencyProperty ConditionColorProperty;
-		public static readonly DependencyProperty ConditionTextProperty;
-		public static readonly DependencyProperty ConditionTextForSymbolDisplayProperty;
-		public static readonly DependencyProperty IsBlinkingProperty;
-		public static readonly DependencyProperty BlinkRateProperty;
-		public static readonly DependencyProperty BlinkRateAsDurationProperty;
-		public static readonly DependencyProperty IsRotatingProperty;
-		public static readonly DependencyProperty RotationRateProperty;
-		public static readonly DependencyProperty RotationRateAsDurationProperty;
-		public static readonly DependencyProperty IsMovingProperty;
-		public static readonly DependencyProperty MoveRateProperty;
-		public static readonly DependencyProperty MoveRateAsDurationProperty;
-		public static readonly DependencyProperty IsShowingProgressProperty;
-		public static readonly DependencyProperty ProgressPercentageProperty;
-		public static readonly DependencyProperty UserText1Property;
-		public static readonly DependencyProperty UserText2Property;
-		public static readonly DependencyProperty UserValue1Property;
-		public static readonly DependencyProperty UserValue2Property;
-		public static readonly DependencyProperty UserBoolean1Property;
-		public static readonly DependencyProperty UserBoolean2Property;
-		public static readonly DependencyProperty UserColor1Property;
-		public static readonly DependencyProperty UserColor2Property;
-		public static readonly DependencyProperty UserObject1Property;
-		public static readonly DependencyProperty UserObject2Property;
-		public static readonly DependencyProperty UseConditionColorOverrideProperty;
-		public static readonly DependencyProperty UseConditionTextOverrideProperty;
-		public static readonly DependencyProperty ConditionColorOverrideProperty;
-		public static readonly DependencyProperty ConditionColorOpacityProperty;
-		public static readonly DependencyProperty ConditionTextOverrideProperty;
-		public static readonly DependencyProperty ShowConditionTextProperty;
-		public static readonly DependencyProperty UseBlinkOverrideProperty;
-		public static readonly DependencyProperty IsBlinkingOverrideProperty;
-		public static readonly DependencyProperty BlinkRateOverrideProperty;
-		public static readonly DependencyProperty BlinkTypeProperty;
-		public static readonly DependencyProperty BlinkColorProperty;
-		public static readonly DependencyProperty BlinkAutoReverseProperty;
-		public static readonly DependencyProperty BlinkDashArrayProperty;
-		public static readonly DependencyProperty UseRotationOverrideProperty;
-		public static readonly DependencyProperty IsRotatingOverrideProperty;
-		public static readonly DependencyProperty RotationRateOverrideProperty;
-		public static readonly DependencyProperty RotationAutoReverseProperty;
-		public static readonly DependencyProperty UseMoveOverrideProperty;
-		public static readonly DependencyProperty IsMovingOverrideProperty;
-		public static readonly DependencyProperty MoveRateOverrideProperty;
-		public static readonly DependencyProperty MoveStartPointProperty;
-		public static readonly DependencyProperty MoveEndPointProperty;
-		public static readonly DependencyProperty MoveAutoReverseProperty;
-		public static readonly DependencyProperty UseProgressOverrideProperty;
-		public static readonly DependencyProperty IsShowingProgressOverrideProperty;
-		public static readonly DependencyProperty ProgressValueOverrideProperty;
-		public static readonly DependencyProperty ProgressColorProperty;
-		public static readonly DependencyProperty ProgressMinProperty;
-		public static readonly DependencyProperty ProgressMaxProperty;
-		public static readonly DependencyProperty MaximumConditionsProperty;
-		public static readonly DependencyProperty NumericValueRangeTableProperty;
-		public static readonly DependencyProperty TextMatchKeysTableProperty;
-		public static readonly DependencyProperty ColorTableProperty;
-		public static readonly DependencyProperty TextTableProperty;
-		public static readonly DependencyProperty IsBlinkingTableProperty;
-		public static readonly DependencyProperty BlinkRateTableProperty;
-		public static readonly DependencyProperty IsRotatingTableProperty;
-		public static readonly DependencyProperty RotationRateTableProperty;
-		public static readonly DependencyProperty IsMovingTableProperty;
-		public static readonly DependencyProperty MoveRateTableProperty;
-		public static readonly DependencyProperty IsShowingProgressTableProperty;
-		public static readonly DependencyProperty ProgressValueTableProperty;
-		public static readonly DependencyProperty UserText1TableProperty;
-		public static readonly DependencyProperty UserText2TableProperty;
-		public static readonly DependencyProperty UserValue1TableProperty;
-		public static readonly DependencyProperty UserValue2TableProperty;
-		public static readonly DependencyProperty UserBoolean1TableProperty;
-		public static readonly DependencyProperty UserBoolean2TableProperty;
-		public static readonly DependencyProperty UserColor1TableProperty;
-		public static readonly DependencyProperty UserColor2TableProperty;
-		public static readonly DependencyProperty UserObject1TableProperty;
-		public static readonly DependencyProperty UserObject2TableProperty;
-		public static readonly DependencyProperty BaseColorTargetPropertyProperty;
-		public static readonly DependencyProperty AccentColor1TargetPropertyProperty;
-		public static readonly DependencyProperty AccentColor2TargetPropertyProperty;
-		public static readonly DependencyProperty ShadowColorTargetPropertyProperty;
-		public static readonly DependencyProperty GlassinessTargetPropertyProperty;
-		public static readonly DependencyProperty ConditionColorTargetPropertyProperty;
-		public static readonly DependencyProperty ConditionColorOpacityTargetPropertyProperty;
-		public static readonly DependencyProperty ConditionTextTargetPropertyProperty;
-		public static readonly DependencyProperty BlinkTargetPropertyProperty;
-		public static readonly DependencyProperty BlinkColorTargetPropertyProperty;
-		public static readonly DependencyProperty BlinkFromProperty;
-		public static readonly DependencyProperty BlinkToProperty;
-		public static readonly DependencyProperty BlinkByProperty;
-		public static readonly DependencyProperty BlinkInverseProperty;
-		public static readonly DependencyProperty BlinkSpeedRatioProperty;
-		public static readonly DependencyProperty BlinkFillBehaviorProperty;
-		public static readonly DependencyProperty BlinkEasingFunctionProperty;
-		public static readonly DependencyProperty BlinkEasingModeProperty;
-		public static readonly DependencyProperty BlinkEasingArg1Property;
-		public static readonly DependencyProperty BlinkEasingArg2Property;
-		public static readonly DependencyProperty RotationTypeProperty;
-		public static readonly DependencyProperty RotationFromProperty;
-		public static readonly DependencyProperty RotationToProperty;
-		public static readonly DependencyProperty RotationByProperty;
-		public static readonly DependencyProperty RotationInverseProperty;
-		public static readonly DependencyProperty RotationSpeedRatioProperty;
-		public static readonly DependencyProperty RotationFillBehaviorProperty;
-		public static readonly DependencyProperty RotationEasingFunctionProperty;
-		public static readonly DependencyProperty RotationEasingModeProperty;
-		public static readonly DependencyProperty RotationEasingArg1Property;
-		public static readonly DependencyProperty RotationEasingArg2Property;
-		public static readonly DependencyProperty MoveTypeProperty;
-		public static readonly DependencyProperty MoveTargetPropertyProperty;
-		public static readonly DependencyProperty MoveFromProperty;
-		public static readonly DependencyProperty MoveToProperty;
-		public static readonly DependencyProperty MoveByProperty;
-		public static readonly DependencyProperty MoveInverseProperty;
-		public static readonly DependencyProperty MoveSpeedRatioProperty;
-		public static readonly DependencyProperty MoveFillBehaviorProperty;
-		public static readonly DependencyProperty MoveEasingFunctionProperty;
-		public static readonly DependencyProperty MoveEasingModeProperty;
-		public static readonly DependencyProperty MoveEasingArg1Property;
-		public static readonly DependencyProperty MoveEasingArg2Property;
-		public static readonly DependencyProperty ProgressPercentageTargetPropertyProperty;
-		public static readonly DependencyProperty ProgressColorTargetPropertyProperty;
-		public static readonly DependencyProperty InitializationStringProperty;
-		public static readonly DependencyProperty CanInitializeMoreThanOnceProperty;
-
-		#endregion
-
 		#region event declaration and firing
 
 		/// <summary>
@@ -424,6 +253,22 @@ namespace Valrotia.DataHubWebView.Controls
 		#endregion
 
 		#region static property change handlers
+
+		public DHSymbol()
+		{
+			DefaultStyleKey = typeof(DHSymbol);
+			m_Storyboards = new List<Storyboard>();
+			m_AnimationTargets = new Dictionary<Timeline, UIElement>();
+			Loaded += DHSymbol_Loaded;
+		}
+
+		/// <summary>
+		/// Unhooks the control's own event handlers (Dispose releases the rest).
+		/// </summary>
+		private void DetachEvents()
+		{
+			Loaded -= DHSymbol_Loaded;
+		}
 
 		private void DHSymbol_Loaded(object sender, RoutedEventArgs e)
 		{
