@@ -7,7 +7,9 @@ namespace Valrotia.DataHubWebView.Controls
 
     public enum BindingType
     {
-        None, Point, Simple, Script
+        None, Point, Simple, Script,
+        // The name the system information block (004) gives point (pull) bindings.
+        Pull = Point
     }
 
     public enum BadDataAdornmentType
@@ -31,7 +33,9 @@ namespace Valrotia.DataHubWebView.Controls
 
     public enum EditorModes
     {
-        Design, Run
+        Design, Run,
+        // The names the controls (004) use for the same two modes.
+        Authoring = Design, Editing = Design, DesignMode = Design, RunMode = Run, RunTime = Run
     }
 
     public enum CommandExecutionState
@@ -41,6 +45,8 @@ namespace Valrotia.DataHubWebView.Controls
         /// </summary>
         New, Accepted, Rejected, Completed, Failed,
         // A command the application dealt with, and one it ran (WV.ExecuteCommand takes both as done).
-        Handled, Executed
+        Handled, Executed,
+        // The name the slide show (004) checks an accepted page request by.
+        Allowed = Accepted
     }
 }

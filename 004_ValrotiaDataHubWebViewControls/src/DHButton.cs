@@ -7,6 +7,8 @@ using System.Windows.Input;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using System.Windows.Media;
+using System.Linq;
+using Valrotia.Helper;
 namespace Valrotia.DataHubWebView.Controls
 {
 	/// <summary>
@@ -53,7 +55,7 @@ namespace Valrotia.DataHubWebView.Controls
 			base.OnApplyTemplate();
 			// Every check box in the template feeds its click back into IsActivated.
 			// RecomputeState then writes IsActivated into all of them, so they stay in step.
-			foreach (DependencyObject visualDescendant in this.GetVisualDescendants())
+			foreach (DependencyObject visualDescendant in this.SearchVisualTree(typeof(DependencyObject)))
 			{
 				if (visualDescendant is CheckBox)
 				{
@@ -130,7 +132,7 @@ namespace Valrotia.DataHubWebView.Controls
 			// must tolerate that repeat.
 			BackgroundGradientPrimaryColor = ((!IsActivated) ? BackgroundGradientPrimaryColor1 : BackgroundGradientPrimaryColor2);
 			ApplyBackgroundGradientPrimaryColor(BackgroundGradientPrimaryColor);
-			foreach (DependencyObject visualDescendant in this.GetVisualDescendants())
+			foreach (DependencyObject visualDescendant in this.SearchVisualTree(typeof(DependencyObject)))
 			{
 				if (visualDescendant is CheckBox)
 				{
@@ -484,7 +486,7 @@ namespace Valrotia.DataHubWebView.Controls
 				double num = (newSize.Width / oldSize.Width + newSize.Height / oldSize.Height) / 2.0;
 				// Includes the button itself as well as its child controls, and multiplies the
 				// current size, so repeated resizes compound.
-				foreach (DependencyObject visualChildrenAndSelf in this.GetVisualChildrenAndSelf())
+				foreach (DependencyObject visualChildrenAndSelf in Enumerable.Range(0, VisualTreeHelper.GetChildrenCount(this)).Select(i => VisualTreeHelper.GetChild(this, i)).Prepend(this))
 				{
 					if (visualChildrenAndSelf is Control)
 					{

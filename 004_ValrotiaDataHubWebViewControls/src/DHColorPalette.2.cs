@@ -860,6 +860,13 @@ namespace Valrotia.DataHubWebView.Controls
             {
             }
 
+            public ColorBindingInfo(Color color, string description, string bindingString)
+            {
+                m_Color = color;
+                m_Description = description;
+                m_BindingString = bindingString;
+            }
+
             /// <summary>
             /// Gets the color.
             /// </summary>

@@ -1,6 +1,7 @@
 namespace Valrotia.DataHubWebView.Controls
 {
     using System;
+    using System.ComponentModel;
     using System.Windows.Controls;
     using System.Windows.Controls.Primitives;
     using System.Windows.Input;

@@ -1,5 +1,4 @@
 using Valrotia.Helper;
-using Valrotia.DataHubWebView.Extensibility;
 using DataHubWebView;
 using DataHubWebView.Core;
 using System;
@@ -501,14 +500,14 @@ namespace Valrotia.DataHubWebView.Controls
       switch (this.ValidationType)
       {
         case ValidatorType.DOUBLE:
-          m_Validator = new DoubleValidator(InputMinimum, InputMaximum);
+          m_Validator = new global::DataHubWebView.Core.DoubleValidator(InputMinimum, InputMaximum);
           break;
         case ValidatorType.INT:
           // The cast truncates toward zero, e.g. 99.9 becomes 99 and -0.5 becomes 0.
           m_Validator = new IntegerValidator((int)InputMinimum, (int)InputMaximum);
           break;
         case ValidatorType.PATTERN:
-          m_Validator = new StringValidator(InputPattern);
+          m_Validator = new global::DataHubWebView.Core.StringValidator(InputPattern);
           break;
         default:
           m_Validator = null;

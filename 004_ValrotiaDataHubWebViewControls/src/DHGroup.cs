@@ -11,6 +11,7 @@ using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
+using Valrotia.Helper;
 
 namespace Valrotia.DataHubWebView.Controls
 {
@@ -167,23 +168,23 @@ namespace Valrotia.DataHubWebView.Controls
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private string ToCompositeTransformString(CompositeTransform transform)
+        private string ToCompositeTransformString(TransformGroup transform)
         {
             if (transform == null)
             {
-                transform = new CompositeTransform();
+                transform = CompositeTransformExtensions.CreateCompositeTransform();
             }
 
             // Serialized as "ScaleX;ScaleY;TranslateX;TranslateY" using the current culture's
             // number format, so ParseCompositeTransform below must run under the same culture to
             // read it back. A null transform writes the identity values, giving "1;1;0;0".
-            return string.Format("{0};{1};{2};{3}", transform.ScaleX, transform.ScaleY, transform.TranslateX, transform.TranslateY);
+            return string.Format("{0};{1};{2};{3}", transform.GetScaleX(), transform.GetScaleY(), transform.GetTranslateX(), transform.GetTranslateY());
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private CompositeTransform ParseCompositeTransform(string transformString)
+        private TransformGroup ParseCompositeTransform(string transformString)
         {
-            CompositeTransform ct = new CompositeTransform();
+            TransformGroup ct = CompositeTransformExtensions.CreateCompositeTransform();
 
             try
             {
@@ -194,10 +195,10 @@ namespace Valrotia.DataHubWebView.Controls
 
                 if (parts.Length == 4)
                 {
-                    ct.ScaleX = double.Parse(parts[0]);
-                    ct.ScaleY = double.Parse(parts[1]);
-                    ct.TranslateX = double.Parse(parts[2]);
-                    ct.TranslateY = double.Parse(parts[3]);
+                    ct.SetScaleX(double.Parse(parts[0]));
+                    ct.SetScaleY(double.Parse(parts[1]));
+                    ct.SetTranslateX(double.Parse(parts[2]));
+                    ct.SetTranslateY(double.Parse(parts[3]));
                 }
             }
             catch
@@ -357,10 +358,10 @@ namespace Valrotia.DataHubWebView.Controls
         Transform IControlContainer.GetTransform(bool relativeToHostingPage)
         {
             // Before the template is applied there is no container, so identity is reported.
-            if (GroupContainer == null) return new CompositeTransform();
-            if (GroupContainer.RenderTransform is CompositeTransform)
+            if (GroupContainer == null) return CompositeTransformExtensions.CreateCompositeTransform();
+            if (GroupContainer.RenderTransform is TransformGroup)
             {
-                CompositeTransform groupContainerTransform = GroupContainer.RenderTransform as CompositeTransform;
+                TransformGroup groupContainerTransform = GroupContainer.RenderTransform as TransformGroup;
                 if (relativeToHostingPage)
                 {
                     if (m_HostingElement != null)
@@ -373,36 +374,35 @@ namespace Valrotia.DataHubWebView.Controls
                             {
                                 // GetTransform(true) on the parent recurses up the element chain,
                                 // so every container level is folded into the result.
-                                if (icc.GetTransform(true) is CompositeTransform)
+                                if (icc.GetTransform(true) is TransformGroup)
                                 {
-                                    CompositeTransform hostingCanvasTransform = icc.GetTransform(true) as CompositeTransform;
+                                    TransformGroup hostingCanvasTransform = icc.GetTransform(true) as TransformGroup;
 
                                     // This composes the parent's page-relative transform with this
                                     // group's own transform. The parent's translation is not added
                                     // to the result, only its scale is applied to this group's
                                     // offset. For example, parent scale 2 and own TranslateX 10
                                     // give TranslateX 20.
-                                    return new CompositeTransform()
-                                    {
-                                        ScaleX = hostingCanvasTransform.ScaleX * groupContainerTransform.ScaleX,
-                                        ScaleY = hostingCanvasTransform.ScaleY * groupContainerTransform.ScaleY,
-                                        TranslateX = hostingCanvasTransform.ScaleX * groupContainerTransform.TranslateX,
-                                        TranslateY = hostingCanvasTransform.ScaleY * groupContainerTransform.TranslateY
-                                    };
+                                    TransformGroup combined = CompositeTransformExtensions.CreateCompositeTransform();
+                                    combined.SetScaleX(hostingCanvasTransform.GetScaleX() * groupContainerTransform.GetScaleX());
+                                    combined.SetScaleY(hostingCanvasTransform.GetScaleY() * groupContainerTransform.GetScaleY());
+                                    combined.SetTranslateX(hostingCanvasTransform.GetScaleX() * groupContainerTransform.GetTranslateX());
+                                    combined.SetTranslateY(hostingCanvasTransform.GetScaleY() * groupContainerTransform.GetTranslateY());
+                                    return combined;
                                 }
                             }
                         }
                     }
                 }
 
-                // When relativeToHostingPage is false, or no CompositeTransform parent is found,
+                // When relativeToHostingPage is false, or no composite TransformGroup parent is found,
                 // the group's own transform is returned as is. This is the same object the
                 // container uses, not a copy.
                 return GroupContainer.RenderTransform;
             }
 
 
-            return new CompositeTransform();
+            return CompositeTransformExtensions.CreateCompositeTransform();
         }
 
         #region CanPreserveScalingAndAlignmentOnUngroup
@@ -461,7 +461,7 @@ namespace Valrotia.DataHubWebView.Controls
         {
             // The container's current transform and reference size are mirrored into dependency
             // properties so that they can be bound to or persisted.
-            ScalingAndAlignmentTransformString = ToCompositeTransformString(GroupContainer.RenderTransform as CompositeTransform);
+            ScalingAndAlignmentTransformString = ToCompositeTransformString(GroupContainer.RenderTransform as TransformGroup);
             ReferenceSize = GroupContainer.ReferenceSize;
         }
 

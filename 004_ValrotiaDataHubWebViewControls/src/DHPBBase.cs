@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using Valrotia.DataHubWebView.Utility;
 
 namespace Valrotia.DataHubWebView.Controls
 {
@@ -180,7 +179,7 @@ namespace Valrotia.DataHubWebView.Controls
 
             if (this.PART_ControlImage != null)
             {
-                this.PART_ControlImage.ReleaseBitmapImage(this.PART_ControlImage.Source);
+                ImageHelper.ReleaseBitmapImage(this.PART_ControlImage, this.PART_ControlImage.Source);
             }
         }
 

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using Valrotia.DataHubWebView.Utility;
 
 namespace Valrotia.DataHubWebView.Controls
 {
@@ -167,7 +166,7 @@ namespace Valrotia.DataHubWebView.Controls
         {
             base.OnApplyTemplate();
 
-            this.PART_ControlImage.Source = this.PART_ControlImage.CreateBitmapImage(GetIconUri("PBBooleanConverter"));
+            this.PART_ControlImage.Source = ImageHelper.CreateBitmapImage(this.PART_ControlImage, GetIconUri("PBBooleanConverter"));
         }
 
         /// <summary>

@@ -6,10 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
-using Valrotia.DataHub.Native.API;
-using Valrotia.DataHubSilverlightAPI;
-using DataHubSilverlightAPI;
-using Valrotia.DataHubWebView.Rpc.Native;
 
 
 namespace Valrotia.DataHubWebView.Controls

@@ -66,12 +66,12 @@ namespace Valrotia.DataHubWebView.Controls
             // With no palette name, the palette outputs keep whatever colors they last held.
             if (!String.IsNullOrEmpty(ColorPaletteName))
             {
-                if (br == null)
+                if (m_HostingPage == null)
                     return;
 
                 // The name is trimmed, so stray spaces around the configured name still match the
                 // element.
-                var pe = br.GetNamedElement(ColorPaletteName.Trim());
+                var pe = m_HostingPage.GetNamedElement(ColorPaletteName.Trim());
                 if (pe == null)
                     return;
 

@@ -8,7 +8,6 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using Valrotia.DataHubWebView;
 using System.Windows.Threading;
-using Microsoft.Maps.MapControl;
 using System.Text;
 
 namespace Valrotia.DataHubWebView.Controls
@@ -129,9 +128,9 @@ namespace Valrotia.DataHubWebView.Controls
             LocalTime = DateTime.Now;
 
             // User name and location stay unchanged until a host capabilities manager is present.
-            if (m_HostCapabilitiesManager != null)
+            if (m_Host != null)
             {
-                Username = m_HostCapabilitiesManager.UserName;
+                Username = m_Host.UserName;
                 UserLocation = (m_MappingServices.UserLocation != null) ? m_MappingServices.UserLocation.ToString() : string.Empty;
             }
 
@@ -154,7 +153,7 @@ namespace Valrotia.DataHubWebView.Controls
             if (m_HostingPage != null)
             {
                 // This code produces a diaganostic report to be used in debugging data binding.
-                if (SharedHelperMethods.GetParameter(this, "DataPoints") != null || SharedHelperMethods.GetParameter(this, "DataBindingReport") != null)
+                if (m_HostingElement.GetParameter(this, "DataPoints") != null || m_HostingElement.GetParameter(this, "DataBindingReport") != null)
                 {
                     List<string> Bindings = new List<string>();
 

@@ -4,14 +4,12 @@ using System.Windows.Controls;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Controls.Primitives;
-using Valrotia.DataHubWebView.Sketches;
 using Valrotia.Helper;
-using DataHubSilverlightAPI;
 using Valrotia.DataHubWebView;
 using System.Windows.Threading;
 using System.Windows.Browser;
 using System.Globalization;
-using Valrotia.DataHubWebView.Controls.Primitives;
+using System.Windows.Media;
 
 namespace Valrotia.DataHubWebView.Controls
 {
@@ -324,7 +322,7 @@ namespace Valrotia.DataHubWebView.Controls
 			// Fonts change only for scaling adjustments and only when the old size is positive, so
 			// the factor above is used only when it is finite.
 			if (isScalingAdjustment && oldSize.Width > 0 && oldSize.Height > 0)
-				foreach (var child in this.GetVisualChildrenAndSelf())
+				foreach (var child in Enumerable.Range(0, VisualTreeHelper.GetChildrenCount(this)).Select(i => VisualTreeHelper.GetChild(this, i)).Prepend(this))
 					if (child is Control)
 						(child as Control).FontSize *= scaleFactor;
 		}

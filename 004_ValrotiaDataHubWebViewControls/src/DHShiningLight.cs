@@ -5,9 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Linq;
-using DataHubSystem;
-using DataHubWebView.Interfaces;
-using DHSilverlightAPI;
 
 namespace Valrotia.DataHubWebView.Controls
 {
@@ -434,11 +431,7 @@ namespace Valrotia.DataHubWebView.Controls
                 }
             }
 
-            autoCalculateGradient.SetInformationString(
-                information: additionalInfo,
-                isError: false,
-                isEnabled: true,
-                isPersistent: true);
+            autoCalculateGradient.SetInformationString(additionalInfo, false, true, true);
 
             // The per-parameter hints below need both basic parameters.
             if (primaryLightColor == null || brightnessAdjustment == null)
@@ -457,17 +450,9 @@ namespace Valrotia.DataHubWebView.Controls
                 info = string.Empty;
             }
 
-            primaryLightColor.SetInformationString(
-                information: info,
-                isError: false,
-                isEnabled: true,
-                isPersistent: true);
+            primaryLightColor.SetInformationString(info, false, true, true);
 
-            brightnessAdjustment.SetInformationString(
-                information: info,
-                isError: false,
-                isEnabled: true,
-                isPersistent: true);
+            brightnessAdjustment.SetInformationString(info, false, true, true);
         }
 
         # region Update States

@@ -240,18 +240,21 @@ namespace Valrotia.DataHubWebView.Controls
         public class ValueChangedEventArgs : EventArgs
         {
             private double _value;
+            public ValueChangedEventArgs(double value) { _value = value; }
             public double Value { get { return _value; } }
         }
 
         public class LabelChangedEventArgs : EventArgs
         {
             private string _value;
+            public LabelChangedEventArgs(string value) { _value = value; }
             public string Value { get { return _value; } }
         }
 
         public class FrameworkElementChangedEventArgs : EventArgs
         {
             private FrameworkElement _value;
+            public FrameworkElementChangedEventArgs(FrameworkElement value) { _value = value; }
             public FrameworkElement Value { get { return _value; } }
         }
 

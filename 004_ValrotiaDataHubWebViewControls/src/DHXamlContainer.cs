@@ -38,7 +38,7 @@ namespace Valrotia.DataHubWebView.Controls
 				// x:Class is stripped because XamlReader.Load cannot attach a code-behind class.
 				// The root must be a Control; any other root fails the cast and is reported like a
 				// parse error.
-				Control child = (Control)XamlReader.Load(Regex.Replace((string)e.NewValue, @"x:Class=[""][^""]*[""]", ""));
+				Control child = (Control)XamlReader.Parse(Regex.Replace((string)e.NewValue, @"x:Class=[""][^""]*[""]", ""));
                 // The old content is cleared only after the parse and cast succeed, so a failure
                 // never leaves a half-replaced child.
                 container.Children.Clear();

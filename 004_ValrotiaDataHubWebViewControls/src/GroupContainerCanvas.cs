@@ -2,12 +2,13 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
+using Valrotia.Helper;
 
 namespace Valrotia.DataHubWebView.Controls
 {
     /// <summary>
     /// Canvas that scales and aligns its content against ReferenceSize using its own
-    /// CompositeTransform. Changing Scaling, ContentAlignment or ReferenceSize reapplies the
+    /// composite TransformGroup. Changing Scaling, ContentAlignment or ReferenceSize reapplies the
     /// transform at once.
     /// </summary>
     public class GroupContainerCanvas : Canvas
@@ -111,9 +112,9 @@ namespace Valrotia.DataHubWebView.Controls
 
         private void ApplyScaling()
         {
-            // Only a CompositeTransform render transform is adjusted; with any other transform the
+            // Only a composite TransformGroup render transform is adjusted; with any other transform the
             // scale is left as is.
-            CompositeTransform tr = RenderTransform as CompositeTransform;
+            TransformGroup tr = RenderTransform as TransformGroup;
             double scale_ratio_width = 1.0;
             double scale_ratio_height = 1.0;
             if (ReferenceSize != Size.Empty && ReferenceSize.Width != 0.0 && ReferenceSize.Height != 0.0)
@@ -130,39 +131,39 @@ namespace Valrotia.DataHubWebView.Controls
             switch (Scaling)
             {
                 case Scaling.Complete:
-                    tr.ScaleX = scale_ratio_width;
-                    tr.ScaleY = scale_ratio_height;
+                    tr.SetScaleX(scale_ratio_width);
+                    tr.SetScaleY(scale_ratio_height);
                     break;
                 // The larger ratio fills the whole area and may crop. With the 2.0 and 1.5 ratios
                 // above, both scales become 2.0.
                 case Scaling.FillUniform:
-                    tr.ScaleX = Math.Max(scale_ratio_width, scale_ratio_height);
-                    tr.ScaleY = tr.ScaleX;
+                    tr.SetScaleX(Math.Max(scale_ratio_width, scale_ratio_height));
+                    tr.SetScaleY(tr.GetScaleX());
                     break;
                 // The smaller ratio keeps all content visible. With the 2.0 and 1.5 ratios above,
                 // both scales become 1.5.
                 case Scaling.Proportional:
-                    tr.ScaleX = Math.Min(scale_ratio_width, scale_ratio_height);
-                    tr.ScaleY = tr.ScaleX;
+                    tr.SetScaleX(Math.Min(scale_ratio_width, scale_ratio_height));
+                    tr.SetScaleY(tr.GetScaleX());
                     break;
                 case Scaling.ProportionalVertical:
-                    tr.ScaleX = 1.0;
-                    tr.ScaleY = scale_ratio_height;
+                    tr.SetScaleX(1.0);
+                    tr.SetScaleY(scale_ratio_height);
                     break;
                 case Scaling.None:
-                    tr.ScaleX = 1.0;
-                    tr.ScaleY = 1.0;
+                    tr.SetScaleX(1.0);
+                    tr.SetScaleY(1.0);
                     break;
                 case Scaling.ProportionalHorizontal:
-                    tr.ScaleX = scale_ratio_width;
-                    tr.ScaleY = 1.0;
+                    tr.SetScaleX(scale_ratio_width);
+                    tr.SetScaleY(1.0);
                     break;
             }
 		}
 
 		private void ApplyContentAlignment()
         {
-            CompositeTransform tr = RenderTransform as CompositeTransform;
+            TransformGroup tr = RenderTransform as TransformGroup;
             if (tr == null)
             {
                 return;
@@ -172,42 +173,42 @@ namespace Valrotia.DataHubWebView.Controls
             switch (ContentAlignment)
             {
                 case ContentAlignment.TopLeft:
-                    tr.TranslateX = 0.0;
-                    tr.TranslateY = 0.0;
+                    tr.SetTranslateX(0.0);
+                    tr.SetTranslateY(0.0);
                     break;
                 case ContentAlignment.Left:
-                    tr.TranslateX = 0.0;
-                    tr.TranslateY = (ActualHeight - ReferenceSize.Height * tr.ScaleY) / 2;
+                    tr.SetTranslateX(0.0);
+                    tr.SetTranslateY((ActualHeight - ReferenceSize.Height * tr.GetScaleY()) / 2);
                     break;
                 case ContentAlignment.TopRight:
-                    tr.TranslateX = ActualWidth - ReferenceSize.Width * tr.ScaleX;
-                    tr.TranslateY = 0.0;
+                    tr.SetTranslateX(ActualWidth - ReferenceSize.Width * tr.GetScaleX());
+                    tr.SetTranslateY(0.0);
                     break;
                 case ContentAlignment.Right:
-                    tr.TranslateX = ActualWidth - ReferenceSize.Width * tr.ScaleX;
-                    tr.TranslateY = (ActualHeight - ReferenceSize.Height * tr.ScaleY) / 2;
+                    tr.SetTranslateX(ActualWidth - ReferenceSize.Width * tr.GetScaleX());
+                    tr.SetTranslateY((ActualHeight - ReferenceSize.Height * tr.GetScaleY()) / 2);
                     break;
                 case ContentAlignment.Top:
-                    tr.TranslateX = (ActualWidth - ReferenceSize.Width * tr.ScaleX) / 2;
-                    tr.TranslateY = 0.0;
+                    tr.SetTranslateX((ActualWidth - ReferenceSize.Width * tr.GetScaleX()) / 2);
+                    tr.SetTranslateY(0.0);
                     break;
                 case ContentAlignment.Center:
                     // Example: with an 800x600 canvas, a 400x400 reference and scale 1.5,
                     // TranslateX = (800 - 600) / 2 = 100 and TranslateY = (600 - 600) / 2 = 0.
-                    tr.TranslateX = (ActualWidth - ReferenceSize.Width * tr.ScaleX) / 2;
-                    tr.TranslateY = (ActualHeight - ReferenceSize.Height * tr.ScaleY) / 2;
+                    tr.SetTranslateX((ActualWidth - ReferenceSize.Width * tr.GetScaleX()) / 2);
+                    tr.SetTranslateY((ActualHeight - ReferenceSize.Height * tr.GetScaleY()) / 2);
                     break;
                 case ContentAlignment.Bottom:
-                    tr.TranslateX = (ActualWidth - ReferenceSize.Width * tr.ScaleX) / 2;
-                    tr.TranslateY = ActualHeight - ReferenceSize.Height * tr.ScaleY;
+                    tr.SetTranslateX((ActualWidth - ReferenceSize.Width * tr.GetScaleX()) / 2);
+                    tr.SetTranslateY(ActualHeight - ReferenceSize.Height * tr.GetScaleY());
                     break;
                 case ContentAlignment.BottomRight:
-                    tr.TranslateX = ActualWidth - ReferenceSize.Width * tr.ScaleX;
-                    tr.TranslateY = ActualHeight - ReferenceSize.Height * tr.ScaleY;
+                    tr.SetTranslateX(ActualWidth - ReferenceSize.Width * tr.GetScaleX());
+                    tr.SetTranslateY(ActualHeight - ReferenceSize.Height * tr.GetScaleY());
                     break;
                 case ContentAlignment.BottomLeft:
-                    tr.TranslateX = 0.0;
-                    tr.TranslateY = ActualHeight - ReferenceSize.Height * tr.ScaleY;
+                    tr.SetTranslateX(0.0);
+                    tr.SetTranslateY(ActualHeight - ReferenceSize.Height * tr.GetScaleY());
                     break;
             }
         }

@@ -5,7 +5,6 @@ using System.Windows.Media;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using Valrotia.Helper;
-using Valrotia.DataHubWebView.Common;
 
 namespace Valrotia.DataHubWebView.Controls
 {
@@ -91,7 +90,7 @@ namespace Valrotia.DataHubWebView.Controls
             m_Indicator = GetTemplateChild("ProgressBarIndicator") as FrameworkElement;
             // The gradient brush is looked up inside the indicator, so it stays null when the
             // indicator part is missing. GradientChanged then does nothing.
-            m_FillBrush = Extensions.FindVisualChild<FrameworkElement>(m_Indicator, typeof(LinearGradientBrush), "FillGradient") as LinearGradientBrush;
+            m_FillBrush = Valrotia.Helper.Extensions.FindVisualChild<FrameworkElement>(m_Indicator, typeof(LinearGradientBrush), "FillGradient") as LinearGradientBrush;
             // Alignment and size are applied here because property callbacks that ran before the
             // template existed had no indicator to work on.
             OrientationChanged();

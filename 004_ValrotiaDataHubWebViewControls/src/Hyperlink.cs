@@ -8,14 +8,10 @@ using System.Windows.Input;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
 
-using Microsoft.Maps.MapControl;
 
 using Valrotia.DataHubWebView;
-using Valrotia.DataHubWebView.DirectiveProcessing;
 
 using Valrotia.Helper;
-using Valrotia.Helper.Conditional;
-using Valrotia.Helper.Controls;
 using Valrotia.DataHubWebView.Controls.Helpers;
 namespace Valrotia.DataHubWebView.Controls
 {

@@ -299,9 +299,9 @@ namespace Valrotia.DataHubWebView.Controls
             // allows this method to run repeatedly.
             BindingTypeComboBox.Items.Clear();
             BindingTypeComboBox.Items.Add(BindingType.None.ToString());
-            BindingTypeComboBox.Items.Add(BindingType.OneWay.ToString());
-            BindingTypeComboBox.Items.Add(BindingType.TwoWay.ToString());
-            BindingTypeComboBox.Items.Add(BindingType.Constant.ToString());
+            BindingTypeComboBox.Items.Add(BindingType.Point.ToString());
+            BindingTypeComboBox.Items.Add(BindingType.Simple.ToString());
+            BindingTypeComboBox.Items.Add(BindingType.Script.ToString());
             // None is selected by default, so the button can be enabled without the user choosing
             // a binding type.
             BindingTypeComboBox.SelectedIndex = 0;

@@ -1112,6 +1112,13 @@ using System.Windows.Threading;
 			private double m_height;
 			private TimeSpan m_duration;
 
+			public SizeAnimation(double width, double height, TimeSpan duration)
+			{
+				m_width = width;
+				m_height = height;
+				m_duration = duration;
+			}
+
 			#region Properties
 
 			public double Width

@@ -12,6 +12,7 @@ using System.Windows.Data;
 using System.Windows.Resources;
 using System.Windows.Media.Animation;
 using Valrotia.DHSilverlightAPI;
+using Valrotia.TormeVik;
 
 namespace Valrotia.DataHubWebView.Controls
 {
@@ -110,7 +111,7 @@ namespace Valrotia.DataHubWebView.Controls
 				if (value != null)
 				{
 					boundData = value.Rows;
-					boundData.HoldChanged += new EventHandler<Valrotia.DHSilverlightAPI.CollectionHoldChangedEventArgs>(Rows_HoldChanged);
+					boundData.HoldChanged += new EventHandler<CollectionHoldChangedEventArgs>(Rows_HoldChanged);
 				}
 				SelectChartType(ChartType, ChartType);
 			}
@@ -443,7 +444,7 @@ namespace Valrotia.DataHubWebView.Controls
 		/// Refreshes only when a hold is released, so a batch of row changes updates the chart
 		/// once.
 		/// </summary>
-		private void Rows_HoldChanged(object sender, Valrotia.DHSilverlightAPI.CollectionHoldChangedEventArgs e)
+		private void Rows_HoldChanged(object sender, CollectionHoldChangedEventArgs e)
 		{
 			if (!e.IsHeld)
 				UpdateBoundTableData();
@@ -474,7 +475,7 @@ namespace Valrotia.DataHubWebView.Controls
 		private void UnbindTableData()
 		{
 			if (boundData != null)
-				boundData.HoldChanged -= new EventHandler<Valrotia.DHSilverlightAPI.CollectionHoldChangedEventArgs>(Rows_HoldChanged);
+				boundData.HoldChanged -= new EventHandler<CollectionHoldChangedEventArgs>(Rows_HoldChanged);
 			boundData = null;
 		}
 		public void ConvertValue(string data)

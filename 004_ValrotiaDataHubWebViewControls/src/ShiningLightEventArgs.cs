@@ -17,5 +17,12 @@ namespace Valrotia.DataHubWebView.Controls
     public bool IsLightFlashing;
     public Color OldColor;
     public Color NewColor;
+
+    public ShiningLightEventArgs(DHShiningLight light)
+    {
+      IsLightOn = light.IsLightOn;
+      IsLightFlashing = light.IsLightFlashing;
+      NewColor = light.PrimaryLightColor;
+    }
   }
 }

@@ -6,7 +6,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Threading;
-using Microsoft.Maps.MapControl;
 using System.Windows.Automation;
 using System.Windows.Automation.Peers;
 
@@ -18,9 +17,6 @@ using System.Windows.Controls.DataVisualization;
 using System.Windows.Controls.DataVisualization.Charting;
 using Microsoft.Maps.MapControl.Common;
 #else
-using Telerik.Windows.Controls.MapControl;
-using Telerik.Windows.Controls.Data.Visualization;
-using Telerik.Windows.Shapes;
 #endif
 
 using Valrotia.DataHubWebView;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Valrotia.DataHubWebView.UnitConversion;
 
 namespace Valrotia.DataHubWebView.Controls
 {

@@ -16,7 +16,6 @@ namespace Valrotia.DataHubWebView.Controls
   using System.ComponentModel;
   using System.Windows.Markup;
   using System.Runtime.CompilerServices;
-  using Valrotia.DataHubWebView.Controls.Commands;
   using Valrotia.DataHubWebView;
 
   public partial class TrendChart : Control, IControlSizing, IHostAware, IDisposable, IControlInitialization

@@ -7,10 +7,8 @@ using System.Windows.Controls;
 using System.Windows.Controls.DataVisualization.Charting;
 using System.Windows.Controls.DataVisualization.Charting.Primitives;
 using System.Windows.Controls.Primitives;
-using Valrotia.DataHubWebView.Primitives;
 using Valrotia.DHSilverlightAPI;
 using Valrotia.DataHubWebView;
-using Valrotia.DataHubWebView.ResourceHelpers;
 
 namespace Valrotia.DataHubWebView.Controls
 {

@@ -7,7 +7,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Controls.DataVisualization.Charting;
 using Valrotia.DHSilverlightAPI;
 using System.Windows.Controls.DataVisualization;
-using System.Windows.Graphics;
 
 namespace Valrotia.DataHubWebView.Controls
 {

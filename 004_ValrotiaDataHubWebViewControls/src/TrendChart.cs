@@ -11,7 +11,6 @@ namespace Valrotia.DataHubWebView.Controls
     using System.Windows.Data;
     using System.Windows.Controls.DataVisualization.Charting;
 	using Dependable = System.Windows.DependencyObject;
-    using InputValidation;
 
 
 	public partial class TrendChart : Control, IControlSizing, IHostAware, IDisposable, IControlInitialization

@@ -11,6 +11,8 @@ namespace Valrotia.DataHubWebView.Controls
         None,
         Dark,
         Darker,
-        Darkest
+        Darkest,
+        // The names the shining light (004) uses.
+        MuchBrighter = Brightest, SlightlyBrighter = Bright, Bypass = None, SlightlyDimmer = Dark, Dimmer = Darker, MuchDimmer = Darkest
     }
 }

@@ -15,6 +15,9 @@ namespace Valrotia.DataHubWebView.Controls
 
         BottomLeft,
         BottomCenter,
-        BottomRight
+        BottomRight,
+
+        // The names the controls (004) use for the middle and centre positions.
+        Left = MiddleLeft, Right = MiddleRight, Top = TopCenter, Center = MiddleCenter, Bottom = BottomCenter
     };
 }

@@ -10,6 +10,8 @@ namespace Valrotia.DataHubWebView.Controls
         /// </summary>
         Never,
         Always,
-        UnsavedChanges
+        UnsavedChanges,
+        // The name the run-mode control panel (004) gives its default.
+        WhenDraft = UnsavedChanges
     }
 }

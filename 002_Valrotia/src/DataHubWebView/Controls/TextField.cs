@@ -8,7 +8,9 @@ namespace Valrotia.DataHubWebView.Controls
         None,
         Number,
         Integer,
-        String
+        String,
+        // The names the entry field (004) uses.
+        NONE = None, DOUBLE = Number, INT = Integer, PATTERN = String
     }
 
     /// <summary>
@@ -18,6 +20,8 @@ namespace Valrotia.DataHubWebView.Controls
     {
         None,
         Enter,
-        ControlEnter
+        ControlEnter,
+        // The names the entry field (004) uses.
+        RETURN = Enter, CONTROL_RETURN = ControlEnter
     }
 }

@@ -33,11 +33,35 @@ namespace System.Windows.Data
             m_Source = source;
             if (source is INotifyCollectionChanged notifying)
             {
-                notifying.CollectionChanged += (s, e) => Refresh();
+                notifying.CollectionChanged += Source_CollectionChanged;
             }
             ((INotifyCollectionChanged)m_SortDescriptions).CollectionChanged += (s, e) => Refresh();
             m_GroupDescriptions.CollectionChanged += (s, e) => Refresh();
             Refresh();
+        }
+
+        /// <summary>
+        /// The flags say the source is already sorted or grouped; the view keeps the source's
+        /// order until sort descriptions are added, so they change nothing here.
+        /// </summary>
+        public PagedCollectionView(IEnumerable source, bool isDataSorted, bool isDataInGroupOrder) : this(source)
+        {
+        }
+
+        private void Source_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            Refresh();
+        }
+
+        /// <summary>
+        /// Stops following the source's changes.
+        /// </summary>
+        public void Dispose()
+        {
+            if (m_Source is INotifyCollectionChanged notifying)
+            {
+                notifying.CollectionChanged -= Source_CollectionChanged;
+            }
         }
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;

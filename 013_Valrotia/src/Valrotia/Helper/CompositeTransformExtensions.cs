@@ -27,6 +27,16 @@ namespace Valrotia.Helper
             transform.Children.Add(new TranslateTransform());
         }
         /// <summary>
+        /// A new TransformGroup set up as an identity composite transform (the WPF form of
+        /// Silverlight's new CompositeTransform()).
+        /// </summary>
+        public static TransformGroup CreateCompositeTransform()
+        {
+            TransformGroup transform = new TransformGroup();
+            transform.InitializeAsCompositeTransform();
+            return transform;
+        }
+        /// <summary>
         /// Returns the first child whose type is T or derives from T, or null when there is none,
         /// since T is a class. If the group holds two transforms of the same type, only the first
         /// is ever read or changed through these helpers.

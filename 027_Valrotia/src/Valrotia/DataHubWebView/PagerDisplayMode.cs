@@ -10,6 +10,8 @@ namespace Valrotia.DataHubWebView
         FirstLastPreviousNextNumeric,
         Numeric,
         PreviousNext,
-        PreviousNextNumeric
+        PreviousNextNumeric,
+        // The names the data pager (004) uses for the numeric modes.
+        NumericAndPreviousNext = PreviousNextNumeric, NumericWithAllAndPreviousNext = FirstLastPreviousNextNumeric, NumericWithAll = FirstLastNumeric
     }
 }

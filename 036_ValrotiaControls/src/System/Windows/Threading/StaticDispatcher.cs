@@ -11,6 +11,11 @@ namespace System.Windows.Threading
             get { return Application.Current != null ? Application.Current.Dispatcher : Dispatcher.CurrentDispatcher; }
         }
 
+        public static DispatcherOperation BeginInvoke(Action action)
+        {
+            return Current.BeginInvoke(action);
+        }
+
         public static DispatcherOperation BeginInvoke(Delegate method, DispatcherPriority priority)
         {
             return Current.BeginInvoke(method, priority);
