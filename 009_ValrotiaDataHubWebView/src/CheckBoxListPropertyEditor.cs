@@ -8,6 +8,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Automation.Peers;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
+using Valrotia.Helper;
 
 namespace Valrotia.DataHubWebView
 {
@@ -296,12 +297,12 @@ namespace Valrotia.DataHubWebView
         {
             // Check whether we really lost focus, or whether the focus just moved to a
             // child of this property editor.
-            if( FocusManager.GetFocusedElement() is DependencyObject )
+            if( Keyboard.FocusedElement is DependencyObject )
             {
-                var focusedElement = FocusManager.GetFocusedElement() as DependencyObject;
+                var focusedElement = Keyboard.FocusedElement as DependencyObject;
                 // The value is read again so the cast is done on the same element the type check
                 // was made on.
-                if( this.GetVisualDescendantsAndSelf().Contains( focusedElement ) ) return;
+                if( this.SearchVisualTree(typeof(DependencyObject)).Prepend(this).Contains( focusedElement ) ) return;
             }
 
             // Focus moving to a checkbox inside this editor also raises LostFocus here, so the

@@ -3,8 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Valrotia.DataHubWebView;
-using DataHubWebViewControlInterfaces;
-using DHSilverlightAPI;
 
 using System.Globalization;
 using Valrotia.DataHubWebView.Diagnostics;

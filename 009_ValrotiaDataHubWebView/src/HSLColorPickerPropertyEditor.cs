@@ -6,11 +6,9 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
-using Valrotia.DataHubWebView.Html;
 using Valrotia.DataHubWebView.Resources;
 using Valrotia.DataHubWebView.Diagnostics;
 using Valrotia.Helper;
-using Valrotia.DHWebService;
   
 namespace Valrotia.DataHubWebView
 {

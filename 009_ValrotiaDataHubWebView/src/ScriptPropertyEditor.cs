@@ -1,5 +1,3 @@
-using Valrotia.DataHubWebView.Dialogs;
-using Valrotia.DataHubWebView.Helpers;
 
 namespace Valrotia.DataHubWebView
 {

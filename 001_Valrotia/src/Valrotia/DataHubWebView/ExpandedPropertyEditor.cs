@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Valrotia.DataHubWebView.EditorTemplateSelectors;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows;

@@ -4,13 +4,19 @@ namespace Valrotia.DataHubWebView
 {
 	/// <summary>
 	/// AllowMultiple lets one property carry several editor tags, so readers must expect more than
-	/// one PropertyEditorTypeAttribute per property.
+	/// one PropertyEditorTypeAttribute per property. On an editor class it names the editor types
+	/// the class serves.
 	/// </summary>
-	[AttributeUsage (AttributeTargets.Property, AllowMultiple=true )]
+	[AttributeUsage (AttributeTargets.Class | AttributeTargets.Property, AllowMultiple=true )]
     public class PropertyEditorTypeAttribute : Attribute
     {
         private string m_EditorType;
         private string m_EditorTypeClass;
+
+        public PropertyEditorTypeAttribute(string editorType)
+        {
+            m_EditorType = editorType;
+        }
 
         public string EditorType
         {
@@ -38,10 +44,15 @@ namespace Valrotia.DataHubWebView
     /// <summary>
     /// Only one value type is allowed per property; applying it twice is a compile error.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false)] 
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property, AllowMultiple = false)] 
     public class PropertyEditorValueTypeAttribute : Attribute
     {
         private string m_ValueType;
+
+        public PropertyEditorValueTypeAttribute(string valueType)
+        {
+            m_ValueType = valueType;
+        }
 
         public string ValueType
         {
