@@ -16,12 +16,12 @@ namespace Valrotia.DataHubWebView.Controls
         public static readonly DependencyProperty ProductProperty = DependencyProperty.Register("Product", typeof(double), typeof(DHPBCalculator), null);
         public static readonly DependencyProperty QuotientProperty = DependencyProperty.Register("Quotient", typeof(double), typeof(DHPBCalculator), null);
         public static readonly DependencyProperty IntegerQuotientProperty = DependencyProperty.Register("IntegerQuotient", typeof(double), typeof(DHPBCalculator), null);
-        public static readonly DependencyProperty ModuloProperty = DependencyProperty.Register("ModuloQuotient", typeof(double), typeof(DHPBCalculator), null);
-        public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register("MinimumQuotient", typeof(double), typeof(DHPBCalculator), null);
-        public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register("MaximumQuotient", typeof(double), typeof(DHPBCalculator), null);
-        public static readonly DependencyProperty LogProperty = DependencyProperty.Register("LogQuotient", typeof(double), typeof(DHPBCalculator), null);
-        public static readonly DependencyProperty PowerProperty = DependencyProperty.Register("PowerQuotient", typeof(double), typeof(DHPBCalculator), null);
-        public static readonly DependencyProperty RoundProperty = DependencyProperty.Register("RoundQuotient", typeof(double), typeof(DHPBCalculator), null);
+        public static readonly DependencyProperty ModuloProperty = DependencyProperty.Register("Modulo", typeof(double), typeof(DHPBCalculator), null);
+        public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register("Minimum", typeof(double), typeof(DHPBCalculator), null);
+        public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register("Maximum", typeof(double), typeof(DHPBCalculator), null);
+        public static readonly DependencyProperty LogProperty = DependencyProperty.Register("Log", typeof(double), typeof(DHPBCalculator), null);
+        public static readonly DependencyProperty PowerProperty = DependencyProperty.Register("Power", typeof(double), typeof(DHPBCalculator), null);
+        public static readonly DependencyProperty RoundProperty = DependencyProperty.Register("Round", typeof(double), typeof(DHPBCalculator), null);
 
         /// <summary>
         /// The logical outputs treat each input as a boolean: any nonzero value, NaN included, is
@@ -142,35 +142,24 @@ namespace Valrotia.DataHubWebView.Controls
         /// </summary>
         protected override void UpdateOutputValues()
         {
-            if(double.IsNaN(Input1)) return;
-            if(double.IsNaN(Input2)) return;
+            DHPBRules.CalculatorOutputs outputs = DHPBRules.Calculate(Input1, Input2);
+            if (outputs == null) return;
 
-            Sum = Input1+Input2;
-            Difference = Input1-Input2;
-            AbsoluteDifference = Math.Abs(Input1-Input2);
-            Product = Input1*Input2;
-            // A zero divisor publishes NaN here instead of the infinity that double division would
-            // give.
-            Quotient = Input2 == 0 ? double.NaN : Input1/Input2;
-            // Double remainder keeps the sign of Input1 and yields NaN when Input2 is zero. It
-            // must be set before IntegerQuotient, which reads it back.
-            Modulo = Input1%Input2;
-            // Subtracting the remainder first makes the division exact, for example 7 and 2 give
-            // remainder 1 and (7-1)/2 = 3. Convert.ToInt32 then only removes floating error, and
-            // the result is stored back as a double.
-            IntegerQuotient = Input2 == 0 ? double.NaN : Convert.ToInt32((Input1-Modulo)/Input2);
-            LogicalAnd = Convert.ToBoolean(Input1) && Convert.ToBoolean(Input2);
-            LogicalOr = Convert.ToBoolean(Input1) || Convert.ToBoolean(Input2);
-            LogicalXor = Convert.ToBoolean(Input1) ^ Convert.ToBoolean(Input2);
-            // Logarithm of Input1 to base Input2, for example 8 and 2 give 3.
-            Log = Math.Log(Input1, Input2);
-            Maximum = Math.Max(Input1, Input2);
-            Minimum = Math.Min(Input1, Input2);
-            Power = Math.Pow(Input1, Input2);
-            // Math.Round accepts only 0 to 15 fractional digits, so Input2 is clamped into that
-            // range first. Convert.ToInt32 rounds half to even, so 3.14159 with 2.7 uses 3 digits
-            // and gives 3.142, while 2.5 digits becomes 2.
-            Round = Math.Round(Input1, Convert.ToInt32(Math.Min(Math.Max(0, Input2), 15)));
+            Sum = outputs.Sum;
+            Difference = outputs.Difference;
+            AbsoluteDifference = outputs.AbsoluteDifference;
+            Product = outputs.Product;
+            Quotient = outputs.Quotient;
+            Modulo = outputs.Modulo;
+            IntegerQuotient = outputs.IntegerQuotient;
+            LogicalAnd = outputs.LogicalAnd;
+            LogicalOr = outputs.LogicalOr;
+            LogicalXor = outputs.LogicalXor;
+            Log = outputs.Log;
+            Maximum = outputs.Maximum;
+            Minimum = outputs.Minimum;
+            Power = outputs.Power;
+            Round = outputs.Round;
         }
     }
 }

@@ -140,19 +140,8 @@ namespace Valrotia.DataHubWebView.Controls
 
         protected override void UpdateOutputValues()
         {
-            // A difference smaller than Tolerance counts as equal, so both "or equal" flags hold
-            // then. With Tolerance 0.001, inputs 5.0 and 5.0005 give equal, less-or-equal and
-            // greater-or-equal all true.
-            bool isLessThanOrEqualTo = (Input1 < Input2) || Math.Abs(Input1 - Input2) < Tolerance;
-            bool isGreaterThanOrEqualTo = (Input1 > Input2) || Math.Abs(Input1 - Input2) < Tolerance;
-
-            // Strict flags need a gap of at least Tolerance, so they are false whenever IsEqualTo
-            // is true. Inputs 5.0 and 5.002 give IsLessThan true and IsEqualTo false.
-            bool isLessThan = Input2 - Input1 >= Tolerance;
-            bool isGreaterThan = Input1 - Input2 >= Tolerance;
-
-            bool isEqualTo = Math.Abs(Input1 - Input2) < Tolerance;
-            bool isNotEqualTo = Math.Abs(Input1 - Input2) >= Tolerance;
+            bool isEqualTo, isNotEqualTo, isGreaterThan, isGreaterThanOrEqualTo, isLessThan, isLessThanOrEqualTo;
+            DHPBRules.Compare(Input1, Input2, Tolerance, out isEqualTo, out isNotEqualTo, out isGreaterThan, out isGreaterThanOrEqualTo, out isLessThan, out isLessThanOrEqualTo);
 
             // Each flag is written only when it changes, so bindings and change callbacks on the
             // outputs fire only on real transitions.

@@ -169,53 +169,9 @@ namespace Valrotia.DataHubWebView.Controls
 
         protected override void UpdateOutputValues()
         {
-            double resultValue;
-
-            if (IsLinearMapping)
-            {
-                // Clamp checks come before the degenerate-range checks, so a clamped input yields
-                // the bound output even when the ranges are zero-width.
-                if(ClampMinimum && (Input1 <= MinimumInput))
-                {
-                    resultValue =  MinimumOutput;
-                }
-                else if (ClampMaximum && (Input1 >= MaximumInput))
-                {
-                    resultValue = MaximumOutput;
-                }
-                else if(MaximumOutput == MinimumOutput)
-                {
-                    resultValue = MinimumOutput;
-                }
-                else if(MaximumInput == MinimumInput)
-                {
-                    resultValue =  MinimumOutput;
-                }
-                else
-                {
-                    // Linear interpolation. With inputs 0..100, outputs 0..10 and Input1 25, the
-                    // result is 25/100*10+0 = 2.5. Without clamping, inputs outside the range
-                    // extrapolate, so Input1 150 gives 15.
-                    resultValue =  (Input1 - MinimumInput) / (MaximumInput - MinimumInput) * (MaximumOutput - MinimumOutput) + MinimumOutput;
-                }
-            }
-            else
-            {
-                // Non-linear mapping is not computed, so the output is NaN. Math.Floor leaves NaN
-                // unchanged.
-                resultValue =  double.NaN;
-            }
-
-            if (ConvertOutputToInteger)
-            {
-                // Floor rounds toward negative infinity, so 2.7 gives 2 and -2.3 gives -3. The
-                // value stays a double.
-                resultValue = Math.Floor(resultValue);
-            }
-
             // OutputValue is written on every update, even when the value is unchanged, unlike the
             // comparator's guarded writes.
-            OutputValue = resultValue;
+            OutputValue = DHPBRules.MapRange(Input1, IsLinearMapping, ClampMinimum, ClampMaximum, MinimumInput, MaximumInput, MinimumOutput, MaximumOutput, ConvertOutputToInteger);
         }
 
     }
