@@ -8,11 +8,12 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
+using Valrotia.Helper;
 using Valrotia.DataHubWebView;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Controls.Helpers;
-using Microsoft.Maps.MapControl;
-using Microsoft.Maps.MapControl.Core;
+using WebView.Stubs.Maps.MapControl;
+using WebView.Stubs.Maps.MapControl.Core;
 
 
 namespace Valrotia.DataHubWebView.Controls
@@ -292,7 +293,7 @@ namespace Valrotia.DataHubWebView.Controls
 
 		#region Member variables
 		private FrameworkElement ControlRoot;
-		private Microsoft.Maps.MapControl.Map BingMap;
+		private WebView.Stubs.Maps.MapControl.Map BingMap;
 		private MapLayer m_PushpinLayer;
 		private MapLayer m_PageElementLayer;
 		private Canvas Cover;
@@ -337,7 +338,7 @@ namespace Valrotia.DataHubWebView.Controls
 		/// <summary>
 		/// Gets the underlying Bing map.
 		/// </summary>
-		public Microsoft.Maps.MapControl.Map Map
+		public WebView.Stubs.Maps.MapControl.Map Map
 		{
 			get { return BingMap; }
 		}
@@ -712,7 +713,7 @@ namespace Valrotia.DataHubWebView.Controls
 		public override void OnApplyTemplate()
 		{
 			ControlRoot = GetTemplateChild("ControlRoot") as FrameworkElement;
-			BingMap = GetTemplateChild("Map") as Microsoft.Maps.MapControl.Map;
+			BingMap = GetTemplateChild("Map") as WebView.Stubs.Maps.MapControl.Map;
 
 			Cover = GetTemplateChild("Cover") as Canvas;
 
@@ -732,14 +733,14 @@ namespace Valrotia.DataHubWebView.Controls
 			BingMap.Children.Add(m_PageElementLayer);
 
 			// Initialize a render transform
-			BingMap.RenderTransform = new CompositeTransform();
+			BingMap.RenderTransform = CompositeTransformExtensions.CreateCompositeTransform();
 		}
 
 		/// <summary>
 		/// Handles changes to the map settings.
 		/// </summary>
 		/// <param name="sender">The sender.</param>
-		/// <param name="e">The <see cref="Microsoft.Maps.MapControl.MapEventArgs"/> instance containing the event data.</param>
+		/// <param name="e">The <see cref="WebView.Stubs.Maps.MapControl.MapEventArgs"/> instance containing the event data.</param>
 		private void BingMap_SettingsChanged(object sender, MapEventArgs e)
 		{
 			UpdateOutputs();
@@ -749,7 +750,7 @@ namespace Valrotia.DataHubWebView.Controls
 		/// Handles changes to the map's target view.
 		/// </summary>
 		/// <param name="sender">The sender.</param>
-		/// <param name="e">The <see cref="Microsoft.Maps.MapControl.MapEventArgs"/> instance containing the event data.</param>
+		/// <param name="e">The <see cref="WebView.Stubs.Maps.MapControl.MapEventArgs"/> instance containing the event data.</param>
 		private void BingMap_TargetViewChanged(object sender, MapEventArgs e)
 		{
 			UpdateOutputs();
@@ -809,7 +810,7 @@ namespace Valrotia.DataHubWebView.Controls
 					// layout pass and the mode change above.
 					if (CenterAroundPushpins == PushpinCenteringBehavior.Always)
 					{
-						Dispatcher.BeginInvoke(delegate { CenterMapAroundPushpins(); });
+						Dispatcher.BeginInvoke(new Action(delegate { CenterMapAroundPushpins(); }));
 					}
 				}
 
@@ -1017,7 +1018,7 @@ namespace Valrotia.DataHubWebView.Controls
 			// The pushpin is placed on the layer before its properties are set. SetPushpinToolTip
 			// searches the layer for pushpins at the same location, and this one must already be
 			// there.
-			m_PushpinLayer.AddChild(pushpin, new Microsoft.Maps.MapControl.Location(pushpinItem.Latitude, pushpinItem.Longitude, pushpinItem.Altitude), ConvertPositionOrigin(PushpinPositionOrigin));
+			m_PushpinLayer.AddChild(pushpin, new WebView.Stubs.Maps.MapControl.Location(pushpinItem.Latitude, pushpinItem.Longitude, pushpinItem.Altitude), ConvertPositionOrigin(PushpinPositionOrigin));
 
 			SetPushpinPropertiesFromPushpinItem(pushpin);
 		}
@@ -1035,7 +1036,7 @@ namespace Valrotia.DataHubWebView.Controls
 				// Only Selected items are shown. Unselected pushpins stay on the layer but
 				// collapsed, and they are also left out of centering.
 				pushpin.Visibility = pushpinItem.Selected ? Visibility.Visible : Visibility.Collapsed;
-				pushpin.Location = new Microsoft.Maps.MapControl.Location(pushpinItem.Latitude, pushpinItem.Longitude, pushpinItem.Altitude);
+				pushpin.Location = new WebView.Stubs.Maps.MapControl.Location(pushpinItem.Latitude, pushpinItem.Longitude, pushpinItem.Altitude);
 				pushpin.PositionOrigin = ConvertPositionOrigin(PushpinPositionOrigin);
 				pushpin.Background = new SolidColorBrush(pushpinItem.Color);
 
@@ -1383,7 +1384,7 @@ namespace Valrotia.DataHubWebView.Controls
 
 		#region Setting properties/settings
 		/// <summary>
-		/// Converts from PushpinPositionOrigin (a value specified as a DependencyProperty on DHMap) to Microsoft.Maps.MapControl.PositionOrigin.
+		/// Converts from PushpinPositionOrigin (a value specified as a DependencyProperty on DHMap) to WebView.Stubs.Maps.MapControl.PositionOrigin.
 		/// </summary>
 		/// <param name="pushpinPositionOrigin">The DependencyProperty value to convert.</param>
 		/// <returns>The converted value.</returns>
@@ -1434,7 +1435,7 @@ namespace Valrotia.DataHubWebView.Controls
 		}
 
 		/// <summary>
-		/// Sets Microsoft.Maps.MapControl.Map.Mode based on the value of <see cref="DHMap.MapMode"/>.
+		/// Sets WebView.Stubs.Maps.MapControl.Map.Mode based on the value of <see cref="DHMap.MapMode"/>.
 		/// </summary>
 		private void SetMapMode()
 		{
@@ -1584,7 +1585,7 @@ namespace Valrotia.DataHubWebView.Controls
 		/// This method limits the zoom level to the offset from the maximum possible zoom level given by <see cref="DHMap.MaxZoomLevelWhenCentering"/>.
 		/// </summary>
 		/// <param name="sender">The sender.</param>
-		/// <param name="e">The <see cref="Microsoft.Maps.MapControl.MapEventArgs"/> instance containing the event data.</param>
+		/// <param name="e">The <see cref="WebView.Stubs.Maps.MapControl.MapEventArgs"/> instance containing the event data.</param>
 		private void BingMap_CenterMapAroundPushpins_ViewChangeOnFrame(object sender, MapEventArgs e)
 		{
 			if (MaxZoomLevelWhenCentering < 0)
@@ -1620,7 +1621,7 @@ namespace Valrotia.DataHubWebView.Controls
 		/// This needs to run even if the user clicks or navigates while the map is in the process of <see cref="DHMap.CenterMapAroundPushpins"/>.
 		/// </summary>
 		/// <param name="sender">The sender.</param>
-		/// <param name="e">The <see cref="Microsoft.Maps.MapControl.MapEventArgs"/> instance containing the event data.</param>
+		/// <param name="e">The <see cref="WebView.Stubs.Maps.MapControl.MapEventArgs"/> instance containing the event data.</param>
 		private void BingMap_CenterMapAroundPushpins_ViewChangeEnd(object sender, MapEventArgs e)
 		{
 			// Both handlers are removed at the end of any view change, including one the user
@@ -1829,7 +1830,7 @@ namespace Valrotia.DataHubWebView.Controls
 
 				if (userControl != null)
 				{
-					dependencyObject = userControl.Content;
+					dependencyObject = userControl.Content as DependencyObject;
 				}
 
 				if (dependencyObject != null)
@@ -1977,12 +1978,12 @@ namespace Valrotia.DataHubWebView.Controls
 			if (BingMap != null)
 			{
 				// Get this control's transform if one is defined.
-				CompositeTransform controlTransform;
+				TransformGroup controlTransform;
 
-				if (BingMap.RenderTransform is CompositeTransform)
+				if (BingMap.RenderTransform is TransformGroup)
 				{
 					// A transform is defined for the child control.
-					controlTransform = BingMap.RenderTransform as CompositeTransform;
+					controlTransform = BingMap.RenderTransform as TransformGroup;
 
 					// If we need to calculate a transform relative to some other ancestor, get it here.
 					if (relativeToHostingPage == true)
@@ -1998,21 +1999,20 @@ namespace Valrotia.DataHubWebView.Controls
 									// Only the first ancestor is examined. Both branches leave the
 									// loop, so a non-composite parent falls back to this control's
 									// own transform.
-									if (parent.GetTransform(true) is CompositeTransform)
+									if (parent.GetTransform(true) is TransformGroup)
 									{
                                         // join is an accumulation of transforms
-										CompositeTransform join = parent.GetTransform(true) as CompositeTransform;
+										TransformGroup join = parent.GetTransform(true) as TransformGroup;
 
 										// Scales are multiplied together, while this control's
 										// translation is scaled only by the parent's scale and the
 										// parent's own translation is not added.
-										return new CompositeTransform
-										{
-											ScaleX = join.ScaleX * controlTransform.ScaleX,
-											ScaleY = join.ScaleY * controlTransform.ScaleY,
-											TranslateX = join.ScaleX * controlTransform.TranslateX,
-											TranslateY = join.ScaleY * controlTransform.TranslateY
-										};
+										TransformGroup combined = CompositeTransformExtensions.CreateCompositeTransform();
+										combined.SetScaleX(join.GetScaleX() * controlTransform.GetScaleX());
+										combined.SetScaleY(join.GetScaleY() * controlTransform.GetScaleY());
+										combined.SetTranslateX(join.GetScaleX() * controlTransform.GetTranslateX());
+										combined.SetTranslateY(join.GetScaleY() * controlTransform.GetTranslateY());
+										return combined;
 									}
 									else
 									{
@@ -2026,14 +2026,14 @@ namespace Valrotia.DataHubWebView.Controls
 				else
 				{
 					// A render transform that is not composite is reported as the identity.
-					return new CompositeTransform();
+					return CompositeTransformExtensions.CreateCompositeTransform();
 				}
 
 				return BingMap.RenderTransform;
 			}
 			else
 			{
-				return new CompositeTransform();
+				return CompositeTransformExtensions.CreateCompositeTransform();
 			}
 		}
 
@@ -2312,6 +2312,11 @@ namespace Valrotia.DataHubWebView.Controls
 
 
 			MouseEventArgs MouseEventArgs;
+
+			public PushpinMouseEventArgs(MouseEventArgs mouseEventArgs)
+			{
+				MouseEventArgs = mouseEventArgs;
+			}
 
 
 			/// <summary>

@@ -1,9 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
-using DataHubSilverlightAPI;
-using Microsoft.Maps.MapControl;
-using Valrotia.DataHubWebView.API;
+using WebView.Stubs.Maps.MapControl;
 
 namespace Valrotia.DataHubWebView.Controls
 {

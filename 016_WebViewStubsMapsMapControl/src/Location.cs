@@ -11,6 +11,10 @@ namespace WebView.Stubs.Maps.MapControl
     {
     }
 
+    public Location(double latitude, double longitude) : this(latitude, longitude, 0)
+    {
+    }
+
     public Location(double latitude, double longitude, double altitude)
     {
       Latitude = latitude;

@@ -1,9 +1,12 @@
+using System.Collections.ObjectModel;
+
 namespace WebView.Stubs.Maps.MapControl
 {
   /// <summary>
-  /// Holds no items; converters return a new empty instance for any input string.
+  /// The locations of a polygon or line, in order. The design-time converter still parses every
+  /// string to an empty collection.
   /// </summary>
-  public class LocationCollection
+  public class LocationCollection : ObservableCollection<Location>
   {
     public LocationCollection()
     {
