@@ -8,8 +8,8 @@ namespace Valrotia.DataHubWebView.Controls
     public enum BindingType
     {
         None, Point, Simple, Script,
-        // The name the system information block (004) gives point (pull) bindings.
-        Pull = Point
+        // The names the system information block and the trend chart (004) give point bindings.
+        Pull = Point, DataSource = Point
     }
 
     public enum BadDataAdornmentType

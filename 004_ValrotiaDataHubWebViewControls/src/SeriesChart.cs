@@ -7,7 +7,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.DataVisualization;
 using System.Windows.Controls.DataVisualization.Charting;
-using System.Windows.Controls.DataVisualization.Charting.Primitives;
 using System.Windows.Data;
 using System.Windows.Resources;
 using System.Windows.Media.Animation;
@@ -159,7 +158,7 @@ namespace Valrotia.DataHubWebView.Controls
 		void SelectChartType(ChartTypes newtype, ChartTypes oldtype)
 		{
 			bool singleYAxis = this.SingleYAxis;
-			LinearAxis firstaxis = null;
+			System.Windows.Controls.DataVisualization.Charting.LinearAxis firstaxis = null;
 			// The lookup is empty until Loaded fills it, and None is never in it. Until then,
 			// calls return before touching the series.
 			if (!m_TypeLookup.ContainsKey(newtype))
@@ -210,7 +209,7 @@ namespace Valrotia.DataHubWebView.Controls
 									// Otherwise each column gets its own axis and its own range.
 									if ((firstaxis == null) || (!singleYAxis))
 									{
-										firstaxis = new LinearAxis()
+										firstaxis = new System.Windows.Controls.DataVisualization.Charting.LinearAxis()
 										{
 											Orientation = newtype == ChartTypes.Bar ? AxisOrientation.X : AxisOrientation.Y
 										};
@@ -250,7 +249,7 @@ namespace Valrotia.DataHubWebView.Controls
 								{
 									if ((firstaxis == null) || (!singleYAxis))
 									{
-										firstaxis = new LinearAxis()
+										firstaxis = new System.Windows.Controls.DataVisualization.Charting.LinearAxis()
 										{
 											Orientation = newtype == ChartTypes.Bar ? AxisOrientation.X : AxisOrientation.Y
 										};
@@ -394,14 +393,14 @@ namespace Valrotia.DataHubWebView.Controls
 			}
 			foreach (ISeries cs in this.Series)
 			{
-				LinearAxis axis = null;
+				System.Windows.Controls.DataVisualization.Charting.LinearAxis axis = null;
 				PropertyInfo prop;
 				if (cs is DataPointSeries)
 					prop = cs.GetType().GetProperty("DependentRangeAxis");
 				else
 					prop = cs.GetType().GetProperty("DependentAxis");
 				// Series without a LinearAxis value axis are left alone.
-				if ((prop == null) || ((axis = prop.GetValue(cs, null) as LinearAxis) == null))
+				if ((prop == null) || ((axis = prop.GetValue(cs, null) as System.Windows.Controls.DataVisualization.Charting.LinearAxis) == null))
 				{
 					continue;
 				}

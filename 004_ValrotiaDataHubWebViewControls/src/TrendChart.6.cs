@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Media;
 using System.Windows.Controls;
 using System.Windows.Controls.DataVisualization.Charting;
-using System.Windows.Controls.DataVisualization.Charting.Primitives;
 using System.Windows.Controls.Primitives;
 using Valrotia.DHSilverlightAPI;
 using Valrotia.DataHubWebView;
@@ -54,7 +53,7 @@ namespace Valrotia.DataHubWebView.Controls
                         {
                             // Timestamps become OLE Automation dates so they share units with the
                             // x axis.
-                            return new Point(x.Timestamp.ToOADate(), x.Value);
+                            return new Point(x.Timestamp, Convert.ToDouble(x.Value, System.Globalization.CultureInfo.InvariantCulture));
                         }).ToList();
                         pen.AddHistory(data);
                         UpdateTimeIndicators(false);
@@ -344,7 +343,7 @@ namespace Valrotia.DataHubWebView.Controls
                     // Only values bound to a data source are copied from the hosting element to
                     // the pens.
                     IPageElementParameter param = hostingElement.GetParameter(pen, "Value");
-                    if (param != null && param.BindingType == Valrotia.DHSilverlightAPI.BindingType.DataSource)
+                    if (param != null && param.BindingType == BindingType.DataSource)
                     {
                         pen.Value = param.Value;
                     }

@@ -21,7 +21,7 @@ namespace Valrotia.DataHubWebView.Controls
 
         // * Pens *
 		#region Pens
-		public static readonly DependencyProperty TrendPensProperty = DependencyProperty.Register( "TrendPens", typeof(ObservableCollection<TrendPen>), typeof(TrendChart), new PropertyMetadata( null, OnTrendPensChanged ) );
+		public static readonly DependencyProperty TrendPensProperty;
 		public ObservableCollection<TrendPen> TrendPens
 		{
 			get { return (ObservableCollection<TrendPen>)GetValue( TrendPensProperty ); }
@@ -39,7 +39,7 @@ namespace Valrotia.DataHubWebView.Controls
         /// property value is observed; items added to or removed from the same collection later do
         /// not trigger a rebuild.
         /// </summary>
-        public static readonly DependencyProperty ChartablePointsFromBindingSourceProperty = DependencyProperty.Register("ChartablePointsFromBindingSource", typeof(ObservableCollection<IChartablePoint>), typeof(TrendChart), new PropertyMetadata(null, new PropertyChangedCallback(ChartablePointsFromBindingSource_Changed)));
+        public static readonly DependencyProperty ChartablePointsFromBindingSourceProperty;
         public ObservableCollection<IChartablePoint> ChartablePointsFromBindingSource
         {
             get { return (ObservableCollection<IChartablePoint>)GetValue(ChartablePointsFromBindingSourceProperty); }
@@ -131,8 +131,7 @@ namespace Valrotia.DataHubWebView.Controls
             get { return (ObservableCollection<TrendPen>)GetValue(TrendPensFromBindingSourceProperty); }
             set { SetValue(TrendPensFromBindingSourceProperty, value); }
         }
-        public static readonly DependencyProperty TrendPensFromBindingSourceProperty =
-            DependencyProperty.Register("TrendPensFromBindingSource", typeof(ObservableCollection<TrendPen>), typeof(TrendChart), new PropertyMetadata(null, OnTrendPensFromBindingSourceChanged));
+        public static readonly DependencyProperty TrendPensFromBindingSourceProperty;
         // This method is called automatically when TrendPensFromBindingSource is changed
         public static void OnTrendPensFromBindingSourceChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -149,8 +148,7 @@ namespace Valrotia.DataHubWebView.Controls
         /// Toggling this flag rebuilds the bound pens from the current
         /// ChartablePointsFromBindingSource, even though the rebuild itself does not read the flag.
         /// </summary>
-        public static readonly DependencyProperty BindDirectlyToDataPointsProperty =
-            DependencyProperty.Register("BindDirectlyToDataPoints", typeof(bool), typeof(TrendChart), new PropertyMetadata(false, new PropertyChangedCallback(BindDirectlyToDataPoints_Changed)));
+        public static readonly DependencyProperty BindDirectlyToDataPointsProperty;
         // This method is called automatically when BindDirectlyToDataPoints is changed
         private static void BindDirectlyToDataPoints_Changed(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
@@ -195,54 +193,49 @@ namespace Valrotia.DataHubWebView.Controls
 
         // * Inner Frame *
         #region InnerMargin
-        public static readonly DependencyProperty InnerMarginProperty = DependencyProperty.Register( "InnerMargin", typeof(Thickness), typeof(TrendChart), new PropertyMetadata( new Thickness( 0 ) ) );
+        public static readonly DependencyProperty InnerMarginProperty;
 
 		#endregion
 		#region InnerBackground
-		public static readonly DependencyProperty InnerBackgroundProperty = DependencyProperty.Register( "InnerBackground", typeof(Brush), typeof(TrendChart), null );
+		public static readonly DependencyProperty InnerBackgroundProperty;
 
 		#endregion
 		#region CornerRadius
-		public static readonly DependencyProperty CornerRadiusProperty = DependencyProperty.Register( "CornerRadius", typeof(double), typeof(TrendChart), new PropertyMetadata( 0.0 ) );
+		public static readonly DependencyProperty CornerRadiusProperty;
 
 		#endregion
         #region ScaleLabelStyleX
-        public static readonly DependencyProperty ScaleLabelStyleXProperty =
-            DependencyProperty.Register("ScaleLabelStyleX", typeof(Style), typeof(TrendChart), null);
+        public static readonly DependencyProperty ScaleLabelStyleXProperty;
 
         #endregion
 
         #region ScaleLabelStyleY
-        public static readonly DependencyProperty ScaleLabelStyleYProperty =
-            DependencyProperty.Register("ScaleLabelStyleY", typeof(Style), typeof(TrendChart), null);
+        public static readonly DependencyProperty ScaleLabelStyleYProperty;
 
         #endregion
 
         #region TitleStyle
-        public static readonly DependencyProperty TitleStyleProperty =
-            DependencyProperty.Register("TitleStyle", typeof(Style), typeof(TrendChart), null);
+        public static readonly DependencyProperty TitleStyleProperty;
 
         #endregion
 
         #region LabelStyleX
-        public static readonly DependencyProperty LabelStyleXProperty =
-            DependencyProperty.Register("LabelStyleX", typeof(Style), typeof(TrendChart), null);
+        public static readonly DependencyProperty LabelStyleXProperty;
 
         #endregion
 
         #region LabelStyleY
-        public static readonly DependencyProperty LabelStyleYProperty =
-            DependencyProperty.Register("LabelStyleY", typeof(Style), typeof(TrendChart), null);
+        public static readonly DependencyProperty LabelStyleYProperty;
 
         #endregion
         // * XAxis Behavior *
         #region XAxisSeconds
-        public static readonly DependencyProperty XAxisSecondsProperty = DependencyProperty.Register("XAxisSeconds", typeof(double), typeof(TrendChart), new PropertyMetadata(60.0 * 5.0, OnXAxisSecondsChanged));
+        public static readonly DependencyProperty XAxisSecondsProperty;
         /// <summary>
         /// XAxisSecondsEffective is registered without metadata. The axis span that is actually
         /// applied can therefore differ from the requested XAxisSeconds.
         /// </summary>
-        public static readonly DependencyProperty XAxisSecondsEffectiveProperty = DependencyProperty.Register("XAxisSecondsEffective", typeof(double), typeof(TrendChart), null);
+        public static readonly DependencyProperty XAxisSecondsEffectiveProperty;
 
         /// <summary>
         /// Set when the requested span has been limited, for example by XAxisMaxSeconds.
@@ -251,34 +244,31 @@ namespace Valrotia.DataHubWebView.Controls
         #endregion
         #region XAxisMaxSeconds
         /// <summary>
-        /// The default maximum is 3600 s, which is twelve times the default 300 s XAxisSeconds.
+        /// Registered, with its default and change callback, in the static constructor (TrendChart.7.cs).
         /// </summary>
-        public static readonly DependencyProperty XAxisMaxSecondsProperty =
-            DependencyProperty.Register("XAxisMaxSeconds", typeof(double), typeof(TrendChart), new PropertyMetadata(60.0 * 60.0, OnXAxisMaxSecondsChanged));
+        public static readonly DependencyProperty XAxisMaxSecondsProperty;
         // The following variables are used to recall the non-scrolled state
         private System.Windows.Point _baseXRange;
 
         #endregion
         #region XRange
         /// <summary>
-        /// X is the start and Y is the end of the visible time window. The default (0, 0) has zero
-        /// width.
+        /// X is the start and Y is the end of the visible time window. Registered, with its default and change callback, in the static constructor (TrendChart.7.cs).
         /// </summary>
-        public static readonly DependencyProperty XRangeProperty = DependencyProperty.Register("XRange", typeof(Point), typeof(TrendChart), new PropertyMetadata(new Point(0, 0), OnXRangeChanged));
+        public static readonly DependencyProperty XRangeProperty;
         #endregion
         #region YRange
         /// <summary>
         /// For the value axis, X is the minimum and Y is the maximum. The default range is 0 to
         /// 100.
         /// </summary>
-        public static readonly DependencyProperty YRangeProperty = DependencyProperty.Register("YRange", typeof(Point), typeof(TrendChart), new PropertyMetadata(new Point(0, 100), OnYRangeChanged));
+        public static readonly DependencyProperty YRangeProperty;
 
         #endregion
 
         // Chart Coloring
         #region AxisColor
-        public static readonly DependencyProperty AxisColorProperty =
-            DependencyProperty.Register("AxisColor", typeof(Color), typeof(TrendChart), new PropertyMetadata(Colors.Gray, OnAxisColorChanged));
+        public static readonly DependencyProperty AxisColorProperty;
 
         #endregion
         #region AxisBackground
@@ -286,99 +276,80 @@ namespace Valrotia.DataHubWebView.Controls
         /// This default brush instance is shared by every TrendChart that does not set its own
         /// AxisBackground, so it must not be modified in place.
         /// </summary>
-        public static readonly DependencyProperty AxisBackgroundProperty =
-            DependencyProperty.Register("AxisBackground", typeof(Brush), typeof(TrendChart), new PropertyMetadata(new SolidColorBrush(Colors.White)));
+        public static readonly DependencyProperty AxisBackgroundProperty;
 
         #endregion
         #region LabelBackground
-        public static readonly DependencyProperty LabelBackgroundProperty =
-            DependencyProperty.Register("LabelBackground", typeof(Brush), typeof(TrendChart), null);
+        public static readonly DependencyProperty LabelBackgroundProperty;
 
         #endregion
         #region LabelForeground
-        public static readonly DependencyProperty LabelForegroundProperty =
-            DependencyProperty.Register("LabelForeground", typeof(Brush), typeof(TrendChart), null);
+        public static readonly DependencyProperty LabelForegroundProperty;
 
         #endregion
         #region LegendBackground
-        public static readonly DependencyProperty LegendBackgroundProperty =
-            DependencyProperty.Register("LegendBackground", typeof(Brush), typeof(TrendChart), null);
+        public static readonly DependencyProperty LegendBackgroundProperty;
 
         #endregion
         #region TitleBackground
-        public static readonly DependencyProperty TitleBackgroundProperty =
-            DependencyProperty.Register("TitleBackground", typeof(Brush), typeof(TrendChart), null);
+        public static readonly DependencyProperty TitleBackgroundProperty;
 
         #endregion
         #region TitleColor
-        public static readonly DependencyProperty TitleColorProperty =
-            DependencyProperty.Register("TitleColor", typeof(Brush), typeof(TrendChart), null);
+        public static readonly DependencyProperty TitleColorProperty;
 
         #endregion
         #region TitleAlignment
-        public static readonly DependencyProperty TitleAlignmentProperty =
-            DependencyProperty.Register("TitleAlignment", typeof(HorizontalAlignment), typeof(TrendChart), new PropertyMetadata(HorizontalAlignment.Left));
+        public static readonly DependencyProperty TitleAlignmentProperty;
 
         #endregion
         #region TitleTextAlignment
-        public static readonly DependencyProperty TitleTextAlignmentProperty =
-            DependencyProperty.Register("TitleTextAlignment", typeof(TextAlignment), typeof(TrendChart), null);
+        public static readonly DependencyProperty TitleTextAlignmentProperty;
 
         #endregion
         #region PlotBackground
-        public static readonly DependencyProperty PlotBackgroundProperty =
-            DependencyProperty.Register("PlotBackground", typeof(Brush), typeof(TrendChart), null);
+        public static readonly DependencyProperty PlotBackgroundProperty;
 
         #endregion
         #region Title
-        public static readonly DependencyProperty TitleProperty =
-            DependencyProperty.Register("Title", typeof(string), typeof(TrendChart), new PropertyMetadata(OnTitleChanged));
+        public static readonly DependencyProperty TitleProperty;
 
         #endregion
         #region LabelY
-        public static readonly DependencyProperty LabelYProperty =
-            DependencyProperty.Register("LabelY", typeof(string), typeof(TrendChart), new PropertyMetadata(OnLabelYChanged));
+        public static readonly DependencyProperty LabelYProperty;
 
         #endregion
         #region LabelX
-        public static readonly DependencyProperty LabelXProperty =
-            DependencyProperty.Register("LabelX", typeof(string), typeof(TrendChart), new PropertyMetadata(OnLabelXChanged));
+        public static readonly DependencyProperty LabelXProperty;
 
         #endregion
         #region LegendValueFormat
-        public static readonly DependencyProperty LegendValueFormatProperty =
-            DependencyProperty.Register("LegendValueFormat", typeof(string), typeof(TrendChart), null);
+        public static readonly DependencyProperty LegendValueFormatProperty;
 
         #endregion
         #region LegendTimeFormat
-        public static readonly DependencyProperty LegendTimeFormatProperty =
-            DependencyProperty.Register("LegendTimeFormat", typeof(string), typeof(TrendChart), null);
+        public static readonly DependencyProperty LegendTimeFormatProperty;
 
         #endregion
         #region LegendWidth
-        public static readonly DependencyProperty LegendWidthProperty =
-            DependencyProperty.Register("LegendWidth", typeof(int), typeof(TrendChart), null);
+        public static readonly DependencyProperty LegendWidthProperty;
 
         #endregion
         #region AxisLabelFormatX
         /// <summary>
-        /// Default empty format string. Tick length changes reuse this callback, so any change to
-        /// it also affects MajorTickLengthX.
+        /// Registered, with its default and change callback, in the static constructor (TrendChart.7.cs).
         /// </summary>
-        public static readonly DependencyProperty AxisLabelFormatXProperty =
-            DependencyProperty.Register("AxisLabelFormatX", typeof(string), typeof(TrendChart), new PropertyMetadata("", OnAxisLabelFormatXChanged));
+        public static readonly DependencyProperty AxisLabelFormatXProperty;
 
         #endregion
         #region AxisLabelFormatY
-        public static readonly DependencyProperty AxisLabelFormatYProperty =
-            DependencyProperty.Register("AxisLabelFormatY", typeof(string), typeof(TrendChart), new PropertyMetadata("", OnAxisLabelFormatYChanged));
+        public static readonly DependencyProperty AxisLabelFormatYProperty;
 
         #endregion
 
         // Axis Appearance
         #region MajorTickLengthX
-        public static readonly DependencyProperty MajorTickLengthXProperty =
-            DependencyProperty.Register("MajorTickLengthX", typeof(float), typeof(TrendChart), new PropertyMetadata(10f, OnAxisLabelFormatXChanged));
+        public static readonly DependencyProperty MajorTickLengthXProperty;
 
         #endregion
         #region MajorTickLengthY
@@ -386,8 +357,7 @@ namespace Valrotia.DataHubWebView.Controls
         /// A change here reuses the Y label format callback, so the Y axis is refreshed when tick
         /// length changes.
         /// </summary>
-        public static readonly DependencyProperty MajorTickLengthYProperty =
-            DependencyProperty.Register("MajorTickLengthY", typeof(float), typeof(TrendChart), new PropertyMetadata(10f, OnAxisLabelFormatYChanged));
+        public static readonly DependencyProperty MajorTickLengthYProperty;
 
         #endregion
         #region MajorTickX
@@ -395,27 +365,23 @@ namespace Valrotia.DataHubWebView.Controls
         /// MajorTickX and MajorTickSeconds each have their own callback and are kept as separate
         /// settings.
         /// </summary>
-        public static readonly DependencyProperty MajorTickXProperty =
-            DependencyProperty.Register("MajorTickX", typeof(int), typeof(TrendChart), new PropertyMetadata(5, OnMajorTickXChanged));
+        public static readonly DependencyProperty MajorTickXProperty;
 
         #endregion
 #region MajorTickSeconds
 /// <summary>
-/// The defaults of 300 s major and 60 s minor give five minor intervals per major tick.
+/// Registered, with its default and change callback, in the static constructor (TrendChart.7.cs).
 /// </summary>
-public static readonly DependencyProperty MajorTickSecondsProperty =
-            DependencyProperty.Register("MajorTickSeconds", typeof(double), typeof(TrendChart), new PropertyMetadata(300.0, OnMajorTickSecondsChanged));
+public static readonly DependencyProperty MajorTickSecondsProperty;
         #endregion
         #region MinorTickSeconds
         /// <summary>
-        /// With the defaults, each major tick spans five minor intervals.
+        /// Registered, with its default and change callback, in the static constructor (TrendChart.7.cs).
         /// </summary>
-        public static readonly DependencyProperty MinorTickSecondsProperty =
-            DependencyProperty.Register("MinorTickSeconds", typeof(double), typeof(TrendChart), new PropertyMetadata(60.0, OnMinorTickSecondsChanged));
+        public static readonly DependencyProperty MinorTickSecondsProperty;
         #endregion
         #region MajorTickY
-        public static readonly DependencyProperty MajorTickYProperty =
-            DependencyProperty.Register("MajorTickY", typeof(int), typeof(TrendChart), new PropertyMetadata(5, OnMajorTickYChanged));
+        public static readonly DependencyProperty MajorTickYProperty;
 
         #endregion
         #region MinorTickLengthX
@@ -423,97 +389,81 @@ public static readonly DependencyProperty MajorTickSecondsProperty =
         /// The minor tick lengths and counts have no change callback, so a new value takes effect
         /// only on the next redraw.
         /// </summary>
-        public static readonly DependencyProperty MinorTickLengthXProperty =
-            DependencyProperty.Register("MinorTickLengthX", typeof(float), typeof(TrendChart), new PropertyMetadata(5f));
+        public static readonly DependencyProperty MinorTickLengthXProperty;
 
         #endregion
         #region MinorTickLengthY
-        public static readonly DependencyProperty MinorTickLengthYProperty =
-            DependencyProperty.Register("MinorTickLengthY", typeof(float), typeof(TrendChart), new PropertyMetadata(5f));
+        public static readonly DependencyProperty MinorTickLengthYProperty;
 
         #endregion
         #region MinorTickX
-        public static readonly DependencyProperty MinorTickXProperty =
-            DependencyProperty.Register("MinorTickX", typeof(int), typeof(TrendChart), new PropertyMetadata(5));
+        public static readonly DependencyProperty MinorTickXProperty;
 
         #endregion
         #region MinorTickY
-        public static readonly DependencyProperty MinorTickYProperty =
-            DependencyProperty.Register("MinorTickY", typeof(int), typeof(TrendChart), new PropertyMetadata(10));
+        public static readonly DependencyProperty MinorTickYProperty;
 
         #endregion
 
         // Appearance/Sizing
         #region LineThickness
-        public static readonly DependencyProperty LineThicknessProperty =
-            DependencyProperty.Register("LineThickness", typeof(double), typeof(TrendChart), new PropertyMetadata(2.0, OnLineThicknessChanged));
+        public static readonly DependencyProperty LineThicknessProperty;
         #endregion
         #region ConstantLineThickness
-        public static readonly DependencyProperty ConstantLineThicknessProperty =
-            DependencyProperty.Register("ConstantLineThickness", typeof(double), typeof(TrendChart), new PropertyMetadata(2.0));
+        public static readonly DependencyProperty ConstantLineThicknessProperty;
 
         #endregion
         #region AxisThickness
-        public static readonly DependencyProperty AxisThicknessProperty =
-            DependencyProperty.Register("AxisThickness", typeof(double), typeof(TrendChart), new PropertyMetadata(1.0));
+        public static readonly DependencyProperty AxisThicknessProperty;
 
         #endregion
         #region OffsetX
-        public static readonly DependencyProperty OffsetXProperty =
-            DependencyProperty.Register("OffsetX", typeof(double), typeof(TrendChart), new PropertyMetadata(0.0));
+        public static readonly DependencyProperty OffsetXProperty;
 
         #endregion
         #region OffsetY
-        public static readonly DependencyProperty OffsetYProperty =
-            DependencyProperty.Register("OffsetY", typeof(double), typeof(TrendChart), new PropertyMetadata(0.0));
+        public static readonly DependencyProperty OffsetYProperty;
 
         #endregion
 
         #region UpdateRateMs
         /// <summary>
-        /// The refresh period is in milliseconds, with a default of 500 ms, so the chart refreshes
-        /// twice per second.
+        /// The refresh period is in milliseconds. Registered, with its default and change callback, in the static constructor (TrendChart.7.cs).
         /// </summary>
-        public static readonly DependencyProperty UpdateRateMsProperty =
-            DependencyProperty.Register("UpdateRateMs", typeof(int), typeof(TrendChart), new PropertyMetadata(500, OnUpdateRateMsChanged));
+        public static readonly DependencyProperty UpdateRateMsProperty;
 
 
         #endregion
         #region CanHidePens
-        public static readonly DependencyProperty CanHidePensProperty =
-            DependencyProperty.Register("CanHidePens", typeof(bool), typeof(TrendChart), new PropertyMetadata(true));
+        public static readonly DependencyProperty CanHidePensProperty;
 
         #endregion
         #region SetPenLabelOnPointBinding
         /// <summary>
-        /// Defaults to true. A change to this flag is handled by its own callback.
+        /// Registered, with its default and change callback, in the static constructor (TrendChart.7.cs).
         /// </summary>
-        public static readonly DependencyProperty SetPenLabelOnPointBindingProperty =
-            DependencyProperty.Register("SetPenLabelOnPointBinding", typeof(bool), typeof(TrendChart), new PropertyMetadata(true, OnSetPenLabelOnPointBindingChanged));
+        public static readonly DependencyProperty SetPenLabelOnPointBindingProperty;
 
         #endregion
 		#region IsRejectBadQuality
 		/// <summary>
 		/// Defaults to false, so values of bad quality are kept unless this flag is enabled.
 		/// </summary>
-		public static readonly DependencyProperty IsRejectBadQualityProperty = DependencyProperty.Register( "IsRejectBadQuality", typeof(bool), typeof(TrendChart), new PropertyMetadata( false ) { } );
+		public static readonly DependencyProperty IsRejectBadQualityProperty;
 
 		#endregion
 
         // Using a DependencyProperty as the backing store for MouseTrackHelpMessage.  This enables animation, styling, binding, etc...
         #region MouseTrackHelpMessage
-        public static readonly DependencyProperty MouseTrackHelpMessageProperty =
-            DependencyProperty.Register("MouseTrackHelpMessage", typeof(string), typeof(TrendChart), new PropertyMetadata("Click and drag to navigate time."));
+        public static readonly DependencyProperty MouseTrackHelpMessageProperty;
         #endregion
 
         #region ShowTimeSpanPicker
-        public static readonly DependencyProperty ShowTimeSpanPickerProperty =
-            DependencyProperty.Register("ShowTimeSpanPicker", typeof(bool), typeof(TrendChart), new PropertyMetadata(true));
+        public static readonly DependencyProperty ShowTimeSpanPickerProperty;
         #endregion
 
         #region ShowTimeSpanVisibilityButton
-        public static readonly DependencyProperty ShowTimeSpanVisibilityButtonProperty =
-            DependencyProperty.Register("ShowTimeSpanVisibilityButton", typeof(bool), typeof(TrendChart), new PropertyMetadata(true));
+        public static readonly DependencyProperty ShowTimeSpanVisibilityButtonProperty;
         #endregion
         #endregion
 

@@ -16,5 +16,10 @@ namespace Valrotia.DataHubWebView.Controls
       /// TrendPen Object
       /// </summary>
       public TrendPen TrendPen { get; set; }
+
+      public TrendPenReference(TrendPen trendPen)
+      {
+         TrendPen = trendPen;
+      }
    }
 }

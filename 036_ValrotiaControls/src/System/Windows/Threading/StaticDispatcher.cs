@@ -11,6 +11,16 @@ namespace System.Windows.Threading
             get { return Application.Current != null ? Application.Current.Dispatcher : Dispatcher.CurrentDispatcher; }
         }
 
+        public static bool CheckAccess()
+        {
+            return Current.CheckAccess();
+        }
+
+        public static DispatcherOperation BeginInvoke(Delegate method, params object[] args)
+        {
+            return Current.BeginInvoke(method, args);
+        }
+
         public static DispatcherOperation BeginInvoke(Action action)
         {
             return Current.BeginInvoke(action);
