@@ -7,9 +7,7 @@ namespace Valrotia.DataHubWebView.Controls
 
     public enum BindingType
     {
-        None, Point, Simple, Script,
-        // The names the system information block and the trend chart (004) give point bindings.
-        Pull = Point, DataSource = Point
+        None, Point, Simple, Script
     }
 
     public enum BadDataAdornmentType
@@ -33,9 +31,7 @@ namespace Valrotia.DataHubWebView.Controls
 
     public enum EditorModes
     {
-        Design, Run,
-        // The names the controls (004) use for the same two modes.
-        Authoring = Design, Editing = Design, DesignMode = Design, RunMode = Run, RunTime = Run
+        Design, Run
     }
 
     public enum CommandExecutionState
@@ -45,8 +41,6 @@ namespace Valrotia.DataHubWebView.Controls
         /// </summary>
         New, Accepted, Rejected, Completed, Failed,
         // A command the application dealt with, and one it ran (WV.ExecuteCommand takes both as done).
-        Handled, Executed,
-        // The name the slide show (004) checks an accepted page request by.
-        Allowed = Accepted
+        Handled, Executed
     }
 }

@@ -87,7 +87,6 @@ namespace Valrotia.DataHubWebView.Controls
         None = 0,
         Unknown, 
         CommandExecutionFailure,    // This needs to stay the value after 'Unknown'.
-        Alert = CommandExecutionFailure, // the name the slide show (004) reports a refused page request by
     }
 
     public enum OptionAccessibility

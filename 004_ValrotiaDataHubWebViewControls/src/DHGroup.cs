@@ -516,7 +516,7 @@ namespace Valrotia.DataHubWebView.Controls
             {
                 // At run time the border is always hidden, whatever ShowDesignTimeBorder says.
                 // Without a hosting application, the border follows the property.
-                if (m_HostingApplication != null && m_HostingApplication.EditorMode == EditorModes.RunTime)
+                if (m_HostingApplication != null && m_HostingApplication.EditorMode == EditorModes.Run)
                 {
                     GroupContainerShape.Visibility = Visibility.Collapsed;
                 }

@@ -156,7 +156,7 @@ namespace Valrotia.DataHubWebView.Controls
         {
             if (m_Host != null)
             {
-                Opacity = m_Host.EditorMode == EditorModes.Authoring ? 0 : 1;
+                Opacity = m_Host.EditorMode == EditorModes.Design ? 0 : 1;
             }
         }
 

@@ -179,9 +179,9 @@ namespace Valrotia.DataHubWebView.Controls
                                 // counted. Other binding types are left out of both outputs.
                                 if (ppe.IsValueBound)
                                 {
-                                    if (ppe.BindingType == BindingType.Pull)
+                                    if (ppe.BindingType == BindingType.Point)
                                     {
-                                        string b = ppe.GetBindingExpression(BindingType.Pull);
+                                        string b = ppe.GetBindingExpression(BindingType.Point);
 
                                         if (string.IsNullOrEmpty(b) == false)
                                         {

@@ -176,7 +176,7 @@ namespace Valrotia.DataHubWebView.Controls
         {
             // The warning is shown only in the editor, and only once the host, page, element and
             // input parameter are all known.
-            if (this.m_HostingApplication != null && this.m_HostingApplication.EditorMode == EditorModes.Editing && this.m_HostingPage != null && this.m_HostingElement != null && this.m_InputValueParameter != null )
+            if (this.m_HostingApplication != null && this.m_HostingApplication.EditorMode == EditorModes.Design && this.m_HostingPage != null && this.m_HostingElement != null && this.m_InputValueParameter != null )
             {
                 // True when any other element with the same ControlId has a binding on its input
                 // parameter, whether or not it is the same binding as this one.

@@ -433,10 +433,10 @@ namespace Valrotia.DataHubWebView.Controls
 					m_HostingApplication.RequestCommand(this, e);
 
 					//check that route worked correctly
-					if (e.State != CommandExecutionState.Allowed)
+					if (e.State != CommandExecutionState.Handled)
 					{
 						string message = string.Format("{0}: {1}", e.State, e.Reason);
-						m_HostingApplication.RequestToolTip(this, new ToolTipEventArgs(m_HostingElement, ToolTipReasons.Alert, message));
+						m_HostingApplication.RequestToolTip(this, new ToolTipEventArgs(m_HostingElement, ToolTipReasons.CommandExecutionFailure, message));
 					}
 
 					//update time last requested

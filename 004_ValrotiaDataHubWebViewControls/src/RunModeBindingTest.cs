@@ -254,7 +254,7 @@ namespace Valrotia.DataHubWebView.Controls
         {
             // The element list is rebuilt on every switch into run mode, so elements added in the
             // editor show up.
-            while(e.EditorMode == EditorModes.RunMode)
+            while(e.EditorMode == EditorModes.Run)
             {
                 RefreshElements();
                 break;
@@ -308,7 +308,7 @@ namespace Valrotia.DataHubWebView.Controls
 
             // Outside run mode the element list stays empty until EditorModeChanged reports
             // RunMode.
-            while (m_HostingApplication != null && m_HostingApplication.EditorMode == EditorModes.RunMode)
+            while (m_HostingApplication != null && m_HostingApplication.EditorMode == EditorModes.Run)
             {
                 RefreshElements();
                 break;

@@ -948,7 +948,7 @@ using System.Windows.Threading;
 		{
 			UpdateStates();
 
-			FireRunModeChanged(e.EditorMode == EditorModes.RunMode, e.IsKioskView);
+			FireRunModeChanged(e.EditorMode == EditorModes.Run, e.IsKioskView);
 		}
 
 		private void HostingApplication_UICultureChanged(object sender, CultureEventArgs e)

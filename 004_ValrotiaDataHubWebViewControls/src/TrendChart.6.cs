@@ -343,7 +343,7 @@ namespace Valrotia.DataHubWebView.Controls
                     // Only values bound to a data source are copied from the hosting element to
                     // the pens.
                     IPageElementParameter param = hostingElement.GetParameter(pen, "Value");
-                    if (param != null && param.BindingType == BindingType.DataSource)
+                    if (param != null && param.BindingType == BindingType.Point)
                     {
                         pen.Value = param.Value;
                     }

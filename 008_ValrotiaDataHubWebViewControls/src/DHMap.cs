@@ -2263,7 +2263,7 @@ namespace Valrotia.DataHubWebView.Controls
 			UpdateVisualState();
 
 			// Centering runs on entering run mode for both Always and WhenRunModeStarts.
-			if (e.EditorMode == EditorModes.RunMode && ((CenterAroundPushpins == PushpinCenteringBehavior.Always) || (CenterAroundPushpins == PushpinCenteringBehavior.WhenRunModeStarts)))
+			if (e.EditorMode == EditorModes.Run && ((CenterAroundPushpins == PushpinCenteringBehavior.Always) || (CenterAroundPushpins == PushpinCenteringBehavior.WhenRunModeStarts)))
 			{
 				CenterMapAroundPushpins();
 			}
