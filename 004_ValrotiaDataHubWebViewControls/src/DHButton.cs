@@ -17,6 +17,12 @@ namespace Valrotia.DataHubWebView.Controls
 	/// </summary>
 	public class DHButton : Button, IControlSizing
 	{
+		public DHButton()
+		{
+		    DefaultStyleKey = typeof(DHButton);
+		    Loaded += DHButton_Loaded;
+		}
+
 		private Shape BackgroundGradient;
 		/// <summary>
 		/// Defaults give state 1 a value of 0 and state 2 a value of 1.

@@ -22,6 +22,12 @@ namespace Valrotia.DataHubWebView.Controls
         IControlInitialization,
         IDisposable
     {
+        public DHColorPalette()
+        {
+            DefaultStyleKey = typeof(DHColorPalette);
+            Loaded += DHColorPalette_Loaded;
+        }
+
         #region Class implementation
 
         /// <summary>

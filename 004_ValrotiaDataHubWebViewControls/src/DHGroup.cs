@@ -17,6 +17,12 @@ namespace Valrotia.DataHubWebView.Controls
 {
     public class DHGroup : Control, IControlContainer, IHostAware, IControlInitialization, IDisposable
     {
+        public DHGroup()
+        {
+            DefaultStyleKey = typeof(DHGroup);
+            Loaded += DHGroup_Loaded;
+        }
+
         public static readonly DependencyProperty ScalingProperty = DependencyProperty.Register("Scaling", typeof(Scaling), typeof(DHGroup),
             new PropertyMetadata(Scaling.StretchWithAspectRatio, Scaling_Changed));
         public static readonly DependencyProperty ContentAlignmentProperty = DependencyProperty.Register("ContentAlignment", typeof(ContentAlignment), typeof(DHGroup),

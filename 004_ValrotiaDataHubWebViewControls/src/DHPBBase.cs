@@ -13,6 +13,11 @@ namespace Valrotia.DataHubWebView.Controls
     [TemplatePart(Name = "PART_ControlImage", Type = typeof(Image))]
     public abstract class DHPBBase : Control, IHostAware, IControlSizing, IDisposable
     {
+        protected DHPBBase()
+        {
+            Loaded += DHPBBase_Loaded;
+        }
+
 
         /// <summary>
         /// Takes the text before the first comma of the assembly's full name, so pack URIs keep

@@ -20,6 +20,12 @@ namespace Valrotia.DataHubWebView.Controls
     /// </summary>
     public class DHRadioButton : RadioButton , IHostAware , IControlInitialization , IControlSizing , IDisposable
     {
+        public DHRadioButton()
+        {
+            DefaultStyleKey = typeof(DHRadioButton);
+            Loaded += DHRadioButton_Loaded;
+        }
+
         #region Dependency Properties
 
         // Using a DependencyProperty as the backing store for OnCheckedScript.

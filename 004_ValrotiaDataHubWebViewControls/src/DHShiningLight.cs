@@ -10,6 +10,12 @@ namespace Valrotia.DataHubWebView.Controls
 {
     public class DHShiningLight : Control, IHostAware, IControlInitialization, IDisposable
     {
+        public DHShiningLight()
+        {
+            DefaultStyleKey = typeof(DHShiningLight);
+            Loaded += DHShiningLight_Loaded;
+        }
+
         #region Events
 
         public event EventHandler<ShiningLightEventArgs> LightOn;

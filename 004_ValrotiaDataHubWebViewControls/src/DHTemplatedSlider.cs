@@ -22,6 +22,12 @@ namespace Valrotia.DataHubWebView.Controls
     [TemplatePart(Name = "PART_Slider", Type = typeof(Slider))]    
     public class DHTemplatedSlider : Control
     {
+        public DHTemplatedSlider()
+        {
+            DefaultStyleKey = typeof(DHTemplatedSlider);
+            Loaded += DHTemplatedSlider_Loaded;
+        }
+
         /// <summary>
         /// Nothing in the shown code subscribes this handler to Loaded.
         /// </summary>

@@ -13,6 +13,11 @@ namespace Valrotia.DataHubWebView.Controls
     /// </summary>
     public class GroupContainerCanvas : Canvas
     {
+        public GroupContainerCanvas()
+        {
+            SizeChanged += GroupCanvas_SizeChanged;
+        }
+
         static GroupContainerCanvas()
         {
             ScalingProperty =

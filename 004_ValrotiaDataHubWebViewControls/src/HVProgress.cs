@@ -20,6 +20,13 @@ namespace Valrotia.DataHubWebView.Controls
     [TemplateVisualState(Name = "Determinate", GroupName = "CommonStates")]
     public class HVProgress : MyRangeBase
     {
+        public HVProgress()
+        {
+            DefaultStyleKey = typeof(HVProgress);
+            Loaded += HVProgress_Loaded;
+            SizeChanged += HVProgress_SizeChanged;
+        }
+
 
         /// <summary>
         /// Identifies the Describes the orientation of HVProgress. dependency property.

@@ -15,6 +15,13 @@ namespace Valrotia.DataHubWebView.Controls
     /// </summary>
     public class LinearAxis : Control
     {
+        public LinearAxis()
+        {
+            DefaultStyleKey = typeof(LinearAxis);
+            Loaded += LinearAxis_Loaded;
+            SizeChanged += LinearAxis_SizeChanged;
+        }
+
         /// <summary>
         /// Upper bound on ticks drawn per pass. A finer spacing is widened to Span / 100, so a
         /// 0..1000 range with a tick of 1 is drawn every 10.

@@ -20,6 +20,12 @@ namespace Valrotia.DataHubWebView.Controls
 
   public partial class TrendChart : Control, IControlSizing, IHostAware, IDisposable, IControlInitialization
   {
+    public TrendChart()
+    {
+        DefaultStyleKey = typeof(TrendChart);
+        SizeChanged += TrendChart_SizeChanged;
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void OnTimerTick(object sender) {
 

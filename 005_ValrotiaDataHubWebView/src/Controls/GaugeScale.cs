@@ -14,6 +14,13 @@ namespace Valrotia.DataHubWebView.Controls {
     /// happens once, on Loaded; later size changes only rescale the top-level panel.
     /// </summary>
     public class GaugeScale : ContentControl {
+        public GaugeScale()
+        {
+            Loaded += GaugeScale_Loaded;
+            SizeChanged += GaugeScale_SizeChanged;
+            LayoutUpdated += GaugeScale_LayoutUpdated;
+        }
+
         private static int Ident=0;
         #region MajorTick
         public static readonly DependencyProperty MajorTickProperty =
