@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
-using Valrotia.DataHubWebView.Utility;
 
 namespace Valrotia.DataHubWebView.Controls
 {
@@ -14,6 +13,11 @@ namespace Valrotia.DataHubWebView.Controls
     [TemplatePart(Name = "PART_ControlImage", Type = typeof(Image))]
     public abstract class DHPBBase : Control, IHostAware, IControlSizing, IDisposable
     {
+        protected DHPBBase()
+        {
+            Loaded += DHPBBase_Loaded;
+        }
+
 
         /// <summary>
         /// Takes the text before the first comma of the assembly's full name, so pack URIs keep
@@ -157,7 +161,7 @@ namespace Valrotia.DataHubWebView.Controls
         {
             if (m_Host != null)
             {
-                Opacity = m_Host.EditorMode == EditorModes.Authoring ? 0 : 1;
+                Opacity = m_Host.EditorMode == EditorModes.Design ? 0 : 1;
             }
         }
 
@@ -180,7 +184,7 @@ namespace Valrotia.DataHubWebView.Controls
 
             if (this.PART_ControlImage != null)
             {
-                this.PART_ControlImage.ReleaseBitmapImage(this.PART_ControlImage.Source);
+                ImageHelper.ReleaseBitmapImage(this.PART_ControlImage, this.PART_ControlImage.Source);
             }
         }
 

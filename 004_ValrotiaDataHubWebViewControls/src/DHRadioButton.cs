@@ -4,14 +4,12 @@ using System.Windows.Controls;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Controls.Primitives;
-using Valrotia.DataHubWebView.Sketches;
 using Valrotia.Helper;
-using DataHubSilverlightAPI;
 using Valrotia.DataHubWebView;
 using System.Windows.Threading;
 using System.Windows.Browser;
 using System.Globalization;
-using Valrotia.DataHubWebView.Controls.Primitives;
+using System.Windows.Media;
 
 namespace Valrotia.DataHubWebView.Controls
 {
@@ -22,6 +20,12 @@ namespace Valrotia.DataHubWebView.Controls
     /// </summary>
     public class DHRadioButton : RadioButton , IHostAware , IControlInitialization , IControlSizing , IDisposable
     {
+        public DHRadioButton()
+        {
+            DefaultStyleKey = typeof(DHRadioButton);
+            Loaded += DHRadioButton_Loaded;
+        }
+
         #region Dependency Properties
 
         // Using a DependencyProperty as the backing store for OnCheckedScript.
@@ -178,7 +182,7 @@ namespace Valrotia.DataHubWebView.Controls
         {
             // The warning is shown only in the editor, and only once the host, page, element and
             // input parameter are all known.
-            if (this.m_HostingApplication != null && this.m_HostingApplication.EditorMode == EditorModes.Editing && this.m_HostingPage != null && this.m_HostingElement != null && this.m_InputValueParameter != null )
+            if (this.m_HostingApplication != null && this.m_HostingApplication.EditorMode == EditorModes.Design && this.m_HostingPage != null && this.m_HostingElement != null && this.m_InputValueParameter != null )
             {
                 // True when any other element with the same ControlId has a binding on its input
                 // parameter, whether or not it is the same binding as this one.
@@ -324,7 +328,7 @@ namespace Valrotia.DataHubWebView.Controls
 			// Fonts change only for scaling adjustments and only when the old size is positive, so
 			// the factor above is used only when it is finite.
 			if (isScalingAdjustment && oldSize.Width > 0 && oldSize.Height > 0)
-				foreach (var child in this.GetVisualChildrenAndSelf())
+				foreach (var child in Enumerable.Range(0, VisualTreeHelper.GetChildrenCount(this)).Select(i => VisualTreeHelper.GetChild(this, i)).Prepend(this))
 					if (child is Control)
 						(child as Control).FontSize *= scaleFactor;
 		}

@@ -5,7 +5,6 @@ using System.Windows.Media;
 using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using Valrotia.Helper;
-using Valrotia.DataHubWebView.Common;
 
 namespace Valrotia.DataHubWebView.Controls
 {
@@ -21,6 +20,13 @@ namespace Valrotia.DataHubWebView.Controls
     [TemplateVisualState(Name = "Determinate", GroupName = "CommonStates")]
     public class HVProgress : MyRangeBase
     {
+        public HVProgress()
+        {
+            DefaultStyleKey = typeof(HVProgress);
+            Loaded += HVProgress_Loaded;
+            SizeChanged += HVProgress_SizeChanged;
+        }
+
 
         /// <summary>
         /// Identifies the Describes the orientation of HVProgress. dependency property.
@@ -91,7 +97,7 @@ namespace Valrotia.DataHubWebView.Controls
             m_Indicator = GetTemplateChild("ProgressBarIndicator") as FrameworkElement;
             // The gradient brush is looked up inside the indicator, so it stays null when the
             // indicator part is missing. GradientChanged then does nothing.
-            m_FillBrush = Extensions.FindVisualChild<FrameworkElement>(m_Indicator, typeof(LinearGradientBrush), "FillGradient") as LinearGradientBrush;
+            m_FillBrush = Valrotia.Helper.Extensions.FindVisualChild<FrameworkElement>(m_Indicator, typeof(LinearGradientBrush), "FillGradient") as LinearGradientBrush;
             // Alignment and size are applied here because property callbacks that ran before the
             // template existed had no indicator to work on.
             OrientationChanged();

@@ -254,7 +254,7 @@ namespace Valrotia.DataHubWebView.Controls
         {
             // The element list is rebuilt on every switch into run mode, so elements added in the
             // editor show up.
-            while(e.EditorMode == EditorModes.RunMode)
+            while(e.EditorMode == EditorModes.Run)
             {
                 RefreshElements();
                 break;
@@ -299,16 +299,16 @@ namespace Valrotia.DataHubWebView.Controls
             // allows this method to run repeatedly.
             BindingTypeComboBox.Items.Clear();
             BindingTypeComboBox.Items.Add(BindingType.None.ToString());
-            BindingTypeComboBox.Items.Add(BindingType.OneWay.ToString());
-            BindingTypeComboBox.Items.Add(BindingType.TwoWay.ToString());
-            BindingTypeComboBox.Items.Add(BindingType.Constant.ToString());
+            BindingTypeComboBox.Items.Add(BindingType.Point.ToString());
+            BindingTypeComboBox.Items.Add(BindingType.Simple.ToString());
+            BindingTypeComboBox.Items.Add(BindingType.Script.ToString());
             // None is selected by default, so the button can be enabled without the user choosing
             // a binding type.
             BindingTypeComboBox.SelectedIndex = 0;
 
             // Outside run mode the element list stays empty until EditorModeChanged reports
             // RunMode.
-            while (m_HostingApplication != null && m_HostingApplication.EditorMode == EditorModes.RunMode)
+            while (m_HostingApplication != null && m_HostingApplication.EditorMode == EditorModes.Run)
             {
                 RefreshElements();
                 break;

@@ -948,7 +948,7 @@ using System.Windows.Threading;
 		{
 			UpdateStates();
 
-			FireRunModeChanged(e.EditorMode == EditorModes.RunMode, e.IsKioskView);
+			FireRunModeChanged(e.EditorMode == EditorModes.Run, e.IsKioskView);
 		}
 
 		private void HostingApplication_UICultureChanged(object sender, CultureEventArgs e)
@@ -1111,6 +1111,13 @@ using System.Windows.Threading;
 			private double m_width;
 			private double m_height;
 			private TimeSpan m_duration;
+
+			public SizeAnimation(double width, double height, TimeSpan duration)
+			{
+				m_width = width;
+				m_height = height;
+				m_duration = duration;
+			}
 
 			#region Properties
 

@@ -7,11 +7,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.DataVisualization;
 using System.Windows.Controls.DataVisualization.Charting;
-using System.Windows.Controls.DataVisualization.Charting.Primitives;
 using System.Windows.Data;
 using System.Windows.Resources;
 using System.Windows.Media.Animation;
 using Valrotia.DHSilverlightAPI;
+using Valrotia.TormeVik;
 
 namespace Valrotia.DataHubWebView.Controls
 {
@@ -110,7 +110,7 @@ namespace Valrotia.DataHubWebView.Controls
 				if (value != null)
 				{
 					boundData = value.Rows;
-					boundData.HoldChanged += new EventHandler<Valrotia.DHSilverlightAPI.CollectionHoldChangedEventArgs>(Rows_HoldChanged);
+					boundData.HoldChanged += new EventHandler<CollectionHoldChangedEventArgs>(Rows_HoldChanged);
 				}
 				SelectChartType(ChartType, ChartType);
 			}
@@ -158,7 +158,7 @@ namespace Valrotia.DataHubWebView.Controls
 		void SelectChartType(ChartTypes newtype, ChartTypes oldtype)
 		{
 			bool singleYAxis = this.SingleYAxis;
-			LinearAxis firstaxis = null;
+			System.Windows.Controls.DataVisualization.Charting.LinearAxis firstaxis = null;
 			// The lookup is empty until Loaded fills it, and None is never in it. Until then,
 			// calls return before touching the series.
 			if (!m_TypeLookup.ContainsKey(newtype))
@@ -209,7 +209,7 @@ namespace Valrotia.DataHubWebView.Controls
 									// Otherwise each column gets its own axis and its own range.
 									if ((firstaxis == null) || (!singleYAxis))
 									{
-										firstaxis = new LinearAxis()
+										firstaxis = new System.Windows.Controls.DataVisualization.Charting.LinearAxis()
 										{
 											Orientation = newtype == ChartTypes.Bar ? AxisOrientation.X : AxisOrientation.Y
 										};
@@ -249,7 +249,7 @@ namespace Valrotia.DataHubWebView.Controls
 								{
 									if ((firstaxis == null) || (!singleYAxis))
 									{
-										firstaxis = new LinearAxis()
+										firstaxis = new System.Windows.Controls.DataVisualization.Charting.LinearAxis()
 										{
 											Orientation = newtype == ChartTypes.Bar ? AxisOrientation.X : AxisOrientation.Y
 										};
@@ -393,14 +393,14 @@ namespace Valrotia.DataHubWebView.Controls
 			}
 			foreach (ISeries cs in this.Series)
 			{
-				LinearAxis axis = null;
+				System.Windows.Controls.DataVisualization.Charting.LinearAxis axis = null;
 				PropertyInfo prop;
 				if (cs is DataPointSeries)
 					prop = cs.GetType().GetProperty("DependentRangeAxis");
 				else
 					prop = cs.GetType().GetProperty("DependentAxis");
 				// Series without a LinearAxis value axis are left alone.
-				if ((prop == null) || ((axis = prop.GetValue(cs, null) as LinearAxis) == null))
+				if ((prop == null) || ((axis = prop.GetValue(cs, null) as System.Windows.Controls.DataVisualization.Charting.LinearAxis) == null))
 				{
 					continue;
 				}
@@ -443,7 +443,7 @@ namespace Valrotia.DataHubWebView.Controls
 		/// Refreshes only when a hold is released, so a batch of row changes updates the chart
 		/// once.
 		/// </summary>
-		private void Rows_HoldChanged(object sender, Valrotia.DHSilverlightAPI.CollectionHoldChangedEventArgs e)
+		private void Rows_HoldChanged(object sender, CollectionHoldChangedEventArgs e)
 		{
 			if (!e.IsHeld)
 				UpdateBoundTableData();
@@ -474,7 +474,7 @@ namespace Valrotia.DataHubWebView.Controls
 		private void UnbindTableData()
 		{
 			if (boundData != null)
-				boundData.HoldChanged -= new EventHandler<Valrotia.DHSilverlightAPI.CollectionHoldChangedEventArgs>(Rows_HoldChanged);
+				boundData.HoldChanged -= new EventHandler<CollectionHoldChangedEventArgs>(Rows_HoldChanged);
 			boundData = null;
 		}
 		public void ConvertValue(string data)

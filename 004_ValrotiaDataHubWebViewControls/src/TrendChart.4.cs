@@ -16,11 +16,16 @@ namespace Valrotia.DataHubWebView.Controls
   using System.ComponentModel;
   using System.Windows.Markup;
   using System.Runtime.CompilerServices;
-  using Valrotia.DataHubWebView.Controls.Commands;
   using Valrotia.DataHubWebView;
 
   public partial class TrendChart : Control, IControlSizing, IHostAware, IDisposable, IControlInitialization
   {
+    public TrendChart()
+    {
+        DefaultStyleKey = typeof(TrendChart);
+        SizeChanged += TrendChart_SizeChanged;
+    }
+
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void OnTimerTick(object sender) {
 
