@@ -6,7 +6,6 @@ using MQTTnet;
 using MQTTnet.Protocol;
 using MQTTnet.Server;
 using Valrotia;
-using Valrotia.DataHub.ManagerAccessor;
 using System.Security.Principal;
 using Plugin_Mqtt.Mosquitto;
 using Plugin_MqttBroker.Mosquitto;

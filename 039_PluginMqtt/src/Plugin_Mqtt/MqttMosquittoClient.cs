@@ -1,15 +1,12 @@
 using DataHubPlugin;
 using MQTTnet;
-using MQTTnet.Adapter;
 using MQTTnet.Client;
-using MQTTnet.Packets;
 using MQTTnet.Protocol;
 using Newtonsoft.Json;
 using Plugin_Mqtt.Mosquitto;
 using System;
 using System.Windows.Forms;
 using System.Diagnostics;
-using MQTTnet.Server;
 using System.IO;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

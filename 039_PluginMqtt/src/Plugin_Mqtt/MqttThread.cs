@@ -22,7 +22,6 @@ using Newtonsoft.Json.Serialization;
 using Plugin_Mqtt.Sparkplug;
 using MQTTnet;
 using MQTTnet.Client;
-using MQTTnet.Exceptions;
 using MQTTnet.Diagnostics;
 using Jose;
 using MQTTnet.Protocol;

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using Valrotia.Wpf;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using DataHubSdk;
 using Valrotia;
 
 namespace Plugin_Mqtt.Helpers

@@ -1,11 +1,6 @@
 using MQTTnet;
 using MQTTnet.Diagnostics;
-using MQTTnet.Exceptions;
-using MQTTnet.Implementations;
-using MQTTnet.Internal;
-using MQTTnet.Packets;
 using MQTTnet.Protocol;
-using MQTTnet.Serializer;
 using MQTTnet.Server;
 
 namespace Plugin_Mqtt.Mosquitto

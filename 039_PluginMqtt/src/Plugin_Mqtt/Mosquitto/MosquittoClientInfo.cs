@@ -2,12 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using MQTTnet;
 using MQTTnet.Diagnostics;
-using MQTTnet.Exceptions;
-using MQTTnet.Implementations;
-using MQTTnet.Internal;
-using MQTTnet.Packets;
 using MQTTnet.Protocol;
-using MQTTnet.Serializer;
 using MQTTnet.Server;
 
 namespace Plugin_Mqtt.Mosquitto

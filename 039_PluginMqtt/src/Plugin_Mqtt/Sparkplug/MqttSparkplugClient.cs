@@ -1,7 +1,6 @@
 using Valrotia;
 using Valrotia.Sparkplug;
 using MQTTnet;
-using MQTTnet.Client.Options;
 using MQTTnet.Server;
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
-using Valrotia.Utility;
 using Google.Protobuf;
 using Payload = Org.Eclipse.Tahu.Protobuf.Payload;
 using System.Text;
@@ -18,8 +17,6 @@ using System.Dynamic;
 using Plugin_Mqtt;
 using Newtonsoft.Json.Linq;
 using MQTTnet.Protocol;
-using Valrotia.Bacnet;
-using Valrotia.EIP;
 using DataHubPlugin;
 using static System.Net.WebUtility;
 

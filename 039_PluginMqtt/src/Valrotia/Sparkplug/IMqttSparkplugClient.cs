@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using MQTTnet;
-using MQTTnet.Client.Subscribing;
 
 
 namespace Valrotia.Sparkplug

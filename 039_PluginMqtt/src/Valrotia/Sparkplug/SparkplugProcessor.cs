@@ -6,8 +6,6 @@ using System.IO;
 using System.Linq;
 using static Org.Eclipse.Tahu.Protobuf.Payload.Types;
 using static Org.Eclipse.Tahu.Protobuf.Payload.Types.DataSet.Types;
-using MqttDisconnectRequest = Plugin_Mqtt.MqttDisconnectRequest;
-using TimerRequest = Plugin_Mqtt.TimerRequest;
 using Plugin_Mqtt;
 using MQTTnet;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using static Org.Eclipse.Tahu.Protobuf.Payload.Types;
-using static Unified.UnifiedTemplateMetric.Types;
 
 namespace Valrotia.Sparkplug
 {
