@@ -6,6 +6,7 @@ using MQTTnet;
 using MQTTnet.Protocol;
 using MQTTnet.Server;
 using Valrotia;
+using static Valrotia.DataHub.ManagerAccessor;
 using System.Security.Principal;
 using Plugin_Mqtt.Mosquitto;
 using Plugin_MqttBroker.Mosquitto;

@@ -452,7 +452,7 @@ namespace Plugin_MqttBroker
 
         //  Inspect the next point to see if there's a "state change" message.
         MqttVqt peeker = null;
-        if (pointDeque.TryPeekLeft(ref peeker))
+        if (pointDeque.TryPeekLeft(out peeker))
         {
           // The topic is re-derived from the next point's name on every pass, so the topic
           // argument is only used when the deque is already empty. Points sent in one batch
@@ -466,7 +466,7 @@ namespace Plugin_MqttBroker
         {
           //  Should be guaranteed to be a string-of-length-one
           MqttVqt pp = null;
-          if (pointDeque.TryPopLeft(ref pp))
+          if (pointDeque.TryPopLeft(out pp))
           {
             payload = pp.StrVal;
             count = 1;
@@ -485,7 +485,7 @@ namespace Plugin_MqttBroker
         else if (ServerConfig.MessagesAreText || ServerConfig.MessagesAreBinary)
         {
           MqttVqt pp = null;
-          if (pointDeque.TryPopLeft(ref pp))
+          if (pointDeque.TryPopLeft(out pp))
           {
             payload = pp.StrVal;
             count = 1;
@@ -502,7 +502,7 @@ namespace Plugin_MqttBroker
           {
             // The advanced parser can return any number of publish requests for a single point. A
             // request with no Retain setting is published as retained.
-            foreach (MqttPublishRequest mqttPublish in ParserManager.MqttFormattedString(item, ServerConfig.MaxMessageLength, ref count))
+            foreach (MqttPublishRequest mqttPublish in ParserManager.MqttFormattedString(item, ServerConfig.MaxMessageLength, out count))
             {
               Publish(mqttPublish.Topic, Encoding.UTF8.GetBytes(mqttPublish.Payload), mqttPublish.Retain ?? true);
             }
@@ -516,13 +516,13 @@ namespace Plugin_MqttBroker
           ConcurrentDeque<MqttVqt> pointDequeProtoTopic = new ConcurrentDeque<MqttVqt>();
           count = 0;
           MqttVqt singlePoint = null;
-          if (pointDeque.TryPopLeft(ref singlePoint))
+          if (pointDeque.TryPopLeft(out singlePoint))
           {
             pointDequeProtoTopic.PushLeft(singlePoint);
             // Only one point is handed to the formatter at a time. If the formatted result exceeds
             // MaxMessageLength, count comes back as zero and the point is handled as too long
             // below.
-            payload = MessageParser.MqttFormattedString(pointDequeProtoTopic, ServerConfig.MaxMessageLength, ref count);
+            payload = MessageParser.MqttFormattedString(pointDequeProtoTopic, ServerConfig.MaxMessageLength, out count);
           }
         }
 
@@ -531,7 +531,7 @@ namespace Plugin_MqttBroker
         if (count == 0)
         {
           MqttVqt inspector = null;
-          if (pointDeque.TryPopLeft(ref inspector))
+          if (pointDeque.TryPopLeft(out inspector))
           {
             Log(LogLevel.Minor, "Point {0} message is larger than maximum length: {1} bytes.  Message dropped.", inspector.Name, ServerConfig.MaxMessageLength);
           }
@@ -763,7 +763,7 @@ namespace Plugin_MqttBroker
           }
 
           // A missing point, or one with bit 30 set in its flags, is queued for model creation.
-          if (point == null || (point.Flags & (1 << 30)) != 0)
+          if (point == null || ((int)point.Flags & (1 << 30)) != 0)
           {
             AddPointToModel(pointName, true);
           }
@@ -1272,7 +1272,7 @@ namespace Plugin_MqttBroker
                   if (!isStateTopic && ServerConfig.MessagesAreDataPoints && ServerConfig.UseAdvancedParser)
                   {
                     //  Nothing smart here, send as received but note that we've also possibly added user-specific tokens
-                    foreach (MqttPublishRequest mqttPublish in ParserManager.MqttFormattedString(vqt, ServerConfig.MaxMessageLength, ref count))
+                    foreach (MqttPublishRequest mqttPublish in ParserManager.MqttFormattedString(vqt, ServerConfig.MaxMessageLength, out count))
                     {
                       if (!ServerHasTopic(mqttPublish.Topic))
                       {
@@ -1294,7 +1294,7 @@ namespace Plugin_MqttBroker
                     }
                     else if (ServerConfig.MessagesAreDataPoints)
                     {
-                      payload = MessageParser.MqttFormattedString(vqt, 0, ref count);
+                      payload = MessageParser.MqttFormattedString(vqt, 0, out count);
                     }
                     else if (ServerConfig.MessagesAreBinary || ServerConfig.MessagesAreText)
                     {

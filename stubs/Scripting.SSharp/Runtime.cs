@@ -292,7 +292,7 @@ namespace Scripting.SSharp.Runtime
         /// <summary>
         /// Prepares a context for scripts: its global scope holds the context itself.
         /// </summary>
-        public static void InitializeScript(IScriptContext context)
+        public static void InitializeScript(ScriptContext context)
         {
             context.Scope.SetItem("Context", context);
         }
@@ -309,10 +309,8 @@ namespace Scripting.SSharp.Runtime
     }
 }
 
-namespace Scripting.SSharp
+namespace Scripting.SSharp.Runtime
 {
-    using Scripting.SSharp.Runtime;
-
     /// <summary>
     /// A script as compiled from its text. This stand-in does not interpret it: Execute yields
     /// the context's result, which no statement sets.
@@ -356,22 +354,47 @@ namespace Scripting.SSharp.Runtime.Promotion
     /// </summary>
     public class Expando : DynamicObject
     {
-        public readonly Dictionary<string, object> Fields = new Dictionary<string, object>();
+        readonly Dictionary<string, object> values = new Dictionary<string, object>();
+
+        /// <summary>
+        /// The names of the members, in the order they were given.
+        /// </summary>
+        public IEnumerable<string> Fields => values.Keys;
+
+        public object this[string name]
+        {
+            get { object value; return values.TryGetValue(name, out value) ? value : null; }
+            set { values[name] = value; }
+        }
 
         public override bool TryGetMember(GetMemberBinder binder, out object result)
         {
-            return Fields.TryGetValue(binder.Name, out result);
+            return values.TryGetValue(binder.Name, out result);
         }
 
         public override bool TrySetMember(SetMemberBinder binder, object value)
         {
-            Fields[binder.Name] = value;
+            values[binder.Name] = value;
             return true;
         }
 
         public override IEnumerable<string> GetDynamicMemberNames()
         {
-            return Fields.Keys;
+            return values.Keys;
+        }
+    }
+}
+
+namespace Scripting.SSharp.Runtime
+{
+    public static class ScopeServices
+    {
+        /// <summary>
+        /// The named item of the context's scopes as T; null when there is none or it is no T.
+        /// </summary>
+        public static T GetItemAs<T>(IScriptContext context, string id) where T : class
+        {
+            return context.GetItemAs<T>(id, false);
         }
     }
 }

@@ -20,7 +20,11 @@ namespace Valrotia {
 		DHF_GENERAL    = 0x0000080, //!< General operations
 		General        = DHF_GENERAL,
 		Plugin         = 0x0000100, //!< Plugin operations
-		PlugInThreadManager = Plugin
+		PlugInThreadManager = Plugin,
+		ServiceConnector = 0x0000200, //!< Connections to outside services
+		User           = 0x0000400, //!< Messages meant for the user
+		Device         = 0x0000800, //!< Device operations
+		Protocol       = 0x0001000  //!< Protocol traffic
 	}
 
 	/// <remarks>
@@ -40,7 +44,14 @@ namespace Valrotia {
 		Info           = DHTL_INFO,
 		Debug          = DHTL_DEBUG,
 		Normal         = DHTL_INFO,
-		Detailed       = DHTL_DEBUG
+		Detailed       = DHTL_DEBUG,
+		ERROR          = DHTL_ERROR,
+		INFORMATION    = DHTL_INFO,
+		Minor          = DHTL_WARNING, //!< Few messages: only what matters
+		Verbose        = DHTL_INFO,
+		Full           = DHTL_DEBUG,   //!< Every message
+		Diagnostic     = DHTL_DEBUG,
+		Trace          = DHTL_DEBUG
 	}
 
 	/// <remarks>
@@ -72,7 +83,13 @@ namespace Valrotia {
 		MODEL 		= 0x0000010, //!< Subscribe to data model changes
 		SYNC 		= 0x0000020, //!< Synchronize attributes
 		UNREGISTER 	= 0x0000040, //!< Unreport elements 
-		NOEVENT 	= 0x0000080  //!< Do not report current values on registering
+		NOEVENT 	= 0x0000080, //!< Do not report current values on registering
+		None		= 0,
+		Subscribe	= ALL | FUTURE, //!< Report the existing elements and the new ones
+		Removed		= UNREGISTER,
+		Added		= 0x0000100, //!< The domain is new to the registering thread
+		Explicit	= 0x0000200, //!< Registered by name, not found by a pattern
+		Speculative	= 0x0000400  //!< The domain may not exist yet
 	}
 
 	/// <remarks>
@@ -107,7 +124,14 @@ namespace Valrotia {
 		Quality = QUALITY,
 		Timestamp = TIMESTAMP,
 		SourceTime = 0x0000010, //!< The timestamp is the source's own time
-		ForceChange = 0x0000020 //!< Deliver the change even when value and quality are unchanged
+		ForceChange = 0x0000020, //!< Deliver the change even when value and quality are unchanged
+		VTQ = VQT,
+		ValueTimestamp = VALUE | TIMESTAMP,
+		DeviceTimestamp = SourceTime,
+		FromModel = 0x0000040, //!< Written by the plugin's model, not by a device
+		MapValue = 0x0000080, //!< Convert the value to the point's type
+		MapTimestamp = 0x0000100, //!< Convert the timestamp to the hub's time
+		BoolFlags = 0x0000200 //!< Booleans are written as 0 and 1
 	} 
 
 	/// <remarks>
@@ -123,7 +147,13 @@ namespace Valrotia {
           	FOREIGN =  0x0000004,//!< Originated from another node
           	SYNCING =  0x0000008,//!< Synchronizing
           	OriginLocal = ECHO, //!< The change comes back to the thread that made it
-          	NonVolatileAttributes = 0x0000010 //!< Only attributes other than the value changed
+          	NonVolatileAttributes = 0x0000010, //!< Only attributes other than the value changed
+          	None = 0,
+          	FromMyself = OriginLocal,
+          	LiveUpdate = 0x0000020, //!< A live change, not an initial or re-sent value
+          	Replace = 0x0000040, //!< Replaces a value already delivered
+          	FromWrite = 0x0000080, //!< Caused by a write to the point
+          	FromModel = 0x0000100 //!< Caused by a model change
 	}
 
 	/// <remarks>
@@ -190,6 +220,12 @@ namespace Valrotia {
 		INT32,             //!< Signed integer value 
 		VOID,              //!< Item method type 
 		INT64,             //!< Signed 64-bit integer value
+		String = STRING,
+		Float = REAL,
+		Integer = INT32,
+		Int = INT32,
+		Object = VOID,
+		Stream = 5         //!< Byte stream value
 	}
 												  
 	/// <remarks>
@@ -252,7 +288,13 @@ namespace Valrotia {
 		/// Mask : mirrored point flags
 		DH_POINT_FLAGS_MIRRORED = (DH_ITEM_UNINITIALIZED | DH_ITEM_HIDDEN),
 		Readable = DH_ITEM_READABLE,
-		Writable = DH_ITEM_WRITABLE
+		Writable = DH_ITEM_WRITABLE,
+		CanRead = DH_ITEM_READABLE,
+		CanWrite = DH_ITEM_WRITABLE,
+		Default = DH_ITEM_ACCESS_MASK,
+		Output = DH_ITEM_READABLE, //!< A value the plugin sends out: readable, not writable
+		Automatic = DH_ITEM_AUTO_ID, //!< Made by the plugin, not by configuration
+		NoDelete = DH_ITEM_IMMUTABLE
 	}
 
 	/// <remarks>
@@ -303,6 +345,8 @@ namespace Valrotia {
 		Good				= GOOD,
 		NotConnected		= NOT_CONNECTED,
 		Comm_Failure		= COMM_FAILURE,
+		GoodNoData			= GOOD | LAST_KNOWN, //!< Good, but no value has come yet
+		PluginLicenseError	= BAD | CONFIG_ERROR, //!< The plugin holds no licence for the source
 		/// The bits good and local-override (manual) qualities share; as a quality it is GOOD
 		GoodOrManualMask	= 0xC0
 	}   
@@ -327,7 +371,11 @@ namespace Valrotia {
 		/// Forced insignificance
 		FORCE_INSIGNIFICANT = 0x00010000,
 		/// Overwrite the current value
-		Overwrite		= FORCE_WRITE
+		Overwrite		= FORCE_WRITE,
+		/// A write from a driver (the device's side)
+		DriverWrite		= 0x00100000,
+		/// The value keeps the type it has (a variant)
+		Variant			= 0x00200000
 	}
 
 	/// <remarks>

@@ -25,6 +25,12 @@ namespace Valrotia
 
         public String Name
         {get { return m_name; } set { m_name = value; }}
+        /// <summary>
+        /// The points at the top of the domain's tree in a model, by name.
+        /// </summary>
+        public System.Collections.Generic.Dictionary<string, DataPointBase> Points { get; } = new System.Collections.Generic.Dictionary<string, DataPointBase>();
+        public System.Collections.ObjectModel.ObservableCollection<DataPointBase> BindablePoints
+        {get { return new System.Collections.ObjectModel.ObservableCollection<DataPointBase>(Points.Values); }}
         public int NPoints
         {get { return m_npoints; } set { m_npoints = value; }}
         public int NAssemblies

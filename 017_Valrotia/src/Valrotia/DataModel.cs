@@ -60,6 +60,14 @@ namespace Valrotia
             return point;
         }
 
+        public T[] LookupOrCreatePoint(string[] names, Dictionary<string, DataPoint> referencePoints = null)
+        {
+            T[] points = new T[names.Length];
+            for (int i = 0; i < names.Length; i++)
+                points[i] = LookupOrCreatePoint(names[i], referencePoints);
+            return points;
+        }
+
         /// <summary>
         /// Reads every point of the domain from the hub into the model, with its current value,
         /// quality and time.
@@ -87,7 +95,7 @@ namespace Valrotia
         public void AddBranch(T point, T parent)
         {
             point.Flags |= PointFlags.DH_ITEM_ASSEMBLY;
-            point.Reparent(parent);
+            Place(point, parent);
         }
 
         /// <summary>
@@ -97,7 +105,95 @@ namespace Valrotia
         public void AddAttribute(T point, T parent)
         {
             point.Flags |= PointFlags.DH_ITEM_ATTRIBUTE;
+            Place(point, parent);
+        }
+
+        /// <summary>
+        /// Moves the point below parent; a point at the top of its domain is one of the domain's
+        /// points.
+        /// </summary>
+        void Place(T point, T parent)
+        {
             point.Reparent(parent);
+            if (point.Domain != null) {
+                if (parent == null) {
+                    point.Domain.Points[point.Name] = point;
+                }
+                else {
+                    point.Domain.Points.Remove(point.Name);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Puts the point into the tree its name describes: each part of the name before the
+        /// last splitChar is a branch, the point an attribute of the last branch, with flags.
+        /// </summary>
+        public T AddToDataModel(string name, char splitChar, PointFlags flags)
+        {
+            T point = LookupOrCreatePoint(name);
+            string[] parts = DataPointBase.unqualifyName(name).Split(splitChar);
+            string path = point.DomainName + ":";
+            T parent = null;
+            for (int i = 0; i < parts.Length - 1; i++) {
+                path += (i > 0 ? splitChar.ToString() : "") + parts[i];
+                T branch = LookupOrCreatePoint(path);
+                AddBranch(branch, parent);
+                parent = branch;
+            }
+            point.Flags |= flags;
+            AddAttribute(point, parent);
+            return point;
+        }
+
+        /// <summary>
+        /// As above; the point takes the value type unless it is Invalid, and a property is
+        /// marked as one.
+        /// </summary>
+        public T AddToDataModel(string name, char splitChar, PointFlags flags, VariantType varType, bool isProperty)
+        {
+            T point = AddToDataModel(name, splitChar, isProperty ? flags | PointFlags.DH_ITEM_PROPERTY : flags);
+            if (varType != VariantType.Invalid) {
+                point.CanonicalType = (short)varType;
+            }
+            return point;
+        }
+
+        /// <summary>
+        /// Places the named points again, after the hub reported that their place in its tree
+        /// changed.
+        /// </summary>
+        public void ProcessHierarchyChange(List<string> pointNames)
+        {
+            foreach (string name in pointNames) {
+                T point = LookupPoint(name);
+                if (point != null) {
+                    AddToDataModel(name, '.', point.Flags);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Sends the hub the commands that declare the domain's tree.
+        /// </summary>
+        public void Emit(string domain)
+        {
+            foreach (string command in BuildDataHubModel(domain)) {
+                m_Thread.DataHubCommand(command);
+            }
+        }
+
+        /// <summary>
+        /// The points at the top of the tree, branches and attributes, by name.
+        /// </summary>
+        public Dictionary<string, DataPointBase> m_RootNodes
+        {
+            get { return Points.Where(p => p.Parent == null && (p.IsAssembly || p.IsAttribute)).ToDictionary(p => p.Name, p => (DataPointBase)p); }
+        }
+
+        public ObservableCollection<DataPointBase> BindableRootNodes
+        {
+            get { return new ObservableCollection<DataPointBase>(m_RootNodes.Values); }
         }
 
         /// <summary>

@@ -66,6 +66,14 @@ namespace Valrotia
         }
 
         /// <summary>
+        /// The model's domains by name.
+        /// </summary>
+        public Dictionary<string, DataDomain> Domains
+        {
+            get { return m_domains; }
+        }
+
+        /// <summary>
         /// Looks a domain up by name in m_domains.
         /// </summary>
         public DataDomain LookupDomain(String name)

@@ -23,6 +23,27 @@ namespace Valrotia
             get { return m_canonicaltype; }
             set { m_canonicaltype = value; }
         }
+        /// <summary>
+        /// The type of the value the point holds now, as a VARIANT type code (see CanonicalType).
+        /// </summary>
+        public short CurrentType
+        {
+            get
+            {
+                object v = Value;
+                if (v == null) return 0;                // VT_EMPTY
+                if (v is bool) return 11;               // VT_BOOL
+                if (v is string) return 8;              // VT_BSTR
+                if (v is double) return 5;              // VT_R8
+                if (v is float) return 4;               // VT_R4
+                if (v is long) return 20;               // VT_I8
+                if (v is int) return 3;                 // VT_I4
+                if (v is short) return 2;               // VT_I2
+                if (v is byte) return 17;               // VT_UI1
+                if (v is System.DateTime) return 7;           // VT_DATE
+                return 12;                              // VT_VARIANT
+            }
+        }
         public short AccessRights
         {
             get { return m_accessrights; }

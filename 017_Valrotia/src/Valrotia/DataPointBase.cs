@@ -35,6 +35,13 @@ namespace Valrotia
             private set { m_children = value; }
         }
         /// <summary>
+        /// The children for binding; null when there are none.
+        /// </summary>
+        public System.Collections.ObjectModel.ObservableCollection<DataPointBase> BindableChildren
+        {
+            get { return m_children == null ? null : new System.Collections.ObjectModel.ObservableCollection<DataPointBase>(m_children.Values); }
+        }
+        /// <summary>
         /// Keyed by string, so two children with the same key cannot both be held.
         /// </summary>
         Dictionary<string, DataPointBase> m_children;

@@ -127,6 +127,22 @@ namespace Valrotia
             }
         }
 
+        /// <summary>
+        /// Translates the texts of a WPF tree through this plugin.
+        /// </summary>
+        public void TranslateXamlText(System.Windows.DependencyObject root)
+        {
+            TranslateXamlTree(root, _);
+        }
+
+        /// <summary>
+        /// Translates the texts of a WPF tree through the given translation domain.
+        /// </summary>
+        public void TranslateXamlTextByTree(System.Windows.DependencyObject root, string domain)
+        {
+            TranslateXamlTree(root, english => _(domain, english));
+        }
+
         public static void TranslateXamlTree(System.Windows.DependencyObject root, Func<string, string> translate)
         {
             if (root == null) {
@@ -203,7 +219,13 @@ namespace Valrotia
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public virtual void OnDeactivatePlugin()
         {
+            IsPluginTerminated = true;
         }
+
+        /// <summary>
+        /// True once the plugin has been deactivated.
+        /// </summary>
+        public bool IsPluginTerminated { get; private set; }
 
         /// <summary>
         /// Called once every plugin of the hub has been loaded and activated.
@@ -742,8 +764,22 @@ namespace Valrotia
         /// Plugins that register commands must override this method. The base version answers every
         /// command with error code 17.
         /// </summary>
+        public void AddDataHubCommand(string name, int minargs, int maxargs, string description, CommandAuthFlags auth_flags)
+        {
+            AddDataHubCommand(name, minargs, maxargs, description, (uint)auth_flags);
+        }
+
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public virtual string ProcessDataHubCommand(string[] argv)
+        {
+            return ProcessDataHubCommand(new DataHubCommandSender(), argv);
+        }
+
+        /// <summary>
+        /// The command with the session that sent it. The base version answers every command with
+        /// error code 17.
+        /// </summary>
+        public virtual string ProcessDataHubCommand(DataHubCommandSender sender, string[] argv)
         {
             return this.CommandFailure(argv, 17, "");
         }
@@ -859,13 +895,66 @@ namespace Valrotia
             return TimeSpan.FromHours(144.0);
         }
 
+        /// <summary>
+        /// "1", "true", "yes" and "on" (in any case) are true; anything else is false.
+        /// </summary>
+        public static bool ToBool(string value)
+        {
+            value = (value ?? "").Trim().ToLowerInvariant();
+            return value == "1" || value == "true" || value == "yes" || value == "on";
+        }
+
+        /// <summary>
+        /// The system's text for an error number.
+        /// </summary>
+        public string GetErrorString(int errorNumber)
+        {
+            return new System.ComponentModel.Win32Exception(errorNumber).Message;
+        }
+
+        /// <summary>
+        /// Lets incoming TCP connections to the port through the Windows firewall for this
+        /// program (path); false when the firewall could not be changed.
+        /// </summary>
+        public bool OpenFirewallPort(int port, string reason, out string path)
+        {
+            return ChangeFirewallPort("add", "action=allow ", port, reason, out path);
+        }
+
+        public bool CloseFirewallPort(int port, string reason, out string path)
+        {
+            return ChangeFirewallPort("delete", "", port, reason, out path);
+        }
+
+        bool ChangeFirewallPort(string verb, string action, int port, string reason, out string path)
+        {
+            path = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
+            try
+            {
+                var netsh = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("netsh",
+                    $"advfirewall firewall {verb} rule name=\"{m_PluginName} {port}\" dir=in {action}protocol=TCP localport={port} program=\"{path}\"") { UseShellExecute = false, CreateNoWindow = true });
+                netsh.WaitForExit();
+                return netsh.ExitCode == 0;
+            }
+            catch (Exception ex)
+            {
+                DataHubLog(LogFacility.Plugin, LogLevel.Warning, $"{reason}: firewall port {port} not changed: {ex.Message}");
+                return false;
+            }
+        }
+
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public string Translate(string english)
         {
             string translated = null;
             if (this.m_Callback != null) {
                 this.RunInMainlineAsync(() => {
-                    translated = this.m_Callback.I18NLookup(this.m_TranslationDomain, english);
+                    foreach (string domain in this.m_TranslationDomains ?? new System.Collections.Generic.List<string> { this.m_TranslationDomain }) {
+                        translated = this.m_Callback.I18NLookup(domain, english);
+                        if (translated != null) {
+                            break;
+                        }
+                    }
                     return null;
                 });
             }
@@ -1071,6 +1160,11 @@ namespace Valrotia
         public string m_IconPath;
 
         public string m_TranslationDomain;
+
+        /// <summary>
+        /// The translation domains to look texts up in, in order; when null, m_TranslationDomain.
+        /// </summary>
+        public System.Collections.Generic.List<string> m_TranslationDomains;
 
         public bool m_IsConfigRun;
 

@@ -19,6 +19,11 @@ namespace Valrotia
 
         public int ThreadID { get; private set; }
 
+        /// <summary>
+        /// The OS thread that runs this thread, as recorded by RecordThread.
+        /// </summary>
+        public System.Threading.Thread Thread { get; private set; }
+
         #endregion
 
         #region IsTerminating event
@@ -225,6 +230,7 @@ namespace Valrotia
         {
             tm_threadRegistry[threadID] = thread;
             thread.ThreadID = threadID;
+            thread.Thread = System.Threading.Thread.CurrentThread;
         }
 
         /// <summary>
@@ -378,6 +384,30 @@ namespace Valrotia
             return RunInThreadAsync(() => { d(); return null; });
         }
 
+        /// <summary>
+        /// Runs one waiting event of this thread, for a thread whose Run loops itself: a queued
+        /// message first, else one delivery from the host, waited for up to timeoutMs. Returns 1
+        /// when one ran, 0 when none came, -1 when the thread is asked to stop.
+        /// </summary>
+        public int ProcessOneEvent(int timeoutMs)
+        {
+            lambdaExpression message = null;
+            lock (queueLock)
+            {
+                if (queue.Count > 0)
+                {
+                    message = queue[0];
+                    queue.RemoveAt(0);
+                }
+            }
+            if (message != null)
+            {
+                message();
+                return 1;
+            }
+            return m_callbacks.ProcessOneEvent(timeoutMs);
+        }
+
         public bool RunInThreadAsync(lambdaExpression d)
         {
             if (m_callbacks == null)
@@ -449,6 +479,14 @@ namespace Valrotia
             return new DataPoint(name);
         }
 
+        public virtual DataPoint[] LookupOrCreatePoint(string[] names, Dictionary<string, DataPoint> referencePoints = null)
+        {
+            DataPoint[] points = new DataPoint[names.Length];
+            for (int i = 0; i < names.Length; i++)
+                points[i] = LookupOrCreatePoint(names[i], referencePoints);
+            return points;
+        }
+
         public virtual DataPoint LookupExistingPoint(string name)
         {
             return null;
@@ -466,6 +504,14 @@ namespace Valrotia
         }
 
         public virtual void OnHierarchyChange(string pointName)
+        {
+            OnHierarchyChange(new List<string> { pointName });
+        }
+
+        /// <summary>
+        /// The points whose place in the hub's tree changed.
+        /// </summary>
+        public virtual void OnHierarchyChange(List<string> pointNames)
         {
             //This event handler should be overridden 
         }
@@ -588,6 +634,15 @@ namespace Valrotia
             return result;
         }
 
+        /// <summary>
+        /// Stops following the points: they are unregistered from this thread.
+        /// </summary>
+        public void DropPoints(string[] names)
+        {
+            foreach (string name in names)
+                UnregisterPoint(name);
+        }
+
         public virtual DataPoint UnregisterPoint(string name)
         {
             DataPoint result = RunInThread<DataPoint>(() => m_callbacks.UnregisterPoint(name));
@@ -605,7 +660,7 @@ namespace Valrotia
             return result;
         }
 
-        public DataPoint[] ReadPoints(string[] names, bool toCache)
+        public DataPoint[] ReadPoints(string[] names, bool toCache = false)
         {
             
             DataPoint[] result = RunInThread<DataPoint[]>(()=>m_callbacks.ReadPoints(names,toCache));
@@ -785,6 +840,20 @@ namespace Valrotia
         {
             bool result = RunInThread<bool>(() => m_callbacks.AcquireLicense(licenseType));
             return result;
+        }
+
+        /// <summary>
+        /// Asks for count link licences of the type (one per connected link); false unless all
+        /// are granted.
+        /// </summary>
+        public bool AcquireLinkLicenses(string licenseType, int count)
+        {
+            return RunInThread<bool>(() => m_callbacks.AcquireLinkLicenses(licenseType, count));
+        }
+
+        public void ReleaseLinkLicenses(string licenseType, int count)
+        {
+            RunInThread(() => m_callbacks.ReleaseLinkLicenses(licenseType, count));
         }
 
         /// <summary>
@@ -1382,6 +1451,18 @@ namespace Valrotia
         public string _(string english)
         {
             return Translate(english);
+        }
+
+        /// <summary>
+        /// The message of the exception and of each inner exception, joined by ": "; empty for
+        /// none.
+        /// </summary>
+        public static string GetExceptionMessage(Exception ex)
+        {
+            List<string> messages = new List<string>();
+            for (; ex != null; ex = ex.InnerException)
+                messages.Add(ex.Message);
+            return string.Join(": ", messages);
         }
 
         /// <summary>

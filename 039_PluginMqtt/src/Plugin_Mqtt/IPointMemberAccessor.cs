@@ -15,7 +15,8 @@ namespace Plugin_Mqtt
     public enum LastWillMessage
     {
         START,
-        STOP
+        STOP,
+        BrokerDown
     }
 
 }

@@ -47,7 +47,7 @@ namespace Plugin_Mqtt
         public string SenderId { get; private set; }
         public string ClientId { get; private set; }
 
-        public MqttMessageParser(MqttParserConfig parserConfig, MqttNameProcessing nameProcessing, string senderId, string clientId)
+        public MqttMessageParser(MqttParserConfig parserConfig, MqttNameProcessing nameProcessing, string senderId = "", string clientId = "")
         {
             this.ParserConfig = parserConfig;
             this.NameProcessing = nameProcessing;

@@ -971,7 +971,7 @@ namespace Plugin_Mqtt
                         MqttVqt last = null;
                         if (ConnectionConfig.SendToOneTopic && !string.IsNullOrEmpty(ConnectionConfig.OneTopic))
                             topic = ConnectionConfig.OneTopic;
-                        else if (points.TryPeekLeft(ref last))
+                        else if (points.TryPeekLeft(out last))
                             topic = parser.NameProcessing.PointNameToTopic(last.Name);
                         else
                             topic = "unknown/point";
@@ -1004,7 +1004,7 @@ namespace Plugin_Mqtt
                     Stopwatch mqttWatch = new Stopwatch();
                     dequeWatch.Start();
                     MqttVqt point = null;
-                    while (points.TryPopLeft(ref point))
+                    while (points.TryPopLeft(out point))
                     {
                         string messageData;
                         string topic = null;
@@ -1151,8 +1151,8 @@ namespace Plugin_Mqtt
                         else
                         {
                             MqttVqt first = null, last = null;
-                            ForwardedPoints.TryPeekLeft(ref first);
-                            ForwardedPoints.TryPeekRight(ref last);
+                            ForwardedPoints.TryPeekLeft(out first);
+                            ForwardedPoints.TryPeekRight(out last);
                             // first and last are present here because the count was checked above.
                             Log(LogLevel.Diagnostic, "Publishing {0} items from {1} - {2}", ForwardedPoints.Count, first.Index, last.Index);
                             if (ConnectionConfig.IsSparkplugEnabled)
@@ -1161,7 +1161,7 @@ namespace Plugin_Mqtt
                                 result = PublishPoints(ForwardedPoints, IsReader ? ReaderMessageParser : WriterMessageParser);
 
                             MqttVqt nextPoint = null;
-                            if (!result && ForwardedPoints.TryPeekLeft(ref nextPoint))
+                            if (!result && ForwardedPoints.TryPeekLeft(out nextPoint))
                             {
                                 resetCandidate = nextPoint.Index;
                                 Log(LogLevel.Verbose, "Failed to send some items. Rewinding to {0}", nextPoint.Index);
@@ -1453,6 +1453,15 @@ namespace Plugin_Mqtt
             }
         }
 
+
+        /// <summary>
+        /// Sends the Sparkplug start or stop messages of this connection's nodes.
+        /// </summary>
+        private void SendStartStopMessages(LastWillMessage messageType)
+        {
+            if (SparkplugHandler != null)
+                SparkplugHandler.SendMqttMessages(SparkplugHandler.BuildStartStopMessages(messageType, SparkplugNodes?.Values));
+        }
 
         private void SendBirthMessages()
         {

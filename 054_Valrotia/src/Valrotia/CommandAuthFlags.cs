@@ -21,6 +21,8 @@ namespace Valrotia
         USE_OPC         = 0x00000400,
         USE_SRR         = 0x00000800,
         FORCE           = 0x00001000,
+        /* A command that carries out a task: it changes the configuration */
+        Task            = CONFIG,
 
         /// <summary>
         /// RSRV1 spans bits 16-19, overlapping LICENSED, STREAMED and SERVEROK.

@@ -34,7 +34,7 @@ namespace Plugin_Mqtt.Helpers
         /// Initialization scripts get the callback and PublishRequest sections plus the
         /// registration entries. Other scripts instead get ProcessJson.
         /// </summary>
-        public static void AddDocItems (Valrotia.Wpf.ScriptDocItem rootItem, bool isInitializationScript)
+        public static void AddDocItems (Valrotia.Wpf.ScriptDocItem rootItem, bool isInitializationScript = false)
         {
             ScriptDocItem appItem;
 

@@ -14,7 +14,9 @@ namespace Plugin_Mqtt.Mosquitto
 		VerifyPeer = 0x01,
 		VerifyFailIfNoPeerCert = 0x02,
 		VerifyClientOnce = 0x04,
-		VerifyPostHandshake = 0x08
+		VerifyPostHandshake = 0x08,
+		NONE = VerifyNone,
+		REQUIRED = VerifyPeer
 	}
 
 	/// <summary>
@@ -66,7 +68,17 @@ namespace Plugin_Mqtt.Mosquitto
 		/// include INTERNAL.
 		/// </summary>
 		INTERNAL = 0x80000000U,
-		ALL = 0x7FFFFFFFU
+		ALL = 0x7FFFFFFFU,
+		none = NONE,
+		info = INFO,
+		notice = NOTICE,
+		warning = WARNING,
+		error = ERR,
+		debug = DEBUG,
+		subscribe = SUBSCRIBE,
+		unsubscribe = UNSUBSCRIBE,
+		websockets = WEBSOCKETS,
+		all = ALL
 	}
 
 	/// <summary>

@@ -17,8 +17,8 @@ namespace Plugin_Mqtt.Sparkplug
 		/// With isHistorical set, the built messages carry the values as history rather than live
 		/// changes.
 		/// </summary>
-		IEnumerable<MqttApplicationMessage> BuildDataChangeMessages(SparkplugNode node, IEnumerable<DataPoint> points, bool isHistorical);
-		IEnumerable<MqttApplicationMessage> BuildDataChangeMessages(SparkplugNode node, bool isHistorical);
+		IEnumerable<MqttApplicationMessage> BuildDataChangeMessages(SparkplugNode node, IEnumerable<DataPoint> points, bool isHistorical = false);
+		IEnumerable<MqttApplicationMessage> BuildDataChangeMessages(SparkplugNode node, bool isHistorical = false);
 		IEnumerable<MqttApplicationMessage> BuildNodeDeathMessages(IEnumerable<SparkplugNode> nodes);
 		IEnumerable<MqttApplicationMessage> BuildEonNodeDeathMessages(IEnumerable<SparkplugNode> nodes);
 		IEnumerable<MqttApplicationMessage> BuildBirthMessages(IEnumerable<SparkplugNode> nodes);
@@ -28,7 +28,7 @@ namespace Plugin_Mqtt.Sparkplug
 		/// LastWillMessage selects whether the START or STOP form of the message is built.
 		/// </summary>
 		MqttApplicationMessage BuildLastWillMessage(LastWillMessage messageType, IEnumerable<SparkplugNode> nodes);
-		IEnumerable<MqttApplicationMessage> BuildStartStopMessages(LastWillMessage messageType, IEnumerable<SparkplugNode> nodes);
+		IEnumerable<MqttApplicationMessage> BuildStartStopMessages(LastWillMessage messageType, IEnumerable<SparkplugNode> nodes = null);
 		void SendMqttMessages(IEnumerable<MqttApplicationMessage> messages);
 		void ProcessSparkplugMessage(IMqttSparkplugClient source, MqttApplicationMessage appMessage);
 		/// <summary>

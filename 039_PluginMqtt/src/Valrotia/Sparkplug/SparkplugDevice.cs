@@ -11,7 +11,7 @@ namespace Valrotia.Sparkplug
 		/// </summary>
 		public override string DeviceName { get { return Name; } }
 
-		public SparkplugDevice(SparkplugNode parent, string name, Payload definition)
+		public SparkplugDevice(SparkplugNode parent, string name, Payload definition = null)
 		 : base(parent)
 		{
 			// SetDefinition runs before this constructor assigns Parent and Name.

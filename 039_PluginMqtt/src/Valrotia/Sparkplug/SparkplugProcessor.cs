@@ -11,7 +11,7 @@ using MQTTnet;
 
 namespace Valrotia.Sparkplug
 {
-    public partial class SparkplugProcessor : IDisposable
+    public abstract partial class SparkplugProcessor : IDisposable
     {
         /// <summary>
         /// Node birth/death counter used by NextBirthSequence, kept in the range 0..255.
@@ -126,7 +126,9 @@ namespace Valrotia.Sparkplug
         /// Sends the accumulated changes and then empties the list. Changes added after this call
         /// wait for the next build.
         /// </summary>
-        public IEnumerable<MqttApplicationMessage> BuildDataChangeMessages(SparkplugNode node, bool isHistorical)
+        public abstract IEnumerable<MqttApplicationMessage> BuildDataChangeMessages(SparkplugNode node, IEnumerable<DataPoint> points, bool isHistorical = false);
+
+        public IEnumerable<MqttApplicationMessage> BuildDataChangeMessages(SparkplugNode node, bool isHistorical = false)
         {
             var messages = BuildDataChangeMessages(node, PendingDataChanges, isHistorical);
             ClearPendingDataChanges();
@@ -520,7 +522,7 @@ namespace Valrotia.Sparkplug
                 spNode.IncrementBdSeq();
                 p.Timestamp = JsonTime(DateTime.UtcNow);
                 p.Seq = 0;
-                p.Metrics.Add(new Payload.Types.Metric { Name = "bdSeq", Datatype = (uint)SparkplugType.Int64, LongValue = spNode.BirthSequenceNumber });
+                p.Metrics.Add(new Payload.Types.Metric { Name = "bdSeq", Datatype = (uint)SparkplugType.Int64, LongValue = (ulong)spNode.BirthSequenceNumber });
 
                 string GroupName = string.IsNullOrEmpty(EonGroupName) ? spNode.GroupName : EonGroupName;
                 string NodeName = string.IsNullOrEmpty(EonNodeName) ? spNode.NodeName : EonNodeName;

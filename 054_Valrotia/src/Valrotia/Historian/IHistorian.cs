@@ -96,6 +96,7 @@ namespace Valrotia.Historian
         Forwarding = 0x00000002,
         Sampling = 0x00000004,
         PointSelection = 0x00000008,
+        CanActAsDestination = 0x00000010,
     }
 
     /// <summary>
@@ -116,8 +117,15 @@ namespace Valrotia.Historian
     /// A value with its forwarding index (a running number or a time) and, when the name was
     /// rewritten for the historian, the original point name.
     /// </summary>
-    public class HistorianVQT : PointVQT
+    public class HistorianVQT : PointVQT, System.ComponentModel.INotifyPropertyChanged
     {
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+        }
+
         public object Index { get; set; }
 
         public string OriginalName { get; set; }
@@ -133,6 +141,12 @@ namespace Valrotia.Historian
 
         public HistorianVQT(string name, object value, PointQuality quality, double timestamp, object index)
             : base(name, value, quality, timestamp)
+        {
+            Index = index;
+        }
+
+        public HistorianVQT(string name, object value, PointQuality quality, double timestamp, PointVQTFlags flags, object index)
+            : base(name, value, quality, timestamp, flags)
         {
             Index = index;
         }

@@ -124,6 +124,14 @@ namespace Valrotia
         {
             return Valrotia.DataHubAPI.Extensions.IsFloat(obj);
         }
+        /// <summary>
+        /// A float or double that is not a number or is infinite.
+        /// </summary>
+        public static bool IsIndeterminateFloat(this object obj)
+        {
+            return (obj is double && (double.IsNaN((double)obj) || double.IsInfinity((double)obj)))
+                || (obj is float && (float.IsNaN((float)obj) || float.IsInfinity((float)obj)));
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsNumeric(this object obj)
         {
@@ -553,6 +561,30 @@ namespace Valrotia
         public virtual bool AcquireLicense(string licenseType)
         {
             return false;
+        }
+        /// <summary>
+        /// Link licences are licences of the type, count of them.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool AcquireLinkLicenses(string licenseType, int count)
+        {
+            for (int i = 0; i < count; i++)
+                if (!AcquireLicense(licenseType))
+                    return false;
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void ReleaseLinkLicenses(string licenseType, int count)
+        {
+        }
+        /// <summary>
+        /// Runs one delivery the host holds for the thread, waiting up to timeoutMs: 1 when one
+        /// ran, 0 when none came, -1 when the thread is to stop. Without a host nothing comes.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual int ProcessOneEvent(int timeoutMs)
+        {
+            return 0;
         }
         /// <summary>
         /// Runs argv on the thread labelled threadLabel of the named plugin and returns its reply;
