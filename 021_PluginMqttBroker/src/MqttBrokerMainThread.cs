@@ -9,7 +9,8 @@ namespace Plugin_MqttBroker
 	{
 		public static ConfigurationSet WindowSettings;
 
-		private MqttBrokerConfigWindow ConfigWindow;
+		// The WPF window, typed dynamic so the plugin loads where WPF does not.
+		private dynamic ConfigWindow;
 		public MqttBrokerConfig Config;
 		public static MqttBrokerMainThread Current;
 

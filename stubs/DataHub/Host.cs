@@ -522,7 +522,7 @@ namespace DataHub
     /// A plugin thread: its ThreadClass, its callbacks, and the OS thread that runs it and
     /// delivers its point changes and queued messages.
     /// </summary>
-    public unsafe class HostThread
+    public unsafe partial class HostThread
     {
         public readonly Host Host;
         public readonly HostPlugin Owner;

@@ -127,6 +127,8 @@ struct broker {
     pthread_mutex_t lock;
 };
 
+static log_cb default_log;
+
 static struct {
     unsigned int inflight_bytes;
     int queued;
@@ -747,6 +749,7 @@ struct broker *embedded_initialize_broker(unsigned short argc, char **argv, unsi
     pthread_mutexattr_settype(&attr, PTHREAD_MUTEX_RECURSIVE);
     pthread_mutex_init(&b->lock, &attr);
     b->plain_fd = b->tls_fd = -1;
+    b->on_log = default_log;
     if (plainPort)
         b->plain_fd = listen_on(plainPort);
     if (sslPort && certfile && *certfile) {
@@ -772,7 +775,16 @@ struct broker *embedded_SetOnDisconnect(struct broker *b, disconnect_cb f) { b->
 struct broker *embedded_SetOnPublish(struct broker *b, publish_cb f) { b->on_publish = f; return b; }
 struct broker *embedded_SetOnSubscribe(struct broker *b, subscribe_cb f) { b->on_subscribe = f; return b; }
 struct broker *embedded_SetOnUnsubscribe(struct broker *b, unsubscribe_cb f) { b->on_unsubscribe = f; return b; }
-struct broker *embedded_SetOnLog(struct broker *b, log_cb f) { b->on_log = f; return b; }
+/* Without a broker (before embedded_initialize_broker) this sets the log hook brokers start
+ * with. */
+struct broker *embedded_SetOnLog(struct broker *b, log_cb f)
+{
+    if (b)
+        b->on_log = f;
+    else
+        default_log = f;
+    return b;
+}
 struct broker *embedded_SetOnMainloopTicking(struct broker *b, tick_cb f) { b->on_tick = f; return b; }
 
 struct broker *embedded_SetOnUserPasswordCheck(struct broker *b, int require_auth, password_cb f, acl_cb acl)

@@ -17,7 +17,8 @@ namespace Plugin_Mqtt {
 
         public static ConfigurationSet WindowSettings;
 
-        MqttConfigWindow ConfigWindow;
+        // The WPF window, typed dynamic so the plugin loads where WPF does not.
+        dynamic ConfigWindow;
         public static MqttMainThread Current = null;
 
 
