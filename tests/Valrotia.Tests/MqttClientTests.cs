@@ -1,0 +1,164 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml.Serialization;
+using DataHub;
+using MQTTnet;
+using MQTTnet.Client;
+using MQTTnet.Protocol;
+using Newtonsoft.Json.Linq;
+using Plugin_Mqtt;
+using Plugin_Mqtt.Sparkplug;
+using Xunit;
+
+namespace Valrotia.Tests
+{
+    /// <summary>
+    /// The MQTT client plugin (039) started by the host stand-in against Debian's mosquitto on
+    /// 127.0.0.1. The host holds no licence, so each connection thread is refused its MQL licence
+    /// before it connects; the client, formats and name rules beneath that gate are tested
+    /// directly.
+    /// </summary>
+    public class MqttClientTests : IDisposable
+    {
+        readonly Host host = new Host { Out = TextWriter.Null };
+        readonly MqttPeer peer = new MqttPeer();
+        MqttConnectionConfig connection;
+
+        static string SettingsFile
+        {
+            get { return Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(typeof(PluginClass).Assembly.Location)), "config", "MQTTClient.xml"); }
+        }
+
+        /// <summary>
+        /// Loads the plugin with one connection to the peer and returns the connection's thread.
+        /// </summary>
+        MqttThread LoadClient()
+        {
+            connection = new MqttConnectionConfig { Label = "peer", Hostname = "127.0.0.1", Port = peer.Port, IsEnabled = true, PushDataPoints = true, ClientId = "valrotia-client", RetryMs = 500 };
+            connection.SelectedPoints.Add("DataHub:Tank.Level");
+            var config = new MqttConfig { IsEnabled = true };
+            config.Connections.Add(connection);
+            Directory.CreateDirectory(Path.GetDirectoryName(SettingsFile));
+            using (var writer = new StreamWriter(SettingsFile))
+                new XmlSerializer(typeof(MqttConfig)).Serialize(writer, config);
+            var plugin = (MqttMainThread)host.Load("Plugin_Mqtt.MqttMainThread");
+            connection = plugin.Config.Connections.Single();
+            return connection.Thread as MqttThread;
+        }
+
+        bool Logged(string text)
+        {
+            lock (host.Messages)
+                return host.Messages.Any(m => m.Contains(text));
+        }
+
+        public void Dispose()
+        {
+            host.Dispose();
+            peer.Dispose();
+        }
+
+        [Fact]
+        public void ConnectionThreadIsRefusedItsLicenceAndNeverReachesTheBroker()
+        {
+            peer.Start();
+            LoadClient();
+            Assert.True(Wait.Until(() => Logged("Could not acquire license: MQL")));
+            Assert.True(Logged("licence request refused: MQL"));
+            host.Write(null, "Tank.Level", 5.0, PointQuality.GOOD, 0);
+            System.Threading.Thread.Sleep(1000);
+            Assert.DoesNotContain("valrotia-client", peer.BrokerLog);
+        }
+
+        [Fact]
+        public void ClientBeneathTheGateConnectsOnceTheBrokerIsUpThenPublishesAndReceives()
+        {
+            MqttThread owner = LoadClient();
+            Assert.NotNull(owner);
+            Assert.True(Wait.Until(() => Logged("Could not acquire license: MQL")));
+            var options = new MqttClientOptionsBuilder().WithTcpServer("127.0.0.1", peer.Port).WithClientId(connection.ClientId).WithKeepAlivePeriod(TimeSpan.FromSeconds(10)).Build();
+            var received = new List<MqttApplicationMessage>();
+            using (var client = new MqttSparkplugClient(owner, connection))
+            {
+                client.ApplicationMessageReceived += (s, e) => received.Add(e.ApplicationMessage);
+                client.Connect(options);
+                Assert.False(client.IsConnected);
+                Assert.True(Logged("Client connection failed"));
+
+                peer.Start();
+                client.Connect(options);
+                Assert.True(client.IsConnected);
+                client.Subscribe(new[] { new TopicFilter("in/#", MqttQualityOfServiceLevel.AtLeastOnce) });
+                Assert.True(Wait.Until(() => client.ProcessMessages(10, 10) == 0 && peer.BrokerLog.Contains("valrotia-client 1 in/#")));
+
+                var sub = MqttPeer.Subscribe(peer.Port, "out/#", 1);
+                client.Publish(new MqttApplicationMessageBuilder().WithTopic("out/Tank").WithPayload("42").WithQualityOfServiceLevel(MqttQualityOfServiceLevel.AtLeastOnce).Build());
+                Assert.True(Wait.Until(() => client.ProcessMessages(10, 10) == 0 && sub.HasExited));
+                Assert.Equal("out/Tank 42", sub.StandardOutput.ReadToEnd().Trim());
+
+                MqttPeer.Publish(peer.Port, "in/Tank", "17", "", out int exitCode);
+                Assert.Equal(0, exitCode);
+                Assert.True(Wait.Until(() => client.ProcessMessages(10, 10) == 0 && received.Count > 0));
+                Assert.Equal("in/Tank", received[0].Topic);
+                Assert.Equal("17", Encoding.UTF8.GetString(received[0].Payload));
+            }
+        }
+
+        static MqttVqt Vqt(string name, object value)
+        {
+            return new MqttVqt(name, value, PointQuality.GOOD, new DateTime(2026, 12, 13, 10, 0, 0, DateTimeKind.Utc).ToOADate());
+        }
+
+        [Fact]
+        public void PayloadsArePlainJsonOrBinaryAndParseBackToPointWrites()
+        {
+            var names = new MqttNameProcessing();
+            var json = new MqttMessageParser(new MqttParserConfig(), names, "me", "valrotia-client");
+            JObject message = JObject.Parse(json.MqttFormattedString(Vqt("DataHub:Tank.Level", 42.5), 0, out int count));
+            Assert.Equal(1, count);
+            Assert.Equal(42.5, (double)message["Value"]);
+            Assert.Equal((int)PointQuality.GOOD, (int)message["Quality"]);
+            Assert.Equal("me", (string)message["SenderId"]);
+            MqttVqt written = json.ParseStringUsingJson("DataHub/Tank/Level", "{ \"Value\": 17, \"Quality\": 192, \"SenderId\": \"other\" }").Single();
+            Assert.Equal("DataHub:Tank.Level", written.Name);
+            Assert.Equal(17L, Convert.ToInt64(written.Value));
+            Assert.Equal("other", written.SenderId);
+
+            var plain = new MqttMessageParser(new MqttParserConfig { MessagePointFormat = "{value}" }, names);
+            Assert.Equal("42.5", plain.MqttFormattedString(Vqt("DataHub:Tank.Level", 42.5), 0, out count));
+            Assert.Equal(7L, Convert.ToInt64(plain.ParseStringUsingJson("DataHub/Tank/Level", "7").Single().Value));
+
+            var several = new MqttParserConfig { MessageHeaderFormat = "[", MessagePointFormat = "{value}", MessagePointSeparator = ",", MessageTrailerFormat = "]" };
+            var points = new Valrotia.DequeNET.ConcurrentDeque<MqttVqt>(new[] { Vqt("DataHub:a", 1), Vqt("DataHub:b", 2), Vqt("DataHub:c", 3) });
+            Assert.Equal("[1,2]", new MqttMessageParser(several, names).MqttFormattedString(points, 7, out count));
+            Assert.Equal(2, count);
+            Assert.Equal(1, points.Count);
+
+            var binary = new MqttBinaryValueProcessing();
+            Assert.Equal(new byte[] { 0, 1, 2 }, binary.CreateMqttMessage("AAEC"));
+            Assert.Equal("AAEC", binary.DecodeMqttMessage(new byte[] { 0, 1, 2 }));
+        }
+
+        [Fact]
+        public void PointNamesMapToTopicsAndBackWithAndWithoutAPrefixDomain()
+        {
+            var client = new MqttNameProcessing();
+            Assert.Equal("Plant/Line1/Temp", client.PointNameToTopic("Plant:Line1.Temp"));
+            Assert.Equal("Plant:Line1.Temp", client.TopicToPointName("Plant/Line1/Temp"));
+            Assert.Equal("Dom/a/b.c", client.PointNameToTopic("Dom:a.b/c"));
+
+            var prefixed = new MqttNameProcessing { UsePrefixDomain = true, PrefixDomain = "cloud" };
+            Assert.Equal("cloud/Plant/a/b", prefixed.PointNameToTopic("Plant:a.b"));
+            Assert.Equal("Plant:a.b", prefixed.TopicToPointName("cloud/Plant/a/b"));
+            Assert.Equal("cloud:other.a", prefixed.TopicToPointName("other/a"));
+
+            var server = new MqttNameProcessing { UsePrefixDomain = true, PrefixDomain = "cloud", IsServer = true };
+            Assert.Equal("cloud:plant.a.b", server.TopicToPointName("plant/a/b"));
+            Assert.Equal("a/b", server.PointNameToTopic("cloud:a.b"));
+            Assert.Equal("", server.TopicToPointName("//"));
+        }
+    }
+}
