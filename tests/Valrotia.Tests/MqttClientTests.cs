@@ -107,6 +107,56 @@ namespace Valrotia.Tests
             }
         }
 
+        [Fact]
+        public void ClientBeneathTheGateConnectsOverTlsCheckingTheBrokersCertificate()
+        {
+            string cert = Path.Combine(peer.dir, "cert.pem"), key = Path.Combine(peer.dir, "key.pem");
+            Command.Run("openssl", $"req -x509 -newkey rsa:2048 -nodes -days 2 -subj /CN=127.0.0.1 -addext subjectAltName=IP:127.0.0.1 -keyout {key} -out {cert}");
+            peer.Start($"certfile {cert}\nkeyfile {key}\n");
+            MqttThread owner = LoadClient();
+            Assert.True(Wait.Until(() => Logged("Could not acquire license: MQL")));
+            connection.UseSsl = true;
+            connection.CACertificateFile = cert;
+            var options = new MqttClientOptionsBuilder().WithTcpServer("127.0.0.1", peer.Port).WithClientId(connection.ClientId).WithTls().Build();
+            using (var client = new MqttSparkplugClient(owner, connection))
+            {
+                client.Connect(options);
+                Assert.True(client.IsConnected);
+                Assert.True(Wait.Until(() => client.ProcessMessages(10, 10) == 0 && peer.BrokerLog.Contains("New client connected from 127.0.0.1:")));
+                Assert.True(client.IsConnected);
+            }
+            string other = Path.Combine(peer.dir, "other.pem");
+            Command.Run("openssl", $"req -x509 -newkey rsa:2048 -nodes -days 2 -subj /CN=127.0.0.1 -addext subjectAltName=IP:127.0.0.1 -keyout {other}.key -out {other}");
+            connection.CACertificateFile = other;
+            using (var client = new MqttSparkplugClient(owner, connection))
+            {
+                client.Connect(options);
+                Assert.True(Wait.Until(() => client.ProcessMessages(10, 10) != 0 || !client.IsConnected, 10));
+            }
+            Assert.Equal(1, System.Text.RegularExpressions.Regex.Matches(peer.BrokerLog, "New client connected").Count);
+        }
+
+        [Fact]
+        public void SparkplugMetricsKeepTheirTypeCodesAndValuesThroughEncoding()
+        {
+            Assert.Equal((int)Org.Eclipse.Tahu.Protobuf.DataType.Double, (int)Valrotia.Sparkplug.SparkplugType.Double);
+            Assert.Equal(Valrotia.Sparkplug.SparkplugType.Double, Valrotia.Sparkplug.SparkplugItem.VariantTypeToSparkplugType(VariantType.Decimal));
+            Assert.Equal(Valrotia.Sparkplug.SparkplugType.Int32, Valrotia.Sparkplug.SparkplugItem.VariantTypeToSparkplugType((VariantType)(short)3));
+            Assert.Equal(VariantType.SByte, Valrotia.Sparkplug.SparkplugItem.SparkplugTypeToVariantType(Valrotia.Sparkplug.SparkplugType.Int8));
+
+            var payload = new Org.Eclipse.Tahu.Protobuf.Payload { Timestamp = 1765620000000, Seq = 3 };
+            payload.Metrics.Add(new Org.Eclipse.Tahu.Protobuf.Payload.Types.Metric { Name = "Tank/Level", Datatype = (uint)Valrotia.Sparkplug.SparkplugType.Double, DoubleValue = 42.5 });
+            payload.Metrics.Add(new Org.Eclipse.Tahu.Protobuf.Payload.Types.Metric { Name = "Pump/On", Datatype = (uint)Valrotia.Sparkplug.SparkplugType.Boolean, BooleanValue = true });
+            payload.Metrics.Add(new Org.Eclipse.Tahu.Protobuf.Payload.Types.Metric { Name = "Speed", Datatype = (uint)Valrotia.Sparkplug.SparkplugType.Float, FloatValue = 2.0f });
+            var decoded = Org.Eclipse.Tahu.Protobuf.Payload.Parser.ParseFrom(Google.Protobuf.MessageExtensions.ToByteArray(payload));
+            Assert.Equal(3UL, decoded.Seq);
+            Assert.Equal(42.5, decoded.Metrics[0].GetMetricValueAsBaseType());
+            Assert.Equal(1L, decoded.Metrics[1].GetMetricValueAsBaseType());
+            Assert.Equal(2.0, decoded.Metrics[2].GetMetricValueAsBaseType());
+            Assert.True(decoded.Metrics[2].IsValueEqual(new Org.Eclipse.Tahu.Protobuf.Payload.Types.Metric { IntValue = 2 }));
+            Assert.False(decoded.Metrics[0].IsValueEqual(decoded.Metrics[2]));
+        }
+
         static MqttVqt Vqt(string name, object value)
         {
             return new MqttVqt(name, value, PointQuality.GOOD, new DateTime(2026, 12, 13, 10, 0, 0, DateTimeKind.Utc).ToOADate());

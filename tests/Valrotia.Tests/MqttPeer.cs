@@ -14,7 +14,7 @@ namespace Valrotia.Tests
     {
         public readonly int Port;
         public readonly string LogFile;
-        readonly string dir = Path.Combine(Path.GetTempPath(), "mqtt-" + Guid.NewGuid().ToString("N"));
+        public readonly string dir = Path.Combine(Path.GetTempPath(), "mqtt-" + Guid.NewGuid().ToString("N"));
         Process broker;
 
         public MqttPeer(int port = 0)
@@ -50,12 +50,13 @@ namespace Valrotia.Tests
         }
 
         /// <summary>
-        /// Starts the broker: anonymous clients, every message logged.
+        /// Starts the broker: anonymous clients, every message logged; listener settings (TLS)
+        /// may be added.
         /// </summary>
-        public MqttPeer Start()
+        public MqttPeer Start(string listenerSettings = "")
         {
             string conf = Path.Combine(dir, "mosquitto.conf");
-            File.WriteAllText(conf, $"user root\nlistener {Port} 127.0.0.1\nallow_anonymous true\nlog_dest file {LogFile}\nlog_type all\n");
+            File.WriteAllText(conf, $"user root\nlistener {Port} 127.0.0.1\n{listenerSettings}allow_anonymous true\nlog_dest file {LogFile}\nlog_type all\n");
             broker = Process.Start(new ProcessStartInfo("mosquitto", "-c " + conf) { UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true });
             Wait.Until(() => Accepts(Port), 10);
             return this;
