@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
-using Valrotia.DataHubAPI;
 
 namespace Valrotia.DHWebViewNetAPI
 {
+    // Inside the namespace, so these names win over the plugin framework's Valrotia.DataPoint and kin.
+    using Valrotia.DataHubAPI;
+
     /// <summary>
     /// Wraps a DataPoint with table data derived from its value and a keyed list of change
     /// listeners, and exposes value, quality and timestamp through IVqt.
@@ -65,7 +67,7 @@ namespace Valrotia.DHWebViewNetAPI
         /// </summary>
         private void SetTableDataFromValue(DataPointBase point, PointVQT previous, ChangeFlags flags)
         {
-            if (this.PointType == PointType.DP_DT_STRING)
+            if (this.PointType == PointType.STRING)
             {
                 string strVal = this.getStringValue();
                 if (arrayRegex.IsMatch(strVal))
@@ -147,6 +149,11 @@ namespace Valrotia.DHWebViewNetAPI
                 }
             }
         }
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        /// <summary>
+        /// Calls the change listeners, then tells bindings that any property may have changed.
+        /// </summary>
         public void NotifyPointChanged()
         {
             // Iterates over a copy so a listener may add or remove delegates while being notified;
@@ -159,8 +166,26 @@ namespace Valrotia.DHWebViewNetAPI
                 }
                 catch { }
             }
+            PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(string.Empty));
         }
         
+        /// <summary>
+        /// Sets the time; the point keeps it as a UTC OLE Automation date, so a local time is
+        /// converted and any other is taken as UTC.
+        /// </summary>
+        public void setTimeStamp(DateTime time)
+        {
+            this.Timestamp = (time.Kind == DateTimeKind.Local ? time.ToUniversalTime() : time).ToOADate();
+        }
+
+        /// <summary>
+        /// Sets the time to now.
+        /// </summary>
+        public void setTimeStamp()
+        {
+            setTimeStamp(DateTime.UtcNow);
+        }
+
         public bool HasFlag(PointFlags flag)
         {
             return (this.Flags & (int)flag) != 0;
@@ -180,9 +205,8 @@ namespace Valrotia.DHWebViewNetAPI
                 // A point counts as undefined only when it has no value or an int zero, bad
                 // quality and a zero timestamp.
                 if ((this.Value == null || (this.Value is int && (int)this.Value == 0)) &&
-                        this.Quality == PointQuality.DP_QUALITY_BAD &&
-                        this.Seconds == 0 &&
-                        this.Nanoseconds == 0)
+                        this.Quality == PointQuality.BAD &&
+                        this.Timestamp == 0)
                 {
                     return true;
                 }
@@ -206,28 +230,28 @@ namespace Valrotia.DHWebViewNetAPI
                 if (value.IsReal())
                 {
                     this.Value = Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
-                    this.PointType = PointType.DP_DT_DOUBLE;
+                    this.PointType = PointType.REAL;
                 }
                 else if (value.IsInt())
                 {
                     this.Value = Convert.ToInt32(value);
-                    this.PointType = PointType.DP_DT_INT;
+                    this.PointType = PointType.INT64;
                 }
                 else if (value is string)
                 {
                     this.Value = (string)value;
-                    this.PointType = PointType.DP_DT_STRING;
+                    this.PointType = PointType.STRING;
                 }
                 else if (value is bool)
                 {
                     // Booleans are stored as int 1 or 0.
                     this.Value = (bool)value ? 1 : 0;
-                    this.PointType = PointType.DP_DT_INT;
+                    this.PointType = PointType.INT64;
                 }
                 else
                 {
                     this.Value = value.ToString();
-                    this.PointType = PointType.DP_DT_STRING;
+                    this.PointType = PointType.STRING;
                 }
             }
         }

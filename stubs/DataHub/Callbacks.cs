@@ -97,14 +97,7 @@ namespace DataHub
         /// </summary>
         public override DataPoint RegisterPoint(string fullname, PointRegister flags)
         {
-            DataPoint hub = Host.Register(thread, fullname, flags);
-            DataPoint own = thread.Thread.LookupOrCreatePoint(hub.Name);
-            if (own == null)
-                return hub;
-            own.Value = hub.Value;
-            own.Quality = hub.Quality;
-            own.Timestamp = hub.Timestamp;
-            return own;
+            return Host.OwnPoint(thread, Host.Register(thread, fullname, flags));
         }
 
         public override DataPoint ReadPoint(string fullname, PointCache<DataPoint> cache)
@@ -166,13 +159,18 @@ namespace DataHub
 
         public override DataPoint[] GetChildren(string parent, string pattern, bool recursive)
         {
-            return Host.Children(parent, pattern, recursive);
+            return Array.ConvertAll(Host.Children(parent, pattern, recursive), p => Host.OwnPoint(thread, p));
         }
 
         public override string GammaEval(string command, GammaVerbosity verbosity)
         {
             Host.Print("gamma: " + command);
-            return "";
+            return Host.HistorianCall(command) ?? "";
+        }
+
+        public override HistoryBuffer HistoryQuery(int nargs, string[] args)
+        {
+            return Host.HistoryQuery(args);
         }
 
         public override void ResetAllQualities(string domain, PointQuality quality, bool isSlave, bool force)

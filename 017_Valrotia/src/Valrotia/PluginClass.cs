@@ -764,11 +764,6 @@ namespace Valrotia
         /// Plugins that register commands must override this method. The base version answers every
         /// command with error code 17.
         /// </summary>
-        public void AddDataHubCommand(string name, int minargs, int maxargs, string description, CommandAuthFlags auth_flags)
-        {
-            AddDataHubCommand(name, minargs, maxargs, description, (uint)auth_flags);
-        }
-
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public virtual string ProcessDataHubCommand(string[] argv)
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Scripting.SSharp;
 using Scripting.SSharp.Runtime;
 using Scripting.SSharp.Runtime.Promotion;
 using System.IO;
