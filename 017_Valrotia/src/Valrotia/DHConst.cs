@@ -24,7 +24,11 @@ namespace Valrotia {
 		Plugin         = 0x0000100, //!< Plugin operations
 		PlugInThreadManager = Plugin,
 		ThreadClass    = Plugin,      //!< Plugin thread operations
-		Configuration  = DHF_GENERAL  //!< Configuration operations
+		Configuration  = DHF_GENERAL, //!< Configuration operations
+		ServiceConnector = 0x0000200, //!< Connections to outside services
+		User           = 0x0000400, //!< Messages meant for the user
+		Device         = 0x0000800, //!< Device operations
+		Protocol       = 0x0001000  //!< Protocol traffic
 	}
 
 	/// <remarks>
@@ -47,7 +51,13 @@ namespace Valrotia {
 		Normal         = DHTL_INFO,
 		Detailed       = DHTL_DEBUG,
 		Information    = DHTL_INFO,
-		Diagnostic     = DHTL_DEBUG
+		Diagnostic     = DHTL_DEBUG,
+		ERROR          = DHTL_ERROR,
+		INFORMATION    = DHTL_INFO,
+		Minor          = DHTL_WARNING, //!< Few messages: only what matters
+		Verbose        = DHTL_INFO,
+		Full           = DHTL_DEBUG,   //!< Every message
+		Trace          = DHTL_DEBUG
 	}
 
 	/// <remarks>
@@ -84,7 +94,13 @@ namespace Valrotia {
 		Change		= ALL,		 //!< Report the changes of the existing elements
 		Exception	= ALL,		 //!< Report by exception: each change as it happens
 		Create		= FUTURE,	 //!< Report the elements made later
-		Metadata	= MODEL		 //!< Report data model changes
+		Metadata	= MODEL, //!< Report data model changes
+		None		= 0,
+		Subscribe	= ALL | FUTURE, //!< Report the existing elements and the new ones
+		Removed		= UNREGISTER,
+		Added		= 0x0000100, //!< The domain is new to the registering thread
+		Explicit	= 0x0000200, //!< Registered by name, not found by a pattern
+		Speculative	= 0x0000400  //!< The domain may not exist yet
 	}
 
 	/// <remarks>
@@ -122,7 +138,14 @@ namespace Valrotia {
 		ForceChange = 0x0000020, //!< Deliver the change even when value and quality are unchanged
 		UserData_CacheValue = VALUE, //!< Keep the written value as the point's value
 		Timestamp_UseFlags = TIMESTAMP, //!< Use the timestamp given
-		Quality_UseFlags = QUALITY //!< Use the quality given
+		Quality_UseFlags = QUALITY, //!< Use the quality given
+		VTQ = VQT,
+		ValueTimestamp = VALUE | TIMESTAMP,
+		DeviceTimestamp = SourceTime,
+		FromModel = 0x0000040, //!< Written by the plugin's model, not by a device
+		MapValue = 0x0000080, //!< Convert the value to the point's type
+		MapTimestamp = 0x0000100, //!< Convert the timestamp to the hub's time
+		BoolFlags = 0x0000200 //!< Booleans are written as 0 and 1
 	} 
 
 	/// <remarks>
@@ -138,7 +161,13 @@ namespace Valrotia {
           	FOREIGN =  0x0000004,//!< Originated from another node
           	SYNCING =  0x0000008,//!< Synchronizing
           	OriginLocal = ECHO, //!< The change comes back to the thread that made it
-          	NonVolatileAttributes = 0x0000010 //!< Only attributes other than the value changed
+          	NonVolatileAttributes = 0x0000010, //!< Only attributes other than the value changed
+          	None = 0,
+          	FromMyself = OriginLocal,
+          	LiveUpdate = 0x0000020, //!< A live change, not an initial or re-sent value
+          	Replace = 0x0000040, //!< Replaces a value already delivered
+          	FromWrite = 0x0000080, //!< Caused by a write to the point
+          	FromModel = 0x0000100 //!< Caused by a model change
 	}
 
 	/// <remarks>
@@ -192,14 +221,6 @@ namespace Valrotia {
 	}
 
 	/// <remarks>
-	/// The value type of a point in a data model, numbered as the COM VARIANT types
-	/// </remarks>
-	public enum VariantType
-	{
-		BString = 8,       //!< String value (VT_BSTR)
-	}
-
-	/// <remarks>
 	/// A pseudo-enum class used to specify point types
 	/// </remarks>
 	public enum PointType
@@ -213,6 +234,12 @@ namespace Valrotia {
 		INT32,             //!< Signed integer value 
 		VOID,              //!< Item method type 
 		INT64,             //!< Signed 64-bit integer value
+		String = STRING,
+		Float = REAL,
+		Integer = INT32,
+		Int = INT32,
+		Object = VOID,
+		Stream = 5         //!< Byte stream value
 	}
 												  
 	/// <remarks>
@@ -278,7 +305,13 @@ namespace Valrotia {
 		Writable = DH_ITEM_WRITABLE,
 		Writeable = DH_ITEM_WRITABLE,
 		/// A lasting (not temporary) point of a model, readable
-		Permanent = DH_ITEM_READABLE
+		Permanent = DH_ITEM_READABLE,
+		CanRead = DH_ITEM_READABLE,
+		CanWrite = DH_ITEM_WRITABLE,
+		Default = DH_ITEM_ACCESS_MASK,
+		Output = DH_ITEM_READABLE, //!< A value the plugin sends out: readable, not writable
+		Automatic = DH_ITEM_AUTO_ID, //!< Made by the plugin, not by configuration
+		NoDelete = DH_ITEM_IMMUTABLE
 	}
 
 	/// <remarks>
@@ -329,6 +362,8 @@ namespace Valrotia {
 		Good				= GOOD,
 		NotConnected		= NOT_CONNECTED,
 		Comm_Failure		= COMM_FAILURE,
+		GoodNoData			= GOOD | LAST_KNOWN, //!< Good, but no value has come yet
+		PluginLicenseError	= BAD | CONFIG_ERROR, //!< The plugin holds no licence for the source
 		/// The bits good and local-override (manual) qualities share; as a quality it is GOOD
 		GoodOrManualMask	= 0xC0,
 		/// A value put in place of the live one (local override)
@@ -356,7 +391,11 @@ namespace Valrotia {
 		/// Forced insignificance
 		FORCE_INSIGNIFICANT = 0x00010000,
 		/// Overwrite the current value
-		Overwrite		= FORCE_WRITE
+		Overwrite		= FORCE_WRITE,
+		/// A write from a driver (the device's side)
+		DriverWrite		= 0x00100000,
+		/// The value keeps the type it has (a variant)
+		Variant			= 0x00200000
 	}
 
 	/// <remarks>

@@ -60,6 +60,14 @@ namespace Valrotia
             return point;
         }
 
+        public T[] LookupOrCreatePoint(string[] names, Dictionary<string, DataPoint> referencePoints = null)
+        {
+            T[] points = new T[names.Length];
+            for (int i = 0; i < names.Length; i++)
+                points[i] = LookupOrCreatePoint(names[i], referencePoints);
+            return points;
+        }
+
         /// <summary>
         /// Reads every point of the domain from the hub into the model, with its current value,
         /// quality and time.
@@ -87,7 +95,7 @@ namespace Valrotia
         public void AddBranch(T point, T parent)
         {
             point.Flags |= PointFlags.DH_ITEM_ASSEMBLY;
-            point.Reparent(parent);
+            Place(point, parent);
         }
 
         /// <summary>
@@ -97,19 +105,36 @@ namespace Valrotia
         public void AddAttribute(T point, T parent)
         {
             point.Flags |= PointFlags.DH_ITEM_ATTRIBUTE;
-            point.Reparent(parent);
+            Place(point, parent);
         }
 
         /// <summary>
-        /// Declares a point in the tree: the name after the domain is split at the separator, each
-        /// part but the last a branch below the one before, the last an attribute with the flags
-        /// and the value type.
+        /// Moves the point below parent; a point at the top of its domain is one of the domain's
+        /// points.
         /// </summary>
-        public T AddToDataModel(string name, char separator, PointFlags flags, VariantType type)
+        void Place(T point, T parent)
+        {
+            point.Reparent(parent);
+            if (point.Domain != null) {
+                if (parent == null) {
+                    point.Domain.Points[point.Name] = point;
+                }
+                else {
+                    point.Domain.Points.Remove(point.Name);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Puts the point into the tree its name describes: the name after the domain is split at
+        /// splitChar, each part but the last a branch below the one before (named with the hub's
+        /// '.'), the last an attribute of the last branch, with flags.
+        /// </summary>
+        public T AddToDataModel(string name, char splitChar, PointFlags flags)
         {
             int colon = name.IndexOf(':');
             string path = name.Substring(0, colon + 1);
-            string[] parts = name.Substring(colon + 1).Split(separator);
+            string[] parts = name.Substring(colon + 1).Split(splitChar);
             T parent = null;
             for (int i = 0; i < parts.Length - 1; i++) {
                 path += (parent == null ? "" : ".") + parts[i];
@@ -119,10 +144,37 @@ namespace Valrotia
             }
             T point = LookupOrCreatePoint(path + (parent == null ? "" : ".") + parts[parts.Length - 1]);
             point.Flags |= flags;
-            // The hub's name of the value type.
-            point.VariantTypeName = type == VariantType.BString ? "bstr" : null;
             AddAttribute(point, parent);
             return point;
+        }
+
+        /// <summary>
+        /// As above; the point takes the value type unless it is Invalid, and a property is
+        /// marked as one.
+        /// </summary>
+        public T AddToDataModel(string name, char splitChar, PointFlags flags, VariantType varType, bool isProperty = false)
+        {
+            T point = AddToDataModel(name, splitChar, isProperty ? flags | PointFlags.DH_ITEM_PROPERTY : flags);
+            if (varType != VariantType.Invalid) {
+                point.CanonicalType = (short)varType;
+            }
+            // The hub's name of the value type.
+            point.VariantTypeName = varType == VariantType.BString ? "bstr" : null;
+            return point;
+        }
+
+        /// <summary>
+        /// Places the named points again, after the hub reported that their place in its tree
+        /// changed.
+        /// </summary>
+        public void ProcessHierarchyChange(List<string> pointNames)
+        {
+            foreach (string name in pointNames) {
+                T point = LookupPoint(name);
+                if (point != null) {
+                    AddToDataModel(name, '.', point.Flags);
+                }
+            }
         }
 
         /// <summary>
@@ -133,6 +185,19 @@ namespace Valrotia
             foreach (string command in BuildDataHubModel(domain)) {
                 m_Thread.DataHubCommand(command);
             }
+        }
+
+        /// <summary>
+        /// The points at the top of the tree, branches and attributes, by name.
+        /// </summary>
+        public Dictionary<string, DataPointBase> m_RootNodes
+        {
+            get { return Points.Where(p => p.Parent == null && (p.IsAssembly || p.IsAttribute)).ToDictionary(p => p.Name, p => (DataPointBase)p); }
+        }
+
+        public ObservableCollection<DataPointBase> BindableRootNodes
+        {
+            get { return new ObservableCollection<DataPointBase>(m_RootNodes.Values); }
         }
 
         /// <summary>

@@ -6,14 +6,12 @@ using System.IO;
 using System.Linq;
 using static Org.Eclipse.Tahu.Protobuf.Payload.Types;
 using static Org.Eclipse.Tahu.Protobuf.Payload.Types.DataSet.Types;
-using MqttDisconnectRequest = Plugin_Mqtt.MqttDisconnectRequest;
-using TimerRequest = Plugin_Mqtt.TimerRequest;
 using Plugin_Mqtt;
 using MQTTnet;
 
 namespace Valrotia.Sparkplug
 {
-    public partial class SparkplugProcessor : IDisposable
+    public abstract partial class SparkplugProcessor : IDisposable
     {
         /// <summary>
         /// Node birth/death counter used by NextBirthSequence, kept in the range 0..255.
@@ -128,7 +126,9 @@ namespace Valrotia.Sparkplug
         /// Sends the accumulated changes and then empties the list. Changes added after this call
         /// wait for the next build.
         /// </summary>
-        public IEnumerable<MqttApplicationMessage> BuildDataChangeMessages(SparkplugNode node, bool isHistorical)
+        public abstract IEnumerable<MqttApplicationMessage> BuildDataChangeMessages(SparkplugNode node, IEnumerable<DataPoint> points, bool isHistorical = false);
+
+        public IEnumerable<MqttApplicationMessage> BuildDataChangeMessages(SparkplugNode node, bool isHistorical = false)
         {
             var messages = BuildDataChangeMessages(node, PendingDataChanges, isHistorical);
             ClearPendingDataChanges();
@@ -522,7 +522,7 @@ namespace Valrotia.Sparkplug
                 spNode.IncrementBdSeq();
                 p.Timestamp = JsonTime(DateTime.UtcNow);
                 p.Seq = 0;
-                p.Metrics.Add(new Payload.Types.Metric { Name = "bdSeq", Datatype = (uint)SparkplugType.Int64, LongValue = spNode.BirthSequenceNumber });
+                p.Metrics.Add(new Payload.Types.Metric { Name = "bdSeq", Datatype = (uint)SparkplugType.Int64, LongValue = (ulong)spNode.BirthSequenceNumber });
 
                 string GroupName = string.IsNullOrEmpty(EonGroupName) ? spNode.GroupName : EonGroupName;
                 string NodeName = string.IsNullOrEmpty(EonNodeName) ? spNode.NodeName : EonNodeName;
