@@ -26,7 +26,11 @@ namespace Valrotia {
 		Plugin         = 0x0000100, //!< Plugin operations
 		PlugInThreadManager = Plugin,
 		ThreadClass    = Plugin,      //!< Plugin thread operations
-		Configuration  = DHF_GENERAL  //!< Configuration operations
+		Configuration  = DHF_GENERAL, //!< Configuration operations
+		ServiceConnector = 0x0000200, //!< Connections to outside services
+		User           = 0x0000400, //!< Messages meant for the user
+		Device         = 0x0000800, //!< Device operations
+		Protocol       = 0x0001000  //!< Protocol traffic
 	}
 
 	/// <remarks>
@@ -51,7 +55,13 @@ namespace Valrotia {
 		Detailed       = DHTL_DEBUG,
 		Information    = DHTL_INFO,
 		Diagnostic     = DHTL_DEBUG,
-		Security       = 0x0000010  //!< Security-relevant event
+		Security       = 0x0000010, //!< Security-relevant event
+		ERROR          = DHTL_ERROR,
+		INFORMATION    = DHTL_INFO,
+		Minor          = DHTL_WARNING, //!< Few messages: only what matters
+		Verbose        = DHTL_INFO,
+		Full           = DHTL_DEBUG,   //!< Every message
+		Trace          = DHTL_DEBUG
 	}
 
 	/// <remarks>
@@ -89,7 +99,13 @@ namespace Valrotia {
 		Change		= ALL,		 //!< Report the changes of the existing elements
 		Exception	= ALL,		 //!< Report by exception: each change as it happens
 		Create		= FUTURE,	 //!< Report the elements made later
-		Metadata	= MODEL		 //!< Report data model changes
+		Metadata	= MODEL, //!< Report data model changes
+		None		= 0,
+		Subscribe	= ALL | FUTURE, //!< Report the existing elements and the new ones
+		Removed		= UNREGISTER,
+		Added		= 0x0000100, //!< The domain is new to the registering thread
+		Explicit	= 0x0000200, //!< Registered by name, not found by a pattern
+		Speculative	= 0x0000400  //!< The domain may not exist yet
 	}
 
 	/// <remarks>
@@ -128,7 +144,14 @@ namespace Valrotia {
 		UserData_CacheValue = VALUE, //!< Keep the written value as the point's value
 		Timestamp_UseFlags = TIMESTAMP, //!< Use the timestamp given
 		Quality_UseFlags = QUALITY, //!< Use the quality given
-		LOCAL_ONLY = 0x0000040 //!< Keep the value in this hub: do not pass it on to other nodes
+		LOCAL_ONLY = 0x0000400, //!< Keep the value in this hub: do not pass it on to other nodes
+		VTQ = VQT,
+		ValueTimestamp = VALUE | TIMESTAMP,
+		DeviceTimestamp = SourceTime,
+		FromModel = 0x0000040, //!< Written by the plugin's model, not by a device
+		MapValue = 0x0000080, //!< Convert the value to the point's type
+		MapTimestamp = 0x0000100, //!< Convert the timestamp to the hub's time
+		BoolFlags = 0x0000200 //!< Booleans are written as 0 and 1
 	} 
 
 	/// <remarks>
@@ -145,7 +168,13 @@ namespace Valrotia {
           	SYNCING =  0x0000008,//!< Synchronizing
           	OriginLocal = ECHO, //!< The change comes back to the thread that made it
           	NonVolatileAttributes = 0x0000010, //!< Only attributes other than the value changed
-          	CreatedInRecoveryMode = 0x0000020 //!< The point was made again while the hub recovers its state
+          	CreatedInRecoveryMode = 0x0000200, //!< The point was made again while the hub recovers its state
+          	None = 0,
+          	FromMyself = OriginLocal,
+          	LiveUpdate = 0x0000020, //!< A live change, not an initial or re-sent value
+          	Replace = 0x0000040, //!< Replaces a value already delivered
+          	FromWrite = 0x0000080, //!< Caused by a write to the point
+          	FromModel = 0x0000100 //!< Caused by a model change
 	}
 
 	/// <remarks>
@@ -199,15 +228,6 @@ namespace Valrotia {
 	}
 
 	/// <remarks>
-	/// The value type of a point in a data model, numbered as the COM VARIANT types
-	/// </remarks>
-	public enum VariantType
-	{
-		BString = 8,       //!< String value (VT_BSTR)
-		VARIANT = 12,      //!< Any value type (VT_VARIANT)
-	}
-
-	/// <remarks>
 	/// A pseudo-enum class used to specify point types
 	/// </remarks>
 	public enum PointType
@@ -221,6 +241,12 @@ namespace Valrotia {
 		INT32,             //!< Signed integer value 
 		VOID,              //!< Item method type 
 		INT64,             //!< Signed 64-bit integer value
+		String = STRING,
+		Float = REAL,
+		Integer = INT32,
+		Int = INT32,
+		Object = VOID,
+		Stream = 5         //!< Byte stream value
 	}
 												  
 	/// <remarks>
@@ -288,7 +314,13 @@ namespace Valrotia {
 		/// A lasting (not temporary) point of a model, readable
 		Permanent = DH_ITEM_READABLE,
 		/// A point of a model that clients both read and write
-		BIM = DH_ITEM_ACCESS_MASK
+		BIM = DH_ITEM_ACCESS_MASK,
+		CanRead = DH_ITEM_READABLE,
+		CanWrite = DH_ITEM_WRITABLE,
+		Default = DH_ITEM_ACCESS_MASK,
+		Output = DH_ITEM_READABLE, //!< A value the plugin sends out: readable, not writable
+		Automatic = DH_ITEM_AUTO_ID, //!< Made by the plugin, not by configuration
+		NoDelete = DH_ITEM_IMMUTABLE
 	}
 
 	/// <remarks>
@@ -339,6 +371,8 @@ namespace Valrotia {
 		Good				= GOOD,
 		NotConnected		= NOT_CONNECTED,
 		Comm_Failure		= COMM_FAILURE,
+		GoodNoData			= GOOD | LAST_KNOWN, //!< Good, but no value has come yet
+		PluginLicenseError	= BAD | CONFIG_ERROR, //!< The plugin holds no licence for the source
 		/// The bits good and local-override (manual) qualities share; as a quality it is GOOD
 		GoodOrManualMask	= 0xC0,
 		/// A value put in place of the live one (local override)
@@ -368,7 +402,11 @@ namespace Valrotia {
 		/// Forced insignificance
 		FORCE_INSIGNIFICANT = 0x00010000,
 		/// Overwrite the current value
-		Overwrite		= FORCE_WRITE
+		Overwrite		= FORCE_WRITE,
+		/// A write from a driver (the device's side)
+		DriverWrite		= 0x00100000,
+		/// The value keeps the type it has (a variant)
+		Variant			= 0x00200000
 	}
 
 	/// <remarks>

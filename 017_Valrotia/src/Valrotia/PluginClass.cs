@@ -134,19 +134,27 @@ namespace Valrotia
         /// Translates the texts of a WPF tree through the main plugin: each string Text, Content,
         /// Header and ToolTip, depth first along the logical tree.
         /// </summary>
+        public static void TranslateXamlTextByTree(System.Windows.DependencyObject root)
+        {
+            if (PluginClass.m_MainThread != null) {
+                TranslateXamlTree(root, PluginClass.m_MainThread._);
+            }
+        }
+
         /// <summary>
-        /// Translates the texts of a WPF tree in the plugin's own translation domain.
+        /// Translates the texts of a WPF tree through this plugin.
         /// </summary>
         public void TranslateXamlText(System.Windows.DependencyObject root)
         {
             TranslateXamlTree(root, _);
         }
 
-        public static void TranslateXamlTextByTree(System.Windows.DependencyObject root)
+        /// <summary>
+        /// Translates the texts of a WPF tree through the given translation domain.
+        /// </summary>
+        public void TranslateXamlTextByTree(System.Windows.DependencyObject root, string domain)
         {
-            if (PluginClass.m_MainThread != null) {
-                TranslateXamlTree(root, PluginClass.m_MainThread._);
-            }
+            TranslateXamlTree(root, english => _(domain, english));
         }
 
         public static void TranslateXamlTree(System.Windows.DependencyObject root, Func<string, string> translate)
@@ -225,7 +233,13 @@ namespace Valrotia
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public virtual void OnDeactivatePlugin()
         {
+            IsPluginTerminated = true;
         }
+
+        /// <summary>
+        /// True once the plugin has been deactivated.
+        /// </summary>
+        public bool IsPluginTerminated { get; private set; }
 
         /// <summary>
         /// Called once every plugin of the hub has been loaded and activated.
@@ -811,6 +825,15 @@ namespace Valrotia
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public virtual string ProcessDataHubCommand(string[] argv)
         {
+            return ProcessDataHubCommand(new DataHubCommandSender(), argv);
+        }
+
+        /// <summary>
+        /// The command with the session that sent it. The base version answers every command with
+        /// error code 17.
+        /// </summary>
+        public virtual string ProcessDataHubCommand(DataHubCommandSender sender, string[] argv)
+        {
             return this.CommandFailure(argv, 17, "");
         }
 
@@ -925,13 +948,66 @@ namespace Valrotia
             return TimeSpan.FromHours(144.0);
         }
 
+        /// <summary>
+        /// "1", "true", "yes" and "on" (in any case) are true; anything else is false.
+        /// </summary>
+        public static bool ToBool(string value)
+        {
+            value = (value ?? "").Trim().ToLowerInvariant();
+            return value == "1" || value == "true" || value == "yes" || value == "on";
+        }
+
+        /// <summary>
+        /// The system's text for an error number.
+        /// </summary>
+        public string GetErrorString(int errorNumber)
+        {
+            return new System.ComponentModel.Win32Exception(errorNumber).Message;
+        }
+
+        /// <summary>
+        /// Lets incoming TCP connections to the port through the Windows firewall for this
+        /// program (path); false when the firewall could not be changed.
+        /// </summary>
+        public bool OpenFirewallPort(int port, string reason, out string path)
+        {
+            return ChangeFirewallPort("add", "action=allow ", port, reason, out path);
+        }
+
+        public bool CloseFirewallPort(int port, string reason, out string path)
+        {
+            return ChangeFirewallPort("delete", "", port, reason, out path);
+        }
+
+        bool ChangeFirewallPort(string verb, string action, int port, string reason, out string path)
+        {
+            path = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
+            try
+            {
+                var netsh = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("netsh",
+                    $"advfirewall firewall {verb} rule name=\"{m_PluginName} {port}\" dir=in {action}protocol=TCP localport={port} program=\"{path}\"") { UseShellExecute = false, CreateNoWindow = true });
+                netsh.WaitForExit();
+                return netsh.ExitCode == 0;
+            }
+            catch (Exception ex)
+            {
+                DataHubLog(LogFacility.Plugin, LogLevel.Warning, $"{reason}: firewall port {port} not changed: {ex.Message}");
+                return false;
+            }
+        }
+
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public string Translate(string english)
         {
             string translated = null;
             if (this.m_Callback != null) {
                 this.RunInMainlineAsync(() => {
-                    translated = this.m_Callback.I18NLookup(this.m_TranslationDomain, english);
+                    foreach (string domain in this.m_TranslationDomains ?? new System.Collections.Generic.List<string> { this.m_TranslationDomain }) {
+                        translated = this.m_Callback.I18NLookup(domain, english);
+                        if (translated != null) {
+                            break;
+                        }
+                    }
                     return null;
                 });
             }
@@ -1212,6 +1288,11 @@ namespace Valrotia
         public string m_IconPath;
 
         public string m_TranslationDomain;
+
+        /// <summary>
+        /// The translation domains to look texts up in, in order; when null, m_TranslationDomain.
+        /// </summary>
+        public System.Collections.Generic.List<string> m_TranslationDomains;
 
         public bool m_IsConfigRun;
 

@@ -17,7 +17,8 @@ namespace Plugin_Mqtt {
 
         public static ConfigurationSet WindowSettings;
 
-        MqttConfigWindow ConfigWindow;
+        // The WPF window, typed dynamic so the plugin loads where WPF does not.
+        dynamic ConfigWindow;
         public static MqttMainThread Current = null;
 
 
@@ -127,7 +128,7 @@ namespace Plugin_Mqtt {
         void DeclareDataHubCommands() {
             // Takes exactly one argument after the command name, for example "(MqttEnableClient
             // 1)".
-            AddDataHubCommand("MqttEnableClient", 2, 2, "(MqttEnableClient 0|1)", CommandAuthFlags.Task);
+            AddDataHubCommand("MqttEnableClient", 2, 2, "(MqttEnableClient 0|1)", (uint)CommandAuthFlags.Task);
         }
 
         public override string ProcessDataHubCommand(DataHubCommandSender sender, string[] argv) {

@@ -25,6 +25,8 @@ namespace Valrotia
         /// The hub runs the command off its main thread.
         /// </summary>
         ProcessInBackgroundThread = 0x00002000,
+        /* A command that carries out a task: it changes the configuration */
+        Task            = CONFIG,
 
         /// <summary>
         /// RSRV1 spans bits 16-19, overlapping LICENSED, STREAMED and SERVEROK.
