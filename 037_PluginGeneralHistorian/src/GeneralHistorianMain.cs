@@ -67,15 +67,15 @@ namespace Plugin_GeneralHistorian
             });
 
             // Initialize static instances:
-            Historian.GetHistorianConnectionTypes(true);
-            Historian.GetHistorianTypes(true);
+            Valrotia.Historian.Historian.GetHistorianConnectionTypes(true);
+            Valrotia.Historian.Historian.GetHistorianTypes(true);
 
             SetConfigLabels();
             Config = ReadConfig();
             LoadSpecialConfigurations();
             ApplyConfiguration(Config);
 
-            Historian.WindowSettings = Config.WindowSettings; // Window sizes/locations restored from config.xml
+            Valrotia.Historian.Historian.WindowSettings = Config.WindowSettings; // Window sizes/locations restored from config.xml
 
             this.AddDataHubCommand("GetDefaultHistorian", 1, 1, "(GetDefaultHistorian)", unchecked((CommandAuthFlags)0x88000000));
 
@@ -213,7 +213,7 @@ namespace Plugin_GeneralHistorian
                 if (!newConfig.Equals(Config) || Config.WindowSettings.IsChanged)
                 {
                     ApplyConfiguration(newConfig);
-                    if (WriteConfigFile(out reason))
+                    if (!WriteConfigFile(out reason))
                     {
                         DataHubLog(string.Format("GeneralHistorian: Cannot write configuration: {0}", reason));
                     }
@@ -260,7 +260,7 @@ namespace Plugin_GeneralHistorian
                 XmlOverrides = new XmlAttributeOverrides();
                 XmlAttributes attrs = new XmlAttributes();
 
-                foreach (var type in Historian.GetHistorianConnectionTypes(false))
+                foreach (var type in Valrotia.Historian.Historian.GetHistorianConnectionTypes(false))
                 {
                     if (!MappedTypes.Contains(type.Type))
                     {
@@ -453,7 +453,7 @@ namespace Plugin_GeneralHistorian
                 var domains = GetDomains("*");
                 foreach (DataDomain domain in domains)
                 {
-                    var p = DataHub.ManagerAccessor.SecurityManagerAuthorization.GetDataPermissions(socketGuid, domain.Name, new string[] { "WritePoint" });
+                    var p = Valrotia.DataHub.ManagerAccessor.SecurityManagerAuthorization.GetDataPermissions(socketGuid, domain.Name, new string[] { "WritePoint" });
                     if (p.Any(x => x == true))
                     {
                         hasPermission = true;

@@ -5,9 +5,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Newtonsoft.Json;
 using System.ComponentModel;
-using static Valrotia.SettingsPropertyDataConstants;
 using Valrotia;
-using Plugin_GeneralHistorian.Historian;
 using Plugin_GeneralHistorian;
 using Plugin_TunnelHistorian.Historian;
 

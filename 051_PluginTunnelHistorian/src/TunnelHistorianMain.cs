@@ -7,10 +7,8 @@ using Valrotia;
 using System.IO.Compression;
 using System.Net.Mime;
 using System.Net.NetworkInformation;
-using static Valrotia.DataHub;
 using Plugin_GeneralHistorian;
 using System.Collections.Concurrent;
-using Plugin_GeneralHistorian.Historian;
 using Plugin_TunnelHistorian.Historian;
 namespace Plugin_TunnelHistorian
 {
@@ -41,7 +39,7 @@ namespace Plugin_TunnelHistorian
 
         public override void OnActivatePlugin()
         {
-            Wpf.PropertyItemTemplateSelector.Add("TunnelLabelKey", typeof(DataTemplates));
+            Valrotia.Wpf.PropertyItemTemplateSelector.Add("TunnelLabelKey", typeof(DataTemplates));
             // Tunnel labels are stored as plain strings; a null value stays null instead of
             // becoming an empty string.
             SettingType.Add("TunnelLabelKey", (prop, value) => (value == null) ? null : value.ToString(), null);

@@ -69,7 +69,7 @@ namespace Plugin_TunnelHistorian
             HistorianConnection.Settings.SetPropertyValue("ResetToId", resetLocation);
             if (!String.IsNullOrEmpty(fwdStrategy))
             {
-                var strat = ForwardingManager.GetForwardingStrategy(fwdStrategy);
+                var strat = Valrotia.Historian.ForwardingManager.GetForwardingStrategy(fwdStrategy);
                 if (strat != null)
                 {
                     // The buffer size follows the strategy's chunk size, so one write matches one

@@ -3,7 +3,6 @@ using Valrotia;
 using System.IO.Compression;
 using System.Net.Mime;
 using System.Net.NetworkInformation;
-using static Valrotia.DataHub;
 using Plugin_GeneralHistorian;
 using System.Collections.Concurrent;
 

@@ -20,7 +20,9 @@ namespace Valrotia {
 		DHF_GENERAL    = 0x0000080, //!< General operations
 		General        = DHF_GENERAL,
 		Plugin         = 0x0000100, //!< Plugin operations
-		PlugInThreadManager = Plugin
+		PlugInThreadManager = Plugin,
+		DataHub        = DHF_GENERAL, //!< The hub's own operations
+		Historian      = 0x0000200  //!< Historian operations
 	}
 
 	/// <remarks>
@@ -40,7 +42,9 @@ namespace Valrotia {
 		Info           = DHTL_INFO,
 		Debug          = DHTL_DEBUG,
 		Normal         = DHTL_INFO,
-		Detailed       = DHTL_DEBUG
+		Detailed       = DHTL_DEBUG,
+		Club           = DHTL_DEBUG,
+		Fatal          = DHTL_ERROR
 	}
 
 	/// <remarks>

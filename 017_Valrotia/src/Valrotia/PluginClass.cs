@@ -120,6 +120,11 @@ namespace Valrotia
         /// Translates the texts of a WPF tree through the main plugin: each string Text, Content,
         /// Header and ToolTip, depth first along the logical tree.
         /// </summary>
+        public void TranslateXamlText(System.Windows.DependencyObject root)
+        {
+            TranslateXamlTree(root, _);
+        }
+
         public static void TranslateXamlTextByTree(System.Windows.DependencyObject root)
         {
             if (PluginClass.m_MainThread != null) {
@@ -448,6 +453,11 @@ namespace Valrotia
             return this.InstantiateThread(type.FullName, arg);
         }
 
+        public T InstantiateThread<T>(object arg) where T : ThreadClass
+        {
+            return (T)this.InstantiateThread(typeof(T), arg);
+        }
+
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void TerminateThread(ThreadClass thread)
         {
@@ -722,6 +732,12 @@ namespace Valrotia
         /// registration happened.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public void AddDataHubCommand(string name, int minargs, int maxargs, string description, CommandAuthFlags auth_flags)
+        {
+            this.AddDataHubCommand(name, minargs, maxargs, description, (uint)auth_flags);
+        }
+
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public virtual void AddDataHubCommand(string name, int minargs, int maxargs, string description, uint auth_flags)
         {
             try
@@ -746,6 +762,16 @@ namespace Valrotia
         public virtual string ProcessDataHubCommand(string[] argv)
         {
             return this.CommandFailure(argv, 17, "");
+        }
+
+        /// <summary>
+        /// A command with the connection it came from (its plugin handle and session); plugins
+        /// that answer over that connection override this. The base passes argv on.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual string ProcessDataHubCommand(DataHubCommandSender sender, string[] argv)
+        {
+            return this.ProcessDataHubCommand(argv);
         }
 
         /// <summary>
@@ -960,6 +986,16 @@ namespace Valrotia
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public SettingsType ReadConfigFile<SettingsType>(string filename)
         {
+            return this.ReadConfigFile<SettingsType>(filename, null);
+        }
+
+        /// <summary>
+        /// overrides maps the XML names of types the settings class does not name itself (null
+        /// for none).
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public SettingsType ReadConfigFile<SettingsType>(string filename, XmlAttributeOverrides overrides)
+        {
             string path = this.m_InstallDir + filename;
             if (!File.Exists(path)) {
                 return default (SettingsType);
@@ -971,7 +1007,7 @@ namespace Valrotia
             BufferedStream bufferedStream = null;
             try
             {
-                serializer = new XmlSerializer(typeof(SettingsType));
+                serializer = new XmlSerializer(typeof(SettingsType), overrides);
                 // FileShare.ReadWrite lets the file be read while another process has it open for
                 // writing.
                 fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
@@ -1005,19 +1041,32 @@ namespace Valrotia
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public bool WriteConfigFile<SettingsType>(SettingsType settings, string filename)
         {
+            string reason;
+            return this.WriteConfigFile(settings, filename, null, out reason);
+        }
+
+        /// <summary>
+        /// As WriteConfigFile(settings, filename), with XML name overrides; reason tells why a
+        /// write failed.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool WriteConfigFile<SettingsType>(SettingsType settings, string filename, XmlAttributeOverrides overrides, out string reason)
+        {
+            reason = null;
             string path = this.m_InstallDir + filename;
             XmlSerializer serializer = null;
             FileStream fileStream = null;
             StreamWriter writer = null;
             try
             {
-                serializer = new XmlSerializer(typeof(SettingsType));
+                serializer = new XmlSerializer(typeof(SettingsType), overrides);
                 fileStream = new FileStream(path, FileMode.Create, FileAccess.Write);
                 writer = new StreamWriter(fileStream);
                 serializer.Serialize(writer, settings);
             }
             catch (Exception ex)
             {
+                reason = ex.Message;
                 this.DataHubLog(PluginClass.Constants.PluginLogFacility, PluginClass.Constants.LogSeverityError, PluginClass.Constants.WriteConfigErrorPrefix + filename + PluginClass.Constants.ConfigErrorSeparator + ex.Message);
                 if (writer != null) {
                     writer.Close();
@@ -1045,6 +1094,11 @@ namespace Valrotia
         public bool m_FirstActivation;
 
         public bool m_HaveConfig;
+
+        /// <summary>
+        /// False for plugins the hub leaves unloaded when it runs only for configuration.
+        /// </summary>
+        public bool m_LoadWhenConfigRun = true;
 
         public string m_LicenseAbbrev;
 

@@ -19,6 +19,11 @@ namespace Valrotia
 
         public int ThreadID { get; private set; }
 
+        /// <summary>
+        /// The OS thread that runs this plugin thread (set by RecordThread when it starts).
+        /// </summary>
+        public System.Threading.Thread Thread { get; private set; }
+
         #endregion
 
         #region IsTerminating event
@@ -225,6 +230,7 @@ namespace Valrotia
         {
             tm_threadRegistry[threadID] = thread;
             thread.ThreadID = threadID;
+            thread.Thread = System.Threading.Thread.CurrentThread;
         }
 
         /// <summary>
@@ -853,10 +859,19 @@ namespace Valrotia
             return result;
         }
 
-        public IEnumerable<DataHubClientInfo> GetTunnelInfo()
+        public IEnumerable<string[]> GetTunnelInfo()
         {
-            DataHubClientInfo[] result = RunInThread<DataHubClientInfo[]>(() => m_callbacks.GetTunnelInfo());
+            string[][] result = RunInThread<string[][]>(() => m_callbacks.GetTunnelInfo());
             return result;
+        }
+
+        /// <summary>
+        /// Sends a command line to the plugin thread with the handle (the one that serves a client
+        /// connection), as CallPluginThreadFunction does.
+        /// </summary>
+        public object CallPluginThread(UIntPtr pluginHandle, string command)
+        {
+            return CallPluginThreadFunction(new DataHubClientInfo { PluginAddress = pluginHandle }, "DataHubCommand", false, new string[] { command });
         }
 
         public object CallPluginThreadFunction(DataHubClientInfo target, string function, bool force, string[] args)

@@ -281,7 +281,7 @@ namespace Plugin_Kinesis.Historian
 					string errors = null;
 					var vars = new List<ScriptVariable>();
 					vars.Add(new ScriptVariable("points", points.ToArray()));
-					var em = AspProcessor.SSharpAspProcess(ScriptEnv, MessageScript, vars, ref errors);
+					var em = AspProcessor.SSharpAspProcess(ScriptEnv, MessageScript, vars, out errors);
 					if (!string.IsNullOrEmpty(errors))
 					{
 						// On a template error nothing is sent for this batch and Write returns
@@ -304,7 +304,7 @@ namespace Plugin_Kinesis.Historian
 							string errors = null;
 							var vars = new List<ScriptVariable>();
 							vars.Add(new ScriptVariable("point", point));
-							em = AspProcessor.SSharpAspProcess(ScriptEnv, MessageScript, vars, ref errors);
+							em = AspProcessor.SSharpAspProcess(ScriptEnv, MessageScript, vars, out errors);
 							if (!string.IsNullOrEmpty(errors))
 							{
 								Log(LogLevel.Warning, "Could not compose message for point {0}: {1}", point.Name, errors);

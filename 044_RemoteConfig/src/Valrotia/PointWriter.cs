@@ -1,8 +1,7 @@
 using System;
 using Scripting.SSharp.Runtime;
 
-using TalmeNix = Valrotia.DataHubAPI;
-using DataHubClient = Valrotia.DataHubClient;
+using TalmeNix = Valrotia;
 
 namespace Valrotia
 {
@@ -34,7 +33,7 @@ namespace Valrotia
 				DataPoint point = args[0] is DataPoint ? args[0] as DataPoint : null;
 				object value = args[1];
 
-				TalmeNix.PointQuality quality = TalmeNix.PointQuality.DH_QUALITY_GOOD;
+				TalmeNix.PointQuality quality = TalmeNix.PointQuality.GOOD;
 				double timestamp = DateTime.Now.ToUniversalTime().ToOADate();
 				if (args.Length > 2)
 				{

@@ -490,7 +490,7 @@ namespace Valrotia
                     result.ShouldDeserialize = (x) => false;
                     result.ShouldSerialize = (x) => false;
                 }
-                else if (typeof(Valrotia.NancyApi.Model.SettingsProperty).IsAssignableFrom(result.DeclaringType))
+                else if (typeof(Valrotia.SettingsProperty).IsAssignableFrom(result.DeclaringType))
                 {
                     if (result.PropertyName == "Value")
                     {
@@ -498,7 +498,7 @@ namespace Valrotia
                         {
                             // A setting whose Type is "password", in any case, has its Value left
                             // out of the output.
-                            return !(instance as Valrotia.NancyApi.Model.SettingsProperty).Type.Equals("password", StringComparison.InvariantCultureIgnoreCase);
+                            return !(instance as Valrotia.SettingsProperty).Type.Equals("password", StringComparison.InvariantCultureIgnoreCase);
                         };
                     }
                 }

@@ -1,5 +1,4 @@
 using Valrotia;
-using Valrotia.Diagnostics;
 using Valrotia.Historian;
 using Valrotia.Streaming;
 using System.Net.Sockets;

@@ -10,6 +10,12 @@ namespace Valrotia.Historian.Dialog {
     public class HistoryListControl : UserControl {
         public ObservableCollection<IHistorianConnection> Connections { get; private set; }
 
+        /// <summary>The plugin whose connections are listed (037 sets it).</summary>
+        public PluginClass MainThread { get; set; }
+
+        /// <summary>Raised with the connection marked for reading, or null when none is.</summary>
+        public event System.EventHandler<IHistorianConnection> ReadableConnectionChanged;
+
         public HistoryListControl() {
             Connections = new ObservableCollection<IHistorianConnection>();
             Content = new ListBox() { ItemsSource = Connections, DisplayMemberPath = "Label" };
@@ -17,6 +23,11 @@ namespace Valrotia.Historian.Dialog {
 
         public void AddConnection(IHistorianConnection connection) {
             Connections.Add(connection);
+            OnReadableConnectionChanged();
+        }
+
+        private void OnReadableConnectionChanged() {
+            ReadableConnectionChanged?.Invoke(this, Connections.FirstOrDefault(x => x.IsReadConnection));
         }
 
         /// <summary>
@@ -29,6 +40,7 @@ namespace Valrotia.Historian.Dialog {
             } else {
                 Connections[Connections.IndexOf(existing)] = connection;
             }
+            OnReadableConnectionChanged();
         }
     }
 

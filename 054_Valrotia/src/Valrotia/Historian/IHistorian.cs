@@ -96,6 +96,7 @@ namespace Valrotia.Historian
         Forwarding = 0x00000002,
         Sampling = 0x00000004,
         PointSelection = 0x00000008,
+        WriteOnly = 0x00000010,
     }
 
     /// <summary>

@@ -572,10 +572,13 @@ namespace Valrotia
         {
             return new DataHubClientInfo[0];
         }
+        /// <summary>
+        /// The hub's tunnels, each as its fields, the name first.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public virtual DataHubClientInfo[] GetTunnelInfo()
+        public virtual string[][] GetTunnelInfo()
         {
-            return new DataHubClientInfo[0];
+            return new string[0][];
         }
         /// <summary>
         /// Calls a function of the plugin that serves the client connection, named by its
