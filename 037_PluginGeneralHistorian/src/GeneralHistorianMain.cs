@@ -21,7 +21,9 @@ namespace Plugin_GeneralHistorian
 {
     public class GeneralHistorianMain : ServiceConnectorMain<GeneralHistorianConfig, HistorianConnection, HistorianThread, DataPoint>, IForwardingProvider
     {
-        private GeneralHistorianConfigWindow ConfigWindow;
+        // The WPF window is held as an object and reached only through WindowConfiguration, so the
+        // plugin's class and the methods the hub calls load where WPF is absent (Mono).
+        private object ConfigWindow;
         public static GeneralHistorianMain Current { get; private set; }
         private XmlAttributeOverrides XmlOverrides;
         private HashSet<Type> MappedTypes = new HashSet<Type>();
@@ -44,21 +46,27 @@ namespace Plugin_GeneralHistorian
 
         public override void OnAllPluginsLoaded()
         {
-            PropertyItemTemplateSelector.Add("ForwardingStrategyKey", typeof(DataTemplates));
+            try
+            {
+                AddSettingTemplates();
+            }
+            catch (Exception ex) when (ex is System.IO.FileNotFoundException || ex is TypeLoadException)
+            {
+                // Where WPF is absent (Mono) the settings editor's templates cannot be registered.
+                DataHubLog(LogFacility.Plugin, LogLevel.Warning, "Settings templates not registered: " + ex.Message);
+            }
             SettingType.Add("ForwardingStrategyKey", (SettingsProperty prop, object value) => {
                 if (value == null)
                     return default(string);
                 else
                     return value.ToString();
             });
-            PropertyItemTemplateSelector.Add("ResetControlKey", typeof(DataTemplates));
             SettingType.Add("ResetControlKey", (SettingsProperty prop, object value) => {
                 if (value == null)
                     return default(string);
                 else
                     return value.ToString();
             });
-            PropertyItemTemplateSelector.Add("HistorianKey", typeof(DataTemplates));
             SettingType.Add("HistorianKey", (SettingsProperty prop, object value) => {
                 if (value == null)
                     return default(string);
@@ -80,6 +88,16 @@ namespace Plugin_GeneralHistorian
             this.AddDataHubCommand("GetDefaultHistorian", 1, 1, "(GetDefaultHistorian)", unchecked((CommandAuthFlags)0x88000000));
 
             ForwardingManager.RegisterForwardingProvider(m_PluginName, this);
+        }
+
+        /// <summary>
+        /// The settings editor's WPF templates for the setting types this plugin adds.
+        /// </summary>
+        private void AddSettingTemplates()
+        {
+            PropertyItemTemplateSelector.Add("ForwardingStrategyKey", typeof(DataTemplates));
+            PropertyItemTemplateSelector.Add("ResetControlKey", typeof(DataTemplates));
+            PropertyItemTemplateSelector.Add("HistorianKey", typeof(DataTemplates));
         }
 
         private GeneralHistorianConfig ReadConfig()
@@ -131,7 +149,7 @@ namespace Plugin_GeneralHistorian
             {
                 try
                 {
-                    types.AddRange(asm.GetTypes().Select(x =>
+                    types.AddRange(DataHubPlugin.Helpers.ReflectionHelper.LoadableTypes(asm).Select(x =>
                     {
                         dynamic info = x.GetCustomAttribute(attributeType, true);
                         if (info == null) return null;
@@ -184,7 +202,7 @@ namespace Plugin_GeneralHistorian
             base.SetStatus(id, status);
             if (ConfigWindow != null)
             {
-                IConnectionConfig<HistorianConnection, DataPoint> config = ConfigWindow.GetConfiguration().GetConnections().FirstOrDefault(x => x.Id == id);
+                IConnectionConfig<HistorianConnection, DataPoint> config = WindowConfiguration().GetConnections().FirstOrDefault(x => x.Id == id);
                 if (config != null)
                 {
                     config.SetStatus(status);
@@ -192,10 +210,15 @@ namespace Plugin_GeneralHistorian
             }
         }
 
+        private GeneralHistorianConfig WindowConfiguration()
+        {
+            return ((GeneralHistorianConfigWindow)ConfigWindow).GetConfiguration();
+        }
+
         private void UpdateConfigWindow(GeneralHistorianConfig config)
         {
             if (ConfigWindow != null)
-                ConfigWindow.GetConfiguration().CopyFrom(config);
+                WindowConfiguration().CopyFrom(config);
         }
 
         public override void UpdateWindowContents(GeneralHistorianConfig newConfig)
@@ -209,7 +232,7 @@ namespace Plugin_GeneralHistorian
             try
             {
                 string reason;
-                GeneralHistorianConfig newConfig = ConfigWindow.GetConfiguration();
+                GeneralHistorianConfig newConfig = WindowConfiguration();
                 if (!newConfig.Equals(Config) || Config.WindowSettings.IsChanged)
                 {
                     ApplyConfiguration(newConfig);
@@ -283,7 +306,7 @@ namespace Plugin_GeneralHistorian
 
             ConfigWindow = new GeneralHistorianConfigWindow(this, Config);
 
-            host.Child = ConfigWindow;
+            host.Child = (GeneralHistorianConfigWindow)ConfigWindow;
 
             return host;
         }

@@ -39,10 +39,26 @@ namespace Plugin_TunnelHistorian
 
         public override void OnActivatePlugin()
         {
-            Valrotia.Wpf.PropertyItemTemplateSelector.Add("TunnelLabelKey", typeof(DataTemplates));
+            try
+            {
+                AddSettingTemplates();
+            }
+            catch (Exception ex) when (ex is System.IO.FileNotFoundException || ex is TypeLoadException)
+            {
+                // Where WPF is absent (Mono) the settings editor's template cannot be registered.
+                DataHubLog(LogFacility.Plugin, LogLevel.Warning, "Settings templates not registered: " + ex.Message);
+            }
             // Tunnel labels are stored as plain strings; a null value stays null instead of
             // becoming an empty string.
             SettingType.Add("TunnelLabelKey", (prop, value) => (value == null) ? null : value.ToString(), null);
+        }
+
+        /// <summary>
+        /// The settings editor's WPF template for tunnel names.
+        /// </summary>
+        private void AddSettingTemplates()
+        {
+            Valrotia.Wpf.PropertyItemTemplateSelector.Add("TunnelLabelKey", typeof(DataTemplates));
         }
 
         public override void OnAllPluginsLoaded()

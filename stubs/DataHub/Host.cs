@@ -385,9 +385,10 @@ namespace DataHub
 
         /// <summary>
         /// A command line as the hub's console takes it: a registered command goes to its
-        /// plugin's ProcessDataHubCommand, anything else to the first loaded plugin.
+        /// plugin's ProcessDataHubCommand, anything else to the first loaded plugin. sender is
+        /// the connection it came from (none: the hub's own console).
         /// </summary>
-        public string Command(string[] argv)
+        public string Command(string[] argv, DataHubCommandSender sender = null)
         {
             HostPlugin hp;
             if (argv.Length == 0 || !commands.TryGetValue(argv[0], out hp)) {
@@ -396,7 +397,7 @@ namespace DataHub
             if (hp == null) {
                 return "(error \"no plugin loaded\")";
             }
-            return OnMain(() => hp.Plugin.ProcessDataHubCommand(argv));
+            return OnMain(() => hp.Plugin.ProcessDataHubCommand(sender ?? new DataHubCommandSender(), argv));
         }
 
         /// <summary>

@@ -54,12 +54,17 @@ namespace Valrotia
         public double Timestamp
         {get { return m_timestamp; } set { m_timestamp = value; }}
 
+        // The aliases and derived values below stay out of JSON, which carries a VQT as its name,
+        // value, quality, time and flags.
+        [Newtonsoft.Json.JsonIgnore]
         public string PointName
         {get { return m_name; } set { m_name = value; }}
 
+        [Newtonsoft.Json.JsonIgnore]
         public object PointValue
         {get { return m_value; } set { m_value = value; }}
 
+        [Newtonsoft.Json.JsonIgnore]
         public PointQuality PointQuality
         {get { return m_quality; } set { m_quality = value; }}
 
@@ -69,18 +74,23 @@ namespace Valrotia
         /// <summary>
         /// The timestamp (a UTC OLE Automation date) as a UTC DateTime.
         /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
         public DateTime DateTime
         {get { return DateTime.SpecifyKind(DateTimeHelper.FromOADatePrecise(m_timestamp), DateTimeKind.Utc); }}
 
+        [Newtonsoft.Json.JsonIgnore]
         public int IntVal
         {get { return DataPointBase.IntValueOf(m_value); }}
 
+        [Newtonsoft.Json.JsonIgnore]
         public double DblVal
         {get { return DataPointBase.DoubleValueOf(m_value); }}
 
+        [Newtonsoft.Json.JsonIgnore]
         public string StrVal
         {get { return DataPointBase.StringValueOf(m_value); }}
 
+        [Newtonsoft.Json.JsonIgnore]
         public PointType ValueType
         {get { return DataPointBase.ValueTypeOf(m_value); }}
     }

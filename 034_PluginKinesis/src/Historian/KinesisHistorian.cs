@@ -269,7 +269,8 @@ namespace Plugin_Kinesis.Historian
 		{
 			if (IsConnected)
 			{
-				var request = new PutRecordsRequest();
+				// The SDK (v4) leaves request collections null until they are given.
+				var request = new PutRecordsRequest { Records = new List<PutRecordsRequestEntry>() };
 				request.StreamName = KinesisStreamName;
 
 				var multiplePoints = Settings.GetBoolean("MultiplePoints");

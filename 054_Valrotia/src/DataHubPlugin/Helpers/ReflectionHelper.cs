@@ -1,11 +1,27 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace DataHubPlugin.Helpers
 {
     public class ReflectionHelper
     {
+        /// <summary>
+        /// The assembly's types that load: where some cannot (the assembly of a base type is
+        /// absent, as WPF's is under Mono), the others are still given.
+        /// </summary>
+        public static Type[] LoadableTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                return ex.Types.Where(t => t != null).ToArray();
+            }
+        }
 
         /// <summary>
         /// Pairs each public static field declared on keyLiteralType with the same-named field on

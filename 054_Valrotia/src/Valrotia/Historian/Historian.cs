@@ -275,7 +275,7 @@ namespace Valrotia.Historian {
                         // Select is lazy and runs inside AddRange, so any exception from GetTypes
                         // or attribute reading reaches the empty catch and drops the whole
                         // assembly.
-                        var assemblyTypes = assembly.GetTypes().Select(x => {
+                        var assemblyTypes = DataHubPlugin.Helpers.ReflectionHelper.LoadableTypes(assembly).Select(x => {
                             // dynamic lets either attribute kind supply Name, Id and LicenseKey by
                             // name, as they share no base class; an attribute lacking them throws.
                             dynamic attributes = Attribute.GetCustomAttribute(x, attributeType, true);
