@@ -44,6 +44,7 @@ namespace Valrotia.Tests
         public void Dispose()
         {
             host.Dispose();
+            ForwardingManager.UnregisterForwardingProvider("GeneralHistorian", null);
         }
 
         static string ConfigFile(string plugin)

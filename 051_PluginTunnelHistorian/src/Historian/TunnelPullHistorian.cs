@@ -39,6 +39,15 @@ namespace Plugin_TunnelHistorian.Historian
             ForwardStartTimer = new Timer( OnForwardStartTimerTick, null, 2000, 10000 );
         }
 
+        /// <summary>
+        /// The requests stop with the connection's thread.
+        /// </summary>
+        public override void Uninitialize( )
+        {
+            ForwardStartTimer?.Dispose( );
+            base.Uninitialize( );
+        }
+
         private void OnForwardStartTimerTick( object state )
         {
             RequestForwarding();
