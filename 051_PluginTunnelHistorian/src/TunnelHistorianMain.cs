@@ -7,10 +7,8 @@ using Valrotia;
 using System.IO.Compression;
 using System.Net.Mime;
 using System.Net.NetworkInformation;
-using static Valrotia.DataHub;
 using Plugin_GeneralHistorian;
 using System.Collections.Concurrent;
-using Plugin_GeneralHistorian.Historian;
 using Plugin_TunnelHistorian.Historian;
 namespace Plugin_TunnelHistorian
 {
@@ -41,10 +39,26 @@ namespace Plugin_TunnelHistorian
 
         public override void OnActivatePlugin()
         {
-            Wpf.PropertyItemTemplateSelector.Add("TunnelLabelKey", typeof(DataTemplates));
+            try
+            {
+                AddSettingTemplates();
+            }
+            catch (Exception ex) when (ex is System.IO.FileNotFoundException || ex is TypeLoadException)
+            {
+                // Where WPF is absent (Mono) the settings editor's template cannot be registered.
+                DataHubLog(LogFacility.Plugin, LogLevel.Warning, "Settings templates not registered: " + ex.Message);
+            }
             // Tunnel labels are stored as plain strings; a null value stays null instead of
             // becoming an empty string.
             SettingType.Add("TunnelLabelKey", (prop, value) => (value == null) ? null : value.ToString(), null);
+        }
+
+        /// <summary>
+        /// The settings editor's WPF template for tunnel names.
+        /// </summary>
+        private void AddSettingTemplates()
+        {
+            Valrotia.Wpf.PropertyItemTemplateSelector.Add("TunnelLabelKey", typeof(DataTemplates));
         }
 
         public override void OnAllPluginsLoaded()

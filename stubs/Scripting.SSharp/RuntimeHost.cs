@@ -9,6 +9,8 @@ namespace Scripting.SSharp.Runtime
 {
     public interface IAssemblyManager
     {
+        void Initialize();
+
         void AddAssembly(Assembly assembly);
 
         void AddType(string alias, Type type);
@@ -38,10 +40,17 @@ namespace Scripting.SSharp.Runtime
         }
 
         /// <summary>
-        /// The assemblies to start with: none but those added.
+        /// The working set starts as the assemblies loaded in the application domain.
         /// </summary>
         protected virtual void LoadAssemblies()
         {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (!OnBeforeAddAssembly(assembly).Cancel)
+                {
+                    WorkingAssemblies.Add(assembly);
+                }
+            }
         }
 
         protected virtual void ScanAssemblies()
@@ -52,9 +61,21 @@ namespace Scripting.SSharp.Runtime
             }
         }
 
+        /// <summary>
+        /// An assembly whose types cannot be listed here (one that needs WPF under Mono) adds none.
+        /// </summary>
         void ScanAssembly(Assembly assembly)
         {
-            foreach (Type type in assembly.GetExportedTypes())
+            Type[] types;
+            try
+            {
+                types = assembly.GetExportedTypes();
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            foreach (Type type in types)
             {
                 if (!OnBeforeAddType(assembly, type).Cancel)
                 {
@@ -88,6 +109,7 @@ namespace Scripting.SSharp.Runtime
             if (!OnBeforeAddType(type.Assembly, type).Cancel)
             {
                 ShortTypes[alias] = type;
+                Types[type.FullName] = type;
             }
         }
 
@@ -144,7 +166,7 @@ namespace Scripting.SSharp.Runtime
             {
                 Binder = new DefaultObjectBinding();
             }
-            (AssemblyManager as AssemblyManager)?.Initialize();
+            AssemblyManager.Initialize();
         }
 
         public static void AddType(string alias, Type type)
@@ -154,7 +176,7 @@ namespace Scripting.SSharp.Runtime
 
         public static bool HasType(string alias)
         {
-            return AssemblyManager.HasType(alias);
+            return AssemblyManager != null && AssemblyManager.HasType(alias);
         }
 
         /// <summary>
@@ -195,6 +217,14 @@ namespace Scripting.SSharp.Runtime
         public IScriptScope Parent { get; private set; }
 
         /// <summary>
+        /// Whether the name is defined in this scope itself.
+        /// </summary>
+        public virtual bool HasVariable(string id)
+        {
+            return items.ContainsKey(id);
+        }
+
+        /// <summary>
         /// An unknown name gives null, or throws when throwException is set.
         /// </summary>
         public virtual object GetItem(string id, bool throwException)
@@ -218,13 +248,21 @@ namespace Scripting.SSharp.Runtime
         /// <summary>
         /// Sets the value in the scope that holds the name, else in this one.
         /// </summary>
-        public void SetItem(string id, object value)
+        public virtual void SetItem(string id, object value)
         {
-            for (ScriptScope scope = this; scope != null; scope = scope.Parent as ScriptScope)
+            for (IScriptScope scope = this; scope != null; scope = scope.Parent)
             {
-                if (scope.items.ContainsKey(id))
+                ScriptScope defining = scope as ScriptScope;
+                if (defining != null && defining.HasVariable(id))
                 {
-                    scope.items[id] = value;
+                    if (defining == this)
+                    {
+                        items[id] = value;
+                    }
+                    else
+                    {
+                        defining.SetItem(id, value);
+                    }
                     return;
                 }
             }
@@ -260,10 +298,17 @@ namespace Scripting.SSharp.Runtime
             return Scope.GetItem(id, throwException);
         }
 
+        /// <summary>
+        /// A value of another type gives the default, or throws when throwException is set.
+        /// </summary>
         public T GetItemAs<T>(string id, bool throwException)
         {
             object value = GetItem(id, throwException);
-            return value is T ? (T)value : default(T);
+            if (value is T || !throwException)
+            {
+                return value is T ? (T)value : default(T);
+            }
+            throw new InvalidCastException(id);
         }
 
         public void SetItem(string id, object value)

@@ -26,7 +26,9 @@ namespace Valrotia {
 		Plugin         = 0x0000100, //!< Plugin operations
 		PlugInThreadManager = Plugin,
 		ThreadClass    = Plugin,      //!< Plugin thread operations
-		Configuration  = DHF_GENERAL  //!< Configuration operations
+		Configuration  = DHF_GENERAL, //!< Configuration operations
+		DataHub        = DHF_GENERAL, //!< The hub's own operations
+		Historian      = 0x0000200  //!< Historian operations
 	}
 
 	/// <remarks>
@@ -51,6 +53,8 @@ namespace Valrotia {
 		Detailed       = DHTL_DEBUG,
 		Information    = DHTL_INFO,
 		Diagnostic     = DHTL_DEBUG,
+		Club           = DHTL_DEBUG,
+		Fatal          = DHTL_ERROR,
 		Security       = 0x0000010  //!< Security-relevant event
 	}
 

@@ -131,11 +131,8 @@ namespace Valrotia
         }
 
         /// <summary>
-        /// Translates the texts of a WPF tree through the main plugin: each string Text, Content,
-        /// Header and ToolTip, depth first along the logical tree.
-        /// </summary>
-        /// <summary>
-        /// Translates the texts of a WPF tree in the plugin's own translation domain.
+        /// Translates the texts of a WPF tree in the plugin's own translation domain: each string
+        /// Text, Content, Header and ToolTip, depth first along the logical tree.
         /// </summary>
         public void TranslateXamlText(System.Windows.DependencyObject root)
         {
@@ -815,6 +812,16 @@ namespace Valrotia
         }
 
         /// <summary>
+        /// A command with the connection it came from (its plugin handle and session); plugins
+        /// that answer over that connection override this. The base passes argv on.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual string ProcessDataHubCommand(DataHubCommandSender sender, string[] argv)
+        {
+            return this.ProcessDataHubCommand(argv);
+        }
+
+        /// <summary>
         /// Response layout: SuccessCode, delimiter, SuccessCode, delimiter, then each argument
         /// wrapped in delimiters, then the terminator. Writing D for the delimiter, argv {"a","b"}
         /// gives the argument part "DaDDbD".
@@ -1186,6 +1193,11 @@ namespace Valrotia
         public bool m_FirstActivation;
 
         public bool m_HaveConfig;
+
+        /// <summary>
+        /// False for plugins the hub leaves unloaded when it runs only for configuration.
+        /// </summary>
+        public bool m_LoadWhenConfigRun = true;
 
         public string m_LicenseAbbrev;
 

@@ -84,20 +84,11 @@ namespace Plugin_Nancy.Modules
       /// </summary>
       private static IEnumerable<Type> LoadableTypes(Assembly assembly)
       {
-         Type[] types;
-         try
-         {
-            types = assembly.GetTypes();
-         }
-         catch (ReflectionTypeLoadException e)
-         {
-            types = e.Types;
-         }
-         return types.Where(t => {
+         return DataHubPlugin.Helpers.ReflectionHelper.LoadableTypes(assembly).Where(t => {
             try
             {
                // Comparing loads the class, which throws where it cannot be loaded.
-               return t != null && (typeof(NancyModule).IsAssignableFrom(t) || t.IsClass);
+               return typeof(NancyModule).IsAssignableFrom(t) || t.IsClass;
             }
             catch (TypeLoadException)
             {
