@@ -37,7 +37,8 @@ namespace Scripting.SSharp.Runtime
     }
 
     /// <summary>
-    /// A scope whose names are the public properties and fields of an object.
+    /// A scope whose names are the public properties and fields of an object: they read and write
+    /// as variables.
     /// </summary>
     public class InstanceScope : ScriptScope
     {
@@ -48,19 +49,45 @@ namespace Scripting.SSharp.Runtime
             this.instance = instance;
         }
 
+        MemberInfo Member(string id)
+        {
+            return (MemberInfo)instance.GetType().GetProperty(id) ?? instance.GetType().GetField(id);
+        }
+
+        public override bool HasVariable(string id)
+        {
+            return Member(id) != null || base.HasVariable(id);
+        }
+
         public override object GetItem(string id, bool throwException)
         {
-            PropertyInfo property = instance.GetType().GetProperty(id);
-            if (property != null)
+            MemberInfo member = Member(id);
+            if (member is PropertyInfo)
             {
-                return property.GetValue(instance, null);
+                return ((PropertyInfo)member).GetValue(instance, null);
             }
-            FieldInfo field = instance.GetType().GetField(id);
-            if (field != null)
+            if (member is FieldInfo)
             {
-                return field.GetValue(instance);
+                return ((FieldInfo)member).GetValue(instance);
             }
             return base.GetItem(id, throwException);
+        }
+
+        public override void SetItem(string id, object value)
+        {
+            MemberInfo member = Member(id);
+            if (member is PropertyInfo)
+            {
+                ((PropertyInfo)member).SetValue(instance, value, null);
+            }
+            else if (member is FieldInfo)
+            {
+                ((FieldInfo)member).SetValue(instance, value);
+            }
+            else
+            {
+                base.SetItem(id, value);
+            }
         }
     }
 

@@ -30,7 +30,9 @@ namespace Valrotia {
 		ServiceConnector = 0x0000200, //!< Connections to outside services
 		User           = 0x0000400, //!< Messages meant for the user
 		Device         = 0x0000800, //!< Device operations
-		Protocol       = 0x0001000  //!< Protocol traffic
+		Protocol       = 0x0001000, //!< Protocol traffic
+		DataHub        = DHF_GENERAL, //!< The hub's own operations
+		Historian      = 0x0002000  //!< Historian operations
 	}
 
 	/// <remarks>
@@ -61,7 +63,9 @@ namespace Valrotia {
 		Minor          = DHTL_WARNING, //!< Few messages: only what matters
 		Verbose        = DHTL_INFO,
 		Full           = DHTL_DEBUG,   //!< Every message
-		Trace          = DHTL_DEBUG
+		Trace          = DHTL_DEBUG,
+		Club           = DHTL_DEBUG,
+		Fatal          = DHTL_ERROR
 	}
 
 	/// <remarks>

@@ -142,7 +142,7 @@ namespace Valrotia
         }
 
         /// <summary>
-        /// Translates the texts of a WPF tree through this plugin.
+        /// Translates the texts of a WPF tree in the plugin's own translation domain.
         /// </summary>
         public void TranslateXamlText(System.Windows.DependencyObject root)
         {
@@ -825,16 +825,17 @@ namespace Valrotia
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public virtual string ProcessDataHubCommand(string[] argv)
         {
-            return ProcessDataHubCommand(new DataHubCommandSender(), argv);
+            return this.CommandFailure(argv, 17, "");
         }
 
         /// <summary>
-        /// The command with the session that sent it. The base version answers every command with
-        /// error code 17.
+        /// A command with the connection it came from (its plugin handle and session); plugins
+        /// that answer over that connection override this. The base passes argv on.
         /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public virtual string ProcessDataHubCommand(DataHubCommandSender sender, string[] argv)
         {
-            return this.CommandFailure(argv, 17, "");
+            return this.ProcessDataHubCommand(argv);
         }
 
         /// <summary>
@@ -1262,6 +1263,11 @@ namespace Valrotia
         public bool m_FirstActivation;
 
         public bool m_HaveConfig;
+
+        /// <summary>
+        /// False for plugins the hub leaves unloaded when it runs only for configuration.
+        /// </summary>
+        public bool m_LoadWhenConfigRun = true;
 
         public string m_LicenseAbbrev;
 

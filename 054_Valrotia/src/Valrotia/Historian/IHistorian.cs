@@ -97,6 +97,7 @@ namespace Valrotia.Historian
         Sampling = 0x00000004,
         PointSelection = 0x00000008,
         CanActAsDestination = 0x00000010,
+        WriteOnly = 0x00000020,
     }
 
     /// <summary>
