@@ -9,6 +9,7 @@ namespace IO.Swagger.config.Models
 	/// </summary>
 	public sealed class ODBCIdent : IEquatable<ODBCIdent>
 	{
+		[Newtonsoft.Json.JsonProperty("async")]
 		public bool? _Async { get; set; }
 
 		public string Dsn { get; set; }
