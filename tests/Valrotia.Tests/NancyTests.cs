@@ -21,8 +21,8 @@ namespace Valrotia.Tests
     /// </summary>
     public class NancyTests : IDisposable
     {
-        readonly Host host = new Host { Out = TextWriter.Null };
-        readonly int port;
+        internal readonly Host host = new Host { Out = TextWriter.Null };
+        internal readonly int port;
 
         static string ConfigDir
         {

@@ -102,15 +102,16 @@ namespace Valrotia.NancyApi.Client
         }
 
         /// <summary>
-        /// An empty body gives null; text that is not JSON is taken as it is for a string.
+        /// Text that is not JSON is taken as it is for a string (an empty one too); otherwise an empty
+        /// body gives null.
         /// </summary>
         public object Deserialize(IRestResponse response, Type type)
         {
-            if (string.IsNullOrEmpty(response.Content) || type == typeof(object)) {
-                return null;
-            }
             if (type == typeof(string) && (response.ContentType == null || response.ContentType.IndexOf("json", StringComparison.OrdinalIgnoreCase) < 0)) {
                 return response.Content;
+            }
+            if (string.IsNullOrEmpty(response.Content) || type == typeof(object)) {
+                return null;
             }
             return JsonConvert.DeserializeObject(response.Content, type);
         }
