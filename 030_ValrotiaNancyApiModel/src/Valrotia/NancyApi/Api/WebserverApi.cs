@@ -1,5 +1,3 @@
-using System.Threading.Tasks;
-using RestSharp;
 using Valrotia.NancyApi.Client;
 using Valrotia.NancyApi.Model;
 
