@@ -5,7 +5,7 @@ using Opc.Ua;
 using Opc.Ua.Server;
 
 using Valrotia;
-using Valrotia.ThreadClass;
+using static Valrotia.ThreadClass;
 
 
 namespace Plugin_OPCUA

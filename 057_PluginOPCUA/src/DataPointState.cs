@@ -7,7 +7,7 @@ using System.Xml;
 using Opc.Ua;
 using Opc.Ua.Server;
 using Valrotia;
-using Valrotia.ThreadClass;
+using static Valrotia.ThreadClass;
  
 
 namespace Plugin_OPCUA

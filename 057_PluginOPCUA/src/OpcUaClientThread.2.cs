@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml;
 using Opc.Ua;
 using Opc.Ua.Client;
-using DataHub;
 
 namespace Plugin_OPCUA {
     public partial class OpcUaClientThread : OpcUaThread {

@@ -9,11 +9,9 @@ using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Data;
 using System.ComponentModel;
-using DataHubSequentialEvents;
 using Opc.Ua;
 using Opc.Ua.Client;
 using Opc.Ua.Configuration;
-using Opc.Ua.Security;
 using Valrotia;
 
 namespace Plugin_OPCUA

@@ -212,7 +212,7 @@ namespace Plugin_OPCUA
       bool result = false;
       // In Read mode nothing is subscribed; returning true lets the browse go on, with values
       // obtained by reads instead.
-      if (ConnectionConfig.ReadBehaviorType == WELVOLORClientReadBehaviorType.Read)
+      if (ConnectionConfig.ReadBehaviorType != OpcUaReadBehaviorType.Subscription)
       {
         return result = true;
       }
@@ -251,7 +251,7 @@ namespace Plugin_OPCUA
     private MonitoredItem CreateMonitoredItem(ClientPoint point, NodeId itemNode, string displayName, MetadataFlags metadata = MetadataFlags.None)
     {
       MonitoredItem monitoredItem = null;
-      if (ConnectionConfig.ReadBehaviorType == WELVOLORClientReadBehaviorType.Read)
+      if (ConnectionConfig.ReadBehaviorType != OpcUaReadBehaviorType.Subscription)
       {
         return null;
       }

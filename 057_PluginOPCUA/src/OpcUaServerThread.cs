@@ -9,7 +9,6 @@ using System.Security.Cryptography;
 using System.Runtime.InteropServices;
 
 using Valrotia;
-using Valrotia.DataHubCommand;
 
 using Opc.Ua;
 using Opc.Ua.Server;

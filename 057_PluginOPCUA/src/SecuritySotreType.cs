@@ -15,7 +15,7 @@ namespace Plugin_OPCUA
     /// Lists the certificate stores used to secure server connections; Unkown comes first, so it
     /// has the default value 0.
     /// </summary>
-    public enum SecuritySotreType
+    public enum SecurityStoreType
     {
         Unkown,
         ApplicationCertificate,

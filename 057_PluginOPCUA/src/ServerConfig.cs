@@ -20,6 +20,7 @@ using Valrotia;
 using System.Linq;
 
 using StatusCode = Opc.Ua.StatusCode;
+using Session = Opc.Ua.Client.Session;
 namespace Plugin_OPCUA
 {
     /// <summary>

@@ -1,0 +1,4 @@
+// skeleton
+namespace Opc.Ua {
+public interface INode { }
+}
