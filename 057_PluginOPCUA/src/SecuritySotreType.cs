@@ -12,12 +12,12 @@ using System.ServiceModel.Configuration;
 namespace Plugin_OPCUA
 {
     /// <summary>
-    /// Lists the certificate stores used to secure server connections; Unkown comes first, so it
+    /// Lists the certificate stores used to secure server connections; Unknown comes first, so it
     /// has the default value 0.
     /// </summary>
     public enum SecurityStoreType
     {
-        Unkown,
+        Unknown,
         ApplicationCertificate,
         TrustedIssuerCertificates,
         TrustedPeerPrimaryCertificates,

@@ -368,6 +368,7 @@ namespace Opc.Ua
         public const uint BadNoContinuationPoints = 0x804B0000;
         public const uint BadContinuationPointInvalid = 0x804A0000;
         public const uint BadTooManySubscriptions = 0x80770000;
+        public const uint BadNoMatch = 0x806F0000;
         public const uint BadHistoryOperationUnsupported = 0x80720000;
         public const uint BadWriteNotSupported = 0x80730000;
         public const uint BadTypeMismatch = 0x80740000;
@@ -378,6 +379,7 @@ namespace Opc.Ua
         public const uint BadSensorFailure = 0x808C0000;
         public const uint BadOutOfService = 0x808D0000;
         public const uint BadEventIdUnknown = 0x809A0000;
+        public const uint BadNoData = 0x809B0000;
         public const uint BadAggregateNotSupported = 0x80D50000;
         public const uint UncertainReferenceOutOfServer = 0x406C0000;
         public const uint UncertainNoCommunicationLastUsableValue = 0x408F0000;

@@ -72,7 +72,12 @@ namespace Valrotia {
 		MODEL 		= 0x0000010, //!< Subscribe to data model changes
 		SYNC 		= 0x0000020, //!< Synchronize attributes
 		UNREGISTER 	= 0x0000040, //!< Unreport elements 
-		NOEVENT 	= 0x0000080  //!< Do not report current values on registering
+		NOEVENT 	= 0x0000080, //!< Do not report current values on registering
+		Values 		= 0x0000100, //!< Report the values of the domain's points
+		Finalize 	= 0x0000200, //!< The registration is final for the domain
+		DomainBrowseName 	= 0x0000400, //!< The domain's node takes the domain name as browse name
+		DomainDisplayName 	= 0x0000800, //!< The domain's node takes the domain name as display name
+		DomainNodeStates 	= 0x0001000  //!< The domain's node is kept with the domain nodes
 	}
 
 	/// <remarks>

@@ -605,7 +605,7 @@ namespace Valrotia
             return result;
         }
 
-        public DataPoint[] ReadPoints(string[] names, bool toCache)
+        public virtual DataPoint[] ReadPoints(string[] names, bool toCache)
         {
             
             DataPoint[] result = RunInThread<DataPoint[]>(()=>m_callbacks.ReadPoints(names,toCache));
@@ -614,7 +614,7 @@ namespace Valrotia
             return toCache && result != null ? Array.ConvertAll(result, OwnPoint) : result;
         }
 
-        public DataPoint[] ReadPoints(DataPoint[] datapoints)
+        public virtual DataPoint[] ReadPoints(DataPoint[] datapoints)
         {
 
             DataPoint[] result = RunInThread<DataPoint[]>(() => m_callbacks.ReadPoints(datapoints));
@@ -751,7 +751,7 @@ namespace Valrotia
             return result;
         }
 
-        public bool RegisterDomain(string domain, DomainRegister flags, bool sync)
+        public virtual bool RegisterDomain(string domain, DomainRegister flags, bool sync)
         {
             bool result = RunInThread<bool>(() => m_callbacks.RegisterDomain(domain, flags, sync));
             return result;

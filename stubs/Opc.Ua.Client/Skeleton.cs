@@ -1,7 +1,0 @@
-// skeleton
-namespace Opc.Ua.Client {
-public class Session { }
-public class Subscription { }
-public class MonitoredItem { }
-public class NotificationEventArgs { }
-}

@@ -1,4 +1,0 @@
-// skeleton
-namespace Opc.Ua {
-public interface INode { }
-}
