@@ -119,8 +119,14 @@ namespace Valrotia.DHSilverlightAPI
             }
         }
 
+        /// <summary>
+        /// Tells the listeners of a new value, unless the point is held: a hold (a transaction)
+        /// keeps the notice back until its release.
+        /// </summary>
         private void NotifyValueChanged()
         {
+            if (m_held == 0)
+                NotifyPointChanged();
         }
 
         public void NotifyPointChanged()
@@ -195,6 +201,17 @@ namespace Valrotia.DHSilverlightAPI
             m_userdata = src.m_userdata;
 
             NotifyValueChanged();
+        }
+
+        /// <summary>
+        /// A point as the hub describes it: the value text is read as the given type code.
+        /// </summary>
+        public DataHubPoint(string name, int type, string svalue, int iconf, int iquality, int isecurity, int ilocked,
+            int iseconds, int inanoseconds, PointFlags flags)
+        {
+            setName(name);
+            setValueFromString(svalue, type);
+            setInfo(iconf, iquality, isecurity, ilocked, iseconds, inanoseconds, flags);
         }
 
         public void setInfo(int iconf, int iquality, int isecurity, int ilocked, int iseconds, int inanoseconds, PointFlags flags)
