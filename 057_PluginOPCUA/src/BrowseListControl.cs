@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
 using Aga.Controls;
 using Aga.Controls.Tree;
@@ -391,6 +392,105 @@ namespace Plugin_OPCUA
             if (AfterCheck != null)
             {
                 AfterCheck(sender, e);
+            }
+        }
+
+        /// <summary>
+        /// A node is opened: its children are browsed the first time, and the parent screen hears
+        /// of it as BeforeExpand.
+        /// </summary>
+        private void BrowseNodesTV_Expanding(object sender, TreeViewAdvEventArgs e)
+        {
+            Node node = e.Node.Node;
+            if (node == null || node.Nodes.Count > 0)
+                return;
+
+            OpcUaClientManuallySelectNode selectNode = node.Tag as OpcUaClientManuallySelectNode;
+            if (selectNode == null)
+                return;
+
+            UpdateBrowseTree(selectNode.NodeId, node, MaxNodesPerRead);
+
+            if (BeforeExpand != null)
+                BeforeExpand(this, new TreeViewCancelEventArgs(ToTreeNode(node), false, TreeViewAction.Expand));
+        }
+
+        /// <summary>
+        /// A check box changed: the parent screen hears of it as AfterCheck (of variables only when
+        /// SelectVariableOnly is set). Unless the state was forced, a check also reaches the
+        /// children when all children are to be selected.
+        /// </summary>
+        private void Model_NodesChanged(object sender, TreeModelEventArgs e)
+        {
+            foreach (Node node in e.Children)
+            {
+                OpcUaClientManuallySelectNode selectNode = node.Tag as OpcUaClientManuallySelectNode;
+                if (!SelectVariableOnly || (selectNode != null && selectNode.NodeClass == NodeClass.Variable))
+                    BrowseNodesTV_AfterCheck(this, new TreeViewEventArgs(ToTreeNode(node), TreeViewAction.ByMouse));
+
+                if (!ForceCheckState && SelectAllChildren)
+                {
+                    foreach (Node child in node.Nodes)
+                    {
+                        if (child.IsChecked != node.IsChecked)
+                            child.IsChecked = node.IsChecked;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// The tree node the parent screen is given for a model node: its text, its selected node
+        /// and its check state.
+        /// </summary>
+        private static BrowseTreeNode ToTreeNode(Node node)
+        {
+            BrowseTreeNode treeNode = new BrowseTreeNode { Text = node.Text, Tag = node.Tag };
+            treeNode.SetCheckedState(node.IsChecked, false);
+            return treeNode;
+        }
+
+        /// <summary>
+        /// Adds the browsed children under the parent tree node, once each and sorted by name.
+        /// Nodes saved as data points are shown checked.
+        /// </summary>
+        private void UpdateBrowseResult(NodeId parentNodeId, Node parentTreeNode, ClientReferenceDescriptionCollection referenceDescriptions)
+        {
+            OpcUaClientManuallySelectNode parentModelNode = parentTreeNode.Tag as OpcUaClientManuallySelectNode;
+            List<Node> children = new List<Node>();
+
+            foreach (ReferenceDescription reference in referenceDescriptions.Distinct(new ReferenceDescriptionComparer()))
+            {
+                NodeId nodeId = ExpandedNodeId.ToNodeId(reference.NodeId, m_clientSession.NamespaceUris);
+                string name = reference.BrowseName.Name;
+                OpcUaClientManuallySelectNode selectNode = new OpcUaClientManuallySelectNode
+                {
+                    NodeId = nodeId,
+                    Name = name,
+                    NamespaceId = reference.BrowseName.NamespaceIndex,
+                    NamespaceUri = m_clientSession.NamespaceUris.GetString(reference.BrowseName.NamespaceIndex),
+                    NodeClass = reference.NodeClass,
+                    ElementType = reference.NodeClass == NodeClass.Variable ? OpcUaClientManuallySelectNode.AttributeType : OpcUaClientManuallySelectNode.BranchType,
+                    PathElements = GetPathElements(parentModelNode, name, reference.BrowseName.NamespaceIndex),
+                    ParentFullPath = parentModelNode == null ? "" : parentModelNode.FullPath,
+                };
+                selectNode.FullPath = string.IsNullOrEmpty(selectNode.ParentFullPath) ? selectNode.Name : selectNode.ParentFullPath + "." + selectNode.Name;
+
+                Node child = new Node(name) { Tag = selectNode };
+                child.IsChecked = PreConfigureNodes.ContainsKey(selectNode.FullPath);
+                children.Add(child);
+            }
+
+            children.Sort(new NodeComparer().Compare);
+            BeginUpdate();
+            try
+            {
+                foreach (Node child in children)
+                    parentTreeNode.Nodes.Add(child);
+            }
+            finally
+            {
+                EndUpdate();
             }
         }
 

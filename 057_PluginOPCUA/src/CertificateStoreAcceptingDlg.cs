@@ -394,6 +394,15 @@ namespace Plugin_OPCUA
         {
             Activate();
         } 
+        /// <summary>
+        /// The certificate list can be opened only when the validator has forms to show it over
+        /// and the rejected certificate has a store it can be moved from.
+        /// </summary>
+        private void EnableManageCertificates(CertificateStore rejectStore)
+        {
+            ManageCertificatesBT.Enabled = m_validator.OwnerForms != null && rejectStore != null && !string.IsNullOrEmpty(rejectStore.StorePath);
+        }
+
         private void ManageCertificatesBT_Click(object sender, EventArgs e)
         {
             if (m_validator.OwnerForms != null)

@@ -823,6 +823,14 @@ namespace Plugin_OPCUA
       }
     }
 
+    /// <summary>
+    /// A click on a row already selected shows its node again.
+    /// </summary>
+    private void SelectedNodesLV_Click(object sender, EventArgs e)
+    {
+      SelectedNodesLV_SelectedIndexChanged(sender, e);
+    }
+
     private void SelectedNodesLV_SelectedIndexChanged(object sender,
         EventArgs e)
     {

@@ -284,7 +284,7 @@ namespace Plugin_OPCUA
                     BaseInstanceState uaParentInstance  = uaParent as BaseInstanceState;
                     if ((point.Flags & (Valrotia.PointFlags.Folder | Valrotia.PointFlags.Object)) != 0)
                     {
-                        if (point.CanonicalType != Valrotia.PointType.None || point.Value != null ||
+                        if (point.CanonicalType != (short)Valrotia.DataPointValueType.VT_EMPTY || point.Value != null ||
                             point.Quality != Valrotia.PointQuality.Good_NoData)
                         {                                                           // Both a value and children
                             state = new DataPointVariableState(uaParentInstance, point, uapoint.Name, m_Thread)

@@ -263,7 +263,7 @@ namespace Plugin_OPCUA
 				string localizedText = e.Message;
 				if (sre != null)
 				{
-					localizedText = Utils.GetErrorMessage( sre.StatusCode, sre.Message);
+					localizedText = OpcUaUtils.GetErrorMessage( sre.StatusCode, sre.Message);
 				}
 				
 				// Failures are traced at level 4 and reported only through the false result. The
@@ -880,7 +880,7 @@ namespace Plugin_OPCUA
 			bool retVal = false;
 			dataTypeValue = null;
 			// Only display names are requested, since the match below uses nothing else.
-			IList<ReferenceDescription> localNodes = BrowseHelper.Browse(session,
+			IList<ClientReferenceDescription> localNodes = BrowseHelper.Browse(session,
 			                                                              parent.NodeId.IsAbsolute ? ExpandedNodeId.ToNodeId(parent.NodeId, session.NamespaceUris) : (NodeId)parent.NodeId,
 			                                                              maxNodesPerRead, BrowseDirection.Forward, BrowseResultMask.DisplayName);
 			foreach (ReferenceDescription child in localNodes)	

@@ -858,13 +858,13 @@ namespace Plugin_OPCUA
         /// </summary>
         private void AddDataHubCommands()
         {
-            AddDataHubCommand("UAEnableServer", 1, 2, "(UAEnableServer [true|false])", CommandAuthFlags.Builtin);
-            AddDataHubCommand("UAEnableClient", 1, 2, "(UAEnableClient [true|false])", CommandAuthFlags.Builtin);
-            AddDataHubCommand("UAEnable", 3, 3, "(UAEnable label true|false)", CommandAuthFlags.Builtin);
+            AddDataHubCommand("UAEnableServer", 1, 2, "(UAEnableServer [true|false])", (uint)CommandAuthFlags.Builtin);
+            AddDataHubCommand("UAEnableClient", 1, 2, "(UAEnableClient [true|false])", (uint)CommandAuthFlags.Builtin);
+            AddDataHubCommand("UAEnable", 3, 3, "(UAEnable label true|false)", (uint)CommandAuthFlags.Builtin);
 
-            AddDataHubCommand("UABeginEdit", 1, 1, "(UABeginEdit)", CommandAuthFlags.Builtin);
-            AddDataHubCommand("UAApplyEdit", 1, 1, "(UAApplyEdit)", CommandAuthFlags.Builtin);
-            AddDataHubCommand("UACancelEdit", 1, 1, "(UACancelEdit)", CommandAuthFlags.Builtin);
+            AddDataHubCommand("UABeginEdit", 1, 1, "(UABeginEdit)", (uint)CommandAuthFlags.Builtin);
+            AddDataHubCommand("UAApplyEdit", 1, 1, "(UAApplyEdit)", (uint)CommandAuthFlags.Builtin);
+            AddDataHubCommand("UACancelEdit", 1, 1, "(UACancelEdit)", (uint)CommandAuthFlags.Builtin);
         }
         
         private void StopServerThreadCommand()

@@ -18,6 +18,14 @@ namespace Plugin_OPCUA
         public const uint AttributeType = 1;
         public const uint PropertyType = 2;
 
+        /// <summary>
+        /// The element type of a node chosen as a value.
+        /// </summary>
+        public static class StatusElementType
+        {
+            public const uint Variable = AttributeType;
+        }
+
         public OpcUaClientManuallySelectNode()
         {
             this.PathElements = new List<PathElement>();

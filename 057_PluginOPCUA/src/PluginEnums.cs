@@ -36,6 +36,17 @@ namespace Plugin_OPCUA
     }
 
     /// <summary>
+    /// What a selected node becomes in the hub's model (the element types of
+    /// OpcUaClientManuallySelectNode).
+    /// </summary>
+    public enum ChildElementType : uint
+    {
+        Branch = OpcUaClientManuallySelectNode.BranchType,
+        Attribute = OpcUaClientManuallySelectNode.AttributeType,
+        Property = OpcUaClientManuallySelectNode.PropertyType
+    }
+
+    /// <summary>
     /// The kind of an OPC UA plugin thread.
     /// </summary>
     public enum ThreadType

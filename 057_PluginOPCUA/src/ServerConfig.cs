@@ -21,6 +21,7 @@ using System.Linq;
 
 using StatusCode = Opc.Ua.StatusCode;
 using Session = Opc.Ua.Client.Session;
+using PasswordDlg = Opc.Ua.Client.Controls.PasswordDlg;
 namespace Plugin_OPCUA
 {
     /// <summary>

@@ -988,7 +988,7 @@ namespace Plugin_OPCUA
                         = new CommandSpec(
                             type: CommandType.SetSslBinding,
                             action: CommandAction.Delete,
-                            arguments: new string[] { "uri", httpNamespaceAccessRule.Key });
+                            args: new string[] { "uri", httpNamespaceAccessRule.Key });
                     commandList.Commands.Add(command);
                     if (!deleteLvItems.ContainsKey(httpNamespaceAccessRule.Key))
                     {
@@ -1004,9 +1004,9 @@ namespace Plugin_OPCUA
                     string configPath = Path.GetTempFileName();
                     CommandList.WriteConfigFile<CommandList>(commandList, configPath);
                     var externResult = OpcUaServerThread.ExecuteExternal(
-                        filePath: ConfigurationExecutor.ProcessName,
-                        args: "--commands \"" + configPath + "\"",
-                        waitForExit: true
+                        programName: ConfigurationExecutor.ProcessName,
+                        arguments: "--commands \"" + configPath + "\"",
+                        isAdmin: true
                         );
                     if (externResult == 0)
                     {
@@ -1060,7 +1060,7 @@ namespace Plugin_OPCUA
                         = new CommandSpec(
                             type: CommandType.Certificate,
                             action: CommandAction.Delete,
-                            arguments: new string[] { "ipport", ipPort, "thumbprint", sslCert.Thumbprint });
+                            args: new string[] { "ipport", ipPort, "thumbprint", sslCert.Thumbprint });
                     commandList.Commands.Add(command);
                     if (!deleteLvItems.ContainsKey(ipPort))
                     {
@@ -1073,9 +1073,9 @@ namespace Plugin_OPCUA
                     string configPath = Path.GetTempFileName();
                     CommandList.WriteConfigFile<CommandList>(commandList, configPath);
                     var externResult = OpcUaServerThread.ExecuteExternal(
-                        filePath: ConfigurationExecutor.ProcessName,
-                        args: "--commands \"" + configPath + "\"",
-                        waitForExit: true
+                        programName: ConfigurationExecutor.ProcessName,
+                        arguments: "--commands \"" + configPath + "\"",
+                        isAdmin: true
                         );
                     // The list is changed only when the external process reports success with exit
                     // code 0.

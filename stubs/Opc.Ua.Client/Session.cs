@@ -209,6 +209,16 @@ namespace Opc.Ua.Client
             return Response(continuationPoint == null ? StatusCodes.Good : StatusCodes.BadContinuationPointInvalid);
         }
 
+        public ResponseHeader BrowseNext(RequestHeader requestHeader, bool releaseContinuationPoints, ByteStringCollection continuationPoints,
+            out BrowseResultCollection results, out DiagnosticInfoCollection diagnosticInfos)
+        {
+            results = new BrowseResultCollection();
+            foreach (byte[] point in continuationPoints)
+                results.Add(new BrowseResult { StatusCode = StatusCodes.BadContinuationPointInvalid, References = new ReferenceDescriptionCollection() });
+            diagnosticInfos = new DiagnosticInfoCollection();
+            return Response(StatusCodes.Good);
+        }
+
         public ResponseHeader TranslateBrowsePathsToNodeIds(RequestHeader requestHeader, BrowsePathCollection browsePaths, out BrowsePathResultCollection results,
             out DiagnosticInfoCollection diagnosticInfos)
         {

@@ -66,6 +66,17 @@ namespace Opc.Ua
         public NodeId(string value, ushort namespaceIndex) { m_identifier = value; m_namespaceIndex = namespaceIndex; }
         public NodeId(Guid value, ushort namespaceIndex) { m_identifier = value; m_namespaceIndex = namespaceIndex; }
         public NodeId(byte[] value, ushort namespaceIndex) { m_identifier = value; m_namespaceIndex = namespaceIndex; }
+
+        /// <summary>
+        /// An id from a number (of any integer type), a string, a Guid or a byte string.
+        /// </summary>
+        public NodeId(object value, ushort namespaceIndex)
+        {
+            m_namespaceIndex = namespaceIndex;
+            if (value is string || value is Guid || value is byte[]) m_identifier = value;
+            else if (value != null && value.GetType().IsPrimitive) m_identifier = Convert.ToUInt32(value, CultureInfo.InvariantCulture);
+            else throw new ArgumentException("A node id is a number, a string, a Guid or a byte string.", nameof(value));
+        }
         public NodeId(NodeId value)
         {
             if (value != null) { m_identifier = value.m_identifier; m_namespaceIndex = value.m_namespaceIndex; }
@@ -142,6 +153,7 @@ namespace Opc.Ua
         }
 
         public static implicit operator NodeId(uint value) => new NodeId(value);
+        public static explicit operator uint(NodeId value) => value != null && value.IdType == IdType.Numeric ? (uint)value.Identifier : throw new InvalidCastException("The node id is not numeric.");
         public static implicit operator NodeId(string text) => Parse(text);
 
         public override string ToString() => Format(m_namespaceIndex, m_identifier);
@@ -485,7 +497,7 @@ namespace Opc.Ua
     {
         public TypeInfo(BuiltInType builtInType, int valueRank) { BuiltInType = builtInType; ValueRank = valueRank; }
 
-        public static TypeInfo Unknown => new TypeInfo(BuiltInType.Null, ValueRanks.Any);
+        public static readonly TypeInfo Unknown = new TypeInfo(BuiltInType.Null, ValueRanks.Any);
 
         public BuiltInType BuiltInType { get; private set; }
         public int ValueRank { get; private set; }
@@ -591,20 +603,21 @@ namespace Opc.Ua
         }
 
         /// <summary>
-        /// True when the value's built-in type fits the expected data type and value rank.
+        /// The type of the value when it fits the expected data type and value rank, else null.
+        /// A null value fits as the expected type.
         /// </summary>
-        public static bool IsInstanceOfDataType(object value, NodeId expectedDataTypeId, int expectedValueRank, NamespaceTable namespaceUris, object typeTree)
+        public static TypeInfo IsInstanceOfDataType(object value, NodeId expectedDataTypeId, int expectedValueRank, NamespaceTable namespaceUris, object typeTree)
         {
-            if (value == null) return true;
-            TypeInfo info = Construct(value);
-            if (expectedValueRank == ValueRanks.Scalar && info.ValueRank != ValueRanks.Scalar) return false;
-            if (expectedValueRank >= ValueRanks.OneDimension && info.ValueRank == ValueRanks.Scalar) return false;
             BuiltInType expected = GetBuiltInType(expectedDataTypeId);
-            if (expected == BuiltInType.Null || expected == BuiltInType.Variant) return true;
-            if (expected == BuiltInType.Number) return info.BuiltInType >= BuiltInType.SByte && info.BuiltInType <= BuiltInType.Double;
-            if (expected == BuiltInType.Integer) return info.BuiltInType >= BuiltInType.SByte && info.BuiltInType <= BuiltInType.UInt64;
-            if (expected == BuiltInType.Enumeration) return info.BuiltInType == BuiltInType.Int32;
-            return expected == info.BuiltInType;
+            if (value == null) return new TypeInfo(expected, expectedValueRank);
+            TypeInfo info = Construct(value);
+            if (expectedValueRank == ValueRanks.Scalar && info.ValueRank != ValueRanks.Scalar) return null;
+            if (expectedValueRank >= ValueRanks.OneDimension && info.ValueRank == ValueRanks.Scalar) return null;
+            bool fits = expected == BuiltInType.Null || expected == BuiltInType.Variant || expected == info.BuiltInType
+                || (expected == BuiltInType.Number && info.BuiltInType >= BuiltInType.SByte && info.BuiltInType <= BuiltInType.Double)
+                || (expected == BuiltInType.Integer && info.BuiltInType >= BuiltInType.SByte && info.BuiltInType <= BuiltInType.UInt64)
+                || (expected == BuiltInType.Enumeration && info.BuiltInType == BuiltInType.Int32);
+            return fits ? info : null;
         }
 
         public override string ToString() => ValueRank == ValueRanks.Scalar ? BuiltInType.ToString() : BuiltInType + "[]";
@@ -804,6 +817,11 @@ namespace Opc.Ua
         public NumericRange[] SubRanges { get { return m_subRanges; } set { m_subRanges = value; } }
 
         public static NumericRange Empty => new NumericRange(-1, -1);
+
+        /// <summary>
+        /// The number of dimensions the range has (0 when empty).
+        /// </summary>
+        public int Dimensions => IsEmpty ? 0 : (m_subRanges == null ? 1 : m_subRanges.Length);
 
         public bool IsEmpty => Begin == -1 && End == -1;
         public int Count => Begin == -1 ? 0 : (End == -1 ? 1 : End - Begin + 1);

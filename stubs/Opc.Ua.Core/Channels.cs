@@ -239,7 +239,9 @@ namespace Opc.Ua
             return result;
         }
 
-        public void Dispose() { }
+        public void Close() => m_url = null;
+
+        public void Dispose() => Close();
     }
 
     /// <summary>

@@ -109,6 +109,8 @@ namespace Opc.Ua
         X509Certificate2 FindByThumbprint(string thumbprint);
         void Add(X509Certificate2 certificate);
         bool Delete(string thumbprint);
+        string GetPrivateKeyFilePath(string thumbprint);
+        void Close();
     }
 
     /// <summary>
@@ -165,7 +167,18 @@ namespace Opc.Ua
             return found;
         }
 
-        public void Dispose() { }
+        /// <summary>
+        /// The file that holds the certificate with its private key; null when there is none.
+        /// </summary>
+        public string GetPrivateKeyFilePath(string thumbprint)
+        {
+            string file = Path.Combine(PrivateDirectory, thumbprint + ".pfx");
+            return File.Exists(file) ? file : null;
+        }
+
+        public void Close() { }
+
+        public void Dispose() => Close();
     }
 
     /// <summary>
@@ -211,7 +224,20 @@ namespace Opc.Ua
             finally { m_store.Close(); }
         }
 
+        /// <summary>
+        /// A system store keeps private keys itself, not in files.
+        /// </summary>
+        public string GetPrivateKeyFilePath(string thumbprint) => null;
+
+        public void Close() => m_store.Close();
+
         public void Dispose() => m_store.Dispose();
+    }
+
+    public static class CertificateStoreType
+    {
+        public const string Directory = "Directory";
+        public const string Windows = "Windows";
     }
 
     /// <summary>
@@ -225,7 +251,7 @@ namespace Opc.Ua
         public ICertificateStore OpenStore()
         {
             if (string.IsNullOrEmpty(StorePath)) throw new ServiceResultException(StatusCodes.BadConfigurationError, "The store path is not set.");
-            if (StoreType == "Windows" || StoreType == "X509Store") return new X509CertificateStore(StorePath);
+            if (StoreType == CertificateStoreType.Windows) return new X509CertificateStore(StorePath);
             return new DirectoryCertificateStore(StorePath);
         }
 
@@ -326,6 +352,8 @@ namespace Opc.Ua
             m_trustedIssuers = configuration.TrustedIssuerCertificates;
             m_rejected = configuration.RejectedCertificateStore;
         }
+
+        public void Update(ApplicationConfiguration configuration) => Update(configuration.SecurityConfiguration);
 
         public void SetTrustedSecondaryCertificateStore(CertificateStoreIdentifier store) => m_secondary = store;
 

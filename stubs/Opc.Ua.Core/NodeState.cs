@@ -34,7 +34,7 @@ namespace Opc.Ua
     {
         object SystemHandle { get; }
         NodeId SessionId { get; }
-        object UserIdentity { get; }
+        IUserIdentity UserIdentity { get; }
         NamespaceTable NamespaceUris { get; }
         StringTable ServerUris { get; }
         object TypeTable { get; }
@@ -51,7 +51,7 @@ namespace Opc.Ua
     {
         public object SystemHandle { get; set; }
         public NodeId SessionId { get; set; }
-        public object UserIdentity { get; set; }
+        public IUserIdentity UserIdentity { get; set; }
         public NamespaceTable NamespaceUris { get; set; } = new NamespaceTable();
         public StringTable ServerUris { get; set; } = new StringTable();
         public object TypeTable { get; set; }

@@ -220,6 +220,7 @@ namespace Opc.Ua
 
     public class RequestHeader
     {
+        public uint ReturnDiagnostics { get; set; }
         public NodeId AuthenticationToken { get; set; }
         public DateTime Timestamp { get; set; } = DateTime.UtcNow;
         public uint RequestHandle { get; set; }
@@ -231,6 +232,7 @@ namespace Opc.Ua
         public DateTime Timestamp { get; set; } = DateTime.UtcNow;
         public uint RequestHandle { get; set; }
         public StatusCode ServiceResult { get; set; }
+        public DiagnosticInfo ServiceDiagnostics { get; set; } = new DiagnosticInfo();
         public StringCollection StringTable { get; set; } = new StringCollection();
     }
 
@@ -264,6 +266,9 @@ namespace Opc.Ua
     /// </summary>
     public class EndpointDescription
     {
+        public EndpointDescription() { }
+        public EndpointDescription(string endpointUrl) { EndpointUrl = endpointUrl; }
+
         public string EndpointUrl { get; set; }
         public ApplicationDescription Server { get; set; } = new ApplicationDescription();
         public byte[] ServerCertificate { get; set; }
@@ -437,7 +442,8 @@ namespace Opc.Ua
     public class DiagnosticInfoCollection : List<DiagnosticInfo> { }
     public class StatusCodeCollection : List<StatusCode> { }
     public class EndpointDescriptionCollection : List<EndpointDescription> { public EndpointDescriptionCollection() { } public EndpointDescriptionCollection(IEnumerable<EndpointDescription> items) : base(items) { } }
-    public class BrowsePathCollection : List<BrowsePath> { }
+    public class BrowsePathCollection : List<BrowsePath> { public BrowsePathCollection() { } public BrowsePathCollection(IEnumerable<BrowsePath> items) : base(items) { } }
+    public class ByteStringCollection : List<byte[]> { public ByteStringCollection() { } public ByteStringCollection(IEnumerable<byte[]> items) : base(items) { } }
     public class BrowsePathResultCollection : List<BrowsePathResult> { }
     public class ApplicationDescriptionCollection : List<ApplicationDescription> { }
 }

@@ -63,6 +63,7 @@ namespace Opc.Ua
         public ServiceResultException(uint statusCode) : this(statusCode, StatusCodes.GetBrowseName(statusCode)) { }
         public ServiceResultException(uint statusCode, string message) : base(message) { StatusCode = statusCode; }
         public ServiceResultException(uint statusCode, string message, Exception innerException) : base(message, innerException) { StatusCode = statusCode; }
+        public ServiceResultException(Exception e, uint defaultCode) : base(e.Message, e) { StatusCode = e is ServiceResultException ? ((ServiceResultException)e).StatusCode : defaultCode; }
         public ServiceResultException(ServiceResult result) : this(result.Code, result.LocalizedText == null ? null : result.LocalizedText.Text) { }
 
         public uint StatusCode { get; private set; }
@@ -188,6 +189,23 @@ namespace Opc.Ua
             }
         }
 
+        static readonly Dictionary<string, List<string>> s_recentFiles = new Dictionary<string, List<string>>();
+
+        /// <summary>
+        /// Puts the file first in the recent list of the group, keeping at most the given number.
+        /// </summary>
+        public static void UpdateRecentFileList(string groupName, string filePath, int maxFiles)
+        {
+            lock (s_recentFiles)
+            {
+                List<string> files;
+                if (!s_recentFiles.TryGetValue(groupName, out files)) s_recentFiles[groupName] = files = new List<string>();
+                files.Remove(filePath);
+                files.Insert(0, filePath);
+                if (files.Count > maxFiles) files.RemoveRange(maxFiles, files.Count - maxFiles);
+            }
+        }
+
         public static string ToHexString(byte[] buffer)
         {
             if (buffer == null || buffer.Length == 0) return string.Empty;
@@ -229,7 +247,7 @@ namespace Opc.Ua
         /// The absolute directory of a path relative to the working directory; created when asked
         /// and missing; null when it does not exist and is not created.
         /// </summary>
-        public static string GetAbsoluteDirectoryPath(string dirPath, bool checkCurrentDirectory, bool throwOnError, bool createAlways)
+        public static string GetAbsoluteDirectoryPath(string dirPath, bool checkCurrentDirectory, bool throwOnError, bool createAlways = false)
         {
             if (string.IsNullOrEmpty(dirPath)) return null;
             string path = Path.GetFullPath(dirPath.Replace('\\', Path.DirectorySeparatorChar));

@@ -16,11 +16,13 @@ namespace Valrotia {
 		DHF_OPC_CLIENT = 0x0000008, //!< OPC subsystem Client operations
 		DHF_OPC_SERVER = 0x0000010, //!< OPC subsystem Server operations
 		Opc = DHF_OPC_CLIENT, OpcDa = DHF_OPC_CLIENT, OpcAe = DHF_OPC_CLIENT,
+		OPCUA = DHF_OPC_CLIENT,
 		DHF_DDE_CLIENT = 0x0000020, //!< DDE subsystem Client operations
 		DHF_DDE_SERVER = 0x0000040, //!< DDE subsystem Server operations
 		DHF_GENERAL    = 0x0000080, //!< General operations
 		System = DHF_GENERAL, Actions = DHF_GENERAL, DATAHUB = DHF_GENERAL, CONFIG = DHF_GENERAL, ODBC = DHF_GENERAL,
 		General        = DHF_GENERAL,
+		Consumer       = DHF_GENERAL,
 		Plugin         = 0x0000100, //!< Plugin operations
 		PlugInThreadManager = Plugin
 	}
@@ -43,6 +45,7 @@ namespace Valrotia {
 		Info           = DHTL_INFO,
 		Debug          = DHTL_DEBUG,
 		Normal         = DHTL_INFO,
+		Diag           = DHTL_INFO,
 		Detailed       = DHTL_DEBUG
 	}
 
@@ -116,7 +119,10 @@ namespace Valrotia {
 		Quality = QUALITY,
 		Timestamp = TIMESTAMP,
 		SourceTime = 0x0000010, //!< The timestamp is the source's own time
-		ForceChange = 0x0000020 //!< Deliver the change even when value and quality are unchanged
+		ForceChange = 0x0000020, //!< Deliver the change even when value and quality are unchanged
+		HasValue = VALUE,
+		HasTimestamp = TIMESTAMP,
+		HasDataType = 0x0000040 //!< The canonical type is given
 	} 
 
 	/// <remarks>
@@ -132,7 +138,12 @@ namespace Valrotia {
           	FOREIGN =  0x0000004,//!< Originated from another node
           	SYNCING =  0x0000008,//!< Synchronizing
           	OriginLocal = ECHO, //!< The change comes back to the thread that made it
-          	NonVolatileAttributes = 0x0000010 //!< Only attributes other than the value changed
+          	NonVolatileAttributes = 0x0000010, //!< Only attributes other than the value changed
+          	VQTChanged = 0x0000020, //!< The change copies a value, quality and time onto another copy of the point
+          	FromService = 0x0000040, //!< The change comes from the service the thread serves, not from the hub
+          	OnConfigChanged = 0x0000080, //!< The point was replaced by a configuration change
+          	UserSetOnly = 0x0000100, //!< The change is only set locally, never written out
+          	Processed = 0x0000200 //!< The thread has already processed the change
 	}
 
 	/// <remarks>
@@ -261,7 +272,10 @@ namespace Valrotia {
 		/// Mask : mirrored point flags
 		DH_POINT_FLAGS_MIRRORED = (DH_ITEM_UNINITIALIZED | DH_ITEM_HIDDEN),
 		Readable = DH_ITEM_READABLE,
-		Writable = DH_ITEM_WRITABLE
+		Writable = DH_ITEM_WRITABLE,
+		Property = DH_ITEM_PROPERTY,
+		Folder = DH_ITEM_ASSEMBLY,
+		Object = DH_ITEM_SUBASSEMBLY
 	}
 
 	/// <remarks>
@@ -313,7 +327,41 @@ namespace Valrotia {
 		NotConnected		= NOT_CONNECTED,
 		Comm_Failure		= COMM_FAILURE,
 		/// The bits good and local-override (manual) qualities share; as a quality it is GOOD
-		GoodOrManualMask	= 0xC0
+		GoodOrManualMask	= 0xC0,
+		/// Mask : the quality and status bits
+		MASK				= STATUS_MASK,
+		/// The number of bits under MASK
+		NUM_QUALITY_BITS	= 6,
+		/// The hub's names of the qualities above
+		CV_SPEC				= GOOD,
+		CV_SUNDEF_MASK		= BAD,
+		CV_CONFIG_ERROR		= CONFIG_ERROR,
+		CV_NOT_CONNECTED	= NOT_CONNECTED,
+		CV_DEVICE_FAILURE	= DEVICE_FAILURE,
+		CV_SENSOR_FAILURE	= SENSOR_FAILURE,
+		CV_LAST_KNOWN		= LAST_KNOWN,
+		CV_COM_FAILURE		= COMM_FAILURE,
+		CV_OUT_OF_SERVICE	= OUT_OF_SERVICE,
+		CV_INITIAL			= INITIALIZING,
+		CV_FUZZY			= UNCERTAIN,
+		CV_LAST_USABLE		= LAST_USABLE,
+		CV_SENSOR_CAL		= SENSOR_CAL,
+		CV_EGU_EXCEEDED		= EGU_EXCEEDED,
+		CV_SUB_NORMAL		= SUB_NORMAL,
+		CV_LOCAL_OVERRIDE	= LOCAL_OVERRIDE,
+		ConfigErr			= CONFIG_ERROR,
+		DeviceFailure		= DEVICE_FAILURE,
+		SensorFailure		= SENSOR_FAILURE,
+		CommFailure			= COMM_FAILURE,
+		OutOfService		= OUT_OF_SERVICE,
+		WaitingForInitialData	= INITIALIZING,
+		LastUsable			= LAST_USABLE,
+		SensorCal			= SENSOR_CAL,
+		EguExceeded			= EGU_EXCEEDED,
+		SubNormal			= SUB_NORMAL,
+		LocalOverride		= LOCAL_OVERRIDE,
+		/// A good point that holds no value yet
+		Good_NoData			= GOOD
 	}   
 
 	/// <remarks>
@@ -336,7 +384,9 @@ namespace Valrotia {
 		/// Forced insignificance
 		FORCE_INSIGNIFICANT = 0x00010000,
 		/// Overwrite the current value
-		Overwrite		= FORCE_WRITE
+		Overwrite		= FORCE_WRITE,
+		/// A plain value write
+		Value			= 0
 	}
 
 	/// <remarks>

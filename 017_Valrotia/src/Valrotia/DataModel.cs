@@ -84,7 +84,7 @@ namespace Valrotia
         /// Places the point in the model's tree as a branch (an assembly) below parent, or at the
         /// top of its domain when parent is null.
         /// </summary>
-        public void AddBranch(T point, T parent)
+        public void AddBranch(DataPointBase point, DataPointBase parent)
         {
             point.Flags |= PointFlags.DH_ITEM_ASSEMBLY;
             point.Reparent(parent);
@@ -94,10 +94,54 @@ namespace Valrotia
         /// Places the point in the model's tree as an attribute (a value) of parent, or at the
         /// top of its domain when parent is null.
         /// </summary>
-        public void AddAttribute(T point, T parent)
+        public void AddAttribute(DataPointBase point, DataPointBase parent)
         {
             point.Flags |= PointFlags.DH_ITEM_ATTRIBUTE;
             point.Reparent(parent);
+        }
+
+        /// <summary>
+        /// Places the point in the model's tree as a property of parent.
+        /// </summary>
+        public void AddProperty(DataPointBase point, DataPointBase parent)
+        {
+            point.Flags |= PointFlags.DH_ITEM_PROPERTY;
+            point.Reparent(parent);
+        }
+
+        /// <summary>
+        /// The hub made a point: the model takes it (raising OnPointCreated when it is new).
+        /// </summary>
+        public void ProcessCorePointCreation(string pointName)
+        {
+            LookupOrCreatePoint(pointName);
+        }
+
+        /// <summary>
+        /// The hub moved a point in its model: the point is placed below the point its name
+        /// names as parent ("d:a.b.c" below "d:a.b"), or at the top of its domain.
+        /// </summary>
+        public void ProcessHierarchyChange(string pointName)
+        {
+            T point = LookupPoint(pointName);
+            if (point == null) {
+                return;
+            }
+            int dot = pointName.LastIndexOf('.');
+            point.Reparent(dot > pointName.IndexOf(':') ? LookupOrCreatePoint(pointName.Substring(0, dot)) : null);
+        }
+
+        /// <summary>
+        /// The point takes the metadata, and OnPointMetadataChanged tells the model's listeners.
+        /// </summary>
+        public void SetMetadata(string pointName, PointMetaInfo metadata, bool emitEvents)
+        {
+            T point = LookupPoint(pointName);
+            if (point == null) {
+                return;
+            }
+            point.MetaInfo = metadata;
+            FireOnPointMetadataChanged(point, emitEvents);
         }
 
         /// <summary>

@@ -14,6 +14,12 @@ namespace Valrotia
         public delegate void OnPointChangeDelegate(DataPoint point, PointVQT previous, ChangeFlags flags);
         public delegate void OnDomainAddedDelegate(DataDomain domain);
         public delegate void OnPointHierarchyChangedDelegate(DataPointBase point, DataPointBase oldparent);
+        public delegate void OnPointMetadataChangedDelegate(DataPoint point, bool emitEvents);
+
+        /// <summary>
+        /// Raised when a point of the model takes new metadata.
+        /// </summary>
+        public event OnPointMetadataChangedDelegate OnPointMetadataChanged;
 
         public event OnPointCreatedDelegate OnPointCreated
         {
@@ -88,6 +94,11 @@ namespace Valrotia
         public void FireOnHierarchyChange(DataPointBase point, DataPointBase oldparent)
         {
             m_onPointHierarchyChanged?.Invoke(point, oldparent);
+        }
+
+        public void FireOnPointMetadataChanged(DataPoint point, bool emitEvents)
+        {
+            OnPointMetadataChanged?.Invoke(point, emitEvents);
         }
 
         public void FireOnPointCreated(DataPoint point)

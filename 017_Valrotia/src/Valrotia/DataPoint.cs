@@ -63,6 +63,41 @@ namespace Valrotia
             get { return m_naliases; }
             set { m_naliases = value; }
         }
+        /// <summary>
+        /// The point's metadata; null until CreateMetaInfo or SetMetadata.
+        /// </summary>
+        public PointMetaInfo MetaInfo { get; set; }
+
+        public void CreateMetaInfo()
+        {
+            if (MetaInfo == null) {
+                MetaInfo = new PointMetaInfo();
+            }
+        }
+
+        public void SetMetadata(MetadataFlags flags, string eu, string description, double euHigh, double euLow,
+            double instrumentHigh, double instrumentLow, string openLabel, string closeLabel)
+        {
+            CreateMetaInfo();
+            MetaInfo.SetMetadata(flags, eu, description, euHigh, euLow, instrumentHigh, instrumentLow, openLabel, closeLabel);
+        }
+
+        /// <summary>
+        /// The timestamp as a UTC date.
+        /// </summary>
+        public System.DateTime Date
+        {
+            get { return System.DateTime.SpecifyKind(System.DateTime.FromOADate(Timestamp), System.DateTimeKind.Utc); }
+        }
+
+        /// <summary>
+        /// True for a point the hub does not hold.
+        /// </summary>
+        public bool IsUndefined
+        {
+            get { return !IsValid; }
+        }
+
         public DataPoint()
             : base()
         {

@@ -67,6 +67,19 @@ namespace Valrotia
             get { return ValueObj is string ? LispString.EscapedString((string)ValueObj, true) : DataPointBase.StringValueOf(ValueObj); }
         }
 
+        /// <summary>
+        /// The time as a UTC date.
+        /// </summary>
+        public DateTime DateTime
+        {
+            get { return UnixTimeToDateTime(XAxis); }
+        }
+
+        public double AsDouble
+        {
+            get { return Value; }
+        }
+
         public static DateTime UnixTimeToDateTime(double secs)
         {
             return new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(secs);
@@ -120,6 +133,21 @@ namespace Valrotia
         /// <summary>
         /// Drops the unfilled samples left at the end.
         /// </summary>
+        /// <summary>
+        /// Drops the samples at the end that repeat the value before them (within the tolerance),
+        /// keeping the first of the run.
+        /// </summary>
+        public void TrimEqualEnd(double tolerance)
+        {
+            int count = Count;
+            while (count > 1 && Math.Abs(Values[count - 1].Value - Values[count - 2].Value) <= tolerance) {
+                count--;
+            }
+            if (count < Count) {
+                Values = Values.Take(count).ToArray();
+            }
+        }
+
         public void ShortenToFit()
         {
             Values = Values.Where(v => v != null && (v.ValueObj != null || v.XAxis != 0)).ToArray();

@@ -96,19 +96,27 @@ namespace Valrotia
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void TranslateFormText(Control parent)
         {
+            TranslateFormText(parent, this.Translate);
+        }
+
+        /// <summary>
+        /// The same walk with the given translation.
+        /// </summary>
+        public static void TranslateFormText(Control parent, Func<string, string> translate)
+        {
             try
             {
                 if (parent == null) {
                     return;
                 }
-                string translated = this.Translate(parent.Text);
+                string translated = translate(parent.Text);
                 // Text is only reassigned when translation changed it, which avoids needless
                 // redraws and TextChanged events.
                 if (parent.Text != translated) {
                     parent.Text = translated;
                 }
                 foreach (Control child in parent.Controls) {
-                    this.TranslateFormText(child);
+                    TranslateFormText(child, translate);
                 }
             }
             catch
@@ -736,6 +744,47 @@ namespace Valrotia
             catch (Exception)
             {
             }
+        }
+
+        /// <summary>
+        /// Sends a command to the hub and gives back its reply.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public string DataHubCommand(string command)
+        {
+            return (string)this.RunInMainlineSync(() => this.m_Callback.DataHubCommand(command));
+        }
+
+        /// <summary>
+        /// Asks the hub (its security plugin) to open a firewall port; false with the hub's reply
+        /// as the message when it does not.
+        /// </summary>
+        public bool OpenFirewallPort(int port, string purpose, ref string message)
+        {
+            return FirewallCommand("OpenFirewallPort", port, purpose, ref message);
+        }
+
+        public bool CloseFirewallPort(int port, string purpose, ref string message)
+        {
+            return FirewallCommand("CloseFirewallPort", port, purpose, ref message);
+        }
+
+        bool FirewallCommand(string command, int port, string purpose, ref string message)
+        {
+            string reply = DataHubCommand(string.Format("({0} {1} {2})", command, port, LispString.EscapedString(purpose, true)));
+            if (reply == "(" + command + " 1)") {
+                return true;
+            }
+            message = reply ?? "no reply";
+            return false;
+        }
+
+        /// <summary>
+        /// A command argument as a flag: "1", "true", "yes" (by the first character) are true.
+        /// </summary>
+        public static bool ToBool(string s)
+        {
+            return !String.IsNullOrEmpty(s) && "1tTyY".IndexOf(s[0]) >= 0;
         }
 
         /// <summary>

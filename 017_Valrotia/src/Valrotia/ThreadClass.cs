@@ -478,6 +478,11 @@ namespace Valrotia
             OnHierarchyChange(pointName);
         }
 
+        public virtual void OnMetadataChange(string pointName, PointMetaInfo metadata)
+        {
+            //This event handler should be overridden 
+        }
+
         public virtual void OnPointCreated(string pointName)
         {
             //This event handler should be overridden 
@@ -652,6 +657,16 @@ namespace Valrotia
             return result;
         }
 
+
+        /// <summary>
+        /// Sets the fields of the point's metadata that the flags name.
+        /// </summary>
+        public bool WritePointMetadata(DataPoint point, PointMetaInfo metadata, MetadataFlags flags)
+        {
+            point.SetMetadata(flags, metadata.Eu, metadata.Description, metadata.EuHigh, metadata.EuLow,
+                metadata.InstrumentHigh, metadata.InstrumentLow, metadata.ContactOpenLabel, metadata.ContactCloseLabel);
+            return true;
+        }
 
         public bool WritePoints(PointVQT[] vqt)
         {

@@ -265,6 +265,10 @@ namespace Valrotia
         /// </summary>
         public const int Confirmed = 32;
         /// <summary>
+        /// Numeric flag indicating a condition whose alarms are suppressed
+        /// </summary>
+        public const int Suppressed = 64;
+        /// <summary>
         /// The names the alarm model and view use for the same flags: a condition stays in the
         /// active list while it still needs an acknowledgement; confirming and requesting an
         /// acknowledgement are the ack operations that go out whatever the condition needs.

@@ -9,6 +9,15 @@ namespace Valrotia
     /// </summary>
     public class AEConditionState : INotifyPropertyChanged
     {
+        /// <summary>
+        /// The condition state flags (AEStateFlags) under the names the OPC UA alarm server uses.
+        /// </summary>
+        public const int Enabled = AEStateFlags.Enabled;
+        public const int Acknowledged = AEStateFlags.Acked;
+        public const int Confirmed = AEStateFlags.Confirmed;
+        public const int Current = AEStateFlags.Active;
+        public const int Suppressed = AEStateFlags.Suppressed;
+
         private AEStateFlags state;
         private int severity;
         public AEViewCondition Condition; // the AEViewCondition that owns this

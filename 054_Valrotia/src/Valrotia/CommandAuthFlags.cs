@@ -52,5 +52,9 @@ namespace Valrotia
         /// 0xF41 is READ | CONNECT plus all four USE_ restrictions.
         /// </summary>
         ANON_SECURITY   = 0xF41,
+        /// <summary>
+        /// The right the hub asks for its own configuration commands.
+        /// </summary>
+        Builtin         = CONFIG,
     }
 }

@@ -601,6 +601,15 @@ namespace Valrotia
         {
             return null;
         }
+        /// <summary>
+        /// Asks for (or stops) the metadata changes of the thread's points; the hub delivers them
+        /// through the thread's OnMetadataChange.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool RegisterMetadataChange(bool register)
+        {
+            return true;
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual bool CreatePoint(string fullname, bool sync)
         {

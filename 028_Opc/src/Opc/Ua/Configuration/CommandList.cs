@@ -150,13 +150,13 @@ namespace Opc.Ua.Configuration
 		public static bool WriteConfigFile<SettingsType>(SettingsType settings, string filename)
 		{
 			System.IO.TextWriter writer = null;
-			bool isSuccess = true;
+			bool isSuccess = false;
 			try
 			{
 				System.Xml.Serialization.XmlSerializer x = new System.Xml.Serialization.XmlSerializer(typeof(SettingsType));
 				writer = new System.IO.StreamWriter(filename);
 				x.Serialize(writer, settings);
-				isSuccess = false;
+				isSuccess = true;
 			}
 			catch
 			{
