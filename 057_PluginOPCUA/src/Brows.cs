@@ -128,11 +128,11 @@ namespace Plugin_OPCUA {
         /// <summary>
         /// This browses one level only, with hierarchical references and the default node classes.
         /// </summary>
-        public static BrowseTree BrowseImmediateChildren(Session session, int nodeLimit, int maxNodesPerBrowse, NodeId rootNode, BrowseProgressCallback callback) {
+        public static BrowseTree BrowseImmediateChildren(Session session, int nodeLimit, int maxNodesPerBrowse, NodeId rootNode, BrowseProgressCallback callback = null) {
             return BrowseImmediateChildrenOfType(session, nodeLimit, maxNodesPerBrowse, rootNode, Opc.Ua.ReferenceTypeIds.HierarchicalReferences, 0, callback);
         }
 
-        public static BrowseTree BrowseImmediateChildrenOfType(Session session, int nodeLimit, int maxNodesPerBrowse, NodeId rootNode, NodeId types, uint nodeClasses, BrowseProgressCallback callback) {
+        public static BrowseTree BrowseImmediateChildrenOfType(Session session, int nodeLimit, int maxNodesPerBrowse, NodeId rootNode, NodeId types, uint nodeClasses = 0, BrowseProgressCallback callback = null) {
             BrowseTree tree = new BrowseTree(rootNode, nodeLimit);
             BrowseDown(session, tree, new List<BrowseTreeItem> { tree.root }, callback, maxNodesPerBrowse, false, BrowseDirection.Forward, nodeClasses, types);
             return tree;

@@ -192,6 +192,20 @@ namespace Plugin_OPCUA
         }
 
         /// <summary>
+        /// Places the point's existing node below the node of its (new) parent point.
+        /// </summary>
+        private void AddPointExisting(DataPointNode uapoint)
+        {
+            var instance = m_definedNodes[uapoint.Name] as BaseInstanceState;
+            var parentPoint = uapoint.Parent as DataPointNode;
+            var parentNode = parentPoint == null || parentPoint.Handle == null ? null : parentPoint.Handle.Node;
+            if (instance != null && parentNode != null)
+            {
+                parentNode.AddChild(instance);
+            }
+        }
+
+        /// <summary>
         /// Adds a DataPoint
         /// </summary>
         /// <returns>Returns a NodeState</returns>
@@ -1243,6 +1257,47 @@ namespace Plugin_OPCUA
             }
         }
 
+        /// <summary>
+        /// The first monitored item of a point registers the point with the hub, so that its
+        /// changes reach the node.
+        /// </summary>
+        private void OnMonitoredItemCreatedHandler(
+            ServerSystemContext context,
+            NodeHandle handle,
+            MonitoredItem monitoredItem)
+        {
+            if (handle == null)
+            {
+                return;
+            }
+            try
+            {
+                DataPointNode p;
+
+                if (handle.Node is MetadataPropertyState)
+                {
+                    p = (handle.Node as MetadataPropertyState).ParentPoint;
+                }
+                else
+                {
+                    p = m_Thread.LookupOrCreatePoint(handle.NodeId.Identifier as string ?? "", null) as DataPointNode;
+                }
+                if (p != null)
+                {
+                    if (p.MonitorCount == 0)
+                    {
+                        p.OnChanged += m_Thread.OpcUaServerInstance.Point_OnChanged;
+                        m_Thread.RegisterPoint(p);
+                    }
+                    p.MonitorCount++;
+                }
+            }
+            catch (Exception e)
+            {
+                Utils.Trace(Utils.TraceMasks.Error, _("Failed to create MonitoredItem: {0}"), e.Message);
+            }
+        }
+
         private void OnMonitoredItemDeletedHandler(
             ServerSystemContext context,
             NodeHandle handle,
@@ -1738,6 +1793,69 @@ namespace Plugin_OPCUA
                     continue;
                 }
             }
+        }
+
+        /// <summary>
+        /// Reads the history of one node: a first read queries the historian, a read with a
+        /// continuation point goes on from where the last one stopped. Values beyond the node's
+        /// limit are left for a continuation point.
+        /// </summary>
+        private void ProcessOneNode(ServerSystemContext context, HistoryReadDetails details, TimestampsToReturn timestampsToReturn,
+            HistoryReadValueId nodeToRead, NodeHandle handle, DateTime startTime, DateTime endTime,
+            IList<HistoryReadResult> results, IList<ServiceResult> errors, IDictionary<NodeId, NodeState> cache)
+        {
+            if (ValidateNode(context, handle, cache) == null)
+            {
+                errors[handle.Index] = StatusCodes.BadNodeIdUnknown;
+                return;
+            }
+
+            HistoryData queryData = null;
+            uint maxValues = 0;
+            HistoryContinuationPoint continuation = null;
+            if (nodeToRead.ContinuationPoint != null && nodeToRead.ContinuationPoint.Length > 0)
+            {
+                continuation = LoadContinuationPoint(context, nodeToRead.ContinuationPoint);
+                if (continuation == null)
+                {
+                    errors[handle.Index] = StatusCodes.BadContinuationPointInvalid;
+                    return;
+                }
+                queryData = continuation.HistoryData;
+                maxValues = details is ReadRawModifiedDetails ? ((ReadRawModifiedDetails)details).NumValuesPerNode : 0;
+            }
+            else
+            {
+                CreateQueryData(details, nodeToRead, new DateTime(1970, 1, 1, 0, 0, 0), new DateTime(2038, 1, 19, 3, 14, 7),
+                    ref startTime, ref endTime, ref queryData, ref maxValues, handle.Index);
+            }
+
+            var page = new HistoryData();
+            var result = new HistoryReadResult { StatusCode = StatusCodes.Good, HistoryData = new ExtensionObject(page) };
+            if (queryData == null || queryData.DataValues.Count == 0)
+            {
+                result.StatusCode = StatusCodes.GoodNoData;
+            }
+            else
+            {
+                int position = continuation == null ? 0 : continuation.ReadPosition;
+                int count = queryData.DataValues.Count - position;
+                if (maxValues > 0 && maxValues < count)
+                {
+                    count = (int)maxValues;
+                }
+                for (int ii = position; ii < position + count; ii++)
+                {
+                    page.DataValues.Add(queryData.DataValues[ii]);
+                }
+                if (position + count < queryData.DataValues.Count)
+                {
+                    continuation = new HistoryContinuationPoint(queryData, position + count);
+                    result.ContinuationPoint = SaveContinuationPoint(context, continuation);
+                }
+            }
+            results[handle.Index] = result;
+            errors[handle.Index] = ServiceResult.Good;
         }
 
         private double CreateQueryData(HistoryReadDetails details, HistoryReadValueId nodeToRead,

@@ -943,6 +943,17 @@ namespace Plugin_OPCUA
             }
         }
 
+        /// <summary>
+        /// Starts a worker thread of the type with what it needs: the shared application and
+        /// settings, and for a client thread its connection.
+        /// </summary>
+        private TThread CreateWorkerThread<TConfig, TThread>(TConfig config) where TThread : ThreadClass
+        {
+            var argument = new ThreadClassArgument(this, m_appInstance, m_pluginConfig, m_userIdManager, m_hostSearcher,
+                config as OpcUaClientConnection, m_connectionManager, m_httpsCertValidator);
+            return (TThread)InstantiateThread(typeof(TThread), argument);
+        }
+
         private void StopServerThread(lambdaExpression onStopped)
         {
             if (m_pluginConfig.OpcUaServer.MyThread != null)

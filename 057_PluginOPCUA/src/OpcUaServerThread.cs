@@ -426,6 +426,34 @@ namespace Plugin_OPCUA
             }
         }
 
+        /// <summary>
+        /// Makes the server (the alarm server when alarms are enabled) with the plugin's settings,
+        /// starts it at the endpoints, opens their firewall ports and reports it running.
+        /// </summary>
+        private void ApplyConfiguration()
+        {
+            OpcUaServer serverConfig = PluginConfiguration.OpcUaServer;
+            m_UAServer = serverConfig.IsAlarmServerEnabled
+                ? new AlarmServer(this, Thread.CurrentThread, HostSearcher)
+                : new DataAccessServer(this, Thread.CurrentThread, HostSearcher);
+
+            AutoAcceptUntrustedCertificate = serverConfig.AutoAcceptUntrustedCertificate;
+            DiagnosticsEnabled = serverConfig.DiagnosticsEnabled;
+            MaxSessionCountEnabled = serverConfig.ServerCapabilities.MaxSessionCountEnabled;
+            MaxSessionCount = serverConfig.ServerCapabilities.MaxSessionCount;
+            MaxSubscriptionCountEnabled = serverConfig.ServerCapabilities.MaxSubscriptionCountEnabled;
+            MaxSubscriptionCount = serverConfig.ServerCapabilities.MaxSubscriptionCount;
+            NotValidateTimeBetweenSystem = serverConfig.ServerCapabilities.NotValidateTimeBetweenSystem;
+            AllowCreateNodes = serverConfig.ServerCapabilities.AllowCreateNodes;
+            RegisterToLds = serverConfig.RegisterToLds;
+
+            OpcUaApplication.Start(m_UAServer);
+            AdjustFirewalls(true);
+
+            UpdateServerStatus(Opc.Ua.ServerState.Running);
+            OnUpdateStatus("Running");
+        }
+
         public override void Run()
 		{
 			base.Run();

@@ -29,8 +29,8 @@ namespace Plugin_OPCUA
             Name = point.Name;
             Quality = point.Quality;
             Timestamp = point.Timestamp;
+            // The value type follows Value.
             Value = point.Value;
-            ValueType = point.ValueType;
         }
 
         /// <summary>

@@ -99,6 +99,11 @@ namespace Opc.Ua.Client
             }
         }
 
+        /// <summary>
+        /// True once the server no longer answers the session's keep-alive.
+        /// </summary>
+        public bool KeepAliveStopped => ServerState != ServerState.Running;
+
         IInProcessServer Server
         {
             get
@@ -152,42 +157,20 @@ namespace Opc.Ua.Client
         }
 
         /// <summary>
-        /// Writes on a worker thread and calls back when done, as an asynchronous write would.
+        /// Writes on a worker thread and calls back when done, as an asynchronous write would;
+        /// the channel's EndSendRequest gives the WriteResponse.
         /// </summary>
         public IAsyncResult BeginWrite(RequestHeader requestHeader, WriteValueCollection nodesToWrite, AsyncCallback callback, object asyncState)
         {
-            var result = new WriteAsyncResult(asyncState);
+            var result = new ServiceAsyncResult(asyncState);
             ThreadPool.QueueUserWorkItem(delegate
             {
-                try { result.Results = Server.Write(m_authenticationToken, nodesToWrite); }
+                try { result.Response = new WriteResponse { ResponseHeader = Response(StatusCodes.Good), Results = Server.Write(m_authenticationToken, nodesToWrite) }; }
                 catch (Exception e) { result.Error = e; }
                 result.Complete();
                 callback?.Invoke(result);
             });
             return result;
-        }
-
-        public ResponseHeader EndWrite(IAsyncResult result, out StatusCodeCollection results, out DiagnosticInfoCollection diagnosticInfos)
-        {
-            var write = (WriteAsyncResult)result;
-            write.AsyncWaitHandle.WaitOne();
-            if (write.Error != null) throw write.Error;
-            results = write.Results;
-            diagnosticInfos = new DiagnosticInfoCollection();
-            return Response(StatusCodes.Good);
-        }
-
-        class WriteAsyncResult : IAsyncResult
-        {
-            readonly ManualResetEvent m_done = new ManualResetEvent(false);
-            public WriteAsyncResult(object state) { AsyncState = state; }
-            public object AsyncState { get; private set; }
-            public WaitHandle AsyncWaitHandle => m_done;
-            public bool CompletedSynchronously => false;
-            public bool IsCompleted { get; private set; }
-            public StatusCodeCollection Results;
-            public Exception Error;
-            public void Complete() { IsCompleted = true; m_done.Set(); }
         }
 
         public ResponseHeader Browse(RequestHeader requestHeader, ViewDescription view, uint requestedMaxReferencesPerNode, BrowseDescriptionCollection nodesToBrowse,
@@ -226,6 +209,8 @@ namespace Opc.Ua.Client
             diagnosticInfos = new DiagnosticInfoCollection();
             return Response(StatusCodes.Good);
         }
+
+        public IList<object> Call(NodeId objectId, NodeId methodId, params object[] args) => Server.Call(m_authenticationToken, objectId, methodId, args);
 
         /// <summary>
         /// The forward references of a node.

@@ -305,6 +305,7 @@ namespace Opc.Ua
         public static implicit operator ExpandedNodeId(NodeId nodeId) => new ExpandedNodeId(nodeId);
         public static implicit operator ExpandedNodeId(uint value) => new ExpandedNodeId(value);
         public static implicit operator ExpandedNodeId(string text) => Parse(text);
+        public static explicit operator ExpandedNodeId(byte[] value) => new ExpandedNodeId(new NodeId(value, 0));
         public static explicit operator NodeId(ExpandedNodeId nodeId) => nodeId == null ? null : nodeId.m_nodeId;
 
         public override string ToString()
@@ -742,6 +743,21 @@ namespace Opc.Ua
         Binary = 1,
         Xml = 2,
         EncodeableObject = 3
+    }
+
+    /// <summary>
+    /// A Guid as the stack decodes it from a message.
+    /// </summary>
+    public struct Uuid
+    {
+        readonly Guid m_guid;
+
+        public Uuid(Guid guid) { m_guid = guid; }
+
+        public static implicit operator Uuid(Guid guid) => new Uuid(guid);
+        public static implicit operator Guid(Uuid uuid) => uuid.m_guid;
+
+        public override string ToString() => m_guid.ToString();
     }
 
     /// <summary>

@@ -25,6 +25,7 @@ namespace Opc.Ua
         StatusCodeCollection Write(NodeId authenticationToken, WriteValueCollection nodesToWrite);
         BrowseResultCollection Browse(NodeId authenticationToken, BrowseDescriptionCollection nodesToBrowse, uint maxReferencesPerNode);
         BrowsePathResultCollection TranslateBrowsePaths(NodeId authenticationToken, BrowsePathCollection browsePaths);
+        IList<object> Call(NodeId authenticationToken, NodeId objectId, NodeId methodId, IList<object> inputArguments);
         uint CreateSubscription(NodeId authenticationToken, double publishingInterval, bool publishingEnabled, out double revisedPublishingInterval);
         void SetPublishingMode(NodeId authenticationToken, uint subscriptionId, bool publishingEnabled);
         void DeleteSubscription(NodeId authenticationToken, uint subscriptionId);
@@ -174,6 +175,37 @@ namespace Opc.Ua
         ServiceMessageContext MessageContext { get; }
         IInProcessServer Server { get; }
         void Close();
+
+        /// <summary>
+        /// Waits for the response of a request begun on the channel.
+        /// </summary>
+        IServiceResponse EndSendRequest(IAsyncResult result);
+    }
+
+    /// <summary>
+    /// A request running on a worker thread; its response (or error) is there once it is done.
+    /// </summary>
+    public class ServiceAsyncResult : IAsyncResult
+    {
+        readonly System.Threading.ManualResetEvent m_done = new System.Threading.ManualResetEvent(false);
+
+        public ServiceAsyncResult(object state) { AsyncState = state; }
+
+        public object AsyncState { get; private set; }
+        public System.Threading.WaitHandle AsyncWaitHandle => m_done;
+        public bool CompletedSynchronously => false;
+        public bool IsCompleted { get; private set; }
+        public IServiceResponse Response { get; set; }
+        public Exception Error { get; set; }
+
+        public void Complete() { IsCompleted = true; m_done.Set(); }
+
+        public IServiceResponse WaitForResponse()
+        {
+            m_done.WaitOne();
+            if (Error != null) throw Error;
+            return Response;
+        }
     }
 
     /// <summary>
@@ -205,6 +237,8 @@ namespace Opc.Ua
 
         public void Close() => Server = null;
         public void Dispose() => Close();
+
+        public IServiceResponse EndSendRequest(IAsyncResult result) => ((ServiceAsyncResult)result).WaitForResponse();
     }
 
     /// <summary>

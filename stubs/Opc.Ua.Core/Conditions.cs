@@ -33,9 +33,16 @@ namespace Opc.Ua
         UserTokenType TokenType { get; }
     }
 
+    public delegate ServiceResult GenericMethodCalledEventHandler(ISystemContext context, MethodState method, IList<object> inputArguments, IList<object> outputArguments);
+
     public class MethodState : BaseInstanceState
     {
         public MethodState(NodeState parent) : base(NodeClass.Method, parent) { ReferenceTypeId = ReferenceTypeIds.HasComponent; }
+
+        /// <summary>
+        /// What a call of the method does.
+        /// </summary>
+        public GenericMethodCalledEventHandler OnCallMethod;
     }
 
     public class AddCommentMethodState : MethodState

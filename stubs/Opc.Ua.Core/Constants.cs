@@ -354,6 +354,7 @@ namespace Opc.Ua
         public const uint BadWaitingForInitialData = 0x80320000;
         public const uint BadNodeIdInvalid = 0x80330000;
         public const uint BadNodeIdUnknown = 0x80340000;
+        public const uint BadMethodInvalid = 0x80750000;
         public const uint BadAttributeIdInvalid = 0x80350000;
         public const uint BadIndexRangeInvalid = 0x80360000;
         public const uint BadIndexRangeNoData = 0x80370000;
@@ -393,6 +394,7 @@ namespace Opc.Ua
         public const uint UncertainReferenceNotDeleted = 0x40BC0000;
         public const uint UncertainNotAllNodesAvailable = 0x40C00000;
         public const uint GoodLocalOverride = 0x00960000;
+        public const uint GoodNoData = 0x00A50000;
 
         static Dictionary<uint, string> s_names;
 

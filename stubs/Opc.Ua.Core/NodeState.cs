@@ -791,6 +791,27 @@ namespace Opc.Ua
         }
     }
 
+    /// <summary>
+    /// A type node; its supertype is named by an inverse HasSubtype reference.
+    /// </summary>
+    public class BaseTypeState : NodeState
+    {
+        protected BaseTypeState(NodeClass nodeClass) : base(nodeClass) { }
+
+        public NodeId SuperTypeId { get; set; }
+
+        public override void GetReferences(ISystemContext context, IList<IReference> references)
+        {
+            base.GetReferences(context, references);
+            if (!NodeId.IsNull(SuperTypeId)) references.Add(new NodeStateReference(ReferenceTypeIds.HasSubtype, true, SuperTypeId));
+        }
+    }
+
+    public class DataTypeState : BaseTypeState
+    {
+        public DataTypeState() : base(NodeClass.DataType) { }
+    }
+
     public class DataItemState : BaseDataVariableState
     {
         public DataItemState(NodeState parent) : base(parent) { TypeDefinitionId = VariableTypeIds.DataItemType; }

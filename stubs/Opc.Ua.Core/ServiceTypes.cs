@@ -98,6 +98,16 @@ namespace Opc.Ua
 
     public class RelativePath
     {
+        public RelativePath() { }
+
+        /// <summary>
+        /// A path of one hierarchical step to the named target.
+        /// </summary>
+        public RelativePath(QualifiedName browseName)
+        {
+            Elements.Add(new RelativePathElement { ReferenceTypeId = ReferenceTypeIds.HierarchicalReferences, IncludeSubtypes = true, TargetName = browseName });
+        }
+
         public List<RelativePathElement> Elements { get; set; } = new List<RelativePathElement>();
     }
 
@@ -234,6 +244,18 @@ namespace Opc.Ua
         public StatusCode ServiceResult { get; set; }
         public DiagnosticInfo ServiceDiagnostics { get; set; } = new DiagnosticInfo();
         public StringCollection StringTable { get; set; } = new StringCollection();
+    }
+
+    public interface IServiceResponse
+    {
+        ResponseHeader ResponseHeader { get; }
+    }
+
+    public class WriteResponse : IServiceResponse
+    {
+        public ResponseHeader ResponseHeader { get; set; } = new ResponseHeader();
+        public StatusCodeCollection Results { get; set; } = new StatusCodeCollection();
+        public DiagnosticInfoCollection DiagnosticInfos { get; set; } = new DiagnosticInfoCollection();
     }
 
     public class ApplicationDescription

@@ -23,6 +23,15 @@ namespace Opc.Ua
         public ServiceResult(StatusCode code, string localizedText) { StatusCode = code; LocalizedText = localizedText; }
         public ServiceResult(StatusCode code, string localizedText, ServiceResult innerResult) : this(code, localizedText) { InnerResult = innerResult; }
 
+        /// <summary>
+        /// A result from a response: the text is the diagnostic's entry in the string table.
+        /// </summary>
+        public ServiceResult(StatusCode code, DiagnosticInfo diagnosticInfo, IList<string> stringTable) : this(code)
+        {
+            if (diagnosticInfo != null && stringTable != null && diagnosticInfo.LocalizedText >= 0 && diagnosticInfo.LocalizedText < stringTable.Count)
+                LocalizedText = stringTable[diagnosticInfo.LocalizedText];
+        }
+
         public ServiceResult(Exception e, uint defaultCode)
         {
             var sre = e as ServiceResultException;

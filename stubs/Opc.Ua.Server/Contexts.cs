@@ -12,7 +12,7 @@ namespace Opc.Ua.Server
     public enum RequestType
     {
         Unknown, CreateSession, ActivateSession, CloseSession, Read, Write, Browse, BrowseNext, TranslateBrowsePathsToNodeIds,
-        HistoryRead, CreateSubscription, DeleteSubscriptions, SetPublishingMode, Publish, CreateMonitoredItems, DeleteMonitoredItems
+        HistoryRead, Call, CreateSubscription, DeleteSubscriptions, SetPublishingMode, Publish, CreateMonitoredItems, DeleteMonitoredItems
     }
 
     public enum SessionEventReason { Created, Activated, Impersonating, Closing }

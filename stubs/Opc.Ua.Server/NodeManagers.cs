@@ -54,7 +54,7 @@ namespace Opc.Ua.Server
             PredefinedNodes = new NodeIdDictionary<NodeState>();
             MonitoredNodes = new Dictionary<NodeId, MonitoredNode2>();
             MonitoredItems = new Dictionary<uint, IMonitoredItem>();
-            CustomDisctonaryTypeIds = new Dictionary<string, List<string>>();
+            CustomDisctonaryTypeIds = new Dictionary<string, HashSet<string>>();
         }
 
         public IServerInternal Server { get; private set; }
@@ -70,7 +70,7 @@ namespace Opc.Ua.Server
         /// <summary>
         /// The type node ids a structure's dictionary (by its URL) has added to this manager.
         /// </summary>
-        public Dictionary<string, List<string>> CustomDisctonaryTypeIds { get; private set; }
+        public Dictionary<string, HashSet<string>> CustomDisctonaryTypeIds { get; private set; }
 
         public virtual NodeId New(ISystemContext context, NodeState node) => new NodeId((uint)Interlocked.Increment(ref m_lastId), NamespaceIndex);
 
@@ -95,6 +95,21 @@ namespace Opc.Ua.Server
                 node.GetChildren(context, children);
                 foreach (var child in children)
                     if (!NodeId.IsNull(child.NodeId) && !PredefinedNodes.ContainsKey(child.NodeId)) AddPredefinedNode(context, child);
+            }
+        }
+
+        public void AddPredefinedNode(NodeState node) => AddPredefinedNode(SystemContext, node);
+
+        /// <summary>
+        /// Adds references to the nodes this manager holds, keyed by their source node.
+        /// </summary>
+        public virtual void AddReferences(IDictionary<NodeId, IList<IReference>> references)
+        {
+            foreach (var entry in references)
+            {
+                NodeState source = Find(entry.Key);
+                if (source == null) continue;
+                foreach (IReference reference in entry.Value) source.AddReference(reference.ReferenceTypeId, reference.IsInverse, reference.TargetId);
             }
         }
 

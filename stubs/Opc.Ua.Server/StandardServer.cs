@@ -86,6 +86,9 @@ namespace Opc.Ua.Server
         protected virtual MasterNodeManager CreateMasterNodeManager(IServerInternal server, ApplicationConfiguration configuration) =>
             new MasterNodeManager(server, configuration, null);
 
+        protected virtual DiagnosticsNodeManager CreateDiagnosticsNodeManager(IServerInternal server, ApplicationConfiguration configuration) =>
+            new DiagnosticsNodeManager(server, configuration);
+
         protected virtual SessionManager CreateSessionManager(IServerInternal server, ApplicationConfiguration configuration) =>
             new SessionManager(server, configuration);
 
@@ -104,8 +107,8 @@ namespace Opc.Ua.Server
             var server = new ServerInternalData();
             server.ServerUris.Append(configuration.ApplicationUri);
             m_serverInternal = server;
-            server.DiagnosticsNodeManager = new DiagnosticsNodeManager(server, configuration);
             server.NodeManager = CreateMasterNodeManager(server, configuration);
+            server.DiagnosticsNodeManager = CreateDiagnosticsNodeManager(server, configuration);
             server.NodeManager.RegisterNodeManager(server.DiagnosticsNodeManager, new List<INodeManager>(), new Dictionary<int, List<INodeManager>>());
             server.SessionManager = CreateSessionManager(server, configuration);
             server.NodeManager.Startup();
@@ -249,6 +252,22 @@ namespace Opc.Ua.Server
             var results = new BrowsePathResultCollection();
             foreach (BrowsePath browsePath in browsePaths) results.Add(CurrentInstance.NodeManager.TranslateBrowsePath(context, browsePath));
             return results;
+        }
+
+        /// <summary>
+        /// Calls a method node of the address space with the arguments; its outputs come back.
+        /// </summary>
+        public IList<object> Call(NodeId authenticationToken, NodeId objectId, NodeId methodId, IList<object> inputArguments)
+        {
+            Validate(authenticationToken, RequestType.Call);
+            INodeManager manager;
+            var handle = CurrentInstance.NodeManager.GetManagerHandle(methodId, out manager) as NodeHandle;
+            var method = handle == null ? null : handle.Node as MethodState;
+            if (method == null || method.OnCallMethod == null) throw new ServiceResultException(StatusCodes.BadMethodInvalid);
+            var outputs = new List<object>();
+            ServiceResult result = method.OnCallMethod(CurrentInstance.DefaultSystemContext, method, inputArguments, outputs);
+            if (ServiceResult.IsBad(result)) throw new ServiceResultException(result);
+            return outputs;
         }
 
         public uint CreateSubscription(NodeId authenticationToken, double publishingInterval, bool publishingEnabled, out double revisedPublishingInterval)
