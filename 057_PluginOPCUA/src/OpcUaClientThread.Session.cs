@@ -36,7 +36,7 @@ namespace Plugin_OPCUA
         /// <summary>
         /// The wait before connecting again after a failed or lost connection.
         /// </summary>
-        const int c_reconnectDelayMs = 10000;
+        const int c_reconnectDelayMs = 5000;
 
         /// <summary>
         /// The ids of the polling threads still wanted; a polling thread ends once its id is gone.

@@ -31,7 +31,7 @@ namespace DataHub
 
         public DataPoint ToDataPoint()
         {
-            return new DataPoint(Name) { Value = Value, Quality = Quality, Timestamp = Timestamp };
+            return new DataPoint(Name) { Value = Value, Quality = Quality, Timestamp = Timestamp, AccessRights = AccessRights.ProtocolRead | AccessRights.ProtocolWrite };
         }
     }
 
@@ -132,6 +132,7 @@ namespace DataHub
                 loaded.Add(hp);
                 plugin.m_ConfigDir = Path.Combine(plugin.m_InstallDir, "config") + Path.DirectorySeparatorChar;
                 plugin.m_ConfigFile = Path.Combine("config", plugin.m_PluginName + ".xml");
+                plugin.m_ProductName = "DataHub";
                 Directory.CreateDirectory(plugin.m_ConfigDir);
                 plugin.SetCallback(hp.Callback);
                 plugin.OnLoadComplete(commandline);

@@ -405,7 +405,7 @@ namespace Opc.Ua
         public string Locale { get; private set; }
         public string Text { get; private set; }
 
-        public static bool IsNullOrEmpty(LocalizedText value) => value == null || string.IsNullOrEmpty(value.Text);
+        public static bool IsNullOrEmpty(LocalizedText value) => ReferenceEquals(value, null) || string.IsNullOrEmpty(value.Text);
         public static LocalizedText ToLocalizedText(string text) => new LocalizedText(text);
         public static implicit operator LocalizedText(string text) => new LocalizedText(text);
 

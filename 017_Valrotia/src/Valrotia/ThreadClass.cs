@@ -559,14 +559,17 @@ namespace Valrotia
         }
 
         /// <summary>
-        /// The thread's own object for a point the host answered with, taking the host's value,
-        /// quality and time while it has no value of its own yet; null stays null.
+        /// The thread's own object for a point the host answered with, taking the host's access
+        /// rights, and its value, quality and time while it has no value of its own yet; null
+        /// stays null.
         /// </summary>
         DataPoint OwnPoint(DataPoint hostPoint)
         {
             if (hostPoint == null)
                 return null;
             DataPoint point = LookupOrCreatePoint(hostPoint.Name);
+            if (point != hostPoint)
+                point.AccessRights = hostPoint.AccessRights;
             if (point != hostPoint && !point.HasValue)
             {
                 point.Value = hostPoint.Value;
