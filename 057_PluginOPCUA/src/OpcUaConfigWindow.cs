@@ -23,16 +23,16 @@ namespace Plugin_OPCUA
         private HttpsClientValidator m_httpsCertValidator;
         private bool m_closed;
 
-        private readonly CheckBox ServerEnabledCB = new CheckBox { Text = "Act as an OPC UA server", AutoSize = true, Location = new Point(12, 12) };
-        private readonly Label ServerStatusLB = new Label { AutoSize = true, Location = new Point(250, 14) };
-        private readonly Button SecurityBT = new Button { Text = "Security and Users...", Location = new Point(12, 40), Size = new Size(150, 25) };
-        private readonly Button ServerStatusBT = new Button { Text = "Server Status...", Location = new Point(170, 40), Size = new Size(150, 25) };
-        private readonly CheckBox ClientEnabledCB = new CheckBox { Text = "Act as an OPC UA client", AutoSize = true, Location = new Point(12, 80) };
-        private readonly ListView ConnectionsLV = new ListView { View = View.Details, FullRowSelect = true, Location = new Point(12, 106), Size = new Size(520, 180) };
-        private readonly Button AddBT = new Button { Text = "Add...", Location = new Point(12, 294), Size = new Size(90, 25) };
-        private readonly Button EditBT = new Button { Text = "Edit...", Location = new Point(110, 294), Size = new Size(90, 25) };
-        private readonly Button RemoveBT = new Button { Text = "Remove", Location = new Point(208, 294), Size = new Size(90, 25) };
-        private readonly Button RevertBT = new Button { Text = "Reload from File", Location = new Point(402, 294), Size = new Size(130, 25) };
+        private readonly CheckBox ServerEnabledCB = new CheckBox { Name = "ServerEnabledCB", Text = "Act as an OPC UA server", AutoSize = true, Location = new Point(12, 12) };
+        private readonly Label ServerStatusLB = new Label { Name = "ServerStatusLB", AutoSize = true, Location = new Point(250, 14) };
+        private readonly Button SecurityBT = new Button { Name = "SecurityBT", Text = "Security and Users...", Location = new Point(12, 40), Size = new Size(150, 25) };
+        private readonly Button ServerStatusBT = new Button { Name = "ServerStatusBT", Text = "Server Status...", Location = new Point(170, 40), Size = new Size(150, 25) };
+        private readonly CheckBox ClientEnabledCB = new CheckBox { Name = "ClientEnabledCB", Text = "Act as an OPC UA client", AutoSize = true, Location = new Point(12, 80) };
+        private readonly ListView ConnectionsLV = new ListView { Name = "ConnectionsLV", View = View.Details, FullRowSelect = true, Location = new Point(12, 106), Size = new Size(520, 180) };
+        private readonly Button AddBT = new Button { Name = "AddBT", Text = "Add...", Location = new Point(12, 294), Size = new Size(90, 25) };
+        private readonly Button EditBT = new Button { Name = "EditBT", Text = "Edit...", Location = new Point(110, 294), Size = new Size(90, 25) };
+        private readonly Button RemoveBT = new Button { Name = "RemoveBT", Text = "Remove", Location = new Point(208, 294), Size = new Size(90, 25) };
+        private readonly Button RevertBT = new Button { Name = "RevertBT", Text = "Reload from File", Location = new Point(402, 294), Size = new Size(130, 25) };
 
         public OpcUaConfigWindow(MainThread mainThread, OpcUaConfiguration config, ApplicationInstance appInstance, UserIdentityManager userIdManager, HostSearcher hostSearcher)
         {

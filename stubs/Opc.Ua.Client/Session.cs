@@ -217,7 +217,7 @@ namespace Opc.Ua.Client
         /// </summary>
         public ReferenceDescriptionCollection FetchReferences(NodeId nodeId)
         {
-            var nodesToBrowse = new BrowseDescriptionCollection { new BrowseDescription { NodeId = nodeId, BrowseDirection = BrowseDirection.Both, ReferenceTypeId = ReferenceTypeIds.References, IncludeSubtypes = true } };
+            var nodesToBrowse = new BrowseDescriptionCollection { new BrowseDescription { NodeId = nodeId, BrowseDirection = BrowseDirection.Both, ReferenceTypeId = ReferenceTypeIds.References, IncludeSubtypes = true, ResultMask = (uint)BrowseResultMask.All } };
             BrowseResult result = Server.Browse(m_authenticationToken, nodesToBrowse, 0)[0];
             if (StatusCode.IsBad(result.StatusCode)) throw new ServiceResultException(result.StatusCode.Code);
             return result.References;

@@ -124,8 +124,8 @@ namespace Opc.Ua
             }
         }
 
-        public static bool IsNull(NodeId nodeId) => nodeId == null || nodeId.IsNullNodeId;
-        public static bool IsNull(ExpandedNodeId nodeId) => nodeId == null || nodeId.IsNull;
+        public static bool IsNull(NodeId nodeId) => ReferenceEquals(nodeId, null) || nodeId.IsNullNodeId;
+        public static bool IsNull(ExpandedNodeId nodeId) => ReferenceEquals(nodeId, null) || nodeId.IsNull;
 
         public static NodeId Parse(string text)
         {
@@ -192,7 +192,7 @@ namespace Opc.Ua
                 obj = expanded.InnerNodeId;
             }
             var other = obj as NodeId;
-            if (other == null) return IsNullNodeId && obj == null;
+            if (ReferenceEquals(other, null)) return IsNullNodeId && obj == null;
             return m_namespaceIndex == other.m_namespaceIndex && IdentifiersEqual(m_identifier, other.m_identifier);
         }
 
@@ -285,7 +285,7 @@ namespace Opc.Ua
         /// </summary>
         public static NodeId ToNodeId(ExpandedNodeId nodeId, NamespaceTable namespaceTable)
         {
-            if (nodeId == null) return null;
+            if (ReferenceEquals(nodeId, null)) return null;
             if (nodeId.ServerIndex != 0) return null;
             if (string.IsNullOrEmpty(nodeId.NamespaceUri)) return nodeId.m_nodeId;
             int index = namespaceTable == null ? -1 : namespaceTable.GetIndex(nodeId.NamespaceUri);
@@ -323,7 +323,7 @@ namespace Opc.Ua
         {
             if (obj is NodeId) return !IsAbsolute && m_nodeId.Equals(obj);
             var other = obj as ExpandedNodeId;
-            if (other == null) return IsNull && obj == null;
+            if (ReferenceEquals(other, null)) return IsNull && obj == null;
             return other.NamespaceUri == NamespaceUri && other.ServerIndex == ServerIndex && m_nodeId.Equals(other.m_nodeId);
         }
 
@@ -353,7 +353,7 @@ namespace Opc.Ua
         public ushort NamespaceIndex { get; private set; }
         public string Name { get; private set; }
 
-        public static bool IsNull(QualifiedName value) => value == null || (value.NamespaceIndex == 0 && string.IsNullOrEmpty(value.Name));
+        public static bool IsNull(QualifiedName value) => ReferenceEquals(value, null) || (value.NamespaceIndex == 0 && string.IsNullOrEmpty(value.Name));
 
         /// <summary>
         /// Parses "2:Name" or "Name".
@@ -376,7 +376,7 @@ namespace Opc.Ua
         public override bool Equals(object obj)
         {
             var other = obj as QualifiedName;
-            if (other == null) return obj is string ? NamespaceIndex == 0 && Name == (string)obj : false;
+            if (ReferenceEquals(other, null)) return obj is string ? NamespaceIndex == 0 && Name == (string)obj : false;
             return other.NamespaceIndex == NamespaceIndex && other.Name == Name;
         }
 
@@ -416,7 +416,7 @@ namespace Opc.Ua
         {
             if (obj is string) return Text == (string)obj;
             var other = obj as LocalizedText;
-            return other != null && other.Text == Text && other.Locale == Locale;
+            return !ReferenceEquals(other, null) && other.Text == Text && other.Locale == Locale;
         }
 
         public override int GetHashCode() => (Text ?? "").GetHashCode();
