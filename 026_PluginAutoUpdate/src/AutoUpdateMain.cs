@@ -10,7 +10,6 @@ using System.Windows.Forms.Integration;
 using System.Xml;
 using System.Xml.Schema;
 using Valrotia;
-using Valrotia.Configuration;
 using Valrotia.Historian;
 using Valrotia.Plugins.Configuration;
 using DataHubPlugin;
@@ -516,7 +515,8 @@ namespace Plugin_AutoUpdate
             return 0;
         }
 
-        private ConfigurationPanel ConfigurationPanel;
+        // The WPF panel, typed dynamic so the plugin loads where WPF does not.
+        private dynamic ConfigurationPanel;
 
         /// <summary>
         ///     Set status.

@@ -298,7 +298,7 @@ namespace Plugin_OPCUA
                     BaseInstanceState uaParentInstance  = uaParent as BaseInstanceState;
                     if ((point.Flags & (Valrotia.PointFlags.Folder | Valrotia.PointFlags.Object)) != 0)
                     {
-                        if (point.CanonicalType != (short)Valrotia.DataPointValueType.VT_EMPTY || point.Value != null ||
+                        if (point.CanonicalType != (short)Valrotia.VariantType.None || point.Value != null ||
                             point.Quality != Valrotia.PointQuality.Good_NoData)
                         {                                                           // Both a value and children
                             state = new DataPointVariableState(uaParentInstance, point, uapoint.Name, m_Thread)
@@ -773,7 +773,7 @@ namespace Plugin_OPCUA
             m_Thread.RunInThread(() =>
             {
                 var point = m_Thread.LookupOrCreatePoint(dataDomainName + ":" + pointName);
-                m_Thread.DataModel.AddAttribute(point, null);
+                m_Thread.DataModel.AddAttribute((DataPointNode)point, null);
                 List<string> cmds;
                 DataModelCommandBuilder.CreatePointCommands(dataDomainName, null, pointName, out cmds);
                 m_Thread.OpcUaServerInstance.BuildDataHubModel(cmds);
@@ -791,7 +791,7 @@ namespace Plugin_OPCUA
             m_Thread.RunInThread(() =>
             {
                 var point = m_Thread.LookupOrCreatePoint(parentPoint.FullName + "." + pointName);
-                m_Thread.DataModel.AddAttribute(point, parentPoint);
+                m_Thread.DataModel.AddAttribute((DataPointNode)point, (DataPointNode)parentPoint);
                 List<string> cmds;
                 DataModelCommandBuilder.CreatePointCommands(dataDomainName, parentPoint, pointName, out cmds);
                 m_Thread.OpcUaServerInstance.BuildDataHubModel(cmds);

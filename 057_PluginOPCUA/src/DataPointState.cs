@@ -8,6 +8,7 @@ using Opc.Ua;
 using Opc.Ua.Server;
 using Valrotia;
 using static Valrotia.ThreadClass;
+using DataPointValueType = Valrotia.VariantType;
  
 
 namespace Plugin_OPCUA

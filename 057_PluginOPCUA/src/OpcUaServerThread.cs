@@ -602,11 +602,11 @@ namespace Plugin_OPCUA
                 {
                     if (enabled)
                     {
-                        rc = PluginClassInstance.OpenFirewallPort(endpoint.Port, "OPC UA server starting", ref msg);
+                        rc = PluginClassInstance.OpenFirewallPort(endpoint.Port, "OPC UA server starting", out msg);
                     }
                     else
                     {
-                        rc = PluginClassInstance.CloseFirewallPort(endpoint.Port, "OPC UA server stopping", ref msg);
+                        rc = PluginClassInstance.CloseFirewallPort(endpoint.Port, "OPC UA server stopping", out msg);
                     }
 
                     if (!rc)
@@ -722,7 +722,7 @@ namespace Plugin_OPCUA
 		#region Abstract Implementations
         public override void OnHierarchyChange(string pointName)
         {
-            DataModel?.ProcessHierarchyChange(pointName);
+            DataModel?.ProcessHierarchyChange(new List<string> { pointName });
         }
 
         public override void OnMetadataChange(string pointName, PointMetaInfo metadata)

@@ -71,6 +71,7 @@ namespace DataHub
             Plugin_DotNet_Exports.OpenSettingsDatabase = &OpenSettingsDatabase;
             Plugin_DotNet_Exports.CloseSettingsDatabase = &CloseSettingsDatabase;
             Plugin_DotNet_Exports.QuerySettingsDatabase = &QuerySettingsDatabase;
+            OfferLicenseFunctions();
             MonoWindows.Apply();
         }
 
@@ -165,6 +166,7 @@ namespace DataHub
                 Unload(hp.Plugin);
             }
             ListenPort = 0;
+            WebPort = 0;
             OnMain(() => Application.ExitThread());
             mainThread.Join(5000);
         }
@@ -389,9 +391,10 @@ namespace DataHub
 
         /// <summary>
         /// A command line as the hub's console takes it: a registered command goes to its
-        /// plugin's ProcessDataHubCommand, anything else to the first loaded plugin.
+        /// plugin's ProcessDataHubCommand, anything else to the first loaded plugin. sender is
+        /// the connection it came from (none: the hub's own console).
         /// </summary>
-        public string Command(string[] argv)
+        public string Command(string[] argv, DataHubCommandSender sender = null)
         {
             HostPlugin hp;
             if (argv.Length == 0 || !commands.TryGetValue(argv[0], out hp)) {
@@ -400,7 +403,7 @@ namespace DataHub
             if (hp == null) {
                 return "(error \"no plugin loaded\")";
             }
-            return OnMain(() => hp.Plugin.ProcessDataHubCommand(argv));
+            return OnMain(() => hp.Plugin.ProcessDataHubCommand(sender ?? new DataHubCommandSender(), argv));
         }
 
         /// <summary>
@@ -412,6 +415,10 @@ namespace DataHub
             string[] argv = new LispString(message).GetNextExpression() ?? new string[0];
             if (argv.Length > 0 && commands.ContainsKey(argv[0])) {
                 return Command(argv);
+            }
+            string web = WebCommand(argv);
+            if (web != null) {
+                return web;
             }
             Print("hub command: " + message, true);
             return "(error \"" + (argv.Length > 0 ? argv[0] : "") + ": not served by the host stand-in\")";
@@ -517,13 +524,15 @@ namespace DataHub
     /// A plugin thread: its ThreadClass, its callbacks, and the OS thread that runs it and
     /// delivers its point changes and queued messages.
     /// </summary>
-    public unsafe class HostThread
+    public unsafe partial class HostThread
     {
         public readonly Host Host;
         public readonly HostPlugin Owner;
         public readonly ThreadClass Thread;
         public readonly int Id;
         public readonly HashSet<string> FutureDomains = new HashSet<string>();
+        // ThreadClass's registry of threads is one plain dictionary: its threads record in turn.
+        static readonly object Registry = new object();
         public int QueueDepth = 1000;
         public volatile bool Blocked;
         public string Status, Label, Description, TypeName;
@@ -585,7 +594,7 @@ namespace DataHub
         void Loop()
         {
             int managedId = System.Threading.Thread.CurrentThread.ManagedThreadId;
-            Thread.RecordThread(managedId, Thread);
+            lock (Registry) Thread.RecordThread(managedId, Thread);
             try
             {
                 Thread.Run();
@@ -612,7 +621,7 @@ namespace DataHub
             {
                 Host.Print("thread " + os.Name + " failed to terminate: " + e);
             }
-            Thread.ForgetThread(managedId, Thread);
+            lock (Registry) Thread.ForgetThread(managedId, Thread);
             Host.Forget(this);
         }
     }

@@ -9,6 +9,14 @@ namespace Scripting.SSharp.Runtime.Promotion
         private readonly Dictionary<string, object> fields = new Dictionary<string, object>();
 
         /// <summary>
+        /// The names of the fields assigned.
+        /// </summary>
+        public IEnumerable<string> Fields
+        {
+            get { return fields.Keys; }
+        }
+
+        /// <summary>
         /// A field not assigned yet reads as null.
         /// </summary>
         public object this[string name]

@@ -9,6 +9,8 @@ namespace Scripting.SSharp.Runtime
 {
     public interface IAssemblyManager
     {
+        void Initialize();
+
         void AddAssembly(Assembly assembly);
 
         void AddType(string alias, Type type);
@@ -18,31 +20,125 @@ namespace Scripting.SSharp.Runtime
 
     /// <summary>
     /// The types scripts may name: each added by its alias, and the public types of each added
-    /// assembly by their names.
+    /// assembly by their names. Every assembly and type passes the OnBeforeAdd hooks, which may
+    /// cancel it.
     /// </summary>
     public class AssemblyManager : IAssemblyManager
     {
-        private readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+        protected readonly List<Assembly> WorkingAssemblies = new List<Assembly>();
+        protected readonly Dictionary<string, Type> Types = new Dictionary<string, Type>();
+        protected readonly Dictionary<string, Type> ShortTypes = new Dictionary<string, Type>();
+        protected readonly Dictionary<string, List<Type>> Namespaces = new Dictionary<string, List<Type>>();
 
-        public void AddAssembly(Assembly assembly)
+        /// <summary>
+        /// Loads the working assemblies and registers their types.
+        /// </summary>
+        public void Initialize()
         {
-            foreach (Type type in assembly.GetExportedTypes())
+            LoadAssemblies();
+            ScanAssemblies();
+        }
+
+        /// <summary>
+        /// The working set starts as the assemblies loaded in the application domain.
+        /// </summary>
+        protected virtual void LoadAssemblies()
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
-                if (!types.ContainsKey(type.Name))
+                if (!OnBeforeAddAssembly(assembly).Cancel)
                 {
-                    types.Add(type.Name, type);
+                    WorkingAssemblies.Add(assembly);
                 }
             }
         }
 
+        protected virtual void ScanAssemblies()
+        {
+            foreach (Assembly assembly in WorkingAssemblies.ToArray())
+            {
+                ScanAssembly(assembly);
+            }
+        }
+
+        /// <summary>
+        /// An assembly whose types cannot be listed here (one that needs WPF under Mono) adds none.
+        /// </summary>
+        void ScanAssembly(Assembly assembly)
+        {
+            Type[] types;
+            try
+            {
+                types = assembly.GetExportedTypes();
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            foreach (Type type in types)
+            {
+                if (!OnBeforeAddType(assembly, type).Cancel)
+                {
+                    RegisterType(type);
+                }
+            }
+        }
+
+        protected virtual AssemblyHandlerEventArgs OnBeforeAddAssembly(Assembly assembly)
+        {
+            return new AssemblyHandlerEventArgs(assembly);
+        }
+
+        protected virtual AssemblyTypeHandlerEventArgs OnBeforeAddType(Assembly assembly, Type type)
+        {
+            return new AssemblyTypeHandlerEventArgs(assembly, type);
+        }
+
+        public void AddAssembly(Assembly assembly)
+        {
+            if (WorkingAssemblies.Contains(assembly) || OnBeforeAddAssembly(assembly).Cancel)
+            {
+                return;
+            }
+            WorkingAssemblies.Add(assembly);
+            ScanAssembly(assembly);
+        }
+
         public void AddType(string alias, Type type)
         {
-            types[alias] = type;
+            if (!OnBeforeAddType(type.Assembly, type).Cancel)
+            {
+                ShortTypes[alias] = type;
+                Types[type.FullName] = type;
+            }
+        }
+
+        /// <summary>
+        /// Registers the type by its full name, its namespace and, unless the name is taken, its
+        /// short name.
+        /// </summary>
+        protected void RegisterType(Type type)
+        {
+            Types[type.FullName] = type;
+            if (!ShortTypes.ContainsKey(type.Name))
+            {
+                ShortTypes.Add(type.Name, type);
+            }
+            string ns = type.Namespace ?? "";
+            List<Type> list;
+            if (!Namespaces.TryGetValue(ns, out list))
+            {
+                Namespaces[ns] = list = new List<Type>();
+            }
+            if (!list.Contains(type))
+            {
+                list.Add(type);
+            }
         }
 
         public bool HasType(string alias)
         {
-            return types.ContainsKey(alias);
+            return ShortTypes.ContainsKey(alias) || Types.ContainsKey(alias);
         }
     }
 
@@ -51,7 +147,14 @@ namespace Scripting.SSharp.Runtime
         public static IAssemblyManager AssemblyManager { get; set; }
 
         /// <summary>
-        /// Prepares the host; without an assembly manager set before, it takes a new one.
+        /// Decides which members scripts may bind to.
+        /// </summary>
+        public static DefaultObjectBinding Binder { get; set; }
+
+        public static readonly ScopeFactory ScopeFactory = new ScopeFactory();
+
+        /// <summary>
+        /// Prepares the host; without an assembly manager or binder set before, it takes new ones.
         /// </summary>
         public static void Initialize()
         {
@@ -59,6 +162,11 @@ namespace Scripting.SSharp.Runtime
             {
                 AssemblyManager = new AssemblyManager();
             }
+            if (Binder == null)
+            {
+                Binder = new DefaultObjectBinding();
+            }
+            AssemblyManager.Initialize();
         }
 
         public static void AddType(string alias, Type type)
@@ -68,15 +176,26 @@ namespace Scripting.SSharp.Runtime
 
         public static bool HasType(string alias)
         {
-            return AssemblyManager.HasType(alias);
+            return AssemblyManager != null && AssemblyManager.HasType(alias);
+        }
+
+        /// <summary>
+        /// Readies a new context for scripts: it starts with its global scope.
+        /// </summary>
+        public static void InitializeScript(ScriptContext context)
+        {
+            context.Result = null;
         }
     }
 
     /// <summary>
-    /// The variables and functions a script sees, by name.
+    /// The variables and functions a script sees, by name; a name not found here is looked up in
+    /// the parent scope.
     /// </summary>
     public interface IScriptScope
     {
+        IScriptScope Parent { get; }
+
         object GetItem(string id, bool throwException);
 
         void SetItem(string id, object value);
@@ -84,27 +203,69 @@ namespace Scripting.SSharp.Runtime
 
     public class ScriptScope : IScriptScope
     {
-        private readonly Dictionary<string, object> items = new Dictionary<string, object>();
+        protected readonly Dictionary<string, object> items = new Dictionary<string, object>();
+
+        public ScriptScope() : this(null)
+        {
+        }
+
+        public ScriptScope(IScriptScope parent)
+        {
+            Parent = parent;
+        }
+
+        public IScriptScope Parent { get; private set; }
+
+        /// <summary>
+        /// Whether the name is defined in this scope itself.
+        /// </summary>
+        public virtual bool HasVariable(string id)
+        {
+            return items.ContainsKey(id);
+        }
 
         /// <summary>
         /// An unknown name gives null, or throws when throwException is set.
         /// </summary>
-        public object GetItem(string id, bool throwException)
+        public virtual object GetItem(string id, bool throwException)
         {
             object value;
             if (items.TryGetValue(id, out value))
             {
                 return value;
             }
+            if (Parent != null)
+            {
+                return Parent.GetItem(id, throwException);
+            }
             if (throwException)
             {
-                throw new KeyNotFoundException("Script item not found: " + id);
+                throw new ScriptIdNotFoundException(id);
             }
             return null;
         }
 
-        public void SetItem(string id, object value)
+        /// <summary>
+        /// Sets the value in the scope that holds the name, else in this one.
+        /// </summary>
+        public virtual void SetItem(string id, object value)
         {
+            for (IScriptScope scope = this; scope != null; scope = scope.Parent)
+            {
+                ScriptScope defining = scope as ScriptScope;
+                if (defining != null && defining.HasVariable(id))
+                {
+                    if (defining == this)
+                    {
+                        items[id] = value;
+                    }
+                    else
+                    {
+                        defining.SetItem(id, value);
+                    }
+                    return;
+                }
+            }
             items[id] = value;
         }
     }
@@ -113,18 +274,41 @@ namespace Scripting.SSharp.Runtime
     {
         IScriptScope Scope { get; }
 
+        object Result { get; set; }
+
         object GetItem(string id, bool throwException);
+
+        T GetItemAs<T>(string id, bool throwException);
 
         void SetItem(string id, object value);
     }
 
-    public class ScriptContext : IScriptContext
+    /// <summary>
+    /// The state of running scripts: the current scope (the local scopes of runs stack on the
+    /// global one through Parent), its functions and the last result.
+    /// </summary>
+    public class ScriptContext : IScriptContext, IDisposable
     {
-        public IScriptScope Scope { get; } = new ScriptScope();
+        public IScriptScope Scope { get; private set; } = new ScriptScope();
+
+        public object Result { get; set; }
 
         public object GetItem(string id, bool throwException)
         {
             return Scope.GetItem(id, throwException);
+        }
+
+        /// <summary>
+        /// A value of another type gives the default, or throws when throwException is set.
+        /// </summary>
+        public T GetItemAs<T>(string id, bool throwException)
+        {
+            object value = GetItem(id, throwException);
+            if (value is T || !throwException)
+            {
+                return value is T ? (T)value : default(T);
+            }
+            throw new InvalidCastException(id);
         }
 
         public void SetItem(string id, object value)
@@ -133,11 +317,46 @@ namespace Scripting.SSharp.Runtime
         }
 
         /// <summary>
+        /// Makes the scope the current one; its parent is the scope it returns to.
+        /// </summary>
+        public IScriptScope CreateScope(IScriptScope scope)
+        {
+            Scope = scope;
+            return scope;
+        }
+
+        public void RemoveLocalScope()
+        {
+            if (Scope.Parent != null)
+            {
+                Scope = Scope.Parent;
+            }
+        }
+
+        /// <summary>
+        /// Puts a new instance of the function type into the context under the name.
+        /// </summary>
+        public void SetFunction<T>(string name) where T : IInvokable, new()
+        {
+            ScopeServices.SetFunction<T>(this, name);
+        }
+
+        /// <summary>
         /// Whether a function of that name is in the scope.
         /// </summary>
         public bool HasFunctionDefinition(string name)
         {
-            return Scope.GetItem(name, false) is IInvokable;
+            return GetFunctionDefinition(name) != null;
+        }
+
+        public IInvokable GetFunctionDefinition(string name)
+        {
+            return Scope.GetItem(name, false) as IInvokable;
+        }
+
+        public void Dispose()
+        {
+            Scope = new ScriptScope();
         }
     }
 
@@ -159,6 +378,11 @@ namespace Scripting.SSharp.Runtime
         public static void SetFunction<T>(IScriptContext context, string name) where T : IInvokable, new()
         {
             context.SetItem(name, new T());
+        }
+
+        public static T GetItemAs<T>(IScriptContext context, string id)
+        {
+            return context.GetItemAs<T>(id, false);
         }
     }
 }

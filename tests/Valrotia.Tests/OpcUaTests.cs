@@ -195,9 +195,9 @@ namespace Valrotia.Tests
         [Fact]
         public void TypesAndQualitiesConvertBetweenHubAndOpcUa()
         {
-            Assert.Equal(BuiltInType.Double, OpcUaUtils.CanonicalTypeToDataType((int)DataPointValueType.VT_R8));
-            Assert.Equal((int)DataPointValueType.VT_I4, OpcUaUtils.DataTypeToCanonicalType(new NodeId(DataTypes.Int32)));
-            Assert.Equal((short)DataPointValueType.VT_BSTR, OpcUaUtils.BuiltinTypeToCanonicalType(BuiltInType.String));
+            Assert.Equal(BuiltInType.Double, OpcUaUtils.CanonicalTypeToDataType((int)VariantType.VT_R8));
+            Assert.Equal((int)VariantType.VT_I4, OpcUaUtils.DataTypeToCanonicalType(new NodeId(DataTypes.Int32)));
+            Assert.Equal((short)VariantType.VT_BSTR, OpcUaUtils.BuiltinTypeToCanonicalType(BuiltInType.String));
             foreach (PointQuality quality in new[] { PointQuality.GOOD, PointQuality.LOCAL_OVERRIDE, PointQuality.LAST_USABLE, PointQuality.NOT_CONNECTED, PointQuality.COMM_FAILURE })
             {
                 Assert.Equal(quality, OpcUaUtils.StatusCodesToPointQuality(DataAccessServer.DAQualityToUAStatus(quality)));

@@ -11,6 +11,7 @@ namespace Valrotia {
 		/// Each facility has its own bit, so several can be OR-ed into one mask.
 		/// </summary>
 		DHF_TCP_SERVER = 0x0000001, //!< TCP/IP subsystem Server operations
+		HTTPServer = DHF_TCP_SERVER,
 		DHF_TCP_SLAVE  = 0x0000002, //!< TCP/IP subsystem Slave operations
 		DHF_TCP_MASTER = 0x0000004, //!< TCP/IP subsystem Master operations
 		DHF_OPC_CLIENT = 0x0000008, //!< OPC subsystem Client operations
@@ -23,8 +24,17 @@ namespace Valrotia {
 		System = DHF_GENERAL, Actions = DHF_GENERAL, DATAHUB = DHF_GENERAL, CONFIG = DHF_GENERAL, ODBC = DHF_GENERAL,
 		General        = DHF_GENERAL,
 		Consumer       = DHF_GENERAL,
+		Application    = DHF_GENERAL, Other = DHF_GENERAL,
 		Plugin         = 0x0000100, //!< Plugin operations
-		PlugInThreadManager = Plugin
+		PlugInThreadManager = Plugin,
+		ThreadClass    = Plugin,      //!< Plugin thread operations
+		Configuration  = DHF_GENERAL, //!< Configuration operations
+		ServiceConnector = 0x0000200, //!< Connections to outside services
+		User           = 0x0000400, //!< Messages meant for the user
+		Device         = 0x0000800, //!< Device operations
+		Protocol       = 0x0001000, //!< Protocol traffic
+		DataHub        = DHF_GENERAL, //!< The hub's own operations
+		Historian      = 0x0002000  //!< Historian operations
 	}
 
 	/// <remarks>
@@ -42,11 +52,23 @@ namespace Valrotia {
 		DHTL_DEBUG     = 0x0000008, //!< Debugging condition
 		Error          = DHTL_ERROR,
 		Warning        = DHTL_WARNING,
+		Warn           = DHTL_WARNING,
 		Info           = DHTL_INFO,
 		Debug          = DHTL_DEBUG,
 		Normal         = DHTL_INFO,
 		Diag           = DHTL_INFO,
-		Detailed       = DHTL_DEBUG
+		Detailed       = DHTL_DEBUG,
+		Information    = DHTL_INFO,
+		Diagnostic     = DHTL_DEBUG,
+		Security       = 0x0000010, //!< Security-relevant event
+		ERROR          = DHTL_ERROR,
+		INFORMATION    = DHTL_INFO,
+		Minor          = DHTL_WARNING, //!< Few messages: only what matters
+		Verbose        = DHTL_INFO,
+		Full           = DHTL_DEBUG,   //!< Every message
+		Trace          = DHTL_DEBUG,
+		Club           = DHTL_DEBUG,
+		Fatal          = DHTL_ERROR
 	}
 
 	/// <remarks>
@@ -63,6 +85,7 @@ namespace Valrotia {
 	public enum GammaVerbosity
 	{
 		VERBOSE = 0x0000001, //!< Verbose output
+		Verbose = VERBOSE,
 		SILENT  = 0x0000002, //!< Silent output
 		NoPrompt = 0x0000004 //!< Output without the prompt
 	}
@@ -80,11 +103,21 @@ namespace Valrotia {
 		SYNC 		= 0x0000020, //!< Synchronize attributes
 		UNREGISTER 	= 0x0000040, //!< Unreport elements 
 		NOEVENT 	= 0x0000080, //!< Do not report current values on registering
-		Values 		= 0x0000100, //!< Report the values of the domain's points
-		Finalize 	= 0x0000200, //!< The registration is final for the domain
-		DomainBrowseName 	= 0x0000400, //!< The domain's node takes the domain name as browse name
-		DomainDisplayName 	= 0x0000800, //!< The domain's node takes the domain name as display name
-		DomainNodeStates 	= 0x0001000  //!< The domain's node is kept with the domain nodes
+		Change		= ALL,		 //!< Report the changes of the existing elements
+		Exception	= ALL,		 //!< Report by exception: each change as it happens
+		Create		= FUTURE,	 //!< Report the elements made later
+		Metadata	= MODEL, //!< Report data model changes
+		None		= 0,
+		Subscribe	= ALL | FUTURE, //!< Report the existing elements and the new ones
+		Removed		= UNREGISTER,
+		Added		= 0x0000100, //!< The domain is new to the registering thread
+		Explicit	= 0x0000200, //!< Registered by name, not found by a pattern
+		Speculative	= 0x0000400, //!< The domain may not exist yet
+		Values 		= 0x0000800, //!< Report the values of the domain's points
+		Finalize 	= 0x0001000, //!< The registration is final for the domain
+		DomainBrowseName 	= 0x0002000, //!< The domain's node takes the domain name as browse name
+		DomainDisplayName 	= 0x0004000, //!< The domain's node takes the domain name as display name
+		DomainNodeStates 	= 0x0008000  //!< The domain's node is kept with the domain nodes
 	}
 
 	/// <remarks>
@@ -120,9 +153,20 @@ namespace Valrotia {
 		Timestamp = TIMESTAMP,
 		SourceTime = 0x0000010, //!< The timestamp is the source's own time
 		ForceChange = 0x0000020, //!< Deliver the change even when value and quality are unchanged
+		UserData_CacheValue = VALUE, //!< Keep the written value as the point's value
+		Timestamp_UseFlags = TIMESTAMP, //!< Use the timestamp given
+		Quality_UseFlags = QUALITY, //!< Use the quality given
+		LOCAL_ONLY = 0x0000400, //!< Keep the value in this hub: do not pass it on to other nodes
+		VTQ = VQT,
+		ValueTimestamp = VALUE | TIMESTAMP,
+		DeviceTimestamp = SourceTime,
+		FromModel = 0x0000040, //!< Written by the plugin's model, not by a device
+		MapValue = 0x0000080, //!< Convert the value to the point's type
+		MapTimestamp = 0x0000100, //!< Convert the timestamp to the hub's time
+		BoolFlags = 0x0000200, //!< Booleans are written as 0 and 1
 		HasValue = VALUE,
 		HasTimestamp = TIMESTAMP,
-		HasDataType = 0x0000040 //!< The canonical type is given
+		HasDataType = 0x0000800 //!< The canonical type is given
 	} 
 
 	/// <remarks>
@@ -139,11 +183,18 @@ namespace Valrotia {
           	SYNCING =  0x0000008,//!< Synchronizing
           	OriginLocal = ECHO, //!< The change comes back to the thread that made it
           	NonVolatileAttributes = 0x0000010, //!< Only attributes other than the value changed
-          	VQTChanged = 0x0000020, //!< The change copies a value, quality and time onto another copy of the point
-          	FromService = 0x0000040, //!< The change comes from the service the thread serves, not from the hub
-          	OnConfigChanged = 0x0000080, //!< The point was replaced by a configuration change
-          	UserSetOnly = 0x0000100, //!< The change is only set locally, never written out
-          	Processed = 0x0000200 //!< The thread has already processed the change
+          	CreatedInRecoveryMode = 0x0000200, //!< The point was made again while the hub recovers its state
+          	None = 0,
+          	FromMyself = OriginLocal,
+          	LiveUpdate = 0x0000020, //!< A live change, not an initial or re-sent value
+          	Replace = 0x0000040, //!< Replaces a value already delivered
+          	FromWrite = 0x0000080, //!< Caused by a write to the point
+          	FromModel = 0x0000100, //!< Caused by a model change
+          	VQTChanged = 0x0000400, //!< The change copies a value, quality and time onto another copy of the point
+          	FromService = 0x0000800, //!< The change comes from the service the thread serves, not from the hub
+          	OnConfigChanged = 0x0001000, //!< The point was replaced by a configuration change
+          	UserSetOnly = 0x0002000, //!< The change is only set locally, never written out
+          	Processed = 0x0004000 //!< The thread has already processed the change
 	}
 
 	/// <remarks>
@@ -210,6 +261,12 @@ namespace Valrotia {
 		INT32,             //!< Signed integer value 
 		VOID,              //!< Item method type 
 		INT64,             //!< Signed 64-bit integer value
+		String = STRING,
+		Float = REAL,
+		Integer = INT32,
+		Int = INT32,
+		Object = VOID,
+		Stream = 5         //!< Byte stream value
 	}
 												  
 	/// <remarks>
@@ -273,6 +330,17 @@ namespace Valrotia {
 		DH_POINT_FLAGS_MIRRORED = (DH_ITEM_UNINITIALIZED | DH_ITEM_HIDDEN),
 		Readable = DH_ITEM_READABLE,
 		Writable = DH_ITEM_WRITABLE,
+		Writeable = DH_ITEM_WRITABLE,
+		/// A lasting (not temporary) point of a model, readable
+		Permanent = DH_ITEM_READABLE,
+		/// A point of a model that clients both read and write
+		BIM = DH_ITEM_ACCESS_MASK,
+		CanRead = DH_ITEM_READABLE,
+		CanWrite = DH_ITEM_WRITABLE,
+		Default = DH_ITEM_ACCESS_MASK,
+		Output = DH_ITEM_READABLE, //!< A value the plugin sends out: readable, not writable
+		Automatic = DH_ITEM_AUTO_ID, //!< Made by the plugin, not by configuration
+		NoDelete = DH_ITEM_IMMUTABLE,
 		Property = DH_ITEM_PROPERTY,
 		Folder = DH_ITEM_ASSEMBLY,
 		Object = DH_ITEM_SUBASSEMBLY
@@ -326,6 +394,8 @@ namespace Valrotia {
 		Good				= GOOD,
 		NotConnected		= NOT_CONNECTED,
 		Comm_Failure		= COMM_FAILURE,
+		GoodNoData			= GOOD | LAST_KNOWN, //!< Good, but no value has come yet
+		PluginLicenseError	= BAD | CONFIG_ERROR, //!< The plugin holds no licence for the source
 		/// The bits good and local-override (manual) qualities share; as a quality it is GOOD
 		GoodOrManualMask	= 0xC0,
 		/// Mask : the quality and status bits
@@ -361,7 +431,9 @@ namespace Valrotia {
 		SubNormal			= SUB_NORMAL,
 		LocalOverride		= LOCAL_OVERRIDE,
 		/// A good point that holds no value yet
-		Good_NoData			= GOOD
+		Good_NoData			= GoodNoData,
+		/// A value put in place of the live one (local override)
+		Substituted			= LOCAL_OVERRIDE
 	}   
 
 	/// <remarks>
@@ -369,6 +441,9 @@ namespace Valrotia {
 	/// </remarks>
 	public enum PointWrite
 	{
+		/// A plain write
+		None = 0,
+		NORMAL = None,
 		/// Can be read
 		READABLE = 1,
 		/// Can be written
@@ -385,6 +460,10 @@ namespace Valrotia {
 		FORCE_INSIGNIFICANT = 0x00010000,
 		/// Overwrite the current value
 		Overwrite		= FORCE_WRITE,
+		/// A write from a driver (the device's side)
+		DriverWrite		= 0x00100000,
+		/// The value keeps the type it has (a variant)
+		Variant			= 0x00200000,
 		/// A plain value write
 		Value			= 0
 	}

@@ -60,6 +60,14 @@ namespace Valrotia
             return point;
         }
 
+        public T[] LookupOrCreatePoint(string[] names, Dictionary<string, DataPoint> referencePoints = null)
+        {
+            T[] points = new T[names.Length];
+            for (int i = 0; i < names.Length; i++)
+                points[i] = LookupOrCreatePoint(names[i], referencePoints);
+            return points;
+        }
+
         /// <summary>
         /// Reads every point of the domain from the hub into the model, with its current value,
         /// quality and time.
@@ -84,29 +92,121 @@ namespace Valrotia
         /// Places the point in the model's tree as a branch (an assembly) below parent, or at the
         /// top of its domain when parent is null.
         /// </summary>
-        public void AddBranch(DataPointBase point, DataPointBase parent)
+        public void AddBranch(T point, T parent)
         {
             point.Flags |= PointFlags.DH_ITEM_ASSEMBLY;
-            point.Reparent(parent);
+            Place(point, parent);
         }
 
         /// <summary>
         /// Places the point in the model's tree as an attribute (a value) of parent, or at the
         /// top of its domain when parent is null.
         /// </summary>
-        public void AddAttribute(DataPointBase point, DataPointBase parent)
+        public void AddAttribute(T point, T parent)
         {
             point.Flags |= PointFlags.DH_ITEM_ATTRIBUTE;
-            point.Reparent(parent);
+            Place(point, parent);
         }
 
         /// <summary>
         /// Places the point in the model's tree as a property of parent.
         /// </summary>
-        public void AddProperty(DataPointBase point, DataPointBase parent)
+        public void AddProperty(T point, T parent)
         {
             point.Flags |= PointFlags.DH_ITEM_PROPERTY;
+            Place(point, parent);
+        }
+
+        /// <summary>
+        /// Moves the point below parent; a point at the top of its domain is one of the domain's
+        /// points.
+        /// </summary>
+        void Place(T point, T parent)
+        {
             point.Reparent(parent);
+            if (point.Domain != null) {
+                if (parent == null) {
+                    point.Domain.Points[point.Name] = point;
+                }
+                else {
+                    point.Domain.Points.Remove(point.Name);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Puts the point into the tree its name describes: the name after the domain is split at
+        /// splitChar, each part but the last a branch below the one before (named with the hub's
+        /// '.'), the last an attribute of the last branch, with flags.
+        /// </summary>
+        public T AddToDataModel(string name, char splitChar, PointFlags flags)
+        {
+            int colon = name.IndexOf(':');
+            string path = name.Substring(0, colon + 1);
+            string[] parts = name.Substring(colon + 1).Split(splitChar);
+            T parent = null;
+            for (int i = 0; i < parts.Length - 1; i++) {
+                path += (parent == null ? "" : ".") + parts[i];
+                T branch = LookupOrCreatePoint(path);
+                AddBranch(branch, parent);
+                parent = branch;
+            }
+            T point = LookupOrCreatePoint(path + (parent == null ? "" : ".") + parts[parts.Length - 1]);
+            point.Flags |= flags;
+            AddAttribute(point, parent);
+            return point;
+        }
+
+        /// <summary>
+        /// As above; the point takes the value type unless it is Invalid, and a property is
+        /// marked as one.
+        /// </summary>
+        public T AddToDataModel(string name, char splitChar, PointFlags flags, VariantType varType, bool isProperty = false)
+        {
+            T point = AddToDataModel(name, splitChar, isProperty ? flags | PointFlags.DH_ITEM_PROPERTY : flags);
+            if (varType != VariantType.Invalid) {
+                point.CanonicalType = (short)varType;
+            }
+            // The hub's name of the value type.
+            point.VariantTypeName = varType == VariantType.BString ? "bstr" : varType == VariantType.VARIANT ? "variant" : null;
+            return point;
+        }
+
+        /// <summary>
+        /// Places the named points again, after the hub reported that their place in its tree
+        /// changed.
+        /// </summary>
+        public void ProcessHierarchyChange(List<string> pointNames)
+        {
+            foreach (string name in pointNames) {
+                T point = LookupPoint(name);
+                if (point != null) {
+                    AddToDataModel(name, '.', point.Flags);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Sends the hub the commands that declare the domain's tree.
+        /// </summary>
+        public void Emit(string domain)
+        {
+            foreach (string command in BuildDataHubModel(domain)) {
+                m_Thread.DataHubCommand(command);
+            }
+        }
+
+        /// <summary>
+        /// The points at the top of the tree, branches and attributes, by name.
+        /// </summary>
+        public Dictionary<string, DataPointBase> m_RootNodes
+        {
+            get { return Points.Where(p => p.Parent == null && (p.IsAssembly || p.IsAttribute)).ToDictionary(p => p.Name, p => (DataPointBase)p); }
+        }
+
+        public ObservableCollection<DataPointBase> BindableRootNodes
+        {
+            get { return new ObservableCollection<DataPointBase>(m_RootNodes.Values); }
         }
 
         /// <summary>
@@ -115,20 +215,6 @@ namespace Valrotia
         public void ProcessCorePointCreation(string pointName)
         {
             LookupOrCreatePoint(pointName);
-        }
-
-        /// <summary>
-        /// The hub moved a point in its model: the point is placed below the point its name
-        /// names as parent ("d:a.b.c" below "d:a.b"), or at the top of its domain.
-        /// </summary>
-        public void ProcessHierarchyChange(string pointName)
-        {
-            T point = LookupPoint(pointName);
-            if (point == null) {
-                return;
-            }
-            int dot = pointName.LastIndexOf('.');
-            point.Reparent(dot > pointName.IndexOf(':') ? LookupOrCreatePoint(pointName.Substring(0, dot)) : null);
         }
 
         /// <summary>

@@ -35,6 +35,13 @@ namespace Valrotia
             private set { m_children = value; }
         }
         /// <summary>
+        /// The children for binding; null when there are none.
+        /// </summary>
+        public System.Collections.ObjectModel.ObservableCollection<DataPointBase> BindableChildren
+        {
+            get { return m_children == null ? null : new System.Collections.ObjectModel.ObservableCollection<DataPointBase>(m_children.Values); }
+        }
+        /// <summary>
         /// Keyed by string, so two children with the same key cannot both be held.
         /// </summary>
         Dictionary<string, DataPointBase> m_children;
@@ -450,6 +457,15 @@ namespace Valrotia
         {
             get { return m_timestamp; }
             set { m_timestamp = value; }
+        }
+
+        /// <summary>
+        /// The timestamp as a UTC date.
+        /// </summary>
+        public DateTime Date
+        {
+            get { return DateTime.SpecifyKind(DateTime.FromOADate(m_timestamp), DateTimeKind.Utc); }
+            set { setTimeStamp(value); }
         }
 
         public PointFlags Flags

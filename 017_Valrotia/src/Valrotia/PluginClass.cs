@@ -10,7 +10,10 @@ using System.Text;
 using System.Data;
 using System.Runtime.Hosting;
 using System.Runtime.Remoting.Lifetime;
+using System.Linq;
+using System.Net;
 using Microsoft.Win32;
+using Valrotia.Plugins.Configuration;
 
 namespace Valrotia
 {
@@ -73,6 +76,17 @@ namespace Valrotia
             PluginClass.m_MainThread = this;
         }
 
+        /// <summary>
+        /// The version of the hub's .NET plugins, as built.
+        /// </summary>
+        public string Version
+        {
+            get
+            {
+                return this.GetType().Assembly.GetName().Version.ToString();
+            }
+        }
+
         public string HKCURegistryKey
         {
             get
@@ -133,6 +147,22 @@ namespace Valrotia
             if (PluginClass.m_MainThread != null) {
                 TranslateXamlTree(root, PluginClass.m_MainThread._);
             }
+        }
+
+        /// <summary>
+        /// Translates the texts of a WPF tree in the plugin's own translation domain.
+        /// </summary>
+        public void TranslateXamlText(System.Windows.DependencyObject root)
+        {
+            TranslateXamlTree(root, _);
+        }
+
+        /// <summary>
+        /// Translates the texts of a WPF tree through the given translation domain.
+        /// </summary>
+        public void TranslateXamlTextByTree(System.Windows.DependencyObject root, string domain)
+        {
+            TranslateXamlTree(root, english => _(domain, english));
         }
 
         public static void TranslateXamlTree(System.Windows.DependencyObject root, Func<string, string> translate)
@@ -211,13 +241,27 @@ namespace Valrotia
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public virtual void OnDeactivatePlugin()
         {
+            IsPluginTerminated = true;
         }
+
+        /// <summary>
+        /// True once the plugin has been deactivated.
+        /// </summary>
+        public bool IsPluginTerminated { get; private set; }
 
         /// <summary>
         /// Called once every plugin of the hub has been loaded and activated.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public virtual void OnAllPluginsLoaded()
+        {
+        }
+
+        /// <summary>
+        /// Called when the hub asks the plugin to read its configuration file again.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual void OnReloadConfig()
         {
         }
 
@@ -454,6 +498,11 @@ namespace Valrotia
         public ThreadClass InstantiateThread(Type type, object arg)
         {
             return this.InstantiateThread(type.FullName, arg);
+        }
+
+        public T InstantiateThread<T>(object arg) where T : ThreadClass
+        {
+            return (T)this.InstantiateThread(typeof(T), arg);
         }
 
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
@@ -746,45 +795,35 @@ namespace Valrotia
             }
         }
 
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         /// <summary>
-        /// Sends a command to the hub and gives back its reply.
+        /// The same, with the flags as a flag enum (CommandAuthFlags).
+        /// </summary>
+        public void AddDataHubCommand(string name, int minargs, int maxargs, string description, Enum auth_flags)
+        {
+            this.AddDataHubCommand(name, minargs, maxargs, description, Convert.ToUInt32(auth_flags));
+        }
+
+        /// <summary>
+        /// Sends a command to the hub, "(name args...)", and returns its reply; null when it cannot
+        /// be sent.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public string DataHubCommand(string command)
         {
-            return (string)this.RunInMainlineSync(() => this.m_Callback.DataHubCommand(command));
+            return this.RunInMainlineSync(() => this.m_Callback.DataHubCommand(command)) as string;
         }
 
         /// <summary>
-        /// Asks the hub (its security plugin) to open a firewall port; false with the hub's reply
-        /// as the message when it does not.
+        /// Asks the hub's ASP host to serve url (a path, or "*.ext" for a file type) with a new
+        /// thread of the given ThreadClass type for each request: the declareasp command, with
+        /// the assembly file and class name of the handler.
         /// </summary>
-        public bool OpenFirewallPort(int port, string purpose, ref string message)
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public string DeclareASP(string url, Type handler, bool active, bool isInternal)
         {
-            return FirewallCommand("OpenFirewallPort", port, purpose, ref message);
-        }
-
-        public bool CloseFirewallPort(int port, string purpose, ref string message)
-        {
-            return FirewallCommand("CloseFirewallPort", port, purpose, ref message);
-        }
-
-        bool FirewallCommand(string command, int port, string purpose, ref string message)
-        {
-            string reply = DataHubCommand(string.Format("({0} {1} {2})", command, port, LispString.EscapedString(purpose, true)));
-            if (reply == "(" + command + " 1)") {
-                return true;
-            }
-            message = reply ?? "no reply";
-            return false;
-        }
-
-        /// <summary>
-        /// A command argument as a flag: "1", "true", "yes" (by the first character) are true.
-        /// </summary>
-        public static bool ToBool(string s)
-        {
-            return !String.IsNullOrEmpty(s) && "1tTyY".IndexOf(s[0]) >= 0;
+            return this.DataHubCommand(String.Format("(declareasp {0} {1} {2} {3} {4})", LispString.EscapedString(url, true),
+                LispString.EscapedString(handler.Assembly.Location, true), LispString.EscapedString(handler.FullName, true), active ? "t" : "nil", isInternal ? "t" : "nil"));
         }
 
         /// <summary>
@@ -795,6 +834,16 @@ namespace Valrotia
         public virtual string ProcessDataHubCommand(string[] argv)
         {
             return this.CommandFailure(argv, 17, "");
+        }
+
+        /// <summary>
+        /// A command with the connection it came from (its plugin handle and session); plugins
+        /// that answer over that connection override this. The base passes argv on.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public virtual string ProcessDataHubCommand(DataHubCommandSender sender, string[] argv)
+        {
+            return this.ProcessDataHubCommand(argv);
         }
 
         /// <summary>
@@ -908,13 +957,66 @@ namespace Valrotia
             return TimeSpan.FromHours(144.0);
         }
 
+        /// <summary>
+        /// "1", "true", "yes" and "on" (in any case) are true; anything else is false.
+        /// </summary>
+        public static bool ToBool(string value)
+        {
+            value = (value ?? "").Trim().ToLowerInvariant();
+            return value == "1" || value == "true" || value == "yes" || value == "on";
+        }
+
+        /// <summary>
+        /// The system's text for an error number.
+        /// </summary>
+        public string GetErrorString(int errorNumber)
+        {
+            return new System.ComponentModel.Win32Exception(errorNumber).Message;
+        }
+
+        /// <summary>
+        /// Lets incoming TCP connections to the port through the Windows firewall for this
+        /// program (path); false when the firewall could not be changed.
+        /// </summary>
+        public bool OpenFirewallPort(int port, string reason, out string path)
+        {
+            return ChangeFirewallPort("add", "action=allow ", port, reason, out path);
+        }
+
+        public bool CloseFirewallPort(int port, string reason, out string path)
+        {
+            return ChangeFirewallPort("delete", "", port, reason, out path);
+        }
+
+        bool ChangeFirewallPort(string verb, string action, int port, string reason, out string path)
+        {
+            path = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
+            try
+            {
+                var netsh = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("netsh",
+                    $"advfirewall firewall {verb} rule name=\"{m_PluginName} {port}\" dir=in {action}protocol=TCP localport={port} program=\"{path}\"") { UseShellExecute = false, CreateNoWindow = true });
+                netsh.WaitForExit();
+                return netsh.ExitCode == 0;
+            }
+            catch (Exception ex)
+            {
+                DataHubLog(LogFacility.Plugin, LogLevel.Warning, $"{reason}: firewall port {port} not changed: {ex.Message}");
+                return false;
+            }
+        }
+
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public string Translate(string english)
         {
             string translated = null;
             if (this.m_Callback != null) {
                 this.RunInMainlineAsync(() => {
-                    translated = this.m_Callback.I18NLookup(this.m_TranslationDomain, english);
+                    foreach (string domain in this.m_TranslationDomains ?? new System.Collections.Generic.List<string> { this.m_TranslationDomain }) {
+                        translated = this.m_Callback.I18NLookup(domain, english);
+                        if (translated != null) {
+                            break;
+                        }
+                    }
                     return null;
                 });
             }
@@ -953,6 +1055,54 @@ namespace Valrotia
         }
 
         /// <summary>
+        /// Raised when a configuration job needs the plugins' part of its metadata, such as the
+        /// file server's install branch.
+        /// </summary>
+        public static event EventHandler<ConfigurationJobMetadataEventArgs> ConfigurationJobMetadataRequest;
+
+        /// <summary>
+        /// The addresses at which the file server may hold a file of an install branch: one for
+        /// each server of the hub's "FileServerUrl" setting (comma-separated).
+        /// </summary>
+        public string[] GetUrlAlternatives(string branch, string fileName)
+        {
+            string servers = this.GetSetting("FileServerUrl") as string ?? "";
+            return servers.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(server => server.Trim().TrimEnd('/') + "/" + branch + "/" + fileName).ToArray();
+        }
+
+        /// <summary>
+        /// The text at the first of the addresses that answers; null when none does.
+        /// </summary>
+        public string DownloadStringFromWebServer(string[] urls)
+        {
+            foreach (string url in urls) {
+                try
+                {
+                    using (WebClient client = new WebClient()) {
+                        return client.DownloadString(url);
+                    }
+                }
+                catch (WebException)
+                {
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Has the hub install its newest version from the file server, which stops the hub;
+        /// false with the reason when it cannot.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool DoFileServerUpdate(out string message)
+        {
+            string text = null;
+            bool done = (this.RunInMainlineSync(() => this.m_Callback.DoFileServerUpdate(out text)) as bool?) ?? false;
+            message = text;
+            return done;
+        }
+
+        /// <summary>
         /// True when the hub runs as a cloud (SkkyHub) configuration.
         /// </summary>
         public bool IsCloudConfiguration
@@ -988,6 +1138,12 @@ namespace Valrotia
             return codes ?? new string[0];
         }
 
+        public string[] GetDisabledLicenseCodes()
+        {
+            string message;
+            return this.GetDisabledLicenseCodes(out message);
+        }
+
         /// <summary>
         /// An empty m_IconPath leaves the form's icon unchanged. A path that cannot be loaded
         /// throws from the Icon constructor instead of returning false.
@@ -1002,14 +1158,14 @@ namespace Valrotia
         }
 
         /// <summary>
-        /// filename is appended directly to m_InstallDir. A missing file returns
+        /// filename is appended directly to m_InstallDir unless it is a full path. A missing file returns
         /// default(SettingsType), which is null for reference types. Parse errors are logged and
         /// also return the default.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
-        public SettingsType ReadConfigFile<SettingsType>(string filename)
+        public SettingsType ReadConfigFile<SettingsType>(string filename, XmlAttributeOverrides overrides = null)
         {
-            string path = this.m_InstallDir + filename;
+            string path = Path.IsPathRooted(filename) ? filename : this.m_InstallDir + filename;
             if (!File.Exists(path)) {
                 return default (SettingsType);
             }
@@ -1020,7 +1176,7 @@ namespace Valrotia
             BufferedStream bufferedStream = null;
             try
             {
-                serializer = new XmlSerializer(typeof(SettingsType));
+                serializer = overrides == null ? new XmlSerializer(typeof(SettingsType)) : new XmlSerializer(typeof(SettingsType), overrides);
                 // FileShare.ReadWrite lets the file be read while another process has it open for
                 // writing.
                 fileStream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
@@ -1054,19 +1210,31 @@ namespace Valrotia
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public bool WriteConfigFile<SettingsType>(SettingsType settings, string filename)
         {
-            string path = this.m_InstallDir + filename;
+            string errMsg;
+            return WriteConfigFile(settings, filename, null, out errMsg);
+        }
+
+        /// <summary>
+        /// As above, with the serializer's attribute overrides; errMsg holds the failure, or null.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool WriteConfigFile<SettingsType>(SettingsType settings, string filename, XmlAttributeOverrides overrides, out string errMsg)
+        {
+            errMsg = null;
+            string path = Path.IsPathRooted(filename) ? filename : this.m_InstallDir + filename;
             XmlSerializer serializer = null;
             FileStream fileStream = null;
             StreamWriter writer = null;
             try
             {
-                serializer = new XmlSerializer(typeof(SettingsType));
+                serializer = overrides == null ? new XmlSerializer(typeof(SettingsType)) : new XmlSerializer(typeof(SettingsType), overrides);
                 fileStream = new FileStream(path, FileMode.Create, FileAccess.Write);
                 writer = new StreamWriter(fileStream);
                 serializer.Serialize(writer, settings);
             }
             catch (Exception ex)
             {
+                errMsg = ex.Message;
                 this.DataHubLog(PluginClass.Constants.PluginLogFacility, PluginClass.Constants.LogSeverityError, PluginClass.Constants.WriteConfigErrorPrefix + filename + PluginClass.Constants.ConfigErrorSeparator + ex.Message);
                 if (writer != null) {
                     writer.Close();
@@ -1085,6 +1253,15 @@ namespace Valrotia
             return true;
         }
 
+        /// <summary>
+        /// As WriteConfigFile, with the reason of a failure in errorMsg (null when written).
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool WriteConfigFile<SettingsType>(SettingsType settings, string filename, out string errorMsg)
+        {
+            return WriteConfigFile(settings, filename, null, out errorMsg);
+        }
+
         private WindowWrapper m_ParentWindow;
 
         private DHMainCallbackBase m_Callback;
@@ -1094,6 +1271,11 @@ namespace Valrotia
         public bool m_FirstActivation;
 
         public bool m_HaveConfig;
+
+        /// <summary>
+        /// False for plugins the hub leaves unloaded when it runs only for configuration.
+        /// </summary>
+        public bool m_LoadWhenConfigRun = true;
 
         public string m_LicenseAbbrev;
 
@@ -1120,6 +1302,11 @@ namespace Valrotia
         public string m_IconPath;
 
         public string m_TranslationDomain;
+
+        /// <summary>
+        /// The translation domains to look texts up in, in order; when null, m_TranslationDomain.
+        /// </summary>
+        public System.Collections.Generic.List<string> m_TranslationDomains;
 
         public bool m_IsConfigRun;
 

@@ -19,6 +19,11 @@ namespace Valrotia
 
         public int ThreadID { get; private set; }
 
+        /// <summary>
+        /// The OS thread that runs this plugin thread (set by RecordThread when it starts).
+        /// </summary>
+        public System.Threading.Thread Thread { get; private set; }
+
         #endregion
 
         #region IsTerminating event
@@ -225,6 +230,8 @@ namespace Valrotia
         {
             tm_threadRegistry[threadID] = thread;
             thread.ThreadID = threadID;
+            // Recorded on the thread itself, as it starts.
+            thread.Thread = System.Threading.Thread.CurrentThread;
         }
 
         /// <summary>
@@ -378,6 +385,30 @@ namespace Valrotia
             return RunInThreadAsync(() => { d(); return null; });
         }
 
+        /// <summary>
+        /// Runs one waiting event of this thread, for a thread whose Run loops itself: a queued
+        /// message first, else one delivery from the host, waited for up to timeoutMs. Returns 1
+        /// when one ran, 0 when none came, -1 when the thread is asked to stop.
+        /// </summary>
+        public int ProcessOneEvent(int timeoutMs)
+        {
+            lambdaExpression message = null;
+            lock (queueLock)
+            {
+                if (queue.Count > 0)
+                {
+                    message = queue[0];
+                    queue.RemoveAt(0);
+                }
+            }
+            if (message != null)
+            {
+                message();
+                return 1;
+            }
+            return m_callbacks.ProcessOneEvent(timeoutMs);
+        }
+
         public bool RunInThreadAsync(lambdaExpression d)
         {
             if (m_callbacks == null)
@@ -449,6 +480,14 @@ namespace Valrotia
             return new DataPoint(name);
         }
 
+        public virtual DataPoint[] LookupOrCreatePoint(string[] names, Dictionary<string, DataPoint> referencePoints = null)
+        {
+            DataPoint[] points = new DataPoint[names.Length];
+            for (int i = 0; i < names.Length; i++)
+                points[i] = LookupOrCreatePoint(names[i], referencePoints);
+            return points;
+        }
+
         public virtual DataPoint LookupExistingPoint(string name)
         {
             return null;
@@ -466,6 +505,14 @@ namespace Valrotia
         }
 
         public virtual void OnHierarchyChange(string pointName)
+        {
+            OnHierarchyChange(new List<string> { pointName });
+        }
+
+        /// <summary>
+        /// The points whose place in the hub's tree changed.
+        /// </summary>
+        public virtual void OnHierarchyChange(List<string> pointNames)
         {
             //This event handler should be overridden 
         }
@@ -596,6 +643,15 @@ namespace Valrotia
             return result;
         }
 
+        /// <summary>
+        /// Stops following the points: they are unregistered from this thread.
+        /// </summary>
+        public void DropPoints(string[] names)
+        {
+            foreach (string name in names)
+                UnregisterPoint(name);
+        }
+
         public virtual DataPoint UnregisterPoint(string name)
         {
             DataPoint result = RunInThread<DataPoint>(() => m_callbacks.UnregisterPoint(name));
@@ -613,7 +669,7 @@ namespace Valrotia
             return result;
         }
 
-        public virtual DataPoint[] ReadPoints(string[] names, bool toCache)
+        public virtual DataPoint[] ReadPoints(string[] names, bool toCache = false)
         {
             
             DataPoint[] result = RunInThread<DataPoint[]>(()=>m_callbacks.ReadPoints(names,toCache));
@@ -775,7 +831,7 @@ namespace Valrotia
             return result;
         }
 
-        public bool RegisterDomain(string domain, DomainRegister flags)
+        public virtual bool RegisterDomain(string domain, DomainRegister flags)
         {
             bool result = RunInThread<bool>(() => m_callbacks.RegisterDomain(domain, flags));
             return result;
@@ -814,6 +870,20 @@ namespace Valrotia
         }
 
         /// <summary>
+        /// Asks for count link licences of the type (one per connected link); false unless all
+        /// are granted.
+        /// </summary>
+        public bool AcquireLinkLicenses(string licenseType, int count)
+        {
+            return RunInThread<bool>(() => m_callbacks.AcquireLinkLicenses(licenseType, count));
+        }
+
+        public void ReleaseLinkLicenses(string licenseType, int count)
+        {
+            RunInThread(() => m_callbacks.ReleaseLinkLicenses(licenseType, count));
+        }
+
+        /// <summary>
         /// Runs a command on the thread labelled threadLabel of the named plugin, as its OnCommand
         /// takes it (the command first, then its arguments), and returns the reply's elements;
         /// null when no such thread answers.
@@ -825,6 +895,15 @@ namespace Valrotia
             args.CopyTo(argv, 1);
             string reply = RunInThread<string>(() => m_callbacks.CallPluginThread(pluginName, threadLabel, argv));
             return reply == null ? null : new LispString(reply).GetNextExpression();
+        }
+
+        /// <summary>
+        /// As CallPluginThread, with the command as the first of args, answering the reply as it
+        /// came (a string), unparsed; null when no such thread answers.
+        /// </summary>
+        public object CallPluginThreadRaw(string pluginName, string threadLabel, params string[] args)
+        {
+            return RunInThread<string>(() => m_callbacks.CallPluginThread(pluginName, threadLabel, args));
         }
 
         /// <summary>
@@ -879,10 +958,19 @@ namespace Valrotia
             return result;
         }
 
-        public IEnumerable<DataHubClientInfo> GetTunnelInfo()
+        public IEnumerable<string[]> GetTunnelInfo()
         {
-            DataHubClientInfo[] result = RunInThread<DataHubClientInfo[]>(() => m_callbacks.GetTunnelInfo());
+            string[][] result = RunInThread<string[][]>(() => m_callbacks.GetTunnelInfo());
             return result;
+        }
+
+        /// <summary>
+        /// Sends a command line to the plugin thread with the handle (the one that serves a client
+        /// connection), as CallPluginThreadFunction does.
+        /// </summary>
+        public object CallPluginThread(UIntPtr pluginHandle, string command)
+        {
+            return CallPluginThreadFunction(new DataHubClientInfo { PluginAddress = pluginHandle }, "DataHubCommand", false, new string[] { command });
         }
 
         public object CallPluginThreadFunction(DataHubClientInfo target, string function, bool force, string[] args)
@@ -1408,6 +1496,18 @@ namespace Valrotia
         public string _(string english)
         {
             return Translate(english);
+        }
+
+        /// <summary>
+        /// The message of the exception and of each inner exception, joined by ": "; empty for
+        /// none.
+        /// </summary>
+        public static string GetExceptionMessage(Exception ex)
+        {
+            List<string> messages = new List<string>();
+            for (; ex != null; ex = ex.InnerException)
+                messages.Add(ex.Message);
+            return string.Join(": ", messages);
         }
 
         /// <summary>

@@ -54,7 +54,7 @@ namespace Plugin_AspHost
             AddDataHubCommand("refreshasp", 1, 1, "(refreshasp)", Valrotia.CommandAuthFlags.ProcessInBackgroundThread);
 
             // Read config file
-            ReadConfigFile(m_ConfigFile);
+            ReadConfigFile(Path.Combine(m_InstallDir, m_ConfigFile));
         }
 
         public override void OnAllPluginsLoaded()
@@ -126,16 +126,14 @@ namespace Plugin_AspHost
                     newurl.IsSent = oldurl.IsSent;
                 }
             }
-            // Tell datahub to update its URLs
-            TransmitUrlsToWebServer(newConfig.Urls, newConfig.InternalUrls);
-
-            // Config must still hold the old lists while TransmitUrlsToWebServer runs, because it
-            // reads the new lists from Config and the old ones from its arguments; swapping
-            // earlier would make old and new identical and remove nothing.
+            // Tell datahub to update its URLs: TransmitUrlsToWebServer reads the new lists from
+            // Config and the old ones from its arguments.
+            AspHostConfig oldConfig = Config;
             Config = newConfig;
+            TransmitUrlsToWebServer(oldConfig.Urls, oldConfig.InternalUrls);
 
             // Save config file already!
-            WriteConfigFile(m_ConfigFile);
+            WriteConfigFile(Path.Combine(m_InstallDir, m_ConfigFile));
         }
 
         public override void OnDestroyConfig()
@@ -315,10 +313,9 @@ namespace Plugin_AspHost
             // The compiled page lives only in memory and is loaded into this AppDomain, so it
             // cannot be unloaded until the process ends.
             parameters.GenerateInMemory = true;
-            // Pages can only use types from these two assemblies beyond the default set, and both
-            // are looked up beside the host executable.
-            parameters.ReferencedAssemblies.Add(toppath + @"\DataHubPlugin.dll");
-            parameters.ReferencedAssemblies.Add(toppath + @"\Plugin_AspHost.dll");
+            // Pages can only use types from the plugin framework (DataHubPlugin) and this plugin
+            // beyond the default set; here both are built into the assembly that holds this class.
+            parameters.ReferencedAssemblies.Add(typeof(AspHostMain).Assembly.Location);
 
             // Compile code
             CompilerResults results = provider.CompileAssemblyFromSource(parameters, new[] { code });

@@ -269,7 +269,8 @@ namespace Plugin_Kinesis.Historian
 		{
 			if (IsConnected)
 			{
-				var request = new PutRecordsRequest();
+				// The SDK (v4) leaves request collections null until they are given.
+				var request = new PutRecordsRequest { Records = new List<PutRecordsRequestEntry>() };
 				request.StreamName = KinesisStreamName;
 
 				var multiplePoints = Settings.GetBoolean("MultiplePoints");
@@ -281,7 +282,7 @@ namespace Plugin_Kinesis.Historian
 					string errors = null;
 					var vars = new List<ScriptVariable>();
 					vars.Add(new ScriptVariable("points", points.ToArray()));
-					var em = AspProcessor.SSharpAspProcess(ScriptEnv, MessageScript, vars, ref errors);
+					var em = AspProcessor.SSharpAspProcess(ScriptEnv, MessageScript, vars, out errors);
 					if (!string.IsNullOrEmpty(errors))
 					{
 						// On a template error nothing is sent for this batch and Write returns
@@ -304,7 +305,7 @@ namespace Plugin_Kinesis.Historian
 							string errors = null;
 							var vars = new List<ScriptVariable>();
 							vars.Add(new ScriptVariable("point", point));
-							em = AspProcessor.SSharpAspProcess(ScriptEnv, MessageScript, vars, ref errors);
+							em = AspProcessor.SSharpAspProcess(ScriptEnv, MessageScript, vars, out errors);
 							if (!string.IsNullOrEmpty(errors))
 							{
 								Log(LogLevel.Warning, "Could not compose message for point {0}: {1}", point.Name, errors);

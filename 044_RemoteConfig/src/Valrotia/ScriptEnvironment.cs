@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Scripting.SSharp;
 using Scripting.SSharp.Runtime;
 using Scripting.SSharp.Runtime.Promotion;
 using System.IO;
@@ -124,8 +125,7 @@ namespace Valrotia
             // registered under their short name.
             AddNamespace(typeof(CollectionBase).Assembly, @"^System\.Collections\..+");
             AddType(typeof(Math));
-            AddAssembly(typeof(DoubleAnimation));
-            AddAssembly(typeof(Storyboard));
+            AddWpfAnimation();
             AddType(typeof(TimeSpan));
             AddType(typeof(DateTime));
             // Aliases let scripts write Double, Int32 and the like instead of the C# keywords.
@@ -149,6 +149,27 @@ namespace Valrotia
             // beginning "System.Linq." only match when another character comes between the dot and
             // "Linq".
             AddNamespace(typeof(System.Linq.Enumerable).Assembly, @"^System\..Linq\..+$");
+        }
+
+        /// <summary>
+        /// Offers scripts WPF's animation types; where WPF is missing (Mono) there are none.
+        /// </summary>
+        void AddWpfAnimation()
+        {
+            try
+            {
+                AddWpfAnimationAssemblies();
+            }
+            catch (Exception e) when (e is FileNotFoundException || e is TypeLoadException)
+            {
+            }
+        }
+
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        void AddWpfAnimationAssemblies()
+        {
+            AddAssembly(typeof(DoubleAnimation));
+            AddAssembly(typeof(Storyboard));
         }
 
         public void AddType(string alias, Type type)
@@ -490,7 +511,7 @@ namespace Valrotia
                     result.ShouldDeserialize = (x) => false;
                     result.ShouldSerialize = (x) => false;
                 }
-                else if (typeof(Valrotia.NancyApi.Model.SettingsProperty).IsAssignableFrom(result.DeclaringType))
+                else if (typeof(Valrotia.SettingsProperty).IsAssignableFrom(result.DeclaringType))
                 {
                     if (result.PropertyName == "Value")
                     {
@@ -498,7 +519,7 @@ namespace Valrotia
                         {
                             // A setting whose Type is "password", in any case, has its Value left
                             // out of the output.
-                            return !(instance as Valrotia.NancyApi.Model.SettingsProperty).Type.Equals("password", StringComparison.InvariantCultureIgnoreCase);
+                            return !(instance as Valrotia.SettingsProperty).Type.Equals("password", StringComparison.InvariantCultureIgnoreCase);
                         };
                     }
                 }

@@ -124,6 +124,14 @@ namespace Valrotia
         {
             return Valrotia.DataHubAPI.Extensions.IsFloat(obj);
         }
+        /// <summary>
+        /// A float or double that is not a number or is infinite.
+        /// </summary>
+        public static bool IsIndeterminateFloat(this object obj)
+        {
+            return (obj is double && (double.IsNaN((double)obj) || double.IsInfinity((double)obj)))
+                || (obj is float && (float.IsNaN((float)obj) || float.IsInfinity((float)obj)));
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool IsNumeric(this object obj)
         {
@@ -560,6 +568,30 @@ namespace Valrotia
             return false;
         }
         /// <summary>
+        /// Link licences are licences of the type, count of them.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool AcquireLinkLicenses(string licenseType, int count)
+        {
+            for (int i = 0; i < count; i++)
+                if (!AcquireLicense(licenseType))
+                    return false;
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual void ReleaseLinkLicenses(string licenseType, int count)
+        {
+        }
+        /// <summary>
+        /// Runs one delivery the host holds for the thread, waiting up to timeoutMs: 1 when one
+        /// ran, 0 when none came, -1 when the thread is to stop. Without a host nothing comes.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual int ProcessOneEvent(int timeoutMs)
+        {
+            return 0;
+        }
+        /// <summary>
         /// Runs argv on the thread labelled threadLabel of the named plugin and returns its reply;
         /// null when there is no such thread.
         /// </summary>
@@ -567,6 +599,13 @@ namespace Valrotia
         public virtual string CallPluginThread(string pluginName, string threadLabel, string[] argv)
         {
             return null;
+        }
+        /// <summary>
+        /// The error number of the last failed native call on this thread (a socket or TLS call).
+        /// </summary>
+        public static int Errno()
+        {
+            return System.Runtime.InteropServices.Marshal.GetLastWin32Error();
         }
         /// <summary>
         /// The hub's client connections (TCP, WebSocket, tunnels); none when the hub has no
@@ -577,10 +616,13 @@ namespace Valrotia
         {
             return new DataHubClientInfo[0];
         }
+        /// <summary>
+        /// The hub's tunnels, each as its fields, the name first.
+        /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public virtual DataHubClientInfo[] GetTunnelInfo()
+        public virtual string[][] GetTunnelInfo()
         {
-            return new DataHubClientInfo[0];
+            return new string[0][];
         }
         /// <summary>
         /// Calls a function of the plugin that serves the client connection, named by its
@@ -856,6 +898,16 @@ namespace Valrotia
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual bool IsCloudConfiguration()
         {
+            return false;
+        }
+        /// <summary>
+        /// Installs the hub's newest version from the file server, which stops the hub; false
+        /// with the reason when it cannot.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool DoFileServerUpdate(out string message)
+        {
+            message = null;
             return false;
         }
         /// <summary>
