@@ -7,7 +7,8 @@ using System.Xml;
 using Opc.Ua;
 using Opc.Ua.Server;
 using Valrotia;
-using Valrotia.ThreadClass;
+using static Valrotia.ThreadClass;
+using DataPointValueType = Valrotia.VariantType;
  
 
 namespace Plugin_OPCUA

@@ -9,7 +9,6 @@ using System.Security.Cryptography;
 using System.Runtime.InteropServices;
 
 using Valrotia;
-using Valrotia.DataHubCommand;
 
 using Opc.Ua;
 using Opc.Ua.Server;
@@ -427,6 +426,34 @@ namespace Plugin_OPCUA
             }
         }
 
+        /// <summary>
+        /// Makes the server (the alarm server when alarms are enabled) with the plugin's settings,
+        /// starts it at the endpoints, opens their firewall ports and reports it running.
+        /// </summary>
+        private void ApplyConfiguration()
+        {
+            OpcUaServer serverConfig = PluginConfiguration.OpcUaServer;
+            m_UAServer = serverConfig.IsAlarmServerEnabled
+                ? new AlarmServer(this, Thread.CurrentThread, HostSearcher)
+                : new DataAccessServer(this, Thread.CurrentThread, HostSearcher);
+
+            AutoAcceptUntrustedCertificate = serverConfig.AutoAcceptUntrustedCertificate;
+            DiagnosticsEnabled = serverConfig.DiagnosticsEnabled;
+            MaxSessionCountEnabled = serverConfig.ServerCapabilities.MaxSessionCountEnabled;
+            MaxSessionCount = serverConfig.ServerCapabilities.MaxSessionCount;
+            MaxSubscriptionCountEnabled = serverConfig.ServerCapabilities.MaxSubscriptionCountEnabled;
+            MaxSubscriptionCount = serverConfig.ServerCapabilities.MaxSubscriptionCount;
+            NotValidateTimeBetweenSystem = serverConfig.ServerCapabilities.NotValidateTimeBetweenSystem;
+            AllowCreateNodes = serverConfig.ServerCapabilities.AllowCreateNodes;
+            RegisterToLds = serverConfig.RegisterToLds;
+
+            OpcUaApplication.Start(m_UAServer);
+            AdjustFirewalls(true);
+
+            UpdateServerStatus(Opc.Ua.ServerState.Running);
+            OnUpdateStatus("Running");
+        }
+
         public override void Run()
 		{
 			base.Run();
@@ -575,11 +602,11 @@ namespace Plugin_OPCUA
                 {
                     if (enabled)
                     {
-                        rc = PluginClassInstance.OpenFirewallPort(endpoint.Port, "OPC UA server starting", ref msg);
+                        rc = PluginClassInstance.OpenFirewallPort(endpoint.Port, "OPC UA server starting", out msg);
                     }
                     else
                     {
-                        rc = PluginClassInstance.CloseFirewallPort(endpoint.Port, "OPC UA server stopping", ref msg);
+                        rc = PluginClassInstance.CloseFirewallPort(endpoint.Port, "OPC UA server stopping", out msg);
                     }
 
                     if (!rc)
@@ -695,7 +722,7 @@ namespace Plugin_OPCUA
 		#region Abstract Implementations
         public override void OnHierarchyChange(string pointName)
         {
-            DataModel?.ProcessHierarchyChange(pointName);
+            DataModel?.ProcessHierarchyChange(new List<string> { pointName });
         }
 
         public override void OnMetadataChange(string pointName, PointMetaInfo metadata)

@@ -18,6 +18,7 @@ using Opc.Ua;
 using Opc.Ua.Client;
 using Opc.Ua.Configuration;
 using Opc.Ua.Client.Controls;
+using DataPointValueType = Valrotia.VariantType;
 
 namespace Plugin_OPCUA
 {

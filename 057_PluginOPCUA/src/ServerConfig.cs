@@ -20,6 +20,8 @@ using Valrotia;
 using System.Linq;
 
 using StatusCode = Opc.Ua.StatusCode;
+using Session = Opc.Ua.Client.Session;
+using PasswordDlg = Opc.Ua.Client.Controls.PasswordDlg;
 namespace Plugin_OPCUA
 {
     /// <summary>

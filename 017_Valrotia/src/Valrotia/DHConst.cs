@@ -17,11 +17,13 @@ namespace Valrotia {
 		DHF_OPC_CLIENT = 0x0000008, //!< OPC subsystem Client operations
 		DHF_OPC_SERVER = 0x0000010, //!< OPC subsystem Server operations
 		Opc = DHF_OPC_CLIENT, OpcDa = DHF_OPC_CLIENT, OpcAe = DHF_OPC_CLIENT,
+		OPCUA = DHF_OPC_CLIENT,
 		DHF_DDE_CLIENT = 0x0000020, //!< DDE subsystem Client operations
 		DHF_DDE_SERVER = 0x0000040, //!< DDE subsystem Server operations
 		DHF_GENERAL    = 0x0000080, //!< General operations
 		System = DHF_GENERAL, Actions = DHF_GENERAL, DATAHUB = DHF_GENERAL, CONFIG = DHF_GENERAL, ODBC = DHF_GENERAL,
 		General        = DHF_GENERAL,
+		Consumer       = DHF_GENERAL,
 		Application    = DHF_GENERAL, Other = DHF_GENERAL,
 		Plugin         = 0x0000100, //!< Plugin operations
 		PlugInThreadManager = Plugin,
@@ -54,6 +56,7 @@ namespace Valrotia {
 		Info           = DHTL_INFO,
 		Debug          = DHTL_DEBUG,
 		Normal         = DHTL_INFO,
+		Diag           = DHTL_INFO,
 		Detailed       = DHTL_DEBUG,
 		Information    = DHTL_INFO,
 		Diagnostic     = DHTL_DEBUG,
@@ -109,7 +112,12 @@ namespace Valrotia {
 		Removed		= UNREGISTER,
 		Added		= 0x0000100, //!< The domain is new to the registering thread
 		Explicit	= 0x0000200, //!< Registered by name, not found by a pattern
-		Speculative	= 0x0000400  //!< The domain may not exist yet
+		Speculative	= 0x0000400, //!< The domain may not exist yet
+		Values 		= 0x0000800, //!< Report the values of the domain's points
+		Finalize 	= 0x0001000, //!< The registration is final for the domain
+		DomainBrowseName 	= 0x0002000, //!< The domain's node takes the domain name as browse name
+		DomainDisplayName 	= 0x0004000, //!< The domain's node takes the domain name as display name
+		DomainNodeStates 	= 0x0008000  //!< The domain's node is kept with the domain nodes
 	}
 
 	/// <remarks>
@@ -155,7 +163,10 @@ namespace Valrotia {
 		FromModel = 0x0000040, //!< Written by the plugin's model, not by a device
 		MapValue = 0x0000080, //!< Convert the value to the point's type
 		MapTimestamp = 0x0000100, //!< Convert the timestamp to the hub's time
-		BoolFlags = 0x0000200 //!< Booleans are written as 0 and 1
+		BoolFlags = 0x0000200, //!< Booleans are written as 0 and 1
+		HasValue = VALUE,
+		HasTimestamp = TIMESTAMP,
+		HasDataType = 0x0000800 //!< The canonical type is given
 	} 
 
 	/// <remarks>
@@ -178,7 +189,12 @@ namespace Valrotia {
           	LiveUpdate = 0x0000020, //!< A live change, not an initial or re-sent value
           	Replace = 0x0000040, //!< Replaces a value already delivered
           	FromWrite = 0x0000080, //!< Caused by a write to the point
-          	FromModel = 0x0000100 //!< Caused by a model change
+          	FromModel = 0x0000100, //!< Caused by a model change
+          	VQTChanged = 0x0000400, //!< The change copies a value, quality and time onto another copy of the point
+          	FromService = 0x0000800, //!< The change comes from the service the thread serves, not from the hub
+          	OnConfigChanged = 0x0001000, //!< The point was replaced by a configuration change
+          	UserSetOnly = 0x0002000, //!< The change is only set locally, never written out
+          	Processed = 0x0004000 //!< The thread has already processed the change
 	}
 
 	/// <remarks>
@@ -324,7 +340,10 @@ namespace Valrotia {
 		Default = DH_ITEM_ACCESS_MASK,
 		Output = DH_ITEM_READABLE, //!< A value the plugin sends out: readable, not writable
 		Automatic = DH_ITEM_AUTO_ID, //!< Made by the plugin, not by configuration
-		NoDelete = DH_ITEM_IMMUTABLE
+		NoDelete = DH_ITEM_IMMUTABLE,
+		Property = DH_ITEM_PROPERTY,
+		Folder = DH_ITEM_ASSEMBLY,
+		Object = DH_ITEM_SUBASSEMBLY
 	}
 
 	/// <remarks>
@@ -379,6 +398,40 @@ namespace Valrotia {
 		PluginLicenseError	= BAD | CONFIG_ERROR, //!< The plugin holds no licence for the source
 		/// The bits good and local-override (manual) qualities share; as a quality it is GOOD
 		GoodOrManualMask	= 0xC0,
+		/// Mask : the quality and status bits
+		MASK				= STATUS_MASK,
+		/// The number of bits under MASK
+		NUM_QUALITY_BITS	= 6,
+		/// The hub's names of the qualities above
+		CV_SPEC				= GOOD,
+		CV_SUNDEF_MASK		= BAD,
+		CV_CONFIG_ERROR		= CONFIG_ERROR,
+		CV_NOT_CONNECTED	= NOT_CONNECTED,
+		CV_DEVICE_FAILURE	= DEVICE_FAILURE,
+		CV_SENSOR_FAILURE	= SENSOR_FAILURE,
+		CV_LAST_KNOWN		= LAST_KNOWN,
+		CV_COM_FAILURE		= COMM_FAILURE,
+		CV_OUT_OF_SERVICE	= OUT_OF_SERVICE,
+		CV_INITIAL			= INITIALIZING,
+		CV_FUZZY			= UNCERTAIN,
+		CV_LAST_USABLE		= LAST_USABLE,
+		CV_SENSOR_CAL		= SENSOR_CAL,
+		CV_EGU_EXCEEDED		= EGU_EXCEEDED,
+		CV_SUB_NORMAL		= SUB_NORMAL,
+		CV_LOCAL_OVERRIDE	= LOCAL_OVERRIDE,
+		ConfigErr			= CONFIG_ERROR,
+		DeviceFailure		= DEVICE_FAILURE,
+		SensorFailure		= SENSOR_FAILURE,
+		CommFailure			= COMM_FAILURE,
+		OutOfService		= OUT_OF_SERVICE,
+		WaitingForInitialData	= INITIALIZING,
+		LastUsable			= LAST_USABLE,
+		SensorCal			= SENSOR_CAL,
+		EguExceeded			= EGU_EXCEEDED,
+		SubNormal			= SUB_NORMAL,
+		LocalOverride		= LOCAL_OVERRIDE,
+		/// A good point that holds no value yet
+		Good_NoData			= GoodNoData,
 		/// A value put in place of the live one (local override)
 		Substituted			= LOCAL_OVERRIDE
 	}   
@@ -410,7 +463,9 @@ namespace Valrotia {
 		/// A write from a driver (the device's side)
 		DriverWrite		= 0x00100000,
 		/// The value keeps the type it has (a variant)
-		Variant			= 0x00200000
+		Variant			= 0x00200000,
+		/// A plain value write
+		Value			= 0
 	}
 
 	/// <remarks>

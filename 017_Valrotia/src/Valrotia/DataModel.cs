@@ -109,6 +109,15 @@ namespace Valrotia
         }
 
         /// <summary>
+        /// Places the point in the model's tree as a property of parent.
+        /// </summary>
+        public void AddProperty(T point, T parent)
+        {
+            point.Flags |= PointFlags.DH_ITEM_PROPERTY;
+            Place(point, parent);
+        }
+
+        /// <summary>
         /// Moves the point below parent; a point at the top of its domain is one of the domain's
         /// points.
         /// </summary>
@@ -198,6 +207,27 @@ namespace Valrotia
         public ObservableCollection<DataPointBase> BindableRootNodes
         {
             get { return new ObservableCollection<DataPointBase>(m_RootNodes.Values); }
+        }
+
+        /// <summary>
+        /// The hub made a point: the model takes it (raising OnPointCreated when it is new).
+        /// </summary>
+        public void ProcessCorePointCreation(string pointName)
+        {
+            LookupOrCreatePoint(pointName);
+        }
+
+        /// <summary>
+        /// The point takes the metadata, and OnPointMetadataChanged tells the model's listeners.
+        /// </summary>
+        public void SetMetadata(string pointName, PointMetaInfo metadata, bool emitEvents)
+        {
+            T point = LookupPoint(pointName);
+            if (point == null) {
+                return;
+            }
+            point.MetaInfo = metadata;
+            FireOnPointMetadataChanged(point, emitEvents);
         }
 
         /// <summary>

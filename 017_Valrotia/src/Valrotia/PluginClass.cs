@@ -110,19 +110,27 @@ namespace Valrotia
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public void TranslateFormText(Control parent)
         {
+            TranslateFormText(parent, this.Translate);
+        }
+
+        /// <summary>
+        /// The same walk with the given translation.
+        /// </summary>
+        public static void TranslateFormText(Control parent, Func<string, string> translate)
+        {
             try
             {
                 if (parent == null) {
                     return;
                 }
-                string translated = this.Translate(parent.Text);
+                string translated = translate(parent.Text);
                 // Text is only reassigned when translation changed it, which avoids needless
                 // redraws and TextChanged events.
                 if (parent.Text != translated) {
                     parent.Text = translated;
                 }
                 foreach (Control child in parent.Controls) {
-                    this.TranslateFormText(child);
+                    TranslateFormText(child, translate);
                 }
             }
             catch

@@ -525,6 +525,11 @@ namespace Valrotia
             OnHierarchyChange(pointName);
         }
 
+        public virtual void OnMetadataChange(string pointName, PointMetaInfo metadata)
+        {
+            //This event handler should be overridden 
+        }
+
         public virtual void OnPointCreated(string pointName)
         {
             //This event handler should be overridden 
@@ -601,14 +606,17 @@ namespace Valrotia
         }
 
         /// <summary>
-        /// The thread's own object for a point the host answered with, taking the host's value,
-        /// quality and time while it has no value of its own yet; null stays null.
+        /// The thread's own object for a point the host answered with, taking the host's access
+        /// rights, and its value, quality and time while it has no value of its own yet; null
+        /// stays null.
         /// </summary>
         DataPoint OwnPoint(DataPoint hostPoint)
         {
             if (hostPoint == null)
                 return null;
             DataPoint point = LookupOrCreatePoint(hostPoint.Name);
+            if (point != hostPoint)
+                point.AccessRights = hostPoint.AccessRights;
             if (point != hostPoint && !point.HasValue)
             {
                 point.Value = hostPoint.Value;
@@ -661,7 +669,7 @@ namespace Valrotia
             return result;
         }
 
-        public DataPoint[] ReadPoints(string[] names, bool toCache = false)
+        public virtual DataPoint[] ReadPoints(string[] names, bool toCache = false)
         {
             
             DataPoint[] result = RunInThread<DataPoint[]>(()=>m_callbacks.ReadPoints(names,toCache));
@@ -670,7 +678,7 @@ namespace Valrotia
             return toCache && result != null ? Array.ConvertAll(result, OwnPoint) : result;
         }
 
-        public DataPoint[] ReadPoints(DataPoint[] datapoints)
+        public virtual DataPoint[] ReadPoints(DataPoint[] datapoints)
         {
 
             DataPoint[] result = RunInThread<DataPoint[]>(() => m_callbacks.ReadPoints(datapoints));
@@ -708,6 +716,16 @@ namespace Valrotia
             return result;
         }
 
+
+        /// <summary>
+        /// Sets the fields of the point's metadata that the flags name.
+        /// </summary>
+        public bool WritePointMetadata(DataPoint point, PointMetaInfo metadata, MetadataFlags flags)
+        {
+            point.SetMetadata(flags, metadata.Eu, metadata.Description, metadata.EuHigh, metadata.EuLow,
+                metadata.InstrumentHigh, metadata.InstrumentLow, metadata.ContactOpenLabel, metadata.ContactCloseLabel);
+            return true;
+        }
 
         public bool WritePoints(PointVQT[] vqt)
         {
@@ -807,7 +825,7 @@ namespace Valrotia
             return result;
         }
 
-        public bool RegisterDomain(string domain, DomainRegister flags, bool sync)
+        public virtual bool RegisterDomain(string domain, DomainRegister flags, bool sync)
         {
             bool result = RunInThread<bool>(() => m_callbacks.RegisterDomain(domain, flags, sync));
             return result;
