@@ -25,6 +25,13 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Xml.Serialization;
 using static RemoteConfig.Extras.Extensions.ScriptDocItemExtensions;
+using MqttAdvancedFormatTemplate = Valrotia.NancyApi.Model.MqttAdvancedFormatTemplate;
+using MqttAdvancedParser = Valrotia.NancyApi.Model.MqttAdvancedParser;
+using MqttAdvancedParserConfig = Valrotia.NancyApi.Model.MqttAdvancedParserConfig;
+using MqttPublishFormat = Valrotia.NancyApi.Model.MqttPublishFormat;
+using ScriptDocItem = Valrotia.Wpf.ScriptDocItem;
+using PointQuality = Valrotia.DataHubAPI.PointQuality;
+using PointVQT = Valrotia.DataHubAPI.PointVQT;
 
 namespace RemoteConfig
 {

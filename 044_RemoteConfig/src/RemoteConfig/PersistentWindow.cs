@@ -1,12 +1,7 @@
 using Valrotia.NancyApi.Model;
-using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Shell;
 using Newtonsoft.Json;
 using NGettext;
-using RemoteConfig.Auth;
-using RemoteConfig.Controls;
 using RemoteConfig.Extras;
-using RemoteConfig.Renderers;
 using RemoteConfig.Xlate;
 using System;
 using System.Collections;

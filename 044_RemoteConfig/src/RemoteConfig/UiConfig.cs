@@ -7,7 +7,6 @@ using log4net;
 using log4net.Appender;
 using log4net.Config;
 using log4net.Core;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using NJsonSchema.Infrastructure;
@@ -31,6 +30,8 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
+using DataDomain = Valrotia.DataHubAPI.DataDomain;
+using DataPointBase = Valrotia.DataHubAPI.DataPointBase;
 
 namespace RemoteConfig
 {

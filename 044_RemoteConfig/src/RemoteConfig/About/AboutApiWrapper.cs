@@ -1,6 +1,5 @@
 using Valrotia.NancyApi.Api;
 using Valrotia.NancyApi.Client;
-using Valrotia.NancyApi.Extras;
 using Valrotia.NancyApi.Model;
 using System;
 using System.Xml.Serialization;

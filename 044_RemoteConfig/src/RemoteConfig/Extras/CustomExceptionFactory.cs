@@ -2,7 +2,6 @@ namespace RemoteConfig.Extras
 {
 	using System.Net.Sockets;
 
-	using Valrotia.IO;
 	using NGettext;
 	using RestSharp;
 	using RestSharp.Authenticators;

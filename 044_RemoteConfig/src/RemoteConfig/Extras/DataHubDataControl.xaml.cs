@@ -15,6 +15,8 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.IO;
 using Valrotia.NancyApi.Model;
+using DataPoint = Valrotia.DataHubAPI.DataPoint;
+using DataPointBase = Valrotia.DataHubAPI.DataPointBase;
 
 namespace RemoteConfig.Extras
 {

@@ -9,7 +9,7 @@ namespace RemoteConfig.Extras
     /// An extended ListView that listens for keyboard commands and disables Automatic Column Width when the window is resized.
     /// </summary>
     [Serializable]
-    public class ExListView : ListView
+    public partial class ExListView : ListView
     {
         /// <summary>
         /// extended control which catches the SHIFT-TAB + TAB event for cell editing in a listbox

@@ -8,7 +8,7 @@ namespace RemoteConfig.Extras {
     /// ListView that hands its ExGridView the saved column order and keeps width and order saving
     /// hooked only while it is loaded.
     /// </summary>
-    public class ExListView : ListView {
+    public partial class ExListView : ListView {
         public string ColumnStateName { get; set; }
         private ListViewLayoutManager layoutManager;
         private ExGridView _gridView;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using Valrotia.Core;
 using Valrotia.DataHubAPI;
 
 namespace RemoteConfig.Extras

@@ -9,23 +9,13 @@ namespace RemoteConfig.Extras
     /// <summary>
     /// Implementation of a observable collection that allows for range changes to be made and 1 notice to be sent from the collection
     /// </summary>
-    public class RangedObservableCollection<T> : ObservableCollection<T>
+    /// <remarks>
+    /// The constructors, the AddRange batch and OnCollectionChanged (which also holds notices back
+    /// while frozen) are in RangedObservableCollection.cs.
+    /// </remarks>
+    public partial class RangedObservableCollection<T> : ObservableCollection<T>
     {
         private int _suppressNotification = 0;
-
-        public RangedObservableCollection ( ) : base ( )
-        {
-        }
-
-        public RangedObservableCollection ( IEnumerable<T> range ) : base ( range )
-        {
-        }
-
-        protected override void OnCollectionChanged ( NotifyCollectionChangedEventArgs e )
-        {
-            if ( _suppressNotification == 0 )
-                base.OnCollectionChanged ( e );
-        }
 
         public ObservableCollectionFreezer Freezer ( )
         {
@@ -45,17 +35,6 @@ namespace RemoteConfig.Extras
                     return true;
                 }
             return false;
-        }
-
-        public void AddRange ( IEnumerable<T> list )
-        {
-            if ( list == null )
-                throw new ArgumentNullException ( "list" );
-
-            using ( new ObservableCollectionFreezer ( this ) ) {
-                foreach ( var i in list )
-                    Add ( i );
-            }
         }
 
         public void RemoveRange ( IEnumerable<T> list, IEqualityComparer<T> comparer = null )

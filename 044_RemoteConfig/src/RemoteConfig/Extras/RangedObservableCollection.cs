@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace RemoteConfig.Extras
 {
-    public class RangedObservableCollection<T> : ObservableCollection<T>
+    public partial class RangedObservableCollection<T> : ObservableCollection<T>
     {
         private bool _supressNotification;
 
@@ -124,7 +124,8 @@ namespace RemoteConfig.Extras
         /// </summary>
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
-            if (!_supressNotification)
+            // Held back while a batch runs (SuppressNotification) or while frozen (Freeze/Thaw).
+            if (!_supressNotification && _suppressNotification == 0)
             {
                 base.OnCollectionChanged(e);
             }

@@ -1,7 +1,6 @@
 using Valrotia;
 using Valrotia.NancyApi.Model;
 using Newtonsoft.Json;
-using RemoteConfig.Controls;
 using System;
 using System.Data;
 using System.Linq;

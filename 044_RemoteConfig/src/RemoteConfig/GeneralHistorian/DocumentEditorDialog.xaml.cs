@@ -16,6 +16,7 @@ namespace RemoteConfig.GeneralHistorian {
     using System.Xml.Linq;
     using PointQuality = Valrotia.DataHubAPI.PointQuality;
     using ScriptDocItem = Valrotia.Wpf.ScriptDocItem;
+    using AspPropertyData = Valrotia.NancyApi.Model.AspPropertyData;
 
     /// <summary>
     /// Interaction logic for DocumentEditorDialog.xaml

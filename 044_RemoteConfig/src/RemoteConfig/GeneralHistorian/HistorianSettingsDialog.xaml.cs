@@ -11,6 +11,8 @@ namespace RemoteConfig.GeneralHistorian {
     using System.Windows;
     using System.Windows.Controls;
     using DataPointBase = Valrotia.DataHubAPI.DataPointBase;
+    using DataHubDataControl = RemoteConfig.Extras.DataHubDataControl;
+    using NameMappingEventArgs = RemoteConfig.Extras.NameMappingEventArgs;
 
     /// <summary>
     /// Interaction logic for HistorianSettingsDialog.xaml

@@ -9,8 +9,6 @@ using Valrotia.NancyApi.Client;
 using Valrotia.NancyApi.Model;
 using Microsoft.Win32;
 using Newtonsoft.Json;
-using Valrotia.HistoricalDataAccess;
-using Common.Data;
 using RemoteConfig.Extras;
 using System.Windows.Input;
 

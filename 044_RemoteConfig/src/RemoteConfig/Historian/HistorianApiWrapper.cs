@@ -1,7 +1,6 @@
 using Valrotia.NancyApi.Api;
 using Valrotia.NancyApi.Client;
 using Valrotia.NancyApi.Model;
-using RemoteConfig.SupportingClasses;
 
 namespace RemoteConfig.Historian
 {

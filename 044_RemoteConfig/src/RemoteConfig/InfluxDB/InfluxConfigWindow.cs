@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using Valrotia.NancyApi.Model;
 using log4net;
-using RemoteConfig.SupportingClasses;
 
 namespace RemoteConfig.InfluxDB
 {

@@ -1,4 +1,3 @@
-using Valrotia.NancyApi.Flags;
 using Valrotia.NancyApi.Model;
 using System;
 using System.Linq;

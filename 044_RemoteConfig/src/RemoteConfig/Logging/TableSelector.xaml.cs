@@ -6,6 +6,7 @@ using Valrotia.DataHubAPI;
 using Valrotia.NancyApi.Model;
 using Valrotia;
 using RemoteConfig.Extras;
+using DataPoint = Valrotia.DataHubAPI.DataPoint;
 
 
 namespace RemoteConfig.Logging

@@ -1,6 +1,5 @@
 using Valrotia.NancyApi.Api;
 using Valrotia.NancyApi.Client;
-using RemoteConfig.NancyWrapper;
 using Valrotia.NancyApi.Model;
 
 namespace RemoteConfig.MqttClient

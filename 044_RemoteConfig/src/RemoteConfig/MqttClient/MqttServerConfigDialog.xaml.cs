@@ -11,6 +11,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
+using MqttConnectionConfig = Valrotia.NancyApi.Model.MqttConnectionConfig;
+using MqttParserConfig = Valrotia.NancyApi.Model.MqttParserConfig;
 
 namespace RemoteConfig.MqttClient
 {

@@ -2,7 +2,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Valrotia.AlarmConfigurator.Model;
 using Valrotia.NancyApi.Model;
 
 namespace RemoteConfig.Notifications

@@ -11,9 +11,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Controls;
-using Valrotia.Win32;
-using Valrotia.CSharp;
-using Valrotia.NancyApi.Model.Extensions;
 using System.Windows.Media.Animation;
 
 namespace RemoteConfig.Notifications

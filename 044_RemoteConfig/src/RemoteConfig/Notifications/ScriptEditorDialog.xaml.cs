@@ -8,9 +8,9 @@ using RemoteConfig.Extras.Extensions;
 using Valrotia.NancyApi.Model;
 using System.Windows.Input;
 using System.Windows.Controls;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using Valrotia.Wpf;
 using System.Linq;
+using ScriptDocItem = Valrotia.Wpf.ScriptDocItem;
 
 namespace RemoteConfig.Notifications
 {

@@ -1,5 +1,4 @@
 using Valrotia;
-using Valrotia.ItemList;
 using System;
 
 namespace RemoteConfig.OpcDa

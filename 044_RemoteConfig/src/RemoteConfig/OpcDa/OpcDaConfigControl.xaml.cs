@@ -5,7 +5,6 @@ using System.Windows;
 using Valrotia.NancyApi.Model;
 using RemoteConfig.Extras;
 using RemoteConfig.OpcDa;
-using RemoteConfig.Validation;
 
 namespace RemoteConfig.OpcDa
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using RemoteConfig.Extras;
-using RemoteConfig.Settings;
 using Valrotia.NancyApi.Api;
 
 namespace RemoteConfig.OpcDa {

@@ -1,4 +1,3 @@
-using RemoteConfig.Dialogs;
 using System.Windows;
 
 namespace RemoteConfig.OpcUa

@@ -7,7 +7,6 @@ using System.Windows.Input;
 
 using Valrotia.NancyApi.Model;
 
-using Microsoft.WindowsAPICodePack.Dialogs;
 using System.Windows.Controls;
 using System.Linq;
 using System.Globalization;

@@ -11,6 +11,7 @@ namespace RemoteConfig.Redundancy
     using Valrotia.DataHubAPI;
     using Valrotia.NancyApi.Model;
     using RemoteConfig.Extras;
+    using PointQuality = Valrotia.DataHubAPI.PointQuality;
 
     public partial class RedundancyPairDialog : PersistentWindow
 	{
