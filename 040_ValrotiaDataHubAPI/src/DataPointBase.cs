@@ -307,5 +307,33 @@ namespace Valrotia.DataHubAPI
     {
       return (pattern.StartsWith("^") ? "" : "^") + pattern + (pattern.EndsWith("$") ? "" : "$");
     }
+
+    /// <summary>
+    /// Takes back what MakePattern added: the anchors at both ends.
+    /// </summary>
+    public static string TrimPattern(string pattern)
+    {
+      if (pattern == null) return null;
+      if (pattern.StartsWith("^")) pattern = pattern.Substring(1);
+      if (pattern.EndsWith("$")) pattern = pattern.Substring(0, pattern.Length - 1);
+      return pattern;
+    }
+
+    /// <summary>
+    /// True when the text is a regular expression that .NET can compile.
+    /// </summary>
+    public static bool IsValidPattern(string pattern)
+    {
+      if (pattern == null) return false;
+      try
+      {
+        new System.Text.RegularExpressions.Regex(pattern);
+        return true;
+      }
+      catch (ArgumentException)
+      {
+        return false;
+      }
+    }
   }
 }

@@ -422,7 +422,7 @@ namespace RemoteConfig
         /// Notify that a property has changed.
         /// </summary>
         /// <param name="propertyName"></param>
-        public virtual void OnPropertyChanged(string propertyName)
+        public virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             if (PropertyChanged != null)
             {

@@ -349,11 +349,11 @@ namespace RemoteConfig
           Config.Log.Error("Error requesting update: " + ex.Message);
           // Every failure, including one that is not about file reading, is reported with the
           // ErrorReadingFile code.
-          return new ApiResponse(ErrorCode.ErrorReadingFile, null, ex.Message);
+          return new ApiResponse(ErrorCode.Error, null, ex.Message);
         }
       }
       else
-        return new ApiResponse(ErrorCode.ErrorReadingFile, null, "Not authorized");
+        return new ApiResponse(ErrorCode.Error, null, "Not authorized");
     }
 
     public async Task<ApiResponse> RestartDataHub()
@@ -368,11 +368,11 @@ namespace RemoteConfig
         catch (Exception ex)
         {
           Config.Log.Error("Error requesting restart: " + ex.Message);
-          return new ApiResponse(ErrorCode.ErrorReadingFile, null, ex.Message);
+          return new ApiResponse(ErrorCode.Error, null, ex.Message);
         }
       }
       else
-        return new ApiResponse(ErrorCode.ErrorReadingFile, null, "Not authorized");
+        return new ApiResponse(ErrorCode.Error, null, "Not authorized");
     }
 
     public async void RefreshAbout(bool autoRetry = false)
@@ -439,10 +439,10 @@ namespace RemoteConfig
         catch (Exception ex)
         {
           Config.Log.Error("Error updating Azure security rules: " + ex.Message);
-          return new ApiResponse(ErrorCode.ErrorReadingFile, null, ex.Message);
+          return new ApiResponse(ErrorCode.Error, null, ex.Message);
         }
       }
-      return new ApiResponse(ErrorCode.ErrorReadingFile, null, "Not authorized");
+      return new ApiResponse(ErrorCode.Error, null, "Not authorized");
     }
 
     public static async Task<T> GetConfiguration<T>(string configName, Func<Task<T>> getFunction)

@@ -783,27 +783,27 @@ namespace RemoteConfig
                 var senderId = Guid.NewGuid().ToString();
                 var points = new MqttVqt[]
                 {
-                    new MqttVqt("Example:Points.Integer", 123, PointQuality.Good, DateTime.UtcNow.ToOADate()-.1)
+                    new MqttVqt("Example:Points.Integer", 123, PointQuality.GOOD, DateTime.UtcNow.ToOADate()-.1)
                     {
                        SenderId = senderId
                     },
-                    new MqttVqt("Example:Points.Double", 456.789, PointQuality.Good, DateTime.UtcNow.ToOADate()-.2)
+                    new MqttVqt("Example:Points.Double", 456.789, PointQuality.GOOD, DateTime.UtcNow.ToOADate()-.2)
                     {
                         SenderId = senderId
                     },
-                    new MqttVqt("Example:Points.String1", "Simple String", PointQuality.Good, DateTime.UtcNow.ToOADate()-.3)
+                    new MqttVqt("Example:Points.String1", "Simple String", PointQuality.GOOD, DateTime.UtcNow.ToOADate()-.3)
                     {
                         SenderId = senderId
                     },
-                    new MqttVqt("Example:Points.String2", "String \"with quotes\"", PointQuality.Good, DateTime.UtcNow.ToOADate()-.4)
+                    new MqttVqt("Example:Points.String2", "String \"with quotes\"", PointQuality.GOOD, DateTime.UtcNow.ToOADate()-.4)
                     {
                         SenderId = senderId
                     },
-                    new MqttVqt("Example:Points.NumericList", new double[]{1.23, 4.56, 7.89}, PointQuality.Good, DateTime.UtcNow.ToOADate()-.4)
+                    new MqttVqt("Example:Points.NumericList", new double[]{1.23, 4.56, 7.89}, PointQuality.GOOD, DateTime.UtcNow.ToOADate()-.4)
                     {
                         SenderId = senderId
                     },
-                    new MqttVqt("Example:Points.StringList", new string[]{"This","is","a", "\"test\""}, PointQuality.Good, DateTime.UtcNow.ToOADate()-.4)
+                    new MqttVqt("Example:Points.StringList", new string[]{"This","is","a", "\"test\""}, PointQuality.GOOD, DateTime.UtcNow.ToOADate()-.4)
                     {
                         SenderId = senderId
                     }

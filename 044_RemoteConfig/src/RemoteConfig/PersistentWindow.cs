@@ -447,7 +447,7 @@ namespace RemoteConfig
             }
         }
 
-        public virtual void OnPropertyChanged(string propertyName)
+        public virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             // Copied to a local so an unsubscribe between the null check and the call can't leave
             // it null.

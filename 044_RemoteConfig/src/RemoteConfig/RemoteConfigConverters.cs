@@ -136,8 +136,10 @@ namespace RemoteConfig
         }
     }
 
-    public class BooleanNandMultiConverter : BooleanAndMultiConverter
+    public class BooleanNandMultiConverter : BooleanAndMultiConverter<bool>
     {
+        public BooleanNandMultiConverter() : base( true, false ) { }
+
         public override object Convert( object[] values, Type targetType, object parameter, CultureInfo culture )
         {
             return !(bool)base.Convert( values, targetType, parameter, culture );
@@ -214,7 +216,7 @@ namespace RemoteConfig
 			False = falseValue;
 		}
 
-		public object Convert( object[] values, Type targetType, object parameter, CultureInfo culture )
+		public virtual object Convert( object[] values, Type targetType, object parameter, CultureInfo culture )
 		{
 			bool invert = false;
 

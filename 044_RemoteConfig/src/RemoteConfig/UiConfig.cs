@@ -32,6 +32,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using DataDomain = Valrotia.DataHubAPI.DataDomain;
 using DataPointBase = Valrotia.DataHubAPI.DataPointBase;
+using LispString = Valrotia.LispString;
 
 namespace RemoteConfig
 {
@@ -140,6 +141,17 @@ namespace RemoteConfig
         /// Bit 1 is HTTP and bit 2 is WebSocket, giving a range of 0 to 3. For example, HTTP down
         /// and WebSocket up gives 2.
         /// </summary>
+        /// <summary>
+        /// The values of ConnectionStatusFlags.
+        /// </summary>
+        public enum ConnectionStatusType
+        {
+            DataAndHttpError = 0,
+            DataError = 1,
+            HttpError = 2,
+            Connected = 3,
+        }
+
         public int ConnectionStatusFlags => (IsHttpConnected ? 1 : 0) + (IsWebSocketConnected ? 2 : 0);
 
         /// <summary>

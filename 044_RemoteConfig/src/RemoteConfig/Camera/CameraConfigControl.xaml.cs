@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Media.Imaging;
 using Valrotia.DataHubAPI;
 using Valrotia.NancyApi.Model;
+using ViewWindow = Plugin_Camera.ViewWindow;
 
 namespace RemoteConfig.Camera
 {

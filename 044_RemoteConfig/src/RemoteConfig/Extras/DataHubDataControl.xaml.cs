@@ -17,6 +17,7 @@ using System.IO;
 using Valrotia.NancyApi.Model;
 using DataPoint = Valrotia.DataHubAPI.DataPoint;
 using DataPointBase = Valrotia.DataHubAPI.DataPointBase;
+using DataDomain = Valrotia.DataHubAPI.DataDomain;
 
 namespace RemoteConfig.Extras
 {
@@ -199,11 +200,11 @@ namespace RemoteConfig.Extras
             (sender as DataHubDataControl).ResetCheckedStatus();
         }
 
-        public DataModel<DataPoint> Model
+        public Valrotia.DataHubAPI.DataModel<DataPoint> Model
         {
             get
             {
-                return (DataModel<DataPoint>)GetValue(ModelProperty);
+                return (Valrotia.DataHubAPI.DataModel<DataPoint>)GetValue(ModelProperty);
             }
             set
             {
@@ -219,7 +220,7 @@ namespace RemoteConfig.Extras
         // using a DependencyProperty as the backing store for Model.
         // This enables animation, styling, binding, etc...
         public static readonly DependencyProperty ModelProperty =
-            DependencyProperty.Register("Model", typeof(DataModel<DataPoint>), typeof(DataHubDataControl), new PropertyMetadata(null, ModelChanged));
+            DependencyProperty.Register("Model", typeof(Valrotia.DataHubAPI.DataModel<DataPoint>), typeof(DataHubDataControl), new PropertyMetadata(null, ModelChanged));
 
         public static readonly DependencyProperty MultiSelectionProperty =
             DependencyProperty.Register("MultiSelection", typeof(bool), typeof(DataHubDataControl), new PropertyMetadata(true));

@@ -5,6 +5,7 @@ namespace RemoteConfig.Extras
     [Flags]
     public enum LogFacilities
     {
+        None = 0,
         DHF_TCP_SERVER = 0x00000001,
         DHF_TCP_SLAVE = 0x00000002,
         DHF_TCP_MASTER = 0x00000004,
@@ -26,6 +27,7 @@ namespace RemoteConfig.Extras
     [Flags]
     public enum LogSeverities
     {
+        None = 0,
         DHTL_ERROR = 0x00000001,
         DHTL_WARNING = 0x00000002,
         DHTL_INFO = 0x00000004,
@@ -49,6 +51,15 @@ namespace RemoteConfig.Extras
         /// ALL is 0xFF: CLIENTS 0x2A, SERVERS 0x55 and GENERAL 0x80 together.
         /// </summary>
         ALL = CLIENTS | SERVERS | GENERAL
+    }
+
+    /// <summary>
+    /// The source of an event log message that is not one of the hub's trace facilities: APIEvent
+    /// for the program's own messages about its data connection.
+    /// </summary>
+    public enum LogType
+    {
+        APIEvent = 0x00000100,
     }
 
     [Flags]

@@ -17,9 +17,9 @@ namespace RemoteConfig.Extras
             // fallback.
             if (values[0] is PointMetaInfo metaInfo)
             {
-                if (metaInfo.ValidFlags.HasFlag(MetadataFlags.DHMF_EULOW_EUHIGH))
+                if (metaInfo.ValidFlags.HasFlag(MetadataFlags.EuLow | MetadataFlags.EuHigh))
                     return $"{metaInfo.EuLow} - {metaInfo.EuHigh}";
-                if (metaInfo.ValidFlags.HasFlag(MetadataFlags.DHMF_DISCRETE))
+                if (metaInfo.ValidFlags.HasFlag(MetadataFlags.Open | MetadataFlags.Close))
                     return $"{metaInfo.ContactOpenLabel} - {metaInfo.ContactCloseLabel}";
             }
             return DependencyProperty.UnsetValue;

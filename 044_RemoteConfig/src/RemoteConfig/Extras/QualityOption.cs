@@ -13,22 +13,22 @@ namespace RemoteConfig.Extras
     {
         public QualityOptions ( )
         {
-            Add ( new QualityOption ( "Bad", PointQuality.Bad ) );
-            Add ( new QualityOption ( "Comm Failure", PointQuality.CommFailure ) );
-            Add ( new QualityOption ( "Config Error", PointQuality.ConfigError ) );
-            Add ( new QualityOption ( "Device Failure", PointQuality.DeviceFailure ) );
-            Add ( new QualityOption ( "EGU Exceeded", PointQuality.EguExceeded ) );
-            Add ( new QualityOption ( "Good", PointQuality.Good ) );
-            Add ( new QualityOption ( "Initializing", PointQuality.Initializing ) );
-            Add ( new QualityOption ( "Last Known", PointQuality.LastKnown ) );
-            Add ( new QualityOption ( "Last Usable", PointQuality.LastUsable ) );
-            Add ( new QualityOption ( "Local Override", PointQuality.LocalOverride ) );
-            Add ( new QualityOption ( "Not Connected", PointQuality.NotConnected ) );
-            Add ( new QualityOption ( "Out of Service", PointQuality.OutOfService ) );
-            Add ( new QualityOption ( "Sensor Calibration", PointQuality.SensorCal ) );
-            Add ( new QualityOption ( "Sensor Failure", PointQuality.SensorFailure ) );
-            Add ( new QualityOption ( "Sub Normal", PointQuality.SubNormal ) );
-            Add ( new QualityOption ( "Uncertain", PointQuality.Uncertain ) );
+            Add ( new QualityOption ( "Bad", PointQuality.BAD ) );
+            Add ( new QualityOption ( "Comm Failure", PointQuality.COMM_FAILURE ) );
+            Add ( new QualityOption ( "Config Error", PointQuality.CONFIG_ERROR ) );
+            Add ( new QualityOption ( "Device Failure", PointQuality.DEVICE_FAILURE ) );
+            Add ( new QualityOption ( "EGU Exceeded", PointQuality.EGU_EXCEEDED ) );
+            Add ( new QualityOption ( "Good", PointQuality.GOOD ) );
+            Add ( new QualityOption ( "Initializing", PointQuality.INITIALIZING ) );
+            Add ( new QualityOption ( "Last Known", PointQuality.LAST_KNOWN ) );
+            Add ( new QualityOption ( "Last Usable", PointQuality.LAST_USABLE ) );
+            Add ( new QualityOption ( "Local Override", PointQuality.LOCAL_OVERRIDE ) );
+            Add ( new QualityOption ( "Not Connected", PointQuality.NOT_CONNECTED ) );
+            Add ( new QualityOption ( "Out of Service", PointQuality.OUT_OF_SERVICE ) );
+            Add ( new QualityOption ( "Sensor Calibration", PointQuality.SENSOR_CAL ) );
+            Add ( new QualityOption ( "Sensor Failure", PointQuality.SENSOR_FAILURE ) );
+            Add ( new QualityOption ( "Sub Normal", PointQuality.SUB_NORMAL ) );
+            Add ( new QualityOption ( "Uncertain", PointQuality.UNCERTAIN ) );
         }
 
         public void MoveToTop ( PointQuality quality )

@@ -125,7 +125,7 @@ namespace RemoteConfig.Extras
 
 			// WebSocket works only if both is true.  TCP only if config is false and WebSocket otherwise
 			var connectionType = config.HaveWebSocket && connInfo.IsWebSocket ?
-				DataHubConnectionType.WEBSOCKET : DataHubConnectionType.TCP;
+				DataHubConnectionType.WebSocket : DataHubConnectionType.TCP;
 
 			Connector.SetConnectionType(connectionType);
 			Connector.setSsl(connInfo.TcpIsSsl, connInfo.AcceptInvalidCertificates, null);

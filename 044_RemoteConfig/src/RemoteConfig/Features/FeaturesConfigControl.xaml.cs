@@ -183,9 +183,9 @@ namespace RemoteConfig.Features
                 //We can safely get result because method returns a completed task (awaited above)
                 var response = task.IsCompleted && task.Result is object
                      ? task.Result
-                     : new ApiResponse(ErrorCode.UNKNOWN, null, _("Unknown error"));
+                     : new ApiResponse(ErrorCode.Error, null, _("Unknown error"));
 
-                if (response.Code != ErrorCode.OK)
+                if (response.Code != ErrorCode.None)
                     System.Windows.MessageBox.Show(response.Message, caption,
                         System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
             }
@@ -215,9 +215,9 @@ namespace RemoteConfig.Features
                 //We can safely get result because method returns a completed task (awaited above)
                 var response = task.IsCompleted && task.Result is object
                      ? task.Result
-                     : new ApiResponse(ErrorCode.UNKNOWN, null, _("Unknown error"));
+                     : new ApiResponse(ErrorCode.Error, null, _("Unknown error"));
 
-                if (response.Code != ErrorCode.OK)
+                if (response.Code != ErrorCode.None)
                     System.Windows.MessageBox.Show(response.Message, caption,
                         System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
             }

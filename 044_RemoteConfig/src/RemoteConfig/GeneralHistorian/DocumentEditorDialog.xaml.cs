@@ -17,6 +17,8 @@ namespace RemoteConfig.GeneralHistorian {
     using PointQuality = Valrotia.DataHubAPI.PointQuality;
     using ScriptDocItem = Valrotia.Wpf.ScriptDocItem;
     using AspPropertyData = Valrotia.NancyApi.Model.AspPropertyData;
+    using PersistentWindow = RemoteConfig.PersistentWindow;
+    using SettingsProperty = Valrotia.NancyApi.Model.SettingsProperty;
 
     /// <summary>
     /// Interaction logic for DocumentEditorDialog.xaml
@@ -252,12 +254,12 @@ namespace RemoteConfig.GeneralHistorian {
             string result;
             try {
                 var points = new PointVQT[] {
-                     new PointVQT("Example:Points.Integer", 123, PointQuality.Good, DateTime.UtcNow.ToOADate() - 0.1),
-                     new PointVQT("Example:Points.Double", 456.789, PointQuality.Good, DateTime.UtcNow.ToOADate() - 0.2),
-                     new PointVQT("Example:Points.String1", "Simple String", PointQuality.Good, DateTime.UtcNow.ToOADate() - 0.3),
-                     new PointVQT("Example:Points.String2", "String \"with quotes\"", PointQuality.Good, DateTime.UtcNow.ToOADate() - 0.4),
-                     new PointVQT("Example:Points.NumericList", new double[] {1.23, 4.56, 7.89}, PointQuality.Good, DateTime.UtcNow.ToOADate() - 0.4),
-                     new PointVQT("Example:Points.StringList", new string[] {"This", "is", "a", "\"test\""}, PointQuality.Good, DateTime.UtcNow.ToOADate() - 0.4)
+                     new PointVQT("Example:Points.Integer", 123, PointQuality.GOOD, DateTime.UtcNow.ToOADate() - 0.1),
+                     new PointVQT("Example:Points.Double", 456.789, PointQuality.GOOD, DateTime.UtcNow.ToOADate() - 0.2),
+                     new PointVQT("Example:Points.String1", "Simple String", PointQuality.GOOD, DateTime.UtcNow.ToOADate() - 0.3),
+                     new PointVQT("Example:Points.String2", "String \"with quotes\"", PointQuality.GOOD, DateTime.UtcNow.ToOADate() - 0.4),
+                     new PointVQT("Example:Points.NumericList", new double[] {1.23, 4.56, 7.89}, PointQuality.GOOD, DateTime.UtcNow.ToOADate() - 0.4),
+                     new PointVQT("Example:Points.StringList", new string[] {"This", "is", "a", "\"test\""}, PointQuality.GOOD, DateTime.UtcNow.ToOADate() - 0.4)
                 };
                 result = AspProcess(SEditor.ScriptText, points);
             } catch (Exception ex) {

@@ -13,6 +13,7 @@ namespace RemoteConfig.GeneralHistorian {
     using DataPointBase = Valrotia.DataHubAPI.DataPointBase;
     using DataHubDataControl = RemoteConfig.Extras.DataHubDataControl;
     using NameMappingEventArgs = RemoteConfig.Extras.NameMappingEventArgs;
+    using PersistentWindow = RemoteConfig.PersistentWindow;
 
     /// <summary>
     /// Interaction logic for HistorianSettingsDialog.xaml

@@ -8,6 +8,9 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
+using MqttParserConfig = Valrotia.NancyApi.Model.MqttParserConfig;
+using MqttParserConfigDialog = RemoteConfig.MqttClient.MqttParserConfigDialog;
+using MqttAdvancedParserConfig = Valrotia.NancyApi.Model.MqttAdvancedParserConfig;
 
 namespace RemoteConfig.MqttBroker
 {

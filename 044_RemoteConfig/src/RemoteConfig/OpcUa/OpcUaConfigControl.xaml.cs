@@ -212,13 +212,13 @@ namespace RemoteConfig.OpcUa
         private async void BManageCerts_Click(object sender, RoutedEventArgs e)
         {
             OpcUaManageCertificatesDialog dlg = new OpcUaManageCertificatesDialog();
-            // The dialog opens only if the store list loads with ErrorCode.Ok. Otherwise only an
+            // The dialog opens only if the store list loads with ErrorCode.None. Otherwise only an
             // error is logged and nothing is shown to the user.
             var stores = await this.UiConfig.MakeApiCall<OpcUaCertificateStoreResponse>(async () =>
             {
                 return await this.FeatureApi.GetCertificateStoresAsync();
             });
-            if (stores != null && stores.Code == ErrorCode.Ok)
+            if (stores != null && stores.Code == ErrorCode.None)
             {
                 dlg.SetDataContext(UiConfig, FeatureApi, stores);
                 dlg.ShowDialog();
@@ -272,7 +272,7 @@ namespace RemoteConfig.OpcUa
 
         private async void AppCertificate_RegenerateCertificate(object sender, EventArgs e)
         {
-            var request = new ApiRequestData(ErrorCode.Ok, null, null);
+            var request = new ApiRequestData(ErrorCode.None, null, null);
 
             var r = await this.UiConfig.MakeApiCall<OpcUaCertificateResponse>(async () =>
             {
@@ -281,7 +281,7 @@ namespace RemoteConfig.OpcUa
 
             // The dialog is checked before the certificate is extracted, because the regenerate
             // call may finish after the dialog has closed.
-            if (r != null && ServerCertificateDialog != null && r.Code == ErrorCode.Ok)
+            if (r != null && ServerCertificateDialog != null && r.Code == ErrorCode.None)
             {
                 var cert = r.GetCertificate();
                 if (ServerCertificateDialog != null)
@@ -297,13 +297,13 @@ namespace RemoteConfig.OpcUa
             // Base64-encoded inside the request.
             var certdata = Convert.ToBase64String(e.Export(X509ContentType.Pfx));
 
-            var request = new OpcUaCertificateResponse(ErrorCode.Ok, new OpcUaCertificate(certdata), null);
+            var request = new OpcUaCertificateResponse(ErrorCode.None, new OpcUaCertificate(certdata), null);
             var r = await this.UiConfig.MakeApiCall<ApiResponse>(async () =>
             {
                 return await this.FeatureApi.SetApplicationCertificateAsync(request);
             });
 
-            if (r != null && r.Code == ErrorCode.Ok)
+            if (r != null && r.Code == ErrorCode.None)
             {
                 if (ServerCertificateDialog != null)
                 {

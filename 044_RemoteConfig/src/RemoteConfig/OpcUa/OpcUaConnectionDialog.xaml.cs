@@ -109,7 +109,7 @@ namespace RemoteConfig.OpcUa
             string message;
             var resp = await UaApi.OpenUaConnection(UiConfig, UaConnection);
 
-            if (resp.Code == ErrorCode.Ok)
+            if (resp.Code == ErrorCode.None)
             {
                 message = "Connection succeeded";
                 // On success, resp.Message carries the identifier that CloseUaConnection needs, so

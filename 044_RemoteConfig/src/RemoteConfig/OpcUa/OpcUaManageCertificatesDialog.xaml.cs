@@ -135,7 +135,7 @@ namespace RemoteConfig.OpcUa
         private async void RefreshCertificateLists()
         {
             var response = await UiConfig.MakeApiCall(async () => await FeatureApi.GetCertificateStoresAsync());
-            if (response != null && response.Code == ErrorCode.Success)
+            if (response != null && response.Code == ErrorCode.None)
             {
                 string currentStore = null;
                 if (SelectedStore != null)
@@ -170,7 +170,7 @@ namespace RemoteConfig.OpcUa
         /// </summary>
         private void RefreshOnSuccess(ErrorCode errorCode, string message)
         {
-            if (errorCode == ErrorCode.Success)
+            if (errorCode == ErrorCode.None)
             {
                 RefreshCertificateLists();
             }
@@ -194,7 +194,7 @@ namespace RemoteConfig.OpcUa
                 if (MessageBox.Show(_("Are you sure you want to delete the certificates from the store?"), _("Delete Certificate"), MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
                 {
                     var response = await UiConfig.MakeApiCall(async () => await FeatureApi.DeleteCertificateAsync(
-                        new OpcUaCertificateResponse(ErrorCode.Success, SelectedCertificate)));
+                        new OpcUaCertificateResponse(ErrorCode.None, SelectedCertificate)));
 
                     if (response != null)
                     {
@@ -211,7 +211,7 @@ namespace RemoteConfig.OpcUa
                 if (MessageBox.Show(_("Are you sure you want to reject the certificates from the store?"), _("Reject Certificate"), MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
                 {
                     var response = await UiConfig.MakeApiCall(async () => await FeatureApi.RejectCertificateAsync(
-                        new OpcUaCertificateResponse(ErrorCode.Success, SelectedCertificate)));
+                        new OpcUaCertificateResponse(ErrorCode.None, SelectedCertificate)));
 
                     if (response != null)
                     {
@@ -226,7 +226,7 @@ namespace RemoteConfig.OpcUa
             if (SelectedCertificate != null && SelectedCertificate.Certificate != null)
             {
                 var response = await UiConfig.MakeApiCall(async () => await FeatureApi.AcceptCertificateAsync(
-                    new OpcUaCertificateResponse(ErrorCode.Success, SelectedCertificate)));
+                    new OpcUaCertificateResponse(ErrorCode.None, SelectedCertificate)));
 
                 if (response != null)
                 {
@@ -247,7 +247,7 @@ namespace RemoteConfig.OpcUa
                     // CreateFromCertFile throws on a file it can't parse, and the catch below
                     // reports it. Only the raw certificate data is sent, as Base64.
                     var fileContents = System.Convert.ToBase64String(X509Certificate.CreateFromCertFile(filePath).GetRawCertData());
-                    OpcUaCertificateResponse request = new OpcUaCertificateResponse(ErrorCode.Success,
+                    OpcUaCertificateResponse request = new OpcUaCertificateResponse(ErrorCode.None,
                         new OpcUaCertificate(fileContents, null, SelectedStore.StoreType, SelectedStore.StorePath));
                     await UiConfig.MakeApiCall(async () => await FeatureApi.ImportCertificateAsync(request));
 

@@ -225,7 +225,7 @@ namespace RemoteConfig.OpcUa
             LayoutRoot.DataContext = uaConnection;
 
             var response = await uaApi.OpenUaConnection(uiConfig, uaConnection);
-            if (response?.Code == ErrorCode.NoError)
+            if (response?.Code == ErrorCode.None)
             {
                 // The lookup is keyed by FullPath; a duplicate path is logged and only its first
                 // node is tracked.

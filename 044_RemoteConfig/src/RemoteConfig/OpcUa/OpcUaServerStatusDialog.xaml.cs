@@ -49,9 +49,9 @@ namespace RemoteConfig.OpcUa
     {
       if (SelectedSession != null)
       {
-        var request = new ApiRequestData(ErrorCode.Success, SelectedSession.SessionId, null);
+        var request = new ApiRequestData(ErrorCode.None, SelectedSession.SessionId, null);
         var statusResponse = await UiConfig.MakeApiCall(true,() => FeatureApi.KillSessionAsync(request));
-        if (statusResponse.Code != ErrorCode.Success)
+        if (statusResponse.Code != ErrorCode.None)
           MessageBox.Show(statusResponse.Message, _("Kill Session"), MessageBoxButton.OK, MessageBoxImage.Information);
         RefreshSessions(false);
       }

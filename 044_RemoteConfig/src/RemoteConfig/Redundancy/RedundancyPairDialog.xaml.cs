@@ -12,6 +12,7 @@ namespace RemoteConfig.Redundancy
     using Valrotia.NancyApi.Model;
     using RemoteConfig.Extras;
     using PointQuality = Valrotia.DataHubAPI.PointQuality;
+    using PersistentWindow = RemoteConfig.PersistentWindow;
 
     public partial class RedundancyPairDialog : PersistentWindow
 	{
@@ -99,9 +100,9 @@ namespace RemoteConfig.Redundancy
             // Each MoveToTop places its item first, so calling them in reverse gives the order
             // Bad, Good, NotConnected at the head of the list.
             QualityOptions = new QualityOptions();
-            QualityOptions.MoveToTop(PointQuality.NotConnected);
-            QualityOptions.MoveToTop(PointQuality.Good);
-            QualityOptions.MoveToTop(PointQuality.Bad);
+            QualityOptions.MoveToTop(PointQuality.NOT_CONNECTED);
+            QualityOptions.MoveToTop(PointQuality.GOOD);
+            QualityOptions.MoveToTop(PointQuality.BAD);
         }
 
 		/// <summary>

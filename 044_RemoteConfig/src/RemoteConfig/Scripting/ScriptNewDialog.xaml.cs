@@ -9,6 +9,7 @@ namespace RemoteConfig.Scripting
     using Valrotia;
     using Valrotia.NancyApi.Model;
     using Newtonsoft.Json;
+    using PersistentWindow = RemoteConfig.PersistentWindow;
 
     public partial class ScriptNewDialog : PersistentWindow
 	{

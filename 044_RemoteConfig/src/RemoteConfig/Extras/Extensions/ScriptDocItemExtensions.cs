@@ -1,0 +1,6 @@
+namespace RemoteConfig.Extras.Extensions
+{
+    public static class ScriptDocItemExtensions
+    {
+    }
+}
