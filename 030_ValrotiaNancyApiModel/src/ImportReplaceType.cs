@@ -11,6 +11,19 @@ namespace Valrotia.NancyApi.Model
     {
         ClearExisting,
         KeepExisting,
-        ReplaceExisting
+        ReplaceExisting,
+        // The modes of the remote configuration program's own CSV imports (044), which keep them
+        // in this specification: what the imported rows do to the items a list holds already.
+        ReplaceAll,
+        ReplaceMatching,
+        ReplaceChanged,
+        ReplaceSame,
+        ReplaceNone,
+        Replace,
+        DoNotReplace,
+        CheckExisting,
+        RetainAll,
+        RetainChanged,
+        RetainSourceOnly
     }
 }

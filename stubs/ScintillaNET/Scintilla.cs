@@ -1,5 +1,5 @@
 // Stand-in for the ScintillaNET editor control, which no registry serves: a multi-line WinForms
-// text box with the members the project calls (lines and their indentation, styles, margins,
+// text box with the members the project calls (lines and their indentation and margin text, styles, margins, indicators, text inserts and deletes,
 // caret moves, word completion). It colours nothing: styles, lexer and keywords are kept only.
 using System;
 using System.Collections.Generic;
@@ -17,6 +17,22 @@ namespace ScintillaNET
     public enum MarginType
     {
         Number,
+        Text,
+    }
+
+    public enum IndicatorStyle
+    {
+        Plain,
+        TextFore,
+    }
+
+    /// <summary>
+    /// How an indicator marks the ranges filled with it.
+    /// </summary>
+    public class Indicator
+    {
+        public IndicatorStyle Style { get; set; }
+        public Color ForeColor { get; set; }
     }
 
     public enum Eol
@@ -90,6 +106,17 @@ namespace ScintillaNET
         /// The columns of the leading blanks, a tab counting TabWidth; setting it rewrites them with
         /// tabs (UseTabs) or spaces.
         /// </summary>
+        /// <summary>
+        /// The text shown in a text margin beside the line, and its style.
+        /// </summary>
+        public string MarginText
+        {
+            get { string text; return editor.MarginTexts.TryGetValue(index, out text) ? text : null; }
+            set { editor.MarginTexts[index] = value; }
+        }
+
+        public int MarginStyle { get; set; }
+
         public int Indentation
         {
             get
@@ -139,6 +166,7 @@ namespace ScintillaNET
     {
         readonly Dictionary<int, Style> styles = new Dictionary<int, Style>();
         readonly Dictionary<int, Margin> margins = new Dictionary<int, Margin>();
+        readonly Dictionary<int, Indicator> indicators = new Dictionary<int, Indicator>();
         readonly Dictionary<int, string> keywords = new Dictionary<int, string>();
         ListBox completions;
 
@@ -184,6 +212,52 @@ namespace ScintillaNET
         public Indexed<Margin> Margins
         {
             get { return new Indexed<Margin>(margins); }
+        }
+
+        public Indexed<Indicator> Indicators
+        {
+            get { return new Indexed<Indicator>(indicators); }
+        }
+
+        /// <summary>
+        /// The indicator that IndicatorFillRange fills with.
+        /// </summary>
+        public int IndicatorCurrent { get; set; }
+
+        /// <summary>
+        /// The ranges filled with each indicator: (indicator, start, length).
+        /// </summary>
+        public List<Tuple<int, int, int>> IndicatorRanges { get; } = new List<Tuple<int, int, int>>();
+
+        internal readonly Dictionary<int, string> MarginTexts = new Dictionary<int, string>();
+
+        public void IndicatorFillRange(int position, int length)
+        {
+            IndicatorRanges.Add(Tuple.Create(IndicatorCurrent, position, length));
+        }
+
+        /// <summary>
+        /// Inserts text at a position (-1: at the caret), ReadOnly or not.
+        /// </summary>
+        public void InsertText(int position, string text)
+        {
+            if (position < 0) position = SelectionStart;
+            Text = Text.Insert(Math.Min(position, TextLength), text);
+        }
+
+        /// <summary>
+        /// Adds text at the caret and moves the caret after it.
+        /// </summary>
+        public void AddText(string text)
+        {
+            int position = SelectionStart;
+            InsertText(position, text);
+            SelectionStart = position + text.Length;
+        }
+
+        public void DeleteRange(int position, int length)
+        {
+            Text = Text.Remove(position, Math.Min(length, TextLength - position));
         }
 
         public void SetKeywords(int set, string words)

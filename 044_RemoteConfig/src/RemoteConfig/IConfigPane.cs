@@ -9,7 +9,7 @@ namespace RemoteConfig
         string FeatureName { get; }
 
         // Settings object
-        object DataHubConfiguration { get; }
+        dynamic DataHubConfiguration { get; }
 
         /// <summary>
         /// Typed as object, so callers must cast it to the feature's API type before use.

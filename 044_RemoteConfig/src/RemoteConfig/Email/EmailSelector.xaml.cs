@@ -4,6 +4,7 @@ using System.Windows;
 using Valrotia.NancyApi.Model;
 using Valrotia.DataHubAPI;
 using System.Windows.Controls;
+using LispString = Valrotia.LispString;
 
 namespace RemoteConfig.Email
 {

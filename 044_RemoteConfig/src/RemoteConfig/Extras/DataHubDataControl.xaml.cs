@@ -1328,7 +1328,7 @@ namespace RemoteConfig.Extras
                     }
 
                     // removing ranged, adding ranged...
-                    this.CheckedPoints.RemoveRange(checkedPointsToRemove, null);
+                    this.CheckedPoints.RemoveRange(checkedPointsToRemove);
                     // Removals are applied before additions, both in bulk after the whole file has
                     // been read.
                     this.CheckedPoints.AddRange(pointsToAdd);
@@ -1351,7 +1351,7 @@ namespace RemoteConfig.Extras
                 // Removing the last of 5 items selects index 3.
                 var nextSelected = listView.SelectedIndex;
                 // removing ranged...
-                this.CheckedPoints.RemoveRange(items, null);
+                this.CheckedPoints.RemoveRange(items);
                 foreach (var pointVm in items)
                 {
                     pointVm.IsChecked = false;

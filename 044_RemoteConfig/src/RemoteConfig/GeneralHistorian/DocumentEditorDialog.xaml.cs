@@ -14,11 +14,12 @@ namespace RemoteConfig.GeneralHistorian {
     using System.Threading.Tasks;
     using System.Windows;
     using System.Xml.Linq;
-    using PointQuality = Valrotia.DataHubAPI.PointQuality;
+    using PointQuality = Valrotia.PointQuality;
     using ScriptDocItem = Valrotia.Wpf.ScriptDocItem;
     using AspPropertyData = Valrotia.NancyApi.Model.AspPropertyData;
     using PersistentWindow = RemoteConfig.PersistentWindow;
     using SettingsProperty = Valrotia.NancyApi.Model.SettingsProperty;
+    using TextPromptDialog = RemoteConfig.Extras.TextPromptDialog;
 
     /// <summary>
     /// Interaction logic for DocumentEditorDialog.xaml

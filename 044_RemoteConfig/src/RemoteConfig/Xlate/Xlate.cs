@@ -131,7 +131,7 @@ namespace RemoteConfig.Xlate
             typeof(ListViewItem),
             typeof(GridViewRowPresenter),
             typeof(TreeViewItem),
-            typeof(TreeViewExItem)
+            typeof(RemoteConfig.Extras.ExTreeViewItem)
         };
 
         /// <summary>
