@@ -80,5 +80,16 @@ namespace Valrotia.NancyApi.Model
         {
             return (RedundancyPair)MemberwiseClone();
         }
+
+        /// <summary>
+        /// Takes every value of the other pair (the pair dialog edits a copy and writes it back).
+        /// </summary>
+        public void CopyFrom(RedundancyPair other)
+        {
+            foreach (var property in typeof(RedundancyPair).GetProperties())
+            {
+                property.SetValue(this, property.GetValue(other));
+            }
+        }
     }
 }

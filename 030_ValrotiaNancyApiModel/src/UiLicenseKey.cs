@@ -53,6 +53,17 @@ namespace Valrotia.NancyApi.Model
         private int? _Policy;
         private int? _Count;
         private string _Product;
+
+        /// <summary>
+        /// The fields of a licence string that the licensing pane reads from a key entered by hand
+        /// (its name, features, type letter and count limit), and that it marks as imported. They
+        /// stay in the program: the key itself (Key) carries them to the hub.
+        /// </summary>
+        public string Name { get; set; }
+        public string Features { get; set; }
+        public char? Type { get; set; }
+        public int? Limit { get; set; }
+        public bool? Import { get; set; }
     
     
         /// <summary>

@@ -172,7 +172,7 @@ namespace RemoteConfig.Historian
             {
                 // Edits are made on a copy so that cancelling leaves the selected group as it was;
                 // the changes are copied back only on OK.
-                var copy = SelectedGroup.Copy<Valrotia.NancyApi.Model.HistoryGroup>();
+                var copy = SelectedGroup.Copy();
 
                 if( EditHistoryGroup(copy) )
                 {

@@ -96,7 +96,7 @@ namespace RemoteConfig.InfluxDB
 					{
 						clientServer.Status = clientStatus;
 						// Anything other than Connected disables the server's row controls.
-						clientServer.IsEnabled = (clientServer.Status == InfluxServerStatus.Connected);
+						clientServer.IsEnabled = (clientServer.Status == InfluxServerStatus.Running);
 					}
 				}
 			}
@@ -133,7 +133,7 @@ namespace RemoteConfig.InfluxDB
 		private void BBrowseServer_Click(object sender, RoutedEventArgs e)
 		{
 			var consoleServer = (sender as FrameworkElement).DataContext as ConsoleServer;
-			if (consoleServer.CanBrowse == true && consoleServer.Status == InfluxServerStatus.Connected)
+			if (consoleServer.CanBrowse == true && consoleServer.Status == InfluxServerStatus.Running)
 			{
 				// open web site in browser
 				try

@@ -333,7 +333,7 @@ namespace RemoteConfig.Notifications
         newName = $"NewVariable{i}";
         i++;
       }
-      var pd = new PointDefinition { VariableName = newName, VariableType = VariableType.DataPoint, IsTrigger = true };
+      var pd = new PointDefinition { VariableName = newName, VariableType = VariableType.Point, IsTrigger = true };
       ThisAction.PointDefinitions.Add(pd);
       SelectedPointDefinition = pd;
       // Only the new definition is passed, so existing bindings gain a point binding for it
@@ -935,7 +935,7 @@ namespace RemoteConfig.Notifications
 
     private void TabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-      PersistentWindow.TranslateControls(sender as FrameworkElement, isTranslationDomainRequired: true);
+      PersistentWindow.TranslateControls(sender as FrameworkElement);
     }
     #endregion
 

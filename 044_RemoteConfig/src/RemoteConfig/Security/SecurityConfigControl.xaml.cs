@@ -139,6 +139,25 @@ namespace RemoteConfig.Security
             return sb.ToString();
         }
 
+        /// <summary>
+        /// Edits the user's name and, when a password is entered, sets its MD5 hash as the user's
+        /// password. True on OK.
+        /// </summary>
+        bool EditUser(SecurityUser user, string windowTitle)
+        {
+            var d = new NewUserDialog(windowTitle);
+            d.DataContext = user;
+            if (d.ShowDialog() != true)
+            {
+                return false;
+            }
+            if (!string.IsNullOrEmpty(d.Password))
+            {
+                user.Password = ToMd5(d.Password);
+            }
+            return true;
+        }
+
         bool EditGroup(SecurityGroup group, string windowTitle)
         {
             var d = new NewGroupDialog(windowTitle);
