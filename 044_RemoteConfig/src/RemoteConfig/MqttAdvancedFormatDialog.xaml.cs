@@ -29,9 +29,15 @@ using MqttAdvancedFormatTemplate = Valrotia.NancyApi.Model.MqttAdvancedFormatTem
 using MqttAdvancedParser = Valrotia.NancyApi.Model.MqttAdvancedParser;
 using MqttAdvancedParserConfig = Valrotia.NancyApi.Model.MqttAdvancedParserConfig;
 using MqttPublishFormat = Valrotia.NancyApi.Model.MqttPublishFormat;
+
+
+
+
 using ScriptDocItem = Valrotia.Wpf.ScriptDocItem;
 using PointQuality = Valrotia.DataHubAPI.PointQuality;
 using PointVQT = Valrotia.DataHubAPI.PointVQT;
+using TextPromptDialog = RemoteConfig.Extras.TextPromptDialog;
+using PointVQTFlags = Valrotia.DataHubAPI.PointVQTFlags;
 
 namespace RemoteConfig
 {
@@ -72,7 +78,7 @@ namespace RemoteConfig
                     OnPropertyChanged("SelectedParser");
                     // Changing the selection also switches the runtime shown for script testing.
                     // ParserManager is null after the window has started closing.
-                    SelectedParserRuntime = ParserManager?.GetRuntime(value);
+                    SelectedParserRuntime = ParserManager?.GetRuntime(ParserModels[value]);
                 }
             }
         }
@@ -257,7 +263,8 @@ namespace RemoteConfig
             SetWindowConfiguration("MqttAdvancedFormatDialog");
             OwnerThread = ownerThread;
             DataContext = Config = config;
-            ParserManager = new MqttAdvancedFormatManager(Config, OwnerThread, runtimeData);
+            ParserModels = new MqttParserModels(Config);
+            ParserManager = new MqttAdvancedFormatManager(ParserModels.Config, OwnerThread, runtimeData);
             ParserManager.RuntimeData = runtimeData;
             Templates = new ObservableCollection<MqttAdvancedFormatTemplate>();
             ClientApi = UiConfig.Current.GetFeatureInstance("MqttClient")?.Api as MqttclientApi;
@@ -281,6 +288,7 @@ namespace RemoteConfig
         #region Editor and Templates
         MqttAdvancedFormatManager ParserManager;
         MqttAdvancedParserConfig Config;
+        MqttParserModels ParserModels;
         ThreadClass OwnerThread;
         MqttclientApi ClientApi;
         ScriptRuntimeData RuntimeData;
@@ -362,7 +370,7 @@ namespace RemoteConfig
             {
                 MqttAdvancedParser parser = new MqttAdvancedParser();
                 Config.ParserDefinitions.Add(parser);
-                ParserManager.AddParser(parser);
+                ParserManager.AddParser(ParserModels[parser]);
                 SelectedParser = parser;
                 SelectedParser.IsEnabled = true;
                 SelectedParser.CopyFrom(SelectedTemplate.Parser);
@@ -434,7 +442,7 @@ namespace RemoteConfig
                 parser.Name = string.IsNullOrEmpty(dialog.Text) ? "JSON Schema" : dialog.Text;
                 if (Config == null) Config = new MqttAdvancedParserConfig();
                 Config.ParserDefinitions.Add(parser);
-                ParserManager.AddParser(parser);
+                ParserManager.AddParser(ParserModels[parser]);
                 SelectedParser = parser;
             }
         }
@@ -450,7 +458,7 @@ namespace RemoteConfig
                 // selection stays.
                 int index = parsers.IndexOf(parser);
                 parsers.Remove(parser);
-                ParserManager.RemoveParser(parser);
+                ParserManager.RemoveParser(ParserModels[parser]);
                 if (index >= parsers.Count)
                 {
                     index = parsers.Count - 1;
@@ -542,7 +550,7 @@ namespace RemoteConfig
                     {
                         // Create a test runtime and run all the necessary stuff
                         string ledger;
-                        var runtime = ParserManager.GetRuntime(SelectedParser);
+                        var runtime = ParserManager.GetRuntime(ParserModels[SelectedParser]);
                         var td = new TopicData()
                         {
                             Parser = runtime.Parser,
@@ -731,7 +739,7 @@ namespace RemoteConfig
 
             }
 
-            public MqttVqt(string name, object value, PointQuality quality, double timestamp) : base(name, value, quality, timestamp, PointVQTFlags.Name | PointVQTFlags.Value | PointVQTFlags.Quality)
+            public MqttVqt(string name, object value, PointQuality quality, double timestamp) : base(name, value, quality, timestamp, PointVQTFlags.NAME | PointVQTFlags.VALUE | PointVQTFlags.QUALITY)
             {
 
             }

@@ -84,7 +84,7 @@ namespace RemoteConfig
 
 		#region INotifyPropertyChanged Members
 
-		public virtual void OnPropertyChanged(string propertyName)
+		public virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
 		{
 			var handler = this.PropertyChanged;
 			if (handler != null)

@@ -153,30 +153,10 @@ namespace RemoteConfig.MqttClient
                     new MqttParserConfig(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty),
                     new MqttParserConfig(string.Empty, string.Empty, string.Empty, string.Empty, string.Empty)),
                 AmazonConfig = new MqttAmazonConfig(string.Empty, string.Empty, string.Empty),
-                GoogleConfig = new MqttGoogleConfig
-                {
-                    CACertificateFile = string.Empty,
-                    ClientCertificateFile = string.Empty,
-                    ProductKey = string.Empty,
-                    Region = string.Empty
-                },
+                GoogleConfig = new MqttGoogleConfig(),
                 QualityOfService = 1,
-                ReaderNameProcessing = new MqttNameProcessing
-                {
-                    IncludeNamespace = false,
-                    NamespaceName = string.Empty,
-                    ReplaceDotWithSlash = true,
-                    MakeCaseConsistent = true,
-                    MustReplaceSpaceInNames = false,
-                },
-                WriterNameProcessing = new MqttNameProcessing
-                {
-                    IncludeNamespace = false,
-                    NamespaceName = string.Empty,
-                    ReplaceDotWithSlash = true,
-                    MakeCaseConsistent = true,
-                    MustReplaceSpaceInNames = false,
-                },
+                ReaderNameProcessing = new MqttNameProcessing(),
+                WriterNameProcessing = new MqttNameProcessing(),
                 AcceptInvalidCertificate = false,
                 CACertificateFile = string.Empty,
                 ClientCertificateFile = string.Empty,

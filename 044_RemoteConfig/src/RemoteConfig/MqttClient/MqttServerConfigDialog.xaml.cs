@@ -13,6 +13,7 @@ using System.Windows;
 using System.Windows.Controls;
 using MqttConnectionConfig = Valrotia.NancyApi.Model.MqttConnectionConfig;
 using MqttParserConfig = Valrotia.NancyApi.Model.MqttParserConfig;
+using TextPromptDialog = RemoteConfig.Extras.TextPromptDialog;
 
 namespace RemoteConfig.MqttClient
 {
