@@ -43,7 +43,7 @@ namespace RemoteConfig.Logging
                 var txtBoxStartPos = txtBox.SelectionStart;
                 // The point name is escaped and prefixed with "$" so it can sit inside the
                 // expression as a variable reference.
-                var dHVar = "$" + LispString.EscapedString(SelectedPoint.FullName, addQuotes: false, addOutside: false);
+                var dHVar = "$" + Valrotia.DataHubAPI.LispString.EscapedString(SelectedPoint.FullName, false, false);
                 var newStr = dHVar;
                 // When the field has text, the new reference replaces the selected text at the
                 // caret, or is inserted there when nothing is selected.

@@ -106,7 +106,7 @@ namespace RemoteConfig.Logging
 		{
 			try
 			{
-				var status = await UiConfig.MakeApiCall(Flags.ApiCallFlags.ThrowError, () =>
+				var status = await UiConfig.MakeApiCall(ApiCallFlags.ThrowError, () =>
 				{
 					return FeatureApi.GetDsnStatusAsync(e.Dsn, e.Username ?? "", e.Password ?? "");
 				});

@@ -144,9 +144,7 @@ namespace RemoteConfig.Logging
             // fully initialised objects below.
             EditedLogAction = new ODBCAction
             {
-                ActionEnabled = true,
-                ActionName = "LogAction",
-                ActionScheduleEnabled = false,
+                Enabled = true,
                 ODBCIdent = new ODBCIdent(),
                 EventTrigger = new EventTrigger(),
                 Condition = new Condition(),
@@ -157,7 +155,6 @@ namespace RemoteConfig.Logging
 
             EditedLogAction.Condition = new Condition
             {
-                ConditionEnabled = false,
                 ConditionClauses = new ObservableCollection<ConditionClause>()
             };
             // Always creates four disabled clauses, matching a fixed set of rows rather than an
@@ -169,27 +166,22 @@ namespace RemoteConfig.Logging
             // schedule fields are filled in even though scheduling is disabled.
             EditedLogAction.EventTrigger = new EventTrigger()
             {
-                TriggerType = "ValueTrigger",
+                Type = "ValueTrigger",
                 Point = "",
-                Offset = 0.0,
-                Threshold = 1.0,
                 Deadband = 1.0,
-                Second = "*",
-                Minute = "*",
-                Hour = "*",
-                Day = "*",
-                Month = "0",
-                Weekday = "0",
+                Seconds = "*",
+                Minutes = "*",
+                Hours = "*",
+                Days = "*",
+                Months = "0",
             };
 
-            EditedLogAction.ODBCIdent = new ODBCIdent() { UseDataSourceName = true, Hostname = "", Username = "", Password="" };
+            EditedLogAction.ODBCIdent = new ODBCIdent() { Username = "", Password="" };
 
             EditedLogAction.ODBCTableDef = new ODBCTableDef()
             {
-                UseTableAlreadyDefinedByInternalErrorEntry = false,
-                UseTableNameOnOutgoingEntry = true,
-                TableName = "",
-                ODBCPointSet = new ODBCPointSet() { isUniqueTableName = false, ODBCPoints = new ObservableCollection<ODBCPoint>()},
+                Tablename = "",
+                ODBCPointSet = new ODBCPointSet() { ODBCPoints = new ObservableCollection<ODBCPoint>()},
             };
 
             // Clearing the selection and table list means the pane no longer shows data from a
@@ -206,9 +198,7 @@ namespace RemoteConfig.Logging
         {
             EditedQueryAction = new ODBCAction
             {
-                ActionEnabled = true,
-                ActionName = "LogAction",
-                ActionScheduleEnabled = false,
+                Enabled = true,
                 ODBCIdent = new ODBCIdent(),
                 ODBCQueryDef = new ODBCQueryDef(),
                 EventTrigger = new EventTrigger(),
@@ -216,7 +206,6 @@ namespace RemoteConfig.Logging
             };
             EditedQueryAction.Condition = new Condition
             {
-                ConditionEnabled = false,
                 ConditionClauses = new ObservableCollection<ConditionClause>()
             };
             // Four disabled clauses, as for the log action.
@@ -225,19 +214,16 @@ namespace RemoteConfig.Logging
             // Queries default to no trigger, unlike log actions.
             EditedQueryAction.EventTrigger = new EventTrigger()
             {
-                TriggerType = "NoTrigger",
+                Type = "NoTrigger",
                 Point = "",
-                Offset = 0.0,
-                Threshold = 1.0,
                 Deadband = 1.0,
-                Second = "*",
-                Minute = "*",
-                Hour = "*",
-                Day = "*",
-                Month = "0",
-                Weekday = "0",
+                Seconds = "*",
+                Minutes = "*",
+                Hours = "*",
+                Days = "*",
+                Months = "0",
             };
-            EditedQueryAction.ODBCIdent = new ODBCIdent() { UseDataSourceName = true, Hostname = "", Username = "", Password = "" };
+            EditedQueryAction.ODBCIdent = new ODBCIdent() { Username = "", Password = "" };
             EditedQueryAction.ODBCQueryDef = new ODBCQueryDef("", "", "", "", "", "", "", "", "", "", "", "", false, false, false, true);
             SelectedQueryAction = null;
             QueryColumns = null;

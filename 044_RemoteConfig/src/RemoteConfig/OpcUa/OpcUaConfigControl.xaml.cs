@@ -145,8 +145,8 @@ namespace RemoteConfig.OpcUa
             // The existing names are passed to LabelGenerator so that the default name of the new
             // connection does not duplicate one already in use.
             var usedConnections = from c in UiFeatureConfig.Config.OpcUaClient.Connections select c.ConnectionName;
-            var conn = new OpcUaConnection(true, OpcUaProtocolType.Non_Custom_Authenticated_TCP, OpcUaEncodingType.Binary, "None", OpcUaUserTokenType.User_name, LabelGenerator.Generate("OPCUA", usedConnections.ToList()),
-                "localhost", "", false, true, null, null, "opcua", false, false, true, false, false, 1000, 1, OpcUaReadBehaviourType.Optimized_reading, OpcUaWriteBehaviourType.Non_blocking,
+            var conn = new OpcUaConnection(true, OpcUaProtocolType.TCP, OpcUaEncodingType.Binary, "None", OpcUaUserTokenType.UserName, LabelGenerator.Generate("OPCUA", usedConnections.ToList()),
+                "localhost", "", false, true, null, null, "opcua", false, false, true, false, false, 1000, 1, OpcUaReadBehaviourType.Subscription, OpcUaWriteBehaviourType.AsyncBehavior,
                 1, false, true, 500, null, "OPCAE", false, false, new OpcUaTransportQuotas(300000, 65535, 65535, 1048576, 4194304, 1048576, 600000, 3600000),
                 new System.Collections.ObjectModel.ObservableCollection<OpcUaNamespace>(), new System.Collections.ObjectModel.ObservableCollection<OpcUaManualNode>(), 200 * 1000, false, 0, 0, false);
 

@@ -44,7 +44,7 @@ namespace RemoteConfig.OpcUa
 
             // Only the username-and-password token type stores an encrypted password in
             // UserTokenValue, so only that type fills the PasswordBox.
-            if (UaConnection.UserTokenType == OpcUaUserTokenType.User_name_and_password)
+            if (UaConnection.UserTokenType == OpcUaUserTokenType.UserName)
             {
                 PBPassword.Password = OpcUaPasswordUtils.DecryptedPassword(UaConnection.UserTokenValue);
             }
@@ -83,7 +83,7 @@ namespace RemoteConfig.OpcUa
         {
             // PasswordBox cannot be bound, so the password is encrypted back into UserTokenValue
             // by hand before the dialog closes.
-            if (UaConnection.UserTokenType == OpcUaUserTokenType.User_name_and_password)
+            if (UaConnection.UserTokenType == OpcUaUserTokenType.UserName)
             {
                 UaConnection.UserTokenValue = OpcUaPasswordUtils.EncyptedPassword(PBPassword.Password);
             }
@@ -100,7 +100,7 @@ namespace RemoteConfig.OpcUa
         {
             // The test uses the current, unsaved password, so it is encrypted into the connection
             // first, just as OK does.
-            if (UaConnection.UserTokenType == OpcUaUserTokenType.User_name_and_password)
+            if (UaConnection.UserTokenType == OpcUaUserTokenType.UserName)
             {
                 UaConnection.UserTokenValue = OpcUaPasswordUtils.EncyptedPassword(PBPassword.Password);
             }
@@ -214,7 +214,7 @@ namespace RemoteConfig.OpcUa
         private void CBUserTokenType_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             // hack - this allows us to bypass validation of the field.
-            if (UaConnection.UserTokenType == OpcUaUserTokenType.User_certificate)
+            if (UaConnection.UserTokenType == OpcUaUserTokenType.Certificate)
             {
                 // store for later
                 LastUserName = UaConnection.UserTokenKey;

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows;
 using System.Windows.Controls;
@@ -154,6 +155,39 @@ namespace RemoteConfig.OpcUa
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// The certificate list's filter: a certificate shows when its subject holds the Name text,
+        /// its alternative names (or subject) the Domains text and its issuer the IssuerName text,
+        /// and, when any type box is checked, it is of a checked type; with HasPrivateKey only
+        /// certificates with a private key show.
+        /// </summary>
+        private bool CertificateFilterCallback(object item)
+        {
+            var cert = (item as OpcUaCertificate)?.Certificate as X509Certificate2;
+            if (cert == null || CertFilter == null)
+            {
+                return true;
+            }
+            bool Holds(string text, string part) => string.IsNullOrEmpty(part) || (text ?? "").IndexOf(part, StringComparison.OrdinalIgnoreCase) >= 0;
+            string altNames = cert.Extensions.Cast<X509Extension>().Where(x => x.Oid.Value == "2.5.29.17").Select(x => new AsnEncodedData(x.Oid, x.RawData).Format(false)).FirstOrDefault() ?? cert.Subject;
+            if (!Holds(cert.Subject, CertFilter.Name) || !Holds(altNames, CertFilter.Domains) || !Holds(cert.Issuer, CertFilter.IssuerName))
+            {
+                return false;
+            }
+            if (CertFilter.HasPrivateKey && !cert.HasPrivateKey)
+            {
+                return false;
+            }
+            bool isCA = cert.Extensions.OfType<X509BasicConstraintsExtension>().Any(x => x.CertificateAuthority);
+            bool selfSigned = cert.Subject == cert.Issuer;
+            if (CertFilter.CertTypeApplication || CertFilter.CertTypeCA || CertFilter.CertTypeSelfSigned || CertFilter.CertTypeIssuedByCA)
+            {
+                return (CertFilter.CertTypeApplication && !isCA) || (CertFilter.CertTypeCA && isCA)
+                    || (CertFilter.CertTypeSelfSigned && selfSigned) || (CertFilter.CertTypeIssuedByCA && !selfSigned);
+            }
+            return true;
         }
 
         private void ApplyFilterToCertificateList()

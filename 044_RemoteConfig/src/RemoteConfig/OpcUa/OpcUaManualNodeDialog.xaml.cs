@@ -273,7 +273,7 @@ namespace RemoteConfig.OpcUa
             // list.
             if (response != null)
             {
-                children = response.Children;
+                children = new ObservableCollection<OpcUaManualNode>(response.Children);
                 foreach (var child in children)
                 {
                     SetFullPaths(parentNode, child, null);
@@ -610,6 +610,25 @@ namespace RemoteConfig.OpcUa
                         node.IsSelected = true;
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// Takes the nodes out of the selection (AddSelection's counterpart): out of the lookup and
+        /// the connection's manually selected nodes, and unchecked.
+        /// </summary>
+        private void RemoveSelection(IEnumerable<OpcUaManualNode> nodes)
+        {
+            foreach (var node in nodes.ToList())
+            {
+                if (node != null && SelectedNodeLookup.TryGetValue(node.FullPath, out var selected))
+                {
+                    SelectedNodeLookup.Remove(node.FullPath);
+                    UaConnection.ManuallySelectNodes.Remove(selected);
+                    UaConnection.ManuallySelectNodes.Remove(node);
+                    selected.IsSelected = false;
+                }
+                node.IsSelected = false;
             }
         }
 
@@ -989,7 +1008,7 @@ namespace RemoteConfig.OpcUa
                         addedItems += nodesToAdd.Count;
                         // Removals run before additions, so a replaced node is gone before its
                         // successor is inserted.
-                        RangedNodeCollection.RemoveRange(nodesToRemove, null);
+                        RangedNodeCollection.RemoveRange(nodesToRemove);
                         RangedNodeCollection.AddRange(nodesToAdd);
                     }
                 }

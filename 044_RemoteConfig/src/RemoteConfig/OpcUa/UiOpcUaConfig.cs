@@ -66,7 +66,7 @@ namespace RemoteConfig.OpcUa
 
     static public string ProtocolTypeToUrlType(OpcUaProtocolType procotolType)
     {
-      Dictionary<OpcUaProtocolType, string> ptToUrl = new Dictionary<OpcUaProtocolType, string> { { OpcUaProtocolType.HttpBinary, "http" }, { OpcUaProtocolType.HttpsBinary, "https" }, { OpcUaProtocolType.TcpUaBinary, "opc.tcp" } };
+      Dictionary<OpcUaProtocolType, string> ptToUrl = new Dictionary<OpcUaProtocolType, string> { { OpcUaProtocolType.HTTP, "http" }, { OpcUaProtocolType.HTTPS, "https" }, { OpcUaProtocolType.TCP, "opc.tcp" } };
       if (!ptToUrl.ContainsKey(procotolType))
         return "unknown";
 
