@@ -101,18 +101,18 @@ namespace RemoteConfig.Modbus
         {
             // Only the input status and single coil blocks are bit-addressed, and every size
             // getter returns 1 for them.
-            get { return IoBlockType == ModbusIoBlockType.InputStatus || IoBlockType == ModbusIoBlockType.ForceSingleCoil; }
+            get { return IoBlockType == ModbusIoBlockType.MB_DI || IoBlockType == ModbusIoBlockType.MB_DO; }
         }
 
         public ModbusDataTypeEx()
         {
             BytesPerAddr = 2;
-            IoBlockType = ModbusIoBlockType.HoldingRegister;
+            IoBlockType = ModbusIoBlockType.MB_AO;
             NAddrs = 1;
             Name = "";
             ParseType = 0;
             SignType = ModbusSignType.Signed;
-            StringType = ModbusStringType.String;
+            StringType = ModbusStringType.None;
             SwapBytes = false;
             SwapDwords = false;
             SwapWords = false;

@@ -52,16 +52,16 @@ namespace RemoteConfig.Modbus
 
                 switch (blockType)
                 {
-                    case ModbusIoBlockType.AnalogInput:
+                    case ModbusIoBlockType.MB_AI:
                         blockName = "AI - 3";
                         break;
-                    case ModbusIoBlockType.AnalogOutput:
+                    case ModbusIoBlockType.MB_AO:
                         blockName = "AO - 4";
                         break;
-                    case ModbusIoBlockType.DigitalInput:
+                    case ModbusIoBlockType.MB_DI:
                         blockName = "DI - 1";
                         break;
-                    case ModbusIoBlockType.DigitalOutput:
+                    case ModbusIoBlockType.MB_DO:
                         blockName = "DO - 0";
                         break;
                 }
@@ -102,7 +102,7 @@ namespace RemoteConfig.Modbus
                 int len = type.NAddrs.Value * type.BytesPerAddr.Value*8;
                 // The branch order sets priority: Real is tested before IsDiscrete, and String
                 // after it.
-                if(type.ParseType == ModbusParseType.Real)
+                if(type.ParseType == ModbusParseType.Float)
                 {
                     sb.AppendFormat("{0}-bit Float", len.ToString());
                 }
@@ -230,9 +230,9 @@ namespace RemoteConfig.Modbus
                 switch(transform.Mode)
                 {
                     // The Χ here is the Greek capital letter, not the Latin X.
-                    case ModbusTransformMode.Scaling: result = string.Format("Linear: {0} Χ + {1}", transform.Multiply.Value, transform.Add.Value);
+                    case ModbusTransformMode.Linear: result = string.Format("Linear: {0} Χ + {1}", transform.Multiply.Value, transform.Add.Value);
                         break;
-                    case ModbusTransformMode.Mapping: result = string.Format("Range: {0}-{1} → {2}-{3}", transform.ModbusMin.Value, transform.ModbusMax.Value, transform.PointMin.Value, transform.PointMax.Value);
+                    case ModbusTransformMode.Range: result = string.Format("Range: {0}-{1} → {2}-{3}", transform.ModbusMin.Value, transform.ModbusMax.Value, transform.PointMin.Value, transform.PointMax.Value);
                         break;
                     // Any other mode shows empty text. A non-transform value returns UnsetValue so
                     // the binding falls back.

@@ -120,6 +120,32 @@ namespace RemoteConfig.Modbus
             return false;
         }
 
+        /// <summary>
+        /// Checks the point before OK: it needs a name and an address that parses, and a range
+        /// transform needs bounds that give a line. ErrorMessage tells what is wrong.
+        /// </summary>
+        private bool ValidateCurrentConfiguration()
+        {
+            ErrorMessage = null;
+            if (Point == null)
+                return true;
+            if (IsEmptyStringCheck(Point.PointName, "Enter a point name", false))
+                return false;
+            string error;
+            Point.ParseAddressString(out error);
+            if (!string.IsNullOrEmpty(error))
+            {
+                ErrorMessage = error;
+                return false;
+            }
+            if (Point.Transform?.Mode == ModbusTransformMode.Range && !ComputeLinearFromRange())
+            {
+                ErrorMessage = "The register range and the point range must each span more than one value";
+                return false;
+            }
+            return true;
+        }
+
         private bool IsEmptyStringCheck(string str, string message, bool allowColon)
         {
             if (String.IsNullOrEmpty(str))

@@ -525,8 +525,8 @@ namespace RemoteConfig.Modbus
         /// </summary>
         public static ModbusPointType GetPointType(string ioType, out string errorMessage)
         {
-            var dt = CreateDataType(ModbusIoBlockType.kInput, ioType, out errorMessage);
-            ModbusPointType pointType = ModbusPointType.kAnalogIn;
+            var dt = CreateDataType(ModbusIoBlockType.MB_AI, ioType, out errorMessage);
+            ModbusPointType pointType = ModbusPointType.UInt16;
             bool isUnsigned;
             int bssize;
 
@@ -535,34 +535,34 @@ namespace RemoteConfig.Modbus
                 switch (ioType.ToLower()[0])
                 {
                     case 'b':
-                        pointType = ModbusPointType.kStatusIn;
+                        pointType = ModbusPointType.UInt8;
                         break;
 
                     case 'r':
                         // The size in bytes is BytesPerAddr times NAddrs. A code such as r4 gives
                         // 2*2 = 4 and selects the 32-bit register type.
                         bssize = dt.BytesPerAddr.GetValueOrDefault(0) * dt.NAddrs.GetValueOrDefault(0);
-                        pointType = (bssize == 4) ? ModbusPointType.kRegisterIO32 : ModbusPointType.kRegisterIO16;
+                        pointType = (bssize == 4) ? ModbusPointType.Float : ModbusPointType.Double;
                         break;
 
                     case 's':
-                        pointType = ModbusPointType.kAnalogIn;
+                        pointType = ModbusPointType.UInt16;
                         break;
 
                     case 'i':
-                        isUnsigned = dt.SignType == ModbusSignType.kUnsigned;
+                        isUnsigned = dt.SignType == ModbusSignType.Unsigned;
                         bssize = dt.BytesPerAddr.GetValueOrDefault(0) * dt.NAddrs.GetValueOrDefault(0);
 
                         switch (bssize)
                         {
                             case 2:
-                                pointType = isUnsigned ? ModbusPointType.kAnalogIn : ModbusPointType.kAnalogOut16;
+                                pointType = isUnsigned ? ModbusPointType.UInt16 : ModbusPointType.Int16;
                                 break;
                             case 4:
-                                pointType = isUnsigned ? ModbusPointType.kAnalogIn32 : ModbusPointType.kAnalogOut32;
+                                pointType = isUnsigned ? ModbusPointType.UInt32 : ModbusPointType.Int32;
                                 break;
                             case 8:
-                                pointType = isUnsigned ? ModbusPointType.kAnalogIn64 : ModbusPointType.kAnalogOut64;
+                                pointType = isUnsigned ? ModbusPointType.UInt64 : ModbusPointType.Int64;
                                 break;
                         }
                         break;
@@ -589,7 +589,7 @@ namespace RemoteConfig.Modbus
             try {
                 newDt = new ModbusDataTypeEx
                 {
-                    SignType = ModbusSignType.kSigned1,
+                    SignType = ModbusSignType.Signed,
                     SwapBytes = false,
                     SwapWords = false,
                     SwapDwords = false,
@@ -603,20 +603,20 @@ namespace RemoteConfig.Modbus
                 switch (ioType[0])
                 {
                     case 'b':
-                        newDt.ParseType = ModbusParseType.kBigEndian;
+                        newDt.ParseType = ModbusParseType.Integer;
                         break;
 
                     case 'r':
-                        newDt.ParseType = ModbusParseType.kRegisterIO;
+                        newDt.ParseType = ModbusParseType.Float;
                         break;
 
                     case 's':
                         isString = true;
-                        newDt.ParseType = ModbusParseType.kString;
+                        newDt.ParseType = ModbusParseType.String;
                         break;
 
                     case 'i':
-                        newDt.ParseType = ModbusParseType.kBigEndian;
+                        newDt.ParseType = ModbusParseType.Integer;
                         break;
 
                     default:
@@ -636,7 +636,7 @@ namespace RemoteConfig.Modbus
                     case 2:
                         newDt.NAddrs = 1;
                         newDt.BytesPerAddr = 2;
-                        if (isString) newDt.StringType = ModbusStringType.kNullTerminated;
+                        if (isString) newDt.StringType = ModbusStringType.ASCII;
                         break;
 
                     case 4:
@@ -652,7 +652,7 @@ namespace RemoteConfig.Modbus
                     case 10:        // 10 character ASCII string
                         newDt.NAddrs = 1;
                         newDt.BytesPerAddr = 1;
-                        if (isString) newDt.StringType = ModbusStringType.kCharRecord;
+                        if (isString) newDt.StringType = ModbusStringType.ASCII;
                         break;
 
                     default:
@@ -681,7 +681,7 @@ namespace RemoteConfig.Modbus
                                 break;
 
                             case '-':
-                                newDt.SignType = ModbusSignType.kUnsigned;
+                                newDt.SignType = ModbusSignType.Unsigned;
                                 break;
 
                             case 'u':
@@ -690,7 +690,7 @@ namespace RemoteConfig.Modbus
                                     // Only the 10-character string form (BytesPerAddr 1) changes
                                     // type with 'u'. For other types, the flag is accepted and
                                     // ignored.
-                                    if (newDt.BytesPerAddr == 1) newDt.StringType = ModbusStringType.kFixedLength;
+                                    if (newDt.BytesPerAddr == 1) newDt.StringType = ModbusStringType.ASCII;
                                 }
                                 break;
 

@@ -136,8 +136,8 @@ namespace RemoteConfig.Modbus
 				IsRange = isRange,
 				Transform = new ModbusTransform()
 				{
-					PointType = (ModbusPointType?)ModbusPointType.F4,
-					Mode = ModbusTransformMode.None,
+					PointType = ModbusPointType.Float,
+					Mode = ModbusTransformMode.Direct,
 					Add = (double?)0.0,
 					Multiply = (double?)1.0,
 					ModbusMin = (double?)0.0,
@@ -261,7 +261,7 @@ namespace RemoteConfig.Modbus
 
 			// An unknown or blank transform type falls back to None.
 			if (!Enum.TryParse<ModbusTransformMode>(transformtype, true, out mode))
-				mode = ModbusTransformMode.None;
+				mode = ModbusTransformMode.Direct;
 
 			return mode;
 		}
@@ -272,7 +272,7 @@ namespace RemoteConfig.Modbus
 
 			// An unknown or blank block falls back to input registers.
 			if (!Enum.TryParse<ModbusIoBlockType>(block, true, out bt))
-				bt = ModbusIoBlockType.InputRegisters;
+				bt = ModbusIoBlockType.MB_AI;
 
 			return bt;
 		}

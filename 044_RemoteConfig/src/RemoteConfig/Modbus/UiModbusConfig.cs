@@ -67,26 +67,26 @@ namespace RemoteConfig.Modbus
             // registers are non-discrete outputs.
             IoBlockTypes = new ObservableCollection<IoBlockTypeDefinition>()
             {
-                new IoBlockTypeDefinition(ModbusIoBlockType.DigitalOutput, "0: Digital Output (coil)", false, true),
-                new IoBlockTypeDefinition(ModbusIoBlockType.DigitalInput, "1: Digital Input (discrete)", true, true),
-                new IoBlockTypeDefinition(ModbusIoBlockType.AnalogInput, "3: Analog Input (input register)", true, false),
-                new IoBlockTypeDefinition(ModbusIoBlockType.AnalogOutput, "4: Analog Output (holding register)", false, false)
+                new IoBlockTypeDefinition(ModbusIoBlockType.MB_DO, "0: Digital Output (coil)", false, true),
+                new IoBlockTypeDefinition(ModbusIoBlockType.MB_DI, "1: Digital Input (discrete)", true, true),
+                new IoBlockTypeDefinition(ModbusIoBlockType.MB_AI, "3: Analog Input (input register)", true, false),
+                new IoBlockTypeDefinition(ModbusIoBlockType.MB_AO, "4: Analog Output (holding register)", false, false)
             };
             
             // These are the value types offered for a point, listed signed first and then
             // unsigned, then floating point.
             IoTypes = new ObservableCollection<IoTypeDefinition>()
             {
-                new IoTypeDefinition(ModbusPointType.Int8S, "8-bit Int"),
-                new IoTypeDefinition(ModbusPointType.Int16S, "16-bit Int"),
-                new IoTypeDefinition(ModbusPointType.Int32S, "32-bit Int"),
-                new IoTypeDefinition(ModbusPointType.Int64S, "64-bit Int"),
-                new IoTypeDefinition(ModbusPointType.Int8U, "8-bit UInt"),
-                new IoTypeDefinition(ModbusPointType.Int16U, "16-bit UInt"),
-                new IoTypeDefinition(ModbusPointType.Int32U, "32-bit UInt"),
-                new IoTypeDefinition(ModbusPointType.Int64U, "64-bit UInt"),
-                new IoTypeDefinition(ModbusPointType.Float32, "Float"),
-                new IoTypeDefinition(ModbusPointType.Float64, "Double"),
+                new IoTypeDefinition(ModbusPointType.Int8, "8-bit Int"),
+                new IoTypeDefinition(ModbusPointType.Int16, "16-bit Int"),
+                new IoTypeDefinition(ModbusPointType.Int32, "32-bit Int"),
+                new IoTypeDefinition(ModbusPointType.Int64, "64-bit Int"),
+                new IoTypeDefinition(ModbusPointType.UInt8, "8-bit UInt"),
+                new IoTypeDefinition(ModbusPointType.UInt16, "16-bit UInt"),
+                new IoTypeDefinition(ModbusPointType.UInt32, "32-bit UInt"),
+                new IoTypeDefinition(ModbusPointType.UInt64, "64-bit UInt"),
+                new IoTypeDefinition(ModbusPointType.Float, "Float"),
+                new IoTypeDefinition(ModbusPointType.Double, "Double"),
             };
         }
 

@@ -148,7 +148,7 @@ namespace RemoteConfig.OpcDa
         private async void OpcDaItemSelectorDialog_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             // Root connection process to start the search
-            if (DaConfig != null && DaConfig.Type == UiDaConfig.ParentType.Server)
+            if (DaConfig != null && DaConfig.Type == UiDaConfig.ParentType.OpcDa)
             {
                 ConnectionId = await Config.MakeApiCall(() => FeatureApi.ConnectOpcDaAsync(Server.Host, Server.ServerId));
                 GetTopLevelOpcDaItems();
@@ -170,7 +170,8 @@ namespace RemoteConfig.OpcDa
                 var parentTreeItemBr = await Config.MakeApiCall(() => ClassicHdaFeatureApi.BrowseClassicHdaAsync(ConnectionId, rootName));
                 if (parentTreeItemBr != null)
                 {
-                    UpdateChildrenOfParentWorker(parentItem, parentTreeItemBr);
+                    // A Classic HDA browse result has the same items as an OPC DA one.
+                    UpdateChildrenOfParentWorker(parentItem, Newtonsoft.Json.JsonConvert.DeserializeObject<OpcBrowseResult>(Newtonsoft.Json.JsonConvert.SerializeObject(parentTreeItemBr)));
                 }
             }
             else
