@@ -1,0 +1,179 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Threading;
+using System.Xml.Serialization;
+using DataHub;
+using RemoteConfig;
+using RemoteConfig.Extras;
+using Xunit;
+
+namespace Valrotia.Tests
+{
+    using Api = Valrotia.DataHubAPI;
+    using ConfigurationSet = RemoteConfig.ConfigurationSet;
+    using Model = Valrotia.NancyApi.Model;
+
+    /// <summary>
+    /// The remote configuration program (044) beneath its windows: its command line, its saved
+    /// connection profiles, its REST calls (login, the panes' configurations) against the REST API
+    /// (035) served by the host stand-in, its item file reader, and its live data browser over the
+    /// host's data port.
+    /// </summary>
+    public class RemoteConfigTests
+    {
+        /// <summary>
+        /// The UiConfig the windows share, with a connection profile, without its window-bound
+        /// start (a UiConfig made by its constructor starts the pages, which WPF holds).
+        /// </summary>
+        static UiConfig Program(string host, int httpPort, int dataPort, string user, string password)
+        {
+            var config = (UiConfig)FormatterServices.GetUninitializedObject(typeof(UiConfig));
+            typeof(UiConfig).GetProperty("Current").SetValue(null, config);
+            config.CurrentConfiguration = new ConfigurationSet();
+            var profile = new ConnectionConfiguration { Name = "Plant", HostName = host, HttpPort = httpPort, DataPort = dataPort, Username = user, Password = password, IsWebSocket = false };
+            profile.Frozen = false;
+            profile.UpdateBaseUrlRecursive();
+            config.ConnectionConfig = profile;
+            return config;
+        }
+
+        [Fact]
+        public void CommandLineBecomesTheStartupArguments()
+        {
+            var console = Console.Out;
+            var output = new StringWriter();
+            Console.SetOut(output);
+            var args = new StartupArguments();
+            Assert.False(args.Parse(new[] { "-profile=Demo", "/H", "plant", "--httpport", "8080", "-w", "80a", "-W", "0", "/anycert=true", "-u", "op" }));
+            Assert.Equal(new object[] { "Demo", "plant", 8080, false, true, "op", null, null },
+                new object[] { args.ProfileName, args.HostName, args.HttpPort, args.IsWebSocket, args.AcceptAnyCert, args.Username, args.Password, args.DataPort });
+            Assert.Equal(12, args.Arguments.Count);
+
+            Assert.True(new StartupArguments().Parse(new[] { "-profile" }));
+            var help = new StartupArguments();
+            Assert.True(help.Parse(new[] { "-H", "plant", "-help" }));
+            Console.SetOut(console);
+            Assert.Equal("plant", help.HostName);
+            Assert.Contains("Argument error (use -help for more information): ", output.ToString());
+            Assert.Contains("profile (-P) - the name of the profile to select", output.ToString());
+        }
+
+        /// <summary>
+        /// The profile tree is written from a copy whose password is encrypted, and read back.
+        /// </summary>
+        [Fact]
+        public void ConnectionProfileIsSavedWithItsPasswordEncryptedAndReadBack()
+        {
+            var set = new ConfigurationSet();
+            var group = new ConfigurationGroup { Name = "Site" };
+            group.Add(new ConnectionConfiguration { Name = "Plant", HostName = "plant", Password = "secret", SavePassword = true });
+            set.Add(group);
+
+            var encryption = new SimpleEncryption();
+            var save = (ConfigurationSet)set.Copy();
+            var savedHost = (ConnectionConfiguration)((ConfigurationGroup)save.Children[0]).Children[0];
+            savedHost.Password = encryption.Encrypt(savedHost.Password);
+            var xml = new StringWriter();
+            new XmlSerializer(typeof(ConfigurationSet)).Serialize(xml, save);
+            Assert.DoesNotContain("secret", xml.ToString());
+            Assert.Equal("secret", ((ConnectionConfiguration)group.Children[0]).Password);
+
+            var read = (ConfigurationSet)new XmlSerializer(typeof(ConfigurationSet)).Deserialize(new StringReader(xml.ToString()));
+            var readHost = Assert.IsType<ConnectionConfiguration>(((ConfigurationGroup)Assert.Single(read.Children)).Children.Single());
+            Assert.Equal(new object[] { "Plant", "plant", true }, new object[] { readHost.Name, readHost.HostName, readHost.IsHost });
+            Assert.Equal("secret", encryption.Decrypt(readHost.Password));
+            Assert.ThrowsAny<Exception>(() => encryption.Decrypt(Convert.ToBase64String(Encoding.UTF8.GetBytes("secret"))));
+        }
+
+        /// <summary>
+        /// The REST calls go where the profile says, with its user; the server does not serve the
+        /// login route yet (application/auth), so the login is answered Not Found.
+        /// </summary>
+        [Fact]
+        public async Task LoginAndPanesGoThroughTheProfilesRestApi()
+        {
+            using (var server = new NancyTests())
+            {
+                var config = Program("127.0.0.1", server.port, 0, "admin", "secret");
+                var login = await Assert.ThrowsAsync<Valrotia.NancyApi.Client.ApiException>(() => config.AppApi.AuthAsync());
+                Assert.Equal(404, login.ErrorCode);
+
+                var webServer = new RemoteConfig.WebServer.WebServerApiWrapper { Configuration = config.CreateApiConfiguration() };
+                var pane = new RemoteConfig.WebServer.UiWebServerConfig { Config = await webServer.GetConfigurationAsync() };
+                pane.Config.Port = 8083;
+                Assert.Equal(Model.ErrorCode.None, (await webServer.SetConfigurationAsync(pane.Config)).Code);
+                Assert.Equal(8083, (await webServer.GetConfigurationAsync()).Port);
+
+                var about = new RemoteConfig.About.AboutApiWrapper { Configuration = config.CreateApiConfiguration() };
+                Assert.NotNull((await about.GetConfigurationAsync()).ConfigDir);
+                await Assert.ThrowsAnyAsync<Exception>(() => about.SetConfigurationAsync(new Model.AboutConfiguration()));
+
+                config.ConnectionConfig.Password = "guess";
+                var refused = new RemoteConfig.WebServer.WebServerApiWrapper { Configuration = config.CreateApiConfiguration() };
+                Assert.Equal(401, (await Assert.ThrowsAsync<Valrotia.NancyApi.Client.ApiException>(() => refused.GetConfigurationAsync())).ErrorCode);
+            }
+        }
+
+        [Fact]
+        public void ItemFileRowsAreReadTrimmedWithQuotedSeparators()
+        {
+            var file = new MemoryStream(Encoding.UTF8.GetBytes("Name;Address\n Tank.Level ; 40001\n\n\"Pump;1\";40002\n"));
+            var rows = ItemCsvReader.LoadCsvStream(file, new Model.ImportSpecification { Separator = ";" });
+            Assert.Equal(new[] { "Name|Address", "Tank.Level|40001", "Pump;1|40002" }, rows.Select(r => string.Join("|", r)));
+        }
+
+        /// <summary>
+        /// The data browser's client connects to the host's data port, learns its domains and,
+        /// once a domain is opened, shows its points in the browser's tree.
+        /// </summary>
+        [Fact]
+        public void DataBrowserShowsThePointsOfTheRunningHub()
+        {
+            const int Port = 41744;
+            using (var host = new Host { Out = TextWriter.Null, ListenPort = Port })
+            {
+                host.Users["op"] = "secret";
+                host.Write(null, "Plant:Tank1.Level", 10.5, PointQuality.GOOD, 0);
+                // The window's thread, whose dispatcher the client's timer runs on. Mono's dispatcher
+                // does not implement BeginInvoke(Delegate, object[]), so the connector tells the
+                // client on its own threads here, not on the window's.
+                SyncObject window = null;
+                var ready = new ManualResetEventSlim();
+                var thread = new Thread(() => { window = new SyncObject(); ready.Set(); Dispatcher.Run(); }) { IsBackground = true };
+                thread.Start();
+                ready.Wait();
+                var client = new DataHubDataClient(window);
+                client.Connector.SetSynchronizationObject(null);
+                try
+                {
+                    var config = Program("127.0.0.1", 0, Port, "op", "secret");
+                    var browser = new Api.DataModelViewModel<Api.DataPoint>(client.Model);
+                    client.Connect(config);
+                    Assert.True(Wait.Until(() => client.Connector.isConnected()));
+                    client.Connector.writeCommand("(domains)");
+                    Assert.True(Wait.Until(() => browser.GetDomainViewModel("Plant") != null));
+
+                    client.Registrar.InitializeDomain("Plant");
+                    // Tank1.Level shows below its branch Tank1, at the top of the domain.
+                    Assert.True(Wait.Until(() => browser.GetDomainViewModel("Plant").BindableRootPoints
+                        .Any(p => p.Name == "Plant:Tank1" && p.BindableChildren.Any(c => c.ShortName == "Level" && Equals(c.Point.Value, 10.5)))));
+                }
+                finally
+                {
+                    client.Disconnect();
+                    window.Dispatcher.InvokeShutdown();
+                }
+            }
+        }
+
+        class SyncObject : DispatcherObject
+        {
+        }
+    }
+}
