@@ -7,7 +7,6 @@ using log4net;
 using log4net.Appender;
 using log4net.Config;
 using log4net.Core;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using Microsoft.Win32;
 using Newtonsoft.Json;
 using NJsonSchema.Infrastructure;
@@ -31,6 +30,9 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
+using DataDomain = Valrotia.DataHubAPI.DataDomain;
+using DataPointBase = Valrotia.DataHubAPI.DataPointBase;
+using LispString = Valrotia.LispString;
 
 namespace RemoteConfig
 {
@@ -139,6 +141,17 @@ namespace RemoteConfig
         /// Bit 1 is HTTP and bit 2 is WebSocket, giving a range of 0 to 3. For example, HTTP down
         /// and WebSocket up gives 2.
         /// </summary>
+        /// <summary>
+        /// The values of ConnectionStatusFlags.
+        /// </summary>
+        public enum ConnectionStatusType
+        {
+            DataAndHttpError = 0,
+            DataError = 1,
+            HttpError = 2,
+            Connected = 3,
+        }
+
         public int ConnectionStatusFlags => (IsHttpConnected ? 1 : 0) + (IsWebSocketConnected ? 2 : 0);
 
         /// <summary>

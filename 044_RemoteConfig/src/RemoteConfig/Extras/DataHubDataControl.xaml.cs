@@ -15,6 +15,9 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using System.IO;
 using Valrotia.NancyApi.Model;
+using DataPoint = Valrotia.DataHubAPI.DataPoint;
+using DataPointBase = Valrotia.DataHubAPI.DataPointBase;
+using DataDomain = Valrotia.DataHubAPI.DataDomain;
 
 namespace RemoteConfig.Extras
 {
@@ -197,11 +200,11 @@ namespace RemoteConfig.Extras
             (sender as DataHubDataControl).ResetCheckedStatus();
         }
 
-        public DataModel<DataPoint> Model
+        public Valrotia.DataHubAPI.DataModel<DataPoint> Model
         {
             get
             {
-                return (DataModel<DataPoint>)GetValue(ModelProperty);
+                return (Valrotia.DataHubAPI.DataModel<DataPoint>)GetValue(ModelProperty);
             }
             set
             {
@@ -217,7 +220,7 @@ namespace RemoteConfig.Extras
         // using a DependencyProperty as the backing store for Model.
         // This enables animation, styling, binding, etc...
         public static readonly DependencyProperty ModelProperty =
-            DependencyProperty.Register("Model", typeof(DataModel<DataPoint>), typeof(DataHubDataControl), new PropertyMetadata(null, ModelChanged));
+            DependencyProperty.Register("Model", typeof(Valrotia.DataHubAPI.DataModel<DataPoint>), typeof(DataHubDataControl), new PropertyMetadata(null, ModelChanged));
 
         public static readonly DependencyProperty MultiSelectionProperty =
             DependencyProperty.Register("MultiSelection", typeof(bool), typeof(DataHubDataControl), new PropertyMetadata(true));
@@ -1325,7 +1328,7 @@ namespace RemoteConfig.Extras
                     }
 
                     // removing ranged, adding ranged...
-                    this.CheckedPoints.RemoveRange(checkedPointsToRemove, null);
+                    this.CheckedPoints.RemoveRange(checkedPointsToRemove);
                     // Removals are applied before additions, both in bulk after the whole file has
                     // been read.
                     this.CheckedPoints.AddRange(pointsToAdd);
@@ -1348,7 +1351,7 @@ namespace RemoteConfig.Extras
                 // Removing the last of 5 items selects index 3.
                 var nextSelected = listView.SelectedIndex;
                 // removing ranged...
-                this.CheckedPoints.RemoveRange(items, null);
+                this.CheckedPoints.RemoveRange(items);
                 foreach (var pointVm in items)
                 {
                     pointVm.IsChecked = false;

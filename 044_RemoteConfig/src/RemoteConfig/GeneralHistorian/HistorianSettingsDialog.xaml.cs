@@ -11,6 +11,9 @@ namespace RemoteConfig.GeneralHistorian {
     using System.Windows;
     using System.Windows.Controls;
     using DataPointBase = Valrotia.DataHubAPI.DataPointBase;
+    using DataHubDataControl = RemoteConfig.Extras.DataHubDataControl;
+    using NameMappingEventArgs = RemoteConfig.Extras.NameMappingEventArgs;
+    using PersistentWindow = RemoteConfig.PersistentWindow;
 
     /// <summary>
     /// Interaction logic for HistorianSettingsDialog.xaml

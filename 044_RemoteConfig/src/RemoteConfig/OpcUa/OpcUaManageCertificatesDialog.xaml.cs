@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
+using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows;
 using System.Windows.Controls;
@@ -135,7 +136,7 @@ namespace RemoteConfig.OpcUa
         private async void RefreshCertificateLists()
         {
             var response = await UiConfig.MakeApiCall(async () => await FeatureApi.GetCertificateStoresAsync());
-            if (response != null && response.Code == ErrorCode.Success)
+            if (response != null && response.Code == ErrorCode.None)
             {
                 string currentStore = null;
                 if (SelectedStore != null)
@@ -156,6 +157,39 @@ namespace RemoteConfig.OpcUa
             }
         }
 
+        /// <summary>
+        /// The certificate list's filter: a certificate shows when its subject holds the Name text,
+        /// its alternative names (or subject) the Domains text and its issuer the IssuerName text,
+        /// and, when any type box is checked, it is of a checked type; with HasPrivateKey only
+        /// certificates with a private key show.
+        /// </summary>
+        private bool CertificateFilterCallback(object item)
+        {
+            var cert = (item as OpcUaCertificate)?.Certificate as X509Certificate2;
+            if (cert == null || CertFilter == null)
+            {
+                return true;
+            }
+            bool Holds(string text, string part) => string.IsNullOrEmpty(part) || (text ?? "").IndexOf(part, StringComparison.OrdinalIgnoreCase) >= 0;
+            string altNames = cert.Extensions.Cast<X509Extension>().Where(x => x.Oid.Value == "2.5.29.17").Select(x => new AsnEncodedData(x.Oid, x.RawData).Format(false)).FirstOrDefault() ?? cert.Subject;
+            if (!Holds(cert.Subject, CertFilter.Name) || !Holds(altNames, CertFilter.Domains) || !Holds(cert.Issuer, CertFilter.IssuerName))
+            {
+                return false;
+            }
+            if (CertFilter.HasPrivateKey && !cert.HasPrivateKey)
+            {
+                return false;
+            }
+            bool isCA = cert.Extensions.OfType<X509BasicConstraintsExtension>().Any(x => x.CertificateAuthority);
+            bool selfSigned = cert.Subject == cert.Issuer;
+            if (CertFilter.CertTypeApplication || CertFilter.CertTypeCA || CertFilter.CertTypeSelfSigned || CertFilter.CertTypeIssuedByCA)
+            {
+                return (CertFilter.CertTypeApplication && !isCA) || (CertFilter.CertTypeCA && isCA)
+                    || (CertFilter.CertTypeSelfSigned && selfSigned) || (CertFilter.CertTypeIssuedByCA && !selfSigned);
+            }
+            return true;
+        }
+
         private void ApplyFilterToCertificateList()
         {
             // The Source of the List View gets set each time you login to the OPC UA Page regardless of if it needs
@@ -170,7 +204,7 @@ namespace RemoteConfig.OpcUa
         /// </summary>
         private void RefreshOnSuccess(ErrorCode errorCode, string message)
         {
-            if (errorCode == ErrorCode.Success)
+            if (errorCode == ErrorCode.None)
             {
                 RefreshCertificateLists();
             }
@@ -194,7 +228,7 @@ namespace RemoteConfig.OpcUa
                 if (MessageBox.Show(_("Are you sure you want to delete the certificates from the store?"), _("Delete Certificate"), MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
                 {
                     var response = await UiConfig.MakeApiCall(async () => await FeatureApi.DeleteCertificateAsync(
-                        new OpcUaCertificateResponse(ErrorCode.Success, SelectedCertificate)));
+                        new OpcUaCertificateResponse(ErrorCode.None, SelectedCertificate)));
 
                     if (response != null)
                     {
@@ -211,7 +245,7 @@ namespace RemoteConfig.OpcUa
                 if (MessageBox.Show(_("Are you sure you want to reject the certificates from the store?"), _("Reject Certificate"), MessageBoxButton.YesNo, MessageBoxImage.Exclamation) == MessageBoxResult.Yes)
                 {
                     var response = await UiConfig.MakeApiCall(async () => await FeatureApi.RejectCertificateAsync(
-                        new OpcUaCertificateResponse(ErrorCode.Success, SelectedCertificate)));
+                        new OpcUaCertificateResponse(ErrorCode.None, SelectedCertificate)));
 
                     if (response != null)
                     {
@@ -226,7 +260,7 @@ namespace RemoteConfig.OpcUa
             if (SelectedCertificate != null && SelectedCertificate.Certificate != null)
             {
                 var response = await UiConfig.MakeApiCall(async () => await FeatureApi.AcceptCertificateAsync(
-                    new OpcUaCertificateResponse(ErrorCode.Success, SelectedCertificate)));
+                    new OpcUaCertificateResponse(ErrorCode.None, SelectedCertificate)));
 
                 if (response != null)
                 {
@@ -247,7 +281,7 @@ namespace RemoteConfig.OpcUa
                     // CreateFromCertFile throws on a file it can't parse, and the catch below
                     // reports it. Only the raw certificate data is sent, as Base64.
                     var fileContents = System.Convert.ToBase64String(X509Certificate.CreateFromCertFile(filePath).GetRawCertData());
-                    OpcUaCertificateResponse request = new OpcUaCertificateResponse(ErrorCode.Success,
+                    OpcUaCertificateResponse request = new OpcUaCertificateResponse(ErrorCode.None,
                         new OpcUaCertificate(fileContents, null, SelectedStore.StoreType, SelectedStore.StorePath));
                     await UiConfig.MakeApiCall(async () => await FeatureApi.ImportCertificateAsync(request));
 

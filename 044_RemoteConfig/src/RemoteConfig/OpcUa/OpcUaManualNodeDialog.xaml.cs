@@ -7,7 +7,6 @@ using System.Windows.Input;
 
 using Valrotia.NancyApi.Model;
 
-using Microsoft.WindowsAPICodePack.Dialogs;
 using System.Windows.Controls;
 using System.Linq;
 using System.Globalization;
@@ -226,7 +225,7 @@ namespace RemoteConfig.OpcUa
             LayoutRoot.DataContext = uaConnection;
 
             var response = await uaApi.OpenUaConnection(uiConfig, uaConnection);
-            if (response?.Code == ErrorCode.NoError)
+            if (response?.Code == ErrorCode.None)
             {
                 // The lookup is keyed by FullPath; a duplicate path is logged and only its first
                 // node is tracked.
@@ -274,7 +273,7 @@ namespace RemoteConfig.OpcUa
             // list.
             if (response != null)
             {
-                children = response.Children;
+                children = new ObservableCollection<OpcUaManualNode>(response.Children);
                 foreach (var child in children)
                 {
                     SetFullPaths(parentNode, child, null);
@@ -611,6 +610,25 @@ namespace RemoteConfig.OpcUa
                         node.IsSelected = true;
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// Takes the nodes out of the selection (AddSelection's counterpart): out of the lookup and
+        /// the connection's manually selected nodes, and unchecked.
+        /// </summary>
+        private void RemoveSelection(IEnumerable<OpcUaManualNode> nodes)
+        {
+            foreach (var node in nodes.ToList())
+            {
+                if (node != null && SelectedNodeLookup.TryGetValue(node.FullPath, out var selected))
+                {
+                    SelectedNodeLookup.Remove(node.FullPath);
+                    UaConnection.ManuallySelectNodes.Remove(selected);
+                    UaConnection.ManuallySelectNodes.Remove(node);
+                    selected.IsSelected = false;
+                }
+                node.IsSelected = false;
             }
         }
 
@@ -990,7 +1008,7 @@ namespace RemoteConfig.OpcUa
                         addedItems += nodesToAdd.Count;
                         // Removals run before additions, so a replaced node is gone before its
                         // successor is inserted.
-                        RangedNodeCollection.RemoveRange(nodesToRemove, null);
+                        RangedNodeCollection.RemoveRange(nodesToRemove);
                         RangedNodeCollection.AddRange(nodesToAdd);
                     }
                 }
