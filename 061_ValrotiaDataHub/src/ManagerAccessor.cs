@@ -175,6 +175,10 @@ namespace Valrotia.DataHub
         {
             get { return m_SecurityManager as ISecurityManagerAuthorization; }
         }
+        public static ISecurityManagerAzureManagement SecurityManagerAzureManagement
+        {
+            get { return m_SecurityManager as ISecurityManagerAzureManagement; }
+        }
         public static ISecurityManagerSessionManagement SecurityManagerSessionManagement
         {
             get { return m_SecurityManager as ISecurityManagerSessionManagement; }

@@ -12,6 +12,16 @@ namespace Plugin_Camera
 
 		public VideoCapabilities Capabilities { get; private set; }
 
+		public int Width
+		{
+			get { return Capabilities.FrameSize.Width; }
+		}
+
+		public int Height
+		{
+			get { return Capabilities.FrameSize.Height; }
+		}
+
 		/// <summary>
 		/// Two selections are equal when their frame sizes match, whatever their other
 		/// capabilities. Null never equals.

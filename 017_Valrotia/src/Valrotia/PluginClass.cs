@@ -1095,6 +1095,18 @@ namespace Valrotia
         }
 
         /// <summary>
+        /// Has the hub restart itself; false with the reason when it cannot.
+        /// </summary>
+        [MethodImplAttribute(MethodImplOptions.NoInlining)]
+        public bool DoRestartDataHub(ref string message)
+        {
+            string text = null;
+            bool done = (this.RunInMainlineSync(() => this.m_Callback.DoRestartDataHub(out text)) as bool?) ?? false;
+            message = text;
+            return done;
+        }
+
+        /// <summary>
         /// True when the hub runs as a cloud (SkkyHub) configuration.
         /// </summary>
         public bool IsCloudConfiguration

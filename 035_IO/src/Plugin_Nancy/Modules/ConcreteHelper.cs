@@ -1,11 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using Nancy;
 using Valrotia;
@@ -45,6 +47,66 @@ namespace Plugin_Nancy.Modules
         {
             return DataHubCommand("(reload_plugin " + LispString.EscapedString(pluginName, true) + ")");
         }
+
+        /// <summary>
+        /// The organization whose features a request asks for: the user's.
+        /// </summary>
+        public static string GetTargetOrganizationName(NancyContext context)
+        {
+            return (context.CurrentUser as NancyDataHubIdentity)?.Principal?.Identity?.OrganizationName;
+        }
+
+        /// <summary>
+        /// The names of the modules loaded in this process that match the pattern (a regular
+        /// expression, without case): its native modules, its assemblies, and the plugin DLLs
+        /// built into them, each of which stands here as a namespace holding a PluginClass
+        /// (plugin_Camera.dll: Plugin_Camera).
+        /// </summary>
+        public static List<string> GetModuleNames(string pattern)
+        {
+            Regex regex = new Regex(pattern, RegexOptions.IgnoreCase);
+            IEnumerable<string> names = Process.GetCurrentProcess().Modules.Cast<ProcessModule>().Select(m => m.ModuleName)
+                .Concat(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name + ".dll"))
+                .Concat(PluginClasses.Value.Select(t => t.Namespace + ".dll"));
+            return names.Where(n => regex.IsMatch(n)).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
+        }
+
+        public static bool IsProcessModuleLoaded(string dllName)
+        {
+            return GetModuleNames("^" + Regex.Escape(dllName) + "$").Count > 0;
+        }
+
+        public static bool IsAnyProcessModuleLoaded(IEnumerable<string> dllNames)
+        {
+            return dllNames != null && dllNames.Any(n => n != null && IsProcessModuleLoaded(n));
+        }
+
+        /// <summary>
+        /// True when a plugin of one of the DLLs runs: the hub has loaded its PluginClass, which
+        /// then stands as the class's Current. Else false, with the reason.
+        /// </summary>
+        public static bool IsAnyPluginOperational(IEnumerable<string> dllNames, out string reason)
+        {
+            List<Type> plugins = PluginClasses.Value.Where(t => (dllNames ?? Enumerable.Empty<string>())
+                .Any(n => n != null && string.Equals(t.Namespace + ".dll", n, StringComparison.OrdinalIgnoreCase))).ToList();
+            reason = plugins.Count == 0 ? "plugin not built" : "plugin not loaded";
+            foreach (Type plugin in plugins) {
+                MemberInfo current = plugin.GetMember("Current", BindingFlags.Public | BindingFlags.Static).FirstOrDefault();
+                object instance = (current as FieldInfo)?.GetValue(null) ?? (current as PropertyInfo)?.GetValue(null, null);
+                if (instance != null) {
+                    reason = null;
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The plugin classes of the loaded assemblies, found once.
+        /// </summary>
+        static readonly Lazy<List<Type>> PluginClasses = new Lazy<List<Type>>(() => AppDomain.CurrentDomain.GetAssemblies()
+            .SelectMany(DataHubPlugin.Helpers.ReflectionHelper.LoadableTypes)
+            .Where(t => t != null && t.Namespace != null && typeof(PluginClass).IsAssignableFrom(t)).ToList());
 
         public static void Log(LogFacility facility, LogLevel level, string format, params object[] args)
         {

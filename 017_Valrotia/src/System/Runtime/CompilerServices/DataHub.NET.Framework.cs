@@ -902,6 +902,15 @@ namespace Valrotia
             return false;
         }
         /// <summary>
+        /// Restarts the hub; false with the reason when it cannot.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public virtual bool DoRestartDataHub(out string message)
+        {
+            message = null;
+            return false;
+        }
+        /// <summary>
         /// One of the hub's application settings by name; null when it has no such setting.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -12,19 +12,18 @@ using Valrotia.DataHub.Security;
 using Valrotia.DataHub.Serialization;
 using Valrotia.DataHub.Security.Literals.Plugins;
 using Valrotia.Historian;
-using Valrotia.Plugin_GeneralHistorian;
 
 
 using Nancy;
 using Nancy.Extensions;
 using Plugin_Nancy.Modules.Licensing;
 using Plugin_Notification.Processors;
+using Processor = Plugin_Notification.Processors.Processor;
 using IO.Swagger.config.Models;
 using IO.Swagger.config.Modules;
-using Valrotia.DataHub.Utilities;
 using Plugin_AutoUpdate;
-using Valrotia.Diagnostics;
 using Sharpility.Base;
+using Valrotia.DataHub.Extensions;
 
 namespace Plugin_Nancy.Modules.Application {
     public class ConcreteApplicationService : ApplicationService {
@@ -72,7 +71,7 @@ namespace Plugin_Nancy.Modules.Application {
         }
 
 		public ScriptDocItem GetDocItems(NancyContext context, string processorId) {
-			var historianType = Historian.GetHistorianTypes(typeof(ProcessorAttribute), false)
+			var historianType = Valrotia.Historian.Historian.GetHistorianTypes(typeof(ProcessorAttribute), false)
 			  .SingleOrDefault(x => x.Id == processorId);
 			if (historianType == null) {
 				var scriptDocItems = ScriptDocItem.Builder().Children(new List<ScriptDocItem>()).Name("Templates").Build();
@@ -262,7 +261,7 @@ namespace Plugin_Nancy.Modules.Application {
 				message = "Failed to restart - unauthorized.";
 			}
 			var resp = ApiResponse.Builder()
-					.Code(ret ? ErrorCode.NUMBER_0 : ErrorCode.NUMBER_1)
+					.Code(ret ? ErrorCode.None : ErrorCode.Error)
 					.Message(message)
 					.Build();
 			return resp;
@@ -278,13 +277,13 @@ namespace Plugin_Nancy.Modules.Application {
 			var isAuthorized = principal?.HasDataHubPermission("Shutdown") == true;
 			string message = default(string);
 			if (isAuthorized) {
-				ret = Valrotia.PluginClass.m_MainThread.DoFileServerUpdate(ref message);
+				ret = Valrotia.PluginClass.m_MainThread.DoFileServerUpdate(out message);
 			}
 			else {
 				message = "Failed to update - unauthorized.";
 			}
 			var resp = ApiResponse.Builder()
-					.Code(ret ? ErrorCode.NUMBER_0 : ErrorCode.NUMBER_1)
+					.Code(ret ? ErrorCode.None : ErrorCode.Error)
 					.Message(message)
 					.Build();
 			return resp;
@@ -306,14 +305,14 @@ namespace Plugin_Nancy.Modules.Application {
 			if (isAuthorized) {
 				Preconditions.Evaluate(port > 0, "Invalid parameter: 'port' must be > 0");
 				Preconditions.Evaluate(!string.IsNullOrWhiteSpace(purpose), "Required parameter: 'purpose' is missing");
-				Valrotia.PluginClass.m_MainThread.OpenFirewallPort(port.GetValueOrDefault(), purpose, false);
+				Valrotia.PluginClass.m_MainThread.OpenFirewallPort(port.GetValueOrDefault(), purpose, out string path);
 				ret = true;
 			}
 			else {
 				message = "Failed to open firewall port - unauthorized.";
 			}
 			var resp = ApiResponse.Builder()
-					.Code(ret ? ErrorCode.NUMBER_0 : ErrorCode.NUMBER_1)
+					.Code(ret ? ErrorCode.None : ErrorCode.Error)
 					.Message(message)
 					.Build();
 			return resp;
@@ -333,14 +332,14 @@ namespace Plugin_Nancy.Modules.Application {
 			if (isAuthorized) {
 				Preconditions.Evaluate(port > 0, "Invalid parameter: 'port' must be > 0");
 				Preconditions.Evaluate(!string.IsNullOrWhiteSpace(purpose), "Required parameter: 'purpose' is missing");
-				Valrotia.PluginClass.m_MainThread.CloseFirewallPort(port.GetValueOrDefault(), purpose, true);
+				Valrotia.PluginClass.m_MainThread.CloseFirewallPort(port.GetValueOrDefault(), purpose, out string path);
 				ret = true;
 			}
 			else {
 				message = "Failed to close firewall port - unauthorized.";
 			}
 			var resp = ApiResponse.Builder()
-					.Code(ret ? ErrorCode.NUMBER_0 : ErrorCode.NUMBER_1)
+					.Code(ret ? ErrorCode.None : ErrorCode.Error)
 					.Message(message)
 					.Build();
 			return resp;
@@ -358,7 +357,7 @@ namespace Plugin_Nancy.Modules.Application {
 			var isAuthorized = principal?.HasDataHubPermission("AdministerConfigFiles") == true;
 			if (isAuthorized) {
 
-				foreach (var rule in SecurityManager.AzureManagement.GetAzureSecurityRules().Items) {
+				foreach (var rule in ManagerAccessor.SecurityManagerAzureManagement.GetAzureSecurityRules().Items) {
 					ret.Rules.Add(CreateSwaggerAzureSecurityRule(rule));
 				}
 				return ret;
@@ -382,13 +381,13 @@ namespace Plugin_Nancy.Modules.Application {
 				foreach (var rule in securityRules.Rules) {
 					rules.Items.Add(CreateSerializationAzureSecurityRule(rule));
 				}
-				ret = SecurityManager.AzureManagement.UpdateAzureSecurityRules(rules);
+				ret = ManagerAccessor.SecurityManagerAzureManagement.UpdateAzureSecurityRules(rules);
 			}
 			else {
 				message = "Failed to update Azure security rules - unauthorized.";
 			}
 			var resp = ApiResponse.Builder()
-					.Code(ret ? ErrorCode.NUMBER_0 : ErrorCode.NUMBER_1)
+					.Code(ret ? ErrorCode.None : ErrorCode.Error)
 					.Message(message)
 					.Build();
 			return resp;
@@ -551,7 +550,7 @@ namespace Plugin_Nancy.Modules.Application {
 			}
 			catch (ArgumentException ex) {
 				return ApiResponse.Builder()
-						.Code(ErrorCode.NUMBER_1)
+						.Code(ErrorCode.Error)
 						.Message(ex.Message)
 						.Build();
 			}
@@ -568,7 +567,7 @@ namespace Plugin_Nancy.Modules.Application {
 				message = $"File {templateType}/{templateName} does not exist";
 			}
 			return ApiResponse.Builder()
-					.Code(success ? ErrorCode.NUMBER_0 : ErrorCode.NUMBER_1)
+					.Code(success ? ErrorCode.None : ErrorCode.Error)
 					.Message(message)
 					.Build();
 		}
@@ -585,7 +584,7 @@ namespace Plugin_Nancy.Modules.Application {
 			string errorMessage;
 			bool success = SaveToFile(templateType, templateName, body, templateParameters.AllowOverwrite == true, out errorMessage);
 			return ApiResponse.Builder()
-					.Code(success ? ErrorCode.NUMBER_0 : ErrorCode.NUMBER_1)
+					.Code(success ? ErrorCode.None : ErrorCode.Error)
 					.Message(errorMessage)
 					.Build();
 		}

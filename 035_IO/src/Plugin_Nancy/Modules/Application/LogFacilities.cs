@@ -22,7 +22,9 @@ namespace Plugin_Nancy.Modules.Application {
         /// <summary>
         /// TCP master counts as a server: 0x1|0x4|0x10|0x40 = 0x55.
         /// </summary>
-        DHF_SERVERS = (DHF_TCP_SERVER|DHF_TCP_MASTER|DHF_OPC_SERVER|DHF_DDE_SERVER)
+        DHF_SERVERS = (DHF_TCP_SERVER|DHF_TCP_MASTER|DHF_OPC_SERVER|DHF_DDE_SERVER),
+        // The names the event log settings use for the groups.
+        FACILITY_CLIENT = DHF_CLIENTS, FACILITY_SERVER = DHF_SERVERS, FACILITY_GENERAL = DHF_GENERAL
     };
 
     /// <summary>
@@ -32,6 +34,8 @@ namespace Plugin_Nancy.Modules.Application {
         DHTL_ERROR = 0x00000001,
         DHTL_WARNING = 0x00000002,
         DHTL_INFO = 0x00000004,
-        DHTL_DEBUG = 0x00000008
+        DHTL_DEBUG = 0x00000008,
+        // The names the event log settings use.
+        ERROR = DHTL_ERROR, WARN = DHTL_WARNING, INFO = DHTL_INFO, DEBUG = DHTL_DEBUG
     };
 }

@@ -1,5 +1,4 @@
 using Valrotia;
-using Valrotia.DataHub.Attributes;
 using Valrotia.Historian;
 using IO.Swagger.config.Models;
 using Nancy;
@@ -26,7 +25,7 @@ namespace Plugin_Nancy.Modules.GeneralHistorian
     /// </summary>
     void CopySettingsProperties(SettingsPropertyData propertyData, ScriptDocItem targetDocItems)
     {
-      var aspPtyData = propertyData as AspPropertyData;
+      var aspPtyData = propertyData as Valrotia.AspPropertyData;
       if ((aspPtyData != null) && (targetDocItems != null))
       {
         if (targetDocItems.Children == null)

@@ -72,8 +72,8 @@ namespace Plugin_Nancy.Modules.MqttBroker
                     var initDocItemRoot = new Valrotia.Wpf.ScriptDocItem("", (string)null, (string)null, (Valrotia.Wpf.ScriptDocItem)null);
                     var parserDocItemRoot = new Valrotia.Wpf.ScriptDocItem("", (string)null, (string)null, (Valrotia.Wpf.ScriptDocItem)null);
                     var publishDocItemRoot = new Valrotia.Wpf.ScriptDocItem("", (string)null, (string)null, (Valrotia.Wpf.ScriptDocItem)null);
-                    Plugin_Mqtt.Helpers.ScriptDocItemHelper.AddDocItems(initDocItemRoot, isInit: true);
-                    Plugin_Mqtt.Helpers.ScriptDocItemHelper.AddDocItems(parserDocItemRoot, isInit: false);
+                    Plugin_Mqtt.Helpers.ScriptDocItemHelper.AddDocItems(initDocItemRoot, isInitializationScript: true);
+                    Plugin_Mqtt.Helpers.ScriptDocItemHelper.AddDocItems(parserDocItemRoot, isInitializationScript: false);
                     Plugin_Mqtt.Helpers.ScriptDocItemHelper.AddPublishDocItems(publishDocItemRoot);
                     ConcreteHelper.FillDocItems(initDocItemRoot.Children, swagger.AdvancedParser.InitDocItemRoot);
                     ConcreteHelper.FillDocItems(parserDocItemRoot.Children, swagger.AdvancedParser.ParserDocItemRoot);

@@ -120,8 +120,8 @@ namespace Plugin_Nancy.Modules.MqttClient
                         var initDocItemRoot = new Valrotia.Wpf.ScriptDocItem("", (string)null, (string)null, (Valrotia.Wpf.ScriptDocItem)null);
                         var parserDocItemRoot = new Valrotia.Wpf.ScriptDocItem("", (string)null, (string)null, (Valrotia.Wpf.ScriptDocItem)null);
                         var publishDocItemRoot = new Valrotia.Wpf.ScriptDocItem("", (string)null, (string)null, (Valrotia.Wpf.ScriptDocItem)null);
-                        Plugin_Mqtt.Helpers.ScriptDocItemHelper.AddDocItems(initDocItemRoot, isInit: true);
-                        Plugin_Mqtt.Helpers.ScriptDocItemHelper.AddDocItems(parserDocItemRoot, isInit: false);
+                        Plugin_Mqtt.Helpers.ScriptDocItemHelper.AddDocItems(initDocItemRoot, isInitializationScript: true);
+                        Plugin_Mqtt.Helpers.ScriptDocItemHelper.AddDocItems(parserDocItemRoot, isInitializationScript: false);
                         Plugin_Mqtt.Helpers.ScriptDocItemHelper.AddPublishDocItems(publishDocItemRoot);
                         // Only the children of each plugin root are mapped, so the unnamed API
                         // roots built above stay unnamed.
@@ -179,24 +179,48 @@ namespace Plugin_Nancy.Modules.MqttClient
         }
 
         /// <summary>
-        /// Each template body found with the "tpl" type is deserialized as XML and converted. The
-        /// parser is converted first, then the remaining properties are copied.
+        /// The template file's body is deserialized as XML and converted. The parser is converted
+        /// first, then the remaining properties are copied.
+        /// </summary>
+        MqttAdvancedFormatTemplate CopyTemplate(ConcreteHelper concreteHelper, ConcreteHelper.TemplateFile file)
+        {
+            var pluginTemplate = concreteHelper.DeserializeTemplateXml<Plugin_Mqtt.MqttAdvancedFormatTemplate>(file.Body);
+
+            var template = MqttAdvancedFormatTemplate.Builder()
+                .Parser(CopyParser(pluginTemplate.Parser))
+                .Build();
+
+            ConcreteHelper.CopySimilarTypes(template, pluginTemplate, copyNullsToNulls: false);
+
+            return template;
+        }
+
+        /// <summary>
+        /// The template of the type with the name (without case); null when there is none.
+        /// </summary>
+        public GetMqttParserResult GetTemplate(NancyContext context, string templateType, string templateName)
+        {
+            var concreteHelper = new ConcreteHelper();
+            var file = concreteHelper.GetTemplates(context, templateType, "tpl")
+                .FirstOrDefault(x => string.Equals(x.FileName, templateName, System.StringComparison.OrdinalIgnoreCase));
+            if (file == null)
+            {
+                return null;
+            }
+            return GetMqttParserResult.Builder()
+                .TemplateType(templateType)
+                .TemplateName(file.FileName)
+                .Body(CopyTemplate(concreteHelper, file))
+                .Build();
+        }
+
+        /// <summary>
+        /// Each template file found with the "tpl" extension, converted.
         /// </summary>
         public GetMqttParsersResult GetTemplates(NancyContext context, string templateType)
         {
             var concreteHelper = new ConcreteHelper();
-            var templates = concreteHelper.GetTemplates(context, templateType, "tpl").Select(x =>
-            {
-                var pluginTemplate = concreteHelper.DeserializeTemplateXml<Plugin_Mqtt.MqttAdvancedFormatTemplate>(x.Body);
-
-                var template = MqttAdvancedFormatTemplate.Builder()
-                    .Parser(CopyParser(pluginTemplate.Parser))
-                    .Build();
-
-                ConcreteHelper.CopySimilarTypes(template, pluginTemplate, copyNullsToNulls: false);
-
-                return template;
-            }).ToList();
+            var templates = concreteHelper.GetTemplates(context, templateType, "tpl").Select(x => CopyTemplate(concreteHelper, x)).ToList();
 
 
             return GetMqttParsersResult.Builder()

@@ -26,7 +26,7 @@ namespace Plugin_Nancy.Modules.Notifications
 
         }
 
-        public override NotificationConfiguration GetConfiguration(NancyContext context)
+        public NotificationConfiguration GetConfiguration(NancyContext context)
         {
             NotificationConfiguration apiNotificationConfig = null;
 
@@ -357,7 +357,7 @@ namespace Plugin_Nancy.Modules.Notifications
             }
         }
 
-        public override ApiResponse SetConfiguration(NancyContext context, NotificationConfiguration body)
+        public ApiResponse SetConfiguration(NancyContext context, NotificationConfiguration body)
         {
             var pluginConfig = new Plugin_Notification.NotificationConfig();
 
@@ -418,7 +418,7 @@ namespace Plugin_Nancy.Modules.Notifications
             PopulatePluginActionDefinition(pluginActionDefinition, actionDefinition);
         }
 
-        public override ApiResponse ExecuteScript(NancyContext context, ScriptParameters scriptParameters)
+        public ApiResponse ExecuteScript(NancyContext context, ScriptParameters scriptParameters)
         {
             var actionDef = new Plugin_Notification.ActionDefinition();
 
@@ -429,7 +429,7 @@ namespace Plugin_Nancy.Modules.Notifications
             return ApiResponse.Builder().Code(ErrorCode.None).Data(scriptResult).Build();
         }
 
-        public override bool? IsTemplateCreated(NancyContext context, string templateName)
+        public bool? IsTemplateCreated(NancyContext context, string templateName)
         {
             return NotificationMain.Current.TemplateExists(templateName);
         }
