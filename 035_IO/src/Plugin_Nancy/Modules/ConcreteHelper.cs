@@ -59,8 +59,8 @@ namespace Plugin_Nancy.Modules
         /// <summary>
         /// The names of the modules loaded in this process that match the pattern (a regular
         /// expression, without case): its native modules, its assemblies, and the plugin DLLs
-        /// built into them, each of which stands here as a namespace holding a PluginClass
-        /// (plugin_Camera.dll: Plugin_Camera).
+        /// built into this assembly, each of which stands here as a namespace holding a
+        /// PluginClass (plugin_Camera.dll: Plugin_Camera).
         /// </summary>
         public static List<string> GetModuleNames(string pattern)
         {
@@ -102,11 +102,10 @@ namespace Plugin_Nancy.Modules
         }
 
         /// <summary>
-        /// The plugin classes of the loaded assemblies, found once.
+        /// The plugin classes built into this assembly, found once.
         /// </summary>
-        static readonly Lazy<List<Type>> PluginClasses = new Lazy<List<Type>>(() => AppDomain.CurrentDomain.GetAssemblies()
-            .SelectMany(DataHubPlugin.Helpers.ReflectionHelper.LoadableTypes)
-            .Where(t => t != null && t.Namespace != null && typeof(PluginClass).IsAssignableFrom(t)).ToList());
+        static readonly Lazy<List<Type>> PluginClasses = new Lazy<List<Type>>(() => PermissionHelper.LoadableTypes(typeof(PluginClass).Assembly)
+            .Where(t => t.Namespace != null && typeof(PluginClass).IsAssignableFrom(t)).ToList());
 
         public static void Log(LogFacility facility, LogLevel level, string format, params object[] args)
         {
@@ -192,37 +191,39 @@ namespace Plugin_Nancy.Modules
         }
 
         /// <summary>
-        /// Copies each readable property of source to the writable property of target with the
-        /// same name (without case), converting between similar types: nullable and plain values,
-        /// enums and their names or numbers, numbers of other sizes, text, lists item by item, and
-        /// objects of other classes property by property. A null value is copied only when
-        /// copyNullsToNulls is set; properties that do not convert are left as they are.
+        /// Copies each readable property or field of source to the writable property or field of
+        /// target with the same name (without case), converting between similar types: nullable
+        /// and plain values, enums and their names (or numbers), numbers of other sizes, and text.
+        /// The copy is shallow: lists and objects of other classes are left as they are, for the
+        /// caller to fill. A null value is copied only when copyNullsToNulls is set; members that
+        /// do not convert are left as they are.
         /// </summary>
         public static void CopySimilarTypes(object target, object source, bool copyNullsToNulls = true)
         {
             if (target == null || source == null) {
                 return;
             }
-            foreach (PropertyInfo targetProperty in target.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)) {
-                if (!targetProperty.CanWrite || targetProperty.GetIndexParameters().Length > 0) {
+            foreach (MemberInfo targetMember in target.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance)) {
+                Type targetType = MemberType(targetMember, true);
+                if (targetType == null) {
                     continue;
                 }
-                PropertyInfo sourceProperty = source.GetType().GetProperty(targetProperty.Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
-                if (sourceProperty == null || !sourceProperty.CanRead || sourceProperty.GetIndexParameters().Length > 0) {
+                MemberInfo sourceMember = source.GetType().GetMember(targetMember.Name, MemberTypes.Field | MemberTypes.Property, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)
+                    .FirstOrDefault(m => MemberType(m, false) != null);
+                if (sourceMember == null) {
                     continue;
                 }
                 try
                 {
-                    object value = sourceProperty.GetValue(source, null);
-                    if (value == null) {
-                        if (copyNullsToNulls && (!targetProperty.PropertyType.IsValueType || Nullable.GetUnderlyingType(targetProperty.PropertyType) != null)) {
-                            targetProperty.SetValue(target, null, null);
+                    object value = sourceMember is PropertyInfo ? ((PropertyInfo)sourceMember).GetValue(source, null) : ((FieldInfo)sourceMember).GetValue(source);
+                    object converted = null;
+                    if (value == null ? copyNullsToNulls && (!targetType.IsValueType || Nullable.GetUnderlyingType(targetType) != null) : ConvertValue(value, targetType, out converted)) {
+                        if (targetMember is PropertyInfo) {
+                            ((PropertyInfo)targetMember).SetValue(target, converted, null);
                         }
-                        continue;
-                    }
-                    object converted;
-                    if (ConvertValue(value, targetProperty.PropertyType, targetProperty.GetValue(target, null), copyNullsToNulls, out converted)) {
-                        targetProperty.SetValue(target, converted, null);
+                        else {
+                            ((FieldInfo)targetMember).SetValue(target, converted);
+                        }
                     }
                 }
                 catch (Exception)
@@ -231,15 +232,33 @@ namespace Plugin_Nancy.Modules
             }
         }
 
-        static bool ConvertValue(object value, Type type, object existing, bool copyNullsToNulls, out object converted)
+        /// <summary>
+        /// The type of a property without index or of a field, when it can be written (or read);
+        /// else null.
+        /// </summary>
+        static Type MemberType(MemberInfo member, bool write)
+        {
+            PropertyInfo property = member as PropertyInfo;
+            if (property != null) {
+                return property.GetIndexParameters().Length == 0 && (write ? property.CanWrite : property.CanRead) ? property.PropertyType : null;
+            }
+            FieldInfo field = member as FieldInfo;
+            return field != null && !(write && (field.IsInitOnly || field.IsLiteral)) ? field.FieldType : null;
+        }
+
+        static bool ConvertValue(object value, Type type, out object converted)
         {
             Type plain = Nullable.GetUnderlyingType(type) ?? type;
             converted = value;
+            if (value is IEnumerable && !(value is string)) {
+                return false;
+            }
             if (type.IsInstanceOfType(value)) {
                 return true;
             }
             if (plain.IsEnum) {
-                converted = value is string ? Enum.Parse(plain, (string)value, true) : Enum.ToObject(plain, System.Convert.ToInt64(value, CultureInfo.InvariantCulture));
+                // An enum of another type converts by name where the target has the name.
+                converted = value is string || value is Enum && Enum.IsDefined(plain, value.ToString()) ? Enum.Parse(plain, value.ToString(), true) : Enum.ToObject(plain, System.Convert.ToInt64(value, CultureInfo.InvariantCulture));
                 return true;
             }
             if (plain == typeof(string)) {
@@ -252,31 +271,6 @@ namespace Plugin_Nancy.Modules
             }
             if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(plain)) {
                 converted = System.Convert.ChangeType(value, plain, CultureInfo.InvariantCulture);
-                return true;
-            }
-            Type itemType = plain.IsArray ? plain.GetElementType() : plain.GetInterfaces().Concat(new[] { plain })
-                .Where(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IList<>)).Select(i => i.GetGenericArguments()[0]).FirstOrDefault();
-            if (itemType != null && value is IEnumerable) {
-                IList items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(itemType));
-                foreach (object item in (IEnumerable)value) {
-                    object convertedItem = null;
-                    if (item == null || ConvertValue(item, itemType, null, copyNullsToNulls, out convertedItem)) {
-                        items.Add(convertedItem);
-                    }
-                }
-                if (plain.IsArray) {
-                    Array array = Array.CreateInstance(itemType, items.Count);
-                    items.CopyTo(array, 0);
-                    converted = array;
-                }
-                else {
-                    converted = plain.IsAssignableFrom(items.GetType()) ? items : Activator.CreateInstance(plain, items);
-                }
-                return true;
-            }
-            if (plain.IsClass && !(value is IConvertible)) {
-                converted = existing ?? Activator.CreateInstance(plain, true);
-                CopySimilarTypes(converted, value, copyNullsToNulls);
                 return true;
             }
             return false;

@@ -82,7 +82,7 @@ namespace Plugin_Nancy.Modules
       /// The assembly's classes that load here. The plugin shares its assembly with WPF parts, whose
       /// classes do not load where WPF is missing; those are left out.
       /// </summary>
-      private static IEnumerable<Type> LoadableTypes(Assembly assembly)
+      internal static IEnumerable<Type> LoadableTypes(Assembly assembly)
       {
          return DataHubPlugin.Helpers.ReflectionHelper.LoadableTypes(assembly).Where(t => {
             try

@@ -15,17 +15,25 @@ namespace Plugin_Nancy.Modules.Camera
     internal class ConcreteCameraService : CameraService
     {
         #region Private fields
-        private readonly string ConfigFileName;
-        private readonly string ConfigDir;
         private readonly string PluginClassName = "Camera";
         #endregion
         /// <summary>
-        /// Constructor, for the camera service, get the configuration directory and filename
+        /// Constructor, for the camera service
         /// </summary>
         public ConcreteCameraService()
         {
-            this.ConfigDir = NancyThread.Current.PluginClassInstance.m_ConfigDir;
-            this.ConfigFileName = Path.Combine(this.ConfigDir, "Plugin_Camera.cfg");
+        }
+        /// <summary>
+        /// The running camera plugin's own settings file, as the hub named it for the plugin: the
+        /// file it reads again on reload. Null when the plugin does not run.
+        /// </summary>
+        private string ConfigFileName
+        {
+            get
+            {
+                var plugin = Plugin_Camera.CameraMain.Current;
+                return plugin == null ? null : Path.Combine(plugin.m_InstallDir, plugin.m_ConfigFile);
+            }
         }
         /// <summary>
         /// Get the Camera Plugin Configuration

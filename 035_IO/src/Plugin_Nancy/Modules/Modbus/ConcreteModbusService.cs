@@ -9,20 +9,28 @@ using Nancy;
 namespace Plugin_Nancy.Modules.Modbus
 {
     /// <summary>
-    /// Web API service for the Modbus client plugin. It reads and writes plugin_Modbus.cfg in the
-    /// plugin config directory.
+    /// Web API service for the Modbus client plugin. It reads and writes the plugin's settings
+    /// file.
     /// </summary>
     public class ConcreteModbusService : IO.Swagger.config.Modules.ModbusService
     {
-        readonly string ConfigFileName;
-        readonly string ConfigDir;
         public ConcreteModbusService()
         {
-            // The file path is fixed when the service is built, from the config directory of the
-            // running Nancy plugin.
-            ConfigDir = NancyThread.Current.PluginClassInstance.m_ConfigDir;
-            ConfigFileName = Path.Combine(ConfigDir, "plugin_Modbus.cfg");
         }
+
+        /// <summary>
+        /// The running Modbus plugin's own settings file, as the hub named it for the plugin: the
+        /// file its reload command reads. Null when the plugin does not run.
+        /// </summary>
+        string ConfigFileName
+        {
+            get
+            {
+                var plugin = Plugin_Modbus.ModbusMain.Current;
+                return plugin == null ? null : Path.Combine(plugin.m_InstallDir, plugin.m_ConfigFile);
+            }
+        }
+
         /// <summary>
         /// Returns null when the Modbus plugin is not running, even if the file exists. The server
         /// settings are always null.
@@ -205,13 +213,13 @@ namespace Plugin_Nancy.Modules.Modbus
                             b - byte swap ordering
                             w - word order swap for int32 and real32
                             d - double word order swap for int64
-                            - - if included for unsigned after the data size designation
+                            - - if included for signed after the data size designation
                             u - utf-8 encoding for ASCII strings
                      */
                     var type = "";
                     // Builds the type string as letter, then byte count, then ".", then suffixes.
-                    // For example, a signed 32-bit float with word swap gives "r4.w". An unsigned
-                    // 16-bit integer gives "i2.-".
+                    // For example, an unsigned 32-bit float with word swap gives "r4.w". A signed
+                    // 16-bit integer gives "i2.-", and a single bit "b1.".
                     var bitDepth = GetBitDepth(point);
                     switch (point.DataType.ParseType)
                     {
@@ -234,14 +242,13 @@ namespace Plugin_Nancy.Modules.Modbus
                             type += "s";
                             break;
                     }
-                    // Single bits get no size. Other sizes are in bytes, so a 16-bit register
-                    // gives "2".
-                    if (bitDepth > 1)
-                        type += (bitDepth / 8).ToString();
+                    // Single bits get size 1, as the plugin needs a size. Other sizes are in bytes, so
+                    // a 16-bit register gives "2".
+                    type += bitDepth > 1 ? (bitDepth / 8).ToString() : "1";
 
                     type += ".";
 
-                    // Strings only get "u" for UTF-8. The unsigned "-" applies only to types that
+                    // Strings only get "u" for UTF-8. The signed "-" applies only to types that
                     // are not strings.
                     if (point.DataType.ParseType == ModbusParseType.String)
                     {
@@ -259,7 +266,7 @@ namespace Plugin_Nancy.Modules.Modbus
                                 break;
                         }
                     }
-                    else if (point.DataType.SignType == ModbusSignType.Unsigned)
+                    else if (point.DataType.SignType == ModbusSignType.Signed)
                     {
                         type += "-";
                     }
