@@ -118,13 +118,13 @@ namespace Valrotia.Tests
             Assert.DoesNotContain("parameter", Send("GET", "/config/logging/dsnlist?is64Bit=1", "admin").Body);
         }
 
-        class Answer
+        internal class Answer
         {
             public int Status;
             public string Body, ContentType, Authenticate;
         }
 
-        Answer Send(string method, string path, string user = null, string body = null, string password = "secret", string accept = "application/json")
+        internal Answer Send(string method, string path, string user = null, string body = null, string password = "secret", string accept = "application/json")
         {
             HttpWebRequest request = WebRequest.CreateHttp("http://127.0.0.1:" + port + path);
             request.Method = method;
