@@ -92,8 +92,7 @@ namespace Valrotia.Tests
         }
 
         /// <summary>
-        /// The REST calls go where the profile says, with its user; the server does not serve the
-        /// login route yet (application/auth), so the login is answered Not Found.
+        /// The REST calls go where the profile says, with its user: the login, then the panes.
         /// </summary>
         [Fact]
         public async Task LoginAndPanesGoThroughTheProfilesRestApi()
@@ -101,8 +100,7 @@ namespace Valrotia.Tests
             using (var server = new NancyTests())
             {
                 var config = Program("127.0.0.1", server.port, 0, "admin", "secret");
-                var login = await Assert.ThrowsAsync<Valrotia.NancyApi.Client.ApiException>(() => config.AppApi.AuthAsync());
-                Assert.Equal(404, login.ErrorCode);
+                Assert.True(await config.AppApi.AuthAsync());
 
                 var webServer = new RemoteConfig.WebServer.WebServerApiWrapper { Configuration = config.CreateApiConfiguration() };
                 var pane = new RemoteConfig.WebServer.UiWebServerConfig { Config = await webServer.GetConfigurationAsync() };
