@@ -2,7 +2,9 @@ namespace Valrotia.DataHubWebView.Controls
 {
     public enum DataHubPointAttributes
     {
-        None, Name, ShortName, FullName, QualityName, QualityValue, Timestamp, Value, VQT, Table, TableRows, TableColumns
+        None, Name, ShortName, FullName, QualityName, QualityValue, Timestamp, Value, VQT, Table, TableRows, TableColumns,
+        // The point members the WebView's parameters bind to.
+        NotSet, Default, DisplayName, Quality, QualityAsString, ValueAsString, SymbolicValue, TableData, TableDataColumns, VectorData, Path, Header, DeviceWrite
     }
 
     public enum BindingType

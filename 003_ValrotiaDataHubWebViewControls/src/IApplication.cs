@@ -49,6 +49,10 @@ namespace Valrotia.DataHubWebView.Controls
          void RequestMessageDialog(object sender, string message, string title, Severity severity);
          void RequestWaitDialog(object sender, string message);
          void RequestWaitDialog(object sender, string message, string title);
+         /// <summary>
+         /// A wait dialog that the user may cancel; dialogCanceled is then called.
+         /// </summary>
+         void RequestWaitDialog(object sender, string message, string title, bool canCancel, Action<object> dialogCanceled = null);
          void DismissWaitDialog(object sender);
          void RequestToolTip(object sender, ToolTipEventArgs e);
 

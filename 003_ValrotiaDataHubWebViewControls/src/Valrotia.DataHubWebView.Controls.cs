@@ -77,6 +77,10 @@ namespace Valrotia.DataHubWebView.Controls
         EndsWith,
         Contains,
         Regex,
+        // The element queries of the page: an element matches when it carries any of the queried
+        // tags, or every one of them (exact, ignoring case).
+        Any,
+        MatchAll,
     }
 
     public enum ToolTipReasons

@@ -89,6 +89,14 @@ namespace Valrotia.DataHubWebView
         }
 
         /// <summary>
+        /// Asks the property grid to bind the editor's value control again.
+        /// </summary>
+        public void RequestBinding()
+        {
+            FireBindingRequested(this);
+        }
+
+        /// <summary>
         /// Tells the grid that Value holds an edit; a preview (a colour being dragged) carries the
         /// value it shows.
         /// </summary>

@@ -93,6 +93,7 @@ namespace Valrotia.DHSilverlightAPI
         public Guid ParentSessionId
         {
             get { return Options.ParentSessionId; }
+            set { Options.ParentSessionId = value; }
         }
 
         public new void setConnectionParms(string hostname, int port)

@@ -48,6 +48,26 @@ namespace Valrotia.DataHubWebView
         /// </summary>
         public bool IsPost;
 
+        /// <summary>
+        /// The request's arguments: the query of a read, the body of a post.
+        /// </summary>
+        public string Arguments;
+
+        /// <summary>
+        /// True when the request waits until no other request is outstanding.
+        /// </summary>
+        public bool WaitUntilClear;
+
+        /// <summary>
+        /// True for a read whose answer is a stream (GET), false for a post of the arguments.
+        /// </summary>
+        public bool ExpectStream;
+
+        /// <summary>
+        /// How often the request has been sent; a failed request is retried a few times.
+        /// </summary>
+        public int AttemptCount;
+
         #endregion
 
         #region Constructors
@@ -82,6 +102,14 @@ namespace Valrotia.DataHubWebView
         {
             WaitForOutstandingToComplete = proceedonclear;
             IsPost = ispost;
+        }
+
+        public AsyncReadRequest(Uri target, string arguments, object userdata, AsyncReadRequestEventHandler callback, bool waitUntilClear, bool expectStream)
+            : this(target, userdata, callback, waitUntilClear, !expectStream)
+        {
+            Arguments = arguments;
+            WaitUntilClear = waitUntilClear;
+            ExpectStream = expectStream;
         }
 
         #endregion

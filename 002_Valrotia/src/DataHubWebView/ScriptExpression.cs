@@ -28,6 +28,11 @@ namespace Valrotia.DataHubWebView
 
         public event ResultChangedEventHandler ResultChanged;
 
+        /// <summary>
+        /// Raised after every run of the script, whether or not it failed.
+        /// </summary>
+        public event EventHandler Executed;
+
         private string _scriptText;
         private Script _script;
         private object _result;
@@ -148,6 +153,7 @@ namespace Valrotia.DataHubWebView
                 _result = result;
                 ResultChanged?.Invoke(this, new ResultChangedEventArgs(result));
             }
+            Executed?.Invoke(this, EventArgs.Empty);
             return result;
         }
 
@@ -159,6 +165,7 @@ namespace Valrotia.DataHubWebView
             ClearValue(ScriptTextBindingTextProperty);
             _script = null;
             ResultChanged = null;
+            Executed = null;
         }
     }
 }

@@ -8,6 +8,10 @@ namespace Valrotia.DataHubWebView
     /// </summary>
     public class ScriptHelperUserException : Exception
     {
+        public ScriptHelperUserException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+
         public ScriptHelperUserException(string message) : base(message)
         {
         }

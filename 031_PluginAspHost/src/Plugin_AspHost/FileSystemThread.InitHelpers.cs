@@ -137,7 +137,7 @@ namespace Plugin_AspHost
         /// <returns>a string representing the major and minor version of this plugin</returns>
         private string GetAssemblyVersionAsString()
         {
-            Version version = Assembly.GetExecutingAssembly().GetName().Version;
+            System.Version version = Assembly.GetExecutingAssembly().GetName().Version;
             return String.Format("{0}.{1}", version.Major, version.Minor);
         }
 

@@ -6,6 +6,22 @@ namespace System.Windows.Browser
     public static class HtmlPage
     {
         public static HtmlWindow Window { get; } = new HtmlWindow();
+
+        /// <summary>
+        /// The page element that holds the plug-in.
+        /// </summary>
+        public static HtmlElement Plugin { get; } = new HtmlElement();
+    }
+
+    public class HtmlElement
+    {
+        /// <summary>
+        /// Gives the element the browser's input focus.
+        /// </summary>
+        public void Focus()
+        {
+            throw new InvalidOperationException("No HTML page hosts this application, so its plug-in element cannot take the focus.");
+        }
     }
 
     public class HtmlWindow

@@ -163,7 +163,8 @@ namespace Valrotia.DataHubWebView
         public static List<Assembly> GetSystemAssemblies()
         {
             // One type from each wanted framework or toolkit assembly is enough to reach that
-            // assembly.
+            // assembly. (The Silverlight toolkit's drag-drop and accordion assemblies have no WPF
+            // counterpart here.)
             return new List<Assembly>
             {
                 typeof(System.Int16).Assembly,
@@ -172,10 +173,8 @@ namespace Valrotia.DataHubWebView
                 typeof(FontStyles).Assembly,
                 typeof(System.Windows.Controls.Calendar).Assembly,
                 typeof(System.Windows.Controls.DataGrid).Assembly,
-                typeof(System.Windows.Controls.DataGridDragDropTarget).Assembly,
                 typeof(System.Windows.Controls.DataVisualization.Charting.Chart).Assembly,
                 typeof(System.Windows.Controls.AutoCompleteBox).Assembly,
-                typeof(System.Windows.Controls.Accordion).Assembly,
                 typeof(System.Windows.Controls.Page).Assembly,
                 typeof(System.Windows.Controls.DockPanel).Assembly
             };
@@ -186,7 +185,7 @@ namespace Valrotia.DataHubWebView
         {
             return new List<Assembly>
             {
-                typeof(Microsoft.Maps.MapControl.AnimationLevel).Assembly
+                typeof(WebView.Stubs.Maps.MapControl.AnimationLevel).Assembly
             };
         }
 

@@ -140,7 +140,7 @@ namespace Valrotia.DataHubWebView
             return AsyncHttpRequest(target, null, userdata, callback, false, true);
         }
         [Option("Diagnostics")]
-        public static AsyncReadRequest AsyncHttpRequest(System.Uri target, string arguments, object userdata, AsyncReadRequestEventHandler callback, bool waitUntilClear, bool expectStream)
+        public static AsyncReadRequest AsyncHttpRequest(System.Uri target, string arguments, object userdata, AsyncReadRequestEventHandler callback, bool waitUntilClear = false, bool expectStream = true)
         {
             AsyncReadRequest request = new AsyncReadRequest(target, arguments, userdata, callback, waitUntilClear, expectStream);
             AsyncReadRequestQueue.Add(request);
@@ -322,7 +322,7 @@ namespace Valrotia.DataHubWebView
                         // runs. When a root visual exists, the callback is posted to the
                         // dispatcher, so it runs after this send pass returns rather than inside
                         // it.
-                        if (System.Windows.Application.Current.RootVisual != null)
+                        if (Valrotia.Helper.Extensions.RootVisual != null)
                             System.Windows.Threading.StaticDispatcher.BeginInvoke(new Action(delegate() { localrequest.Execute(this, newargs); }));
                         else localrequest.Execute(this, newargs);
                     }

@@ -9,5 +9,11 @@ namespace Valrotia.DataHubWebView
 	{
 		public int QueueCount;
 		public int OutstandingCount;
+
+		public AsyncReadQueueChangedEventArgs(int queueCount, int outstandingCount)
+		{
+			QueueCount = queueCount;
+			OutstandingCount = outstandingCount;
+		}
 	}
 }

@@ -16,6 +16,11 @@ namespace Valrotia.DataHubWebView
 		public DataPoint DataPoint;
 		public string OtherInfo;
 
+		public ParameterBindingInfo(ParameterBindingType bindingType, string bindingExpression)
+			: this(bindingType, bindingExpression, null, null)
+		{
+		}
+
 		public ParameterBindingInfo(ParameterBindingType bindingType, string bindingExpression, DataPoint point, string otherInfo)
 		{
 			BindingType = bindingType;
@@ -31,5 +36,10 @@ namespace Valrotia.DataHubWebView
 	public class BindingTypeChangedEventArgs : EventArgs
 	{
 		public FrameworkElement FrameworkElement;
+
+		public BindingTypeChangedEventArgs(FrameworkElement frameworkElement)
+		{
+			FrameworkElement = frameworkElement;
+		}
 	}
 }

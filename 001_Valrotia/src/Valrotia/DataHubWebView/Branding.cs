@@ -3,13 +3,15 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Text;
 using Valrotia.DataHubWebView.Resources;
-using Valrotia.DHSilverlightAPI;
 using Valrotia.DataHubWebView;
 using System;
 using System.Windows.Browser;
 
 namespace Valrotia.DataHubWebView
 {
+    // Inside the namespace, so DataHubAPI is the WebView API and not the namespace Valrotia.DataHubAPI.
+    using Valrotia.DHSilverlightAPI;
+
     /// <summary>
     /// This class exists as a container for logo,text/version/etc.
     /// 

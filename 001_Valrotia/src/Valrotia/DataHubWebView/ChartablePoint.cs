@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Data;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Diagnostics;
-using Valrotia.DHSilverlightAPI;
 using Valrotia.Helper;
 using System.Windows.Media;
 
@@ -17,6 +16,9 @@ using System.Windows.Media;
 
 namespace Valrotia.DataHubWebView
 {
+    // Inside the namespace, so DataHubAPI is the WebView API and not the namespace Valrotia.DataHubAPI.
+    using Valrotia.DHSilverlightAPI;
+
     /// <summary>
     /// Construction goes through Create or FromEncodedString, so every instance gets its bindings
     /// from a point name.
@@ -66,7 +68,7 @@ namespace Valrotia.DataHubWebView
 				    {
 				        OriginalPointName = pointName,
 				        Id = feedId.Substring("Pachube:".Length),
-				        DataSourceType = DataSourceType.PachubeFeedId
+				        DataSourceType = DataSourceType.Pachube
 				    };
 
 				// Each attribute point is read only when the server reports it. Its current value
@@ -143,7 +145,7 @@ namespace Valrotia.DataHubWebView
 			        {
 			            OriginalPointName = pointName,
 			            Id = pointName,
-			            DataSourceType = DataSourceType.PointName,
+			            DataSourceType = DataSourceType.DataHub,
 			            DataSourceId = pointName,
 			            DataSourceMember = null,
 			            Label = null,
@@ -313,7 +315,7 @@ namespace Valrotia.DataHubWebView
             "DataSourceType",
             typeof(DataSourceType),
             typeof(ChartablePoint),
-            new PropertyMetadata(DataSourceType.PointName, DataSourceType_Changed));
+            new PropertyMetadata(DataSourceType.DataHub, DataSourceType_Changed));
         public DataSourceType DataSourceType
         {
             get { return (DataSourceType)GetValue(DataSourceTypeProperty); }

@@ -67,7 +67,7 @@ namespace Valrotia.DataHubWebView {
                 }
             } else if (value is string) {
                 // Unparseable hex text falls back to black instead of failing.
-                trueColor = Extensions.getColorFromHexString((string)value, Colors.Black);
+                trueColor = Valrotia.Helper.Extensions.getColorFromHexString((string)value, Colors.Black);
             } else if (value is Color) {
                 trueColor = (Color)value;
             } else if (targetType == typeof(Color)) {
@@ -103,14 +103,14 @@ namespace Valrotia.DataHubWebView {
             } else if (targetType == typeof(Color)) {                
                 return trueColor;
             } else if (targetType == typeof(string)) {                
-                return trueColor.ToHex();
+                return trueColor.ToString();
             } else if (targetType == typeof(Brush)) {
                 return new SolidColorBrush(trueColor);
             } else if (targetType == typeof(object)) {
                 // For an untyped target, only brushes are reduced to their color detail; strings
                 // and colors are returned unchanged, not as trueColor.
                 if (value is SolidColorBrush || value is GradientBrush) {
-                    c = ColorHelper.GetColorDetail(value);
+                    c = ColorHelper.GetColorDetail(value.ToString());
                     if (c != null)
                         return c.Color;
                 }

@@ -27,6 +27,13 @@ namespace Valrotia.DataHubWebView
         /// Any error that occurred
         /// </summary>
         public Exception Error;
+
+        public ContentItemListLoadedArgs(ContentItemType contentItemType, ContentItemList contentItemList, Exception error)
+        {
+            ContentItemType = contentItemType;
+            ContentItemList = contentItemList;
+            Error = error;
+        }
     }
 
     /// <summary>
@@ -48,6 +55,13 @@ namespace Valrotia.DataHubWebView
         /// Any error that occurred
         /// </summary>
         public Exception Error;
+
+        public ContentItemLoadedArgs(ContentItemType contentItemType, ContentItemFileInfo contentItemFileInfo, Exception error)
+        {
+            ContentItemType = contentItemType;
+            ContentItemFileInfo = contentItemFileInfo;
+            Error = error;
+        }
     }
 
     /// <summary>
@@ -65,6 +79,12 @@ namespace Valrotia.DataHubWebView
         /// filled.
         /// </summary>
         public Exception Error;
+
+        public PagesLoadedArgs(PageList pageList, Exception error)
+        {
+            PageList = pageList;
+            Error = error;
+        }
     }
 
     /// <summary>
@@ -81,6 +101,12 @@ namespace Valrotia.DataHubWebView
         /// Any error that occurred
         /// </summary>
         public Exception Error;
+
+        public ControlsLoadedArgs(ControlList controlList, Exception error)
+        {
+            ControlList = controlList;
+            Error = error;
+        }
     }
 
     /// <summary>

@@ -5,10 +5,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Globalization;
 using Valrotia.Helper;
-using Microsoft.Maps.MapControl;
-using Microsoft.Maps.MapControl.Design;
 using Valrotia.DataHubWebView.Controls;
-using Valrotia.DataHubWebView.Interface;
+using WebView.Stubs.Maps.MapControl;
+using WebView.Stubs.Maps.MapControl.Design;
 
 namespace Valrotia.DataHubWebView
 {
@@ -121,6 +120,11 @@ namespace Valrotia.DataHubWebView
     public class NullStringConverter : IValueConverter
     {
         private object m_ValueIfNullString;
+
+        public NullStringConverter(object valueIfNullString)
+        {
+            m_ValueIfNullString = valueIfNullString;
+        }
       
         #region IValueConverter Members
 
@@ -343,18 +347,18 @@ namespace Valrotia.DataHubWebView
             // input, since conversion errors are swallowed.
             LocationConverter locationConverter = new LocationConverter();
             
-            Microsoft.Maps.MapControl.Location location = new Microsoft.Maps.MapControl.Location ( 0, 0, 0 );
+            Location location = new Location ( 0, 0, 0 );
 
             if (value != null && (!(value is string) || !string.IsNullOrEmpty((string)value)))
             {
                 try
                 {
-                    if (value is Microsoft.Maps.MapControl.Location)
+                    if (value is Location)
                     {
-                        location = value as Microsoft.Maps.MapControl.Location;
+                        location = value as Location;
                     }
                     else if (locationConverter.CanConvertFrom(value.GetType()))
-                        location = locationConverter.ConvertFrom(value) as Microsoft.Maps.MapControl.Location;
+                        location = locationConverter.ConvertFrom(value) as Location;
                 }
                 catch { }
             }

@@ -868,7 +868,7 @@ namespace Valrotia.DataHubWebView
 			{
 				// The content opacity is reapplied only in edit mode. In run mode it is left to
 				// the RunMode visual state and to SetContentOpacity.
-				if (m_HostingApplication.EditorMode == EditorModes.Edit)
+				if (m_HostingApplication.EditorMode == Controls.EditorModes.Design)
 				{
 					m_ContentPresenter.Opacity = ContentOpacity;
 				}
@@ -983,7 +983,7 @@ namespace Valrotia.DataHubWebView
 
 			if (m_HostingApplication != null)
 			{
-				if (m_HostingApplication.EditorMode == EditorModes.Edit)
+				if (m_HostingApplication.EditorMode == Controls.EditorModes.Design)
 				{
 					useTransitions = Literals.Configuration.UI.DataHubWebViewMain.PlayAnimationsInDesignMode;
 				}

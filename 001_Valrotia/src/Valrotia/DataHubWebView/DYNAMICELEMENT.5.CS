@@ -6,7 +6,6 @@ using System.Windows.Media.Animation;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Literals;
 using System.Windows.Controls.Primitives;
-using System.Windows.Controls.Data;
 using System.Windows.Markup;
 using System.Windows.Controls.DataVisualization.Charting;
 using System.Windows.Controls.DataVisualization;
@@ -19,7 +18,7 @@ namespace Valrotia.DataHubWebView
     public partial class DynamicElement:PageElement, IPageElement, IDisposable
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void SetAdorningRectangle(AdornmentStyle style)
+        public void SetAdorningRectangle(AdornmentStyle style = AdornmentStyle.None)
         {
             if (AdorningRectangle == null) return;
             AdornmentStyle currentStyle = (AdorningRectangle.Tag is AdornmentStyle ? (AdornmentStyle)(AdorningRectangle.Tag) : AdornmentStyle.None);

@@ -9,7 +9,7 @@ using System.Windows.Markup;
 using System.Windows.Media.Animation;
 using System.Linq;
 using Valrotia.DataHubWebView.Diagnostics;
-using Valrotia.DataHubWebView.Diagnostics.Trace;
+using static Valrotia.DataHubWebView.Diagnostics.Trace;
 using Valrotia.Helper;
 using System.Windows.Threading;
 namespace Valrotia.DataHubWebView
@@ -50,6 +50,13 @@ namespace Valrotia.DataHubWebView
         public event EventHandler<DataHubConnectionEventArgs> ConnectionNoLicense;
         public event EventHandler<DataHubMessageEventArgs> ConnectionMessageReceived;
         public event EventHandler<DataHubConnectionEventArgs> ConnectionAlive;
+        public event EventHandler<DataHubConnectionEventArgs> IpAddressMismatchDetected;
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+
+        protected void NotifyPropertyChanged(string propertyName)
+        {
+            PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+        }
 
         #endregion
         #region CONSTRUCTORS
@@ -109,6 +116,19 @@ namespace Valrotia.DataHubWebView
             if (AutoConnect)
                 MakeConnection();
 
+        }
+
+        /// <summary>
+        /// Closes the data connection for good: its timers are stopped and it does not reconnect.
+        /// </summary>
+        public void TerminateConnection()
+        {
+            if (m_Conn != null)
+            {
+                m_Conn.cancelHeartbeatTimers();
+                m_Conn.cancelReconnectionTimer();
+                m_Conn.closeConnection("Connection terminated", false, false);
+            }
         }
         #endregion
         #region CONNECTION
@@ -307,6 +327,15 @@ namespace Valrotia.DataHubWebView
             }
         }
 
+        public void onIpAddressMismatchDetected(string message)
+        {
+            Log("IP address mismatch: " + message + "\n", TraceMessageSeverity.Warning);
+            if (IpAddressMismatchDetected != null)
+            {
+                IpAddressMismatchDetected(this, new DataHubConnectionEventArgs(false, message));
+            }
+        }
+
         public void onSuccess(String cmd, String parms)
         {
             Say("Success: " + cmd + "\n");
@@ -387,14 +416,26 @@ namespace Valrotia.DataHubWebView
         #endregion
         #region PROPERTIES
         public bool IsConnected { get { return m_Conn != null && m_Conn.isConnected(); } }
-        public String Host { get { return (String)GetValue(DataConnection.HostProperty); } set { SetValue(DataConnection.HostProperty, value); MakeConnection(); } }
+        public String Host { get { return (String)GetValue(DataConnection.HostProperty); } set { SetValue(DataConnection.HostProperty, value); NotifyPropertyChanged("Host"); MakeConnection(); } }
         /// <summary>
         /// When the current connector is HTTP or WebSocket, Port reads and writes WebPort instead
         /// of the registered PortProperty, so the value returned depends on which connector exists
         /// right now.
         /// </summary>
-        public int Port { get { return IsHTTP ? WebPort : (int)GetValue(DataConnection.PortProperty); } set { if ( IsHTTP ) WebPort = value; else SetValue(DataConnection.PortProperty, value); MakeConnection(); } }
-        public int WebPort { get; set; }
+        public int Port { get { return IsHTTP ? WebPort : (int)GetValue(DataConnection.PortProperty); } set { if ( IsHTTP ) WebPort = value; else { SetValue(DataConnection.PortProperty, value); NotifyPropertyChanged("Port"); } MakeConnection(); } }
+        public int WebPort { get { return m_WebPort; } set { m_WebPort = value; NotifyPropertyChanged("WebPort"); } }
+        int m_WebPort;
+
+        // How the hub is reached: HTTPS for the web port, SSL for the data port, the data over a
+        // WebSocket, and whether a certificate that does not validate is accepted.
+        public bool IsWebHttps { get { return m_IsWebHttps; } set { m_IsWebHttps = value; NotifyPropertyChanged("IsWebHttps"); } }
+        bool m_IsWebHttps;
+        public bool IsSsl { get { return m_IsSsl; } set { m_IsSsl = value; NotifyPropertyChanged("IsSsl"); } }
+        bool m_IsSsl;
+        public bool IsWebSocket { get { return m_IsWebSocket; } set { m_IsWebSocket = value; NotifyPropertyChanged("IsWebSocket"); } }
+        bool m_IsWebSocket;
+        public bool AcceptUntrustedCert { get { return m_AcceptUntrustedCert; } set { m_AcceptUntrustedCert = value; NotifyPropertyChanged("AcceptUntrustedCert"); } }
+        bool m_AcceptUntrustedCert;
         public bool IsHTTP { get { return m_Conn != null && ( m_Conn is HTTPConnector || m_Conn is WebSocketConnector); } }
         public ObservableCollection<Domain> Domains { get { return (ObservableCollection<Domain>)GetValue(DataConnection.DomainsProperty); } set { SetValue(DataConnection.DomainsProperty, value); MakeConnection(); } }
         public TextBox Console { get { return (TextBox)GetValue(DataConnection.ConsoleProperty); } set { SetValue(DataConnection.ConsoleProperty, value); } }
@@ -410,9 +451,9 @@ namespace Valrotia.DataHubWebView
         public static readonly DependencyProperty AutoConnectProperty;
         public static readonly DependencyProperty DataProtocolProperty;
 
-        public String Organization { get; private set; }
-        public String Username { get; private set; }
-        public String Password { get; private set; }
+        public String Organization { get; set; }
+        public String Username { get; set; }
+        public String Password { get; set; }
 
         internal void SetUser( String organization, String user, String password, bool resetConnection = true )
         {

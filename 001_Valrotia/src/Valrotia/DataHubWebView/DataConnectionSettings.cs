@@ -1,7 +1,5 @@
 using Valrotia.DataHubWebView.Literals;
-using DHWebViewServiceProvider;
 using System;
-using WebServicesAPI;
 
 
 namespace Valrotia.DataHubWebView

@@ -1,4 +1,3 @@
-using DH.Scrypt.Client;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -20,6 +19,7 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Event raised when login fails.
         /// </summary>
+        private EventHandler<LoginArgs> mz;
         public event EventHandler<LoginArgs> LoginFailed
         {
             add
@@ -59,6 +59,7 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Event raised when userprofile successfully loaded.
         /// </summary>
+        private EventHandler<UserProfileArgs> na;
         public event EventHandler<UserProfileArgs> UserProfileLoaded
         {
             add
@@ -89,6 +90,7 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Event raised when permissions fail to load.
         /// </summary>
+        private EventHandler<PermissionsLoadedArgs> nb;
         public event EventHandler<PermissionsLoadedArgs> PermissionsFailed
         {
             add
@@ -119,6 +121,7 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Event raised when user password change succeeded
         /// </summary>
+        private EventHandler nc;
         public event EventHandler UserPasswordChangeSucceeded
         {
             add
@@ -149,6 +152,7 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Event raised when user password change failed
         /// </summary>
+        private EventHandler<StatusEventArgs> nd;
         public event EventHandler<StatusEventArgs> UserPasswordChangeFailed
         {
             add
@@ -180,6 +184,7 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Raised when ContentItemList has been loaded.
         /// </summary>
+        private EventHandler<ContentItemListLoadedArgs> ne;
         public event EventHandler<ContentItemListLoadedArgs> ContentItemListLoaded
         {
             add
@@ -210,6 +215,7 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Raised when content item has been loaded.
         /// </summary>
+        private EventHandler<ContentItemLoadedArgs> nf;
         public event EventHandler<ContentItemLoadedArgs> ContentItemLoaded
         {
             add
@@ -240,6 +246,7 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Raised when Pages have been loaded.
         /// </summary>
+        private EventHandler<PagesLoadedArgs> ng;
         public event EventHandler<PagesLoadedArgs> PagesLoaded
         {
             add
@@ -270,6 +277,7 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Raised when ControlList has been loaded.
         /// </summary>
+        private EventHandler<ControlsLoadedArgs> nh;
         public event EventHandler<ControlsLoadedArgs> ControlListLoaded
         {
             add
@@ -300,6 +308,7 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Raised when user settings have been loaded.
         /// </summary>
+        private EventHandler<UserSettingsLoadedArgs> ni;
         public event EventHandler<UserSettingsLoadedArgs> UserSettingsLoaded
         {
             add
@@ -331,6 +340,7 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Raised whenever a message is received on the connection (message may be directed to remote UI or internal developer command)
         /// </summary>
+        private EventHandler<DataHubMessageEventArgs> nj;
         public event EventHandler<DataHubMessageEventArgs> ConnectionMessageReceived
         {
             add
@@ -362,6 +372,7 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Raised when there is a request for a content list
         /// </summary>
+        private EventHandler<System.EventArgs> nk;
         public event EventHandler<System.EventArgs> ContentListRequested
         {
             add
@@ -398,6 +409,20 @@ namespace Valrotia.DataHubWebView
             : this(true)
         {
 
+        }
+
+        /// <summary>
+        /// A xaml instance (the login form placed on a page) may become the primary connection and
+        /// logs in once it is loaded; any other instance only serves static calls.
+        /// </summary>
+        public DataHubConnection(bool isXamlInstance)
+        {
+            m_IsXamlInstance = isXamlInstance;
+            m_PendingContentItemLists = new List<ContentItemType>();
+            if (isXamlInstance)
+            {
+                Loaded += DataHubConnection_Loaded;
+            }
         }
 
 
@@ -438,7 +463,7 @@ namespace Valrotia.DataHubWebView
             {
                 try
                 {
-                    m_ApplicationHostSource = Application.Current.Host.Source;
+                    m_ApplicationHostSource = new Uri(string.Format("http://localhost:{0}/DotNet/DataHubWebView.asp", DefaultWebPort));
                 }
                 catch (System.Exception ex)
                 {
@@ -506,11 +531,11 @@ namespace Valrotia.DataHubWebView
 
 
                     // fire event 
-                    if (mq != null)
+                    if (PrimaryConnectionChanged != null)
                     {
                         // The sender is null because this is a static notification. Handlers must
                         // read the old and new connections from the args, not from the sender.
-                        mq(null, args);
+                        PrimaryConnectionChanged(null, args);
                     }
                 }
                 else

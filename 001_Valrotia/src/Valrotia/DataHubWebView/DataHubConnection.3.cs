@@ -136,7 +136,7 @@ namespace Valrotia.DataHubWebView
 				AppHelper.GetApplication().RequestWaitDialog(this, initializingattemptlogin, pleasewait);
 			}
 
-			// The timer fires at once and then every 1000 ms. Its state is the start time, so the
+			// The timer fires at once and then every 1000 StatusChanged. Its state is the start time, so the
 			// 30-second key-exchange limit is measured from here. For example, a start at 10:00:00
 			// fails on the first tick at or after 10:00:30.
 			m_CheckKeyExchangeCompleteTimer = new Timer(AttemptLogin_CheckKeyExchangeComplete, DateTime.Now, 0, 1000);
@@ -434,43 +434,43 @@ namespace Valrotia.DataHubWebView
 		{
 			// An event field is null when there are no subscribers, and the status is then dropped
 			// without error.
-			if (ms != null)
-				ms(this, new StatusEventArgs(severity, message));
+			if (StatusChanged != null)
+				StatusChanged(this, new StatusEventArgs(severity, message));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireConnectionSucceeded(StatusSeverity severity, string message)
 		{
-			if (mt != null)
-				mt(this, new StatusEventArgs(severity, message));
+			if (ConnectionSucceeded != null)
+				ConnectionSucceeded(this, new StatusEventArgs(severity, message));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireConnectionFailed(StatusSeverity severity, string message)
 		{
-			if (mu != null)
-				mu(this, new StatusEventArgs(severity, message));
+			if (ConnectionFailed != null)
+				ConnectionFailed(this, new StatusEventArgs(severity, message));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireConnectionIntegrityConfirmed(StatusSeverity severity, string message)
 		{
-			if (mv != null)
-				mv(this, new StatusEventArgs(severity, message));
+			if (ConnectionIntegrityConfirmed != null)
+				ConnectionIntegrityConfirmed(this, new StatusEventArgs(severity, message));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireConnectionDataError(StatusSeverity severity, string message, string pointName, int dhStatusCode)
 		{
-			if (mw != null)
-				mw(this, new DataErrorEventArgs(severity, message, pointName, dhStatusCode));
+			if (ConnectionDataError != null)
+				ConnectionDataError(this, new DataErrorEventArgs(severity, message, pointName, dhStatusCode));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireConnectionNoLicense(StatusSeverity severity, string message)
 		{
-			if (mx != null)
-				mx(this, new StatusEventArgs(severity, message));
+			if (ConnectionNoLicense != null)
+				ConnectionNoLicense(this, new StatusEventArgs(severity, message));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -480,8 +480,8 @@ namespace Valrotia.DataHubWebView
             // state.
             IsHttpSessionAuthenticated = true;
 
-			if (my != null)
-				my(this, new LoginArgs(organization, userName, null));
+			if (LoginSucceeded != null)
+				LoginSucceeded(this, new LoginArgs(organization, userName, null));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]

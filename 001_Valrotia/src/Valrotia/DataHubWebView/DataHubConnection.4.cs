@@ -13,14 +13,8 @@ using System.Text;
 using System.IO;
 using Valrotia.DataHubWebView.Diagnostics;
 using System.Windows.Threading;
-using Valrotia.DataHub.Consts;
-using Valrotia.DataHub.Licensing;
 using Valrotia.DataHub.Serialization;
-using Valrotia.DataHub.Utilities;
 using Valrotia.DataHubWebView;
-using DHSilverlightAPI.Client;
-using DataHubWebView.Resources;
-using Valrotia.Windows.EasyCrypto;
 
 namespace Valrotia.DataHubWebView
 {
@@ -48,9 +42,9 @@ namespace Valrotia.DataHubWebView
                         m_PendingContentItemLists.Add(contentItemType);
 
                     // Load notification
-                    if (ms != null)
+                    if (StatusChanged != null)
                     {
-                        ms(this, new StatusEventArgs(ResourceManagerHelper.GetResourceTextString("STATUS_LoadingContent_" + contentItemType)));
+                        StatusChanged(this, new StatusEventArgs(ResourceManagerHelper.GetResourceTextString("STATUS_LoadingContent_" + contentItemType)));
                     }
 
                     // The platform is set only for controls and control assemblies, so the server
@@ -164,7 +158,7 @@ namespace Valrotia.DataHubWebView
                 else
                 {
                     // Parse the raw XML into a ContentItemList
-                    content = (ContentItemList)XamlReader.Load(result);
+                    content = (ContentItemList)XamlReader.Parse(result);
 
                     // Checks run in this order: a null list, then a content type that differs from
                     // the requested one, then a user other than the signed-in one. The last two
@@ -270,7 +264,7 @@ namespace Valrotia.DataHubWebView
                 }
                 else
                 {
-                    content = (ContentItemFileInfo)XamlReader.Load(result);
+                    content = (ContentItemFileInfo)XamlReader.Parse(result);
                     if (content != null)
                     {
                         FireContentItemLoaded(contentItemType, content, ex);
@@ -318,7 +312,6 @@ namespace Valrotia.DataHubWebView
             try
             {
                 WebClient client = new WebClient();
-                client.AllowWriteStreamBuffering = true;
                 client.Encoding = System.Text.Encoding.UTF8;
                 client.UseDefaultCredentials = false;
                 client.Credentials = null;
@@ -382,7 +375,7 @@ namespace Valrotia.DataHubWebView
                     }
                     else
                     {
-                        pages = (PageList)XamlReader.Load(result);
+                        pages = (PageList)XamlReader.Parse(result);
                         if (null != pages)
                         {
                             // A page list for a different user is reported as an error and never
@@ -438,7 +431,7 @@ namespace Valrotia.DataHubWebView
                     }
                     else
                     {
-                        controls = (ControlList)XamlReader.Load(result);
+                        controls = (ControlList)XamlReader.Parse(result);
                         if (null != controls)
                         {
                             // A control list for a different user is reported as an error and

@@ -11,13 +11,10 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Windows.Threading;
 using Scripting;
-using DataHubSystem;
 using Valrotia.DataHub.Serialization;
 using DataHubWebView;
 using Valrotia.DataHubWebView.Diagnostics;
-using Valrotia.DataHubWebView.ControlHelpers;
 using Valrotia.DataHubWebView.Resources;
-using Microsoft.Maps.MapControl;
 
 namespace Valrotia.DataHubWebView
 {
@@ -128,8 +125,8 @@ namespace Valrotia.DataHubWebView
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ValidateCredentials(string organization, string user, string password)
         {
-            if (ms != null)
-                ms(this, new StatusEventArgs(ResourceManagerHelper.GetResourceTextString("STATUS_ValidatingCredentials")));
+            if (StatusChanged != null)
+                StatusChanged(this, new StatusEventArgs(ResourceManagerHelper.GetResourceTextString("STATUS_ValidatingCredentials")));
 
             // An empty or null password is sent as empty evidence rather than encrypted. Otherwise
             // it is encrypted with the current HTTP session key and URL-encoded, because the base
@@ -240,9 +237,9 @@ namespace Valrotia.DataHubWebView
                                 // authenticated decides the warning shown. If all three are
                                 // present and authenticated while the profile itself is not, the
                                 // generic message is used.
-                                var restrictionFactor = userProfile.AuthenticationFactors.FirstOrDefault(af => af.Type == AuthenticationFactorType.RESTRICTION);
-                                var passwordFactor = userProfile.AuthenticationFactors.FirstOrDefault(af => af.Type == AuthenticationFactorType.PASSWORD);
-                                var certificateFactor = userProfile.AuthenticationFactors.FirstOrDefault(af => af.Type == AuthenticationFactorType.CERTIFICATE);
+                                var restrictionFactor = userProfile.AuthenticationFactors.FirstOrDefault(af => af.Key.Equals("LoginRestrictions", StringComparison.InvariantCultureIgnoreCase));
+                                var passwordFactor = userProfile.AuthenticationFactors.FirstOrDefault(af => af.Key.Equals("Password", StringComparison.InvariantCultureIgnoreCase));
+                                var certificateFactor = userProfile.AuthenticationFactors.FirstOrDefault(af => af.Key.Equals("Certificate", StringComparison.InvariantCultureIgnoreCase));
 
                                 if (restrictionFactor == null)
                                     SayWarning(string.Format("Unable to login. Login restrictions are missing. {0}", userProfile.AuthenticationProhibitedReason));
@@ -297,8 +294,8 @@ namespace Valrotia.DataHubWebView
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void GetAllPermissions()
         {
-            if (ms != null)
-                ms(this, new StatusEventArgs(ResourceManagerHelper.GetResourceTextString("STATUS_LoadingPermissions")));
+            if (StatusChanged != null)
+                StatusChanged(this, new StatusEventArgs(ResourceManagerHelper.GetResourceTextString("STATUS_LoadingPermissions")));
 
             ReadXMLFromURL("Security/GetAllPermissions.dhreq", null, ReceivedPermissions, null, true);
         }
@@ -310,8 +307,8 @@ namespace Valrotia.DataHubWebView
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void GetWebPermissions(string webPath)
         {
-            if (ms != null)
-                ms(this, new StatusEventArgs(ResourceManagerHelper.GetResourceTextString("STATUS_LoadingPermissions")));
+            if (StatusChanged != null)
+                StatusChanged(this, new StatusEventArgs(ResourceManagerHelper.GetResourceTextString("STATUS_LoadingPermissions")));
 
             string dataString = string.Format("context={0}", webPath);
             ReadXMLFromURL("Security/GetWebPermissions.dhreq", dataString, ReceivedPermissions, null, true);
@@ -350,7 +347,7 @@ namespace Valrotia.DataHubWebView
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ProcessPermissions(string result)
         {
-            PermissionRecord permissionRecord = null;
+            Valrotia.DataHub.Serialization.PermissionRecord permissionRecord = null;
             Exception ex = null;
 
             if (!string.IsNullOrEmpty(result))
@@ -363,7 +360,7 @@ namespace Valrotia.DataHubWebView
                         SayInfo(string.Format(ResourceManagerHelper.GetResourceTextString("STATUS_LoadingPermissionsFailed"), response.Message));
                     else
                     {
-                        permissionRecord = SerializationHelper.DeserializeObject<PermissionRecord>(result);
+                        permissionRecord = SerializationHelper.DeserializeObject<Valrotia.DataHub.Serialization.PermissionRecord>(result);
 
                         if (permissionRecord != null)
                         {

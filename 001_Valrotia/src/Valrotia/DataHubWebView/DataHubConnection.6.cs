@@ -19,8 +19,6 @@ using Valrotia.DataHubWebView.Helpers;
 using System.Reflection;
 using Valrotia.DataHub;
 using System.Windows.Browser;
-using System.Diagnostics;
-using Valrotia.DataHubWebView.UserNotification;
 using System.Linq;
 
 namespace Valrotia.DataHubWebView
@@ -119,14 +117,14 @@ namespace Valrotia.DataHubWebView
 
                 // The password is only appended after a username has been appended; with no
                 // username, neither is sent.
-                if ( String.IsNullOrWhiteSpace ( App.DataConnection.Username ) == false )
+                if ( String.IsNullOrWhiteSpace ( Username ) == false )
                 {
                     // The username is appended without URL encoding, so characters such as '&' or
                     // '#' in it alter the query string.
-                    urlFragment = urlFragment + "&username=" + App.DataConnection.Username;
+                    urlFragment = urlFragment + "&username=" + Username;
 
-                    if ( String.IsNullOrWhiteSpace ( App.DataConnection.EncryptedPassword ) == false )
-                        urlFragment = urlFragment + "&password=" + App.DataConnection.EncryptedPassword;
+                    if ( String.IsNullOrWhiteSpace ( PasswordHash ) == false )
+                        urlFragment = urlFragment + "&password=" + PasswordHash;
                 }
 
                 break;
@@ -237,11 +235,11 @@ namespace Valrotia.DataHubWebView
             // Start by accessing the second frame of the Stack.
             // This avoids this method, and the method that invoked this method
             // as being mentioned in the StackTrace...which would be pointless :)
-            StackTrace e;
+            System.Diagnostics.StackTrace e;
             MethodBase info;
             int i;
 
-            e = new StackTrace();
+            e = new System.Diagnostics.StackTrace();
             i = 1;
             while ( i < e.FrameCount )
             {
@@ -329,6 +327,11 @@ namespace Valrotia.DataHubWebView
         public void AddSessionAndSecurityHeaders ( WebClient client )
         {
             AddSessionAndSecurityHeaders(client.Headers);
+        }
+
+        void IAsyncReadQueueConnection.IpAddressMismatchDetected ( string message )
+        {
+            m_Conn.onIpAddressMismatchDetected(message);
         }
 
         private void AddSessionAndSecurityHeaders ( WebHeaderCollection headers )
@@ -547,7 +550,7 @@ namespace Valrotia.DataHubWebView
             }
             else
             {
-                Trace.TraceVerbose(string.Format("DataHub is not ready...retrying in {0}ms.", NORMAL_RETRY_INTERVAL), true);
+                Trace.TraceVerbose(string.Format("DataHub is not ready...retrying in {0}StatusChanged.", NORMAL_RETRY_INTERVAL), true);
                 // Any failure, including network errors, retries after NORMAL_RETRY_INTERVAL with
                 // no limit on attempts.
                 StaticDispatcher.BeginInvokeWithDelay(NORMAL_RETRY_INTERVAL, new MethodInvokerWithBooleanArgument(StartNewHttpSession), new object[] { initialLogin });

@@ -6,35 +6,25 @@ using System.Windows.Controls;
 using Valrotia.DataHub.Serialization;
 using Valrotia.DataHubWebView;
 using Valrotia.DataHubWebView.Diagnostics;
-using IData = Valrotia.DataHub.Serialization.IData;
 using Helpers = Valrotia.DataHubWebView.Helpers;
 using System.Security.Cryptography;
 using System.Text;
-using System.ComponentModel.Composition;
 using Valrotia.DataHub.Security;
 using System.Text.RegularExpressions;
 using System.Windows.Controls.DataVisualization;
 using System.Windows.Controls.DataVisualization.Charting;
-using Valrotia.DataHub.Npsd;
 using System.Net.Browser;
 using System.Windows.Browser;
 using System.Diagnostics;
 using System.Xml.Schema;
 using System.Net.NetworkInformation;
 using System.Xml.Serialization;
-using Valrotia.ThirdParty.ICSharpCode;
 using System.IO;
-using Valrotia.ThirdParty.ICSharpCode.SharpZipLib.Zip;
-using Valrotia.ThirdParty.ICSharpCode.SharpZipLib.Zip.Compression;
 using Valrotia.DataHubWebView.Helpers;
 using System.Xml.XPath;
 using System.Xml.Linq;
-using Microsoft.Maps.MapControl;
-using Valrotia.DataHub.Ruleset;
 using System.Runtime.CompilerServices;
 using System.Windows.Markup;
-using Resources = Valrotia.DataHub.Serialization.Resources;
-using ResourceWithKey = Valrotia.DataHub.Serialization.ResourceWithKey;
 
 namespace Valrotia.DataHubWebView
 {
@@ -100,7 +90,7 @@ namespace Valrotia.DataHubWebView
         /// <param name="payload"></param>
         public void UploadFile(string uploadURL, byte[] payload)
         {
-            var bridgeUri = new Uri(WebViewApp.Current.AbsoluteUri + uploadURL);
+            var bridgeUri = new Uri(GetApplicationHostSource().AbsoluteUri + uploadURL);
             var client = new System.Net.WebClient();
             client.OpenWriteCompleted += (o, e) =>
             {
@@ -131,6 +121,16 @@ namespace Valrotia.DataHubWebView
         /// </summary>
         public partial class SecureHandshake
         {
+            /// <summary>
+            /// Starts the key exchange for the session.
+            /// </summary>
+            public SecureHandshake(WebViewSession session)
+            {
+                Session = session;
+                m_SecurityTokenGenerator = new SecurityTokenGenerator(session);
+                SendKeysToDataHub();
+            }
+
             #region Methods
 
             [MethodImpl(MethodImplOptions.NoInlining)]
@@ -158,7 +158,7 @@ namespace Valrotia.DataHubWebView
                     result = Regex.Replace(result, "x:Class=[\"][^\"]*[\"]", "");
 
                     // Handshake part 2.
-                    SessionHandshakeResponse response = (SessionHandshakeResponse)XamlReader.Load(result);
+                    SessionHandshakeResponse response = (SessionHandshakeResponse)XamlReader.Parse(result);
 
                     if (response != null)
                     {
@@ -230,8 +230,8 @@ namespace Valrotia.DataHubWebView
                             DataHubConnection.Current.SayInfo("SessionId received.");
                             IsHandshakeComplete = true;
                             // Got through handshake; complete login.
-                            if (np != null)
-                                np(DataHubConnection.Current, EventArgs.Empty);
+                            if (AuthenticationHandshakeComplete != null)
+                                AuthenticationHandshakeComplete(DataHubConnection.Current, EventArgs.Empty);
                         }
                     }
                     // Error; could not deserialize result.
@@ -341,6 +341,11 @@ namespace Valrotia.DataHubWebView
 
                 #endregion Fields
 
+                public SecurityTokenGenerator(WebViewSession session)
+                {
+                    Session = session;
+                }
+
                 #region Methods
 
                 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -376,6 +381,12 @@ namespace Valrotia.DataHubWebView
         public DataHubConnection NewConnection;
 
         #endregion Fields
+
+        public ConnectionChangedEventArgs(DataHubConnection oldConnection, DataHubConnection newConnection)
+        {
+            OldConnection = oldConnection;
+            NewConnection = newConnection;
+        }
     }
 
     /// <summary>
@@ -402,6 +413,12 @@ namespace Valrotia.DataHubWebView
         public StatusEventArgs(string message)
           : this(StatusSeverity.Information, message)
         {
+        }
+
+        public StatusEventArgs(StatusSeverity severity, string message)
+        {
+            Severity = severity;
+            Message = message;
         }
 
         #endregion Constructors
@@ -444,6 +461,14 @@ namespace Valrotia.DataHubWebView
         {
         }
 
+        public DataErrorEventArgs(StatusSeverity severity, string message, string pointName, int dhStatusCode)
+        {
+            Severity = severity;
+            Message = message;
+            PointName = pointName;
+            DataHubStatusCode = dhStatusCode;
+        }
+
         #endregion Constructors
     }
 
@@ -470,6 +495,13 @@ namespace Valrotia.DataHubWebView
         public string Reason;
 
         #endregion Fields
+
+        public LoginArgs(string organization, string userName, string reason)
+        {
+            Organization = organization;
+            UserName = userName;
+            Reason = reason;
+        }
     }
 
     /// <summary>
@@ -485,6 +517,11 @@ namespace Valrotia.DataHubWebView
         public UserProfile UserProfile;
 
         #endregion Fields
+
+        public UserProfileArgs(UserProfile userProfile)
+        {
+            UserProfile = userProfile;
+        }
     }
 
 
@@ -503,6 +540,12 @@ namespace Valrotia.DataHubWebView
         public System.Exception Error;
 
         #endregion Fields
+
+        public PermissionsLoadedArgs(PermissionRecord permissions, System.Exception error)
+        {
+            Permissions = permissions;
+            Error = error;
+        }
     }
 
     #endregion DataHubConnection -Supporting Types

@@ -12,12 +12,13 @@ using System.Threading;
 
 using Valrotia.DataHubWebView;
 using System.Windows.Browser;
-using Valrotia.DHSilverlightAPI;
 
 
-using System.Windows.Controls.Data;
 
 namespace Valrotia.DataHubWebView {
+    // Inside the namespace, so DataHubAPI is the WebView API and not the namespace Valrotia.DataHubAPI.
+    using Valrotia.DHSilverlightAPI;
+
 	public partial class DataHubConnection : UserControl, IAsyncReadQueueConnection {
 		private const int NORMAL_RETRY_INTERVAL = 3000;
 

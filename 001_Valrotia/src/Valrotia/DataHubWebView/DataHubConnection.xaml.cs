@@ -9,11 +9,12 @@ using System.Windows.Threading;
 
 using Valrotia.DataHubWebView;
 using Valrotia.DataHubWebView.Diagnostics;
-using Valrotia.DHSilverlightAPI;
 using Valrotia.DataHubWebView.Controls;
-using Valrotia.RSA;
 
 namespace Valrotia.DataHubWebView {
+    // Inside the namespace, so DataHubAPI is the WebView API and not the namespace Valrotia.DataHubAPI.
+    using Valrotia.DHSilverlightAPI;
+
 	public partial class DataHubConnection : UserControl, IAsyncReadQueueConnection {
 
 		#region CallbackData class
@@ -34,6 +35,12 @@ namespace Valrotia.DataHubWebView {
 			/// A stream delegate means the response body is handed back unparsed.
 			/// </summary>
 			public bool ReturnRawStream { get { return Callback is StreamReadDelegate; } }
+
+			public CallbackData(Delegate callback, string parameters, object userData) {
+				Callback = callback;
+				Parameters = parameters;
+				UserData = userData;
+			}
 		}
 
 		#endregion
@@ -46,6 +53,13 @@ namespace Valrotia.DataHubWebView {
 			public bool IsCloudConfiguration { get; internal set; }
 			public bool IsSecureHandshakeComplete { get { return SecureHandshake != null && SecureHandshake.IsHandshakeComplete; } }
 			internal SecureHandshake SecureHandshake { get; set; }
+
+			/// <summary>
+			/// A new session; without a handshake of its own it starts one (the key exchange).
+			/// </summary>
+			public WebViewSession(SecureHandshake secureHandshake) {
+				SecureHandshake = secureHandshake ?? new SecureHandshake(this);
+			}
 
 			public string EncryptWithSessionKey(string text) {
 				return SecureHandshake.EncryptWithSessionKey(text);
@@ -278,7 +292,7 @@ namespace Valrotia.DataHubWebView {
 			}
 
 			// Only the primary connection signals listeners that the session was reset.
-			if(IsPrimaryConnection && mr != null) mr(null, EventArgs.Empty);
+			if(IsPrimaryConnection && PrimaryHttpSessionReset != null) PrimaryHttpSessionReset(null, EventArgs.Empty);
 
 			if(closeDataConnection) {
 				// Clearing the parent session id keeps the reinitialised data connection from

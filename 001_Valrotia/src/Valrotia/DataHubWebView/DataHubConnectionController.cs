@@ -17,7 +17,6 @@ using System.Net;
 using System.Text.RegularExpressions;
 using Valrotia.Helper;
 using Valrotia.DataHub.Serialization;
-using Valrotia.Helper.Extensions;
 using Valrotia.DataHubWebView.Diagnostics;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Helpers;
@@ -312,7 +311,7 @@ namespace Valrotia.DataHubWebView
 
         message = string.Format(ResourceManagerHelper.GetResourceTextString("TEXT_UnhandledException_DuringInitialization"), message);
 
-        app.RequestMessageDialog(null, message, Severity.Critical);
+        app.RequestMessageDialog(null, message, Severity.Error);
       }
 
       public static void SetDataHubPublicKey(string keyXml)
@@ -671,6 +670,8 @@ namespace Valrotia.DataHubWebView
       : base()
     {
       base.PropertyChanged += new PropertyChangedEventHandler(DataConnection_PropertyChanged);
+      base.ConnectionSucceeded += DataConnection_ConnectionSucceeded;
+      base.ConnectionFailed += DataConnection_ConnectionFailed;
     }
 
     public static DataHubConnectionController CreateInstance()
@@ -1281,6 +1282,27 @@ namespace Valrotia.DataHubWebView
     }
     private WebViewSession m_HttpSession;
 
+    /// <summary>
+    /// The session this client held before (its first session), sent with a new session request so
+    /// the hub can carry it over; empty when there is none.
+    /// </summary>
+    public Guid OriginalHttpSessionId { get; private set; }
+
+    /// <summary>
+    /// "organization/user" of the signed-in user; null while either part is missing.
+    /// </summary>
+    public string FullUsername
+    {
+      get
+      {
+        if (!(String.IsNullOrEmpty(Organization) || String.IsNullOrEmpty(Username)))
+        {
+          return Organization + "/" + Username;
+        }
+        return null;
+      }
+    }
+
     public event EventHandler<EventArgs> ConnectionSettingsChanged;
 
     public event EventHandler<SessionResetEventArgs> HttpSessionReset;
@@ -1681,9 +1703,35 @@ namespace Valrotia.DataHubWebView
       onIpAddressMismatchDetected(message);
     }
 
+    // The read queue's view of the data connection: its success and failure, as status events.
+    private EventHandler<StatusEventArgs> m_QueueConnectionSucceeded;
+    private EventHandler<StatusEventArgs> m_QueueConnectionFailed;
+
+    event EventHandler<StatusEventArgs> IAsyncReadQueueConnection.ConnectionSucceeded
+    {
+      add { m_QueueConnectionSucceeded += value; }
+      remove { m_QueueConnectionSucceeded -= value; }
+    }
+
+    event EventHandler<StatusEventArgs> IAsyncReadQueueConnection.ConnectionFailed
+    {
+      add { m_QueueConnectionFailed += value; }
+      remove { m_QueueConnectionFailed -= value; }
+    }
+
+    private void DataConnection_ConnectionSucceeded(object sender, DataHubConnectionEventArgs e)
+    {
+      m_QueueConnectionSucceeded?.Invoke(this, new StatusEventArgs(StatusSeverity.Information, e.Message));
+    }
+
+    private void DataConnection_ConnectionFailed(object sender, DataHubConnectionEventArgs e)
+    {
+      m_QueueConnectionFailed?.Invoke(this, new StatusEventArgs(StatusSeverity.Error, e.Message));
+    }
+
     private void SayInfo(string message)
     {
-      FireStatusChanged(StatusSeverity.Info, message);
+      FireStatusChanged(StatusSeverity.Information, message);
     }
 
     private void SayWarning(string message)
@@ -2562,7 +2610,7 @@ namespace Valrotia.DataHubWebView
     private void ProcessPermissions(string result)
     {
       Exception e = null;
-      PermissionRecord permissionRecords = null;
+      Valrotia.DataHub.Serialization.PermissionRecord permissionRecords = null;
 
       if (string.IsNullOrEmpty(result))
       {
@@ -2581,7 +2629,7 @@ namespace Valrotia.DataHubWebView
         }
         else
         {
-          permissionRecords = SerializationHelper.DeserializeObject<PermissionRecord>(result);
+          permissionRecords = SerializationHelper.DeserializeObject<Valrotia.DataHub.Serialization.PermissionRecord>(result);
           if (permissionRecords != null)
           {
             // Verify that known identity matches in case there is a delay in response.
@@ -3144,7 +3192,7 @@ namespace Valrotia.DataHubWebView
       }
       else
       {
-        Trace.TraceVerbose(string.Format("Server is not available...retrying in {0}ms.", NORMAL_RETRY_INTERVAL));
+        Trace.TraceVerbose(string.Format("Server is not available...retrying in {0}StatusChanged.", NORMAL_RETRY_INTERVAL));
         if (m_IsServerReadyRetryCount == 5)
         {
           SayError(result);
@@ -3178,7 +3226,7 @@ namespace Valrotia.DataHubWebView
         }
         else
         {
-          Trace.TraceVerbose(string.Format("Server is not ready...retrying in {0}ms.", NORMAL_RETRY_INTERVAL));
+          Trace.TraceVerbose(string.Format("Server is not ready...retrying in {0}StatusChanged.", NORMAL_RETRY_INTERVAL));
           if (m_IsServerReadyRetryCount == 5)
           {
             SayError(result);
@@ -3217,7 +3265,7 @@ namespace Valrotia.DataHubWebView
       {
         if (result.StartsWith("(success", StringComparison.Ordinal))
         {
-          Instance.FireConnectionIntegrityConfirmed(StatusSeverity.Info, @"Integrity of secure connection confirmed");
+          Instance.FireConnectionIntegrityConfirmed(StatusSeverity.Information, @"Integrity of secure connection confirmed");
         }
         else
         {

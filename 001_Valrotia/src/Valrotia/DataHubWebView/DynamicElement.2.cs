@@ -20,15 +20,13 @@ using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Diagnostics;
 using Valrotia.DataHubWebView.Resources;
 using Valrotia.DataHubWebView;
-using Valrotia.DataHubWebView.ApplicationInfrastructure.Extensions;
-using Valrotia.DataHubWebView.ApplicationInfrastructure.Controls;
 
 
 using System.Text.RegularExpressions;
 
 namespace Valrotia.DataHubWebView
 {
-	public partial class DynamicElement : PageElement
+	public partial class DynamicElement : PageElement, IControlBase
 	{
 		#region Constructor
 
@@ -162,8 +160,8 @@ namespace Valrotia.DataHubWebView
 				InitializeThemeSupport();
 			}
 
-			if (qe != null)
-					qe(this, new LoadCompleteEventArgs(control));
+			if (LoadCompleteEvent != null)
+					LoadCompleteEvent(this, new LoadCompleteEventArgs(control));
 		} 
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
@@ -225,7 +223,7 @@ namespace Valrotia.DataHubWebView
 				xaml = Regex.Replace(xaml, "x:Class=[\"][^\"]*[\"]", "");
 
 				HasXamlError = false;
-				control = (Control)XamlReader.Load(xaml);
+				control = (Control)XamlReader.Parse(xaml);
 
 				m_Element = control;
 
@@ -262,7 +260,7 @@ namespace Valrotia.DataHubWebView
 					//basically, a control that you declare in the m_Element (User Control) which is part of a differnent DLL (Telerik Controls for example)
 					//will initialize its template if you set hte .Content of a Usercontrol. But it wont initialize its dependency properties
 					//unless you explicitly call appltTemplate on it
-					ApplyTemplateToAllVisualDescendents(((UserControl)control).Content);
+					ApplyTemplateToAllVisualDescendents(((UserControl)control).Content as DependencyObject);
 				}
 			}
 
@@ -293,7 +291,7 @@ namespace Valrotia.DataHubWebView
 			if (obj == null)
 				return;
 
-			foreach (Control childControl in obj.GetVisualDescendantsAndSelf().OfType<Control>())
+			foreach (Control childControl in new[] { obj }.Concat(obj.SearchVisualTree(typeof(Control))).OfType<Control>())
 			{
 				// Only controls with a template that have not yet built a visual tree get
 				// ApplyTemplate; a missing assembly for a template is skipped.

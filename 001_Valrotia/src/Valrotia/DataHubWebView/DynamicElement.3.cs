@@ -2,7 +2,6 @@ namespace Valrotia.DataHubWebView {
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
-    using System.Diagnostics;
     using System.Linq;
     using System.Runtime.CompilerServices;
     using System.Windows;
@@ -16,21 +15,12 @@ namespace Valrotia.DataHubWebView {
     using System.Windows.Resources;
     using System.Windows.Shapes;
 
-    using DHWebAPI = Globals.Zenvevo.DataHub.SLClient.SLWebAPI;
 
-    using Valrotia.Zenvevo.DataHub.UITasks;
     using Valrotia.DataHubWebView;
     using Valrotia.DataHubWebView.Controls;
-    using Valrotia.DataHubWebView.Dispatch;
     using Valrotia.DataHubWebView.Diagnostics;
     using Valrotia.DataHubWebView.Resources;
-    using Valrotia.DataHubWebView.Extensions;
-    using Valrotia.DataHubWebView.Reflection;
-    using Valrotia.DataHubWebView.Interfaces;
-    using Valrotia.DataHubWebView.Data;
 
-    using Globals.Zenvevo.uFormsPage;
-    using Globals.Zenvevo.uFormsPage.Services;
 
     public partial class DynamicElement : PageElement {
 
@@ -52,12 +42,12 @@ namespace Valrotia.DataHubWebView {
         /// <summary>
         /// Returns a deferred query over the live dictionary. Enumerating it after the cache has
         /// changed reflects the new contents, and changing the cache during enumeration throws.
-        /// Results are sorted by ControlType, then by Name.
+        /// Results are sorted by Category (the control type), then by ControlName.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static IOrderedEnumerable<EditableObjectConfig>
                                     GetControls() {
-                                            {return m_AllControlConfigs.Values.Select(o=>o.Config).OrderBy(o=>o.ControlType).ThenBy(o=>o.Name);
+                                            {return m_AllControlConfigs.Values.Select(o=>o.Config).OrderBy(o=>o.Category).ThenBy(o=>o.ControlName);
                                             }
         } //.............................GetControls()
 

@@ -2,47 +2,24 @@ using System;
 using Valrotia.DataHubWebView.Literals.Configuration.UI;
 using System.Windows;
 using System.Windows.Controls;
-using Valrotia.DataHubWebView.Controls.input.listbox;
 using System.Xml.Serialization;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Literals;
 using System.Windows.Threading;
+using Valrotia.Helper;
 using System.Linq.Expressions;
-using Valrotia.DataHubWebView.Controls.path;
-using Valrotia.DataHubWebView.Controls.composite;
-using Valrotia.DataHubWebView.Controls.input.drawer;
 using System.Runtime;
 using System.Runtime.CompilerServices;
-using Valrotia.DataHubWebView.Help;
-using Valrotia.DataHubWebView.Dialogs;
-using Valrotia.DataHubWebView.Controls.input.tabular;
 using System.Windows.Controls.DataVisualization.Charting;
-using Valrotia.DataHubWebView.Controls.input.drawer.gridDrawer;
 
 namespace Valrotia.DataHubWebView
 {
-    using Valrotia.DataHubWebView.Controls.input.combobox;
-    using Valrotia.DataHubWebView.Utilities.Exceptions;
-    using Valrotia.DataHubWebView.Controls.input.drawer.multiStateCell;
-    using Valrotia.DataHubWebView.Controls.input.customControl;
-    using Valrotia.DataHubWebView.Controls.iManage;
     using System.Windows.Browser;
     using System.Windows.Automation.Peers;
-    using Valrotia.DataHubWebView.Controls.container;
     using System.Windows.Markup;
-    using Valrotia.DataHubWebView.Controls.dashboard;
-    using Valrotia.DataHubWebView.Controls.gauge;
-    using Valrotia.DataHubWebView.Controls.common.minimap;
-    using Valrotia.DataHubWebView.Controls.common;
-    using Valrotia.DataHubWebView.Api;
-    using Valrotia.DataHubWebView.Controls.store;
-    using System.Windows.Controls.Data;
-    using Valrotia.DataHubWebView.Forms;
-    using Valrotia.DataHubWebView.Controls.selectionListBox;
     using System.Windows.Media.Animation;
-    using Valrotia.DataHubWebView.Utilities;
 
     public partial class DynamicElement : PageElement
     {
@@ -176,35 +153,35 @@ namespace Valrotia.DataHubWebView
                 IControlContainer parentControlContainer = ParentDynamicElement.GetInterface(typeof(IControlContainer), false, false) as IControlContainer;
                 if (parentControlContainer != null)
                 {
-                    CompositeTransform parentTransform = parentControlContainer.GetTransform(true) as CompositeTransform;
+                    TransformGroup parentTransform = parentControlContainer.GetTransform(true) as TransformGroup;
                     if (parentTransform != null)
                     {
                         // The inverse scale keeps the icon at its nominal pixel size when the
                         // containing control is scaled.
-                        CompositeTransform transform = new CompositeTransform();
+                        TransformGroup transform = Valrotia.Helper.CompositeTransformExtensions.CreateCompositeTransform();
 
                         // A zero parent scale is skipped, so the axis keeps the default of 1
                         // rather than dividing by zero.
-                        if (parentTransform.ScaleX != 0)
+                        if (parentTransform.GetScaleX() != 0)
                         {
-                            transform.ScaleX = 1 / parentTransform.ScaleX;
+                            transform.SetScaleX(1 / parentTransform.GetScaleX());
                         }
 
-                        if (parentTransform.ScaleY != 0)
+                        if (parentTransform.GetScaleY() != 0)
                         {
-                            transform.ScaleY = 1 / parentTransform.ScaleY;
+                            transform.SetScaleY(1 / parentTransform.GetScaleY());
                         }
 
-                        transform.TranslateX = 0;
+                        transform.SetTranslateX(0);
                         // Offsets the icon by the height gained through the parent's vertical
                         // scale, then undoes that scale. With Height 16 and parent ScaleY 2,
                         // ScaleY becomes 0.5 and TranslateY is 16 * (2 - 1) * 0.5 = 8. With parent
                         // ScaleY 0.5, it is 16 * (-0.5) * 2 = -16, which the clamp below turns
                         // into 0.
-                        transform.TranslateY = 0 + AdorningIcon.Height * (parentTransform.ScaleY - 1) * transform.ScaleY;
-                        if (transform.TranslateY < 0)
+                        transform.SetTranslateY(0 + AdorningIcon.Height * (parentTransform.GetScaleY() - 1) * transform.GetScaleY());
+                        if (transform.GetTranslateY() < 0)
                         {
-                            transform.TranslateY = 0;
+                            transform.SetTranslateY(0);
                         }
 
                         AdorningIcon.RenderTransform = transform;

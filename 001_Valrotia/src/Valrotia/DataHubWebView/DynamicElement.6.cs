@@ -87,7 +87,7 @@ namespace Valrotia.DataHubWebView
 
             // In run mode, elements that are not visible in run mode and design time controls don't show the icon.
             bool hideInRunMode;
-            if (m_HostingApplication != null && m_HostingApplication.EditorMode == EditorModes.RunMode)
+            if (m_HostingApplication != null && m_HostingApplication.EditorMode == Controls.EditorModes.Run)
             {
                 if (ControlContainer != null && !ControlContainer.VisibleInRunMode)
                 {
@@ -118,7 +118,7 @@ namespace Valrotia.DataHubWebView
 
             // An explicit None, or UseDefault when the page default is None, suppresses the icon
             // regardless of the earlier settings.
-            if ((BadDataAdornment == BadDataAdornmentType.UseDefault && m_HostingPage.BadDataAdornmentDefault == BadDataAdornmentDefaultType.None) ||
+            if ((BadDataAdornment == BadDataAdornmentType.PageDefault && m_HostingPage.BadDataAdornmentDefault == BadDataAdornmentDefaultType.None) ||
                 BadDataAdornment == BadDataAdornmentType.None)
             {
                 showDataBindingIcon = false;
@@ -143,26 +143,26 @@ namespace Valrotia.DataHubWebView
                         // keep the icon at its own size when the parent dynamic element is scaled
                         IControlContainer parentContainer = ParentDynamicElement.GetInterface(typeof(IControlContainer), false, false) as IControlContainer;
 
-                        if (parentContainer != null && parentContainer.GetTransform(true) is CompositeTransform)
+                        if (parentContainer != null && parentContainer.GetTransform(true) is TransformGroup)
                         {
-                            CompositeTransform parentTransform = parentContainer.GetTransform(true) as CompositeTransform;
+                            TransformGroup parentTransform = parentContainer.GetTransform(true) as TransformGroup;
 
-                            CompositeTransform iconTransform = new CompositeTransform();
+                            TransformGroup iconTransform = Valrotia.Helper.CompositeTransformExtensions.CreateCompositeTransform();
                             // Counter-scales the icon by the inverse of the parent's scale so it
                             // keeps its own size; a zero or negative parent scale leaves the icon
                             // unscaled instead of dividing by zero or flipping it.
-                            iconTransform.ScaleX = parentTransform.ScaleX > 0 ? 1 / parentTransform.ScaleX : 1;
-                            iconTransform.ScaleY = parentTransform.ScaleY > 0 ? 1 / parentTransform.ScaleY : 1;
-                            iconTransform.TranslateX = 0;
+                            iconTransform.SetScaleX(parentTransform.GetScaleX() > 0 ? 1 / parentTransform.GetScaleX() : 1);
+                            iconTransform.SetScaleY(parentTransform.GetScaleY() > 0 ? 1 / parentTransform.GetScaleY() : 1);
+                            iconTransform.SetTranslateX(0);
                             // Pushes the icon down by the height the parent's scale adds. Example:
                             // Height 16, parent ScaleY 2 gives icon ScaleY 0.5 and TranslateY 16 *
                             // 1 * 0.5 = 8; a parent ScaleY below 1 gives a negative offset, which
                             // is clamped to 0 below.
-                            iconTransform.TranslateY = 0 + DataBindingIcon.Height * (parentTransform.ScaleY - 1) * iconTransform.ScaleY;
+                            iconTransform.SetTranslateY(0 + DataBindingIcon.Height * (parentTransform.GetScaleY() - 1) * iconTransform.GetScaleY());
 
-                            if (iconTransform.TranslateY < 0)
+                            if (iconTransform.GetTranslateY() < 0)
                             {
-                                iconTransform.TranslateY = 0;
+                                iconTransform.SetTranslateY(0);
                             }
 
                             DataBindingIcon.RenderTransform = iconTransform;
@@ -187,7 +187,7 @@ namespace Valrotia.DataHubWebView
 
             // Only the highlight is turned off by IconOnly; the icon itself stays governed by the
             // checks above.
-            if (BadDataAdornment == BadDataAdornmentType.UseDefault)
+            if (BadDataAdornment == BadDataAdornmentType.PageDefault)
             {
                 if (m_HostingPage.BadDataAdornmentDefault == BadDataAdornmentDefaultType.None ||
                     m_HostingPage.BadDataAdornmentDefault == BadDataAdornmentDefaultType.IconOnly)
@@ -202,10 +202,10 @@ namespace Valrotia.DataHubWebView
 
             // The adorning rectangle is updated only in run mode, and only when its Tag shows a
             // different style, so repeated calls do not restyle it.
-            if (newHighlightingValue && m_HostingApplication != null && m_HostingApplication.EditorMode == EditorModes.RunMode)
+            if (newHighlightingValue && m_HostingApplication != null && m_HostingApplication.EditorMode == Controls.EditorModes.Run)
             {
                 AdornmentStyle currentStyle = AdorningRectangle.Tag is AdornmentStyle ? (AdornmentStyle)AdorningRectangle.Tag : default(AdornmentStyle);
-                AdornmentStyle newStyle = (SomeDataIsUnauthorized || SomeDataIsBad) ? AdornmentStyle.BadData : AdornmentStyle.None;
+                AdornmentStyle newStyle = (SomeDataIsUnauthorized || SomeDataIsBad) ? AdornmentStyle.DataBindingQualityBad : AdornmentStyle.None;
 
                 if (currentStyle != newStyle)
                 {

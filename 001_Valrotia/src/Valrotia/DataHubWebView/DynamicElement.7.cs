@@ -13,7 +13,6 @@ using Valrotia.DataHubWebView;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Diagnostics;
 using Valrotia.Helper;
-using Microsoft.Maps.MapControl;
 
 namespace Valrotia.DataHubWebView
 {
@@ -303,7 +302,7 @@ namespace Valrotia.DataHubWebView
         [Scripting.SSharp.Runtime.PromoteAttribute(true)]
         public override IList<string> GetAllParameterNames()
         {
-            return (this.EditableObjectConfig.GetAllParameters().Select(p => p.Name).ToList());
+            return (this.EditableObjectConfig.GetAllParameters().Select(p => p.ParameterName).ToList());
         }
 
         [Scripting.SSharp.Runtime.PromoteAttribute(true)]

@@ -13,7 +13,6 @@ using System.Windows.Threading;
 
 using ICSharpCode.SharpZipLib.Zip;
 
-using Microsoft.Maps.MapControl;
 
 using Valrotia.Helper;
 using Valrotia.DataHubWebView.Controls;
@@ -61,11 +60,12 @@ namespace Valrotia.DataHubWebView
         /// where each tag is delimited by either a space or a comma.
         /// 
         /// The criteria (options) of "participation" is as follows:
-        ///    Exact    = tag exactly matches one of the specified tags
-        ///               (delimited by spaces or commas)
-        ///    Begins   = tag begins with any of the tags specified
+        ///    Equals   = tag exactly matches one of the specified tags
+        ///               (delimited by spaces or commas); Any is the same
+        ///    MatchAll = as Equals, but nothing matches unless every specified tag does
+        ///    StartsWith = tag begins with any of the tags specified
         ///               (i.e. tag.StartsWith("tagA") || tag.StartsWith("tagB"))
-        ///    Ends     = tag ends with any of the specified tags
+        ///    EndsWith = tag ends with any of the specified tags
         ///               (i.e. tag.EndsWith("tagA") || tag.EndsWith("tagB"))
         ///    Contains = tag contains any of the tags specified 
         ///               (i.e. tag.Contains("tagA") || tag.Contains("tagB"))
@@ -96,18 +96,20 @@ namespace Valrotia.DataHubWebView
 
                     switch (option)
                     {
-                        case TagQueryOptions.Exact:
+                        case TagQueryOptions.Equals:
+                        case TagQueryOptions.Any:
+                        case TagQueryOptions.MatchAll:
                             // Union with the results so far keeps each element tag at most once,
                             // even when several query terms match it. Each pass rebuilds the list,
                             // and earlier matches come after the newer ones.
                             matching = ignored.Where(t => t.Equals(tagToMatch, StringComparison.OrdinalIgnoreCase)).Union(matching).ToList();
                             break;
 
-                        case TagQueryOptions.Begins:
+                        case TagQueryOptions.StartsWith:
                             matching = ignored.Where(t => t.StartsWith(tagToMatch, StringComparison.OrdinalIgnoreCase)).Union(matching).ToList();
                             break;
 
-                        case TagQueryOptions.Ends:
+                        case TagQueryOptions.EndsWith:
                             matching = ignored.Where(t => t.EndsWith(tagToMatch, StringComparison.OrdinalIgnoreCase)).Union(matching).ToList();
                             break;
 
@@ -137,6 +139,11 @@ namespace Valrotia.DataHubWebView
                             }
                             break;
                     }
+                }
+                // Every specified tag must be one of the element's tags.
+                if (option == TagQueryOptions.MatchAll && toMatch.Any(t => !matching.Contains(t, StringComparer.OrdinalIgnoreCase)))
+                {
+                    matching.Clear();
                 }
             }
 
@@ -486,9 +493,9 @@ namespace Valrotia.DataHubWebView
 
             // Subscribers are notified first, while the icons, configuration and child elements
             // are still intact.
-            if (qf != null)
+            if (Disposing != null)
             {
-                qf(this, EventArgs.Empty);
+                Disposing(this, EventArgs.Empty);
             }
 
             if (AdorningIcon != null)

@@ -122,7 +122,7 @@ namespace Valrotia.DataHubWebView
             // The registered name ends in "Property", unlike the other registrations, so bindings
             // and lookups by name must use that exact string. Without a set value, bad data is
             // shown with both an icon and a rectangle.
-            BadDataAdornmentProperty = DependencyProperty.Register("BadDataAdornmentProperty", typeof(BadDataAdornmentType), typeof(DynamicElement), new PropertyMetadata(BadDataAdornmentType.IconAndRectangle, new PropertyChangedCallback(BadDataAdornment_Changed)));
+            BadDataAdornmentProperty = DependencyProperty.Register("BadDataAdornmentProperty", typeof(BadDataAdornmentType), typeof(DynamicElement), new PropertyMetadata(BadDataAdornmentType.IconAndShading, new PropertyChangedCallback(BadDataAdornment_Changed)));
             // Without a set value, the data-binding icon sits in the bottom-right corner.
             DataBindingIconAlignmentProperty = DependencyProperty.Register("DataBindingIconAlignment", typeof(ContentAlignment), typeof(DynamicElement), new PropertyMetadata(ContentAlignment.BottomRight, new PropertyChangedCallback(DataBindingIconAlignment_Changed)));
             m_ApplyXamlLock = 0;

@@ -52,5 +52,12 @@ namespace Valrotia.DataHubWebView
         /// Why this tooltip is being requested
         /// </summary>
         public DynamicElementToolTipReasons Reason;
+
+        public DynamicElementToolTipEventArgs(DynamicElement dynamicElement, DynamicElementToolTipReasons reason, string toolTipText)
+        {
+            DynamicElement = dynamicElement;
+            Reason = reason;
+            ToolTipText = toolTipText;
+        }
         }
 	}

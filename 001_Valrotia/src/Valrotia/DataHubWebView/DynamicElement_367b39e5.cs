@@ -58,9 +58,9 @@ namespace Valrotia.DataHubWebView
                 element.EditableObjectConfig.HostingDynamicElementName = element.UniqueName;
             }
 
-            if (qd != null)
+            if (UniqueNameChanged != null)
             {
-                qd(sender, e);
+                UniqueNameChanged(sender, e);
             }
 
             // The canvas is known only after the first Loaded event; renames before that raise no
@@ -92,6 +92,19 @@ namespace Valrotia.DataHubWebView
             get { return (bool)GetValue(IsStandaloneProperty); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { SetValue(IsStandaloneProperty, value); }
+        }
+
+        /// <summary>
+        /// True once the element's controls have been told that their initialization is complete.
+        /// </summary>
+        public bool IntializationCompleteHasBeenNotified { get; set; }
+
+        /// <summary>
+        /// True for an element that places a control (it has a control configuration).
+        /// </summary>
+        public bool IsControl()
+        {
+            return EditableObjectConfig != null;
         }
 
         /// <summary>
@@ -210,6 +223,10 @@ namespace Valrotia.DataHubWebView
         ///     This property represents the list of expanded property explorer
         ///     groups that exist in the current DynamicElement.
         /// </summary>
+        private List<string> qh;
+        private double qi;
+        private double qj;
+
         public List<string> ExpandedPropertyGroups
         {
             // Plain fields back the groups and scroll offsets, so changes here raise no
@@ -490,15 +507,15 @@ namespace Valrotia.DataHubWebView
                         this_DynamicElement.DataBindingIcon.VerticalAlignment = VerticalAlignment.Top;
                         this_DynamicElement.DataBindingIcon.HorizontalAlignment = HorizontalAlignment.Left;
                         break;
-                    case ContentAlignment.CenterRight:
+                    case ContentAlignment.MiddleRight:
                         this_DynamicElement.DataBindingIcon.VerticalAlignment = VerticalAlignment.Center;
                         this_DynamicElement.DataBindingIcon.HorizontalAlignment = HorizontalAlignment.Right;
                         break;
-                    case ContentAlignment.CenterCenter:
+                    case ContentAlignment.MiddleCenter:
                         this_DynamicElement.DataBindingIcon.VerticalAlignment = VerticalAlignment.Center;
                         this_DynamicElement.DataBindingIcon.HorizontalAlignment = HorizontalAlignment.Center;
                         break;
-                    case ContentAlignment.CenterLeft:
+                    case ContentAlignment.MiddleLeft:
                         this_DynamicElement.DataBindingIcon.VerticalAlignment = VerticalAlignment.Center;
                         this_DynamicElement.DataBindingIcon.HorizontalAlignment = HorizontalAlignment.Left;
                         break;
@@ -537,7 +554,7 @@ namespace Valrotia.DataHubWebView
 
             // Both the canvas and the page field point at the EditCanvas found by this search; if
             // none is found, both stay null.
-            m_HostingEditCanvas = Extensions.FindVisualParent<DynamicElement>(this, typeof(EditCanvas), "DrawingSurface") as EditCanvas;
+            m_HostingEditCanvas = Valrotia.Helper.Extensions.FindVisualParent<DynamicElement>(this, typeof(EditCanvas), "DrawingSurface") as EditCanvas;
 
             m_HostingPage = m_HostingEditCanvas;
 
@@ -593,7 +610,7 @@ namespace Valrotia.DataHubWebView
             // The list is kept as passed, so later edits by the caller change the saved groups.
             this.ExpandedPropertyGroups = expandedGroups;
 
-            ScrollViewer scrollViewer = Extensions.FindVisualChild(datagrid, typeof(ScrollViewer), null) as ScrollViewer;
+            ScrollViewer scrollViewer = Valrotia.Helper.Extensions.FindVisualChild(datagrid, typeof(ScrollViewer), null) as ScrollViewer;
 
             // If the grid's template has no ScrollViewer yet, the earlier offsets are left
             // unchanged.

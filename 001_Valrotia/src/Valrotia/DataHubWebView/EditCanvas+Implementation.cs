@@ -10,6 +10,7 @@ namespace Valrotia.DataHubWebView
     {
         #region Events
 
+        private EventHandler<DynamicElementToolTipEventArgs> es;
         public event EventHandler<DynamicElementToolTipEventArgs> ShowDynamicElementToolTipRequested
         {
             add { es += value; }

@@ -9,20 +9,10 @@ namespace Valrotia.DataHubWebView
     using Scripting.SSharp.Runtime;
     using System.Windows.Browser;
     using Valrotia.DataHubWebView.Diagnostics;
-    using Valrotia.DataHubWebView.License;
-    using Valrotia.DataHubWebView.Threading;
-    using Valrotia.DataHubWebView.Runtime;
-    using Valrotia.DataHubWebView.Security;
 
-    using Valrotia.DataHubWebView.Application.Model;
-    using Valrotia.DataHubWebView.Application.View;
-    using Valrotia.DataHubWebView.Application.ViewModel;
     using Valrotia.DataHubWebView.Controls;
-    using Valrotia.DataHubWebView.ComStructs;
-    using Valrotia.DataHubWebView.LiteralStrings;
     using System.Windows.Media;
     using System.Windows.Controls.Primitives;
-    using Valrotia.DataHubWebView.Application.Config;
     using System.Windows.Resources;
 
     public partial class EditCanvas

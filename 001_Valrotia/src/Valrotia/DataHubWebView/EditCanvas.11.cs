@@ -9,13 +9,8 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Xml.Linq;
-using Valrotia.DataHubWebViewControlHelpers;
-using Valrotia.DataHubWebViewControlInterfaces;
-using Valrotia.DataHubWebViewDiagnostics;
-using Valrotia.DataHubWebViewLiterals;
 using Valrotia.Helper;
 using DataHubWebViewResources;
-using DHSilverlightAPI;
 
 namespace Valrotia.DataHubWebView
 {
@@ -373,7 +368,7 @@ namespace Valrotia.DataHubWebView
       m_IsCapturingZoomFocalPoint = capture;
       // While a zoom point is being picked the zoom-out pointer is shown; ending the capture
       // restores the normal pointer.
-      SetCursor(m_IsCapturingZoomFocalPoint ? DrawingSurfaceCursor.ZoomOut : DrawingSurfaceCursor.None);
+      SetCursor(m_IsCapturingZoomFocalPoint ? DrawingSurfaceCursor.ZoomFocalPoint : DrawingSurfaceCursor.None);
     }
   }
 }

@@ -39,14 +39,14 @@ namespace Valrotia.DataHubWebView
             {
                 // Any highlight on the previous candidate is cleared before the reference is
                 // dropped, whether capture is starting or stopping.
-                m_DynamicElementForPossibleCapture.SetAdorningRectangle(DynamicElement.AdornmentStyle.None);
+                m_DynamicElementForPossibleCapture.SetAdorningRectangle(AdornmentStyle.None);
             }
             m_DynamicElementForPossibleCapture = null;
             // reset filter in case we've called the function to start a capture
             ResetDynamicElementIgnoreListForCapture(capture);
             m_IsCapturingTargetDynamicElement = capture;
             // The cursor shows the capture state: a cross while capturing and an arrow otherwise.
-            SetCursor(m_IsCapturingTargetDynamicElement ? DrawingSurfaceCursor.Cross : DrawingSurfaceCursor.Arrow);
+            SetCursor(m_IsCapturingTargetDynamicElement ? DrawingSurfaceCursor.ParameterPicker : DrawingSurfaceCursor.None);
         }
 
         #endregion
@@ -114,7 +114,7 @@ namespace Valrotia.DataHubWebView
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public void DoSizeChanged(DynamicElement element, bool isPositionChangeOnly)
+        public void DoSizeChanged(DynamicElement element, bool isPositionChangeOnly = false)
         {
             PlaceGrabHandles();
             FireSizedEvent(element, isPositionChangeOnly);
@@ -452,7 +452,7 @@ namespace Valrotia.DataHubWebView
 
             // if we are preserving the scaling and alignment of our grouped elements, then get the 
             // transform that was applied to them after first grouping.
-            Transform transform = CopyTransform(containerControl.GetTransform(includeContentAlignment: true));
+            Transform transform = CopyTransform(containerControl.GetTransform(true));
 
             // Ungroup all elements. They all belong in the containerDE, so we can just remove them all.
             foreach (var element in new Collection<DynamicElement>(elements.ToList()))
@@ -486,7 +486,7 @@ namespace Valrotia.DataHubWebView
                             if (sizingControl.NeedsResizeNotification)
                             {
                                 // I use the ControlResized event here as per docs because I want Left and Top changes to not require a notification.
-                                sizingControl.ControlResized(isInitialPlacement: true, previousSize: originalSize, newSize: newSize);
+                                sizingControl.ControlResized(true, originalSize, newSize);
                             }
                         }
 
@@ -517,20 +517,11 @@ namespace Valrotia.DataHubWebView
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private Transform CopyTransform(Transform original)
         {
-            if (original is CompositeTransform)
+            if (original is TransformGroup)
             {
-                return new CompositeTransform()
-                {
-                    CenterX = (original as CompositeTransform).CenterX,
-                    CenterY = (original as CompositeTransform).CenterY,
-                    Rotation = (original as CompositeTransform).Rotation,
-                    ScaleX = (original as CompositeTransform).ScaleX,
-                    ScaleY = (original as CompositeTransform).ScaleY,
-                    SkewX = (original as CompositeTransform).SkewX,
-                    SkewY = (original as CompositeTransform).SkewY,
-                    TranslateX = (original as CompositeTransform).TranslateX,
-                    TranslateY = (original as CompositeTransform).TranslateY
-                };
+                // WPF has no CompositeTransform; a composite transform is a TransformGroup of
+                // scale, skew, rotate and translate (Valrotia.Helper.CompositeTransformExtensions).
+                return (original as TransformGroup).Clone();
             }
             else
             {

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using Valrotia.DataHubWebView.Controls.Behaviors;
-using Valrotia.DataHubWebView.Controls.Geometry;
-using Valrotia.DataHubWebView.Controls.Imported;
 using Scripting.SSharp.Runtime;
 
 namespace Valrotia.DataHubWebView
@@ -323,7 +320,7 @@ namespace Valrotia.DataHubWebView
         public Controls.BadDataAdornmentDefaultType BadDataAdornmentDefault
         {
             // With no layout loaded, the page defers to the global setting.
-            get { return m_CurrentInterfaceLayout != null ? m_CurrentInterfaceLayout.BadDataAdornmentDefault : Controls.BadDataAdornmentDefaultType.UseGlobalSetting; }
+            get { return m_CurrentInterfaceLayout != null ? m_CurrentInterfaceLayout.BadDataAdornmentDefault : Controls.BadDataAdornmentDefaultType.IconAndShading; }
         }
 
         #endregion
@@ -470,7 +467,7 @@ namespace Valrotia.DataHubWebView
             // Tags from all elements are flattened into one list, with case-insensitive duplicates
             // removed. An element whose Tags is null would throw here.
             return elements.
-                SelectMany(e => e.Tags).
+                SelectMany(e => e.GetAllTags()).
                 Distinct(StringComparer.OrdinalIgnoreCase).
                 ToList();
         }
@@ -479,7 +476,7 @@ namespace Valrotia.DataHubWebView
         public IList<Controls.IPageElement> GetElementsWithTags(string tags)
         {
             // By default, an element must carry every requested tag to match.
-            return GetElementsWithTags(tags, Controls.TagQueryOptions.MustMatchAll);
+            return GetElementsWithTags(tags, Controls.TagQueryOptions.MatchAll);
         }
 
         /// <summary>

@@ -9,9 +9,6 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Diagnostics;
-using Microsoft.Maps.MapControl;
-using DataHubWebViewLiterals;
-using DataHubWebView.Resources;
 using Scripting.SSharp.Runtime;
 
 namespace Valrotia.DataHubWebView
@@ -289,9 +286,9 @@ namespace Valrotia.DataHubWebView
                 return new Collection<DynamicElement>();
                 }
             
-            // Compared to true so that a nullable result counts as a match only when it is true; a
-            // null Tag on an element throws.
-            return elements.Where(de => de.Tag.QueryExpression(tags, option) == true).ToList();
+            // An element matches when the query finds any of its tags (for MatchAll, all of the
+            // queried tags).
+            return elements.Where(de => de.GetMatchingTags(tags, option).Count > 0).ToList();
             }
 
         [PromoteAttribute(true)]

@@ -1,7 +1,6 @@
 using Valrotia.DataHubWebView.Controls;
 using System.Windows;
 using System.Windows.Controls;
-using Valrotia.DataHubWebView.ApplicationInfrastructure.Runtime;
 using Scripting.SSharp.Runtime;
 
 namespace Valrotia.DataHubWebView

@@ -156,9 +156,9 @@ namespace Valrotia.DataHubWebView
 				// The name is freed only after the element has left its collection, and listeners
 				// are notified last with the current selection.
 				UnregisterDynamicElementName(de);
-				if (dz != null)
+				if (ElementDeleted != null)
 				{
-					dz(this, new DynamicElementEventArgs(this, de, m_SelectedElements));
+					ElementDeleted(this, new DynamicElementEventArgs(this, de, m_SelectedElements));
 				}
 			}
 		}

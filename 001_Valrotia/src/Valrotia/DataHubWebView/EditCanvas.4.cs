@@ -46,7 +46,7 @@ namespace Valrotia.DataHubWebView
                 // read-only state of the editors is still refreshed.
                 if (!String.IsNullOrEmpty(container.SelectedChildName))
                 {
-                    var childDe = de.DynamicElementChildren.FirstOrDefault(c => c.UserDefinedUniqueName == container.SelectedChildName);
+                    var childDe = de.DynamicElementChildren.FirstOrDefault(c => c.UniqueName == container.SelectedChildName);
                     if (childDe != null)
                         childDe.SetAdorningRectangle(AdornmentStyle.Flash);
                 }
@@ -78,7 +78,7 @@ namespace Valrotia.DataHubWebView
                     if (container.CanSelectChild
                         && !String.IsNullOrEmpty(container.SelectedChildName))
                     {
-                        var childDe = de.DynamicElementChildren.FirstOrDefault(c => c.UserDefinedUniqueName == container.SelectedChildName);
+                        var childDe = de.DynamicElementChildren.FirstOrDefault(c => c.UniqueName == container.SelectedChildName);
                         if (childDe != null)
                         {
                             // The child becomes the only selected element before the selection
@@ -117,7 +117,7 @@ namespace Valrotia.DataHubWebView
                     if (container.CanSelectChild
                         && !String.IsNullOrEmpty(container.SelectedChildName))
                     {
-                        DynamicElement ce = containerDe.DynamicElementChildren.FirstOrDefault(c => c.UserDefinedUniqueName == container.SelectedChildName);
+                        DynamicElement ce = containerDe.DynamicElementChildren.FirstOrDefault(c => c.UniqueName == container.SelectedChildName);
                         if (ce != null)
                         {
                             // The removal permission is checked on the found child's parent

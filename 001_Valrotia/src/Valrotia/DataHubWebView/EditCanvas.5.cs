@@ -5,27 +5,14 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Ink;
 using System.Windows.Controls.Primitives;
-using Valrotia.DataHubWebView.Settings;
-using Valrotia.DataHubWebView.Attributes;
 using Valrotia.DataHubWebView.Literals;
-using Valrotia.DataHubWebView.Literals.Common;
-using Valrotia.DataHubWebView.Literals.Common.Extensions;
-using Valrotia.DataHubWebView.Internal;
 using System.Windows.Browser;
-using Valrotia.DataHubWebView.Events;
-using Valrotia.DataHubWebView.Collections.Generic;
-using Valrotia.DataHubWebView.PropertyEditor;
 using System.Runtime.CompilerServices;
 
 using Scripting.SSharp.Runtime;
 using System.Linq.Expressions;
-using Scripting.SSharp.Linking;
-using Scripting.SSharp.Helpers;
-using Microsoft.Maps.MapControl;
 
-using CommonLiterals = Valrotia.DataHubWebView.Literals.Common;
 using Literals = Valrotia.DataHubWebView.Literals;
-using Messages = Valrotia.DataHubWebView.Internal.Messages;
 using System.Text.RegularExpressions;
 using Valrotia.DataHubWebView.Controls;
 using System.Windows.Controls.DataVisualization.Charting;
@@ -68,18 +55,16 @@ namespace Valrotia.DataHubWebView
                 {
                     m_ProgressIndicator_TotalNumberOfControls = GetAllDynamicElements(false, false).Count;
                 }
-                // An event with no Data stands for every element that has a CoreControl so far.
-                // All of those store their page-load state and are added to the loaded count at
-                // once.
+                // An event with no Data stands for every element that has a control so far; all of
+                // those are added to the loaded count at once.
                 if (e.Data != null)
                 {
                     m_ProgressIndicator_NumberOfControlsLoaded++;
                 }
                 else
                 {
-                    var deCoreControlsThusFar = GetAllDynamicElements(false, false).Where(de => de.CoreControl != null).ToList();
-                    deCoreControlsThusFar.ForEach(de => de.CoreControl.StoreStateForPageLoad());
-                    m_ProgressIndicator_NumberOfControlsLoaded += deCoreControlsThusFar.Count();
+                    var controlsThusFar = GetAllDynamicElements(false, false).Where(de => de.ControlContainer != null).ToList();
+                    m_ProgressIndicator_NumberOfControlsLoaded += controlsThusFar.Count();
                 }
                 int numberOfControlsRemainingToLoad = m_ProgressIndicator_TotalNumberOfControls - m_ProgressIndicator_NumberOfControlsLoaded;
                 // This is the loaded share in whole percent, using integer division. With 8
@@ -127,6 +112,7 @@ namespace Valrotia.DataHubWebView
                 {
                     deSender.ControlContainer.OnControlInitialized();
                 }
+                deSender.IntializationCompleteHasBeenNotified = true;
 
                 // Standalone elements are left out of the element lists and get no grab handles.
                 if (!deSender.IsStandalone)
@@ -168,6 +154,7 @@ namespace Valrotia.DataHubWebView
                     item.InitializationComplete(control.InitializedFromPrototype);
                 }
                 control.ControlContainer.OnControlInitialized();
+                control.IntializationCompleteHasBeenNotified = true;
             }
         }
 
@@ -263,13 +250,13 @@ namespace Valrotia.DataHubWebView
         public void AlignSelectedElements(ElementAlign align)
         {
             // The alignment box is the union of all selected elements' bounds, read from their
-            // dynamic properties. For example, X=10/W=30 and X=50/W=20 give minX=10,
+            // canvas positions and sizes. For example, X=10/W=30 and X=50/W=20 give minX=10,
             // maxXPlusWidth=70 and centerX=40. Min and Max throw on an empty sequence, so at least
             // one element must be selected.
-            double minX = m_SelectedElements.Min(e => EditableObject.GetDynamicProperties(e).Element_X);
-            double maxXPlusWidth = m_SelectedElements.Max(e => EditableObject.GetDynamicProperties(e).Element_X + EditableObject.GetDynamicProperties(e).Element_Width);
-            double minY = m_SelectedElements.Min(e => EditableObject.GetDynamicProperties(e).Element_Y);
-            double maxYPlusHeight = m_SelectedElements.Max(e => EditableObject.GetDynamicProperties(e).Element_Y + EditableObject.GetDynamicProperties(e).Element_Height);
+            double minX = m_SelectedElements.Min(e => Canvas.GetLeft(e));
+            double maxXPlusWidth = m_SelectedElements.Max(e => Canvas.GetLeft(e) + e.Width);
+            double minY = m_SelectedElements.Min(e => Canvas.GetTop(e));
+            double maxYPlusHeight = m_SelectedElements.Max(e => Canvas.GetTop(e) + e.Height);
             double centerX = (minX + maxXPlusWidth) / 2;
             double middleY = (minY + maxYPlusHeight) / 2;
 
@@ -284,8 +271,8 @@ namespace Valrotia.DataHubWebView
             {
                 foreach (DynamicElement element in m_SelectedElements)
                 {
-                    // Right alignment puts each element's right edge on the box edge. It uses the
-                    // element's own Width, not Element_Width. With the example above, a 20-wide
+                    // Right alignment puts each element's right edge on the box edge. With the
+                    // example above, a 20-wide
                     // element gets Left = 70 - 20 = 50.
                     Canvas.SetLeft(element, maxXPlusWidth - element.Width);
                 }
@@ -404,7 +391,7 @@ namespace Valrotia.DataHubWebView
             // OrderBy is deferred, so the sort runs only when the foreach below enumerates it.
             // That happens after the fixed layers get their z-indexes, so those new values take
             // part in the ordering.
-            m_SortedChildren = base.Children.OrderBy(item => item.GetValue(System.Windows.Controls.Canvas.ZIndexProperty));
+            m_SortedChildren = base.Children.Cast<UIElement>().OrderBy(item => (int)item.GetValue(System.Windows.Controls.Canvas.ZIndexProperty));
 
             System.Windows.Controls.Canvas.SetZIndex(m_Cover, ZINDEX_Cover);
             System.Windows.Controls.Canvas.SetZIndex(m_AdorningCanvas, ZINDEX_AdorningCanvas);

@@ -11,15 +11,11 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Xml.Linq;
-using Valrotia.DataHubWebView.ControlExtensions;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Diagnostics;
-using Valrotia.DataHubWebView.Extensions;
 using Valrotia.DataHubWebView.Literals;
-using Microsoft.Maps.MapControl;
 using Scripting.SSharp.Runtime;
 using System.Collections.Generic;
-using Valrotia.DataHubWebView.HelperMethods;
 
 
 
@@ -123,18 +119,18 @@ namespace Valrotia.DataHubWebView
 
             // Uses DataHubParent.ZIndex rather than Canvas.GetZIndex; throws if elements is empty
             // because Max needs at least one value.
-            var highestZIndexAmongElements = elements.Max((el) => el.DataHubParent.ZIndex);
+            var highestZIndexAmongElements = elements.Max((el) => Canvas.GetZIndex(el));
 
-            var allOtherElements = this.GetAllDynamicElements(true, false).Where((el) => el.DataHubParent.ZIndex > highestZIndexAmongElements).ToList();
+            var allOtherElements = this.GetAllDynamicElements(true, false).Where((el) => Canvas.GetZIndex(el) > highestZIndexAmongElements).ToList();
 
             // When nothing sits above the selection it is already in front, so the z-order stays
             // unchanged.
             if (allOtherElements.Count() > 0) {
-                var lowestZIndexAboveElements = allOtherElements.Min((el) => el.DataHubParent.ZIndex);
+                var lowestZIndexAboveElements = allOtherElements.Min((el) => Canvas.GetZIndex(el));
                 // Elements strictly above the nearest one keep their place on top. Bringing the
                 // selection to the front and then these above it lifts the selection by exactly
                 // one layer.
-                var alreadyOnTopElements = allOtherElements.Where((el) => el.DataHubParent.ZIndex > lowestZIndexAboveElements).ToList();
+                var alreadyOnTopElements = allOtherElements.Where((el) => Canvas.GetZIndex(el) > lowestZIndexAboveElements).ToList();
 
                 this.BringToFront(elements);
                 this.BringToFront(alreadyOnTopElements);
@@ -149,15 +145,15 @@ namespace Valrotia.DataHubWebView
             this.SortChildren();
 
             // Min throws on an empty sequence, so callers must pass at least one element.
-            var lowestZIndexAmongElements = elements.Min((el) => el.DataHubParent.ZIndex);
+            var lowestZIndexAmongElements = elements.Min((el) => Canvas.GetZIndex(el));
 
-            var allOtherElements = this.GetAllDynamicElements(true, false).Where((el) => el.DataHubParent.ZIndex < lowestZIndexAmongElements).ToList();
+            var allOtherElements = this.GetAllDynamicElements(true, false).Where((el) => Canvas.GetZIndex(el) < lowestZIndexAmongElements).ToList();
 
             if (allOtherElements.Count() > 0) {
-                var highestZIndexBelowElements = allOtherElements.Max((el) => el.DataHubParent.ZIndex);
+                var highestZIndexBelowElements = allOtherElements.Max((el) => Canvas.GetZIndex(el));
                 // This mirrors BringForward: the selection goes to the back, then everything below
                 // the nearest lower element goes behind it, moving the selection down one layer.
-                var alreadyOnBottomElements = allOtherElements.Where((el) => el.DataHubParent.ZIndex < highestZIndexBelowElements).ToList();
+                var alreadyOnBottomElements = allOtherElements.Where((el) => Canvas.GetZIndex(el) < highestZIndexBelowElements).ToList();
 
                 this.SendToBack(elements);
                 this.SendToBack(alreadyOnBottomElements);
@@ -237,9 +233,9 @@ namespace Valrotia.DataHubWebView
         /// Calculate where all eight (8) grab handles should all go and then move them into place.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void PlaceGrabHandles(bool setBrushes)
+        private void PlaceGrabHandles(bool setBrushes = false)
         {
-            if (!this.m_GrabHandlesEnabled || ((IPage)this).IsRunMode()) {
+            if (!this.m_GrabHandlesEnabled || this.IsRunMode()) {
                 return;
             } else if (this.m_SelectedElements == null || this.m_SelectedElements.Count == 0) {
                 this.HideHandles();

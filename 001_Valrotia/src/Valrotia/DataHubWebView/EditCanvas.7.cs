@@ -537,14 +537,14 @@ namespace Valrotia.DataHubWebView
 
 								case AdornmentStyle.Selected:
 									{
-										reason = (m_SelectedElements.Count == 1 ? DynamicElementToolTipReasons.DynamicElementSingleSelected : DynamicElementToolTipReasons.DynamicElementMultipleSelected);
+										reason = (m_SelectedElements.Count == 1 ? DynamicElementToolTipReasons.Selected : DynamicElementToolTipReasons.IncludedInMultipleSelection);
 										adornmentStyle = AdornmentStyle.Selected;
 										break;
 									}
 
 								case AdornmentStyle.Locked:
 									{
-										reason = (m_SelectedElements.Count == 1 ? DynamicElementToolTipReasons.DynamicElementSingleLocked : DynamicElementToolTipReasons.DynamicElementMultipleLocked);
+										reason = (m_SelectedElements.Count == 1 ? DynamicElementToolTipReasons.Locked : DynamicElementToolTipReasons.IncludedInMultipleSelectionAndLocked);
 										adornmentStyle = AdornmentStyle.Locked;
 										break;
 									}
@@ -608,7 +608,7 @@ namespace Valrotia.DataHubWebView
 					{
 						IControlContainer elt2 = elt.GetInterface(typeof(IControlContainer)) as IControlContainer;
 
-						IEnumerable<DynamicElement> children = elt.DynamicElementChildren.OrderByDescending(c => c.ZIndex);
+						IEnumerable<DynamicElement> children = elt.DynamicElementChildren.OrderByDescending(c => Canvas.GetZIndex(c));
 
 						bool foundCurrentChildContainer = false;
 

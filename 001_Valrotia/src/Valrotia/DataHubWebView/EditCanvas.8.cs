@@ -280,7 +280,7 @@ namespace Valrotia.DataHubWebView
 
             // While a custom cursor is active, moves only update the cursor and hover state. This
             // check comes before the run-mode check, so it applies in both modes.
-            if (m_CustomCursorType != DrawingSurfaceCursor.Default)
+            if (m_CustomCursorType != DrawingSurfaceCursor.None)
             {
                 if (m_CustomCursorContainer != null)
                 {

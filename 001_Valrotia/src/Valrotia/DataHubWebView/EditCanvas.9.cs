@@ -5,8 +5,6 @@ using System.Linq.Expressions;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using DataHubWebViewControlInterfaces;
-using DataHubWebViewControlHelpers;
 using Valrotia.DataHubWebView.Controls;
 using System.Collections.ObjectModel;
 
@@ -38,12 +36,10 @@ namespace Valrotia.DataHubWebView
 			// change the sequence being enumerated.
 			foreach (DynamicElement de in GetAllBannerDynamicElements(bannerPosition).ToList())
 			{
-				// The name is unregistered before disposal so a later element can reuse it; the
-				// remove loop below repeats until no reference to the element is left in the
-				// banner canvas.
+				// The name is unregistered before disposal so a later element can reuse it.
 				UnregisterDynamicElementName(de);
 				DisposeElement(de);
-				while (bannerCanvas.Children.Remove(de)) ;
+				bannerCanvas.Children.Remove(de);
 			}
 		}
 
@@ -216,10 +212,9 @@ namespace Valrotia.DataHubWebView
 			// page property only gets an information message naming the missing file.
 			if (!string.IsNullOrEmpty(page.BackgroundImageSource) && PropertyEditorHelper.ListOfImages != null && !PropertyEditorHelper.ListOfImages.Contains(page.BackgroundImageSource))
 			{
-				string msg = string.Format("{0} referred to '{1}' \n-- that file no longer exists.", ImageTab.BackPropName, page.BackgroundImageSource);
 				PageProperty prop = page.GetPageProperty("BackgroundImageSource");
 				if (prop != null)
-					prop.SetInformationString(msg);
+					prop.SetInformationString(string.Format("{0} referred to '{1}' \n-- that file no longer exists.", prop.Label, page.BackgroundImageSource));
 			}
 
 			// Design mode keeps a single colour; with a gradient brush the first stop's colour

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.ComponentModel;
 
 using Valrotia.DataHubWebView.Controls;
-using Valrotia.DataHubWebView.Controls.ContainerControls;
 
 
 namespace Valrotia.DataHubWebView
@@ -52,7 +51,7 @@ namespace Valrotia.DataHubWebView
             }
         }
 
-        public void ResetDynamicElementIgnoreListForCapture(bool continueCapture)
+        public void ResetDynamicElementIgnoreListForCapture(bool continueCapture = false)
         {
             // Before any children are sorted there is nothing to reset, and the ignore list is
             // left as it is.
@@ -108,48 +107,48 @@ namespace Valrotia.DataHubWebView
 
         private void FireSelectionEvent(DynamicElement element)
         {
-            if (SelectionChangedInternal != null)
+            if (ElementSelected != null)
             {
-                SelectionChangedInternal(this,
+                ElementSelected(this,
                     new DynamicElementEventArgs(this, element, m_SelectedElements));
             }
         }
 
         private void FireDoubleClickEvent(DynamicElement element)
         {
-            if (DoubleClickInternal != null)
+            if (ElementDoubleClicked != null)
             {
-                DoubleClickInternal(this,
+                ElementDoubleClicked(this,
                     new DynamicElementEventArgs(this, element, m_SelectedElements));
             }
         }
 
         private void FireWantFocusEvent()
         {
-            if (WantFocusInternal != null)
+            if (WantsFocus != null)
             {
-                WantFocusInternal(this, new EventArgs());
+                WantsFocus(this, new EventArgs());
             }
         }
 
         private void FireModifiedEvent(DynamicElement element)
         {
-            if (ModifiedInternal != null)
+            if (ElementModified != null)
             {
-                ModifiedInternal(this,
+                ElementModified(this,
                     new DynamicElementEventArgs(this, element, m_SelectedElements));
             }
         }
 
         /// <summary>
-        /// Every resize or move raises SizedInternal; only a real size change also notifies
+        /// Every resize or move raises ElementSized; only a real size change also notifies
         /// embedded controls.
         /// </summary>
         private void FireSizedEvent(DynamicElement element, bool isPositionChangeOnly)
         {
-            if (SizedInternal != null)
+            if (ElementSized != null)
             {
-                SizedInternal(this,
+                ElementSized(this,
                     new DynamicElementEventArgs(this, element, m_SelectedElements));
             }
 
@@ -181,25 +180,25 @@ namespace Valrotia.DataHubWebView
 
         private void FireZoomFocalPointCapturedEvent(Point p)
         {
-            if (ZoomFocalPointCaptured != null)
+            if (ee != null)
             {
-                ZoomFocalPointCaptured(this, new MouseCaptureEventArgs(p));
+                ee(this, new MouseCaptureEventArgs(p));
             }
         }
 
         private void FireTargetDynamicElementCapturedEvent(DynamicElement element, MouseEventArgs e)
         {
-            if (TargetDynamicElementCaptured != null)
+            if (ef != null)
             {
-                TargetDynamicElementCaptured(element, e);
+                ef(element, e);
             }
         }
 
         private void FireSelectedElementsMovingEvent()
         {
-            if (SelectedElementsMoving != null)
+            if (eg != null)
             {
-                SelectedElementsMoving(this, new EventArgs());
+                eg(this, new EventArgs());
             }
         }
 
@@ -228,9 +227,9 @@ namespace Valrotia.DataHubWebView
             DynamicElementToolTipEventArgs eventArgs =
                 new DynamicElementToolTipEventArgs(element, reason, toolTipTextIn);
 
-            if (DynamicElementToolTipInternal != null)
+            if (es != null)
             {
-                DynamicElementToolTipInternal(this, eventArgs);
+                es(this, eventArgs);
             }
 
             toolTipTextOut = eventArgs.ToolTipText;
@@ -238,17 +237,17 @@ namespace Valrotia.DataHubWebView
 
         private void FirePlatformSupportChangedEvent()
         {
-            if (PlatformSupportChangedInternal != null)
+            if (eh != null)
             {
-                PlatformSupportChangedInternal(this, new EventArgs());
+                eh(this, new EventArgs());
             }
         }
 
         private void FirePagePropertiesChangedEvent()
         {
-            if (PagePropertiesChanged != null)
+            if (ei != null)
             {
-                PagePropertiesChanged(this, new EventArgs());
+                ei(this, new EventArgs());
             }
         }
 
@@ -262,50 +261,50 @@ namespace Valrotia.DataHubWebView
 
         private void FirePageLoadStartedEvent()
         {
-            if (PageLoadStarted != null)
+            if (ej != null)
             {
-                PageLoadStarted(this, new EventArgs());
+                ej(this, new EventArgs());
             }
         }
 
         private void FirePageLoadProgressChangedEvent(int progressPercentage)
         {
-            if (PageLoadProgressChanged != null)
+            if (ek != null)
             {
-                PageLoadProgressChanged(this, new ProgressChangedEventArgs(progressPercentage, null));
+                ek(this, new ProgressChangedEventArgs(progressPercentage, null));
             }
         }
 
         private void FirePageLoadReadyToBindEvent()
         {
-            if (PageLoadReadyToBind != null)
+            if (el != null)
             {
-                PageLoadReadyToBind(this, new EventArgs());
+                el(this, new EventArgs());
             }
         }
 
         private void FirePageLoadCompleteEvent()
         {
-            if (PageLoadComplete != null)
+            if (em != null)
             {
-                PageLoadComplete(this, new EventArgs());
+                em(this, new EventArgs());
             }
         }
 
         private void FireCommandStateChangedEvent(string commandName = null, Object parameter = null)
         {
-            if (CommandStateChanged != null)
+            if (eo != null)
             {
-                CommandStateChanged(this, new Controls.CommandEventArgs(commandName, parameter));
+                eo(this, new Controls.CommandEventArgs(commandName, parameter));
             }
         }
 
         private void FireMousePositionEvent(MouseMoveMode mode, Point relativeToCanvas,
             Point relativeToElement, Size lassoSize, DynamicElement element)
         {
-            if (MousePosition != null)
+            if (eq != null)
             {
-                MousePosition(this, new MousePositionEventArgs(mode, relativeToCanvas,
+                eq(this, new MousePositionEventArgs(mode, relativeToCanvas,
                     relativeToElement, lassoSize, element));
             }
         }
@@ -313,9 +312,9 @@ namespace Valrotia.DataHubWebView
         public void FireCommandRequestedEvent(
                 Controls.CommandRequestedEventArgs e)
         {
-            if (CommandRequested != null)
+            if (ep != null)
             {
-                CommandRequested(this, e);
+                ep(this, e);
             }
         }
 
@@ -347,6 +346,15 @@ namespace Valrotia.DataHubWebView
             m_Lasso.Width = 0;
             m_Lasso.Height = 0;
             m_Lasso.Visibility = Visibility.Visible;
+        }
+
+        /// <summary>
+        /// An element prevents dragging while one of its controls holds the mouse (it is being
+        /// operated).
+        /// </summary>
+        private static bool IsDragPrevented(DynamicElement element)
+        {
+            return element.IsMouseCaptureWithin;
         }
 
         /// <summary>
@@ -459,7 +467,7 @@ namespace Valrotia.DataHubWebView
             if (sender == this)
             {
                 // On the canvas itself the custom cursor is refreshed only in run mode.
-                if (IsRunMode() && (m_CustomCursorType != DrawingSurfaceCursor.Default))
+                if (IsRunMode() && (m_CustomCursorType != DrawingSurfaceCursor.None))
                 {
                     Cover_MouseMove(sender, e);
                 }
@@ -467,7 +475,7 @@ namespace Valrotia.DataHubWebView
             else if (sender == m_Cover)
             {
                 // set the cursor
-                if (m_CustomCursorType != DrawingSurfaceCursor.Default)
+                if (m_CustomCursorType != DrawingSurfaceCursor.None)
                 {
                     Cover_MouseMove(sender, e);
                 }
@@ -489,7 +497,7 @@ namespace Valrotia.DataHubWebView
             // and tooltip together.
             if (((sender == this) && IsRunMode()) || (sender == m_Cover))
             {
-                if ((m_CustomCursorType != DrawingSurfaceCursor.Default) &&
+                if ((m_CustomCursorType != DrawingSurfaceCursor.None) &&
                     (m_CustomCursorContainer != null)) // checking for Container helps if mouse suddenly
                 {
                     // leaves browser, thus orphaning the Cover

@@ -10,16 +10,12 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Collections.ObjectModel;
+using Valrotia.DataHubWebView.Controls.Helpers;
 
 namespace Valrotia.DataHubWebView
 {
     public partial class EditCanvas : Canvas, Controls.IPage
     {
-        private Rectangle m_Lasso;
-        private bool m_MouseLeftButtonDoubleClickFirstClickDone;
-        private DateTime m_MouseLeftButtonDoubleClickLastClickTime;
-        private Point m_MouseLeftButtonDoubleClickLastClickPoint;
-
         #region Event Handlers
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -172,7 +168,7 @@ namespace Valrotia.DataHubWebView
                     Controls.IControlContainer container = element.GetInterface(typeof(Controls.IControlContainer), false, false) as Controls.IControlContainer;
                     if (element.EditableObjectConfig != null && element.EditableObjectConfig.IsContainer && element.DynamicElementChildren.Count > 0 && container != null && container.CanSelectChild)
                     {
-                        DynamicElement childHit = GetHitDynamicElement(element.DynamicElementChildren.OrderByDescending(x => x.ZIndex), p, honorIgnoredElements);
+                        DynamicElement childHit = GetHitDynamicElement(element.DynamicElementChildren.OrderByDescending(x => Canvas.GetZIndex(x)), p, honorIgnoredElements);
                         if (childHit != null)
                             return childHit;
                     }
@@ -194,7 +190,7 @@ namespace Valrotia.DataHubWebView
                     // adjust for the actual screen position of the canvas
                     var pointToUse = new Point(relativePoint.X + screenPoint.X, relativePoint.Y + screenPoint.Y);
 
-                    var intersectingElements = VisualTreeHelper.FindElementsInHostCoordinates(pointToUse, this);
+                    var intersectingElements = this.FindElementsInHostCoordinates(pointToUse);
                     if (intersectingElements.Contains(element))
                     {
                         return element;
@@ -366,7 +362,7 @@ namespace Valrotia.DataHubWebView
             // Keeps every child that is not exactly a DynamicElement (cover, grid, adorners, lasso
             // and similar) so it can be put back after Children.Clear. The exact type comparison
             // means a subclass of DynamicElement is kept as well.
-            IEnumerable<UIElement> childrenToCopy = new List<UIElement>(this.Children.Where(et => !et.GetType().Equals(typeof(DynamicElement))));
+            IEnumerable<UIElement> childrenToCopy = new List<UIElement>(this.Children.Cast<UIElement>().Where(et => !et.GetType().Equals(typeof(DynamicElement))));
             IList<DynamicElement> allElements = GetAllDynamicElements(false, false);
 
             foreach (DynamicElement element in allElements)
@@ -375,8 +371,8 @@ namespace Valrotia.DataHubWebView
 
                 // Raised for each element before it is disposed, so handlers still see a live
                 // element together with the current selection.
-                if (dz != null)
-                    this.dz(this, new DynamicElementEventArgs(this, element, m_SelectedElements));
+                if (ElementDeleted != null)
+                    this.ElementDeleted(this, new DynamicElementEventArgs(this, element, m_SelectedElements));
 
                 DisposeElement(element);
             }

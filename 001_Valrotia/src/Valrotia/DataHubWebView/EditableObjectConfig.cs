@@ -1227,6 +1227,34 @@ namespace Valrotia.DataHubWebView
         Canvas.SetZIndex(me.DynamicElement, (int)e.NewValue);
     }
     #endregion Z
+    #region GroupX
+    /// <summary>
+    /// Gets or sets the control's X position within the group that holds it.
+    /// </summary>
+    private const double DEFAULT_GroupX = 0;
+    public static readonly DependencyProperty GroupXProperty = DependencyProperty.Register("GroupX", typeof(double), typeof(EditableObjectConfig),
+        new PropertyMetadata(DEFAULT_GroupX));
+    [XamlWriterMember(true, false, DEFAULT_GroupX)]
+    public double GroupX
+    {
+      get { return (double)GetValue(GroupXProperty); }
+      set { SetValue(GroupXProperty, value); }
+    }
+    #endregion GroupX
+    #region GroupY
+    /// <summary>
+    /// Gets or sets the control's Y position within the group that holds it.
+    /// </summary>
+    private const double DEFAULT_GroupY = 0;
+    public static readonly DependencyProperty GroupYProperty = DependencyProperty.Register("GroupY", typeof(double), typeof(EditableObjectConfig),
+        new PropertyMetadata(DEFAULT_GroupY));
+    [XamlWriterMember(true, false, DEFAULT_GroupY)]
+    public double GroupY
+    {
+      get { return (double)GetValue(GroupYProperty); }
+      set { SetValue(GroupYProperty, value); }
+    }
+    #endregion GroupY
     #region DEFAULT_Width and DEFAULT_Height
     /// <summary>
     /// Gets or sets the width.

@@ -7,7 +7,7 @@ namespace Valrotia.DataHubWebView
 
     [Promote(false)]
 
-    public class EditableObjectConfigPlatform : DependencyObject 
+    public class EditableObjectConfigPlatform : DependencyObject, IEquatable<EditableObjectConfigPlatform> 
     {
         static EditableObjectConfigPlatform()
         {
@@ -18,6 +18,13 @@ namespace Valrotia.DataHubWebView
 
         public EditableObjectConfigPlatform()
         {
+        }
+
+        public EditableObjectConfigPlatform(string platform, bool isSupported, string controlFileName)
+        {
+            Platform = platform;
+            IsSupported = isSupported;
+            ControlFileName = controlFileName;
         }
 
         public static readonly DependencyProperty PlatformProperty;
@@ -57,12 +64,14 @@ namespace Valrotia.DataHubWebView
         /// The hash includes ControlFileName, so entries that differ only by file name hash
         /// differently. Mutating any property changes the hash.
         /// </summary>
-        public override int GetHashCode()
+        public new int GetHashCode()
         {
             return ToString().GetHashCode();
         }
 
-        public override bool Equals(Object obj)
+        public bool Equals(EditableObjectConfigPlatform other) { return Equals((object)other); }
+
+        public new bool Equals(Object obj)
         {
             // Equality follows the ToString text through its hash, covering all three properties.
             return ((obj is EditableObjectConfigPlatform) && (this.GetHashCode() == (obj as EditableObjectConfigPlatform).GetHashCode()));

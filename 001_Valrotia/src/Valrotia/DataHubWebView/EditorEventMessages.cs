@@ -26,6 +26,11 @@ namespace Valrotia.DataHubWebView
 	public class MouseCaptureEventArgs : EventArgs
 	{
 		public Point point;
+
+		public MouseCaptureEventArgs(Point point)
+		{
+			this.point = point;
+		}
 	}
 
 	/// <summary>
@@ -51,6 +56,15 @@ namespace Valrotia.DataHubWebView
 		public Size LassoSize;
 
 		public DynamicElement DynamicElement;
+
+		public MousePositionEventArgs(MouseMoveMode mode, Point relativeToCanvas, Point relativeToElement, Size lassoSize, DynamicElement dynamicElement)
+		{
+			Mode = mode;
+			RelativeToCanvas = relativeToCanvas;
+			RelativeToElement = relativeToElement;
+			LassoSize = lassoSize;
+			DynamicElement = dynamicElement;
+		}
 	}
 
 	public class IsRunModeEventArgs : EventArgs

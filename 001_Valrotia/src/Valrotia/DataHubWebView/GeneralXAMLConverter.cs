@@ -72,7 +72,7 @@ namespace Valrotia.DataHubWebView
         {
             // The string must be a complete element carrying the presentation xmlns, or the reader
             // cannot resolve the element name.
-            return XamlReader.Load(XamlString);
+            return XamlReader.Parse(XamlString);
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Resources;
 using System.Windows.Interop;
 using System.Runtime.CompilerServices;
-using DotNetProjects.Input.Toolkit;
 using Valrotia.DataHubWebView.Diagnostics;
 using Valrotia.Helper;
 using Valrotia.DataHubWebView.Controls;

@@ -87,7 +87,7 @@ namespace Valrotia.DataHubWebView
 
 		public static readonly DependencyProperty BadDataAdornmentDefaultProperty =
 			DependencyProperty.Register("BadDataAdornmentDefault", typeof(BadDataAdornmentDefaultType), typeof(InterfaceLayout),
-				new PropertyMetadata(BadDataAdornmentDefaultType.Enabled, DependencyProperty_Changed));
+				new PropertyMetadata(BadDataAdornmentDefaultType.IconAndShading, DependencyProperty_Changed));
 
 		/// <summary>
 		/// There is no change callback, so changing HostName never refreshes the canvas or editors.

@@ -15,7 +15,7 @@ namespace Valrotia.DataHubWebView
     [XamlWriterClass]
 
     [Promote(false)]
-    public partial class InterfaceLayoutPlatform : DependencyObject 
+    public partial class InterfaceLayoutPlatform : DependencyObject, IEquatable<InterfaceLayoutPlatform> 
     {
         static InterfaceLayoutPlatform()
         {
@@ -25,6 +25,12 @@ namespace Valrotia.DataHubWebView
 
         public InterfaceLayoutPlatform()
         {
+        }
+
+        public InterfaceLayoutPlatform(string platform, bool isTargeted)
+        {
+            Platform = platform;
+            IsTargeted = isTargeted;
         }
 
         public static readonly DependencyProperty PlatformProperty;
@@ -90,7 +96,7 @@ namespace Valrotia.DataHubWebView
         /// The hash comes from the Platform:IsTargeted text. Changing either property changes the
         /// hash, so do not mutate an entry while it sits in a hash-based collection.
         /// </summary>
-        public override int GetHashCode()
+        public new int GetHashCode()
         {
             return ToString().GetHashCode();
         }
@@ -99,7 +105,9 @@ namespace Valrotia.DataHubWebView
         /// Two entries count as equal when their text hashes match, which follows Platform and
         /// IsTargeted.
         /// </summary>
-        public override bool Equals(Object obj)
+        public bool Equals(InterfaceLayoutPlatform other) { return Equals((object)other); }
+
+        public new bool Equals(Object obj)
         {
             return ((obj is InterfaceLayoutPlatform) && (this.GetHashCode() == (obj as InterfaceLayoutPlatform).GetHashCode()));
         }

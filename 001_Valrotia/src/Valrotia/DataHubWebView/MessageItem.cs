@@ -1,5 +1,5 @@
 using System;
-using Valrotia.DataHubWebView.Diagnostics.Trace;
+using static Valrotia.DataHubWebView.Diagnostics.Trace;
 
 namespace Valrotia.DataHubWebView
 {
@@ -35,13 +35,13 @@ namespace Valrotia.DataHubWebView
                 case TraceMessageType.Administration:
                     messageItem.MessageType = MessageType.Administration;
                     break;
-                case TraceMessageType.Application:
+                case TraceMessageType.ApplicationStatus:
                     messageItem.MessageType = MessageType.ApplicationStatus;
                     break;
-                case TraceMessageType.Connection:
+                case TraceMessageType.ConnectionStatus:
                     messageItem.MessageType = MessageType.ConnectionStatus;
                     break;
-                case TraceMessageType.FileIO:
+                case TraceMessageType.Trace:
                 case TraceMessageType.General:
                 default:
                     messageItem.MessageType = MessageType.Trace;

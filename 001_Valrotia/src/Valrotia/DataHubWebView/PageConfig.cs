@@ -3,19 +3,17 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Valrotia.DataHubWebView.Controls.Helpers.Commands;
 using Valrotia.DataHubWebView.Diagnostics;
 using Valrotia.DataHubWebView.Literals;
 using Valrotia.DataHubWebView.Resources;
 using Valrotia.DataHubWebView.Controls.Helpers;
-using Valrotia.DataHubWebView.Permissions;
 
 namespace Valrotia.DataHubWebView
 {
     /// <summary>
     /// Represents a page within the system, and the set of user configuration elements specified within it.
     /// </summary>
-    public class PageConfig : DependencyObject
+    public class PageConfig : DependencyObject, IEquatable<PageConfig>
     {
         #region Properties
 
@@ -433,12 +431,14 @@ namespace Valrotia.DataHubWebView
         /// FileName while the page sits in a hashed collection changes its hash, so it can no
         /// longer be found there.
         /// </summary>
-        public override int GetHashCode()
+        public new int GetHashCode()
         {
             return this.Key.GetHashCode();
         }
 
-        public override bool Equals(object obj)
+        public bool Equals(PageConfig other) { return Equals((object)other); }
+
+        public new bool Equals(object obj)
         {
             if (!(obj is PageConfig))
                 return false;

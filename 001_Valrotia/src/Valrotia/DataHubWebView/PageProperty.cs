@@ -398,6 +398,16 @@ namespace Valrotia.DataHubWebView
         }
 
         /// <summary>
+        /// Shows a message beside the property in the page's property explorer; an error message
+        /// also marks the property as in error.
+        /// </summary>
+        public void SetInformationString(string information, bool isError = false)
+        {
+            Information = information;
+            HasError = isError;
+        }
+
+        /// <summary>
         /// Gets or sets a value indicating whether this <see cref="PageProperty"/> property has an error.
         /// </summary>
         /// <value><c>true</c> if the property has an error; otherwise, <c>false</c>.</value>

@@ -7,7 +7,6 @@ using System.Windows.Data;
 using System.Windows.Threading;
 using System.Xml.Serialization;
 using Valrotia.DataHubWebView.Controls;
-using Valrotia.DataHubWebView.Controls.ParameterManagement;
 using Valrotia.DataHubWebView.Diagnostics;
 using Valrotia.Helper;
 using Scripting.SSharp.Runtime;
@@ -17,6 +16,8 @@ namespace Valrotia.DataHubWebView
     public partial class Parameter : DependencyObject, IPageElementParameter, IXamlWriterMemberFilter
     {
         #region Indexer
+
+        private object kq;
 
         [XmlIgnore]
         public object _dummyBindingTarget
@@ -55,7 +56,7 @@ namespace Valrotia.DataHubWebView
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ClearBindingTypeChanged()
         {
-            kp = null;
+            BindingTypeChanged = null;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -352,6 +353,15 @@ namespace Valrotia.DataHubWebView
             return BindingOperations.SetBinding(this, ValueProperty, b);
         }
 
+
+        /// <summary>
+        /// Shows the data point's own value again (after a write to the point was refused).
+        /// </summary>
+        private void RefreshDataPointValueFromSource()
+        {
+            if (DataPoint != null)
+                Value = DataPoint.Value;
+        }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RebindValueToPropertyEditor()

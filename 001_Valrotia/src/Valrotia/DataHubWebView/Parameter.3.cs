@@ -233,6 +233,50 @@ namespace Valrotia.DataHubWebView
 
         #region IPageElementParameter Members
 
+        /// <summary>
+        /// True when the value comes from a point, simple or script binding.
+        /// </summary>
+        public bool IsValueBound
+        {
+            get { return BindingType != ParameterBindingType.None; }
+        }
+
+        BindingType IPageElementParameter.BindingType
+        {
+            get { return BindingType.ToControlHelperBindingType(); }
+            set { BindingType = value.ToParameterBindingType(); }
+        }
+
+        string IPageElementParameter.GetBindingExpression( BindingType bindingType )
+        {
+            return GetBindingExpression( bindingType.ToParameterBindingType() );
+        }
+
+        void IPageElementParameter.SetBindingExpression( BindingType bindingType, string bindingExpression )
+        {
+            SetBindingExpression( bindingType.ToParameterBindingType(), bindingExpression );
+        }
+
+        public void SetBindingType( BindingType bindingType )
+        {
+            BindingType = bindingType.ToParameterBindingType();
+        }
+
+        public void SetDataPointAttribute( DataHubPointAttributes attribute )
+        {
+            DataPointAttribute = attribute;
+        }
+
+        /// <summary>
+        /// A message set by the control itself; it is kept as ExternallySetInformationString so that
+        /// a rebind shows it again.
+        /// </summary>
+        public void SetInformationString( string informationString, bool isError, bool preserveOnRebind, bool preserveUntilValueChange )
+        {
+            ExternallySetInformationString = informationString;
+            Helper.SetInformationString( this, informationString, ParameterErrorType.ExternallySet, isError ? InformationStringType.Error : InformationStringType.Information, preserveOnRebind, preserveUntilValueChange );
+        }
+
         [System.Runtime.CompilerServices.MethodImpl( System.Runtime.CompilerServices.MethodImplOptions.NoInlining )]
         [Scripting.SSharp.Runtime.Promote( true )]
         public Binding CreateValueBindingToSource( object source, string sourcePropertyPath )

@@ -5,7 +5,6 @@ using System.Windows.Data;
 using System.Runtime.CompilerServices;
 using Valrotia.Helper;
 using System.Windows.Media;
-using Microsoft.Maps.MapControl;
 using Valrotia.DataHubWebView.Controls;
 using System.Collections.ObjectModel;
 using Scripting.SSharp.Runtime;
@@ -65,7 +64,7 @@ namespace Valrotia.DataHubWebView
                     BannerPosition bannerPosition = GetParentEditCanvas().GetBannerPosition(GetHostingDynamicElement());
                     // Elements on the main banner are looked up across the canvas. Other banners
                     // search only their own banner.
-                    if (bannerPosition == BannerPosition.Main)
+                    if (bannerPosition == BannerPosition.None)
                     {
                         refElement = GetParentEditCanvas().GetNamedDynamicElement(refElementName);
                     }

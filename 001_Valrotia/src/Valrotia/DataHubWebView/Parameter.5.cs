@@ -189,6 +189,17 @@ namespace Valrotia.DataHubWebView
         }
 
 
+        /// <summary>
+        /// After the event handler script has run, a failure of the script is shown on this
+        /// parameter; the message stays until the value changes.
+        /// </summary>
+        private void OnEventHandlerExecuted(object sender, EventArgs e)
+        {
+            ScriptExpression script = sender as ScriptExpression;
+            if (script != null && script.CompileException != null)
+                Helper.SetInformationString(this, script.CompileException.Message, ParameterErrorType.Script, InformationStringType.Error, false, true);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddEventHandlerInvocationDelegate(DependencyObject eventSource, String eventName, bool removeOnly = false)
         {
@@ -373,7 +384,7 @@ namespace Valrotia.DataHubWebView
                     sb.Append("/>");
                     // A path that does not parse as XAML throws. The exception is logged below,
                     // and null is returned.
-                    return XamlReader.Load(sb.ToString()) as Binding;
+                    return XamlReader.Parse(sb.ToString()) as Binding;
                 }
                 catch (Exception e)
                 {

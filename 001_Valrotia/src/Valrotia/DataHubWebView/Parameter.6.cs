@@ -12,12 +12,10 @@ using Valrotia.DataHubWebView.Literals;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Diagnostics;
 using Valrotia.Helper;
-using Valrotia.DataHubWebView.ElementBehaviorLib;
 using System.Collections;
 using System.Reflection;
 using Scripting.SSharp.Runtime;
 using Valrotia.DHSilverlightAPI;
-using Valrotia.Scripting;
 
 namespace Valrotia.DataHubWebView
 {

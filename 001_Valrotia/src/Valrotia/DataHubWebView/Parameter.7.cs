@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Xml.Serialization;
@@ -7,7 +8,6 @@ using System.Xml.Serialization;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Diagnostics;
 using Valrotia.Helper;
-using Microsoft.Maps.MapControl.Common;
 using Scripting.SSharp.Runtime;
 
 
@@ -33,9 +33,9 @@ namespace Valrotia.DataHubWebView
                 // new kind already bound.
                 parameter.SetBindings(true, false, false, true);
 
-                if (parameter.kp is not null)
+                if (parameter.BindingTypeChanged is not null)
                 {
-                    parameter.kp(parameter, new BindingTypeChangedEventArgs(parameter.PropertyExplorerDataGridRow));
+                    parameter.BindingTypeChanged(parameter, new BindingTypeChangedEventArgs(parameter.PropertyExplorerDataGridRow));
                 }
             }
         }
@@ -211,9 +211,9 @@ namespace Valrotia.DataHubWebView
                     //
                     // Event Handler
                     //
-                    if (parameter.ko is not null)
+                    if (parameter.ValueChanged is not null)
                     {
-                        parameter.ko(parameter, EventArgs.Empty);
+                        parameter.ValueChanged(parameter, EventArgs.Empty);
                     }
                 }
             }
@@ -487,6 +487,158 @@ namespace Valrotia.DataHubWebView
         
 
         [Promote(false)]
+        [XamlWriterMember(false, false, DEFAULT_TargetPath)]
+        public string TargetPath
+        {
+            get { return m_TargetPath; }
+            set { m_TargetPath = value; }
+        }
+
+        [Promote(false)]
+        [XamlWriterMember(false, false, false)]
+        public bool TargetPathUsesCustomAttachedProperties
+        {
+            get { return m_TargetPathUsesCustomAttachedProperties; }
+            set { m_TargetPathUsesCustomAttachedProperties = value; }
+        }
+
+        /// <summary>
+        /// The type of the member the target path reaches; null until the target path is bound.
+        /// </summary>
+        [XmlIgnore]
+        public Type TargetPathMemberType
+        {
+            get { return m_TargetPathMemberType; }
+        }
+
+        /// <summary>
+        /// The links to the members of the placed control that the target path reaches.
+        /// </summary>
+        [XmlIgnore]
+        public ObservableCollection<TargetPathBinding> TargetPathBindings
+        {
+            get
+            {
+                if (m_TargetPathBindings == null)
+                    m_TargetPathBindings = new ObservableCollection<TargetPathBinding>();
+                return m_TargetPathBindings;
+            }
+        }
+
+        [XmlIgnore]
+        public bool? SupportsTargetedBehavior
+        {
+            get { return (bool?)GetValue(SupportsTargetedBehaviorProperty); }
+            set { SetValue(SupportsTargetedBehaviorProperty, value); }
+        }
+
+        [Promote(false)]
+        [XamlWriterMember(false, false, DEFAULT_EditorType)]
+        public string EditorType
+        {
+            get { return (string)GetValue(EditorTypeProperty); }
+            set { SetValue(EditorTypeProperty, value); }
+        }
+
+        [Promote(false)]
+        [XamlWriterMember(false, false, DEFAULT_EditorTypeClass)]
+        public string EditorTypeClass
+        {
+            get { return (string)GetValue(EditorTypeClassProperty); }
+            set { SetValue(EditorTypeClassProperty, value); }
+        }
+
+        [Promote(false)]
+        [XamlWriterMember(false, false, DEFAULT_EditorArgument)]
+        public string EditorArgument
+        {
+            get { return (string)GetValue(EditorArgumentProperty); }
+            set { SetValue(EditorArgumentProperty, value); }
+        }
+
+        [Promote(false)]
+        [XamlWriterMember(false, false, DEFAULT_UseExpandedEditors)]
+        public bool UseExpandedEditors
+        {
+            get { return (bool)GetValue(UseExpandedEditorsProperty); }
+            set { SetValue(UseExpandedEditorsProperty, value); }
+        }
+
+        [Promote(false)]
+        [XamlWriterMember(false, false, DEFAULT_EditorItemsSourceParameterName)]
+        public string EditorItemsSourceParameterName
+        {
+            get { return m_EditorItemsSourceParameterName; }
+            set { m_EditorItemsSourceParameterName = value; }
+        }
+
+        [XmlIgnore]
+        public object EditorBackupValue
+        {
+            get { return GetValue(EditorBackupValueProperty); }
+            set { SetValue(EditorBackupValueProperty, value); }
+        }
+
+        [Promote(false)]
+        [XamlWriterMember(false, false, DEFAULT_ResetToDefaultWhenEditorInitializes)]
+        public bool ResetToDefaultWhenEditorInitializes
+        {
+            get { return m_ResetToDefaultWhenEditorInitializes; }
+            set { m_ResetToDefaultWhenEditorInitializes = value; }
+        }
+
+        [Promote(false)]
+        [XamlWriterMember(false, false, DEFAULT_IsBindable)]
+        public bool IsBindable
+        {
+            get { return (bool)GetValue(IsBindableProperty); }
+            set { SetValue(IsBindableProperty, value); }
+        }
+
+        [Promote(false)]
+        [XamlWriterMember(false, false, DEFAULT_IsCommonParameter)]
+        public bool IsCommonParameter
+        {
+            get { return m_IsCommonParameter; }
+            set { m_IsCommonParameter = value; }
+        }
+
+        [XmlIgnore]
+        public bool IsIncludedInGroupAction
+        {
+            get { return (bool)GetValue(IsIncludedInGroupActionProperty); }
+            set { SetValue(IsIncludedInGroupActionProperty, value); }
+        }
+
+        [Promote(false)]
+        [XamlWriterMember(false, false, DEFAULT_HelpInfo)]
+        public string HelpInfo
+        {
+            get { return (string)GetValue(HelpInfoProperty); }
+            set { SetValue(HelpInfoProperty, value); }
+        }
+
+        /// <summary>
+        /// The names of the properties of the element's object that this parameter represents
+        /// when it is reflected, as "Name|Property" pairs.
+        /// </summary>
+        [Promote(false)]
+        [XamlWriterMember(false, false, null)]
+        public ObservableCollection<string> ReflectedProperties
+        {
+            get { return (ObservableCollection<string>)GetValue(ReflectedPropertiesProperty); }
+            set { SetValue(ReflectedPropertiesProperty, value); }
+        }
+
+        [Promote(false)]
+        [XamlWriterMember(false, false, false)]
+        public bool IsReflected
+        {
+            get { return (bool)GetValue(IsReflectedProperty); }
+            set { SetValue(IsReflectedProperty, value); }
+        }
+
+        [Promote(false)]
         [XamlWriterMember(false, false, "")]
         public string Default
         {
@@ -516,6 +668,38 @@ namespace Valrotia.DataHubWebView
             {
                 m_InitializeFromTargetPath = value;
             }
+        }
+
+        [Promote(false)]
+        [XamlWriterMember(false, false, null)]
+        public bool IgnoreBindingErrors
+        {
+            get { return m_IgnoreBindingErrors.HasValue ? m_IgnoreBindingErrors.Value : Parent.IgnoreBindingErrorsDefault; }
+            set { m_IgnoreBindingErrors = value; }
+        }
+
+        [Promote(false)]
+        [XamlWriterMember(false, false, null)]
+        public bool HideParameter
+        {
+            get { return m_HideParameter.HasValue ? m_HideParameter.Value : Parent.HideParameterDefault; }
+            set { m_HideParameter = value; }
+        }
+
+        [Promote(true)]
+        [XamlWriterMember(false, false, null)]
+        public bool IsEventHandler
+        {
+            get { return m_IsEventHandler.HasValue ? m_IsEventHandler.Value : Parent.IsEventHandlerDefault; }
+            set { m_IsEventHandler = value; }
+        }
+
+        [Promote(false)]
+        [XamlWriterMember(false, false, DEFAULT_EventPath)]
+        public string EventPath
+        {
+            get { return m_EventPath; }
+            set { m_EventPath = value; }
         }
 
         [Promote(false)]

@@ -86,10 +86,10 @@ namespace Valrotia.DataHubWebView
 		public static readonly DependencyProperty LabelProperty = DependencyProperty.RegisterAttached("Label", typeof(string), typeof(Valrotia.DataHubWebView.Parameter), new PropertyMetadata(DEFAULT_Label, null));
 
 		private const object DEFAULT_Value = null;
-		public static readonly DependencyProperty ValueProperty = DependencyProperty.RegisterAttached("Value", typeof(object), typeof(Valrotia.DataHubWebView.Parameter), new PropertyMetadata(DEFAULT_Value, ValueChangedCallback));
+		public static readonly DependencyProperty ValueProperty = DependencyProperty.RegisterAttached("Value", typeof(object), typeof(Valrotia.DataHubWebView.Parameter), new PropertyMetadata(DEFAULT_Value, Value_Changed));
 
 		private const ParameterBindingType DEFAULT_BindingType = ParameterBindingType.None;
-		public static readonly DependencyProperty BindingTypeProperty = DependencyProperty.RegisterAttached("BindingType", typeof(ParameterBindingType), typeof(Valrotia.DataHubWebView.Parameter), new PropertyMetadata(DEFAULT_BindingType, BindingTypeChangedCallback));
+		public static readonly DependencyProperty BindingTypeProperty = DependencyProperty.RegisterAttached("BindingType", typeof(ParameterBindingType), typeof(Valrotia.DataHubWebView.Parameter), new PropertyMetadata(DEFAULT_BindingType, BindingType_Changed));
 
 		// Stored Expressions
 		private IDictionary<ParameterBindingType, string> BindingExpressions = new SortedDictionary<ParameterBindingType, string>(new ParameterBindingTypeComparer());
@@ -120,7 +120,7 @@ namespace Valrotia.DataHubWebView
 		private BindingExpressionBase DataPointBindingExpressionBase = null;
 
 		private const DataHubPointAttributes DEFAULT_DataPointAttribute = DataHubPointAttributes.None;
-		public static readonly DependencyProperty DataPointAttributeProperty = DependencyProperty.RegisterAttached("DataPointAttribute", typeof(DataHubPointAttributes), typeof(Valrotia.DataHubWebView.Parameter), new PropertyMetadata(DEFAULT_DataPointAttribute, null));
+		public static readonly DependencyProperty DataPointAttributeProperty = DependencyProperty.RegisterAttached("DataPointAttribute", typeof(DataHubPointAttributes), typeof(Valrotia.DataHubWebView.Parameter), new PropertyMetadata(DEFAULT_DataPointAttribute, DataPointAttribute_Changed));
 
 		private const bool DEFAULT_ValueIsNumeric = false;
 		private bool m_ValueIsNumeric = DEFAULT_ValueIsNumeric;
@@ -232,6 +232,12 @@ namespace Valrotia.DataHubWebView
 		public bool InformationPreserveUntilValueChange = false;
 		public string ExternallySetInformationString;
 
+		public string Information
+		{
+			get { return (string)GetValue(InformationProperty); }
+			set { SetValue(InformationProperty, value); }
+		}
+
 		private const string DEFAULT_HelpInfo = "";
 		public static readonly DependencyProperty HelpInfoProperty = DependencyProperty.RegisterAttached("HelpInfo", typeof(string), typeof(Valrotia.DataHubWebView.Parameter), new PropertyMetadata(DEFAULT_HelpInfo, null));
 
@@ -240,13 +246,28 @@ namespace Valrotia.DataHubWebView
 		#region Error Handling
 
 		[PromoteAttribute(false)]
-		public ParameterErrorContainer HasErrorCounts;
+		public ParameterErrorContainer HasErrorCounts = new ParameterErrorContainer();
+
+		public bool HasError(ParameterErrorType errorType)
+		{
+			return HasErrorCounts.HasError(errorType);
+		}
+
+		internal void SetErrorFlag(ParameterErrorType errorType, bool hasError)
+		{
+			HasErrorCounts.SetErrorCount(errorType, hasError);
+		}
+
+		public void ClearErrorFlags()
+		{
+			HasErrorCounts.Clear();
+		}
 
 		#endregion
 
 		#region Targetable
 
-		public static readonly DependencyProperty SupportsTargetedBehaviorProperty = DependencyProperty.RegisterAttached("SupportsTargetedBehavior", typeof(bool), typeof(Valrotia.DataHubWebView.Parameter), null);
+		public static readonly DependencyProperty SupportsTargetedBehaviorProperty = DependencyProperty.RegisterAttached("SupportsTargetedBehavior", typeof(bool?), typeof(Valrotia.DataHubWebView.Parameter), null);
 
 		#endregion
 
@@ -261,7 +282,7 @@ namespace Valrotia.DataHubWebView
 		/// <example>
 		/// Calendar_AccentColor|AccentColor
 		/// </example>
-		public static readonly DependencyProperty ReflectedPropertiesProperty = DependencyProperty.RegisterAttached("ReflectedProperties", typeof(string), typeof(Valrotia.DataHubWebView.Parameter), null);
+		public static readonly DependencyProperty ReflectedPropertiesProperty = DependencyProperty.RegisterAttached("ReflectedProperties", typeof(ObservableCollection<string>), typeof(Valrotia.DataHubWebView.Parameter), null);
 		#endregion
 
 		#endregion
@@ -417,7 +438,7 @@ namespace Valrotia.DataHubWebView
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
-		public static Parameter CreateCommonControlParameter(string parameterName, string editorType, string editorTypeClass, string defaultValue, string targetPath, bool initializeFromTargetPath, bool isReadOnly)
+		public static Parameter CreateCommonControlParameter(string parameterName, string editorType, string editorTypeClass, string defaultValue, string targetPath, bool initializeFromTargetPath = false, bool isReadOnly = false)
 		{
 			Parameter NewParameter = new Parameter();
 			NewParameter.ParameterName = parameterName;

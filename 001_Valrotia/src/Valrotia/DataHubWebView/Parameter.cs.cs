@@ -12,30 +12,8 @@ namespace Valrotia.DataHubWebView
     using System.Windows.Ink;
     using Valrotia.DataHubWebView;
     using Valrotia.DataHubWebView.Controls;
-    using Valrotia.DataHubWebView.DisplayElements;
-    using Valrotia.DataHubWebView.Interfaces;
     using Valrotia.DataHubWebView.Literals;
-    using Valrotia.DataHubWebViewControlHelpers;
-    using Valrotia.Diagnostics;
     using Valrotia.Helper;
-    using DataHub.CommonTypes.Control;
-    using DataHub.CommonTypes.Control.Classes;
-    using DataHub.CommonTypes.Control.Interfaces;
-    using DataHub.CommonTypes.Control.Layout;
-    using DataHub.CommonTypes.Diagnostics;
-    using DataHub.CommonTypes.Management;
-    using DataHub.CommonTypes.Management.Classes;
-    using DataHub.CommonTypes.Management.Interfaces;
-    using DataHub.CommonTypes.Utility.Classes;
-    using DataHub.CommonTypes.Utility.Free;
-    using DataHub.CommonTypes.Utility.Interfaces;
-    using DataHub.CommonTypes.Utility.Interfaces.API;
-    using DataHub.CommonTypes.Utility.Literals;
-    using DataHub.CommonTypes.Utility.Resources;
-    using DataHub.CommonTypes.Utility.ScriptEngine;
-    using DataHub.SilverlightAPI;
-    using DataHub.SilverlightAPI.Free;
-    using DataHub.SilverlightAPI.Free.Interfaces;
     using Scripting.SSharp.Runtime;
 
     public partial class Parameter : System.Windows.DependencyObject, Valrotia.DataHubWebView.Controls.IPageElementParameter, Valrotia.Helper.IXamlWriterMemberFilter

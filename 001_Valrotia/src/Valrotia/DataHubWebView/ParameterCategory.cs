@@ -127,6 +127,25 @@ namespace Valrotia.DataHubWebView
             this.HideParameterDefault = c.HideParameterDefault;
         }
 
+        public ParameterCategory()
+        {
+            m_Parameters = new ObservableCollection<Parameter>();
+            m_Parameters.CollectionChanged += Parameters_CollectionChanged;
+        }
+
+        public ParameterCategory(string parameterCategoryName)
+            : this()
+        {
+            ParameterCategoryName = parameterCategoryName;
+        }
+
+        public ParameterCategory(string parameterCategoryName, string label, bool isReadOnlyDefault)
+            : this(parameterCategoryName)
+        {
+            Label = label;
+            IsReadOnlyDefault = isReadOnlyDefault;
+        }
+
         /// <summary>
         /// Deep copy: each parameter is copied on its own. The new category has no parent.
         /// </summary>

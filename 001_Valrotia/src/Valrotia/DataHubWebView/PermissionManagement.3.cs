@@ -10,10 +10,7 @@ using Valrotia.DataHub.Serialization;
 using Valrotia.DataHub;
 using System.Windows.Threading;
 using System.Diagnostics;
-using Valrotia.DataHub.Events;
 using Valrotia.DataHubWebView.Diagnostics;
-using Valrotia.DataHubWebView.Trace;
-using Valrotia.DataHubWebView.Models;
 using Valrotia.DataHub.Security;
 
 namespace Valrotia.DataHubWebView

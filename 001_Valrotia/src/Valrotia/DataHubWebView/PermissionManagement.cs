@@ -124,10 +124,10 @@ namespace Valrotia.DataHubWebView
                 if (UserProfile.AreWebPermissionsPathIndependent) {
                     SetInheritedWebPermissionContext (newPermissionContext);
                     // With path-independent permissions nothing is fetched per folder; an empty
-                    // DataHubPermissions list on the profile is reported as an error, with a
-                    // popup, and the setter stops there.
+                    // DataHubPermissions list on the profile is reported as an error, and the
+                    // setter stops there.
                     if (UserProfile.DataHubPermissions.Count == 0) {
-                        Trace.TraceError ("CurrentPermissionContext: UserProfile DataHubPermissions are missing.", emitPopup: true);
+                        Trace.TraceError ("CurrentPermissionContext: UserProfile DataHubPermissions are missing.");
                         return;
                     }
                 } else {

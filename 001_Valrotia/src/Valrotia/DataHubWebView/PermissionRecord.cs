@@ -8,10 +8,8 @@ using System.Windows.Ink;
 using System.Windows.Media.Animation;
 using System.Reflection;
 using Valrotia.DataHub;
-using Valrotia.DataHub.Logging;
 using Valrotia.DataHub.Serialization;
 using Valrotia.DataHub.Security;
-using Valrotia.DataHubWeb.Resources;
 
 namespace Valrotia.DataHubWebView
 {

@@ -526,7 +526,7 @@ namespace Valrotia.DataHubWebView
             // Preview values, such as a colour being dragged, reach the selected object only when
             // the explorer configuration allows live preview. Otherwise only committed values are
             // applied.
-            if (e.IsPreview && !Configuration.UI.Explorer.PreviewColorChangeOnSelectedObject)
+            if (e.IsPreview && !Literals.Configuration.UI.Explorer.PreviewColorChangeOnSelectedObject)
             {
                 return;
             }

@@ -71,6 +71,11 @@ namespace Valrotia.DataHubWebView
     public class VisibilityChangedEventArgs : EventArgs
     {
         public System.Windows.Visibility Visibility;
+
+        public VisibilityChangedEventArgs(System.Windows.Visibility visibility)
+        {
+            Visibility = visibility;
+        }
     }
 
 
@@ -83,6 +88,13 @@ namespace Valrotia.DataHubWebView
         public PropertyEditor Editor;
         public Object Property;
         public string PropertyPath;
+
+        public PropertyEditorPropertyChangedEventArgs(PropertyEditor editor, Object property, string propertyPath)
+        {
+            Editor = editor;
+            Property = property;
+            PropertyPath = propertyPath;
+        }
     }
     
 }

@@ -2,9 +2,9 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using Microsoft.Maps.MapControl;
 using System.Windows.Data;
 using Valrotia.DataHubWebView.Controls;
+using WebView.Stubs.Maps.MapControl;
 namespace Valrotia.DataHubWebView
 {
     public class PushpinToImageConverter : IValueConverter 

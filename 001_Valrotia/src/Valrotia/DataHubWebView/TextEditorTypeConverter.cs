@@ -12,6 +12,29 @@ namespace Valrotia.DataHubWebView
     public partial class TextEditorTypeConverter : System.Windows.Data.IValueConverter
     {
         /// <summary>
+        /// Gives the value as text; text going to a member of another type is converted to that
+        /// type (invariant culture), and is kept as text when it does not convert.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value == null)
+                return null;
+            targetType = ConverterHelper.GetTrueTargetType(this, targetType, value, parameter);
+            if (targetType == null || targetType == typeof(string) || targetType == typeof(object))
+                return Valrotia.Helper.Extensions.ToStringCultureInvariant(value);
+            if (targetType.IsInstanceOfType(value))
+                return value;
+            try
+            {
+                return System.Convert.ChangeType(value, targetType, CultureInfo.InvariantCulture);
+            }
+            catch (Exception)
+            {
+                return value.ToString();
+            }
+        }
+
+        /// <summary>
         /// Converts back by applying the forward conversion.
         /// </summary>
         /// <param name="value">The value produced by the binding target.</param>

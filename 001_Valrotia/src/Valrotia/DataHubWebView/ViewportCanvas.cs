@@ -5,7 +5,6 @@ using System.Windows.Media;
 using System.Windows.Resources;
 using System.Windows.Interop;
 using System.Runtime.CompilerServices;
-using DotNetProjects.Input.Toolkit;
 using Valrotia.DataHubWebView.Diagnostics;
 using Valrotia.Helper;
 

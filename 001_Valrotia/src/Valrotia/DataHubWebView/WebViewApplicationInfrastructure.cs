@@ -138,6 +138,12 @@ namespace Valrotia.DataHubWebView
     {
         public bool Succeeded;
         public string Message;
+
+        public DataHubConnectionEventArgs(bool succeeded, string message)
+        {
+            Succeeded = succeeded;
+            Message = message;
+        }
     }
 
     /// <summary>
@@ -152,6 +158,14 @@ namespace Valrotia.DataHubWebView
         public string Message;
         public string PointName;
         public int DataHubStatusCode;
+
+        public DataHubDataErrorEventArgs(bool succeeded, string message, string pointName, int dataHubStatusCode)
+        {
+            Succeeded = succeeded;
+            Message = message;
+            PointName = pointName;
+            DataHubStatusCode = dataHubStatusCode;
+        }
     }
 
     /// <summary>
@@ -161,5 +175,11 @@ namespace Valrotia.DataHubWebView
     {
         public string Verb;
         public string[] Arguments;
+
+        public DataHubMessageEventArgs(string verb, string[] arguments)
+        {
+            Verb = verb;
+            Arguments = arguments;
+        }
     }
 }

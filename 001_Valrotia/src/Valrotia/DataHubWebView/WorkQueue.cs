@@ -20,6 +20,14 @@ namespace Valrotia.DataHubWebView
       {
       }
 
+      public WorkItem(DependencyObject targetObject, Action action, string objectId, string purpose)
+      {
+        TargetObject = targetObject;
+        Action = action;
+        ObjectId = objectId;
+        Purpose = purpose;
+      }
+
       public override string ToString()
       {
         return 
@@ -38,6 +46,21 @@ namespace Valrotia.DataHubWebView
     /// </summary>
     bool m_TimerStoppedDueToEmptyQueue;
     public int WorkItemsPerTimerTick;
+
+    /// <summary>
+    /// A queue for one purpose whose timer does WorkItemsPerTimerTick items (one at first) every
+    /// timerInterval milliseconds. The timer is idle, as after running dry, until work arrives.
+    /// </summary>
+    public WorkQueue(string purpose, int timerInterval)
+    {
+      m_Purpose = purpose;
+      m_TimerInterval = timerInterval;
+      m_Queue = new Queue<WorkItem>();
+      WorkItemsPerTimerTick = 1;
+      m_WorkQueueTimer = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(timerInterval) };
+      m_WorkQueueTimer.Tick += WorkQueue_Tick;
+      m_TimerStoppedDueToEmptyQueue = true;
+    }
 
     public void Start()
     {

@@ -3,12 +3,13 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Threading;
-using Microsoft.Maps.MapControl;
-using Valrotia.DHSilverlightAPI;
 
 
 namespace Valrotia.DataHubWebView
 {
+    // Inside the namespace, so DataHubAPI is the WebView API and not the namespace Valrotia.DataHubAPI.
+    using Valrotia.DHSilverlightAPI;
+
     //
     // ----NOTE-----
     //

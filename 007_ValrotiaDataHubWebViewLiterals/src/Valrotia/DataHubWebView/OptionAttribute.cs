@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 
 namespace Valrotia.DataHubWebView
 {
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method)]
     public partial class OptionAttribute : Attribute
     {
         #region Private values

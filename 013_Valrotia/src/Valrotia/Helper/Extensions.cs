@@ -25,6 +25,16 @@ namespace Valrotia.Helper
     public static class Extensions
     {
         public static string XamlSchema;
+
+        /// <summary>
+        /// The application's root visual (in WPF the content of the main window); null before the
+        /// main window has content.
+        /// </summary>
+        public static DependencyObject RootVisual
+        {
+            get { return Application.Current?.MainWindow?.Content as DependencyObject; }
+        }
+
         private static Dictionary<Type, Type> PseudoEnumMap;
         static Extensions()
         {
@@ -1119,7 +1129,7 @@ namespace Valrotia.Helper
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static DependencyObject FindVisualParent<T>(this T obj, Type targettype, string name) where T : DependencyObject
+        public static DependencyObject FindVisualParent<T>(this T obj, Type targettype, string name = null) where T : DependencyObject
         {
             DependencyObject parent = VisualTreeHelper.GetParent(obj);
             if (parent != null)

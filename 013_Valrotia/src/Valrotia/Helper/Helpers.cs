@@ -7,6 +7,14 @@ namespace Valrotia.Helper
     public static class StringFunctions
     {
         /// <summary>
+        /// The text encoded for a URL query ("a b&c" gives "a+b%26c").
+        /// </summary>
+        public static string UrlEncode(string text)
+        {
+            return System.Net.WebUtility.UrlEncode(text);
+        }
+
+        /// <summary>
         /// Removes startsWith once from the front of text when present, else returns text
         /// unchanged. Null text or prefix throws from StartsWith. Prefix "ab" on "abcd" gives "cd".
         /// </summary>

@@ -11,7 +11,7 @@ namespace Valrotia.DataHub.Serialization
     /// One named permission; identity for equality and hashing comes from Key, built from type,
     /// path and name.
     /// </summary>
-    public class Permission: DependencyObject
+    public class Permission: DependencyObject, IEquatable<Permission>
     {
         public static readonly DependencyProperty
             NameProperty,
@@ -118,6 +118,12 @@ namespace Valrotia.DataHub.Serialization
             }
         }
 
+        /// <summary>
+        /// Set by the hub on a permission it has just changed.
+        /// </summary>
+        [XmlAttribute("IsUpdated")]
+        public bool IsUpdated { get; set; }
+
         private DateTime tt;
 
         public DateTime AsOf
@@ -212,12 +218,14 @@ namespace Valrotia.DataHub.Serialization
         /// Hashes Key with case kept, while Equals compares Key ignoring case, so equal permissions
         /// differing only in case can hash differently.
         /// </summary>
-        public override int GetHashCode()
+        public new int GetHashCode()
         {
             return Key.GetHashCode();
         }
 
-        public override bool Equals(object obj)
+        public bool Equals(Permission other) { return Equals((object)other); }
+
+        public new bool Equals(object obj)
         {
             if (obj == null)
             {

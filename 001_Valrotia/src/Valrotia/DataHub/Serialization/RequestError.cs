@@ -1,11 +1,7 @@
 using System;
 using System.Windows;
-using Valrotia.DataHub.Import;
-using Valrotia.DataHub.Internal;
 using Valrotia.DataHub.Security;
-using Valrotia.DataHub.View;
 using System.Xml.Serialization;
-using Valrotia.DataHub.Model;
 using Valrotia.DataHub.Serialization;
 
 namespace Valrotia.DataHub.Serialization

@@ -15,9 +15,9 @@ namespace Valrotia.DataHubWebView.Helpers
         /// </summary>
         public static void BeginInvokeWithDelay(this Dispatcher dispatcher, int milliseconds, Action a)
         {
-            // Each call creates its own timer. The tick stops it first, so the action runs once,
-            // on the UI thread, after the interval.
-            DispatcherTimer d = new DispatcherTimer();
+            // Each call creates its own timer on the given dispatcher. The tick stops it first, so
+            // the action runs once, on that dispatcher's thread, after the interval.
+            DispatcherTimer d = new DispatcherTimer(DispatcherPriority.Normal, dispatcher);
             d.Tick += (sender, e) =>
             {
                 (sender as DispatcherTimer).Stop();
@@ -34,7 +34,7 @@ namespace Valrotia.DataHubWebView.Helpers
         /// </summary>
         public static void BeginInvokeWithDelay(this Dispatcher dispatcher, int milliseconds, Delegate d, params object[] args)
         {
-            DispatcherTimer dt = new DispatcherTimer();
+            DispatcherTimer dt = new DispatcherTimer(DispatcherPriority.Normal, dispatcher);
             dt.Tick += (sender, e) =>
             {
                 (sender as DispatcherTimer).Stop();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -7,6 +8,31 @@ namespace Valrotia.DataHubWebView.Controls.Helpers
 {
     public static class VisualTreeHelperExt
     {
+        /// <summary>
+        /// The elements of the subtree under a point given in the coordinates of the application's
+        /// root visual (Silverlight's VisualTreeHelper.FindElementsInHostCoordinates): each element
+        /// hit and its ancestors up to the subtree, topmost first.
+        /// </summary>
+        public static IList<UIElement> FindElementsInHostCoordinates(this UIElement subtree, Point hostPoint)
+        {
+            UIElement root = AppHelper.GetApplication() as UIElement;
+            Point point = (root == null || root == subtree) ? hostPoint : root.TranslatePoint(hostPoint, subtree);
+            var hits = new List<UIElement>();
+            VisualTreeHelper.HitTest(subtree, null, result =>
+            {
+                for (DependencyObject d = result.VisualHit; d != null; d = VisualTreeHelper.GetParent(d))
+                {
+                    UIElement element = d as UIElement;
+                    if (element != null && !hits.Contains(element))
+                        hits.Add(element);
+                    if (d == subtree)
+                        break;
+                }
+                return HitTestResultBehavior.Continue;
+            }, new PointHitTestParameters(point));
+            return hits;
+        }
+
         /// <summary>
         /// Only an exact type match counts; derived types are skipped and the walk continues up the
         /// tree. Returns null when no ancestor matches.

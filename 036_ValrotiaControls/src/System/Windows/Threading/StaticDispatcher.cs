@@ -6,9 +6,19 @@ namespace System.Windows.Threading
     /// </summary>
     public static class StaticDispatcher
     {
+        static Dispatcher s_Dispatcher;
+
         static Dispatcher Current
         {
-            get { return Application.Current != null ? Application.Current.Dispatcher : Dispatcher.CurrentDispatcher; }
+            get { return s_Dispatcher ?? (Application.Current != null ? Application.Current.Dispatcher : Dispatcher.CurrentDispatcher); }
+        }
+
+        /// <summary>
+        /// Makes the given dispatcher (the main view's) the one work is queued on.
+        /// </summary>
+        public static void Initialize(Dispatcher dispatcher)
+        {
+            s_Dispatcher = dispatcher;
         }
 
         public static bool CheckAccess()
@@ -29,6 +39,19 @@ namespace System.Windows.Threading
         public static DispatcherOperation BeginInvoke(Delegate method, DispatcherPriority priority)
         {
             return Current.BeginInvoke(method, priority);
+        }
+
+        /// <summary>
+        /// Runs the action on the UI thread once the delay (milliseconds) has passed.
+        /// </summary>
+        public static void BeginInvokeWithDelay(int milliseconds, Action action)
+        {
+            Valrotia.DataHubWebView.Helpers.DispatcherExtensions.BeginInvokeWithDelay(Current, milliseconds, action);
+        }
+
+        public static void BeginInvokeWithDelay(int milliseconds, Delegate method, params object[] args)
+        {
+            Valrotia.DataHubWebView.Helpers.DispatcherExtensions.BeginInvokeWithDelay(Current, milliseconds, method, args);
         }
     }
 }

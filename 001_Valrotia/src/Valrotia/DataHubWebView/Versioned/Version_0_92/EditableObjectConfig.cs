@@ -5,9 +5,7 @@ using System.Windows.Browser;
 using Valrotia.DataHubWebView;
 using Valrotia.DataHubWebView.Controls;
 using System.Windows.Controls;
-using Valrotia.DataHubWebView.ApplicationInfrastructure;
 using System.Globalization;
-using Valrotia.DataHubWebView.Versioned.Common;
 namespace Valrotia.DataHubWebView.Versioned.Version_0_92
 {
     /// <summary>

@@ -12,7 +12,7 @@ namespace Valrotia.DataHubWebView.Versioned.Version_0_92
 	/// current-model layout and leaves this object untouched.
 	/// </summary>
 	public class InterfaceLayout : DependencyObject, IVersionedClassConverter {
-		private System.Collections.ObjectModel.ObservableCollection<global::Valrotia.DataHubWebView.EditableObjectConfig> _Children;
+		private System.Collections.ObjectModel.ObservableCollection<EditableObjectConfig> _Children;
 		private int _Width;
 		private int _Height;
 		private int _GridSize;
@@ -30,7 +30,7 @@ namespace Valrotia.DataHubWebView.Versioned.Version_0_92
 		private string _LastEditedDateTime;
 		private double _Zoom;
 		private string _Version;
-		public System.Collections.ObjectModel.ObservableCollection<global::Valrotia.DataHubWebView.EditableObjectConfig> Children {
+		public System.Collections.ObjectModel.ObservableCollection<EditableObjectConfig> Children {
 			get {
 				return this._Children;
 			}
@@ -179,7 +179,7 @@ namespace Valrotia.DataHubWebView.Versioned.Version_0_92
 			// Children must be non-null here; each child must implement IVersionedClassConverter
 			// or the cast throws. A child whose conversion returns something other than
 			// EditableObjectConfig is added as null.
-			using (System.Collections.Generic.IEnumerator<global::Valrotia.DataHubWebView.EditableObjectConfig> _Children = this.Children.GetEnumerator()) {
+			using (System.Collections.Generic.IEnumerator<EditableObjectConfig> _Children = this.Children.GetEnumerator()) {
 				while (_Children.MoveNext()) {
 					EditableObjectConfig _Current = _Children.Current;
 					{

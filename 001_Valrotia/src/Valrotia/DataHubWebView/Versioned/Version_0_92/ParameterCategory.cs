@@ -2,8 +2,6 @@ using System.Windows;
 using System.Collections.ObjectModel;
 using System.Windows.Browser;
 using Valrotia.DataHubWebView;
-using Valrotia.DataHubWebView.ApplicationInfrastructure;
-using Valrotia.DataHubWebView.Versioned.Common;
 
 namespace Valrotia.DataHubWebView.Versioned.Version_0_92
 {

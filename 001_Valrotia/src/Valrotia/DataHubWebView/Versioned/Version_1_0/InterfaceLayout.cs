@@ -2,7 +2,6 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Media;
-using Valrotia.DataHubWebView.SupportClasses;
 
 namespace Valrotia.DataHubWebView.Versioned.Version_1_0
 {

@@ -398,7 +398,7 @@ namespace Valrotia.DataHubWebView.Versioned.Version_1_4
             {
                 // Children are converted before any setting is copied. An exception from one child
                 // stops the whole conversion.
-                result.Children.Add(((IVersionedClassConverter)child).ConvertToCurrent() as EditableObjectConfig);
+                result.Children.Add(((IVersionedClassConverter)child).ConvertToCurrent() as global::Valrotia.DataHubWebView.EditableObjectConfig);
             }
 
             // Zero means "unset" for Width, Height and GridSize, so the new layout keeps its own

@@ -4,11 +4,7 @@ using System.Windows.Ink;
 using System.Windows.Input;
 using System.Windows.Media.Animation;
 using Valrotia.DataHubWebView.Controls;
-using Valrotia.DataHubWebView.Diagnostics.Interfaces.Logging;
 using System.Windows.Browser;
-using Microsoft.Windows.Controls;
-using Microsoft.Windows.Data;
-using System.Runtime.InteropServices.Automation;
 
 namespace Valrotia.DataHubWebView.Versioned.Version_1_4
 {

@@ -1,5 +1,3 @@
-using DataHubWebView.Interfaces.Versioned;
-using DataHubWebView.Versioned.Version_2_0;
 using System;
 using System.Collections.ObjectModel;
 using System.Windows;

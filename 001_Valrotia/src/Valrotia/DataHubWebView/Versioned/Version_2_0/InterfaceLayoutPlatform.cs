@@ -2,7 +2,6 @@ using System.Windows.Markup;
 using System.Windows;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView;
-using Valrotia.DataHubWebView.Structures.Animation.Version_2_0;
 
 namespace Valrotia.DataHubWebView.Versioned.Version_2_0
 {

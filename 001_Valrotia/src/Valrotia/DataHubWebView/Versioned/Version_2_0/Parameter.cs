@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using Valrotia.DataHubWebView.Controls;
-using DataHubWebViewResources.Literals;
 
 
 namespace Valrotia.DataHubWebView.Versioned.Version_2_0
