@@ -52,7 +52,7 @@ namespace Valrotia.DataHubWebView
                 // cleared.
                 if (!string.IsNullOrEmpty(m_EnumType))
                 {
-                    var enumValues = Valrotia.Helper.EnumHelper.GetNames(m_EnumType);
+                    var enumValues = EnumHelper.GetNames(m_EnumType);
                     if (enumValues != null)
                     {
                         m_Choices = new ObservableCollection<object>(enumValues);

@@ -5,10 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Resources;
 using Valrotia.DataHubWebView.Helpers;
-using Valrotia.DataHubWebView.Globalization;
-using Valrotia.DataHubWebView.Dialogs;
 using System.Collections;
-using Valrotia.DataHubWebView.SpecialDictionary;
 using System.Collections.Generic;
 using Valrotia.DataHubWebView.Controls;
 

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
+using Valrotia.Helper;
 using System.Windows.Media;
 
 namespace Valrotia.DataHubWebView
@@ -209,7 +210,7 @@ namespace Valrotia.DataHubWebView
             // LostFocus bubbles up from child controls, so this also fires when focus only moves
             // between parts of this editor. Changes are applied only when the newly focused
             // element lies outside the editor's visual tree.
-            var focusedElement = FocusManager.GetFocusedElement();
+            var focusedElement = Keyboard.FocusedElement;
             if (focusedElement is DependencyObject)
             {
                 if (this.GetVisualDescendantsAndSelf().Contains(focusedElement as DependencyObject))

@@ -4,8 +4,6 @@ using System.Windows.Controls;
 
 using GardeBex;
 
-using DataHubWebViewControlInterfaces;
-using DataHubWebViewControlHelpers;
 using DataHubWebViewResources;
 
 
@@ -104,7 +102,7 @@ namespace Valrotia.DataHubWebView
 					else if (m_Parameter != null)
 						{
 						m_Parameter.EditorBackupValue = ValueControl.SelectedValue;
-						Helper.SetInformationString(m_Parameter, null, ParameterErrorType.General, InformationStringType.Information);
+						Helper.SetInformationString(m_Parameter, null, ParameterErrorType.InvalidValue, InformationStringType.Information);
 						return;
 						}
 					else
@@ -122,7 +120,7 @@ namespace Valrotia.DataHubWebView
 				else if (m_Parameter != null && m_Parameter.EditorBackupValue != null)
 					{
 					string informationString = string.Format("The image file '{0}' has been deleted or is no longer accessible.", m_Parameter.EditorBackupValue);
-					Helper.SetInformationString(m_Parameter, informationString, ParameterErrorType.General, InformationStringType.Error, true, true);
+					Helper.SetInformationString(m_Parameter, informationString, ParameterErrorType.InvalidValue, InformationStringType.Error, true, true);
 					return;
 					}
 				else

@@ -99,7 +99,7 @@ namespace Valrotia.DataHubWebView
 							string text = string.Format(labelString, m_Parameter.Parent.Parent.GetLocalizationResourceLabel (m_Parameter.ParameterName, m_Parameter.Label), m_Parameter.Value.ToString());
 							Helper.SetInformationString<Parameter> (m_Parameter,
 												 text,
-												 ParameterErrorType.Information, stringType);
+												 ParameterErrorType.InvalidValue, stringType);
 						}
 					}
 				}
@@ -120,7 +120,7 @@ namespace Valrotia.DataHubWebView
 				if (m_Parameter != null)
 				{
 					m_Parameter.EditorBackupValue = ValueControl.SelectedValue;
-					Helper.SetInformationString<Parameter> (m_Parameter, null, ParameterErrorType.Information, InformationStringType.None);
+					Helper.SetInformationString<Parameter> (m_Parameter, null, ParameterErrorType.InvalidValue, InformationStringType.Information);
 				}
 			}
 		}

@@ -1,4 +1,3 @@
-using DataHubWebViewControlInterfaces;
 
 
 namespace Valrotia.DataHubWebView

@@ -5,18 +5,18 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
-using Valrotia.DHSilverlightAPI;
 using Valrotia.Helper;
 using Valrotia.DataHubWebView.PropertyEditors;
 using Valrotia.DataHubWebView.Controls;
-using Valrotia.DataHubWebView.PropertyEditors.Common;
 using System.Collections.ObjectModel;
 using System.Linq;
 using GardeBex;
-using GardeBex.Named_Colors;
 
 namespace Valrotia.DataHubWebView
 {
+    // Inside the namespace, so DataHubAPI is the WebView API and not the namespace Valrotia.DataHubAPI.
+    using Valrotia.DHSilverlightAPI;
+
     [PropertyEditorType("PointBindingExpression")]
     public class PointBindingExpressionPropertyEditor : PropertyEditor, IPropertyEditorParameterAwareness, IDisposable
     {
@@ -38,7 +38,7 @@ namespace Valrotia.DataHubWebView
         static void BindingType_Changed(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
             PointBindingExpressionPropertyEditor scriptEditor =
-                PropertyEditorHelper.GetPropertyEditor(sender as Parameter, PropertyEditorPurposes.Editing) as PointBindingExpressionPropertyEditor;
+                PropertyEditorHelper.GetPropertyEditor(sender as Parameter, PropertyEditorPurposes.PointBindingExpression) as PointBindingExpressionPropertyEditor;
 
             if (scriptEditor != null)
                 scriptEditor.SetControlTextAndVisibility();
@@ -208,7 +208,7 @@ namespace Valrotia.DataHubWebView
         {
             // Editing is enabled only for point binding and only when not read-only.
             bool isEnabled =
-                ((this.Parameter != null) && (this.Parameter.BindingType == ParameterBindingType.BindToPoint)) ?
+                ((this.Parameter != null) && (this.Parameter.BindingType == ParameterBindingType.Point)) ?
                 !m_IsReadOnly : false;
 
             if (BindingExpressionAutoCompleteBox != null)
@@ -448,7 +448,7 @@ namespace Valrotia.DataHubWebView
             // Focus moving to another element inside this editor, such as the attribute combo box
             // or a button, is not treated as leaving the editor, so the binding is not applied
             // mid-edit.
-            object obj = FocusManager.GetFocusedElement();
+            object obj = Keyboard.FocusedElement;
 
             if (obj is DependencyObject)
             {

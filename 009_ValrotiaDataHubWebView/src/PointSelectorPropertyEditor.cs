@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Data;
-using Valrotia.DHSilverlightAPI;
 using Valrotia.DataHubWebView.Controls;
 using System.Collections.ObjectModel;
 using System.Collections.Generic;
@@ -12,6 +11,9 @@ using System.Windows.Input;
 
 namespace Valrotia.DataHubWebView
 {
+    // Inside the namespace, so DataHubAPI is the WebView API and not the namespace Valrotia.DataHubAPI.
+    using Valrotia.DHSilverlightAPI;
+
     /// <summary>
     /// A point selector property editor, This property editor is used by 
     /// point selector control.

@@ -45,6 +45,12 @@ namespace Valrotia.DataHubWebView
         /// <summary>Whether the editor offers an expanded (drop-down) editor.</summary>
         public virtual bool IsExpandedEditorAvailable { get; set; }
 
+        /// <summary>
+        /// How the expanded editor is shown: in place below the property (the default) or in a
+        /// dialog.
+        /// </summary>
+        public virtual ExpandedEditorHostTypes ExpandedEditorHostType { get { return ExpandedEditorHostTypes.Normal; } }
+
         /// <summary>Whether an empty selection keeps the value it had (the item pickers).</summary>
         public virtual bool CapturesBackupValue
         {

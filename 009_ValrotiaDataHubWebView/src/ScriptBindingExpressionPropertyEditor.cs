@@ -4,8 +4,8 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
-using Valrotia.DataHubWebView.Help;
 using System.Windows.Input;
+using Valrotia.Helper;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Valrotia.DataHubWebView
@@ -78,7 +78,7 @@ namespace Valrotia.DataHubWebView
         static void BindingType_Changed(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
             // script editor may have been removed and replaced with string editor when binding changed so reacquire it
-            PropertyEditor propertyEditor = PropertyEditorHelper.GetPropertyEditor(sender as Parameter, PropertyEditorPurposes.Editor);
+            PropertyEditor propertyEditor = PropertyEditorHelper.GetPropertyEditor(sender as Parameter, PropertyEditorPurposes.ScriptBindingExpression);
             // The editor found may be a different type if the binding type switched it out, so it
             // is refreshed only when it is still a script editor.
             if (propertyEditor is ScriptBindingExpressionPropertyEditor)
@@ -219,7 +219,7 @@ namespace Valrotia.DataHubWebView
             {
                 // The text is editable only when the parameter uses script binding; for a null
                 // parameter or any other binding type it is forced read-only.
-                bool isReadOnly = this.Parameter != null && this.Parameter.BindingType == ParameterBindingType.ScriptBinding ? m_IsReadOnly : true;
+                bool isReadOnly = this.Parameter != null && this.Parameter.BindingType == ParameterBindingType.Script ? m_IsReadOnly : true;
                 BindingExpressionTextBox.IsReadOnly = isReadOnly;
                 // This line dereferences Parameter even when the check above found it null.
                 BindingExpressionTextBox.Text = this.Parameter.ScriptBindingExpression;
@@ -353,7 +353,7 @@ namespace Valrotia.DataHubWebView
         [SuppressMessage("Microsoft.Security", "CA2109:ReviewVisibleEventHandlers")]
         void PropertyEditor_LostFocus(object sender, RoutedEventArgs e)
         {
-            object focusElement = FocusManager.GetFocusedElement();
+            object focusElement = Keyboard.FocusedElement;
             // LostFocus bubbles from child controls, so the expression is saved only when focus
             // has moved outside this editor. Moving between the textbox and the buttons does not
             // save.

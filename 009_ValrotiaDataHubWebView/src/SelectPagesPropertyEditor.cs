@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using Valrotia.DataHubWebView.Controls;
-using Valrotia.DataHubWebView.Controls.ExtensionMethods;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 

@@ -54,7 +54,7 @@ namespace Valrotia.DataHubWebView
 			// The sender is the Parameter, not the editor, so the editor has to be looked up for
 			// the WpfDataForm purpose; nothing happens if none is found.
 			SimpleBindingExpressionPropertyEditor p;
-			if((p = PropertyEditorHelper.GetPropertyEditor( (sender as Parameter), PropertyEditorPurposes.WpfDataForm ) as SimpleBindingExpressionPropertyEditor) != null)
+			if((p = PropertyEditorHelper.GetPropertyEditor( (sender as Parameter), PropertyEditorPurposes.SimpleBindingExpression ) as SimpleBindingExpressionPropertyEditor) != null)
 			{
 				p.SetControlTextAndVisibility();
 			}
@@ -182,7 +182,7 @@ namespace Valrotia.DataHubWebView
 			bool enabled = false;
 			// A null Parameter or any other BindingType leaves the controls disabled whatever the
 			// read-only flag says.
-			if (Parameter != null && Parameter.BindingType == ParameterBindingType.SimpleBindingExpression)
+			if (Parameter != null && Parameter.BindingType == ParameterBindingType.Simple)
 			{
 				enabled = !m_IsReadOnly;
 			}

@@ -72,6 +72,17 @@ namespace Valrotia.DataHubWebView
 
         public Exception CompileException { get; private set; }
 
+        /// <summary>
+        /// When set, a compile error is only kept in CompileException and not reported to the
+        /// script debug log (a syntax check).
+        /// </summary>
+        public bool SuppressCompileErrors { get; set; }
+
+        /// <summary>
+        /// When set, a run-time error is not reported to the script debug log.
+        /// </summary>
+        public bool SuppressRuntimeErrors { get; set; }
+
         public object Result
         {
             get { return _result; }
@@ -96,6 +107,8 @@ namespace Valrotia.DataHubWebView
                 catch (Exception e)
                 {
                     CompileException = e;
+                    if (!SuppressCompileErrors)
+                        ScriptHelper.Debug(this, ScriptMessageType.CompileError, e.Message);
                 }
             }
         }
@@ -146,7 +159,8 @@ namespace Valrotia.DataHubWebView
             catch (Exception e)
             {
                 CompileException = e;
-                ScriptHelper.Debug(this, ScriptMessageType.RunTimeError, e.Message);
+                if (!SuppressRuntimeErrors)
+                    ScriptHelper.Debug(this, ScriptMessageType.RunTimeError, e.Message);
             }
             if (!Equals(result, _result))
             {

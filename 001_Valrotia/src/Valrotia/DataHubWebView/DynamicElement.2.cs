@@ -291,7 +291,7 @@ namespace Valrotia.DataHubWebView
 			if (obj == null)
 				return;
 
-			foreach (Control childControl in new[] { obj }.Concat(obj.SearchVisualTree(typeof(Control))).OfType<Control>())
+			foreach (Control childControl in obj.GetVisualDescendantsAndSelf().OfType<Control>())
 			{
 				// Only controls with a template that have not yet built a visual tree get
 				// ApplyTemplate; a missing assembly for a template is skipped.

@@ -7,6 +7,11 @@ namespace Valrotia.DataHubWebView
     {
         Normal = 0,
         Dialog = 1,
-        ResizableDialog = 2
+        ResizableDialog = 2,
+        // A non-modal dialog over the page.
+        Overlay = 3,
+        // The names the editors and the main view give the in-place (row details) host.
+        None = Normal,
+        StackedVertically = Normal
     }
 }

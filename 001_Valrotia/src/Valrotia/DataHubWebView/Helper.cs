@@ -34,7 +34,8 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Sets a page property's information message; an error message marks it as in error.
         /// </summary>
-        public static void SetInformationString(PageProperty pageProperty, string information, bool isError)
+        public static void SetInformationString<T>(T pageProperty, string information, bool isError = false)
+            where T : PageProperty
         {
             pageProperty.SetInformationString(information, isError);
         }

@@ -87,8 +87,8 @@ namespace Valrotia.DataHubWebView
 
 		private static string GetWebPathFromWebPathLiteral (string webPath) {
 			// "My" and "Shared" are literals standing for the personal and organization folders;
-			// any other value is already a path.
-			if (webPath.Equals ("My")) {
+			// any other value is already a path (and null, with no profile yet, stays null).
+			if (string.Equals (webPath, "My")) {
 				if (UserProfile != null) {
 					return UserProfile.PersonalFolder;
 				}
@@ -96,7 +96,7 @@ namespace Valrotia.DataHubWebView
 					return null;
 				}
 			}
-			else if (webPath.Equals ("Shared")) {
+			else if (string.Equals (webPath, "Shared")) {
 				if (UserProfile != null) {
 					return string.Format ("/Content/Organizations/{0}", UserProfile.Organization.Value);
 				}

@@ -18,6 +18,12 @@ namespace Valrotia.DataHubWebView
             m_EditorType = editorType;
         }
 
+        public PropertyEditorTypeAttribute(string editorType, string editorTypeClass)
+        {
+            m_EditorType = editorType;
+            m_EditorTypeClass = editorTypeClass;
+        }
+
         public string EditorType
         {
             get { return m_EditorType; }

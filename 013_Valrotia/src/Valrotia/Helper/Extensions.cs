@@ -674,7 +674,7 @@ namespace Valrotia.Helper
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] 
-        public static Color getColorFromHexString(string s, Color dflt)
+        public static Color getColorFromHexString(this string s, Color dflt)
         {
             if (s == null)
                 return dflt;
@@ -985,6 +985,16 @@ namespace Valrotia.Helper
                 success = false;
             }
             return success;
+        }
+
+        /// <summary>
+        /// The object and all its visual descendants, depth first.
+        /// </summary>
+        public static IEnumerable<DependencyObject> GetVisualDescendantsAndSelf(this DependencyObject obj)
+        {
+            yield return obj;
+            foreach (DependencyObject descendant in obj.SearchVisualTree(typeof(DependencyObject)))
+                yield return descendant;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -25,6 +25,18 @@ namespace Valrotia.DataHub.Serialization
 
         private string _Key;
 
+        static Permission()
+        {
+            NameProperty = DependencyProperty.Register("Name", typeof(string), typeof(Permission), null);
+            PermissionTypeProperty = DependencyProperty.Register("PermissionType", typeof(string), typeof(Permission), null);
+            DescriptionProperty = DependencyProperty.Register("Description", typeof(string), typeof(Permission), null);
+            DataTypeProperty = DependencyProperty.Register("DataType", typeof(string), typeof(Permission), null);
+            ValueProperty = DependencyProperty.Register("Value", typeof(string), typeof(Permission), null);
+            CategoryProperty = DependencyProperty.Register("Category", typeof(string), typeof(Permission), null);
+            DataDomainProperty = DependencyProperty.Register("DataDomain", typeof(string), typeof(Permission), null);
+            WebPathProperty = DependencyProperty.Register("WebPath", typeof(string), typeof(Permission), null);
+        }
+
         [XmlAttribute("Name")]
         public string Name
         {
@@ -126,6 +138,7 @@ namespace Valrotia.DataHub.Serialization
 
         private DateTime tt;
 
+        [XmlIgnore]
         public DateTime AsOf
         {
             get { return tt; }

@@ -1,0 +1,65 @@
+using System.IO;
+using System.Text;
+using Valrotia.DataHubWebView;
+using Valrotia.DataHubWebView.Helpers;
+using Xunit;
+using Permission = Valrotia.DataHub.Serialization.Permission;
+using PermissionRecord = Valrotia.DataHub.Serialization.PermissionRecord;
+using RequestError = Valrotia.DataHub.Serialization.RequestError;
+
+namespace Valrotia.Tests
+{
+    /// <summary>
+    /// The WebView application infrastructure (001) beneath its WPF classes: the page data a page is
+    /// saved and read back as, and the hub's answers to a login (its refusal, the permissions).
+    /// </summary>
+    public class WebViewInfrastructureTests
+    {
+        const string Page = "<c:InterfaceLayout xmlns:c=\"clr-namespace:Valrotia.DataHubWebView;assembly=DataHubWebViewApplicationInfrastructure\" Version=\"2.0\" PageName=\"Pumps äöü\" />";
+
+        static string Read(string reply)
+        {
+            return ZipHelper.GetStringFromEncodedStream(new MemoryStream(Encoding.UTF8.GetBytes(reply)));
+        }
+
+        [Fact]
+        public void APageSavedZippedReadsBackAsDoOlderRawZipAndPlainPages()
+        {
+            // Saved as the page writer sends it: "zip" and the base64 of a zip archive.
+            string saved = ZipHelper.Zip(Page);
+            Assert.StartsWith("zip", saved);
+            Assert.Equal(Page, Read(saved));
+
+            // An older page file holds the zip archive itself ("PK..."); a plain page is its text.
+            byte[] archive = System.Convert.FromBase64String(saved.Substring(3));
+            Assert.Equal(Page, ZipHelper.GetStringFromEncodedStream(new MemoryStream(archive)));
+            Assert.Equal(Page, Read(Page));
+        }
+
+        [Fact]
+        public void TheHubsPermissionsAndItsRefusalOfAWrongPasswordReadAsTheLoginReadsThem()
+        {
+            PermissionRecord record = SerializationHelper.DeserializeObject<PermissionRecord>(
+                "<PermissionRecord Identity=\"Plant/ann\">" +
+                "<Permission Name=\"WebView_DesignMode\" PermissionType=\"DataHub\" Value=\"true\" />" +
+                "<Permission Name=\"WebView_RunMode\" PermissionType=\"datahub\" Value=\"0\" /></PermissionRecord>");
+            Assert.Equal("Plant/ann", record.Identity);
+            Permission design = record.Permissions[0];
+            Assert.True(design.IsPermitted);
+            Assert.False(record.Permissions[1].IsPermitted);
+            Assert.Equal("DataHub||WebView_DesignMode", design.Key);
+
+            // Equality follows the key (ignoring case) and the value (ignoring case), in lists too.
+            var same = new Permission { Name = "webview_designmode", PermissionType = "DataHub", Value = "TRUE" };
+            Assert.True(design.Equals(same));
+            Assert.Contains(same, record.Permissions);
+            Assert.False(design.Equals(record.Permissions[1]));
+
+            // The hub's answer to a wrong password is a RequestError, read before any profile.
+            RequestError refused = SerializationHelper.DeserializeObject<RequestError>("<RequestError Method=\"ValidateCredentials\" Message=\"Invalid credentials.\" ErrorCode=\"401\" />");
+            Assert.Equal("Invalid credentials.", refused.Message);
+            Assert.Equal(401, refused.ErrorCode);
+            Assert.Null(SerializationHelper.DeserializeObject<RequestError>("<UserProfile />"));
+        }
+    }
+}
