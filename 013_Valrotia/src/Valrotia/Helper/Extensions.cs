@@ -25,6 +25,16 @@ namespace Valrotia.Helper
     public static class Extensions
     {
         public static string XamlSchema;
+
+        /// <summary>
+        /// The application's root visual (in WPF the content of the main window); null before the
+        /// main window has content.
+        /// </summary>
+        public static DependencyObject RootVisual
+        {
+            get { return Application.Current?.MainWindow?.Content as DependencyObject; }
+        }
+
         private static Dictionary<Type, Type> PseudoEnumMap;
         static Extensions()
         {
@@ -664,7 +674,7 @@ namespace Valrotia.Helper
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)] 
-        public static Color getColorFromHexString(string s, Color dflt)
+        public static Color getColorFromHexString(this string s, Color dflt)
         {
             if (s == null)
                 return dflt;
@@ -977,6 +987,16 @@ namespace Valrotia.Helper
             return success;
         }
 
+        /// <summary>
+        /// The object and all its visual descendants, depth first.
+        /// </summary>
+        public static IEnumerable<DependencyObject> GetVisualDescendantsAndSelf(this DependencyObject obj)
+        {
+            yield return obj;
+            foreach (DependencyObject descendant in obj.SearchVisualTree(typeof(DependencyObject)))
+                yield return descendant;
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static Collection<DependencyObject> SearchVisualTree<T>(this T obj, Type targettype) where T : DependencyObject
         {
@@ -1119,7 +1139,7 @@ namespace Valrotia.Helper
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static DependencyObject FindVisualParent<T>(this T obj, Type targettype, string name) where T : DependencyObject
+        public static DependencyObject FindVisualParent<T>(this T obj, Type targettype, string name = null) where T : DependencyObject
         {
             DependencyObject parent = VisualTreeHelper.GetParent(obj);
             if (parent != null)
