@@ -15,7 +15,7 @@ namespace DataHubWebView
 
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.AllItemsMode)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }

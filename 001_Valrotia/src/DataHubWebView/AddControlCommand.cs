@@ -1,4 +1,3 @@
-using Valrotia.BaseDataHubApplication;
 using Valrotia.DataHubWebView;
 using DataHubWebView;
 using System;
@@ -26,7 +25,7 @@ namespace DataHubWebView
             {
                 if (object.Equals(_createdControl, value)) return;
                 _createdControl = value;
-                RaisePropertyChanged(nameof(CreatedControl));
+                OnPropertyChanged(nameof(CreatedControl));
             }
         }
         public virtual Point Point
@@ -36,7 +35,7 @@ namespace DataHubWebView
             {
                 if (Point.Equals(_point, value)) return;
                 _point = value;
-                RaisePropertyChanged(nameof(Point));
+                OnPropertyChanged(nameof(Point));
             }
         }
         public virtual Size Size
@@ -46,14 +45,14 @@ namespace DataHubWebView
             {
                 if (Size.Equals(_size, value)) return;
                 _size = value;
-                RaisePropertyChanged(nameof(Size));
+                OnPropertyChanged(nameof(Size));
             }
         }
         public AddControlCommand() : base() { }
 
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesign)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }

@@ -11,7 +11,7 @@ namespace DataHubWebView
         /// CreatedControl must be set before Text is read, or this throws.
         /// </summary>
         public override string Text => string.Format(_("Add Control {0} "), CreatedControl.ControlName);
-        public override string Name => DataHubApplicationInfrastructure.COMMAND_ControlExplorer_AddControlFromControlToolbarToPage;
+        public override string Name => Valrotia.DataHubWebView.Literals.UI.Commands.ControlExplorer.AddControlFromControlToolbarToPage;
         /// <summary>
         /// Always centred in the visible drawing area; assigned values are ignored.
         /// </summary>

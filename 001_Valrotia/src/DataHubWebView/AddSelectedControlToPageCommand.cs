@@ -12,7 +12,7 @@ namespace DataHubWebView
         /// area with its default size.
         /// </summary>
         public override string Text => _("Add to Page (center)");
-        public override string Name => DataHubApplicationInfrastructure.COMMAND_ControlExplorer_AddSelectedControlToPage;
+        public override string Name => Valrotia.DataHubWebView.Literals.UI.Commands.ControlExplorer.AddSelectedControlToPage;
 
         public override Point Point { get => App.GetCenterOfViewableDrawingSurface(true); }
         public override Size Size { get => App.GetDefaultControlSize(CreatedControl); }

@@ -9,6 +9,6 @@ namespace DataHubWebView
     public class AddSelectedControlToPositionCommand : AddControlCommand
     {
         public override string Text => string.Format(_("Add Control {0} "), CreatedControl.ControlName);
-        public override string Name => DataHubApplicationInfrastructure.COMMAND_ControlExplorer_AddSelectedControlToPage;
+        public override string Name => Valrotia.DataHubWebView.Literals.UI.Commands.ControlExplorer.AddSelectedControlToPage;
     }
 }

@@ -4,6 +4,7 @@ namespace DataHubWebView
     using System.Linq;
     using Valrotia.DataHubWebView;
     using Valrotia.DataHubWebView.Controls;
+    using EditorModes = Valrotia.DataHubWebView.EditorModes;
 
     [WebViewCommand]
     [RequiresAnyContextWebPermissions("WebDesignMode_EditPage", "WebDesignMode_EditOtherOwnerPage")]
@@ -27,7 +28,7 @@ namespace DataHubWebView
         public override bool CanExecuteInternal(object parameter)
         {
             // Grouping is only offered in all-items editor mode.
-            if (App.ViewModel.CurrentEditorMode != EditorModes.AllItemsMode)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }

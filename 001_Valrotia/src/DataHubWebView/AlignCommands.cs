@@ -16,13 +16,13 @@ namespace DataHubWebView
         /// <summary>
         /// Left edges move to the left-most selected control.
         /// </summary>
-        protected override ElementAlign Alignment => ElementAlign.Left;
+        protected override ElementAlign Alignment => ElementAlign.AlignLeft;
 
         public override string Name
         {
             get
             {
-                return DataHubApplicationInfrastructure.COMMAND_FormatAlignLeft;
+                return Valrotia.DataHubWebView.Literals.UI.Commands.DrawingSurface.AlignLeft;
             }
         }
 
@@ -42,13 +42,13 @@ namespace DataHubWebView
         /// <summary>
         /// Right edges move to the right-most selected control.
         /// </summary>
-        protected override ElementAlign Alignment => ElementAlign.Right;
+        protected override ElementAlign Alignment => ElementAlign.AlignRight;
 
         public override string Name
         {
             get
             {
-                return DataHubApplicationInfrastructure.COMMAND_FormatAlignRight;
+                return Valrotia.DataHubWebView.Literals.UI.Commands.DrawingSurface.AlignRight;
             }
         }
 
@@ -67,13 +67,13 @@ namespace DataHubWebView
         /// <summary>
         /// Top edges move to the top-most selected control.
         /// </summary>
-        protected override ElementAlign Alignment => ElementAlign.Top;
+        protected override ElementAlign Alignment => ElementAlign.AlignTop;
 
         public override string Name
         {
             get
             {
-                return DataHubApplicationInfrastructure.COMMAND_FormatAlignTop;
+                return Valrotia.DataHubWebView.Literals.UI.Commands.DrawingSurface.AlignTop;
             }
         }
 
@@ -93,13 +93,13 @@ namespace DataHubWebView
         /// <summary>
         /// Bottom edges move to the bottom-most selected control.
         /// </summary>
-        protected override ElementAlign Alignment => ElementAlign.Bottom;
+        protected override ElementAlign Alignment => ElementAlign.AlignBottom;
 
         public override string Name
         {
             get
             {
-                return DataHubApplicationInfrastructure.COMMAND_FormatAlignBottom;
+                return Valrotia.DataHubWebView.Literals.UI.Commands.DrawingSurface.AlignBottom;
             }
         }
 
@@ -118,13 +118,13 @@ namespace DataHubWebView
         /// <summary>
         /// The tooltip describes Middle as a vertical middle line.
         /// </summary>
-        protected override ElementAlign Alignment => ElementAlign.Middle;
+        protected override ElementAlign Alignment => ElementAlign.AlignMiddle;
 
         public override string Name
         {
             get
             {
-                return DataHubApplicationInfrastructure.COMMAND_FormatAlignMiddle;
+                return Valrotia.DataHubWebView.Literals.UI.Commands.DrawingSurface.AlignMiddle;
             }
         }
 
@@ -145,13 +145,13 @@ namespace DataHubWebView
         /// The tooltip describes Center as a horizontal center line, the reverse of what the word
         /// suggests.
         /// </summary>
-        protected override ElementAlign Alignment => ElementAlign.Center;
+        protected override ElementAlign Alignment => ElementAlign.AlignCenter;
 
         public override string Name
         {
             get
             {
-                return DataHubApplicationInfrastructure.COMMAND_FormatAlignCenter;
+                return Valrotia.DataHubWebView.Literals.UI.Commands.DrawingSurface.AlignCenter;
             }
         }
 

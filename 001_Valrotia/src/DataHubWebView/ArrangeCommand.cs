@@ -20,7 +20,7 @@ namespace DataHubWebView
         public override bool CanExecuteInternal(object parameter)
         {
 
-            if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesign)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }

@@ -16,7 +16,7 @@ namespace DataHubWebView
         {
             get
             {
-                return DataHubApplicationInfrastructure.COMMAND_FormatArrangeBringToFront;
+                return Valrotia.DataHubWebView.Literals.UI.Commands.DrawingSurface.ArrangeBringToFront;
             }
         }
 
@@ -42,7 +42,7 @@ namespace DataHubWebView
         {
             get
             {
-                return DataHubApplicationInfrastructure.COMMAND_FormatArrangeSendToBack;
+                return Valrotia.DataHubWebView.Literals.UI.Commands.DrawingSurface.ArrangeSendToBack;
             }
         }
 
@@ -68,7 +68,7 @@ namespace DataHubWebView
         {
             get
             {
-                return DataHubApplicationInfrastructure.COMMAND_FormatArrangeBringForward;
+                return Valrotia.DataHubWebView.Literals.UI.Commands.DrawingSurface.ArrangeBringForward;
             }
         }
 
@@ -94,7 +94,7 @@ namespace DataHubWebView
         {
             get
             {
-                return DataHubApplicationInfrastructure.COMMAND_FormatArrangeSendBackward;
+                return Valrotia.DataHubWebView.Literals.UI.Commands.DrawingSurface.ArrangeSendBackward;
             }
         }
 

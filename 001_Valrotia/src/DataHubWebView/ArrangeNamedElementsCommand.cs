@@ -17,7 +17,7 @@ namespace DataHubWebView
    public class ArrangeNamedElementsCommand : UndoableWebViewCommand
    {
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ArrangeElements; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.ArrangeNamedElementsRelativeTo]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.DrawingSurface.ArrangeNamedElementsRelativeTo; } }
 
       protected DynamicElement DeTarget { get; set; }
       protected ElementZOrder ZOrder { get; set; }
@@ -25,7 +25,7 @@ namespace DataHubWebView
 
       public override bool CanExecuteInternal(object parameter)
       {
-         if (App.ViewModel.CurrentEditorMode != EditorModes.RunModeDesignMode && App.ViewModel.CurrentEditorMode != EditorModes.RunMode)
+         if (App.ViewModel.CurrentEditorMode != EditorModes.Design && App.ViewModel.CurrentEditorMode != EditorModes.Run)
             return false;
 
          // The parameter must hold the order plus at least one name, so fewer than two items
@@ -61,7 +61,7 @@ namespace DataHubWebView
                   ICollection<DynamicElement> preExecElements = new Collection<DynamicElement>();
                   // Only the relative orders need a target; it is read from the first name after
                   // the order, e.g. ["RaisedByAnother", "Tank1", "Pump2"] raises Pump2 over Tank1.
-                  TargetExpected = elementZOrder == ElementZOrder.RaisedByAnother || elementZOrder == ElementZOrder.LoweredByAnother;
+                  TargetExpected = elementZOrder == ElementZOrder.BringInFrontOf || elementZOrder == ElementZOrder.SendBehind;
                   // Make sure there's another element after the target name.
                   if (TargetExpected && collectionParams.Count() >= 3)
                   {

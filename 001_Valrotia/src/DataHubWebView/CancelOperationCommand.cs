@@ -15,7 +15,7 @@ namespace DataHubWebView
       /// <summary>
       /// Name of command.
       /// </summary>
-      public override string Name { get { return CommandNames[Literals.CommandName.DataHubCancelPendingOperation]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.Miscellaneous.CancelPendingOperation; } }
 
       public override bool CanExecuteInternal(object parameter)
       {
@@ -25,11 +25,11 @@ namespace DataHubWebView
       public override void ExecuteInternal(object parameter)
       {
          // With no editor mode there is nothing to cancel.
-         if (App.ViewModel.CurrentEditorMode != EditorModes.None)
+         if (App.ViewModel.CurrentEditorMode != EditorModes.Initialization)
          {
            // In login mode cancelling clears the typed credentials instead of resetting the
            // operation.
-           if (App.ViewModel.CurrentEditorMode == EditorModes.LoginMode)
+           if (App.ViewModel.CurrentEditorMode == EditorModes.Login)
              Valrotia.DataHubWebView.DataHubConnectionController.Instance.ClearLoginFormCredentials();
            else
              App.ResetForNextOperation();

@@ -11,12 +11,12 @@ namespace DataHubWebView
    public class ConfigureTraceFilterCommand : WebViewCommand
    {
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.COMMAND_FilterConfiguration; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.ConfigureTraceFilter]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.Diagnostics.ConfigureTraceFilter; } }
       public override string Tooltip { get { return DataHubWebViewApplicationInfrastructureResources.COMMAND_FilterConfigurationTooltip; } }
 
       public override bool CanExecuteInternal(object parameter)
       {
-         if (App.ViewModel.CurrentEditorMode != EditorModes.DesignMode)
+         if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
          {
             return false;
          }

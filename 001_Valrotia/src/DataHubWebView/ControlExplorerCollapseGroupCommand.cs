@@ -15,7 +15,7 @@ namespace DataHubWebView
     {
         public override string Name { get { return "COMMAND_ControlExplorer_CollapseGroup"; } }
 
-        protected override ExplorerComponent Cmp { get { return ExplorerComponent.ExplorerControls; } }
+        protected override ExplorerComponent Cmp { get { return ExplorerComponent.ControlExplorer; } }
 
         protected override bool Expand { get { return false; } }
     } 

@@ -25,7 +25,7 @@ namespace DataHubWebView
 		/// </summary>
 		protected override ExplorerComponent Cmp
 		{
-			get { return ExplorerComponent.Control; }
+			get { return ExplorerComponent.ControlExplorer; }
 		}
 
 		/// <summary>

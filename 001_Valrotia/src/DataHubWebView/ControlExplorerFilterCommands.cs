@@ -33,7 +33,7 @@ namespace DataHubWebView
 		/// </summary>
 		public override ExplorerComponent Cmp
 		{
-			get { return ExplorerComponent.Control; }
+			get { return ExplorerComponent.ControlExplorer; }
 		}
 
 		/// <summary>
@@ -82,7 +82,7 @@ namespace DataHubWebView
 		/// </summary>
 		public override ExplorerComponent Cmp
 		{
-			get { return ExplorerComponent.Control; }
+			get { return ExplorerComponent.ControlExplorer; }
 		}
 
 		/// <summary>

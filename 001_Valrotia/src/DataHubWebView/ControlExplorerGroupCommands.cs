@@ -42,7 +42,7 @@ namespace DataHubWebView
 		{
 			// Targets the control explorer grid; with a null parameter every group in it is
 			// expanded.
-			get { return ExplorerComponent.Control; }
+			get { return ExplorerComponent.ControlExplorer; }
 		}
 
 		/// <summary>
@@ -101,7 +101,7 @@ namespace DataHubWebView
 		{
 			// Targets the control explorer grid; with a null parameter every group in it is
 			// collapsed.
-			get { return ExplorerComponent.Control; }
+			get { return ExplorerComponent.ControlExplorer; }
 		}
 
 		/// <summary>

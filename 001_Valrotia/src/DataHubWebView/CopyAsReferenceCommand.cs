@@ -42,7 +42,7 @@ namespace DataHubWebView
 				return false;
 
 			// Needs a current selection
-			if(        (cmp == ExplorerComponent.PageProperties && App.ViewModel.PagePropertiesSelectedItem == null)
+			if(        (cmp == ExplorerComponent.PagePropertiesExplorer && App.ViewModel.PagePropertiesSelectedItem == null)
 					|| (cmp == ExplorerComponent.PropertyExplorer && App.ViewModel.PropertyExplorerSelectedItem == null)
 			)
 				return false;
@@ -62,7 +62,7 @@ namespace DataHubWebView
 			Enum.TryParse<ExplorerComponent>(parameter.ToString(), out cmp);
 			// Page properties copy a property name reference, while the property explorer copies a
 			// parameter name reference.
-			if (cmp == ExplorerComponent.PageProperties && App.ViewModel.PagePropertiesSelectedItem != null)
+			if (cmp == ExplorerComponent.PagePropertiesExplorer && App.ViewModel.PagePropertiesSelectedItem != null)
 				Clipboard.SetText(App.ViewModel.PagePropertiesSelectedItem.GetPropertyNameReference());
 			else if (cmp == ExplorerComponent.PropertyExplorer && App.ViewModel.PropertyExplorerSelectedItem != null)
 				Clipboard.SetText(App.ViewModel.PropertyExplorerSelectedItem.GetParameterNameReference());

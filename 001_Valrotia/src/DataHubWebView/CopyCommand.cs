@@ -1,9 +1,6 @@
-using Valrotia.BaseDataHubApplication;
 using Valrotia.DataHubWebView;
-using Valrotia.DataHubWebView.ViewModel;
 using Valrotia.DataHubWebView.Diagnostics;
 using System.Collections.ObjectModel;
-using Valrotia.DataHubWebView.DragAndDrop;
 using PermissionManagement = Valrotia.DataHubWebView.PermissionManagement;
 
 namespace DataHubWebView
@@ -21,7 +18,7 @@ namespace DataHubWebView
         {
             get
             {
-                return DataHubApplicationInfrastructure.COMMAND_Copy;
+                return Valrotia.DataHubWebView.Literals.UI.Commands.Edit.Copy;
             }
         }
 
@@ -34,7 +31,7 @@ namespace DataHubWebView
 
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesign)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }

@@ -11,13 +11,13 @@ namespace DataHubWebView
     public class CreateDragImageCommand : WebViewCommand
     {
         public override string Text => _("Add To Page (manual placement)");
-        public override string Name => DataHubApplicationInfrastructure.COMMAND_ControlExplorer_CreateDragImage;
+        public override string Name => Valrotia.DataHubWebView.Literals.UI.Commands.ControlExplorer.CreateDragImage;
 
         public CreateDragImageCommand() : base() { }
 
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesign)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }

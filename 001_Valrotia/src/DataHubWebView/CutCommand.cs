@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Valrotia.BaseDataHubApplication;
 using Valrotia.DataHubWebView;
-using Valrotia.DataHubWebView.ViewModel;
 using Valrotia.DataHubWebView.Diagnostics;
 using PermissionManagement = Valrotia.DataHubWebView.PermissionManagement;
 
@@ -19,7 +17,7 @@ namespace DataHubWebView
         {
             get
             {
-                return DataHubApplicationInfrastructure.COMMAND_Cut;
+                return Valrotia.DataHubWebView.Literals.UI.Commands.Edit.Cut;
             }
         }
 
@@ -33,7 +31,7 @@ namespace DataHubWebView
 
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesign)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }

@@ -42,7 +42,7 @@ namespace DataHubWebView
         {
             // Outside editing mode the selection belongs to a running page, so nothing may be
             // removed.
-            if (App.ViewModel.CurrentEditorMode != EditorModes.Editing)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }

@@ -19,7 +19,7 @@ namespace DataHubWebView
         // no other file operation waits for confirmation.
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.Edit)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;          
             }
@@ -65,8 +65,20 @@ namespace DataHubWebView
                     var confirmationText = string.Format(ResourceManagerHelper.GetResourceTextString("CONFIRM_COMMAND_DeletePage"), pageFileName);
                     // Deletion itself runs in ExecuteDelete, and only after the user answers the
                     // Yes/No prompt.
-                    Common.ConfirmCommand(new CommandArguments("COMMAND_DeletePage", page, TA.Command), TA.Command, confirmationText, DialogButtons.YesNo, ExecuteDelete);
+                    Common.ConfirmCommand(new CommandArguments("COMMAND_DeletePage", page, TA.CommandDefault), TA.CommandDefault, confirmationText, DialogButtons.Yes | DialogButtons.No, ExecuteDelete);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Deletes the confirmed page (the command arguments' parameter).
+        /// </summary>
+        private void ExecuteDelete(object parameter)
+        {
+            var page = (parameter as CommandArguments)?.Parameter as PageConfig;
+            if (page != null)
+            {
+                App.DeletePage(page);
             }
         }
     }

@@ -14,7 +14,7 @@ namespace DataHubWebView
         // Needs edit mode, at least one selected element and an editable current page.
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.Edit)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }

@@ -1,6 +1,7 @@
 using Valrotia.DataHubWebView;
 using DataHubWebView.Core;
 using Valrotia.DataHubWebView.Controls;
+using EditorModes = Valrotia.DataHubWebView.EditorModes;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -25,7 +26,7 @@ namespace DataHubWebView
         //Title for the Context Menu
         public override string Text
         {
-            get { return "Ungroup"._(); }
+            get { return _("Ungroup"); }
         }
 
         //Unique Command Name for the Command
@@ -43,7 +44,7 @@ namespace DataHubWebView
         public override bool CanExecuteInternal(object parameter)
         {
             //Check for the EditorMode.
-            if (App.ViewModel.CurrentEditorMode != EditorModes.DesignMode) return false;
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design) return false;
 
 			// Ungrouping applies to exactly one selected element; an empty or multiple selection
 			// disables the command.
@@ -96,8 +97,8 @@ namespace DataHubWebView
 
 			// Preconfirmed - occurs when selecting an objects and running this command programmatically
 			if (parameter != null && App.ViewModel.ShowUngroupReminder)
-				Common.ConfirmCommand (new CommandArguments ("COMMAND_FormatArrangeUngroup", PreExecuteElements, ConfirmationReasonFlags.Preconfirmed),
-					ConfirmationReasonFlags.Preconfirmed, (string)msg, DialogButtons.YesNo, ExecuteUngroup);
+				Common.ConfirmCommand (new CommandArguments ("COMMAND_FormatArrangeUngroup", PreExecuteElements, ConfirmationReasonFlags.CommandDefault),
+					ConfirmationReasonFlags.CommandDefault, (string)msg, DialogButtons.Yes | DialogButtons.No, ExecuteUngroup);
 			else
             {
                 // Without a parameter, or when the reminder is off, the group is reselected and
@@ -111,6 +112,16 @@ namespace DataHubWebView
             // after the dialog is requested.
             PostExecuteElements = new ObservableCollection<DynamicElement>(CurrentCanvas.SelectedElements);
 
+        }
+
+        /// <summary>
+        /// Runs the ungroup once the user has confirmed it.
+        /// </summary>
+        private void ExecuteUngroup(object parameter)
+        {
+            CurrentCanvas.SelectElements(PreExecuteElements);
+            CurrentCanvas.UngroupSelectedElement(true);
+            PostExecuteElements = new ObservableCollection<DynamicElement>(CurrentCanvas.SelectedElements);
         }
 
         //Ungroup Command Undo
@@ -149,7 +160,7 @@ namespace DataHubWebView
 
 		public override string Text
 		{
-			get { return "Cancel Group"._(); }
+			get { return _("Cancel Group"); }
 		}
 	}
 
@@ -162,7 +173,7 @@ namespace DataHubWebView
 	public abstract class ZoomCommand : UndoableWebViewCommand
 	{
 		/// <summary>
-		/// Each concrete command picks a fixed zoom step here; Zoom.AdHoc means the target comes
+		/// Each concrete command picks a fixed zoom step here; Zoom.ZoomPercent means the target comes
 		/// from the command parameter.
 		/// </summary>
 		abstract protected Zoom Zoom { get; }
@@ -190,7 +201,7 @@ namespace DataHubWebView
 
 		public override bool CanExecuteInternal(object parameter)
 		{
-			if (App.ViewModel.CurrentEditorMode == EditorModes.KioskMode && !AllowZoomInKioskView)
+			if (App.ViewModel.CurrentEditorMode == EditorModes.Kiosk && !AllowZoomInKioskView)
 				return false;
 
 			return true;
@@ -201,7 +212,7 @@ namespace DataHubWebView
 			// The current scale is saved before every zoom so Undo can return to it, whatever step
 			// was applied.
 			PreExecuteCanvasZoomScale = CurrentCanvas.GetCurrentZoomScale ();
-			if (Zoom == Zoom.AdHoc)
+			if (Zoom == Zoom.ZoomPercent)
             {
 				// While the undo service replays commands, the ad hoc target is neither reparsed
 				// nor applied, so redo does not overwrite the stored scale.
@@ -250,17 +261,17 @@ namespace DataHubWebView
 
 		public override string Text
 		{
-			get { return "Zoom In"._(); }
+			get { return _("Zoom In"); }
 		}
 
 		protected override Zoom Zoom
 		{
-			get { return Zoom.In; }
+			get { return Zoom.ZoomIn; }
 		}
 
 		public override bool CanExecuteInternal(object parameter)
 		{
-			if (App.ViewModel.CurrentEditorMode == EditorModes.KioskMode && !AllowZoomInKioskView)
+			if (App.ViewModel.CurrentEditorMode == EditorModes.Kiosk && !AllowZoomInKioskView)
 				return false;
 
 			// The scale is rounded to 3 places before comparing, so floating-point drift cannot
@@ -286,17 +297,17 @@ namespace DataHubWebView
 
 		public override string Text
 		{
-			get { return "Zoom Out"._(); }
+			get { return _("Zoom Out"); }
 		}
 
 		protected override Zoom Zoom
 		{
-			get { return Zoom.Out; }
+			get { return Zoom.ZoomOut; }
 		}
 
 		public override bool CanExecuteInternal(object parameter)
 		{
-			if (App.ViewModel.CurrentEditorMode == EditorModes.KioskMode && !AllowZoomInKioskView)
+			if (App.ViewModel.CurrentEditorMode == EditorModes.Kiosk && !AllowZoomInKioskView)
 				return false;
 
 			// This mirrors Zoom In: disabled once the rounded scale reaches the smallest
@@ -321,17 +332,17 @@ namespace DataHubWebView
 
 		protected override Zoom Zoom
 		{
-			get { return Zoom.OutHalf; }
+			get { return Zoom.ZoomMin; }
 		}
 
 		public override string Text
 		{
-			get { return "Minimum"._(); }
+			get { return _("Minimum"); }
 		}
 
 		public override bool CanExecuteInternal(object parameter)
 		{
-			if (App.ViewModel.CurrentEditorMode == EditorModes.KioskMode && !AllowZoomInKioskView)
+			if (App.ViewModel.CurrentEditorMode == EditorModes.Kiosk && !AllowZoomInKioskView)
 				return false;
 
 			// Uses the same lower bound as Zoom Out, so Minimum is disabled when the view is
@@ -356,17 +367,17 @@ namespace DataHubWebView
 
 		protected override Zoom Zoom
 		{
-			get { return Zoom.InDouble; }
+			get { return Zoom.ZoomMax; }
 		}
 
 		public override string Text
 		{
-			get { return "Maximum"._(); }
+			get { return _("Maximum"); }
 		}
 
 		public override bool CanExecuteInternal(object parameter)
 		{
-			if (App.ViewModel.CurrentEditorMode == EditorModes.KioskMode && !AllowZoomInKioskView)
+			if (App.ViewModel.CurrentEditorMode == EditorModes.Kiosk && !AllowZoomInKioskView)
 				return false;
 
 			// Uses the same upper bound as Zoom In, so Maximum is disabled when the view is
@@ -391,12 +402,12 @@ namespace DataHubWebView
 
 		public override string Text
 		{
-			get { return "Fit"._(); }
+			get { return _("Fit"); }
 		}
 
 		protected override Zoom Zoom
 		{
-			get { return Zoom.BestFit; }
+			get { return Zoom.ZoomBestFit; }
 		}
 	}
 
@@ -413,12 +424,12 @@ namespace DataHubWebView
 
 		public override string Text
 		{
-			get { return "Toggle Best Fit"._(); }
+			get { return _("Toggle Best Fit"); }
 		}
 
 		protected override Zoom Zoom
 		{
-			get { return Zoom.ToggleBestFit; }
+			get { return Zoom.ZoomToggleBestFit; }
 		}
 	}
 
@@ -435,12 +446,12 @@ namespace DataHubWebView
 
 		public override string Text
 		{
-			get { return "25%"._(); }
+			get { return _("25%"); }
 		}
 
 		protected override Zoom Zoom
 		{
-			get { return Zoom.Percent25; }
+			get { return Zoom.Zoom25; }
 		}
 	}
 
@@ -457,12 +468,12 @@ namespace DataHubWebView
 
 		public override string Text
 		{
-			get { return "50%"._(); }
+			get { return _("50%"); }
 		}
 
 		protected override Zoom Zoom
 		{
-			get { return Zoom.Percent50; }
+			get { return Zoom.Zoom50; }
 		}
 	}
 
@@ -479,12 +490,12 @@ namespace DataHubWebView
 
 		public override string Text
 		{
-			get { return "75%"._(); }
+			get { return _("75%"); }
 		}
 
 		protected override Zoom Zoom
 		{
-			get { return Zoom.Percent75; }
+			get { return Zoom.Zoom75; }
 		}
 	}
 
@@ -501,12 +512,12 @@ namespace DataHubWebView
 
 		public override string Text
 		{
-			get { return "Normal"._(); }
+			get { return _("Normal"); }
 		}
 
 		protected override Zoom Zoom
 		{
-			get { return Zoom.Percent100; }
+			get { return Zoom.Zoom100; }
 		}
 	}
 
@@ -523,12 +534,12 @@ namespace DataHubWebView
 
 		public override string Text
 		{
-			get { return "150%"._(); }
+			get { return _("150%"); }
 		}
 
 		protected override Zoom Zoom
 		{
-			get { return Zoom.Percent150; }
+			get { return Zoom.Zoom150; }
 		}
 	}
 
@@ -545,12 +556,12 @@ namespace DataHubWebView
 
 		public override string Text
 		{
-			get { return "200%"._(); }
+			get { return _("200%"); }
 		}
 
 		protected override Zoom Zoom
 		{
-			get { return Zoom.Percent200; }
+			get { return Zoom.Zoom200; }
 		}
 	}
 
@@ -566,12 +577,12 @@ namespace DataHubWebView
 		}
 		public override string Text
 		{
-			get { return "400%"._(); }
+			get { return _("400%"); }
 		}
 
 		protected override Zoom Zoom
 		{
-			get { return Zoom.Percent400; }
+			get { return Zoom.Zoom400; }
 		}
 	}
 
@@ -588,12 +599,12 @@ namespace DataHubWebView
 
 		public override string Text
 		{
-			get { return "800%"._(); }
+			get { return _("800%"); }
 		}
 
 		protected override Zoom Zoom
 		{
-			get { return Zoom.Percent800; }
+			get { return Zoom.Zoom800; }
 		}
 	}
 
@@ -610,12 +621,12 @@ namespace DataHubWebView
 
         public override string Text
         {
-            get { return "Zoom %"._(); }
+            get { return _("Zoom %"); }
         }
 
         protected override Zoom Zoom
         {
-            get { return Zoom.AdHoc; }
+            get { return Zoom.ZoomPercent; }
         }
 
         public override void PostExecute(object parameter)
@@ -691,7 +702,7 @@ namespace DataHubWebView
 			// The focal point can only be changed in design, run or kiosk mode.
 			if (!App.ViewModel.IsDesignRunOrKioskMode)
 				return false;
-			if (App.ViewModel.CurrentEditorMode == EditorModes.KioskMode && !AllowZoomInKioskView)
+			if (App.ViewModel.CurrentEditorMode == EditorModes.Kiosk && !AllowZoomInKioskView)
 				return false;
 
 			return true;
@@ -733,12 +744,12 @@ namespace DataHubWebView
 
 		public override string Text
 		{
-			get { return "Toggle Zoom Focal Point"._(); }
+			get { return _("Toggle Zoom Focal Point"); }
 		}
 
 		public override string Tooltip
 		{
-			get { return "Prompts to set or clear the Zoom Focal Point by clicking the Drawing Surface"._(); }
+			get { return _("Prompts to set or clear the Zoom Focal Point by clicking the Drawing Surface"); }
 		}
 	}
 
@@ -754,12 +765,12 @@ namespace DataHubWebView
 
 		public override string Text
 		{
-			get { return "Set Zoom Focal Point"._(); }
+			get { return _("Set Zoom Focal Point"); }
 		}
 
 		public override string Tooltip
 		{
-			get { return "Prompts to set the Zoom Focal Point by clicking the Drawing Surface"._(); }
+			get { return _("Prompts to set the Zoom Focal Point by clicking the Drawing Surface"); }
 		}
 
 		/// <summary>
@@ -783,12 +794,12 @@ namespace DataHubWebView
 
 		public override string Text
 		{
-			get { return "Clear Zoom Focal Point"._(); }
+			get { return _("Clear Zoom Focal Point"); }
 		}
 
 		public override string Tooltip
 		{
-			get { return "Clears the active Zoom Focal Point (focus becomes center of Drawing Surface)"._(); }
+			get { return _("Clears the active Zoom Focal Point (focus becomes center of Drawing Surface)"); }
 		}
 
 		/// <summary>

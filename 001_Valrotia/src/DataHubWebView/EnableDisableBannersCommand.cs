@@ -12,12 +12,12 @@ namespace DataHubWebView
    public class EnableDisableBannersCommand : WebViewCommand
    {
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_EnableBannersCommand; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.BannersToggleEnableDisable]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.Banners.ToggleEnableDisable; } }
       public override string Tooltip { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_EnableBannersCommandTooltip; } }
 
       public override bool CanExecuteInternal(object parameter)
       {
-         if (App.ViewModel.CurrentEditorMode != EditorModes.DesignMode)
+         if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             return false;
 
          return true;
@@ -26,12 +26,12 @@ namespace DataHubWebView
       public override void ExecuteInternal(object parameter)
       {
          if (parameter is bool)
-            CurrentCanvas.AreBannersEnabled = (bool)parameter;
+            EditCanvas.AreBannersEnabled = (bool)parameter;
          else
-            CurrentCanvas.AreBannersEnabled = !CurrentCanvas.AreBannersEnabled;
+            EditCanvas.AreBannersEnabled = !EditCanvas.AreBannersEnabled;
 
          // Banners enabled with none set shows nothing, so the user is told.
-         if (CurrentCanvas.AreBannersEnabled && CurrentCanvas.WhichBannersAreSet() == BannerPosition.None)
+         if (EditCanvas.AreBannersEnabled && CurrentCanvas.WhichBannersAreSet() == BannerPosition.None)
          {
             Common.ShowMessage(ResourceManagerHelper.GetResourceTextString("CAPTION_BannersEnabledButNotSet"));
          }

@@ -72,7 +72,7 @@ namespace DataHubWebView
 				{
 					// The user is only informed; the mode stays as it is, and the command name is
 					// reused so the confirmation refers back to this command.
-					Common.ConfirmCommand(new CommandArguments("COMMAND_ExitRunMode", parameter, ConfirmationReasonFlags.InformationOnly), ConfirmationReasonFlags.InformationOnly);
+					Common.ConfirmCommand(new CommandArguments("COMMAND_ExitRunMode", parameter, ConfirmationReasonFlags.None), ConfirmationReasonFlags.None);
 					return;
 				}
 				//Set EditorMode to DesignMode

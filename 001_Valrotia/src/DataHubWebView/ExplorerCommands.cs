@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Valrotia.DataHubWebView;
-using Valrotia.DataHubWebView.Interfaces;
 using Valrotia.DataHubWebView.Diagnostics;
 using System.Windows.Controls;
 
@@ -163,7 +162,7 @@ namespace DataHubWebView
         // the clipboard and a page the user may edit.
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.Mode_Design)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }
@@ -261,7 +260,7 @@ namespace DataHubWebView
 
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.Mode_Design)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }
@@ -290,7 +289,7 @@ namespace DataHubWebView
 
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.Mode_Design)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }
@@ -316,7 +315,7 @@ namespace DataHubWebView
 
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.Mode_Design)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }
@@ -343,22 +342,22 @@ namespace DataHubWebView
         {
             Enum.TryParse(parameter.ToString(), out ExplorerComponent eParameter);
             
-            if (App.ViewModel.CurrentEditorMode != EditorModes.Mode_Design)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }
 
             // Page properties need a selected row before they can be reset.
-            if (eParameter == ExplorerComponent.Component_PageProperties && App.ViewModel.PagePropertiesSelectedItem == null)
+            if (eParameter == ExplorerComponent.PagePropertiesExplorer && App.ViewModel.PagePropertiesSelectedItem == null)
             {
                 return false;
             }
 
             // Only constant values can be reset. A bound property is left alone so its binding is
             // not overwritten.
-            if (eParameter == ExplorerComponent.Component_PropertyExplorer)
+            if (eParameter == ExplorerComponent.PropertyExplorer)
             {
-                if (App.ViewModel.PropertyExplorerSelectedItem == null || App.ViewModel.PropertyExplorerSelectedItem.BindingType != ParameterBindingType.Constant)
+                if (App.ViewModel.PropertyExplorerSelectedItem == null || App.ViewModel.PropertyExplorerSelectedItem.BindingType != ParameterBindingType.None)
                 {
                     return false;
                 }
@@ -377,7 +376,7 @@ namespace DataHubWebView
             // The parameter is parsed the same way as in CanExecuteInternal, so both methods agree
             // on which component is targeted.
             Enum.TryParse(parameter.ToString(), out ExplorerComponent eParameter);
-            if ((eParameter == ExplorerComponent.Component_PageProperties) && App.ViewModel.PagePropertiesSelectedItem != null)
+            if ((eParameter == ExplorerComponent.PagePropertiesExplorer) && App.ViewModel.PagePropertiesSelectedItem != null)
             {
                 // Only the page background image can be reset, by clearing its source. Other page
                 // properties fall through without any change.
@@ -391,7 +390,7 @@ namespace DataHubWebView
                 }
             }
 
-            if ((eParameter == ExplorerComponent.Component_PropertyExplorer) && App.ViewModel.PropertyExplorerSelectedItem != null)
+            if ((eParameter == ExplorerComponent.PropertyExplorer) && App.ViewModel.PropertyExplorerSelectedItem != null)
             {
                 // The backup is cleared first, for the same reason as for page properties, and
                 // then the value is replaced by the item's Default.
@@ -416,7 +415,7 @@ namespace DataHubWebView
         public override bool CanExecuteInternal(object parameter)
         {
             // Panels can only be changed in design mode.
-            if (App.ViewModel.CurrentEditorMode != EditorModes.Mode_Design)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }
@@ -435,7 +434,7 @@ namespace DataHubWebView
     {
         public override string Text { get { return _("Properties tab"); } }
 
-        protected override ExplorerComponent Cmp { get { return ExplorerComponent.Component_PropertyExplorer; } }
+        protected override ExplorerComponent Cmp { get { return ExplorerComponent.PropertyExplorer; } }
 
         public override string Name { get { return "COMMAND_TogglePropertiesTabVisibility"; } }
 
@@ -458,7 +457,7 @@ namespace DataHubWebView
     {
         public override string Text { get { return _("Pages tab"); } }
 
-        protected override ExplorerComponent Cmp { get { return ExplorerComponent.ExplorerPages; } }
+        protected override ExplorerComponent Cmp { get { return ExplorerComponent.PageExplorer; } }
 
         public override string Name { get { return "COMMAND_TogglePagesTabVisibility"; } }
 
@@ -474,7 +473,7 @@ namespace DataHubWebView
     {
         public override string Text { get { return _("Controls tab"); } }
 
-        protected override ExplorerComponent Cmp { get { return ExplorerComponent.ExplorerControls; } }
+        protected override ExplorerComponent Cmp { get { return ExplorerComponent.ControlExplorer; } }
 
         public override string Name { get { return "COMMAND_ToggleControlsTabVisibility"; } }
 
@@ -490,7 +489,7 @@ namespace DataHubWebView
     {
         public override string Text { get { return _("Scripts tab"); } }
 
-        protected override ExplorerComponent Cmp { get { return ExplorerComponent.Component_ScriptExplorer; } }
+        protected override ExplorerComponent Cmp { get { return ExplorerComponent.ScriptExplorer; } }
 
         public override string Name { get { return "COMMAND_ToggleScriptsTabVisibility"; } }
 
@@ -506,7 +505,7 @@ namespace DataHubWebView
     {
         public override string Text { get { return _("Messages tab"); } }
 
-        protected override ExplorerComponent Cmp { get { return ExplorerComponent.Component_MessageExplorer; } }
+        protected override ExplorerComponent Cmp { get { return ExplorerComponent.MessageExplorer; } }
 
         public override string Name { get { return "COMMAND_ToggleMessagesTabVisibility"; } }
 
@@ -522,7 +521,7 @@ namespace DataHubWebView
     {
         public override string Text { get { return _("Pages"); } }
 
-        protected override ExplorerComponent Cmp { get { return ExplorerComponent.ExplorerPages; } }
+        protected override ExplorerComponent Cmp { get { return ExplorerComponent.PageExplorer; } }
 
         public override string Name { get { return "COMMAND_ViewPageExplorer"; } }
 
@@ -539,7 +538,7 @@ namespace DataHubWebView
 
         public override string Text { get { return _("Controls"); } }
 
-        protected override ExplorerComponent Cmp { get { return ExplorerComponent.ExplorerControls; } }
+        protected override ExplorerComponent Cmp { get { return ExplorerComponent.ControlExplorer; } }
 
         public override string Name { get { return "COMMAND_ViewControls"; } }
 
@@ -554,7 +553,7 @@ namespace DataHubWebView
     {
         public override string Text { get { return _("Properties"); } }
 
-        protected override ExplorerComponent Cmp { get { return ExplorerComponent.Component_PropertyExplorer; } }
+        protected override ExplorerComponent Cmp { get { return ExplorerComponent.PropertyExplorer; } }
 
         public override string Name { get { return "COMMAND_ViewProperties"; } }
 
@@ -570,7 +569,7 @@ namespace DataHubWebView
     {
         public override string Text { get { return _("Scripts"); } }
 
-        protected override ExplorerComponent Cmp { get { return ExplorerComponent.Component_ScriptExplorer; } }
+        protected override ExplorerComponent Cmp { get { return ExplorerComponent.ScriptExplorer; } }
 
         public override string Name { get { return "COMMAND_ViewScripts"; } }
 
@@ -586,7 +585,7 @@ namespace DataHubWebView
     {
         public override string Text { get { return _("Messages"); } }
 
-        protected override ExplorerComponent Cmp { get { return ExplorerComponent.Component_MessageExplorer; } }
+        protected override ExplorerComponent Cmp { get { return ExplorerComponent.MessageExplorer; } }
 
         public override string Name { get { return "COMMAND_ViewMessages"; } }
 

@@ -6,6 +6,7 @@ namespace DataHubWebView
 
     using Valrotia.DataHubWebView;
     using Valrotia.DataHubWebView.Controls;
+    using EditorModes = Valrotia.DataHubWebView.EditorModes;
 
     /// <summary>
     /// The group command.
@@ -42,7 +43,7 @@ namespace DataHubWebView
         public override bool CanExecuteInternal(object parameter)
         {
             // Grouping needs editing mode, a top-level selection, and an editable page.
-            if (App.ViewModel.CurrentEditorMode != EditorModes.Editing)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }

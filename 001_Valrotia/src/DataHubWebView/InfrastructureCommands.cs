@@ -4,6 +4,7 @@ using System.Windows;
 
 using Valrotia.DataHubWebView;
 using Valrotia.DataHubWebView.Controls;
+using EditorModes = Valrotia.DataHubWebView.EditorModes;
 using System.Windows.Controls;
 using Valrotia.DataHubWebView.Diagnostics;
 using System.IO;
@@ -157,7 +158,7 @@ namespace DataHubWebView
 			// Disabled outside design mode, and when exactly one element is selected but it has no
 			// config; an empty or multiple selection still passes, so Uri can return null at
 			// execute time.
-			if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesignMode ||
+			if (App.ViewModel.CurrentEditorMode != EditorModes.Design ||
 					(CurrentCanvas.SelectedElements != null && CurrentCanvas.SelectedElements.Count == 1 && CurrentCanvas.SelectedElements[0].EditableObjectConfig == null))
 				return false;
 			else
@@ -252,7 +253,7 @@ namespace DataHubWebView
 
 		public override bool CanExecuteInternal(object parameter)
 		{
-			if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesignMode)
+			if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
 				return false;
 
 			return true;
@@ -286,7 +287,7 @@ namespace DataHubWebView
 
 		public override bool CanExecuteInternal(object parameter)
 		{
-			if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesignMode)
+			if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
 				return false;
 
 			return true;
@@ -354,7 +355,7 @@ namespace DataHubWebView
 
 		public override bool CanExecuteInternal(object parameter)
 		{
-			if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesignMode)
+			if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
 				return false;
 
 			return true;
@@ -373,7 +374,7 @@ namespace DataHubWebView
 	[RequiresAllDataHubPermissions("WebView_DesignMode", "WebView_DesignMode_ChangeOptions")]
 	public class ShowOptionsDialogCommand : ShowOptionsCommand
 	{
-		protected override OptionCategoryFilter CategoryFilter{get{ return OptionCategoryFilter.PageOption;}}
+		protected override OptionCategoryFilter CategoryFilter{get{ return OptionCategoryFilter.NotTheseCategories;}}
 		protected override string FocusedCategory {get{return null;}  }
 		protected override List<String> Options { get{ return new List<string>(){"ScriptCookies"}  ; }}
 
@@ -398,7 +399,7 @@ namespace DataHubWebView
 	[RequiresAllDataHubPermissions("WebView_DesignMode", "WebView_DesignMode_ChangeOptions", "WebView_DesignMode_Troubleshoot")]
 	public class ShowOptionsDialogTraceConfigurationCommand : ShowOptionsCommand
 	{
-		protected override OptionCategoryFilter CategoryFilter{get{ return OptionCategoryFilter.SystemOption;}}
+		protected override OptionCategoryFilter CategoryFilter{get{ return OptionCategoryFilter.TheseCategories;}}
 		protected override List<String> Options { get{ return new List<string>(){"Diagnostics"}  ; }}
 		/// <summary>
 		/// Focuses the only listed option; keep the list non-empty or indexing throws.
@@ -434,7 +435,7 @@ namespace DataHubWebView
 	[RequiresAllDataHubPermissions("WebView_DesignMode", "WebView_DesignMode_ChangeOptions")]
 	public class ShowOptionsDialogScriptCookiesCommand : ShowOptionsCommand
 	{ 
-		protected override OptionCategoryFilter CategoryFilter { get{ return OptionCategoryFilter.SystemOption;}}			
+		protected override OptionCategoryFilter CategoryFilter { get{ return OptionCategoryFilter.TheseCategories;}}			
 		protected override List<String> Options { get { return new List<string>(){"ScriptCookies"}  ; } } 
 		protected override String FocusedCategory { get{return Options [0];  } }
 
@@ -465,7 +466,7 @@ namespace DataHubWebView
 		public override bool CanExecuteInternal(object parameter)
 		{
 			// Unlike the other options commands, this one is also allowed in run mode.
-			if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesignMode && App.ViewModel.CurrentEditorMode != EditorModes.WebRunMode)
+			if (App.ViewModel.CurrentEditorMode != EditorModes.Design && App.ViewModel.CurrentEditorMode != EditorModes.Run)
 				return false;
 
 			return true;
@@ -497,7 +498,7 @@ namespace DataHubWebView
 
 		public override bool CanExecuteInternal(object parameter)
 		{
-			if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesignMode)
+			if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
 				return false;
 
 			if (App.ViewModel.CurrentPage == null)
@@ -542,7 +543,7 @@ namespace DataHubWebView
 
 		public override bool CanExecuteInternal(object parameter)
 		{
-			if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesignMode)
+			if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
 				return false;
 
 			return true;
@@ -727,7 +728,7 @@ namespace DataHubWebView
 
 		public override bool CanExecuteInternal(object parameter)
 		{
-			if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesignMode)
+			if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
 				return false;
 
 			if (App.ViewModel.PropertyExplorerSelectedItem == null)
@@ -743,7 +744,7 @@ namespace DataHubWebView
 		{
 			// The work area is covered before capture begins so that clicks go to target
 			// selection; SubmitParameterPickerResultCommand removes the cover.
-			App.SetWorkAreaCoverVisibility(WorkAreaCoverVisibilityReason.TargetCandidateSelect);
+			App.SetWorkAreaCoverVisibility(WorkAreaCoverVisibilityReason.DrawingSurfaceOperation);
 			CurrentCanvas.CaptureTargetDynamicElement(true);
 		}
     }
@@ -770,7 +771,7 @@ namespace DataHubWebView
 
 		public override bool CanExecuteInternal(object parameter)
 		{
-			if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesignMode)
+			if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
 				return false;
 
 			if (App.ViewModel.PropertyExplorerSelectedItem == null)
@@ -818,7 +819,7 @@ namespace DataHubWebView
 
 		public override bool CanExecuteInternal(object parameter)
 		{
-			if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesignMode)
+			if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
 				return false;
 
 			return true;
@@ -854,7 +855,7 @@ namespace DataHubWebView
 
 		public override bool CanExecuteInternal(object parameter)
 		{
-			if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesignMode)
+			if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
 				return false;
 
 			return true;
@@ -907,7 +908,7 @@ namespace DataHubWebView
 				return false;
 			}
 			
-			if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesignMode)
+			if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
 				return false;
 
 			return true;
@@ -941,23 +942,23 @@ namespace DataHubWebView
 		{
 			// A bool parameter maps true to AlwaysPrompt and false to NeverPrompt; any other
 			// parameter type keeps CheckDirty.
-			LogoutConfirmationPrompt prompt = LogoutConfirmationPrompt.CheckDirty; //The default for this method
+			LogoutConfirmationPrompt prompt = LogoutConfirmationPrompt.UnsavedChanges; //The default for this method
 			
 			//These will be overridden by syntax such as Exit true/prompt/check dirty
 			if (parameter is bool)
-				prompt = ((bool)parameter) ? LogoutConfirmationPrompt.AlwaysPrompt : LogoutConfirmationPrompt.NeverPrompt;
+				prompt = ((bool)parameter) ? LogoutConfirmationPrompt.Always : LogoutConfirmationPrompt.Never;
 			else if (parameter is LogoutConfirmationPrompt)
 				prompt = (LogoutConfirmationPrompt)parameter;
 
 			//But administrators can force a consistent prompt behavior using trace settings				
 			switch (InitParamSettings.ShowExitConfirmation)
 			{
-				case LogoutConfirmationPrompt.NeverPrompt:  //Never prompt the user even if the page is dirty
-					prompt = LogoutConfirmationPrompt.NeverPrompt;
+				case LogoutConfirmationPrompt.Never:  //Never prompt the user even if the page is dirty
+					prompt = LogoutConfirmationPrompt.Never;
 					break;
-				case LogoutConfirmationPrompt.CheckDirty: //Only prompt the user when the page is dirty
-					if (prompt == LogoutConfirmationPrompt.AlwaysPrompt)
-						prompt = LogoutConfirmationPrompt.CheckDirty;
+				case LogoutConfirmationPrompt.UnsavedChanges: //Only prompt the user when the page is dirty
+					if (prompt == LogoutConfirmationPrompt.Always)
+						prompt = LogoutConfirmationPrompt.UnsavedChanges;
 					break;
 			}
 
@@ -965,23 +966,23 @@ namespace DataHubWebView
 			// and logs out without asking, discarding changes.
 			if (App.IsDirty)
 			{
-				if (prompt == LogoutConfirmationPrompt.AlwaysPrompt || prompt == LogoutConfirmationPrompt.CheckDirty)
+				if (prompt == LogoutConfirmationPrompt.Always || prompt == LogoutConfirmationPrompt.UnsavedChanges)
 				{
 					// The confirmation runs asynchronously and calls ExecuteLogout only on Yes, so
 					// return here to avoid logging out before the user answers.
-					DataHubWebView.Core.Common.ConfirmCommand(argument: new DataHubWebView.Core.CommandArguments("COMMAND_SecurityLogout", parameter, ConfirmationReasonFlags.Exit),
-						confirmationReasons: ConfirmationReasonFlags.Exit,
-						rcmOptions: DialogButtons.YesNoCancel,
-						yesFunction: ExecuteLogout);
+					DataHubWebView.Core.Common.ConfirmCommand(args: new DataHubWebView.Core.CommandArguments("COMMAND_SecurityLogout", parameter, ConfirmationReasonFlags.IsDirty),
+						reason: ConfirmationReasonFlags.IsDirty,
+						buttons: DialogButtons.Yes | DialogButtons.No | DialogButtons.Cancel,
+						callback: ExecuteLogout);
 					return;
 				}
 			}
-			else if (prompt == LogoutConfirmationPrompt.AlwaysPrompt)		
+			else if (prompt == LogoutConfirmationPrompt.Always)		
 			{
-				DataHubWebView.Core.Common.ConfirmCommand(argument: new DataHubWebView.Core.CommandArguments("COMMAND_SecurityLogout", parameter, ConfirmationReasonFlags.Exit),
-						confirmationReasons: ConfirmationReasonFlags.Exit,
-						rcmOptions: DialogButtons.YesNoCancel,
-						yesFunction: ExecuteLogout);
+				DataHubWebView.Core.Common.ConfirmCommand(args: new DataHubWebView.Core.CommandArguments("COMMAND_SecurityLogout", parameter, ConfirmationReasonFlags.IsDirty),
+						reason: ConfirmationReasonFlags.IsDirty,
+						buttons: DialogButtons.Yes | DialogButtons.No | DialogButtons.Cancel,
+						callback: ExecuteLogout);
 				return;
 			}
 			
@@ -1136,7 +1137,7 @@ namespace DataHubWebView
 		
 		public override bool CanExecuteInternal(object parameter)
 		{
-			if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesignMode)
+			if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
 				return false;
 			
 			return true;
@@ -1153,10 +1154,10 @@ namespace DataHubWebView
 			// page is created at once.
 			if (App.IsDirty)
 			{
-				DataHubWebView.Core.Common.ConfirmCommand(argument: new DataHubWebView.Core.CommandArguments("COMMAND_CreatePage", parameter, ConfirmationReasonFlags.Exit),
-						confirmationReasons: ConfirmationReasonFlags.Exit,
-						rcmOptions: DialogButtons.YesNoCancel,
-						yesFunction: ExecuteCreate);
+				DataHubWebView.Core.Common.ConfirmCommand(args: new DataHubWebView.Core.CommandArguments("COMMAND_CreatePage", parameter, ConfirmationReasonFlags.IsDirty),
+						reason: ConfirmationReasonFlags.IsDirty,
+						buttons: DialogButtons.Yes | DialogButtons.No | DialogButtons.Cancel,
+						callback: ExecuteCreate);
 			}
 			else
 			{

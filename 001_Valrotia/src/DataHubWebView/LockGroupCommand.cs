@@ -67,10 +67,10 @@ namespace DataHubWebView
                 if (App.ViewModel.ConfirmLockGroupIfChildIsLocked)
                 {
                     DataHubWebView.Core.Common.ConfirmCommand(
-                        new DataHubWebView.Core.CommandArguments(Name, parameter, ConfirmationReasonFlags.LockBindingsAndWrite),
-                            ConfirmationReasonFlags.LockBindingsAndWrite,
+                        new DataHubWebView.Core.CommandArguments(Name, parameter, ConfirmationReasonFlags.CommandDefault),
+                            ConfirmationReasonFlags.CommandDefault,
                             null,
-                            DialogButtons.OkCancel,
+                            DialogButtons.OK | DialogButtons.Cancel,
                             this.ExecuteLock);
                 }
             }

@@ -1028,15 +1028,15 @@ namespace DataHubWebView
         /// Derived from CurrentEditorMode. Its change notification is raised only by the
         /// CurrentEditorMode setter.
         /// </summary>
-        public bool IsDesignMode { get { return this.CurrentEditorMode == EditorModes.DESIGN_MODE; } }
+        public bool IsDesignMode { get { return this.CurrentEditorMode == EditorModes.Design; } }
         public bool IsLoginOrDesignMode
         {
             get
             {
                 // True in LOGIN and DESIGN_MODE. Any other mode, including one added to
                 // EditorModes later, gives false.
-                return this.CurrentEditorMode == EditorModes.LOGIN ||
-                    this.CurrentEditorMode == EditorModes.DESIGN_MODE;
+                return this.CurrentEditorMode == EditorModes.Login ||
+                    this.CurrentEditorMode == EditorModes.Design;
             }
         }
         public bool IsRunOrKioskMode
@@ -1044,8 +1044,8 @@ namespace DataHubWebView
             get
             {
                 // True in KIOSK_MODE and RUN_MODE only.
-                return this.CurrentEditorMode == EditorModes.KIOSK_MODE ||
-                    this.CurrentEditorMode == EditorModes.RUN_MODE;
+                return this.CurrentEditorMode == EditorModes.Kiosk ||
+                    this.CurrentEditorMode == EditorModes.Run;
             }
         }
         public bool IsDesignRunOrKioskMode
@@ -1054,9 +1054,9 @@ namespace DataHubWebView
             {
                 // True in every mode listed here and false for LOGIN. Any other EditorModes value
                 // also gives false.
-                return this.CurrentEditorMode == EditorModes.DESIGN_MODE
-                    || this.CurrentEditorMode == EditorModes.KIOSK_MODE
-                    || this.CurrentEditorMode == EditorModes.RUN_MODE;
+                return this.CurrentEditorMode == EditorModes.Design
+                    || this.CurrentEditorMode == EditorModes.Kiosk
+                    || this.CurrentEditorMode == EditorModes.Run;
             }
         }
 

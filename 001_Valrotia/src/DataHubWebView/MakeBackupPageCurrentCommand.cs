@@ -18,7 +18,7 @@ namespace DataHubWebView
         {
             get
             {
-                return DataHubApplicationInfrastructure.COMMAND_MakeBackupPageCurrent;
+                return Valrotia.DataHubWebView.Literals.UI.Commands.Pages.MakeBackupPageCurrent;
             }
         }
 
@@ -34,7 +34,7 @@ namespace DataHubWebView
         /// </summary>
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.WebDesign)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }
@@ -83,8 +83,8 @@ namespace DataHubWebView
 
                 // Nothing is promoted here; ExecuteSave runs only after the user answers Yes in
                 // the confirmation dialog.
-                Core.Common.ConfirmCommand(new Core.CommandArguments(DataHubApplicationInfrastructure.COMMAND_MakeBackupPageCurrent, pageConfig, ConfirmationReasonFlags.Save), ConfirmationReasonFlags.Save,
-                    dialogButtons: DialogButtons.YesNo, executeMethod: ExecuteSave);
+                Core.Common.ConfirmCommand(new Core.CommandArguments(Valrotia.DataHubWebView.Literals.UI.Commands.Pages.MakeBackupPageCurrent, pageConfig, ConfirmationReasonFlags.CommandDefault), ConfirmationReasonFlags.CommandDefault,
+                    buttons: DialogButtons.Yes | DialogButtons.No, callback: ExecuteSave);
                 return;
             }
             else
@@ -95,6 +95,23 @@ namespace DataHubWebView
             }
 
             return;
+        }
+
+        /// <summary>
+        /// Saves the confirmed backup page (the command arguments' parameter) as its source page:
+        /// "Report.page~" goes back to "Report.page", no longer a read-only backup.
+        /// </summary>
+        private void ExecuteSave(object parameter)
+        {
+            PageConfig backup = (parameter as Core.CommandArguments)?.Parameter as PageConfig;
+            if (backup != null)
+            {
+                PageConfig current = backup.Copy();
+                current.FileName = current.FileName.TrimEnd('~');
+                current.IsBackup = false;
+                current.IsReadOnly = false;
+                App.SavePage(current);
+            }
         }
     }
 }

@@ -11,7 +11,7 @@ namespace DataHubWebView
     {
         protected override ElementNudge Nudge
         {
-            get { return ElementNudge.Down; }
+            get { return ElementNudge.NudgeDown; }
         }
 
         public override string Name
@@ -52,7 +52,7 @@ namespace DataHubWebView
     {
         protected override ElementNudge Nudge
         {
-            get { return ElementNudge.DownSmall; }
+            get { return ElementNudge.NudgeDownSmall; }
         }
 
         public override string Name
@@ -91,7 +91,7 @@ namespace DataHubWebView
     {
         protected override ElementNudge Nudge
         {
-            get { return ElementNudge.DownMedium; }
+            get { return ElementNudge.NudgeDownMedium; }
         }
 
         public override string Name
@@ -130,7 +130,7 @@ namespace DataHubWebView
     {
         protected override ElementNudge Nudge
         {
-            get { return ElementNudge.DownLarge; }
+            get { return ElementNudge.NudgeDownLarge; }
         }
 
         public override string Name

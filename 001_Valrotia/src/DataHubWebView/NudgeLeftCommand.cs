@@ -14,7 +14,7 @@ namespace DataHubWebView
         /// </summary>
         protected override ElementNudge Nudge
         {
-            get { return ElementNudge.Left; }
+            get { return ElementNudge.NudgeLeft; }
         }
 
         public override string Name
@@ -55,7 +55,7 @@ namespace DataHubWebView
     {
         protected override ElementNudge Nudge
         {
-            get { return ElementNudge.LeftSmall; }
+            get { return ElementNudge.NudgeLeftSmall; }
         }
 
         public override string Name
@@ -94,7 +94,7 @@ namespace DataHubWebView
     {
         protected override ElementNudge Nudge
         {
-            get { return ElementNudge.LeftMedium; }
+            get { return ElementNudge.NudgeLeftMedium; }
         }
 
         public override string Name
@@ -133,7 +133,7 @@ namespace DataHubWebView
     {
         protected override ElementNudge Nudge
         {
-            get { return ElementNudge.LeftLarge; }
+            get { return ElementNudge.NudgeLeftLarge; }
         }
 
         public override string Name

@@ -11,7 +11,7 @@ namespace DataHubWebView
     {
         protected override ElementNudge Nudge
         {
-            get { return ElementNudge.Right; }
+            get { return ElementNudge.NudgeRight; }
         }
 
         public override string Name
@@ -52,7 +52,7 @@ namespace DataHubWebView
     {
         protected override ElementNudge Nudge
         {
-            get { return ElementNudge.RightSmall; }
+            get { return ElementNudge.NudgeRightSmall; }
         }
 
         public override string Name
@@ -91,7 +91,7 @@ namespace DataHubWebView
     {
         protected override ElementNudge Nudge
         {
-            get { return ElementNudge.RightMedium; }
+            get { return ElementNudge.NudgeRightMedium; }
         }
 
         public override string Name
@@ -130,7 +130,7 @@ namespace DataHubWebView
     {
         protected override ElementNudge Nudge
         {
-            get { return ElementNudge.RightLarge; }
+            get { return ElementNudge.NudgeRightLarge; }
         }
 
         public override string Name

@@ -11,7 +11,7 @@ namespace DataHubWebView
     {
         protected override ElementNudge Nudge
         {
-            get { return ElementNudge.Up; }
+            get { return ElementNudge.NudgeUp; }
         }
 
         public override string Name
@@ -52,7 +52,7 @@ namespace DataHubWebView
     {
         protected override ElementNudge Nudge
         {
-            get { return ElementNudge.UpSmall; }
+            get { return ElementNudge.NudgeUpSmall; }
         }
 
         public override string Name
@@ -91,7 +91,7 @@ namespace DataHubWebView
     {
         protected override ElementNudge Nudge
         {
-            get { return ElementNudge.UpMedium; }
+            get { return ElementNudge.NudgeUpMedium; }
         }
 
         public override string Name
@@ -130,7 +130,7 @@ namespace DataHubWebView
     {
         protected override ElementNudge Nudge
         {
-            get { return ElementNudge.UpLarge; }
+            get { return ElementNudge.NudgeUpLarge; }
         }
 
         public override string Name

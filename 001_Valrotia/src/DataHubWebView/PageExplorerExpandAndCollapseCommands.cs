@@ -26,7 +26,7 @@ namespace DataHubWebView
 		/// </summary>
 		protected override ExplorerComponent Cmp
 		{
-			get { return ExplorerComponent.Page; }
+			get { return ExplorerComponent.PageExplorer; }
 		}
 
 		/// <summary>
@@ -67,7 +67,7 @@ namespace DataHubWebView
 		/// </summary>
 		protected override ExplorerComponent Cmp
 		{
-			get { return ExplorerComponent.Page; }
+			get { return ExplorerComponent.PageExplorer; }
 		}
 
 		/// <summary>

@@ -33,7 +33,7 @@ namespace DataHubWebView
 		/// </summary>
 		public override ExplorerComponent Cmp
 		{
-			get { return ExplorerComponent.Page; }
+			get { return ExplorerComponent.PageExplorer; }
 		}
 
 		/// <summary>
@@ -82,7 +82,7 @@ namespace DataHubWebView
 		/// </summary>
 		public override ExplorerComponent Cmp
 		{
-			get { return ExplorerComponent.Page; }
+			get { return ExplorerComponent.PageExplorer; }
 		}
 
 		/// <summary>

@@ -41,7 +41,7 @@ namespace DataHubWebView
 		protected override ExplorerComponent Cmp
 		{
 			// Targets the page explorer grid; with a null parameter every group in it is expanded.
-			get { return ExplorerComponent.Page; }
+			get { return ExplorerComponent.PageExplorer; }
 		}
 
 		/// <summary>
@@ -100,7 +100,7 @@ namespace DataHubWebView
 		{
 			// Targets the page explorer grid; with a null parameter every group in it is
 			// collapsed.
-			get { return ExplorerComponent.Page; }
+			get { return ExplorerComponent.PageExplorer; }
 		}
 
 		/// <summary>

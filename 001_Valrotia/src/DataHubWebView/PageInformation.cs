@@ -1,7 +1,6 @@
 using System;
 using Valrotia.DataHubWebView;
 using DataHubWebView.Core;
-using DataHubWebViewApplicationInfrastructure;
 
 namespace DataHubWebView
 {
@@ -43,7 +42,7 @@ namespace DataHubWebView
                     return;
                 }
                 pageName = value;
-                ApplyPropertyChanged(PropertyNames.PageName);
+                OnPropertyChanged(nameof(PageName));
             }
         }
 
@@ -57,7 +56,7 @@ namespace DataHubWebView
                     return;
                 }
                 pageOwner = value;
-                ApplyPropertyChanged(PropertyNames.PageOwner);
+                OnPropertyChanged(nameof(PageOwner));
             }
         }
 
@@ -71,7 +70,7 @@ namespace DataHubWebView
                     return;
                 }
                 fileName = value;
-                ApplyPropertyChanged(PropertyNames.FileName);
+                OnPropertyChanged(nameof(FileName));
             }
         }
 
@@ -85,7 +84,7 @@ namespace DataHubWebView
                     return;
                 }
                 lastEditedInfo = value;
-                ApplyPropertyChanged(PropertyNames.LastEditedInfo);
+                OnPropertyChanged(nameof(LastEditedInfo));
             }
         }
 
@@ -99,7 +98,7 @@ namespace DataHubWebView
                     return;
                 }
                 lastEditedBy = value;
-                ApplyPropertyChanged(PropertyNames.LastEditedBy);
+                OnPropertyChanged(nameof(LastEditedBy));
             }
         }
 
@@ -113,7 +112,7 @@ namespace DataHubWebView
                     return;
                 }
                 lastEditedDateTime = value;
-                ApplyPropertyChanged(PropertyNames.LastEditedDateTime);
+                OnPropertyChanged(nameof(LastEditedDateTime));
             }
         }
 
@@ -127,7 +126,7 @@ namespace DataHubWebView
                     return;
                 }
                 description = value;
-                ApplyPropertyChanged(PropertyNames.Description);
+                OnPropertyChanged(nameof(Description));
             }
         }
 
@@ -141,7 +140,7 @@ namespace DataHubWebView
                     return;
                 }
                 fullname = value;
-                ApplyPropertyChanged(PropertyNames.Fullname);
+                OnPropertyChanged(nameof(Fullname));
             }
         }
 
@@ -155,7 +154,7 @@ namespace DataHubWebView
                     return;
                 }
                 folder = value;
-                ApplyPropertyChanged(PropertyNames.Folder);
+                OnPropertyChanged(nameof(Folder));
             }
         }
 
@@ -174,9 +173,9 @@ namespace DataHubWebView
                 pageRequested = value;
                 // The derived spans have no setters, so a view bound to them refreshes only when a
                 // timestamp that feeds it raises their names here.
-                ApplyPropertyChanged(PropertyNames.TimeSpanRequestedToReceived);
-                ApplyPropertyChanged(PropertyNames.TimeSpanRequestedToRendered);
-                ApplyPropertyChanged(PropertyNames.PageRequested);
+                OnPropertyChanged(nameof(TimeSpanRequestedToReceived));
+                OnPropertyChanged(nameof(TimeSpanRequestedToRendered));
+                OnPropertyChanged(nameof(PageRequested));
             }
         }
 
@@ -191,13 +190,13 @@ namespace DataHubWebView
                 }
 
                 pageReceived = value;
-                ApplyPropertyChanged(PropertyNames.TimeSpanRequestedToReceived);
+                OnPropertyChanged(nameof(TimeSpanRequestedToReceived));
                 // PageReceived ends the requested-to-received span and starts the
                 // received-to-applied span. It also raises the applied-to-rendered name, although
                 // that span does not read it.
-                ApplyPropertyChanged(PropertyNames.TimeSpanReceivedToApplied);
-                ApplyPropertyChanged(PropertyNames.TimeSpanAppliedToRendered);
-                ApplyPropertyChanged(PropertyNames.PageReceived);
+                OnPropertyChanged(nameof(TimeSpanReceivedToApplied));
+                OnPropertyChanged(nameof(TimeSpanAppliedToRendered));
+                OnPropertyChanged(nameof(PageReceived));
             }
 
         }
@@ -213,9 +212,9 @@ namespace DataHubWebView
                 }
 
                 pageLayoutApplied = value;
-                ApplyPropertyChanged(PropertyNames.TimeSpanReceivedToApplied);
-                ApplyPropertyChanged(PropertyNames.TimeSpanAppliedToRendered);
-                ApplyPropertyChanged(PropertyNames.PageLayoutApplied);
+                OnPropertyChanged(nameof(TimeSpanReceivedToApplied));
+                OnPropertyChanged(nameof(TimeSpanAppliedToRendered));
+                OnPropertyChanged(nameof(PageLayoutApplied));
             }
         }
 
@@ -230,9 +229,9 @@ namespace DataHubWebView
                 }
 
                 pageRendered = value;
-                ApplyPropertyChanged(PropertyNames.TimeSpanAppliedToRendered);
-                ApplyPropertyChanged(PropertyNames.TimeSpanRequestedToRendered);
-                ApplyPropertyChanged(PropertyNames.PageRendered);
+                OnPropertyChanged(nameof(TimeSpanAppliedToRendered));
+                OnPropertyChanged(nameof(TimeSpanRequestedToRendered));
+                OnPropertyChanged(nameof(PageRendered));
             }
         }
 

@@ -42,7 +42,7 @@ namespace DataHubWebView
 		{
 			// Targets the page properties grid; with a null parameter every group in it is
 			// expanded.
-			get { return ExplorerComponent.PageProperties; }
+			get { return ExplorerComponent.PagePropertiesExplorer; }
 		}
 
 		/// <summary>
@@ -101,7 +101,7 @@ namespace DataHubWebView
 		{
 			// Targets the page properties grid; with a null parameter every group in it is
 			// collapsed.
-			get { return ExplorerComponent.PageProperties; }
+			get { return ExplorerComponent.PagePropertiesExplorer; }
 		}
 
 		/// <summary>

@@ -25,7 +25,7 @@ namespace DataHubWebView
                 }
 
                 this.fromExpression = value;
-                NotifyPropertyChanged(() => this.FromExpression);
+                OnPropertyChanged(nameof(FromExpression));
             }
         }
 
@@ -42,7 +42,7 @@ namespace DataHubWebView
                 }
 
                 this.replacement = value;
-                NotifyPropertyChanged(() => this.Replacement);
+                OnPropertyChanged(nameof(Replacement));
             }
         }
 
@@ -58,7 +58,7 @@ namespace DataHubWebView
                 }
 
                 this.useRegEx = value;
-                NotifyPropertyChanged(() => this.UseRegEx);
+                OnPropertyChanged(nameof(UseRegEx));
             }
         }
 
@@ -102,7 +102,7 @@ namespace DataHubWebView
         /// <returns>true if it can; otherwise false.</returns>
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.AllItemsMode)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }

@@ -22,13 +22,13 @@ namespace DataHubWebView
             {
                 if (Equals(preExecuteTags, value)) return;
                 preExecuteTags = value;
-                this.OnPropertyChanged(() => this.PreExecuteTags);
+                this.OnPropertyChanged(nameof(PreExecuteTags));
             }    
         }
 
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.Edit)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;  
             }

@@ -5,9 +5,9 @@ using DataHubWebView.Core;
 namespace DataHubWebView
 {
     [WebViewCommand]
-    [Valrotia.DataHubWebView.RequiresAllDataHubPermissions("WebView_DesignMode")]
-    [Valrotia.DataHubWebView.RequiresAnyWebPermissions(new[] { "WebDesignMode_SavePage", "WebDesignMode_SaveOtherOwnerPage" })]
-    [Valrotia.DataHubWebView.RequiresAnyContextWebPermissions(new[] { "WebDesignMode_SavePage", "WebDesignMode_SaveOtherOwnerPage" })]
+    [RequiresAllDataHubPermissions("WebView_DesignMode")]
+    [RequiresAnyWebPermissions(new[] { "WebDesignMode_SavePage", "WebDesignMode_SaveOtherOwnerPage" })]
+    [RequiresAnyContextWebPermissions(new[] { "WebDesignMode_SavePage", "WebDesignMode_SaveOtherOwnerPage" })]
     public class SavePageCommand : WebViewCommand
     {
         public override string Text    => _("Save Page");
@@ -23,7 +23,7 @@ namespace DataHubWebView
             {
                 if (autoAssignPageName == value) return;
                 autoAssignPageName = value;
-                this.OnPropertyChanged(() => this.AutoAssignPageName);
+                this.OnPropertyChanged(nameof(AutoAssignPageName));
             }
         }
 
@@ -31,7 +31,7 @@ namespace DataHubWebView
         // operation.
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.Edit)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;          
             }
@@ -89,8 +89,8 @@ namespace DataHubWebView
     }
 
     [WebViewCommand]
-    [Valrotia.DataHubWebView.RequiresAllDataHubPermissions("WebView_DesignMode")]
-    [Valrotia.DataHubWebView.RequiresAnyWebPermissions(new[] { "WebDesignMode_SavePage", "WebDesignMode_SaveOtherOwnerPage" })]
+    [RequiresAllDataHubPermissions("WebView_DesignMode")]
+    [RequiresAnyWebPermissions(new[] { "WebDesignMode_SavePage", "WebDesignMode_SaveOtherOwnerPage" })]
     public class SavePageAsCommand : SavePageCommand
     {
         public override string Text    => _("Save Page As...");

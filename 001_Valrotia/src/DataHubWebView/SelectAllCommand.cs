@@ -14,7 +14,7 @@ namespace DataHubWebView
         // Disabled outside edit mode or when the page has no dynamic elements.
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.Edit)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;
             }

@@ -13,7 +13,7 @@ namespace DataHubWebView
    public class SetBanneBottomCommand : SetBannersCommand
    {
       protected override BannerPosition BannerPosition { get { return Valrotia.DataHubWebView.BannerPosition.Bottom; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.BannersSetBottom]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.Banners.SetBottom; } }
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_SetBannerBottom; } }
    }
 }

@@ -13,7 +13,7 @@ namespace DataHubWebView
    public class SetBannerLeftCommand : SetBannersCommand
    {
       protected override BannerPosition BannerPosition { get { return Valrotia.DataHubWebView.BannerPosition.Left; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.BannersSetLeft]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.Banners.SetLeft; } }
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_SetBannerLeft; } }
    }
 }

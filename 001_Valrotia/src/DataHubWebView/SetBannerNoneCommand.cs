@@ -13,7 +13,7 @@ namespace DataHubWebView
    public class SetBannerNoneCommand : SetBannersCommand
    {
       protected override BannerPosition BannerPosition { get { return Valrotia.DataHubWebView.BannerPosition.None; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.BannersSetNone]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.Banners.SetNone; } }
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_SetBannerNone; } }
    }
 }

@@ -13,7 +13,7 @@ namespace DataHubWebView
    public class SetBannerRightCommand : SetBannersCommand
    {
       protected override BannerPosition BannerPosition { get { return Valrotia.DataHubWebView.BannerPosition.Right; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.BannersSetRight]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.Banners.SetRight; } }
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_SetBannerRight; } }
    }
 }

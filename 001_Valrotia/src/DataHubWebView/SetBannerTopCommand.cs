@@ -13,7 +13,7 @@ namespace DataHubWebView
    public class SetBannerTopCommand : SetBannersCommand
    {
       protected override BannerPosition BannerPosition { get { return Valrotia.DataHubWebView.BannerPosition.Top; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.BannersSetTop]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.Banners.SetTop; } }
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_SetBannerTop; } }
    }
 }

@@ -14,7 +14,7 @@ namespace DataHubWebView
 
       public override bool CanExecuteInternal(object parameter)
       {
-         if (App.ViewModel.CurrentEditorMode != EditorModes.DesignMode)
+         if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             return false;
 
          // Parameter is a passed configuration rather than selected from the screen

@@ -11,7 +11,7 @@ namespace DataHubWebView
    [RequiresAllDataHubPermissions(Permission.WebView_DesignMode, Permission.WebView_DesignMode_ChangeOptions)]
    public class SetDefaultBannersCommand : WebViewCommand
    {
-      public override string Name { get { return CommandNames[Literals.CommandName.BannersSetDefaultBanners]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.Banners.SetDefaultBanners; } }
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.COMMAND_SetDefaultBanners; } }
 
       public override bool CanExecuteInternal(object parameter)

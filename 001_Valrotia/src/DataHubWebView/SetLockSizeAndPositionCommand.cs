@@ -12,13 +12,13 @@ namespace DataHubWebView
    public class SetLockSizeAndPositionCommand : UndoableWebViewCommand
    {
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_LockControlsCommand; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.ToggleLockSizeAndPosition]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.DrawingSurface.ToggleLockSizeAndPosition; } }
       public override string Tooltip { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_LockControlsTooltip; } }
       protected bool LockSizeAndPosition { get; set; }
 
       public override bool CanExecuteInternal(object parameter)
       {
-         if (App.ViewModel.CurrentEditorMode != EditorModes.DesignMode)
+         if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             return false;
          // Needs a selection whose containers all share one lock state, so one toggle moves them
          // all the same way.

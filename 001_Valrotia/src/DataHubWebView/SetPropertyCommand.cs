@@ -3,17 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using Valrotia.DataHubWebView;
 using DataHubWebView.Core;
-using DataHubWebView.Dynamics;
 using Valrotia.DataHubWebView.Controls;
+using Position = DataHubWebView.Core.Position;
+using EditorModes = Valrotia.DataHubWebView.EditorModes;
 using System.Windows.Media;
 using System.Windows;
 using System.Reflection;
 using System.Windows.Controls;
 using System.ComponentModel;
 using System.Collections.ObjectModel;
-using Valrotia.DataATM6;
 using Scripting.SSharp;
-using Valrotia.Common;
 
 namespace DataHubWebView
 {
@@ -35,7 +34,7 @@ namespace DataHubWebView
                     return;
                 }
                 _page = value;
-                OnPropertyChanged(() => Page);
+                OnPropertyChanged(nameof(Page));
             }
         }
 
@@ -55,8 +54,8 @@ namespace DataHubWebView
                 _property = value;
                 // Text is built from Property.Label, so listeners of Text are notified when the
                 // property changes.
-                OnPropertyChanged(() => Text);
-                OnPropertyChanged(() => Property);
+                OnPropertyChanged(nameof(Text));
+                OnPropertyChanged(nameof(Property));
             }
         }
 
@@ -76,7 +75,7 @@ namespace DataHubWebView
                     return;
                 }
                 _propertyEditorValues = value;
-                OnPropertyChanged(() => PropertyEditorValues);
+                OnPropertyChanged(nameof(PropertyEditorValues));
             }
         }
 
@@ -96,7 +95,7 @@ namespace DataHubWebView
 
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.EditPage)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
                 return false;
 
             return true;
@@ -248,7 +247,7 @@ namespace DataHubWebView
                     return;
                 }
                 _pastedElements = value;
-                OnPropertyChanged(() => PastedElements);
+                OnPropertyChanged(nameof(PastedElements));
             }
         }
 
@@ -332,7 +331,7 @@ namespace DataHubWebView
         }
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.EditPage)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
                 return false;
 
             //check to see if anything has been copied
@@ -366,7 +365,7 @@ namespace DataHubWebView
         // elements can be duplicated.
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.EditPage)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
                 return false;
 
             if (CurrentCanvas.SelectedElements == null || CurrentCanvas.SelectedElements.Count == 0)
@@ -424,7 +423,7 @@ namespace DataHubWebView
                     return;
                 }
                 _element = value;
-                OnPropertyChanged(() => Element);
+                OnPropertyChanged(nameof(Element));
             }
         }
 
@@ -442,8 +441,8 @@ namespace DataHubWebView
                     return;
                 }
                 _parameter = value;
-                OnPropertyChanged(() => Text);
-                OnPropertyChanged(() => Parameter);
+                OnPropertyChanged(nameof(Text));
+                OnPropertyChanged(nameof(Parameter));
             }
         }
 
@@ -463,8 +462,8 @@ namespace DataHubWebView
                     return;
                 }
                 _propertyEditorValues = value;
-                OnPropertyChanged(() => Text);
-                OnPropertyChanged(() => PropertyEditorValues);
+                OnPropertyChanged(nameof(Text));
+                OnPropertyChanged(nameof(PropertyEditorValues));
             }
         }
 
@@ -491,7 +490,7 @@ namespace DataHubWebView
 
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.EditPage)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
                 return false;
 
             return true;
@@ -630,7 +629,7 @@ namespace DataHubWebView
 
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.EditPage)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
                 return false;
 
             // Only applies to two or more selected elements that all share one parent.
@@ -708,7 +707,7 @@ namespace DataHubWebView
 
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.EditPage)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
                 return false;
 
             return true;

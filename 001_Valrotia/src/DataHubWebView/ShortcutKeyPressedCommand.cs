@@ -1,5 +1,6 @@
 using Valrotia.DataHubWebView;
 using Valrotia.DataHubWebView.Controls;
+using EditorModes = Valrotia.DataHubWebView.EditorModes;
 
 namespace DataHubWebView
 {

@@ -15,9 +15,9 @@ namespace DataHubWebView
    public class ShowApplicationMessageHistoryCommand: MessageHistoryCommand
    {
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ViewApplicationMessageHistoryCommand; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.ViewApplicationMessageHistory]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.View.ViewApplicationMessageHistory; } }
       public override string Tooltip { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ViewApplicationMessageHistoryCommandToolTip; } }
 
-      protected override Trace.TraceMessageType TraceMessageType { get { return Trace.TraceMessageType.Status; } }
+      protected override Trace.TraceMessageType TraceMessageType { get { return Trace.TraceMessageType.ApplicationStatus; } }
    }
 }

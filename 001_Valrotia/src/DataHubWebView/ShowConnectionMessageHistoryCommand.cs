@@ -13,9 +13,9 @@ namespace DataHubWebView
    public class ShowConnectionMessageHistoryCommand : MessageHistoryCommand
    {
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ViewConnectionMessageHistoryCommand; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.ViewConnectionMessageHistory]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.View.ViewConnectionMessageHistory; } }
       public override string Tooltip { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ViewConnectionMessageHistoryCommandToolTip; } }
 
-      protected override Trace.TraceMessageType TraceMessageType { get { return Trace.TraceMessageType.Connection; } }
+      protected override Trace.TraceMessageType TraceMessageType { get { return Trace.TraceMessageType.ConnectionStatus; } }
    }
 }

@@ -13,12 +13,12 @@ namespace DataHubWebView
    public class ShowScriptDebugWindowCommand : WebViewCommand
    {
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.COMMAND_ShowScriptDebugWindow; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.ToggleScriptDebugWindow]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.Diagnostics.ToggleScriptDebugWindow; } }
       public override string Tooltip { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ScriptDebugWindowTooltip; } }
 
       public override bool CanExecuteInternal(object parameter)
       {
-         if (App.ViewModel.CurrentEditorMode != EditorModes.DesignMode && App.ViewModel.CurrentEditorMode != EditorModes.RunModeDesignMode)
+         if (App.ViewModel.CurrentEditorMode != EditorModes.Design && App.ViewModel.CurrentEditorMode != EditorModes.Run)
          {
             return false;
          }

@@ -15,7 +15,7 @@ namespace DataHubWebView
         // is changed.
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.Edit)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;              
             }

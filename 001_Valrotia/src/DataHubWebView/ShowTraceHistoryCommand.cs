@@ -12,7 +12,7 @@ namespace DataHubWebView
    public class ShowTraceHistoryCommand : MessageHistoryCommand
    {
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ViewTraceHistoryCommand; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.ViewTraceHistory]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.View.ViewTraceHistory; } }
       public override string Tooltip { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ViewTraceHistoryCommandTooltip; } }
 
       protected override Trace.TraceMessageType TraceMessageType { get { return Trace.TraceMessageType.Trace; } }

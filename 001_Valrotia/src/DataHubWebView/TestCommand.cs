@@ -14,7 +14,7 @@ namespace DataHubWebView
       /// <summary>
       /// Name of command.
       /// </summary>
-      public override string Name { get { return CommandNames[Literals.CommandName.TestCommand]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.Test.TestCommand; } }
 
       /// <summary>
       /// CanExecuteInternal that allows command on all controls. This command doesn't have

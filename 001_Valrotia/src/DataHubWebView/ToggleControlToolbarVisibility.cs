@@ -6,8 +6,8 @@ namespace DataHubWebView
     /// Toolbar commands need run mode plus permission to view either own or others' pages.
     /// </summary>
     [WebViewCommand]
-    [Valrotia.DataHubWebView.RequiresAllDataHubPermissions("WebView_RunMode")]
-    [Valrotia.DataHubWebView.RequiresAnyWebPermissions(new[] { "WebRunMode_ViewPage", "WebRunMode_ViewOtherOwnerPage" })]
+    [RequiresAllDataHubPermissions("WebView_RunMode")]
+    [RequiresAnyWebPermissions(new[] { "WebRunMode_ViewPage", "WebRunMode_ViewOtherOwnerPage" })]
     public class ToggleControlToolbarVisibility : ControlToolbarVisibilityCommand
     {
         public override string Name => "COMMAND_ToggleControlToolbarVisibility";
@@ -18,8 +18,8 @@ namespace DataHubWebView
     }
 
     [WebViewCommand]
-    [Valrotia.DataHubWebView.RequiresAllDataHubPermissions("WebView_RunMode")]
-    [Valrotia.DataHubWebView.RequiresAnyWebPermissions(new[] { "WebRunMode_ViewPage", "WebRunMode_ViewOtherOwnerPage" })]
+    [RequiresAllDataHubPermissions("WebView_RunMode")]
+    [RequiresAnyWebPermissions(new[] { "WebRunMode_ViewPage", "WebRunMode_ViewOtherOwnerPage" })]
     public class ShowControlToolbar : ControlToolbarVisibilityCommand
     {
         public override string Name => "COMMAND_ShowControlToolbar";
@@ -28,8 +28,8 @@ namespace DataHubWebView
     }
 
     [WebViewCommand]
-    [Valrotia.DataHubWebView.RequiresAllDataHubPermissions("WebView_RunMode")]
-    [Valrotia.DataHubWebView.RequiresAnyWebPermissions(new[] { "WebRunMode_ViewPage", "WebRunMode_ViewOtherOwnerPage" })]
+    [RequiresAllDataHubPermissions("WebView_RunMode")]
+    [RequiresAnyWebPermissions(new[] { "WebRunMode_ViewPage", "WebRunMode_ViewOtherOwnerPage" })]
     public class HideControlToolbar : ControlToolbarVisibilityCommand
     {
         public override string Name => "COMMAND_HideControlToolbar";
@@ -68,8 +68,8 @@ namespace DataHubWebView
     /// Shows every control toolbar.
     /// </summary>
     [WebViewCommand]
-    [Valrotia.DataHubWebView.RequiresAllDataHubPermissions("WebView_RunMode")]
-    [Valrotia.DataHubWebView.RequiresAnyWebPermissions(new[] { "WebRunMode_ViewPage", "WebRunMode_ViewOtherOwnerPage" })]
+    [RequiresAllDataHubPermissions("WebView_RunMode")]
+    [RequiresAnyWebPermissions(new[] { "WebRunMode_ViewPage", "WebRunMode_ViewOtherOwnerPage" })]
     public class ShowAllControlToolbars : ShowHideAllControlToolbarsCommand
     {
         public override string Text    => _("Show All");
@@ -82,8 +82,8 @@ namespace DataHubWebView
     /// Hides every control toolbar.
     /// </summary>
     [WebViewCommand]
-    [Valrotia.DataHubWebView.RequiresAllDataHubPermissions("WebView_RunMode")]
-    [Valrotia.DataHubWebView.RequiresAnyWebPermissions(new[] { "WebRunMode_ViewPage", "WebRunMode_ViewOtherOwnerPage" })]
+    [RequiresAllDataHubPermissions("WebView_RunMode")]
+    [RequiresAnyWebPermissions(new[] { "WebRunMode_ViewPage", "WebRunMode_ViewOtherOwnerPage" })]
     public class HideAllControlToolbars : ShowHideAllControlToolbarsCommand
     {
         public override string Text    => _("Hide All");

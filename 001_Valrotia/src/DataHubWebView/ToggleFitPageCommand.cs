@@ -12,14 +12,14 @@ namespace DataHubWebView
    public class ToggleFitPageCommand : UndoableWebViewCommand
    {
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_FitToPage; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.ToggleFitPage]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.DrawingSurface.ToggleFitPage; } }
       public override string Tooltip { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_FitToPageTooltip; } }
       protected bool FitPage { get; set; }
 
       public override bool CanExecuteInternal(object parameter)
       {
          // FitPage can only be dealt with in Design Mode
-         if (App.ViewModel.CurrentEditorMode != EditorModes.DesignMode)
+         if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             return false;
 
          // Only uses the first element for now so limit selection to one for now

@@ -12,7 +12,7 @@ namespace DataHubWebView
    public class ToggleGlobalReadOnlyCommand : WebViewCommand
    {
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ToggleDataPointWrites; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.DataHubToggleGlobalReadOnly]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.DataHub.ToggleGlobalReadOnly; } }
       public override string Tooltip { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ToggleDataPointWrites; } }
 
       public override bool CanExecuteInternal(object parameter)

@@ -17,7 +17,7 @@ namespace DataHubWebView
         // have its flag toggled.
         public override bool CanExecuteInternal(object parameter)
         {
-            if (App.ViewModel.CurrentEditorMode != EditorModes.Edit)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;          
             }
@@ -66,7 +66,20 @@ namespace DataHubWebView
                 var pageFileName = page.FileName;
                 var confirmationText = string.Format(ResourceManagerHelper.GetResourceTextString("CONFIRM_COMMAND_TogglePageReadOnlyFlag"), pageFileName);
                 // The flag change happens in ExecuteSetPageReadonlyFlag after confirmation.
-                Common.ConfirmCommand(new CommandArguments("COMMAND_TogglePageReadOnlyFlag", page, TA.Command), TA.Command, confirmationText, DialogButtons.YesNoCancel, ExecuteSetPageReadonlyFlag);
+                Common.ConfirmCommand(new CommandArguments("COMMAND_TogglePageReadOnlyFlag", page, TA.CommandDefault), TA.CommandDefault, confirmationText, DialogButtons.Yes | DialogButtons.No | DialogButtons.Cancel, ExecuteSetPageReadonlyFlag);
+            }
+        }
+
+        /// <summary>
+        /// Turns the confirmed page's read-only flag over and saves the page.
+        /// </summary>
+        private void ExecuteSetPageReadonlyFlag(object parameter)
+        {
+            var page = (parameter as CommandArguments)?.Parameter as PageConfig;
+            if (page != null)
+            {
+                page.IsReadOnly = !page.IsReadOnly;
+                App.SavePage(page);
             }
         }
     }

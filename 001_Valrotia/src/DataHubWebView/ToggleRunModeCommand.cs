@@ -80,7 +80,7 @@ namespace DataHubWebView
 			if (!currentPageEditable)
 			{
 				// The user is only informed and the mode is left unchanged.
-				Common.ConfirmCommand(new CommandArguments("COMMAND_ToggleRunMode", parameter, ConfirmationReasonFlags.InformationOnly), ConfirmationReasonFlags.InformationOnly);
+				Common.ConfirmCommand(new CommandArguments("COMMAND_ToggleRunMode", parameter, ConfirmationReasonFlags.None), ConfirmationReasonFlags.None);
 				return;
 			}
 

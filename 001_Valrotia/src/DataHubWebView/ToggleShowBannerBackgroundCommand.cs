@@ -11,16 +11,16 @@ namespace DataHubWebView
    public class ToggleShowBannerBackgroundCommand : WebViewCommand
    {
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ShowBackgroundInDesignMode; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.BannersToggleShowBackground]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.Banners.ToggleShowBackground; } }
       public override string Tooltip { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ShowBackgroundInDesignModeTooltip; } }
 
       public override bool CanExecuteInternal(object parameter)
       {
-         if (App.ViewModel.CurrentEditorMode != EditorModes.DesignMode)
+         if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             return false;
 
          // Only meaningful when banners are enabled and at least one is set.
-         if (!CurrentCanvas.AreBannersEnabled)
+         if (!EditCanvas.AreBannersEnabled)
             return false;
 
          if (CurrentCanvas.WhichBannersAreSet() == BannerPosition.None)
@@ -33,9 +33,9 @@ namespace DataHubWebView
       {
          // A bool parameter sets the state; any other parameter toggles it.
          if (parameter is bool)
-            CurrentCanvas.AreBannerBackgroundsShowingInDesignMode = (bool)parameter;
+            EditCanvas.AreBannerBackgroundsShowingInDesignMode = (bool)parameter;
          else
-            CurrentCanvas.AreBannerBackgroundsShowingInDesignMode = !CurrentCanvas.AreBannerBackgroundsShowingInDesignMode;
+            EditCanvas.AreBannerBackgroundsShowingInDesignMode = !EditCanvas.AreBannerBackgroundsShowingInDesignMode;
       }
    }
 }

@@ -11,16 +11,16 @@ namespace DataHubWebView
    public class ToggleShowBannerContentCommand : WebViewCommand
    {
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ShowContentInDesignMode; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.BannersToggleShowContent]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.Banners.ToggleShowContent; } }
       public override string Tooltip { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ShowContentInDesignModeTooltip; } }
 
       public override bool CanExecuteInternal(object parameter)
       {
-         if (App.ViewModel.CurrentEditorMode != EditorModes.DesignMode)
+         if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             return false;
 
          // Only meaningful when banners are enabled and at least one is set.
-         if (!CurrentCanvas.AreBannersEnabled)
+         if (!EditCanvas.AreBannersEnabled)
             return false;
 
          if (CurrentCanvas.WhichBannersAreSet() == BannerPosition.None)
@@ -33,9 +33,9 @@ namespace DataHubWebView
       {
          // A bool parameter sets the state; any other parameter toggles it.
          if (parameter is bool)
-            CurrentCanvas.IsBannerContentShowingInDesignMode = (bool)parameter;
+            EditCanvas.IsBannerContentShowingInDesignMode = (bool)parameter;
          else
-            CurrentCanvas.IsBannerContentShowingInDesignMode = !CurrentCanvas.IsBannerContentShowingInDesignMode;
+            EditCanvas.IsBannerContentShowingInDesignMode = !EditCanvas.IsBannerContentShowingInDesignMode;
       }
    }
 }

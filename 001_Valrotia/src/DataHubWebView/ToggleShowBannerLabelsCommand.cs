@@ -11,16 +11,16 @@ namespace DataHubWebView
    public class ToggleShowBannerLabelsCommand : WebViewCommand
    {
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ShowLabelsInDesignMode; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.BannersToggleShowLabels]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.Banners.ToggleShowLabels; } }
       public override string Tooltip { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_ShowlabelsInDesignModeTooltip; } }
 
       public override bool CanExecuteInternal(object parameter)
       {
-         if (App.ViewModel.CurrentEditorMode != EditorModes.DesignMode)
+         if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             return false;
 
          // Only meaningful when banners are enabled and at least one is set.
-         if (!CurrentCanvas.AreBannersEnabled)
+         if (!EditCanvas.AreBannersEnabled)
             return false;
 
          if (CurrentCanvas.WhichBannersAreSet() == BannerPosition.None)
@@ -33,9 +33,9 @@ namespace DataHubWebView
       {
          // A bool parameter sets the state; any other parameter toggles it.
          if (parameter is bool)
-            CurrentCanvas.AreBannerLabelsShowingInDesignMode = (bool)parameter;
+            EditCanvas.AreBannerLabelsShowingInDesignMode = (bool)parameter;
          else
-            CurrentCanvas.AreBannerLabelsShowingInDesignMode = !CurrentCanvas.AreBannerLabelsShowingInDesignMode;
+            EditCanvas.AreBannerLabelsShowingInDesignMode = !EditCanvas.AreBannerLabelsShowingInDesignMode;
       }
    }
 }

@@ -12,7 +12,7 @@ namespace DataHubWebView
    public class ToggleSuspendUpdatesCommand : WebViewCommand
    {
       public override string Text { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_SuspendResumeDesignModeUpdates; } }
-      public override string Name { get { return CommandNames[Literals.CommandName.DataHubToggleSuspendDesignModeUpdates]; } }
+      public override string Name { get { return Valrotia.DataHubWebView.Literals.UI.Commands.DataHub.ToggleSuspendDesignModeUpdates; } }
       public override string Tooltip { get { return DataHubWebViewApplicationInfrastructureResources.CAPTION_SuspendResumeDesignModeUpdatesTooltip; } }
 
       public override bool CanExecuteInternal(object parameter)

@@ -18,7 +18,7 @@ namespace DataHubWebView
             {
                 return false;
             }
-            if (App.ViewModel.CurrentEditorMode != EditorModes.Edit)
+            if (App.ViewModel.CurrentEditorMode != EditorModes.Design)
             {
                 return false;          
             }

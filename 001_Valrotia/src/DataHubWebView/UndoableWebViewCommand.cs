@@ -1,9 +1,8 @@
 using System;
-using Valrotia.Common;
 using Valrotia.DataHubWebView;
 using System.Windows;
-using DataHubWebView.Dynamics;
 using Valrotia.DataHubWebView.Controls;
+using EditorModes = Valrotia.DataHubWebView.EditorModes;
 
 namespace DataHubWebView
 {
@@ -40,7 +39,7 @@ namespace DataHubWebView
             {
                 // Commands are recorded only in page edit mode unless a subclass allows undo in
                 // run mode.
-                if (App.ViewModel.CurrentEditorMode == EditorModes.EditPage || this.IsUndoableInRunMode)
+                if (App.ViewModel.CurrentEditorMode == EditorModes.Design || this.IsUndoableInRunMode)
                 {
                     //if a new command has been submmitted after executing undo, clear the redo stack because this creates a new db layer command version creation past, so
                     //we can't go back now.

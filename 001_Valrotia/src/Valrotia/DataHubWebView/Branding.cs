@@ -208,6 +208,27 @@ namespace Valrotia.DataHubWebView
         }
 
         /// <summary>
+        /// True while no partner branding applies (no OEM key that matches).
+        /// </summary>
+        public bool IsDefaultBranding
+        {
+            get { return !AllowOEM; }
+        }
+
+        /// <summary>
+        /// The Help menu captions of the branded about commands; null without partner branding.
+        /// </summary>
+        public string HelpAboutProduct
+        {
+            get { return AllowOEM ? "About " + m_ProductName : null; }
+        }
+
+        public string HelpAboutCompany
+        {
+            get { return AllowOEM ? "About " + CompanyName : null; }
+        }
+
+        /// <summary>
         /// Gets or sets the data hub product name.
         /// </summary>
         /// <value>The data hub product name.</value>

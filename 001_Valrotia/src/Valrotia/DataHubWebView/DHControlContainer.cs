@@ -852,7 +852,7 @@ namespace Valrotia.DataHubWebView
 			// Only run mode hides the container, and only when the element is design-time only or
 			// VisibleInRunMode is false. In edit mode everything stays visible so it can be
 			// edited.
-			if (parent != null && m_HostingApplication != null && m_HostingApplication.EditorMode == EditorModes.Run)
+			if (parent != null && m_HostingApplication != null && m_HostingApplication.EditorMode == Controls.EditorModes.Run)
 			{
 				if (parent.EditableObjectConfig != null && parent.EditableObjectConfig.IsDTC)
 					containerVisibility = Visibility.Collapsed;
@@ -876,7 +876,7 @@ namespace Valrotia.DataHubWebView
 
 			// The run mode state takes priority; every other editor mode, and having no host,
 			// falls back to Normal.
-			if ((m_HostingApplication != null) && (m_HostingApplication.EditorMode == EditorModes.Run))
+			if ((m_HostingApplication != null) && (m_HostingApplication.EditorMode == Controls.EditorModes.Run))
 			{
 				VisualStateManager.GoToState(this, "RunMode", useTransitions);
 				return;
@@ -987,7 +987,7 @@ namespace Valrotia.DataHubWebView
 				{
 					useTransitions = Literals.Configuration.UI.DataHubWebViewMain.PlayAnimationsInDesignMode;
 				}
-				else if (m_HostingApplication.EditorMode == EditorModes.Run)
+				else if (m_HostingApplication.EditorMode == Controls.EditorModes.Run)
 				{
 					useTransitions = Literals.Configuration.UI.DataHubWebViewMain.PlayEnhancedAnimationsInRunMode;
 				}

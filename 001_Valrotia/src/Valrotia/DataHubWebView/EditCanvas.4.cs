@@ -231,11 +231,9 @@ namespace Valrotia.DataHubWebView
         #region Control Page Editing - EditCanvas
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public DynamicElement AddControl(EditableObjectConfig ec, double x, double y, int z, double w, double h)
+        public DynamicElement AddControl(EditableObjectConfig ec, double x, double y, int z, double w, double h, DynamicElement de = null)
         {
-            DynamicElement de = null;
-
-            de = InternalAdd(null, ec, x, y, z, w, h, false, true);
+            de = InternalAdd(de, ec, x, y, z, w, h, false, true);
             // Marks the element as built from a prototype, set right after InternalAdd and before
             // the element lists are synced.
             de.InitializedFromPrototype = true;
@@ -257,7 +255,7 @@ namespace Valrotia.DataHubWebView
         /// <param name="yoff">y addition/displacement</param>
         /// <param name="z">z-order of first control, next is z+1 etc</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public void AddControls(Collection<EditableObjectConfig> eclist, double xoff, double yoff, int z)
+        public List<DynamicElement> AddControls(Collection<EditableObjectConfig> eclist, double xoff, double yoff, int z)
         {
             // Only the pasted controls end up selected.
             m_SelectedElements.Clear();
@@ -304,6 +302,7 @@ namespace Valrotia.DataHubWebView
             if (m_SelectedElements.Count > 0)
                 DoSelectionChanged(m_SelectedElements.First());
 
+            return des.ToList();
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

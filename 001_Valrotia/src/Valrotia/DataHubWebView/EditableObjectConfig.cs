@@ -26,7 +26,7 @@ namespace Valrotia.DataHubWebView
   /// </summary>
   [Promote(false)]
   [XamlWriterClass]
-  public class EditableObjectConfig : DependencyObject, IXamlWriterMemberFilter, IDisposable
+  public partial class EditableObjectConfig : DependencyObject, IXamlWriterMemberFilter, IDisposable
   {
     #region ParameterCategories collection methods
     [MethodImpl(MethodImplOptions.NoInlining)]

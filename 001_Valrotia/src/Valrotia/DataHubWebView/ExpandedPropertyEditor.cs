@@ -97,7 +97,7 @@ namespace Valrotia.DataHubWebView
             }
         }
 
-        protected void UpdateValueInAssociatedNormalEditor(object value)
+        public void UpdateValueInAssociatedNormalEditor(object value)
         {
             PropertyEditor editor = this.GetAssociatedNormalPropertyEditor();
             // This is a reference comparison, so an equal value held in a different object is

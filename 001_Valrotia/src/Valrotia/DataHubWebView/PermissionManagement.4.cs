@@ -85,7 +85,7 @@ namespace Valrotia.DataHubWebView
 			return GetWebPathFromWebPathLiteral (string.IsNullOrEmpty (m_CurrentPermissionContext) ? "My" : m_CurrentPermissionContext);
 		}
 
-		private static string GetWebPathFromWebPathLiteral (string webPath) {
+		internal static string GetWebPathFromWebPathLiteral (string webPath) {
 			// "My" and "Shared" are literals standing for the personal and organization folders;
 			// any other value is already a path.
 			if (webPath.Equals ("My")) {

@@ -88,12 +88,24 @@ namespace Valrotia.DataHubWebView
         public PropertyEditor Editor;
         public Object Property;
         public string PropertyPath;
+        /// <summary>
+        /// The edit's old and new values, and the value a parameter takes back when its binding
+        /// type is changed (the value it had with no binding).
+        /// </summary>
+        public ValueUpdatedEventArgs ValueUpdatedEventArgs;
+        public Object BindingTypeNoneOriginalValue;
 
         public PropertyEditorPropertyChangedEventArgs(PropertyEditor editor, Object property, string propertyPath)
         {
             Editor = editor;
             Property = property;
             PropertyPath = propertyPath;
+        }
+
+        public PropertyEditorPropertyChangedEventArgs(PropertyEditor editor, Object property, string propertyPath, ValueUpdatedEventArgs valueUpdatedEventArgs)
+            : this(editor, property, propertyPath)
+        {
+            ValueUpdatedEventArgs = valueUpdatedEventArgs;
         }
     }
     

@@ -13,5 +13,23 @@ namespace Valrotia.DataHubWebView
         /// </summary>
         public bool IsPreview;
         public object PreviewValue;
+
+        /// <summary>
+        /// The value before and after the edit, for the property command's undo and redo.
+        /// </summary>
+        public object OldValue;
+        public object NewValue;
+
+        public ValueUpdatedEventArgs()
+        {
+        }
+
+        public ValueUpdatedEventArgs(object oldValue, object newValue, bool isPreview, object previewValue)
+        {
+            OldValue = oldValue;
+            NewValue = newValue;
+            IsPreview = isPreview;
+            PreviewValue = previewValue;
+        }
     }
 }

@@ -219,6 +219,8 @@ namespace System.Windows.Data
 
         public int ItemCount { get { return m_PageItems.Count; } }
 
+        public object this[int index] { get { return m_PageItems[index]; } }
+
         public int PageIndex { get { return m_PageIndex; } }
 
         /// <summary>

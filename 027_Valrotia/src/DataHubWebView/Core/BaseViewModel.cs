@@ -1,6 +1,8 @@
 namespace DataHubWebView.Core
 {
+  using System;
   using System.ComponentModel;
+  using System.Linq.Expressions;
   using System.Windows;
   using System.Windows.Threading;
 
@@ -19,6 +21,19 @@ namespace DataHubWebView.Core
     {
       // With no subscribers this does nothing; handlers run on the thread that set the property.
       PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+    }
+
+    protected void OnPropertyChanged<T>(Expression<Func<T>> property)
+    {
+      OnPropertyChanged(PropertyName(property));
+    }
+
+    /// <summary>
+    /// The name of the property the expression reads, e.g. "Commands" for () => Commands.
+    /// </summary>
+    public static string PropertyName<T>(Expression<Func<T>> property)
+    {
+      return ((MemberExpression)property.Body).Member.Name;
     }
   }
 }

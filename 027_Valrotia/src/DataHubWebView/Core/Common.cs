@@ -259,7 +259,7 @@ namespace DataHubWebView.Core
 
             // Chosen from the enum's name text, so renaming DialogButtons members changes which
             // icon appears.
-            var icon = buttons.ToString().StartsWith("Yes") ? DialogIconType.Confirmation : DialogIconType.Information;
+            var icon = buttons.ToString().StartsWith("Yes") ? DialogIconType.Question : DialogIconType.Information;
             var iconUri = new Uri(ResourceManagerHelper.GetIconPath(icon.ToString(), 32), UriKind.Relative);
             var image = new BitmapImage();
             image.BeginInit();
