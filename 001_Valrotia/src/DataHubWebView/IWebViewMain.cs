@@ -41,6 +41,12 @@ namespace DataHubWebView
 
         void DeletePage(PageConfig pc);
 
+        PageConfig FindPageByUrl(string url, bool exactMatchOnly = false);
+
+        void PrepareAndLoadPage(PageConfig pc);
+
+        void PrepareOpenDefaultPage();
+
         void ShowRenamePageDialog(PageConfig pc);
 
         void DeleteSavedLayout(bool resetUI);

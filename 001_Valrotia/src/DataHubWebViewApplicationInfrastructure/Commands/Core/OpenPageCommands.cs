@@ -67,7 +67,7 @@ namespace DataHubWebViewApplicationInfrastructure.Commands.Core
                     string message = ResourceManagerHelper.GetResourceTextString(actionString);
                     // The confirmation always carries "COMMAND_OpenPage" and the original
                     // pageConfig, not the backup, even when this is the backup or reopen command.
-                    Common.ConfirmCommand(new CommandArguments("COMMAND_OpenPage", pageConfig, ConfirmationReasonFlags.UnsavedChanges), ConfirmationReasonFlags.UnsavedChanges, message, DialogButtons.YesNo, this.ExecuteOpen);
+                    Common.ConfirmCommand(new CommandArguments("COMMAND_OpenPage", pageConfig, ConfirmationReasonFlags.IsDirty), ConfirmationReasonFlags.IsDirty, message, DialogButtons.Yes | DialogButtons.No, this.ExecuteOpen);
                     return;
                 }
                 // Check for view permissions when not in run mode and user has no edit permissions
@@ -75,15 +75,27 @@ namespace DataHubWebViewApplicationInfrastructure.Commands.Core
                 {
                     // A null message is passed here, unlike the unsaved-changes case, which looks
                     // up its text.
-                    Common.ConfirmCommand(new CommandArguments("COMMAND_OpenPage", pageConfig, ConfirmationReasonFlags.ViewPermission),
-                        ConfirmationReasonFlags.ViewPermission,
+                    Common.ConfirmCommand(new CommandArguments("COMMAND_OpenPage", pageConfig, ConfirmationReasonFlags.CommandDefault),
+                        ConfirmationReasonFlags.CommandDefault,
                         null,
-                        DialogButtons.YesNo,
+                        DialogButtons.Yes | DialogButtons.No,
                         this.ExecuteOpen);
                     return;
                 }
 
                 // At this point, there are NO unsaved changes, so we can open the page including any changes on the backup
+                App.PrepareAndLoadPage(this.OpenBackup ? pageConfig.GetBackupPageConfig() : pageConfig);
+            }
+        }
+
+        /// <summary>
+        /// Opens the confirmed page (the command arguments' parameter), or its backup.
+        /// </summary>
+        private void ExecuteOpen(object parameter)
+        {
+            PageConfig pageConfig = (parameter as CommandArguments)?.Parameter as PageConfig;
+            if (pageConfig != null)
+            {
                 App.PrepareAndLoadPage(this.OpenBackup ? pageConfig.GetBackupPageConfig() : pageConfig);
             }
         }
