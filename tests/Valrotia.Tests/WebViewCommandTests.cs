@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
+using Xunit;
+using Access = Valrotia.DataHubWebView.Literals.DataHubSecurity.Access;
+using Cmd = global::DataHubWebView;
+using Names = Valrotia.DataHubWebView.Literals.DataHubSecurity.Group.Permission;
+using Permission = Valrotia.DataHub.Serialization.Permission;
+using PermissionType = Valrotia.DataHub.Security.PermissionType;
+
+namespace Valrotia.Tests
+{
+    /// <summary>
+    /// The editor commands' permission gate and undo stack (001), beneath the windows. The commands
+    /// themselves, UndoService and PermissionManagement do not load under Mono: WebViewCommand holds
+    /// an EditCanvas (a WPF Canvas), UndoService's stacks hold UndoableWebViewCommands, and
+    /// PermissionManagement's type initializer checks every defined command through PageConfig,
+    /// which holds a WPF DataGridRow. What the gate and the stack rest on is tested here.
+    /// </summary>
+    public class WebViewCommandTests
+    {
+        [Fact]
+        public void PermissionAttributesTellTheGateWhatToCheck()
+        {
+            // The design-mode banner commands need both DataHub permissions, with no page context.
+            var dataHub = new Cmd.RequiresAllDataHubPermissionsAttribute(Names.WebView_DesignMode, Names.WebView_DesignMode_ChangeOptions);
+            Assert.Equal(PermissionType.DataHub, dataHub.PermissionType);
+            Assert.True(dataHub.RequiresAll && !dataHub.RequiresAny && !dataHub.RequiresContext);
+            Assert.Equal(new[] { "WebView_DesignMode", "WebView_DesignMode_ChangeOptions" }, dataHub.Permissions);
+
+            // Page edits need either web permission in the page's permission context.
+            var web = new Cmd.RequiresAnyContextWebPermissionsAttribute(Names.WebDesignMode_EditPage, Names.WebDesignMode_EditOtherOwnerPage);
+            Assert.Equal(PermissionType.Web, web.PermissionType);
+            Assert.True(web.RequiresAny && web.RequiresContext && !web.RequiresAll);
+            Assert.Equal(new[] { "WebDesignMode_EditPage", "WebDesignMode_EditOtherOwnerPage" }, web.Permissions);
+
+            var data = new Cmd.RequiresAllDataPermissionsAttribute(Access.WritePoint);
+            Assert.Equal(PermissionType.Data, data.PermissionType);
+            Assert.Equal("WritePoint", data.Permissions.Single());
+            Assert.Equal("WebView_RunMode", Names.WebView_RunMode);
+        }
+
+        [Fact]
+        public void PermissionIsGrantedOnlyByATrueOrNonZeroValue()
+        {
+            foreach (string granted in new[] { "true", "T", " TRUE ", "1", "-5" })
+            {
+                Assert.True(new Permission { Value = granted }.IsPermitted, granted);
+            }
+
+            Assert.False(new Permission().IsPermitted);
+            foreach (string refused in new[] { "", "false", "0", "yes", "truex" })
+            {
+                Assert.False(new Permission { Value = refused }.IsPermitted, refused);
+            }
+
+            // The gate looks a web permission up under its folder; DataHub permissions have none.
+            var web = new Permission { PermissionType = "Web", WebPath = "/Content/Plant", Name = Names.WebDesignMode_EditPage };
+            Assert.Equal(web.Key, Permission.GetKey(PermissionType.Web, "d", "/Content/Plant", "WebDesignMode_EditPage"));
+            Assert.Equal("DataHub||WebView_DesignMode", Permission.GetKey(PermissionType.DataHub, "d", "/p", "WebView_DesignMode"));
+        }
+
+        [Fact]
+        public void UndoStackGivesBackTheLastCommandFirstAndReportsEachChange()
+        {
+            var stack = new Cmd.Core.ObservableStack<string>();
+            var changes = new List<NotifyCollectionChangedAction>();
+            stack.CollectionChanged += (s, e) => changes.Add(e.Action);
+
+            stack.Push("move");
+            stack.Push("group");
+            // Enumeration runs from the top, as UndoService's stack update walks it.
+            Assert.Equal(new[] { "group", "move" }, stack.ToArray());
+            Assert.Equal("group", stack.Pop());
+            stack.Clear();
+
+            Assert.Empty(stack);
+            Assert.Equal(new[] { NotifyCollectionChangedAction.Add, NotifyCollectionChangedAction.Add, NotifyCollectionChangedAction.Remove, NotifyCollectionChangedAction.Reset }, changes.ToArray());
+        }
+    }
+}
