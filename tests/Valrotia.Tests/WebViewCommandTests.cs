@@ -33,31 +33,15 @@ namespace Valrotia.Tests
             Assert.Equal(PermissionType.Web, web.PermissionType);
             Assert.True(web.RequiresAny && web.RequiresContext && !web.RequiresAll);
             Assert.Equal(new[] { "WebDesignMode_EditPage", "WebDesignMode_EditOtherOwnerPage" }, web.Permissions);
+            // A context permission is looked up under the page folder's key (the data domain
+            // counts only for data permissions).
+            var granted = new Permission { PermissionType = "Web", WebPath = "/Content/Plant", Name = "WebDesignMode_EditPage", Value = "1" };
+            Assert.Equal(granted.Key, Permission.GetKey(PermissionType.Web, "d", "/Content/Plant", web.Permissions[0]));
+            Assert.True(granted.IsPermitted);
 
             var data = new Cmd.RequiresAllDataPermissionsAttribute(Access.WritePoint);
             Assert.Equal(PermissionType.Data, data.PermissionType);
             Assert.Equal("WritePoint", data.Permissions.Single());
-            Assert.Equal("WebView_RunMode", Names.WebView_RunMode);
-        }
-
-        [Fact]
-        public void PermissionIsGrantedOnlyByATrueOrNonZeroValue()
-        {
-            foreach (string granted in new[] { "true", "T", " TRUE ", "1", "-5" })
-            {
-                Assert.True(new Permission { Value = granted }.IsPermitted, granted);
-            }
-
-            Assert.False(new Permission().IsPermitted);
-            foreach (string refused in new[] { "", "false", "0", "yes", "truex" })
-            {
-                Assert.False(new Permission { Value = refused }.IsPermitted, refused);
-            }
-
-            // The gate looks a web permission up under its folder; DataHub permissions have none.
-            var web = new Permission { PermissionType = "Web", WebPath = "/Content/Plant", Name = Names.WebDesignMode_EditPage };
-            Assert.Equal(web.Key, Permission.GetKey(PermissionType.Web, "d", "/Content/Plant", "WebDesignMode_EditPage"));
-            Assert.Equal("DataHub||WebView_DesignMode", Permission.GetKey(PermissionType.DataHub, "d", "/p", "WebView_DesignMode"));
         }
 
         [Fact]

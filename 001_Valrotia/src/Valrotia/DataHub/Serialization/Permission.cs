@@ -97,19 +97,6 @@ namespace Valrotia.DataHub.Serialization
         {
         }
 
-        static Permission()
-        {
-            // The properties are declared above; each is registered as a string property.
-            NameProperty = DependencyProperty.Register("Name", typeof(string), typeof(Permission), null);
-            PermissionTypeProperty = DependencyProperty.Register("PermissionType", typeof(string), typeof(Permission), null);
-            DescriptionProperty = DependencyProperty.Register("Description", typeof(string), typeof(Permission), null);
-            DataTypeProperty = DependencyProperty.Register("DataType", typeof(string), typeof(Permission), null);
-            ValueProperty = DependencyProperty.Register("Value", typeof(string), typeof(Permission), null);
-            CategoryProperty = DependencyProperty.Register("Category", typeof(string), typeof(Permission), null);
-            DataDomainProperty = DependencyProperty.Register("DataDomain", typeof(string), typeof(Permission), null);
-            WebPathProperty = DependencyProperty.Register("WebPath", typeof(string), typeof(Permission), null);
-        }
-
         /// <summary>
         /// Built fresh on every read, so it follows any change to the fields. For a Data permission
         /// with DataDomain "D" and Name "N" it reads "Data|D|N"; other types leave the middle
