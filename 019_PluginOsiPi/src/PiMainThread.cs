@@ -1,8 +1,6 @@
 using Valrotia;
 using Valrotia.Historian;
-using DataHub.Threads;
 using Plugin_GeneralHistorian;
-using log4net;
 
 namespace Plugin_OsiPi
 {

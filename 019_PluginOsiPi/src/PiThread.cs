@@ -1,6 +1,5 @@
 using Valrotia;
 using Valrotia.Historian;
-using DataHub.Threads;
 using Plugin_GeneralHistorian;
 
 namespace Plugin_OsiPi

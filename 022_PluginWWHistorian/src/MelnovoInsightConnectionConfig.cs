@@ -15,7 +15,7 @@ namespace Plugin_WWHistorian
     {
         public override string HistorianType
         {
-            get { return Historian.GetHistorianTypeId(typeof(MelnovoInsightHistorian)); }
+            get { return Valrotia.Historian.Historian.GetHistorianTypeId(typeof(MelnovoInsightHistorian)); }
         }
 
         [System.Xml.Serialization.XmlIgnore]

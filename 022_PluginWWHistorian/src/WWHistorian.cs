@@ -18,7 +18,7 @@ namespace Plugin_WWHistorian
     /// through this class, so the id must match what GetHistorianTypeId returns for it.
     /// </summary>
     [HistorianAttribute(Id = "MELNOVOHistorian", Name = "MELNOVO Historian", LicenseKey = "AHI" )]
-    public class WWHistorian : Historian, IHistorian
+    public class WWHistorian : Valrotia.Historian.Historian, IHistorian
     {
         /// <summary>
         /// Created in Initialize and never replaced, so every query and write after Initialize goes

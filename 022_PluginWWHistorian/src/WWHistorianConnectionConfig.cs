@@ -12,7 +12,7 @@ namespace Plugin_WWHistorian
     [HistorianConnectionAttribute(Id = "WWHistorianConnectionConfig", LicenseKey = "AHI")]
     public class WWHistorianConnectionConfig : HistorianConnection, IConnectionConfig<WWHistorianConnectionConfig, DataPoint>, IEquatable<WWHistorianConnectionConfig>
     {
-        public override string HistorianType { get { return Historian.GetHistorianTypeId(typeof(WWHistorian)); } }
+        public override string HistorianType { get { return Valrotia.Historian.Historian.GetHistorianTypeId(typeof(WWHistorian)); } }
 
         [XmlIgnore]
         public override Type ThreadType => typeof(WWHistorianThread);

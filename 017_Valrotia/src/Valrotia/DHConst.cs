@@ -47,6 +47,7 @@ namespace Valrotia {
 		/// </summary>
 		DHTL_ERROR     = 0x0000001, //!< Error condition
 		ERR = DHTL_ERROR, EMERG = DHTL_ERROR,
+		Alert = DHTL_ERROR, Critical = DHTL_ERROR,
 		DHTL_WARNING   = 0x0000002, //!< Warning condition
 		DHTL_INFO      = 0x0000004, //!< Informational condition
 		DHTL_DEBUG     = 0x0000008, //!< Debugging condition
@@ -265,6 +266,7 @@ namespace Valrotia {
 		Float = REAL,
 		Integer = INT32,
 		Int = INT32,
+		Boolean = INT32,  //!< Booleans are kept as integers
 		Object = VOID,
 		Stream = 5         //!< Byte stream value
 	}

@@ -148,6 +148,19 @@ namespace Valrotia
             }
         }
 
+        /// <summary>
+        /// True when no sample is older than the one before it.
+        /// </summary>
+        public bool TimeIsIncreasing()
+        {
+            for (int i = 1; i < Count; i++) {
+                if (Values[i].XAxis < Values[i - 1].XAxis) {
+                    return false;
+                }
+            }
+            return true;
+        }
+
         public void ShortenToFit()
         {
             Values = Values.Where(v => v != null && (v.ValueObj != null || v.XAxis != 0)).ToArray();

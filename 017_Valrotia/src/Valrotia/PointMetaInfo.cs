@@ -29,7 +29,10 @@ namespace Valrotia
         InstrumentMax = InstrumentHigh,
         InstrumentRange = InstrumentLow | InstrumentHigh,
         FalseState = ActiveStateTag,
-        TrueState = AckStateTag
+        TrueState = AckStateTag,
+        EngineeringRange = EURange,
+        RawRange = InstrumentRange,
+        Alarming = FalseState | TrueState
     }
 
     /// <summary>

@@ -86,6 +86,13 @@ namespace Valrotia
         public DateTime DateTime
         {get { return DateTime.SpecifyKind(DateTimeHelper.FromOADatePrecise(m_timestamp), DateTimeKind.Utc); }}
 
+        /// <summary>
+        /// The timestamp as ISO-8601 text in UTC.
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        public string IsoTimestamp
+        {get { return DateTime.ToString("o", System.Globalization.CultureInfo.InvariantCulture); }}
+
         [Newtonsoft.Json.JsonIgnore]
         public int IntVal
         {get { return DataPointBase.IntValueOf(m_value); }}

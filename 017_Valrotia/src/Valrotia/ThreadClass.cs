@@ -47,6 +47,12 @@ namespace Valrotia
         /// </summary>
         public event EventHandler<string> DomainCreated;
 
+        /// <summary>
+        /// Raised with a point (its name and new metadata) whose metadata the hub reports changed;
+        /// the thread asks for these through Callbacks.RegisterMetadataChange.
+        /// </summary>
+        public event EventHandler<DataPoint> MetadataChanged;
+
         #endregion
 
         #region Add the 'm_InstallDir' property
@@ -527,7 +533,7 @@ namespace Valrotia
 
         public virtual void OnMetadataChange(string pointName, PointMetaInfo metadata)
         {
-            //This event handler should be overridden 
+            MetadataChanged?.Invoke(this, new DataPoint(pointName) { MetaInfo = metadata });
         }
 
         public virtual void OnPointCreated(string pointName)

@@ -16,6 +16,7 @@ namespace Valrotia
         VT_CY = 6,
         VT_DATE = 7,
         VT_BSTR = 8,
+        VT_ERROR = 10,
         VT_BOOL = 11,
         VT_VARIANT = 12,
         VT_DECIMAL = 14,
@@ -28,7 +29,9 @@ namespace Valrotia
         VT_INT = 22,
         VT_UINT = 23,
         VT_HRESULT = 25,
+        VT_FILETIME = 64,
         VT_BLOB = 65,
+        VT_CLSID = 72,
         VT_ARRAY = 0x2000,
 
         None = VT_EMPTY,
@@ -57,5 +60,14 @@ namespace Valrotia
         UInt = VT_UINT,
         Array = VT_ARRAY,
         ByteArray = VT_ARRAY | VT_U1
+    }
+
+    /// <summary>
+    /// VARIANT type codes as plain numbers, to compare with DataPoint.CanonicalType directly.
+    /// </summary>
+    public static class NTags
+    {
+        public const short VT_BSTR = (short)VariantType.VT_BSTR;
+        public const short VT_BOOL = (short)VariantType.VT_BOOL;
     }
 }

@@ -177,7 +177,7 @@ namespace Plugin_OsiPi.Historian
         {
             // String is the fallback type. VT_BSTR below keeps it unchanged.
             String pointType = "String";
-            switch (point.CanonicalType)
+            switch ((VariantType)point.CanonicalType)
             {
                 case VariantType.VT_BOOL:
                     pointType = "Digital";
