@@ -51,6 +51,8 @@ namespace Plugin_WWHistorian
                 _("API bearer key (for queries)"), headerSettings, 11, "");
             settings.AddString("MelnovoInsightDataSource",
                 _("Melnovo Insight data source name"), headerSettings, 12, "");
+            settings.AddString("MelnovoInsightBaseUrl",
+                _("Melnovo Insight service address"), headerSettings, 13, @"https://online.wonderware.com");
 
             headerSettings = _("Storage Settings");
 

@@ -18,7 +18,7 @@ namespace Plugin_WWHistorian
   [Valrotia.Historian.Historian(Id = "MelnovoInsight", Name = "MELNOVO Insight", LicenseKey = "AHI")]
   public class MelnovoInsightHistorian : WWHistorian
   {
-    const string BaseUrl = @"https://online.wonderware.com";
+    string BaseUrl => Settings.GetString ( "MelnovoInsightBaseUrl" );
 
 
     WebClient InsightClient;

@@ -58,8 +58,8 @@ namespace Plugin_WWHistorian
 
         /// <summary>
         /// Builds the connection arguments from settings, then starts a background thread that
-        /// opens the connection and polls its status. The insight variant uses only a connection
-        /// key; the other uses host, port and credentials.
+        /// opens the connection and polls its status. The insight variant uses a connection key and
+        /// the service address; the other uses host, port and credentials.
         /// </summary>
         public override void Initialize(HistorianThread owner, HistorianSettings settings)
         {
@@ -71,6 +71,7 @@ namespace Plugin_WWHistorian
             {
                 var connectionKey = settings.GetString("ConnectionKey");
                 EllelixArgs = new HistorianConnectionArgs(connectionKey);
+                EllelixArgs.ServerName = settings.GetString("MelnovoInsightBaseUrl");
             }
             else
             {
@@ -123,10 +124,10 @@ namespace Plugin_WWHistorian
         /// </summary>
         private void WWHistorian_UpdateStatus(HistorianConnectionStatus status)
         {
+            // A failed open reports no status: nothing is connected.
+            status = status ?? new HistorianConnectionStatus();
             Owner.RunInThread(() =>
             {
-                // A null status, as raised after a failed open, would throw a
-                // NullReferenceException inside this lambda.
                 if (LastConnectedToServer != status.ConnectedToServer)
                     Log(LogLevel.Alert, "Connection to server changed to: {0}", status.ConnectedToServer);
                 if (LastConnectedToServerStorage != status.ConnectedToServerStorage)

@@ -14,7 +14,9 @@ namespace Plugin_WWHistorian
     {
         #region Private Data
 
-        private WWHistorianConfigWindow ConfigWindow; // Configuration window with user controls
+        // Configuration window with user controls. The WPF window is held as an object so the
+        // plugin's class and the methods the hub calls load where WPF is absent (Mono).
+        private object ConfigWindow;
         #endregion Private Data
 
         #region Public methods
@@ -53,11 +55,27 @@ namespace Plugin_WWHistorian
                 connection.InitializeSettings();
             }
 
+            try
+            {
+                AddSettingTemplates();
+            }
+            catch (Exception ex) when (ex is System.IO.FileNotFoundException || ex is TypeLoadException)
+            {
+                DataHubLog(LogFacility.Plugin, LogLevel.Warning, "Settings templates not registered: " + ex.Message);
+            }
+
+            ApplyConfiguration(Config);
+        }
+
+        /// <summary>
+        /// The settings editor's WPF template for the Insight connection key (not where WPF is
+        /// absent, as under Mono).
+        /// </summary>
+        private void AddSettingTemplates()
+        {
             // The name must match the setting type registered in InitializeSettings, or the key
             // gets no custom editor.
             PropertyItemTemplateSelector.Add("MelnovoInsightConnectionKey", typeof(DataTemplates));
-
-            ApplyConfiguration(Config);
         }
 
         public override void OnDeactivatePlugin()
@@ -73,7 +91,7 @@ namespace Plugin_WWHistorian
             try
             {
                 // ConfigWindow exists only after OnInitConfig has run.
-                WWHistorianConfig config = ConfigWindow.GetConfiguration();
+                WWHistorianConfig config = ((WWHistorianConfigWindow)ConfigWindow).GetConfiguration();
 
                 ApplyConfiguration(config);
 
@@ -94,7 +112,7 @@ namespace Plugin_WWHistorian
             System.Windows.Forms.Integration.ElementHost host = new System.Windows.Forms.Integration.ElementHost();
 
             ConfigWindow = new WWHistorianConfigWindow(this, Config);
-            host.Child = ConfigWindow;
+            host.Child = (WWHistorianConfigWindow)ConfigWindow;
 
             return host;
         }

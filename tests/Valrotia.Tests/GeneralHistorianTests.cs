@@ -39,7 +39,7 @@ namespace Valrotia.Tests
 
     public class GeneralHistorianTests : IDisposable
     {
-        readonly Host host = new Host { Out = TextWriter.Null };
+        internal readonly Host host = new Host { Out = TextWriter.Null };
 
         public void Dispose()
         {
@@ -57,7 +57,7 @@ namespace Valrotia.Tests
         /// connections in its settings file (made by the setup action once a plugin is loaded,
         /// since settings translate through it).
         /// </summary>
-        GeneralHistorianMain Start(Func<HistorianConnection[]> connections, params Type[] plugins)
+        internal GeneralHistorianMain Start(Func<HistorianConnection[]> connections, params Type[] plugins)
         {
             GeneralHistorianMain main = (GeneralHistorianMain)host.Load(typeof(GeneralHistorianMain).FullName);
             foreach (Type plugin in plugins)
@@ -84,7 +84,7 @@ namespace Valrotia.Tests
             return main;
         }
 
-        static T Connection<T>(string label, params string[] settings) where T : HistorianConnection, new()
+        internal static T Connection<T>(string label, params string[] settings) where T : HistorianConnection, new()
         {
             T conn = new T();
             conn.InitializeSettings();
@@ -97,7 +97,7 @@ namespace Valrotia.Tests
         /// <summary>
         /// The connection's thread once it has stopped at the licence gate (its refusal logged).
         /// </summary>
-        HistorianThread Refused(string label, string licence)
+        internal HistorianThread Refused(string label, string licence)
         {
             Assert.True(Wait.Until(() => host.Messages.ToArray().Any(m => m.Contains("No available license of type " + licence))));
             HistorianThread thread = HistorianThread.GetThreadByLabel(label);
