@@ -129,13 +129,21 @@ namespace OSIsoft.PIDevClub.PIWebApiClient
         }
     }
 
-    public class DataServerApi
+    /// <summary>A group of calls of one kind of resource, made through the client.</summary>
+    public abstract class ApiBase
     {
-        readonly PIWebApiClient client;
+        internal readonly PIWebApiClient client;
 
-        internal DataServerApi(PIWebApiClient client)
+        internal ApiBase(PIWebApiClient client)
         {
             this.client = client;
+        }
+    }
+
+    public class DataServerApi : ApiBase
+    {
+        internal DataServerApi(PIWebApiClient client) : base(client)
+        {
         }
 
         public PIItemsDataServer List(string selectedFields, string webIdType)
@@ -155,13 +163,10 @@ namespace OSIsoft.PIDevClub.PIWebApiClient
         }
     }
 
-    public class PointApi
+    public class PointApi : ApiBase
     {
-        readonly PIWebApiClient client;
-
-        internal PointApi(PIWebApiClient client)
+        internal PointApi(PIWebApiClient client) : base(client)
         {
-            this.client = client;
         }
 
         public PIPoint GetByPath(string path, string selectedFields, string webIdType)
@@ -170,13 +175,10 @@ namespace OSIsoft.PIDevClub.PIWebApiClient
         }
     }
 
-    public class StreamApi
+    public class StreamApi : ApiBase
     {
-        readonly PIWebApiClient client;
-
-        internal StreamApi(PIWebApiClient client)
+        internal StreamApi(PIWebApiClient client) : base(client)
         {
-            this.client = client;
         }
 
         static string Resource(string webId, string what)
@@ -217,13 +219,10 @@ namespace OSIsoft.PIDevClub.PIWebApiClient
         }
     }
 
-    public class StreamSetApi
+    public class StreamSetApi : ApiBase
     {
-        readonly PIWebApiClient client;
-
-        internal StreamSetApi(PIWebApiClient client)
+        internal StreamSetApi(PIWebApiClient client) : base(client)
         {
-            this.client = client;
         }
 
         /// <summary>The recorded values of the attributes of an element (or of an event frame).</summary>
@@ -250,13 +249,10 @@ namespace OSIsoft.PIDevClub.PIWebApiClient
         }
     }
 
-    public class AssetServerApi
+    public class AssetServerApi : ApiBase
     {
-        readonly PIWebApiClient client;
-
-        internal AssetServerApi(PIWebApiClient client)
+        internal AssetServerApi(PIWebApiClient client) : base(client)
         {
-            this.client = client;
         }
 
         public PIItemsAssetServer List(string selectedFields, string webIdType)
@@ -271,13 +267,10 @@ namespace OSIsoft.PIDevClub.PIWebApiClient
         }
     }
 
-    public class ElementApi
+    public class ElementApi : ApiBase
     {
-        readonly PIWebApiClient client;
-
-        internal ElementApi(PIWebApiClient client)
+        internal ElementApi(PIWebApiClient client) : base(client)
         {
-            this.client = client;
         }
 
         public PIElement GetByPath(string path, string selectedFields, string webIdType)
