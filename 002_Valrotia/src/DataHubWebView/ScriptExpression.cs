@@ -28,6 +28,11 @@ namespace Valrotia.DataHubWebView
 
         public event ResultChangedEventHandler ResultChanged;
 
+        /// <summary>
+        /// Raised after every run of the script, whether or not it failed.
+        /// </summary>
+        public event EventHandler Executed;
+
         private string _scriptText;
         private Script _script;
         private object _result;
@@ -67,6 +72,17 @@ namespace Valrotia.DataHubWebView
 
         public Exception CompileException { get; private set; }
 
+        /// <summary>
+        /// When set, a compile error is only kept in CompileException and not reported to the
+        /// script debug log (a syntax check).
+        /// </summary>
+        public bool SuppressCompileErrors { get; set; }
+
+        /// <summary>
+        /// When set, a run-time error is not reported to the script debug log.
+        /// </summary>
+        public bool SuppressRuntimeErrors { get; set; }
+
         public object Result
         {
             get { return _result; }
@@ -91,6 +107,8 @@ namespace Valrotia.DataHubWebView
                 catch (Exception e)
                 {
                     CompileException = e;
+                    if (!SuppressCompileErrors)
+                        ScriptHelper.Debug(this, ScriptMessageType.CompileError, e.Message);
                 }
             }
         }
@@ -141,13 +159,15 @@ namespace Valrotia.DataHubWebView
             catch (Exception e)
             {
                 CompileException = e;
-                ScriptHelper.Debug(this, ScriptMessageType.RunTimeError, e.Message);
+                if (!SuppressRuntimeErrors)
+                    ScriptHelper.Debug(this, ScriptMessageType.RunTimeError, e.Message);
             }
             if (!Equals(result, _result))
             {
                 _result = result;
                 ResultChanged?.Invoke(this, new ResultChangedEventArgs(result));
             }
+            Executed?.Invoke(this, EventArgs.Empty);
             return result;
         }
 
@@ -159,6 +179,7 @@ namespace Valrotia.DataHubWebView
             ClearValue(ScriptTextBindingTextProperty);
             _script = null;
             ResultChanged = null;
+            Executed = null;
         }
     }
 }

@@ -1,12 +1,7 @@
 using Valrotia.NancyApi.Model;
-using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Shell;
 using Newtonsoft.Json;
 using NGettext;
-using RemoteConfig.Auth;
-using RemoteConfig.Controls;
 using RemoteConfig.Extras;
-using RemoteConfig.Renderers;
 using RemoteConfig.Xlate;
 using System;
 using System.Collections;
@@ -452,7 +447,7 @@ namespace RemoteConfig
             }
         }
 
-        public virtual void OnPropertyChanged(string propertyName)
+        public virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = null)
         {
             // Copied to a local so an unsubscribe between the null check and the call can't leave
             // it null.

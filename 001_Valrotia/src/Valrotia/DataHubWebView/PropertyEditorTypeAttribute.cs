@@ -18,6 +18,12 @@ namespace Valrotia.DataHubWebView
             m_EditorType = editorType;
         }
 
+        public PropertyEditorTypeAttribute(string editorType, string editorTypeClass)
+        {
+            m_EditorType = editorType;
+            m_EditorTypeClass = editorTypeClass;
+        }
+
         public string EditorType
         {
             get { return m_EditorType; }
@@ -71,6 +77,11 @@ namespace Valrotia.DataHubWebView
     public class VisibilityChangedEventArgs : EventArgs
     {
         public System.Windows.Visibility Visibility;
+
+        public VisibilityChangedEventArgs(System.Windows.Visibility visibility)
+        {
+            Visibility = visibility;
+        }
     }
 
 
@@ -83,6 +94,13 @@ namespace Valrotia.DataHubWebView
         public PropertyEditor Editor;
         public Object Property;
         public string PropertyPath;
+
+        public PropertyEditorPropertyChangedEventArgs(PropertyEditor editor, Object property, string propertyPath)
+        {
+            Editor = editor;
+            Property = property;
+            PropertyPath = propertyPath;
+        }
     }
     
 }

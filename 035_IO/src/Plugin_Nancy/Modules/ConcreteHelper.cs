@@ -1,11 +1,13 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using Nancy;
 using Valrotia;
@@ -45,6 +47,65 @@ namespace Plugin_Nancy.Modules
         {
             return DataHubCommand("(reload_plugin " + LispString.EscapedString(pluginName, true) + ")");
         }
+
+        /// <summary>
+        /// The organization whose features a request asks for: the user's.
+        /// </summary>
+        public static string GetTargetOrganizationName(NancyContext context)
+        {
+            return (context.CurrentUser as NancyDataHubIdentity)?.Principal?.Identity?.OrganizationName;
+        }
+
+        /// <summary>
+        /// The names of the modules loaded in this process that match the pattern (a regular
+        /// expression, without case): its native modules, its assemblies, and the plugin DLLs
+        /// built into this assembly, each of which stands here as a namespace holding a
+        /// PluginClass (plugin_Camera.dll: Plugin_Camera).
+        /// </summary>
+        public static List<string> GetModuleNames(string pattern)
+        {
+            Regex regex = new Regex(pattern, RegexOptions.IgnoreCase);
+            IEnumerable<string> names = Process.GetCurrentProcess().Modules.Cast<ProcessModule>().Select(m => m.ModuleName)
+                .Concat(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name + ".dll"))
+                .Concat(PluginClasses.Value.Select(t => t.Namespace + ".dll"));
+            return names.Where(n => regex.IsMatch(n)).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
+        }
+
+        public static bool IsProcessModuleLoaded(string dllName)
+        {
+            return GetModuleNames("^" + Regex.Escape(dllName) + "$").Count > 0;
+        }
+
+        public static bool IsAnyProcessModuleLoaded(IEnumerable<string> dllNames)
+        {
+            return dllNames != null && dllNames.Any(n => n != null && IsProcessModuleLoaded(n));
+        }
+
+        /// <summary>
+        /// True when a plugin of one of the DLLs runs: the hub has loaded its PluginClass, which
+        /// then stands as the class's Current. Else false, with the reason.
+        /// </summary>
+        public static bool IsAnyPluginOperational(IEnumerable<string> dllNames, out string reason)
+        {
+            List<Type> plugins = PluginClasses.Value.Where(t => (dllNames ?? Enumerable.Empty<string>())
+                .Any(n => n != null && string.Equals(t.Namespace + ".dll", n, StringComparison.OrdinalIgnoreCase))).ToList();
+            reason = plugins.Count == 0 ? "plugin not built" : "plugin not loaded";
+            foreach (Type plugin in plugins) {
+                MemberInfo current = plugin.GetMember("Current", BindingFlags.Public | BindingFlags.Static).FirstOrDefault();
+                object instance = (current as FieldInfo)?.GetValue(null) ?? (current as PropertyInfo)?.GetValue(null, null);
+                if (instance != null) {
+                    reason = null;
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The plugin classes built into this assembly, found once.
+        /// </summary>
+        static readonly Lazy<List<Type>> PluginClasses = new Lazy<List<Type>>(() => PermissionHelper.LoadableTypes(typeof(PluginClass).Assembly)
+            .Where(t => t.Namespace != null && typeof(PluginClass).IsAssignableFrom(t)).ToList());
 
         public static void Log(LogFacility facility, LogLevel level, string format, params object[] args)
         {
@@ -130,37 +191,39 @@ namespace Plugin_Nancy.Modules
         }
 
         /// <summary>
-        /// Copies each readable property of source to the writable property of target with the
-        /// same name (without case), converting between similar types: nullable and plain values,
-        /// enums and their names or numbers, numbers of other sizes, text, lists item by item, and
-        /// objects of other classes property by property. A null value is copied only when
-        /// copyNullsToNulls is set; properties that do not convert are left as they are.
+        /// Copies each readable property or field of source to the writable property or field of
+        /// target with the same name (without case), converting between similar types: nullable
+        /// and plain values, enums and their names (or numbers), numbers of other sizes, and text.
+        /// The copy is shallow: lists and objects of other classes are left as they are, for the
+        /// caller to fill. A null value is copied only when copyNullsToNulls is set; members that
+        /// do not convert are left as they are.
         /// </summary>
         public static void CopySimilarTypes(object target, object source, bool copyNullsToNulls = true)
         {
             if (target == null || source == null) {
                 return;
             }
-            foreach (PropertyInfo targetProperty in target.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance)) {
-                if (!targetProperty.CanWrite || targetProperty.GetIndexParameters().Length > 0) {
+            foreach (MemberInfo targetMember in target.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance)) {
+                Type targetType = MemberType(targetMember, true);
+                if (targetType == null) {
                     continue;
                 }
-                PropertyInfo sourceProperty = source.GetType().GetProperty(targetProperty.Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
-                if (sourceProperty == null || !sourceProperty.CanRead || sourceProperty.GetIndexParameters().Length > 0) {
+                MemberInfo sourceMember = source.GetType().GetMember(targetMember.Name, MemberTypes.Field | MemberTypes.Property, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)
+                    .FirstOrDefault(m => MemberType(m, false) != null);
+                if (sourceMember == null) {
                     continue;
                 }
                 try
                 {
-                    object value = sourceProperty.GetValue(source, null);
-                    if (value == null) {
-                        if (copyNullsToNulls && (!targetProperty.PropertyType.IsValueType || Nullable.GetUnderlyingType(targetProperty.PropertyType) != null)) {
-                            targetProperty.SetValue(target, null, null);
+                    object value = sourceMember is PropertyInfo ? ((PropertyInfo)sourceMember).GetValue(source, null) : ((FieldInfo)sourceMember).GetValue(source);
+                    object converted = null;
+                    if (value == null ? copyNullsToNulls && (!targetType.IsValueType || Nullable.GetUnderlyingType(targetType) != null) : ConvertValue(value, targetType, out converted)) {
+                        if (targetMember is PropertyInfo) {
+                            ((PropertyInfo)targetMember).SetValue(target, converted, null);
                         }
-                        continue;
-                    }
-                    object converted;
-                    if (ConvertValue(value, targetProperty.PropertyType, targetProperty.GetValue(target, null), copyNullsToNulls, out converted)) {
-                        targetProperty.SetValue(target, converted, null);
+                        else {
+                            ((FieldInfo)targetMember).SetValue(target, converted);
+                        }
                     }
                 }
                 catch (Exception)
@@ -169,15 +232,33 @@ namespace Plugin_Nancy.Modules
             }
         }
 
-        static bool ConvertValue(object value, Type type, object existing, bool copyNullsToNulls, out object converted)
+        /// <summary>
+        /// The type of a property without index or of a field, when it can be written (or read);
+        /// else null.
+        /// </summary>
+        static Type MemberType(MemberInfo member, bool write)
+        {
+            PropertyInfo property = member as PropertyInfo;
+            if (property != null) {
+                return property.GetIndexParameters().Length == 0 && (write ? property.CanWrite : property.CanRead) ? property.PropertyType : null;
+            }
+            FieldInfo field = member as FieldInfo;
+            return field != null && !(write && (field.IsInitOnly || field.IsLiteral)) ? field.FieldType : null;
+        }
+
+        static bool ConvertValue(object value, Type type, out object converted)
         {
             Type plain = Nullable.GetUnderlyingType(type) ?? type;
             converted = value;
+            if (value is IEnumerable && !(value is string)) {
+                return false;
+            }
             if (type.IsInstanceOfType(value)) {
                 return true;
             }
             if (plain.IsEnum) {
-                converted = value is string ? Enum.Parse(plain, (string)value, true) : Enum.ToObject(plain, System.Convert.ToInt64(value, CultureInfo.InvariantCulture));
+                // An enum of another type converts by name where the target has the name.
+                converted = value is string || value is Enum && Enum.IsDefined(plain, value.ToString()) ? Enum.Parse(plain, value.ToString(), true) : Enum.ToObject(plain, System.Convert.ToInt64(value, CultureInfo.InvariantCulture));
                 return true;
             }
             if (plain == typeof(string)) {
@@ -190,31 +271,6 @@ namespace Plugin_Nancy.Modules
             }
             if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(plain)) {
                 converted = System.Convert.ChangeType(value, plain, CultureInfo.InvariantCulture);
-                return true;
-            }
-            Type itemType = plain.IsArray ? plain.GetElementType() : plain.GetInterfaces().Concat(new[] { plain })
-                .Where(i => i.IsGenericType && i.GetGenericTypeDefinition() == typeof(IList<>)).Select(i => i.GetGenericArguments()[0]).FirstOrDefault();
-            if (itemType != null && value is IEnumerable) {
-                IList items = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(itemType));
-                foreach (object item in (IEnumerable)value) {
-                    object convertedItem = null;
-                    if (item == null || ConvertValue(item, itemType, null, copyNullsToNulls, out convertedItem)) {
-                        items.Add(convertedItem);
-                    }
-                }
-                if (plain.IsArray) {
-                    Array array = Array.CreateInstance(itemType, items.Count);
-                    items.CopyTo(array, 0);
-                    converted = array;
-                }
-                else {
-                    converted = plain.IsAssignableFrom(items.GetType()) ? items : Activator.CreateInstance(plain, items);
-                }
-                return true;
-            }
-            if (plain.IsClass && !(value is IConvertible)) {
-                converted = existing ?? Activator.CreateInstance(plain, true);
-                CopySimilarTypes(converted, value, copyNullsToNulls);
                 return true;
             }
             return false;

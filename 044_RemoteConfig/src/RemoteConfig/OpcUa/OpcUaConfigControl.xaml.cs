@@ -145,8 +145,8 @@ namespace RemoteConfig.OpcUa
             // The existing names are passed to LabelGenerator so that the default name of the new
             // connection does not duplicate one already in use.
             var usedConnections = from c in UiFeatureConfig.Config.OpcUaClient.Connections select c.ConnectionName;
-            var conn = new OpcUaConnection(true, OpcUaProtocolType.Non_Custom_Authenticated_TCP, OpcUaEncodingType.Binary, "None", OpcUaUserTokenType.User_name, LabelGenerator.Generate("OPCUA", usedConnections.ToList()),
-                "localhost", "", false, true, null, null, "opcua", false, false, true, false, false, 1000, 1, OpcUaReadBehaviourType.Optimized_reading, OpcUaWriteBehaviourType.Non_blocking,
+            var conn = new OpcUaConnection(true, OpcUaProtocolType.TCP, OpcUaEncodingType.Binary, "None", OpcUaUserTokenType.UserName, LabelGenerator.Generate("OPCUA", usedConnections.ToList()),
+                "localhost", "", false, true, null, null, "opcua", false, false, true, false, false, 1000, 1, OpcUaReadBehaviourType.Subscription, OpcUaWriteBehaviourType.AsyncBehavior,
                 1, false, true, 500, null, "OPCAE", false, false, new OpcUaTransportQuotas(300000, 65535, 65535, 1048576, 4194304, 1048576, 600000, 3600000),
                 new System.Collections.ObjectModel.ObservableCollection<OpcUaNamespace>(), new System.Collections.ObjectModel.ObservableCollection<OpcUaManualNode>(), 200 * 1000, false, 0, 0, false);
 
@@ -212,13 +212,13 @@ namespace RemoteConfig.OpcUa
         private async void BManageCerts_Click(object sender, RoutedEventArgs e)
         {
             OpcUaManageCertificatesDialog dlg = new OpcUaManageCertificatesDialog();
-            // The dialog opens only if the store list loads with ErrorCode.Ok. Otherwise only an
+            // The dialog opens only if the store list loads with ErrorCode.None. Otherwise only an
             // error is logged and nothing is shown to the user.
             var stores = await this.UiConfig.MakeApiCall<OpcUaCertificateStoreResponse>(async () =>
             {
                 return await this.FeatureApi.GetCertificateStoresAsync();
             });
-            if (stores != null && stores.Code == ErrorCode.Ok)
+            if (stores != null && stores.Code == ErrorCode.None)
             {
                 dlg.SetDataContext(UiConfig, FeatureApi, stores);
                 dlg.ShowDialog();
@@ -272,7 +272,7 @@ namespace RemoteConfig.OpcUa
 
         private async void AppCertificate_RegenerateCertificate(object sender, EventArgs e)
         {
-            var request = new ApiRequestData(ErrorCode.Ok, null, null);
+            var request = new ApiRequestData(ErrorCode.None, null, null);
 
             var r = await this.UiConfig.MakeApiCall<OpcUaCertificateResponse>(async () =>
             {
@@ -281,7 +281,7 @@ namespace RemoteConfig.OpcUa
 
             // The dialog is checked before the certificate is extracted, because the regenerate
             // call may finish after the dialog has closed.
-            if (r != null && ServerCertificateDialog != null && r.Code == ErrorCode.Ok)
+            if (r != null && ServerCertificateDialog != null && r.Code == ErrorCode.None)
             {
                 var cert = r.GetCertificate();
                 if (ServerCertificateDialog != null)
@@ -297,13 +297,13 @@ namespace RemoteConfig.OpcUa
             // Base64-encoded inside the request.
             var certdata = Convert.ToBase64String(e.Export(X509ContentType.Pfx));
 
-            var request = new OpcUaCertificateResponse(ErrorCode.Ok, new OpcUaCertificate(certdata), null);
+            var request = new OpcUaCertificateResponse(ErrorCode.None, new OpcUaCertificate(certdata), null);
             var r = await this.UiConfig.MakeApiCall<ApiResponse>(async () =>
             {
                 return await this.FeatureApi.SetApplicationCertificateAsync(request);
             });
 
-            if (r != null && r.Code == ErrorCode.Ok)
+            if (r != null && r.Code == ErrorCode.None)
             {
                 if (ServerCertificateDialog != null)
                 {

@@ -11,7 +11,7 @@ namespace Valrotia.DataHub.Serialization
     /// One named permission; identity for equality and hashing comes from Key, built from type,
     /// path and name.
     /// </summary>
-    public class Permission: DependencyObject
+    public class Permission: DependencyObject, IEquatable<Permission>
     {
         public static readonly DependencyProperty
             NameProperty,
@@ -24,6 +24,18 @@ namespace Valrotia.DataHub.Serialization
             WebPathProperty;
 
         private string _Key;
+
+        static Permission()
+        {
+            NameProperty = DependencyProperty.Register("Name", typeof(string), typeof(Permission), null);
+            PermissionTypeProperty = DependencyProperty.Register("PermissionType", typeof(string), typeof(Permission), null);
+            DescriptionProperty = DependencyProperty.Register("Description", typeof(string), typeof(Permission), null);
+            DataTypeProperty = DependencyProperty.Register("DataType", typeof(string), typeof(Permission), null);
+            ValueProperty = DependencyProperty.Register("Value", typeof(string), typeof(Permission), null);
+            CategoryProperty = DependencyProperty.Register("Category", typeof(string), typeof(Permission), null);
+            DataDomainProperty = DependencyProperty.Register("DataDomain", typeof(string), typeof(Permission), null);
+            WebPathProperty = DependencyProperty.Register("WebPath", typeof(string), typeof(Permission), null);
+        }
 
         [XmlAttribute("Name")]
         public string Name
@@ -118,8 +130,15 @@ namespace Valrotia.DataHub.Serialization
             }
         }
 
+        /// <summary>
+        /// Set by the hub on a permission it has just changed.
+        /// </summary>
+        [XmlAttribute("IsUpdated")]
+        public bool IsUpdated { get; set; }
+
         private DateTime tt;
 
+        [XmlIgnore]
         public DateTime AsOf
         {
             get { return tt; }
@@ -212,12 +231,14 @@ namespace Valrotia.DataHub.Serialization
         /// Hashes Key with case kept, while Equals compares Key ignoring case, so equal permissions
         /// differing only in case can hash differently.
         /// </summary>
-        public override int GetHashCode()
+        public new int GetHashCode()
         {
             return Key.GetHashCode();
         }
 
-        public override bool Equals(object obj)
+        public bool Equals(Permission other) { return Equals((object)other); }
+
+        public new bool Equals(object obj)
         {
             if (obj == null)
             {
