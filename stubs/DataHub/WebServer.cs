@@ -158,6 +158,10 @@ namespace DataHub
             catch (ObjectDisposedException)
             {
             }
+            catch (InvalidOperationException)
+            {
+                // Stopped before the first accept.
+            }
         }
 
         /// <summary>

@@ -33,7 +33,8 @@ namespace Valrotia.Tests
                         new Thread(() => Serve(client)) { IsBackground = true }.Start();
                     }
                 }
-                catch (SocketException) {
+                catch (Exception) {
+                    // Stopped: under Mono a stopped listener throws InvalidOperationException.
                 }
             }) { IsBackground = true }.Start();
         }
@@ -45,10 +46,9 @@ namespace Valrotia.Tests
 
         void Serve(TcpClient client)
         {
-            using (client)
-            using (BinaryReader reader = new BinaryReader(client.GetStream()))
-            {
-                try {
+            try {
+                using (client)
+                using (BinaryReader reader = new BinaryReader(client.GetStream())) {
                     while (true) {
                         byte[] header = reader.ReadBytes(7);
                         byte[] pdu = reader.ReadBytes((header[4] << 8 | header[5]) - 1);
@@ -62,8 +62,9 @@ namespace Valrotia.Tests
                         client.GetStream().Write(frame, 0, frame.Length);
                     }
                 }
-                catch (Exception) {
-                }
+            }
+            catch (Exception) {
+                // The client or the slave closed the connection.
             }
         }
 

@@ -259,17 +259,15 @@ namespace Valrotia.Tests
                         {
                             Converse(client.GetStream());
                         }
-                        catch (IOException)
+                        catch (Exception)
                         {
                         }
                     }
                 }
             }
-            catch (SocketException)
+            catch (Exception)
             {
-            }
-            catch (ObjectDisposedException)
-            {
+                // Stopped: under Mono a stopped listener throws InvalidOperationException.
             }
         }
 
