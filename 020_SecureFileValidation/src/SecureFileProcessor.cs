@@ -63,7 +63,7 @@ namespace SecureFileValidation
         var strongNameVerifier = new StrongNameValidator(filename);
         var valid = strongNameVerifier.VerifyStrongName(filename, true);
         newFile.IsTampered = !valid;
-        newFile.IsAuthorized = HaveAuthorizedThumbprint(newFile.Filename, newFile.StrongNameThumbprint, newFile.Sha256) && !newFile.IsTampered;
+        newFile.IsAuthorized = HaveAuthorizedThumbprint(newFile) && !newFile.IsTampered;
       }
 
       return true;

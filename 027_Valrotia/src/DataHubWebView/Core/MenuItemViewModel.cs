@@ -25,7 +25,7 @@ namespace DataHubWebView.Core
                 if (this.isChecked == value) return;
 
                 this.isChecked = value;
-                this.OnPropertyChanged(PropertyBindings.IsChecked);
+                this.OnPropertyChanged(nameof(IsChecked));
             }
         }
 
@@ -37,7 +37,7 @@ namespace DataHubWebView.Core
                 if (this.isCheckable == value) return;
 
                 this.isCheckable = value;
-                this.OnPropertyChanged(PropertyBindings.IsCheckable);
+                this.OnPropertyChanged(nameof(IsCheckable));
             }
         }
 
@@ -50,7 +50,7 @@ namespace DataHubWebView.Core
                 if (string.Equals(this.header, value)) return;
 
                 this.header = value;
-                this.OnPropertyChanged(PropertyBindings.Header);
+                this.OnPropertyChanged(nameof(Header));
             }
         }
 
@@ -63,7 +63,7 @@ namespace DataHubWebView.Core
                 if (Equals(this.command, value)) return;
 
                 this.command = value;
-                this.OnPropertyChanged(PropertyBindings.Command);
+                this.OnPropertyChanged(nameof(Command));
             }
         }
 
@@ -75,7 +75,7 @@ namespace DataHubWebView.Core
                 if (Equals(this.commandParameter, value)) return;
 
                 this.commandParameter = value;
-                this.OnPropertyChanged(PropertyBindings.CommandParameter);
+                this.OnPropertyChanged(nameof(CommandParameter));
             }
         }
     }

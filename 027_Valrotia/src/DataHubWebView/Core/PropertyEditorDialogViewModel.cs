@@ -29,7 +29,7 @@ namespace DataHubWebView.Core
                     return;
                 }
                 this._property = value;
-                this.OnPropertyChanged(PropertyNames.Property);
+                this.OnPropertyChanged(nameof(Property));
             }
         }
 
@@ -47,7 +47,7 @@ namespace DataHubWebView.Core
                     return;
                 }
                 this._propertyPath = value;
-                this.OnPropertyChanged(PropertyNames.PropertyPath);
+                this.OnPropertyChanged(nameof(PropertyPath));
             }
         }
 
@@ -64,7 +64,7 @@ namespace DataHubWebView.Core
                     return;
                 }
                 this._applyText = value;
-                this.OnPropertyChanged(PropertyNames.ApplyText);
+                this.OnPropertyChanged(nameof(ApplyText));
             }
         }
 
@@ -83,7 +83,7 @@ namespace DataHubWebView.Core
                     return;
                 }
                 this._applyCallback = value;
-                this.OnPropertyChanged(PropertyNames.ApplyCallback);
+                this.OnPropertyChanged(nameof(ApplyCallback));
             }
         }
     }

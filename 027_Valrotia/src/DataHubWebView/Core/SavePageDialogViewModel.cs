@@ -29,7 +29,7 @@ namespace DataHubWebView.Core
                     return;
                 }
                 this._comboBoxLabel = value;
-                this.OnPropertyChanged(PropertyNames.ComboBoxLabel);
+                this.OnPropertyChanged(nameof(ComboBoxLabel));
             }
         }
 
@@ -46,7 +46,7 @@ namespace DataHubWebView.Core
                     return;
                 }
                 this._fileName = value;
-                this.OnPropertyChanged(PropertyNames.FileName);
+                this.OnPropertyChanged(nameof(FileName));
             }
         }
 
@@ -63,7 +63,7 @@ namespace DataHubWebView.Core
                     return;
                 }
                 this._folderName = value;
-                this.OnPropertyChanged(PropertyNames.FolderName);
+                this.OnPropertyChanged(nameof(FolderName));
             }
         }
 
@@ -80,7 +80,7 @@ namespace DataHubWebView.Core
                     return;
                 }
                 this._folderDisplayName = value;
-                this.OnPropertyChanged(PropertyNames.FolderDisplayName);
+                this.OnPropertyChanged(nameof(FolderDisplayName));
             }
         }
 
@@ -100,7 +100,7 @@ namespace DataHubWebView.Core
                     return;
                 }
                 this._targetFolders = value;
-                this.OnPropertyChanged(PropertyNames.TargetFolders);
+                this.OnPropertyChanged(nameof(TargetFolders));
             }
         }
 
@@ -117,7 +117,7 @@ namespace DataHubWebView.Core
                     return;
                 }
                 this._pages = value;
-                this.OnPropertyChanged(PropertyNames.Pages);
+                this.OnPropertyChanged(nameof(Pages));
             }
         }
 

@@ -20,7 +20,7 @@ namespace DataHubWebView.Core
                 if (string.Equals(this.username, value)) return;
                 this.username = value;
 
-                this.OnPropertyChanged(PropertyBindings.Username);
+                this.OnPropertyChanged(nameof(Username));
             }
         }
 
@@ -32,7 +32,7 @@ namespace DataHubWebView.Core
                 if (string.Equals(this.currentPassword, value)) return;
                 this.currentPassword = value;
 
-                this.OnPropertyChanged(PropertyBindings.CurrentPassword);
+                this.OnPropertyChanged(nameof(CurrentPassword));
             }
         }
 
@@ -44,7 +44,7 @@ namespace DataHubWebView.Core
                 if (string.Equals(this.newPassword, value)) return;
                 this.newPassword = value;
 
-                this.OnPropertyChanged(PropertyBindings.NewPassword);
+                this.OnPropertyChanged(nameof(NewPassword));
             }
         }
 
@@ -57,7 +57,7 @@ namespace DataHubWebView.Core
                 if (string.Equals(this.retypeNewPassword, value)) return;
                 this.retypeNewPassword = value;
 
-                this.OnPropertyChanged(PropertyBindings.RetypeNewPassword);
+                this.OnPropertyChanged(nameof(RetypeNewPassword));
             }
         }
     }

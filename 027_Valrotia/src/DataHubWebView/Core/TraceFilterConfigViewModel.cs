@@ -21,7 +21,7 @@ namespace DataHubWebView.Core
                     return;
                 }
                 this._config = value;
-                this.OnPropertyChanged(PropertyNames.Config);
+                this.OnPropertyChanged(nameof(Config));
             }
         }
     }

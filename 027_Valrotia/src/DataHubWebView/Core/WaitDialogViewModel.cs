@@ -28,7 +28,7 @@ namespace DataHubWebView.Core
                     return;
                 }
                 this._loadingIndicator = value;
-                this.OnPropertyChanged(PropertyNames.LoadingIndicator);
+                this.OnPropertyChanged(nameof(LoadingIndicator));
             }
         }
 
@@ -45,7 +45,7 @@ namespace DataHubWebView.Core
                     return;
                 }
                 this._showCancelButton = value;
-                this.OnPropertyChanged(PropertyNames.ShowCancelButton);
+                this.OnPropertyChanged(nameof(ShowCancelButton));
             }
         }
 
@@ -62,7 +62,7 @@ namespace DataHubWebView.Core
                     return;
                 }
                 this._cancelCallback = value;
-                this.OnPropertyChanged(PropertyNames.CancelCallback);
+                this.OnPropertyChanged(nameof(CancelCallback));
             }
         }
     }

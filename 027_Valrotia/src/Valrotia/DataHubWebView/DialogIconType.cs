@@ -21,6 +21,7 @@ namespace Valrotia.DataHubWebView
         BrandedProductImage,
         BrandedCompanyImage,
         PropertyEditor,
-        Security
+        Security,
+        Confirmation
     }
 }
