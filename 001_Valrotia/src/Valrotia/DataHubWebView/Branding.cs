@@ -3,13 +3,15 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Text;
 using Valrotia.DataHubWebView.Resources;
-using Valrotia.DHSilverlightAPI;
 using Valrotia.DataHubWebView;
 using System;
 using System.Windows.Browser;
 
 namespace Valrotia.DataHubWebView
 {
+    // Inside the namespace, so DataHubAPI is the WebView API and not the namespace Valrotia.DataHubAPI.
+    using Valrotia.DHSilverlightAPI;
+
     /// <summary>
     /// This class exists as a container for logo,text/version/etc.
     /// 
@@ -203,6 +205,27 @@ namespace Valrotia.DataHubWebView
         {
             get { return AllowOEM ? m_ProductImageSource : null; }
             set { m_ProductImageSource = value; }
+        }
+
+        /// <summary>
+        /// True while no partner branding applies (no OEM key that matches).
+        /// </summary>
+        public bool IsDefaultBranding
+        {
+            get { return !AllowOEM; }
+        }
+
+        /// <summary>
+        /// The Help menu captions of the branded about commands; null without partner branding.
+        /// </summary>
+        public string HelpAboutProduct
+        {
+            get { return AllowOEM ? "About " + m_ProductName : null; }
+        }
+
+        public string HelpAboutCompany
+        {
+            get { return AllowOEM ? "About " + CompanyName : null; }
         }
 
         /// <summary>

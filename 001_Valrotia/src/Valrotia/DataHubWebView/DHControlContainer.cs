@@ -852,7 +852,7 @@ namespace Valrotia.DataHubWebView
 			// Only run mode hides the container, and only when the element is design-time only or
 			// VisibleInRunMode is false. In edit mode everything stays visible so it can be
 			// edited.
-			if (parent != null && m_HostingApplication != null && m_HostingApplication.EditorMode == EditorModes.Run)
+			if (parent != null && m_HostingApplication != null && m_HostingApplication.EditorMode == Controls.EditorModes.Run)
 			{
 				if (parent.EditableObjectConfig != null && parent.EditableObjectConfig.IsDTC)
 					containerVisibility = Visibility.Collapsed;
@@ -868,7 +868,7 @@ namespace Valrotia.DataHubWebView
 			{
 				// The content opacity is reapplied only in edit mode. In run mode it is left to
 				// the RunMode visual state and to SetContentOpacity.
-				if (m_HostingApplication.EditorMode == EditorModes.Edit)
+				if (m_HostingApplication.EditorMode == Controls.EditorModes.Design)
 				{
 					m_ContentPresenter.Opacity = ContentOpacity;
 				}
@@ -876,7 +876,7 @@ namespace Valrotia.DataHubWebView
 
 			// The run mode state takes priority; every other editor mode, and having no host,
 			// falls back to Normal.
-			if ((m_HostingApplication != null) && (m_HostingApplication.EditorMode == EditorModes.Run))
+			if ((m_HostingApplication != null) && (m_HostingApplication.EditorMode == Controls.EditorModes.Run))
 			{
 				VisualStateManager.GoToState(this, "RunMode", useTransitions);
 				return;
@@ -983,11 +983,11 @@ namespace Valrotia.DataHubWebView
 
 			if (m_HostingApplication != null)
 			{
-				if (m_HostingApplication.EditorMode == EditorModes.Edit)
+				if (m_HostingApplication.EditorMode == Controls.EditorModes.Design)
 				{
 					useTransitions = Literals.Configuration.UI.DataHubWebViewMain.PlayAnimationsInDesignMode;
 				}
-				else if (m_HostingApplication.EditorMode == EditorModes.Run)
+				else if (m_HostingApplication.EditorMode == Controls.EditorModes.Run)
 				{
 					useTransitions = Literals.Configuration.UI.DataHubWebViewMain.PlayEnhancedAnimationsInRunMode;
 				}

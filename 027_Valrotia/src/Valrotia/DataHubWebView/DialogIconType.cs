@@ -21,7 +21,6 @@ namespace Valrotia.DataHubWebView
         BrandedProductImage,
         BrandedCompanyImage,
         PropertyEditor,
-        Security,
-        Confirmation
+        Security
     }
 }
