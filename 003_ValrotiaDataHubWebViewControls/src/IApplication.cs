@@ -58,6 +58,7 @@ namespace Valrotia.DataHubWebView.Controls
 
          IPage CurrentPage { get; }
          IPageElement GetHostingElement(DependencyObject control);
+         bool DoesOneOfMyChildrenHaveTheFocus(FrameworkElement requestingControl);
 
          void SetMappingCredential(string credential);
          Uri GetWebServerRootUri();

@@ -13,12 +13,13 @@ namespace Valrotia.DHWebViewNetAPI
     /// Wraps a DataPoint with table data derived from its value and a keyed list of change
     /// listeners, and exposes value, quality and timestamp through IVqt.
     /// </summary>
-    public class DataHubPoint : DataPoint, IVqt, System.ComponentModel.INotifyPropertyChanged
+    public class DataHubPoint : DataPoint, IVqt, Valrotia.DHSilverlightAPI.IVqt, System.ComponentModel.INotifyPropertyChanged
     {
         public TableData TableData {get; set; }
         public bool IsInternal { get; set; }
         public int AttachmentCount { get { return m_PointChangedDelegates.Count; } }
         int IVqt.Quality { get { return (int) Quality; }}
+        int Valrotia.DHSilverlightAPI.IVqt.Quality { get { return (int) Quality; }}
 
         public string PointName
         {
@@ -259,8 +260,16 @@ namespace Valrotia.DHWebViewNetAPI
         {
             get { return this.Value; }
         }
+        object Valrotia.DHSilverlightAPI.IVqt.Value
+        {
+            get { return this.Value; }
+        }
 
         double IVqt.Timestamp
+        {
+            get { return this.Timestamp; }
+        }
+        double Valrotia.DHSilverlightAPI.IVqt.Timestamp
         {
             get { return this.Timestamp; }
         }

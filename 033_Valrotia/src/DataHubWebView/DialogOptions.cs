@@ -10,6 +10,7 @@ namespace DataHubWebView
     using System.Windows.Data;
     using System.Windows.Input;
     using DataHubWebView.Core;
+    using Valrotia.Helper;
     using Valrotia.DataHubWebView;
     using OptionAttribute = Valrotia.DataHubWebView.OptionAttribute;
 

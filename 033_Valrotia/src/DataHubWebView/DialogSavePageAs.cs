@@ -8,7 +8,7 @@ namespace DataHubWebView
     using System.Windows.Input;
     using Valrotia.DataHubWebView;
     using Valrotia.DataHubWebView.Diagnostics;
-    using Valrotia.DataHubWebView.PermissionManagement;
+    using static Valrotia.DataHubWebView.PermissionManagement;
     using DataHubWebView.Core;
 
     /// <summary>

@@ -20,7 +20,7 @@ namespace DataHubWebView
 
                 mWindowTitle = value;
                 // The window binds its Title to WindowTitle, not Title.
-                OnPropertyChanged(vmProps.WindowTitle);
+                OnPropertyChanged(nameof(WindowTitle));
             }
         }
 
@@ -33,7 +33,7 @@ namespace DataHubWebView
                 if (string.Equals(mTitle, value)) return;
 
                 mTitle = value;
-                OnPropertyChanged(vmProps.Title);
+                OnPropertyChanged(nameof(Title));
             }
         }
         private ImageSource mIcon;
@@ -46,7 +46,7 @@ namespace DataHubWebView
                 if (Equals(mIcon, value)) return;
 
                 mIcon = value;
-                OnPropertyChanged(vmProps.Icon);
+                OnPropertyChanged(nameof(Icon));
             }
         }
         
@@ -62,7 +62,7 @@ namespace DataHubWebView
                 if (mResizeMode == value) return;
 
                 mResizeMode = value;
-                OnPropertyChanged(vmProps.ResizeMode);
+                OnPropertyChanged(nameof(ResizeMode));
             }
         }
         
@@ -80,7 +80,7 @@ namespace DataHubWebView
                 if (mSizeToContent == value) return;
 
                 mSizeToContent = value;
-                OnPropertyChanged(vmProps.SizeToContent);
+                OnPropertyChanged(nameof(SizeToContent));
             }
         }
 
@@ -95,7 +95,7 @@ namespace DataHubWebView
                 if (Equals(mContent, value)) return;
 
                 mContent = value;
-                OnPropertyChanged(vmProps.Content);
+                OnPropertyChanged(nameof(Content));
             }
         }
 

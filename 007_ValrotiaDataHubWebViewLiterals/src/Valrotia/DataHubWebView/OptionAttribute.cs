@@ -72,6 +72,11 @@ namespace Valrotia.DataHubWebView
         /// </summary>
         public Object BackupValue { get { return m_BackupValue; } set { m_BackupValue = value; } }
 
+        /// <summary>
+        /// False for the options the designer application itself declares.
+        /// </summary>
+        public bool IsFrameworkOption { get; private set; }
+
         #endregion
 
         #region Methods
@@ -108,9 +113,11 @@ namespace Valrotia.DataHubWebView
             // default constructor
         }
 
-        public OptionAttribute(string categoryKey)
+        public OptionAttribute(string categoryKey, bool isDynamic = false, bool isFrameworkOption = true)
         {
             m_CategoryKey = categoryKey;
+            m_IsDynamic = isDynamic;
+            IsFrameworkOption = isFrameworkOption;
         }
 
         /// <summary>

@@ -995,6 +995,14 @@ namespace Valrotia.Helper
             return result;
         }
 
+        /// <summary>
+        /// The visual descendants of the given type, in the order SearchVisualTree finds them.
+        /// </summary>
+        public static List<T> GetVisualChildren<T>(this DependencyObject obj) where T : DependencyObject
+        {
+            return obj.SearchVisualTree(typeof(T)).Cast<T>().ToList();
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void SearchIntoCollection<T>(this T obj, Collection<DependencyObject> result, Type targettype) where T : DependencyObject
         {

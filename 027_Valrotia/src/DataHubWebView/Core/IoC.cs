@@ -23,6 +23,9 @@ namespace DataHubWebView.Core
     public static void Setup()
     {
       BindViewModels();
+
+      // The dialogs are shown through the designer's UI manager.
+      Kernel.Bind<IUIManager>().ToConstant(new UIManager());
     }
 
     private static void BindViewModels()

@@ -1,14 +1,10 @@
 using DataHubWebView.Core;
 using Valrotia.DataHubWebView.Controls;
-using Valrotia.DataHubWebView.Controls.Packages;
 using Valrotia.DataHubWebView.Diagnostics;
 using Valrotia.DataHubWebView.Literals;
 using Valrotia.DataHubWebView.PropertyEditors;
 using Valrotia.Helper;
 using DataHubWebView;
-using DataHubWebView.Panels;
-using DataHubWebView.Web;
-using DataHubWebView.Windows;
 using Scripting.SSharp.Runtime;
 using System;
 using System.Collections;

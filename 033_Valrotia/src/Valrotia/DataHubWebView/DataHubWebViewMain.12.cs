@@ -482,14 +482,6 @@ namespace Valrotia.DataHubWebView
             }
         }
 
-        private enum DynamicMenuContentTypes
-        {
-            SelectByControlId,
-            SelectByTag,
-            RemoveTags,
-            ControlContainerPageElements,
-        };
-
         /// <summary>
         /// With two or more selected elements, the select menus list only what is inside the
         /// selection. Otherwise they list the whole surface. Container and remove-tag menus always

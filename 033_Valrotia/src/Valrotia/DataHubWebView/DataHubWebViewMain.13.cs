@@ -6,13 +6,9 @@ namespace Valrotia.DataHubWebView
 	using global::DataHubWebView.Core;
 
 	using Valrotia;
-	using Valrotia.Collections;
-	using Valrotia.Component.HTML;
 	using Valrotia.DataHubWebView.Controls;
 	using Valrotia.DataHubWebView.Diagnostics;
-	using Valrotia.DataHubWebView.Extensions;
 	using Valrotia.DataHubWebView.Literals;
-	using Valrotia.Device.Lormelin.Interfaces;
     using Valrotia.Helper;
 
 	using DataHubWebView;
@@ -21,10 +17,7 @@ namespace Valrotia.DataHubWebView
 
 	using Scripting.SSharp.Runtime;
 
-	using Lormelin.DataHubWebView.Controls;
-	using Lormelin.Device.Helper;
 
-	using Symbols;
 
 	using System;
 	using System.Collections;

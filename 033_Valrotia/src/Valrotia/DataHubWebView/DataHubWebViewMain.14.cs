@@ -911,7 +911,7 @@ namespace Valrotia.DataHubWebView
         }
 
         [Promote(true)]
-        public IVqt GetPoint(string pointName)
+        public Valrotia.DHSilverlightAPI.IVqt GetPoint(string pointName)
         {
             return Valrotia.DHWebViewNetAPI.DataHubAPI.getPoint(pointName);
         }

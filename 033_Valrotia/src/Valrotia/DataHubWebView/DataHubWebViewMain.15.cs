@@ -1,15 +1,9 @@
 using Valrotia.DataHubWebView;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Controls.Helpers;
-using Valrotia.DataHubWebView.Controls.Primitives;
-using Valrotia.DataHubWebView.Controls.Utilities;
-using Valrotia.DataHubWebView.DataHub;
 using Valrotia.DataHubWebView.Diagnostics;
-using Valrotia.DataHubWebView.EditorPlugins;
-using Valrotia.DataHubWebView.EditorPlugins.Core;
 using Valrotia.DataHubWebView.Literals;
 using Valrotia.Helper;
-using Valrotia.Math.NumericalComparison;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -23,7 +17,6 @@ using System.Windows.Markup;
 using System.Windows.Media.Animation;
 using System.Windows.Shapes;
 using System.Xaml;
-using Zoom = Valrotia.DataHubWebView.Controls.Primitives.Zoom;
 using Rectangle = System.Windows.Shapes.Rectangle;
 using WebView.Stubs.Maps.MapControl;
 

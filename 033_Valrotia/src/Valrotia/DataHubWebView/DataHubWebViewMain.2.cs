@@ -19,18 +19,12 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 
 using Valrotia.DataHubWebView.Controls;
-using Valrotia.DataHubWebView.Controls.Devices;
-using Valrotia.DataHubWebView.Controls.Variables;
 using Valrotia.DataHubWebView.Diagnostics;
 
 using Valrotia.DataHubWebView;
-using Valrotia.DataHubWebView.CommandProcessing;
 
 using Valrotia.DataHubWebView.PropertyEditors;
-using Valrotia.DataHubWebView.Core;
 
-using Valrotia.DataHubWebView.ChartDataSets;
-using Valrotia.DataHubWebView.UserManagement;
 
 using DataHubWebView;
 using DataHubWebView.Core;
@@ -245,9 +239,9 @@ namespace Valrotia.DataHubWebView
         #endregion
 
         #region Late initialization
-        private void DataHubWebViewMain_Loaded(object sender, RoutedEventArgs e)
+        private void DataHubWebViewMain_LateInitialization(object sender, RoutedEventArgs e)
         {
-            Loaded -= new RoutedEventHandler(DataHubWebViewMain_Loaded);
+            Loaded -= new RoutedEventHandler(DataHubWebViewMain_LateInitialization);
             UserOptions.LoadDockLayout();
 
             // Default Mode

@@ -1,18 +1,7 @@
-using Valrotia.AbsentLibrary.IO;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Diagnostics;
-using Valrotia.DataHubWebView.Diagnostics.Expressions;
-using Valrotia.DataHubWebView.Diagnostics.Web.WebViewCommands;
-using Valrotia.DataHubWebView.Platform;
-using Valrotia.DataHubWebView.Security;
-using Valrotia.DataHubWebView.Shared;
-using Valrotia.DataHubWebView.SymbolLoader;
-using Valrotia.DataHubWebView.Web;
-using Valrotia.DataHubWebView.Web.Events;
-using Valrotia.Embedded.NetApi;
 using DataHubWebView;
 using DataHubWebView.Core;
-using DBC;
 using Ninject;
 using System;
 using System.Collections.Generic;
@@ -29,18 +18,8 @@ using System.Threading;
 using System.Windows.Media.Animation;
 using AvalonDock.Layout;
 using System.Windows.Shapes;
-using WebViewEmbedding.SharpApiReference;
 using WebViewEmbedding;
-using Valrotia.DataHubWebView.Web.Styling;
-using WebViewEmbedding.WebViewApplication;
-using WebViewEmbedding.Literals;
 using Valrotia.DataHubWebView.Resources;
-using WebViewEmbedding.JScript;
-using WebViewEmbedding.Controls;
-using WebViewEmbedding.DataHub;
-using Valrotia.DataHubWebView.Core.Controls;
-using WebViewEmbedding.Search;
-using Valrotia.DataHubWebView.Controls.AnchorableToolPanels;
 using System.ComponentModel.Design;
 namespace Valrotia.DataHubWebView
 {

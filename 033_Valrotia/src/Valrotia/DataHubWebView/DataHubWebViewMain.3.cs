@@ -1,15 +1,9 @@
 using Valrotia.DataHubWebView.Controls;
-using Valrotia.DataHubWebView.Core.Serializers;
 using Valrotia.DataHubWebView.Diagnostics;
-using Valrotia.DataHubWebView.Helper;
+using static Valrotia.DataHubWebView.Helper;
 using Valrotia.DataHubWebView.Literals;
 using Valrotia.DataHubWebView.Resources;
-using Valrotia.DataHubWebView.ViewModel;
-using Valrotia.DataHubWebView.SymbolHelper;
 using Valrotia.Helper;
-using Core.Diagnostics;
-using DotNetProjects.Extended.Toolkit;
-using DotNetProjects.Wpf.Extended.Toolkit;
 using GardeBex;
 using System.Linq;
 using DataHubWebView;
@@ -24,7 +18,6 @@ using System.Collections.ObjectModel;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Scripting.SSharp;
-using Core.HTML;
 using System;
 
 

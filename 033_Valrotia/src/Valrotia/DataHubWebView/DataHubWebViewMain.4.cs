@@ -4,9 +4,6 @@ namespace Valrotia.DataHubWebView
     using Ninject;
     using Scripting.SSharp;
     using Scripting.SSharp.Runtime;
-    using Scripting.SSharp.Runtime.Access;
-    using Scripting.SSharp.Runtime.Errors;
-    using Scripting.SSharp.Runtime.Parsers;
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -31,30 +28,9 @@ namespace Valrotia.DataHubWebView
     using AvalonDock.Layout.Serialization;
     using Valrotia.Controls;
     using Valrotia.Helper;
-    using Valrotia.DataHubWebView.Animations;
-    using Valrotia.DataHubWebView.Commands;
-    using Valrotia.DataHubWebView.Configurations;
-    using Valrotia.DataHubWebView.Configurations.Xml.ControlsDotNet;
-    using Valrotia.DataHubWebView.Configurations.Xml.ControlsSSharp;
-    using Valrotia.DataHubWebView.Configurations.Xml.PrototypesReferenced;
-    using Valrotia.DataHubWebView.Configurations.Xml.Properties;
     using Valrotia.DataHubWebView.Controls;
-    using Valrotia.DataHubWebView.Controls.DialogWindows;
-    using Valrotia.DataHubWebView.Controls.DrawingSurfaces;
-    using Valrotia.DataHubWebView.Controls.NavigationHistory;
-    using Valrotia.DataHubWebView.Controls.ResourceManagers;
-    using Valrotia.DataHubWebView.Controls.WizardWindows;
-    using Valrotia.DataHubWebView.LocalizationHelpers;
     using Valrotia.DataHubWebView.Literals;
     using Valrotia.DataHubWebView.PropertyEditors;
-    using Valrotia.DataHubWebView.ShellApp;
-    using Valrotia.DataHubWebView.SymbolHelpers;
-    using Valrotia.DataHubWebView.SymbolHelpers.DataHub;
-    using Valrotia.DataHubWebView.SymbolHelpers.DotNetEntity;
-    using Valrotia.DataHubWebView.SymbolHelpers.PageParameter;
-    using Valrotia.DataHubWebView.ToolWindows;
-    using Valrotia.DataHubWebView.UiAutomation.Peers;
-    using Valrotia.DataHubWebView.ValueConverters;
     using DataHubWebView;
 
     /// <summary>
@@ -478,13 +454,6 @@ namespace Valrotia.DataHubWebView
                 this.PropertyExplorerSelectedObjectType.Text = string.Empty;
                 this.ViewModel.ControlDescription = string.Empty;
             }
-        }
-
-        private enum PropertiesDataGridStatusType
-        {
-            NoParameterErrors,
-            Hide,
-            Retrieving,
         }
 
         private void SetPropertiesDataGridStatusMessage(PropertiesDataGridStatusType statusType)

@@ -13,13 +13,8 @@ using System.Windows.Threading;
 using System.Xml.Linq;
 using System.Web;
 
-using Valrotia.Notebooks.Windows;
-using Valrotia.ExpressionEvaluator.Sandbox;
-using Valrotia.ExpressionEvaluator.Sandbox.SymbolSupport;
-using Valrotia.ExpressionEvaluator.SymbolSupport;
 using Scripting.SSharp;
 using Scripting.SSharp.Runtime;
-using Scripting.SSharp.Syntax.Expressions;
 
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Diagnostics;
@@ -27,8 +22,6 @@ using Valrotia.DataHubWebView.Literals;
 using Valrotia.DataHubWebView.Literals.Configuration;
 using Valrotia.DataHubWebView.Literals.Configuration.UI;
 using Valrotia.DataHubWebView.Resources;
-using Valrotia.DataHubWebView.Syntax.DataReferenceTerms;
-using Valrotia.Net20;
 
 #endregion [ Using Statements ]
 

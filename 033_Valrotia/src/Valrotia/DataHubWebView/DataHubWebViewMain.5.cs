@@ -167,6 +167,19 @@ namespace Valrotia.DataHubWebView
             this.ViewModel.DrawingSurfaceLastMousePosition = e.GetPosition(this.DrawingSurface);
             ShowContextMenu(sender, e);
         }
+
+        /// <summary>
+        /// Where a control is placed, in drawing-surface coordinates: the last position clicked on the
+        /// surface when asked for and known, else the middle of the part of the surface in view.
+        /// </summary>
+        public Point GetCenterOfViewableDrawingSurface(bool useMousePosition)
+        {
+            if (useMousePosition && this.ViewModel.DrawingSurfaceLastMousePosition.HasValue)
+            {
+                return this.ViewModel.DrawingSurfaceLastMousePosition.Value;
+            }
+            return this.DrawingBackground.TranslatePoint(new Point(this.DrawingBackground.ViewportWidth / 2, this.DrawingBackground.ViewportHeight / 2), this.DrawingSurface);
+        }
         /// <summary>
         /// The drag image control is cleared and the work area cover hidden in every case, so a
         /// placement that was not being captured still ends the drag state.

@@ -1,13 +1,10 @@
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Controls.Helpers;
-using Valrotia.DataHubWebView.Diagnostics.Exceptions;
 using Valrotia.DataHubWebView.Literals;
 using Valrotia.Helper;
 using DataHubWebView;
 using DataHubWebView.Core;
-using Scripting.SSharp.Parsing;
 using Scripting.SSharp.Runtime;
-using Scripting.SSharp.Syntax;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,6 +20,7 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Markup;
 using Valrotia.DataHubWebView.Diagnostics;
+using ToolTipEventArgs = Valrotia.DataHubWebView.Controls.ToolTipEventArgs;
 
 namespace Valrotia.DataHubWebView
 {
@@ -444,7 +442,7 @@ namespace Valrotia.DataHubWebView
 		/// RunMode.
 		/// </summary>
 		[Promote(true)]
-		public EditorModes EditorMode => ViewModel.CurrentEditorMode == EditorModes.DesignMode ? EditorModes.DesignMode : EditorModes.RunMode;
+		public Controls.EditorModes EditorMode => ViewModel.CurrentEditorMode == EditorModes.Design ? Controls.EditorModes.Design : Controls.EditorModes.Run;
 
 		[Promote(true)]
 		public ReadOnlyObservableCollection<CultureInfo> AvailableCultures => new ReadOnlyObservableCollection<CultureInfo>(ResourceManagerHelper.AvailableCultures);

@@ -2,11 +2,6 @@ using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Diagnostics;
 using Valrotia.Helper;
 using DataHubWebViewApplicationInfrastructure;
-using DataHubWebViewControlHelpers;
-using DataHubWebViewControlInterfaces;
-using DataHubWebViewLiterals;
-using DataHubWebViewPropertyEditors;
-using DataHubWebViewSymbolHelpers;
 using GardeBex;
 using System;
 using System.Collections.Generic;
@@ -31,40 +26,6 @@ namespace Valrotia.DataHubWebView
         IApplicationUserSettings, IApplicationMappingServices, IApplicationOptions,
         IApplicationDiagnostics, IApplicationData, global::DataHubWebView.IWebViewMain
     {
-        enum ServerDependentInitializationState
-        {
-            /// <summary>
-            /// 0: No load has occured; app is just starting.
-            /// </summary>
-            Startup,
-
-            /// <summary>
-            /// 1. Startup parameters are currently being loaded.
-            /// </summary>
-            StartupParameters_Loading,
-
-            /// <summary>
-            /// 2. Branding data and login page are being loaded.
-            /// </summary>
-            Branding_Loading,
-
-            /// <summary>
-            /// 3. Startup parameters and language resources are loaded.
-            /// </summary>
-            StartupParameters_Loaded,
-
-            /// <summary>
-            /// 4. Branding data and LoginPage have been loaded.
-            /// </summary>
-            Branding_Loaded,
-
-            /// <summary>
-            /// 5. Connection to server is attempted and full or datapoint
-            ///    dependent initialization is done.
-            /// </summary>
-            Initialized,
-        }
-
         #region StartupParameters
 
         /// <summary>

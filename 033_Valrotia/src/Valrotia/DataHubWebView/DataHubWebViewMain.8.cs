@@ -1,18 +1,13 @@
 using AvalonDock.Controls;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Diagnostics;
-using Valrotia.DataHubWebView.Encryption;
 using Valrotia.DataHubWebView.Literals;
-using Valrotia.Framework.Helpers;
-using Valrotia.Framework.Resources;
-using Valrotia.Framework.Security;
 using Valrotia.Helper;
 using System;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using Valrotia.DataHubWebView.Symbols.SyntaxAnalysis;
 
 namespace Valrotia.DataHubWebView
 {

@@ -13,28 +13,15 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
-using Valrotia.DataHub.Routines;
-using Valrotia.DataHub.Routines.SSharp;
-using Valrotia.DataHub.Routines.SSharp.Replay;
 using Valrotia.DataHub.Security;
-using Valrotia.DataHubWebView.Connections;
-using Valrotia.DataHubWebView.ControlSupport;
-using Valrotia.DataHubWebView.ControlSupport.SSharp;
 using Valrotia.DataHubWebView.Controls;
-using Valrotia.DataHubWebView.Controls.Commands;
-using Valrotia.DataHubWebView.Controls.PropertyEditors;
 using Valrotia.DataHubWebView.Diagnostics;
-using Valrotia.DataHubWebView.Extensibility;
 using Valrotia.DataHubWebView.Literals.DataHub;
-using Valrotia.DataHubWebView.Literals.DataHub.Security.PermissionTable;
-using Valrotia.DataHubWebView.Literals.SystemValues;
 using Valrotia.DataHubWebView.Resources;
 using DataHubWebView;
-using DotNetProjects.Wpf.Extended.Toolkit;
 using Microsoft.Win32;
 using Scripting.SSharp;
 using Scripting.SSharp.Runtime;
-using Scripting.SSharp.Tokenizing;
 
 namespace Valrotia.DataHubWebView
 {

@@ -2,7 +2,6 @@
 using DataHubWebView;
 #endif
 using GardeBex;
-using DS_SecureFileValidation;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -32,25 +31,12 @@ using System.Windows.Shapes;
 using System.Windows.Threading;
 using System.Windows.Media.Media3D;
 using System.Windows.Markup;
-using Valrotia.Cryptography;
-using Valrotia.Cryptography.Asn1.Pkcs8;
 using Valrotia.DataHubWebView;
-using Valrotia.DataHubWebView.Constants;
 using Valrotia.DataHubWebView.Controls;
-using Valrotia.DataHubWebView.Core;
-using Valrotia.DataHubWebView.Definitions;
-using Valrotia.DataHubWebView.Exceptions;
-using Valrotia.DataHubWebView.Exceptions.Serialization;
 using Valrotia.DataHubWebView.Literals;
-using Valrotia.DataHubWebView.Providers;
 using Valrotia.DataHubWebView.PropertyEditors;
 using Valrotia.DataHubWebView.Resources;
-using Valrotia.DataHubWebView.Serialization;
-using Valrotia.DataHubWebView.Symbols;
-using Valrotia.DataHubWebView.Utilities;
-using Valrotia.DataHubWebView.Works;
 using Valrotia.Helper;
-using Valrotia.ProjectLicensing;
 using System.Windows.Interop;
 using DataHubWebView;
 using DataHubWebView.Core;
@@ -60,7 +46,6 @@ using Scripting.SSharp.Runtime;
 #if !SILVERLIGHT
 using System.Windows.Interop;
 using PasswordBox = System.Windows.Controls.PasswordBox;
-using Valrotia.EmbeddedBrowserHelper;
 #endif
 
 namespace Valrotia.DataHubWebView
@@ -264,6 +249,7 @@ namespace Valrotia.DataHubWebView
       InitializeDataHubConnection();
 
       this.Loaded += new RoutedEventHandler(DataHubWebViewMain_Loaded);
+      this.Loaded += new RoutedEventHandler(DataHubWebViewMain_LateInitialization);
       StaticDispatcher.Initialize(this.Dispatcher);
 
       InitializeViewModel();

@@ -3,10 +3,7 @@ namespace Valrotia.DataHubWebView
     using Valrotia.DataHubWebView.Controls;
     using Valrotia.DataHubWebView.Diagnostics;
     using Valrotia.Helper;
-    using DataHubWebView.ApplicationInfrastructure.Utilities;
     using DataHubWebView.Resources;
-    using DataHubWebView.Resources.Utilities;
-    using DataHubWebView.Resources.Symbols;
 
     using System;
     using System.Collections.Generic;
@@ -24,7 +21,6 @@ namespace Valrotia.DataHubWebView
     using System.Windows.Data;
     using System.Windows.Markup;
 
-    using DHWebView.NetAPI;
 
     using Microsoft.Win32;
 

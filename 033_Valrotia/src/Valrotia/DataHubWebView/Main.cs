@@ -8,21 +8,9 @@ namespace Valrotia.DataHubWebView
     using System.Collections.Generic;
     using System.Windows.Resources;
     using System.Windows.Controls.Primitives;
-    using Valrotia.DataHubWebView.ApplicationInfrastructure;
-    using Liquid;
-    using Valrotia.DataHubWebView.ControlHelpers;
-    using Valrotia.DataHubWebView.ControlInterfaces;
-    using Valrotia.Resources;
-    using Valrotia.Diagnostics;
     using DHSilverlightAPI;
     using System.Windows.Automation;
     using System.Xml.Serialization;
-    using Symbols;
-    using XamlStyles;
-    using Valrotia.Menu;
-    using Liquid.Popup;
-    using Microsoft.Windows.Controls;
-    using Microsoft.Windows.Data;
     using Scripting.SSharp.Runtime;
 
     public class CommandHistoryItem

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using DataHubWebView.Controls;
 using DataHubWebView.Core;
 using WebViewEmbedding;
 

@@ -20,12 +20,11 @@ namespace Valrotia.DataHubWebView
     using System.Windows.Threading;
     using System.Xml.Serialization;
     using System.IO.IsolatedStorage;
-    using Valrotia.DataHubWebView.ApplicationInfrastructure;
     using Valrotia.DataHubWebView.Controls;
     using Valrotia.DataHubWebView.Diagnostics;
     using Valrotia.DataHubWebView.Literals;
     using Valrotia.DataHubWebView.Resources;
-    using Valrotia.DataHubWebView.SecureFileValidation;
+    using SecureFileValidation;
     using global::DataHubWebView;
     using Scripting.SSharp.Runtime;
 

@@ -10,9 +10,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Controls.Primitives;
 using WebViewEmbedding;
 using DataHubWebView.Core;
-using girder;
 using DataHubWebView;
-using girder.BindingExpressionParsing;
 using System.Windows.Threading;
 using IServiceProvider = System.IServiceProvider;
 
