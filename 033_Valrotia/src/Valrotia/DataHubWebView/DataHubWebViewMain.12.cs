@@ -202,7 +202,7 @@ namespace Valrotia.DataHubWebView
             string titleText = ResourceManagerHelper.GetResourceTextString("TITLE_PointBindings_Remap");
             string captionText = ResourceManagerHelper.GetResourceTextString("CAPTION_PointBindings_Remap");
             string messageText = ResourceManagerHelper.GetResourceTextString("TEXT_PointBindings_Remap");
-            DialogButtons buttonTypes = DialogButtons.OkCancel;
+            DialogButtons buttonTypes = (DialogButtons.OK | DialogButtons.Cancel);
 
             ShowPopupDialogAsync(titleText, captionText, messageText,
                                  DialogIconType.High, DialogContentType.RemapPointBindings, null, buttonTypes, null, true, true, null, false, false, ShowRemapPointBindingsDialog_Callback);
@@ -213,7 +213,7 @@ namespace Valrotia.DataHubWebView
             string titleText = ResourceManagerHelper.GetResourceTextString("TITLE_PointBindings_Edit");
             string captionText = ResourceManagerHelper.GetResourceTextString("CAPTION_PointBindings_Edit");
             string messageText = ResourceManagerHelper.GetResourceTextString("TEXT_PointBindings_Edit");
-            DialogButtons buttonTypes = DialogButtons.OkCancel;
+            DialogButtons buttonTypes = (DialogButtons.OK | DialogButtons.Cancel);
 
             object contentSource = null;
             throw new Exception("set contentSource");
@@ -336,7 +336,7 @@ namespace Valrotia.DataHubWebView
             else
             {
                 ShowPopupDialogAsync(ResourceManagerHelper.GetResourceTextString("TITLE_Tags_SelectTaggedElements"), ResourceManagerHelper.GetResourceTextString("CAPTION_Tags_InputTagsForSelect"),
-                                               null, DialogIconType.High, DialogContentType.TagsInput, null, DialogButtons.OkCancel, null, true, true, "COMMAND_SelectElementsWithTags", false, false, InputTags_PopupDialogCompleted);
+                                               null, DialogIconType.High, DialogContentType.TagsInput, null, (DialogButtons.OK | DialogButtons.Cancel), null, true, true, "COMMAND_SelectElementsWithTags", false, false, InputTags_PopupDialogCompleted);
             }
         }
 
@@ -385,13 +385,13 @@ namespace Valrotia.DataHubWebView
                         string captionText = ResourceManagerHelper.GetResourceTextString("CAPTION_Tags_ValidTagSyntaxExplanation");
 
                         ShowPopupDialogAsync(titleText, messageText,
-                                         null, DialogIconType.Low, DialogContentType.Text, captionText, DialogButtons.Ok, null, true, false);
+                                         null, DialogIconType.Low, DialogContentType.Text, captionText, DialogButtons.OK, null, true, false);
                     }
                 }
                 else
                 {
                     ShowPopupDialogAsync(ResourceManagerHelper.GetResourceTextString("TITLE_Tags_AddTags"), ResourceManagerHelper.GetResourceTextString("CAPTION_Tags_InputTagsForAdd"),
-                                                   null, DialogIconType.High, DialogContentType.TagsInput, null, DialogButtons.OkCancel, null, true, true, "COMMAND_AddTagsToSelectedElements", false, false, InputTags_PopupDialogCompleted);
+                                                   null, DialogIconType.High, DialogContentType.TagsInput, null, (DialogButtons.OK | DialogButtons.Cancel), null, true, true, "COMMAND_AddTagsToSelectedElements", false, false, InputTags_PopupDialogCompleted);
                 }
             }
         }
@@ -439,13 +439,13 @@ namespace Valrotia.DataHubWebView
                         string captionText = ResourceManagerHelper.GetResourceTextString("CAPTION_Tags_ValidTagSyntaxExplanation");
 
                         ShowPopupDialogAsync(titleText, messageText,
-                                         null, DialogIconType.Low, DialogContentType.Text, captionText, DialogButtons.Ok, null, true, false);
+                                         null, DialogIconType.Low, DialogContentType.Text, captionText, DialogButtons.OK, null, true, false);
                     }
                 }
                 else
                 {
                     ShowPopupDialogAsync(ResourceManagerHelper.GetResourceTextString("TITLE_Tags_RemoveTags"), ResourceManagerHelper.GetResourceTextString("CAPTION_Tags_InputTagsForRemove"),
-                                                   null, DialogIconType.High, DialogContentType.TagsInput, null, DialogButtons.OkCancel, null, true, true, "COMMAND_RemoveTagsFromSelectedElements", false, false, InputTags_PopupDialogCompleted);
+                                                   null, DialogIconType.High, DialogContentType.TagsInput, null, (DialogButtons.OK | DialogButtons.Cancel), null, true, true, "COMMAND_RemoveTagsFromSelectedElements", false, false, InputTags_PopupDialogCompleted);
                 }
             }
         }

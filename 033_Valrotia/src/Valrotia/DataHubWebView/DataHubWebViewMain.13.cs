@@ -161,14 +161,14 @@ namespace Valrotia.DataHubWebView
                 if (!IsOwnershipSavable(existingPage))
                 {
                     message = string.Format(ResourceManagerHelper.GetResourceTextString("WARNING_PageOwnedByOtherUser"), existingPage.Owner);
-                    ShowMessageBoxAsync(title, message, null, DialogIconType.Warning, DialogButtons.Ok, null, false, null, true, true, null, null, null, null);
+                    ShowMessageBoxAsync(title, message, null, DialogIconType.Warning, DialogButtons.OK, null, false, null, true, true, null, null, null, null);
                     return;
                 }
 
                 if (!IsPageSavable(existingPage))
                 {
                     message = ResourceManagerHelper.GetResourceTextString("WARNING_NoPermissionToSavePage");
-                    ShowMessageBoxAsync(title, message, null, DialogIconType.Warning, DialogButtons.Ok, null, false, null, true, true, null, null, null, null);
+                    ShowMessageBoxAsync(title, message, null, DialogIconType.Warning, DialogButtons.OK, null, false, null, true, true, null, null, null, null);
                     return;
                 }
 
@@ -255,7 +255,7 @@ namespace Valrotia.DataHubWebView
                 // are cleared, which leaves the page as it was.
                 pageToRename.FileName = pageToRename.OldFileName;
                 pageToRename.OldFolder = pageToRename.OldFileName = null;
-                ShowMessageBoxAsync(title, message, null, DialogIconType.Warning, DialogButtons.Ok, null, false, null, true, true, null, null, null, null);
+                ShowMessageBoxAsync(title, message, null, DialogIconType.Warning, DialogButtons.OK, null, false, null, true, true, null, null, null, null);
                 return;
             }
 
@@ -355,7 +355,7 @@ namespace Valrotia.DataHubWebView
             // message.
             model.Message = popParm.Message ?? popParm.ContentSource as string;
 
-            model.ShowOk = global::DataHubWebView.Core.Common.GetButtonVisibility(popParm.Buttons, DialogButtons.Ok);
+            model.ShowOk = global::DataHubWebView.Core.Common.GetButtonVisibility(popParm.Buttons, DialogButtons.OK);
             model.ShowCancel = global::DataHubWebView.Core.Common.GetButtonVisibility(popParm.Buttons, DialogButtons.Cancel);
             model.ShowYes = global::DataHubWebView.Core.Common.GetButtonVisibility(popParm.Buttons, DialogButtons.Yes);
             model.ShowNo = global::DataHubWebView.Core.Common.GetButtonVisibility(popParm.Buttons, DialogButtons.No);
@@ -495,14 +495,14 @@ namespace Valrotia.DataHubWebView
             // This flag is set before the request is queued. CloseWaitDialog clears it.
             m_WaitDialogIsNeeded = true;
             this.ShowPopupDialogAsync(title, caption, message, DialogIconType.Wait, DialogContentType.BusyIndicator,
-                null, DialogButtons.Ok, null, true, false, null, true, true, null, showWaitCancelButton, cancelCallback, null, null, null, null, null, null, null);
+                null, DialogButtons.OK, null, true, false, null, true, true, null, showWaitCancelButton, cancelCallback, null, null, null, null, null, null, null);
         }
 
         public void ShowWaitProgressDialog(string title, string caption, string message, int initialProgressPercentage = 0, bool overrideRunSilently = true, bool showWaitCancelButton = false)
         {
             m_WaitDialogIsNeeded = true;
             this.ShowPopupDialogAsync(title, caption, message, DialogIconType.Wait, DialogContentType.WaitProgressDialog,
-                buttons: DialogButtons.Ok, callbackObject: initialProgressPercentage, overrideRunSilently: overrideRunSilently, showWaitCancelButton: showWaitCancelButton);
+                buttons: DialogButtons.OK, callbackObject: initialProgressPercentage, overrideRunSilently: overrideRunSilently, showWaitCancelButton: showWaitCancelButton);
         }
 
         private void CloseWaitDialog()
@@ -674,14 +674,14 @@ namespace Valrotia.DataHubWebView
                 title = ResourceManagerHelper.GetResourceTextString("TITLE_ScriptCookies");
                 caption = ResourceManagerHelper.GetResourceTextString("CAPTION_ScriptCookies");
                 icon = DialogIconType.ScriptCookies;
-                buttons = DialogButtons.Cancel | DialogButtons.Ok;
+                buttons = DialogButtons.Cancel | DialogButtons.OK;
             }
             else
             {
                 title = ResourceManagerHelper.GetResourceTextString("TITLE_Options");
                 caption = ResourceManagerHelper.GetResourceTextString("CAPTION_Options");
                 icon = DialogIconType.Advanced;
-                buttons = DialogButtons.Cancel | DialogButtons.Ok | DialogButtons.Custom1;
+                buttons = DialogButtons.Cancel | DialogButtons.OK | DialogButtons.Custom1;
             }
 
             // The command name is passed as the async state. When the dialog is saved, it decides

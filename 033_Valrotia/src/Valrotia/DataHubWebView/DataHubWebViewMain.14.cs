@@ -1144,7 +1144,7 @@ namespace Valrotia.DataHubWebView
             // Where(p => true) passes the whole page list as a lazy sequence. The dialog therefore
             // sees m_AllPages as it is when it enumerates, not a snapshot taken here.
             items = m_AllPages.Where(p => true);
-            ShowPopupDialogAsync(message, title, null, DialogIconType.TypeText, DialogContentType.TypeSaveFileSelector, items, DialogButtons.ButtonOK | DialogButtons.ButtonCancel, null, true, true, pc);
+            ShowPopupDialogAsync(message, title, null, DialogIconType.TypeText, DialogContentType.TypeSaveFileSelector, items, DialogButtons.OK | DialogButtons.Cancel, null, true, true, pc);
         }
         /// <summary>
         /// Saves the page.

@@ -198,7 +198,7 @@ namespace Valrotia.DataHubWebView
       string sInput = pc.FileName.TrimEndsWith(".xml");
 
 			ShowPopupDialogAsync(sTitle, sHeader, null,
-								DialogIconType.Warning, DialogContentType.Input, sInput, DialogButtons.OkCancel, null,
+								DialogIconType.Warning, DialogContentType.Input, sInput, (DialogButtons.OK | DialogButtons.Cancel), null,
 				ValidatePageContent: true, AllowEscapeKey: true, Data: pc, RestrictInputText: true, RelaxNameRestrictionsForEditModeCopyForMethod: true, DialogPopupCompleteCallback: RenamePageCallback);
 		}
 

@@ -492,7 +492,7 @@ namespace Valrotia.DataHubWebView
                                ResourceManagerHelper.GetResourceTextString("CAPTION_TraceLoggingFailedToEnable"),
                                null,
                                DialogIconType.Warning,
-                               DialogButtons.Ok);
+                               DialogButtons.OK);
             }
             else
             {
@@ -500,7 +500,7 @@ namespace Valrotia.DataHubWebView
                                string.Format(ResourceManagerHelper.GetResourceTextString("FORMATSTRING_TraceLoggingEnabledOrDisabled"), (Trace.TraceLoggingIsEnabled ? ResourceManagerHelper.GetResourceTextString("KEYWORD_Enabled") : ResourceManagerHelper.GetResourceTextString("KEYWORD_Disabled"))),
                                null,
                                DialogIconType.None,
-                               DialogButtons.Ok);
+                               DialogButtons.OK);
             }
         }
 
@@ -588,7 +588,7 @@ namespace Valrotia.DataHubWebView
                                                                                        ResourceManagerHelper.GetResourceCommandText("COMMAND_IncreaseIsolatedStorageQuota", false),
                                                                                        ResourceManagerHelper.GetResourceCommandText("MENUITEM_Tools", false));
 
-            ShowPopupDialogAsync(caption, traceMessage, null, icon, DialogContentType.QuestionOverTextBoxOverDetailTextOverCheckBox, detailText, DialogButtons.OkCancel,
+            ShowPopupDialogAsync(caption, traceMessage, null, icon, DialogContentType.QuestionOverTextBoxOverDetailTextOverCheckBox, detailText, (DialogButtons.OK | DialogButtons.Cancel),
                                  null, true, showIfDebugMode: true, 
                                  parameterSelector: optionalStringSelector);
         }
@@ -692,7 +692,7 @@ namespace Valrotia.DataHubWebView
         {
             string caption = ResourceManagerHelper.GetResourceTextString("TITLE_IsolatedStorage");
             string detailText = ResourceManagerHelper.GetResourceTextString("CAPTION_PurgeOldLogFiles");
-            ShowMessageBoxAsync(caption, detailText, null, DialogIconType.Question, DialogButtons.YesNo, null, confirmDefaultChoice: true, runWhenButtonOkClicked: (o) =>
+            ShowMessageBoxAsync(caption, detailText, null, DialogIconType.Question, (DialogButtons.Yes | DialogButtons.No), null, confirmDefaultChoice: true, runWhenButtonOkClicked: (o) =>
             {
                 // The purge runs only through the canvas command, and only if that command can
                 // currently execute. Choosing No does nothing.

@@ -88,7 +88,7 @@ namespace Valrotia.DataHubWebView
 
                     // In run modes the screen can be frozen with an overlay and a work area cover.
                     // Either the init parameter or the configuration literal turns this on.
-                    if (this.ViewModel.CurrentEditorMode == EditorModes.RunMode || ViewModel.CurrentEditorMode == EditorModes.RunModeReadOnly)
+                    if (this.ViewModel.CurrentEditorMode == EditorModes.Run || ViewModel.CurrentEditorMode == EditorModes.RunModeReadOnly)
                     {
                         if (InitParamSettings.FreezeScreenWhileLoadingPageInRunMode || Valrotia.DataHubWebView.Literals.Configuration.UI.DataHubWebViewMain.FreezeScreenWhileLoadingPageInRunMode)
                         {
@@ -99,7 +99,7 @@ namespace Valrotia.DataHubWebView
 
                     // In run modes the progress dialog is replaced by the plain cover when either
                     // setting hides the loading message. Design mode always shows the dialog.
-                    if (this.ViewModel.CurrentEditorMode == EditorModes.RunMode || ViewModel.CurrentEditorMode == EditorModes.RunModeReadOnly)
+                    if (this.ViewModel.CurrentEditorMode == EditorModes.Run || ViewModel.CurrentEditorMode == EditorModes.RunModeReadOnly)
                     {
                         // if the InitParam HideLoadingPageMessageInRunMode is true use no message
                         if (InitParamSettings.HideLoadingPageMessageInRunMode || Valrotia.DataHubWebView.Literals.Configuration.UI.DataHubWebViewMain.HideLoadingPageMessageInRunMode)
@@ -652,7 +652,7 @@ namespace Valrotia.DataHubWebView
                 {
                     string caption = "Control has been Added";
                     string message = "New controls have been loaded. This may resolve the problem with controls on the current page.\n\nYou should consider re-opening the current page.";
-                    ShowMessageBox(caption, message, null, DialogIconType.None, DialogButtons.Ok);
+                    ShowMessageBox(caption, message, null, DialogIconType.None, DialogButtons.OK);
                 }
             }
         }
@@ -702,7 +702,7 @@ namespace Valrotia.DataHubWebView
                     string s = string.Format("This page is not compatible with the target platforms ({0}). You need to either remove the problem controls or change the target platforms ('{1}' page property).\n\n{2} control{3} {4} problem{3}:\n", InterfaceLayoutPlatform.PlatformSupportToString(currentInterfaceLayout.PlatformSupport), "Advanced", problemElements.Count, (problemElements.Count == 1 ? "" : "s"), (problemElements.Count == 1 ? "has a" : "have"));
                     sb.Insert(0, s);
                     string caption = "Compatibility Problems";
-                    ShowMessageBoxAsync(caption, sb.ToString(), null, DialogIconType.Alert, DialogButtons.Ok, null, display: false);
+                    ShowMessageBoxAsync(caption, sb.ToString(), null, DialogIconType.Alert, DialogButtons.OK, null, display: false);
                     foreach (var de in orderedElements)
                     {
                         de.SetAdorningIcon(AdornmentStyle.Alert);
@@ -767,7 +767,7 @@ namespace Valrotia.DataHubWebView
             {
                 string prompt = ResourceManagerHelper.GetResourceTextString("CAPTION_DefaultPageNotSet");
                 string caption = this.GetApplicationTitle();
-                this.ShowPopupDialog(caption, prompt, null, DialogIconType.NoCircle, DialogButtons: DialogButtons.Ok, Modal: true);
+                this.ShowPopupDialog(caption, prompt, null, DialogIconType.NoCircle, DialogButtons: DialogButtons.OK, Modal: true);
             }
         }
 

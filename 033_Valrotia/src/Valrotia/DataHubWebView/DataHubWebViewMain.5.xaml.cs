@@ -138,7 +138,7 @@ namespace Valrotia.DataHubWebView
 
 			// Toolbar visibility is saved only in design mode. In other modes the stored values
 			// stay as they were.
-			if (ViewModel.CurrentEditorMode == EditorModes.DesignMode) { 
+			if (ViewModel.CurrentEditorMode == EditorModes.Design) { 
 				Trace.TraceInformation("Saving Toolbar Visibility...");
 				foreach (var item in ToolbarContainer.Children) {
 					var child = item as UIElement;
@@ -263,9 +263,9 @@ namespace Valrotia.DataHubWebView
 			string fullUsername = PermissionManagement.UserProfile != null ? PermissionManagement.UserProfile.Identity : string.Empty;
 			// isRunMode is true for every mode except DesignMode, including kiosk, edit and
 			// preloading.
-			bool isRunMode = (ViewModel.CurrentEditorMode == EditorModes.DesignMode ? EditorModes.DesignMode : EditorModes.RunMode) == EditorModes.RunMode;
+			bool isRunMode = (ViewModel.CurrentEditorMode == EditorModes.Design ? EditorModes.Design : EditorModes.Run) == EditorModes.Run;
 			// Kiosk view is reported only together with run mode.
-			bool isKioskView = isRunMode && ViewModel.CurrentEditorMode == EditorModes.KioskMode;
+			bool isKioskView = isRunMode && ViewModel.CurrentEditorMode == EditorModes.Kiosk;
 			ScriptHelper.CreateDynamicVariable("WV.ApplicationTitle", GetApplicationTitle(), true);
 			ScriptHelper.CreateDynamicVariable("WV.OrganizationName", organizationShortName, true);
 			ScriptHelper.CreateDynamicVariable("WV.OrganizationShortName", organization, true);
@@ -359,12 +359,12 @@ namespace Valrotia.DataHubWebView
 					case EditorModes.PreloadingMode:
 						enabled = false;
 						break;
-					case EditorModes.DesignMode:
+					case EditorModes.Design:
 						// In design mode, live updates run unless the user has suspended them.
 						enabled = !ViewModel.DataHubSuspendDesignModeUpdates;
 						break;
-					case EditorModes.RunMode:
-					case EditorModes.KioskMode:
+					case EditorModes.Run:
+					case EditorModes.Kiosk:
 						enabled = true;
 						break;
 				}
@@ -475,9 +475,9 @@ namespace Valrotia.DataHubWebView
 		{
 			// The mode is collapsed the same way as in EditorMode, so the event and the script
 			// variables always agree.
-			EditorModes editorMode = ViewModel.CurrentEditorMode == EditorModes.DesignMode ? EditorModes.DesignMode : EditorModes.RunMode;
-			bool isRunMode = editorMode == EditorModes.RunMode;
-			bool isKioskView = isRunMode && ViewModel.CurrentEditorMode == EditorModes.KioskMode;
+			EditorModes editorMode = ViewModel.CurrentEditorMode == EditorModes.Design ? EditorModes.Design : EditorModes.Run;
+			bool isRunMode = editorMode == EditorModes.Run;
+			bool isKioskView = isRunMode && ViewModel.CurrentEditorMode == EditorModes.Kiosk;
 			ScriptHelper.SetDynamicVariable("WV.IsRunMode", isRunMode, true);
 			ScriptHelper.SetDynamicVariable("WV.IsKioskView", isKioskView, true);
 

@@ -665,7 +665,7 @@ namespace Valrotia.DataHubWebView
             // The user types the command number and the test data in one line, separated by a
             // semicolon; the completed handler gets the text.
             ShowPopupDialogAsync("Test Command", "Enter the command number and test data, separated by a semicolon",
-                null, DialogIconType.QuestionWarning, DialogContentType.PlainText, null, DialogButtons.OKCancel,
+                null, DialogIconType.QuestionWarning, DialogContentType.PlainText, null, (DialogButtons.OK | DialogButtons.Cancel),
                 null, true, true, null, true, false, TestCommand_PopupDialogCompleted);
         }
         #endregion Commands

@@ -78,7 +78,7 @@ namespace Valrotia.DataHubWebView
 
                     if (parentPresenter != null && parentPresenter.Name == "PART_SelectedContentHost")
                     {
-                        parentPresenter.Margin = (editorMode == EditorModes.RunMode || editorMode == EditorModes.KioskMode) ? new Thickness(0.0, -2.0, 0.0, -2.0) : new Thickness(0.0, 0.0, 0.0, 0.0);
+                        parentPresenter.Margin = (editorMode == EditorModes.Run || editorMode == EditorModes.Kiosk) ? new Thickness(0.0, -2.0, 0.0, -2.0) : new Thickness(0.0, 0.0, 0.0, 0.0);
                     }
 
                     var lpc = parentBorder.FindVisualAncestor<AvalonDock.Controls.LayoutDocumentPaneControl>();
@@ -87,7 +87,7 @@ namespace Valrotia.DataHubWebView
                     {
                         // Other modes put the margins back to zero, so switching back to design
                         // mode undoes the stretch.
-                        lpc.Margin = (editorMode == EditorModes.RunMode || editorMode == EditorModes.KioskMode) ? new Thickness(-5.0) : new Thickness(0.0);
+                        lpc.Margin = (editorMode == EditorModes.Run || editorMode == EditorModes.Kiosk) ? new Thickness(-5.0) : new Thickness(0.0);
                     }
                 }
             }
@@ -154,10 +154,10 @@ namespace Valrotia.DataHubWebView
             ConnectTab.Visibility = settings.ConnectTabVisibility;
             dockManager.Visibility = settings.DockManagerVisibillity;
 
-            if (settings.EditorMode == EditorModes.RunMode || settings.EditorMode == EditorModes.KioskMode)
+            if (settings.EditorMode == EditorModes.Run || settings.EditorMode == EditorModes.Kiosk)
             {
                 // Only save layout if coming from a design mode
-                if (ViewModel.CurrentEditorMode != EditorModes.RunMode && ViewModel.CurrentEditorMode != EditorModes.KioskMode)
+                if (ViewModel.CurrentEditorMode != EditorModes.Run && ViewModel.CurrentEditorMode != EditorModes.Kiosk)
                 {
                     UserOptions.SaveDockLayout();
                 }
@@ -170,7 +170,7 @@ namespace Valrotia.DataHubWebView
                 scriptsPanel.Hide();
                 ViewModel.PagesPanelViewMenuVisibility = Visibility.Hidden;
             }
-            else if (settings.EditorMode == EditorModes.DesignMode)
+            else if (settings.EditorMode == EditorModes.Design)
             {
                 // This reloads the layout saved on the way into run or kiosk mode, so design mode
                 // gets its panels back as they were.
@@ -241,13 +241,13 @@ namespace Valrotia.DataHubWebView
 
             this.ToggleScriptDebugWindow(settings.ScriptDebugWindowVisibility == Visibility.Visible);
 
-            if (settings.EditorMode == EditorModes.RunMode || settings.EditorMode == EditorModes.KioskMode)
+            if (settings.EditorMode == EditorModes.Run || settings.EditorMode == EditorModes.Kiosk)
             {
                 // Fullscreen is forced on when the run-mode option asks for it. Otherwise it is
                 // kept only when the editor is already in run or kiosk mode and already
                 // fullscreen, as when moving from run to kiosk. This reads CurrentEditorMode
                 // before line 561 changes it, so it still holds the mode being left.
-                settings.IsFullscreen = ViewModel.UseFullScreenInRunMode || ((ViewModel.CurrentEditorMode == EditorModes.RunMode || ViewModel.CurrentEditorMode == EditorModes.KioskMode) && IsFullscreen());
+                settings.IsFullscreen = ViewModel.UseFullScreenInRunMode || ((ViewModel.CurrentEditorMode == EditorModes.Run || ViewModel.CurrentEditorMode == EditorModes.Kiosk) && IsFullscreen());
             }
             else
             {
@@ -330,33 +330,33 @@ namespace Valrotia.DataHubWebView
         {
             switch (editorMode)
             {
-                case EditorModes.RunMode:
-                case EditorModes.KioskMode:
+                case EditorModes.Run:
+                case EditorModes.Kiosk:
                     // Run and kiosk need both the data hub run permission and the web view-page
                     // permission. Without both, the request falls through to login mode.
                     if (PermissionManagement.HasDataHubPermission("WebView_RunMode") && PermissionManagement.HasWebPermission("WebRunMode_ViewPage"))
-                        goto case EditorModes.InitializationMode;
+                        goto case EditorModes.Initialization;
                     else
                         Trace.TraceWarning($"{editorMode.ToString()} Mode was requested, but user is not authorized. Forcing Login Mode.");
-                    editorMode = EditorModes.LoginMode;
-                    goto case EditorModes.InitializationMode;
+                    editorMode = EditorModes.Login;
+                    goto case EditorModes.Initialization;
 
-                case EditorModes.DesignMode:
+                case EditorModes.Design:
                     if (PermissionManagement.HasDataHubPermission("WebView_DesignMode"))
-                        goto case EditorModes.InitializationMode;
+                        goto case EditorModes.Initialization;
                     else if (PermissionManagement.HasDataHubPermission("WebView_RunMode") && PermissionManagement.HasWebPermission("WebRunMode_ViewPage"))
                     {
                         Trace.TraceInformation($"User does not have permission for COMMAND_ToggleRunMode");
-                        editorMode = EditorModes.RunMode;
-                        goto case EditorModes.InitializationMode;
+                        editorMode = EditorModes.Run;
+                        goto case EditorModes.Initialization;
                     }
                     else
                         Trace.TraceWarning($"{editorMode.ToString()} Mode was requested, but user is not authorized. Forcing Login Mode.");
-                    editorMode = EditorModes.LoginMode;
-                    goto case EditorModes.InitializationMode;
+                    editorMode = EditorModes.Login;
+                    goto case EditorModes.Initialization;
 
-                case EditorModes.InitializationMode:
-                case EditorModes.LoginMode:
+                case EditorModes.Initialization:
+                case EditorModes.Login:
                     EditorEnvironmentSettings currentModeSettings = null;
 
                     // The settings of the mode being left are captured first so they can be
@@ -364,7 +364,7 @@ namespace Valrotia.DataHubWebView
                     // currentModeSettings stays null in that case.
                     switch (ViewModel.CurrentEditorMode)
                     {
-                        case EditorModes.LoginMode:
+                        case EditorModes.Login:
                             // Leaving a mode whose settings were never created is treated as an
                             // error, because every mode creates its settings on entry below.
                             if (m_RecentLoginModeEnvironmentSettings == null)
@@ -376,7 +376,7 @@ namespace Valrotia.DataHubWebView
                             currentModeSettings = m_RecentLoginModeEnvironmentSettings;
                             break;
 
-                        case EditorModes.RunMode:
+                        case EditorModes.Run:
                             if (m_RecentRunModeEnvironmentSettings == null)
                             {
                                 throw new Exception(string.Format(ResourceManagerHelper.GetResourceTextString("EX_EnvironmentSettingsNotInitialized"), ViewModel.CurrentEditorMode.ToString()));
@@ -386,7 +386,7 @@ namespace Valrotia.DataHubWebView
                             currentModeSettings = m_RecentRunModeEnvironmentSettings;
                             break;
 
-                        case EditorModes.KioskMode:
+                        case EditorModes.Kiosk:
 
                             if (m_RecentKioskModeEnvironmentSettings == null)
                             {
@@ -397,7 +397,7 @@ namespace Valrotia.DataHubWebView
                             currentModeSettings = m_RecentKioskModeEnvironmentSettings;
                             break;
 
-                        case EditorModes.DesignMode:
+                        case EditorModes.Design:
                             if (m_RecentDesignModeEnvironmentSettings == null)
                             {
                                 throw new Exception(string.Format(ResourceManagerHelper.GetResourceTextString("EX_EnvironmentSettingsNotInitialized"), ViewModel.CurrentEditorMode.ToString()));
@@ -407,7 +407,7 @@ namespace Valrotia.DataHubWebView
                             currentModeSettings = m_RecentDesignModeEnvironmentSettings;
                             break;
 
-                        case EditorModes.InitializationMode:
+                        case EditorModes.Initialization:
                             break;
 
                         default:
@@ -416,60 +416,60 @@ namespace Valrotia.DataHubWebView
 
                     // If UseKioskViewInRunMode is true, display the run mode as kiosk mode
                     // Also check if user is coming from design/intialization mode
-                    if (editorMode == EditorModes.RunMode && InitParamSettings.UseKioskView)
+                    if (editorMode == EditorModes.Run && InitParamSettings.UseKioskView)
                     {
-                        editorMode = EditorModes.KioskMode;
+                        editorMode = EditorModes.Kiosk;
                     }
-                    else if (ViewModel.UseKioskViewInRunMode && editorMode == EditorModes.RunMode
-                        && ViewModel.CurrentEditorMode != EditorModes.KioskMode)
+                    else if (ViewModel.UseKioskViewInRunMode && editorMode == EditorModes.Run
+                        && ViewModel.CurrentEditorMode != EditorModes.Kiosk)
                     {
-                        editorMode = EditorModes.KioskMode;
+                        editorMode = EditorModes.Kiosk;
                     }
 
                     switch (editorMode)
                     {
-                        case EditorModes.InitializationMode:
+                        case EditorModes.Initialization:
                             // Each mode's settings are created lazily with that mode's defaults on
                             // first entry and reused after that.
                             if (m_RecentInitializationModeEnvironmentSettings == null)
                             {
-                                m_RecentInitializationModeEnvironmentSettings = new EditorEnvironmentSettings(EditorModes.InitializationMode);
+                                m_RecentInitializationModeEnvironmentSettings = new EditorEnvironmentSettings(EditorModes.Initialization);
                             }
 
                             this.RestoreEditorEnvironment(m_RecentInitializationModeEnvironmentSettings);
                             break;
 
-                        case EditorModes.LoginMode:
+                        case EditorModes.Login:
                             if (m_RecentLoginModeEnvironmentSettings == null)
                             {
-                                m_RecentLoginModeEnvironmentSettings = new EditorEnvironmentSettings(EditorModes.LoginMode);
+                                m_RecentLoginModeEnvironmentSettings = new EditorEnvironmentSettings(EditorModes.Login);
                             }
 
                             this.RestoreEditorEnvironment(m_RecentLoginModeEnvironmentSettings);
                             break;
 
-                        case EditorModes.RunMode:
+                        case EditorModes.Run:
                             if (m_RecentRunModeEnvironmentSettings == null)
                             {
-                                m_RecentRunModeEnvironmentSettings = new EditorEnvironmentSettings(EditorModes.RunMode);
+                                m_RecentRunModeEnvironmentSettings = new EditorEnvironmentSettings(EditorModes.Run);
                             }
 
                             this.RestoreEditorEnvironment(m_RecentRunModeEnvironmentSettings);
                             break;
 
-                        case EditorModes.KioskMode:
+                        case EditorModes.Kiosk:
                             if (m_RecentKioskModeEnvironmentSettings == null)
                             {
-                                m_RecentKioskModeEnvironmentSettings = new EditorEnvironmentSettings(EditorModes.KioskMode);
+                                m_RecentKioskModeEnvironmentSettings = new EditorEnvironmentSettings(EditorModes.Kiosk);
                             }
 
                             this.RestoreEditorEnvironment(m_RecentKioskModeEnvironmentSettings);
                             break;
 
-                        case EditorModes.DesignMode:
+                        case EditorModes.Design:
                             if (m_RecentDesignModeEnvironmentSettings == null)
                             {
-                                m_RecentDesignModeEnvironmentSettings = new EditorEnvironmentSettings(EditorModes.DesignMode);
+                                m_RecentDesignModeEnvironmentSettings = new EditorEnvironmentSettings(EditorModes.Design);
                             }
 
                             this.RestoreEditorEnvironment(m_RecentDesignModeEnvironmentSettings);
@@ -480,20 +480,20 @@ namespace Valrotia.DataHubWebView
                     }
 
                     // Begin whitespace hack
-                    LoginConnectTabControl.Padding = new Thickness((editorMode == EditorModes.LoginMode ? -5 : 0));
+                    LoginConnectTabControl.Padding = new Thickness((editorMode == EditorModes.Login ? -5 : 0));
 
-                    if (editorMode == EditorModes.InitializationMode)
+                    if (editorMode == EditorModes.Initialization)
                     {
                         // Disable Intialization wallpaper elements, if configured to
                         InitializationWallpaper.Visibility = InitParamSettings.HideInitializationElements
                             ? Visibility.Collapsed : Visibility.Visible;
                     }
-                    else if (editorMode == EditorModes.LoginMode)
+                    else if (editorMode == EditorModes.Login)
                     {
                         (ConnectTab.Content as FrameworkElement).Visibility = DataHubConnectionController.Instance.ConnectionSettingsResult == DataHubConnectionController.ConnectionResult.Success && ((DataConnection)DataHubConnectionController.Instance).AreAllRequiredCredentialsSet()
                             ? Visibility.Collapsed : Visibility.Visible;
                     }
-                    else if (editorMode == EditorModes.DesignMode)
+                    else if (editorMode == EditorModes.Design)
                     {
                         Trace.AutoPurgeLogFiles = Valrotia.DataHubWebView.Literals.Configuration.Diagnostics.Trace.AutoPurgeLogFilesInDesignMode;
 
@@ -535,29 +535,29 @@ namespace Valrotia.DataHubWebView
 
                     switch (editorMode)
                     {
-                        case EditorModes.InitializationMode:
+                        case EditorModes.Initialization:
                             break;
-                        case EditorModes.LoginMode:
+                        case EditorModes.Login:
                             // Focus is queued at Background priority so it runs after the mode
                             // change has been laid out and rendered. Focusing now could land on an
                             // element not yet visible.
                             Dispatcher.BeginInvoke((Action)(() => ConnectTab.Focus()), System.Windows.Threading.DispatcherPriority.Background);
                             break;
-                        case EditorModes.RunMode:
-                        case EditorModes.KioskMode:
-                        case EditorModes.DesignMode:
+                        case EditorModes.Run:
+                        case EditorModes.Kiosk:
+                        case EditorModes.Design:
                             Dispatcher.BeginInvoke((Action)(() => DrawingBackground.Focus()), System.Windows.Threading.DispatcherPriority.Background);
                             break;
                     }
 
                     EnableOrDisableDataPointUpdatesBasedOnEditorMode(editorMode);
 
-                    if (editorMode == EditorModes.InitializationMode)
+                    if (editorMode == EditorModes.Initialization)
                     {
                         InitializationWallpaper.Background = new SolidColorBrush(Colors.Transparent);
                     }
 
-                    else if (editorMode == EditorModes.RunMode || editorMode == EditorModes.KioskMode)
+                    else if (editorMode == EditorModes.Run || editorMode == EditorModes.Kiosk)
                     {
                         LayoutBorder.BorderThickness = new Thickness(0.0);
                         DrawingBackground.Padding = new Thickness(0.0);
@@ -590,14 +590,14 @@ namespace Valrotia.DataHubWebView
                     // both cases the mode being left saved settings above, so currentModeSettings
                     // is not null when it is used below.
                     bool pagePropertyUpdated =
-                        (ViewModel.CurrentEditorMode == EditorModes.RunMode && editorMode == EditorModes.DesignMode)
-                        || (ViewModel.CurrentEditorMode == EditorModes.DesignMode && editorMode == EditorModes.RunMode);
+                        (ViewModel.CurrentEditorMode == EditorModes.Run && editorMode == EditorModes.Design)
+                        || (ViewModel.CurrentEditorMode == EditorModes.Design && editorMode == EditorModes.Run);
 
                     // Unlike the flag above, this one also counts kiosk mode, so the entering and
                     // exiting messages appear for kiosk too.
                     bool editorModeToggled =
-                        ((ViewModel.CurrentEditorMode == EditorModes.RunMode || ViewModel.CurrentEditorMode == EditorModes.KioskMode) && editorMode == EditorModes.DesignMode)
-                        || (ViewModel.CurrentEditorMode == EditorModes.DesignMode && (editorMode == EditorModes.RunMode || editorMode == EditorModes.KioskMode));
+                        ((ViewModel.CurrentEditorMode == EditorModes.Run || ViewModel.CurrentEditorMode == EditorModes.Kiosk) && editorMode == EditorModes.Design)
+                        || (ViewModel.CurrentEditorMode == EditorModes.Design && (editorMode == EditorModes.Run || editorMode == EditorModes.Kiosk));
 
                     // When switching between Run Mode and Design Mode, carry over
                     // the toolbar state of the previous mode.
@@ -617,15 +617,15 @@ namespace Valrotia.DataHubWebView
                     {
                         switch (editorMode)
                         {
-                            case EditorModes.InitializationMode:
-                            case EditorModes.LoginMode:
+                            case EditorModes.Initialization:
+                            case EditorModes.Login:
                                 break;
-                            case EditorModes.RunMode:
-                            case EditorModes.KioskMode:
+                            case EditorModes.Run:
+                            case EditorModes.Kiosk:
                                 var msg = $"{ResourceManagerHelper.GetResourceTextString("CAPTION_EnteringRunMode")}";
                                 ShowMessageBox(GetApplicationTitle(), msg);
                                 break;
-                            case EditorModes.DesignMode:
+                            case EditorModes.Design:
                                 msg = $"{ResourceManagerHelper.GetResourceTextString("CAPTION_ExitingRunMode")}";
                                 ShowMessageBox(GetApplicationTitle(), msg);
                                 break;
@@ -640,7 +640,7 @@ namespace Valrotia.DataHubWebView
 
                     // The status texts are cleared once the editor leaves initialization and
                     // login, which use them for progress.
-                    if (editorMode == EditorModes.RunMode || editorMode == EditorModes.KioskMode || editorMode == EditorModes.DesignMode)
+                    if (editorMode == EditorModes.Run || editorMode == EditorModes.Kiosk || editorMode == EditorModes.Design)
                     {
                         ApplicationStatusBar.Text = string.Empty;
                         ConnectionStatusBar.Text = string.Empty;

@@ -141,7 +141,7 @@ namespace Valrotia.DataHubWebView {
                                     DialogIconType.None,
                                     DialogContentType.TraceLogFilterConfigurationView,
                                     null,
-                                    DialogButtons.SaveButton | DialogButtons.CancelButton,
+                                    DialogButtons.SaveButton | DialogButtons.Cancel,
                                     null,
                                     null,
                                     true,

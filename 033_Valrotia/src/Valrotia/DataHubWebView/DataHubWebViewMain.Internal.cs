@@ -250,7 +250,7 @@ namespace Valrotia.DataHubWebView
                                     string msg2;
                                     // In Run or Preview Mode the page is reloaded right away; the
                                     // notice is skipped when the app is set to run silently.
-                                    if (ViewModel.CurrentEditorMode == EditorModes.RunMode || 
+                                    if (ViewModel.CurrentEditorMode == EditorModes.Run || 
                                         ViewModel.CurrentEditorMode == EditorModes.PreviewMode)
                                     {
                                         if (!IsConfiguredToRunSilently)
@@ -413,7 +413,7 @@ namespace Valrotia.DataHubWebView
 
             PropertyEditorHelper.PopulateEditorTypeDictionaries();
 
-            EditorModes editorModeDefaultUponStartup = EditorModes.RunMode;
+            EditorModes editorModeDefaultUponStartup = EditorModes.Run;
 
             ViewModel.UseFullScreenInRunMode = InitParamSettings.UseFullScreenMode;
 
@@ -433,12 +433,12 @@ namespace Valrotia.DataHubWebView
             // missing, so a user without them always starts in Run Mode with the kiosk view.
             if (InitParamSettings.DisableDesignMode)
             {
-                editorModeDefaultUponStartup = EditorModes.RunMode;
+                editorModeDefaultUponStartup = EditorModes.Run;
                 InitParamSettings.UseKioskView = true;
             }
             else if (InitParamSettings.StartInRunMode)
             {
-                editorModeDefaultUponStartup = EditorModes.RunMode;
+                editorModeDefaultUponStartup = EditorModes.Run;
             }
             // Edit Mode is entered first, even when the startup mode will be Run Mode, so that
             // message explorer filters, options and script state are set up under design settings.
@@ -490,7 +490,7 @@ namespace Valrotia.DataHubWebView
             FileNewOverrideFlags overrideFlags = FileNewOverrideFlags.None;
             if (!string.IsNullOrEmpty(InitParamSettings.DefaultPageName))
             {
-                if (editorModeDefaultUponStartup == EditorModes.RunMode || editorModeDefaultUponStartup == EditorModes.PreviewMode)
+                if (editorModeDefaultUponStartup == EditorModes.Run || editorModeDefaultUponStartup == EditorModes.PreviewMode)
                 {
                     // Configure the FileNew call so that if a professional user has
                     // already assigned a default page for this machine, it will be only
@@ -594,7 +594,7 @@ namespace Valrotia.DataHubWebView
 
             // In Run or Preview Mode, design mode is entered only when asked for and allowed by
             // both permissions, and the startup settings do not lock the app in Run Mode.
-            if (ViewModel.CurrentEditorMode == EditorModes.RunMode || ViewModel.CurrentEditorMode == EditorModes.PreviewMode)
+            if (ViewModel.CurrentEditorMode == EditorModes.Run || ViewModel.CurrentEditorMode == EditorModes.PreviewMode)
             {
                 bool allowDesignMode = false;
                 if (PermissionManagement.HasDataHubPermission("WebView_DesignMode") &&
@@ -621,7 +621,7 @@ namespace Valrotia.DataHubWebView
                 }
                 if (forceSwitchToRunMode)
                 {
-                    SetEditorMode(EditorModes.RunMode);
+                    SetEditorMode(EditorModes.Run);
                     // The notice is queued on the dispatcher, so it appears after the mode change
                     // is done.
                     StaticDispatcher.BeginInvoke(new Action(() =>

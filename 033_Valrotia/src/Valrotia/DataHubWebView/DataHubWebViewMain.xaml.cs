@@ -113,7 +113,7 @@ namespace Valrotia.DataHubWebView
 
             string message = "Password successfully changed.";
             string caption = "Security Notification";
-            this.ShowMessageBox(caption, message, null, Controls.DialogIconType.Information);
+            this.ShowMessageBox(caption, message, null, DialogIconType.Information);
         }
 
         private void Connection_UserPasswordChangeFailed(object sender, StatusEventArgs e)
@@ -126,7 +126,7 @@ namespace Valrotia.DataHubWebView
 
             string message = string.Format("Password was not changed. {0}", e.Message);
             string caption = "Security Notification";
-            this.ShowMessageBox(caption, message, null, Controls.DialogIconType.Error);
+            this.ShowMessageBox(caption, message, null, DialogIconType.Error);
         }
 
         private void Connection_UserProfileLoaded(object sender, UserProfileArgs e)
@@ -291,7 +291,7 @@ namespace Valrotia.DataHubWebView
                         {
                             message = "The current page has been changed, and you have made changes to your working version. Do you want to discard your changes and reload the page now?";
 
-                            ShowMessageBoxAsync(caption, message, buttons: Controls.DialogButtons.YesNo, completionAction: (o) =>
+                            ShowMessageBoxAsync(caption, message, buttons: (DialogButtons.Yes | DialogButtons.No), completionAction: (o) =>
                                 {
                                     if (ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_ReopenCurrentPage"].CanExecute(ViewModel.CurrentPage))
                                     {
@@ -309,7 +309,7 @@ namespace Valrotia.DataHubWebView
                             {
                                 message = "The current page has been changed and is being re-loaded.";
 
-                                ShowMessageBox(caption, message, buttons: Controls.DialogButtons.OK);
+                                ShowMessageBox(caption, message, buttons: DialogButtons.OK);
                             }
 
                             var reOpenCommand = ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_ReopenCurrentPage"];
@@ -323,7 +323,7 @@ namespace Valrotia.DataHubWebView
                         {
                             message = "The current page has been changed. Do you want to reload the page now?";
 
-                            ShowMessageBoxAsync(caption, message, buttons: Controls.DialogButtons.YesNo, completionAction: (o) =>
+                            ShowMessageBoxAsync(caption, message, buttons: (DialogButtons.Yes | DialogButtons.No), completionAction: (o) =>
                             {
                                 if (ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_ReopenCurrentPage"].CanExecute(ViewModel.CurrentPage))
                                 {
@@ -349,7 +349,7 @@ namespace Valrotia.DataHubWebView
                                                                            : "The current page is no longer read only.";
 
                             var caption = "Page Changed";
-                            ShowMessageBox(caption, message, null, Controls.DialogIconType.Information);
+                            ShowMessageBox(caption, message, null, DialogIconType.Information);
                         }
                     }
                 }

@@ -17,6 +17,18 @@ namespace Valrotia.DataHubWebView
 		public string CategoryName;
 		public string CollectionName;
 		public string ControlName;
+
+		public FilenameValidationArgs()
+		{
+		}
+
+		public FilenameValidationArgs(string fileName, string collectionName, string categoryName, string controlName)
+		{
+			FileName = fileName;
+			CollectionName = collectionName;
+			CategoryName = categoryName;
+			ControlName = controlName;
+		}
 	}
 
 

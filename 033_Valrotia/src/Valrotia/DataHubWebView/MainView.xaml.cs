@@ -778,7 +778,7 @@ namespace Valrotia.DataHubWebView
                     }
 
                     // Without edit permission, design mode falls back to edit mode.
-                    if (ViewModel.CurrentEditorMode == EditorModes.DesignMode)
+                    if (ViewModel.CurrentEditorMode == EditorModes.Design)
                     {
                         SetEditorMode(EditorModes.EditMode);
                     }
