@@ -1,18 +1,7 @@
-using Valrotia.AbsentLibrary.IO;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Diagnostics;
-using Valrotia.DataHubWebView.Diagnostics.Expressions;
-using Valrotia.DataHubWebView.Diagnostics.Web.WebViewCommands;
-using Valrotia.DataHubWebView.Platform;
-using Valrotia.DataHubWebView.Security;
-using Valrotia.DataHubWebView.Shared;
-using Valrotia.DataHubWebView.SymbolLoader;
-using Valrotia.DataHubWebView.Web;
-using Valrotia.DataHubWebView.Web.Events;
-using Valrotia.Embedded.NetApi;
 using DataHubWebView;
 using DataHubWebView.Core;
-using DBC;
 using Ninject;
 using System;
 using System.Collections.Generic;
@@ -29,18 +18,8 @@ using System.Threading;
 using System.Windows.Media.Animation;
 using AvalonDock.Layout;
 using System.Windows.Shapes;
-using WebViewEmbedding.SharpApiReference;
 using WebViewEmbedding;
-using Valrotia.DataHubWebView.Web.Styling;
-using WebViewEmbedding.WebViewApplication;
-using WebViewEmbedding.Literals;
 using Valrotia.DataHubWebView.Resources;
-using WebViewEmbedding.JScript;
-using WebViewEmbedding.Controls;
-using WebViewEmbedding.DataHub;
-using Valrotia.DataHubWebView.Core.Controls;
-using WebViewEmbedding.Search;
-using Valrotia.DataHubWebView.Controls.AnchorableToolPanels;
 using System.ComponentModel.Design;
 namespace Valrotia.DataHubWebView
 {
@@ -513,7 +492,7 @@ namespace Valrotia.DataHubWebView
                                ResourceManagerHelper.GetResourceTextString("CAPTION_TraceLoggingFailedToEnable"),
                                null,
                                DialogIconType.Warning,
-                               DialogButtons.Ok);
+                               DialogButtons.OK);
             }
             else
             {
@@ -521,7 +500,7 @@ namespace Valrotia.DataHubWebView
                                string.Format(ResourceManagerHelper.GetResourceTextString("FORMATSTRING_TraceLoggingEnabledOrDisabled"), (Trace.TraceLoggingIsEnabled ? ResourceManagerHelper.GetResourceTextString("KEYWORD_Enabled") : ResourceManagerHelper.GetResourceTextString("KEYWORD_Disabled"))),
                                null,
                                DialogIconType.None,
-                               DialogButtons.Ok);
+                               DialogButtons.OK);
             }
         }
 
@@ -609,7 +588,7 @@ namespace Valrotia.DataHubWebView
                                                                                        ResourceManagerHelper.GetResourceCommandText("COMMAND_IncreaseIsolatedStorageQuota", false),
                                                                                        ResourceManagerHelper.GetResourceCommandText("MENUITEM_Tools", false));
 
-            ShowPopupDialogAsync(caption, traceMessage, null, icon, DialogContentType.QuestionOverTextBoxOverDetailTextOverCheckBox, detailText, DialogButtons.OkCancel,
+            ShowPopupDialogAsync(caption, traceMessage, null, icon, DialogContentType.QuestionOverTextBoxOverDetailTextOverCheckBox, detailText, (DialogButtons.OK | DialogButtons.Cancel),
                                  null, true, showIfDebugMode: true, 
                                  parameterSelector: optionalStringSelector);
         }
@@ -713,7 +692,7 @@ namespace Valrotia.DataHubWebView
         {
             string caption = ResourceManagerHelper.GetResourceTextString("TITLE_IsolatedStorage");
             string detailText = ResourceManagerHelper.GetResourceTextString("CAPTION_PurgeOldLogFiles");
-            ShowMessageBoxAsync(caption, detailText, null, DialogIconType.Question, DialogButtons.YesNo, null, confirmDefaultChoice: true, runWhenButtonOkClicked: (o) =>
+            ShowMessageBoxAsync(caption, detailText, null, DialogIconType.Question, (DialogButtons.Yes | DialogButtons.No), null, confirmDefaultChoice: true, runWhenButtonOkClicked: (o) =>
             {
                 // The purge runs only through the canvas command, and only if that command can
                 // currently execute. Choosing No does nothing.

@@ -1,13 +1,10 @@
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Controls.Helpers;
-using Valrotia.DataHubWebView.Diagnostics.Exceptions;
 using Valrotia.DataHubWebView.Literals;
 using Valrotia.Helper;
 using DataHubWebView;
 using DataHubWebView.Core;
-using Scripting.SSharp.Parsing;
 using Scripting.SSharp.Runtime;
-using Scripting.SSharp.Syntax;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -23,6 +20,7 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Markup;
 using Valrotia.DataHubWebView.Diagnostics;
+using ToolTipEventArgs = Valrotia.DataHubWebView.Controls.ToolTipEventArgs;
 
 namespace Valrotia.DataHubWebView
 {
@@ -140,7 +138,7 @@ namespace Valrotia.DataHubWebView
 
 			// Toolbar visibility is saved only in design mode. In other modes the stored values
 			// stay as they were.
-			if (ViewModel.CurrentEditorMode == EditorModes.DesignMode) { 
+			if (ViewModel.CurrentEditorMode == EditorModes.Design) { 
 				Trace.TraceInformation("Saving Toolbar Visibility...");
 				foreach (var item in ToolbarContainer.Children) {
 					var child = item as UIElement;
@@ -265,9 +263,9 @@ namespace Valrotia.DataHubWebView
 			string fullUsername = PermissionManagement.UserProfile != null ? PermissionManagement.UserProfile.Identity : string.Empty;
 			// isRunMode is true for every mode except DesignMode, including kiosk, edit and
 			// preloading.
-			bool isRunMode = (ViewModel.CurrentEditorMode == EditorModes.DesignMode ? EditorModes.DesignMode : EditorModes.RunMode) == EditorModes.RunMode;
+			bool isRunMode = (ViewModel.CurrentEditorMode == EditorModes.Design ? EditorModes.Design : EditorModes.Run) == EditorModes.Run;
 			// Kiosk view is reported only together with run mode.
-			bool isKioskView = isRunMode && ViewModel.CurrentEditorMode == EditorModes.KioskMode;
+			bool isKioskView = isRunMode && ViewModel.CurrentEditorMode == EditorModes.Kiosk;
 			ScriptHelper.CreateDynamicVariable("WV.ApplicationTitle", GetApplicationTitle(), true);
 			ScriptHelper.CreateDynamicVariable("WV.OrganizationName", organizationShortName, true);
 			ScriptHelper.CreateDynamicVariable("WV.OrganizationShortName", organization, true);
@@ -361,12 +359,12 @@ namespace Valrotia.DataHubWebView
 					case EditorModes.PreloadingMode:
 						enabled = false;
 						break;
-					case EditorModes.DesignMode:
+					case EditorModes.Design:
 						// In design mode, live updates run unless the user has suspended them.
 						enabled = !ViewModel.DataHubSuspendDesignModeUpdates;
 						break;
-					case EditorModes.RunMode:
-					case EditorModes.KioskMode:
+					case EditorModes.Run:
+					case EditorModes.Kiosk:
 						enabled = true;
 						break;
 				}
@@ -444,7 +442,7 @@ namespace Valrotia.DataHubWebView
 		/// RunMode.
 		/// </summary>
 		[Promote(true)]
-		public EditorModes EditorMode => ViewModel.CurrentEditorMode == EditorModes.DesignMode ? EditorModes.DesignMode : EditorModes.RunMode;
+		public Controls.EditorModes EditorMode => ViewModel.CurrentEditorMode == EditorModes.Design ? Controls.EditorModes.Design : Controls.EditorModes.Run;
 
 		[Promote(true)]
 		public ReadOnlyObservableCollection<CultureInfo> AvailableCultures => new ReadOnlyObservableCollection<CultureInfo>(ResourceManagerHelper.AvailableCultures);
@@ -477,9 +475,9 @@ namespace Valrotia.DataHubWebView
 		{
 			// The mode is collapsed the same way as in EditorMode, so the event and the script
 			// variables always agree.
-			EditorModes editorMode = ViewModel.CurrentEditorMode == EditorModes.DesignMode ? EditorModes.DesignMode : EditorModes.RunMode;
-			bool isRunMode = editorMode == EditorModes.RunMode;
-			bool isKioskView = isRunMode && ViewModel.CurrentEditorMode == EditorModes.KioskMode;
+			EditorModes editorMode = ViewModel.CurrentEditorMode == EditorModes.Design ? EditorModes.Design : EditorModes.Run;
+			bool isRunMode = editorMode == EditorModes.Run;
+			bool isKioskView = isRunMode && ViewModel.CurrentEditorMode == EditorModes.Kiosk;
 			ScriptHelper.SetDynamicVariable("WV.IsRunMode", isRunMode, true);
 			ScriptHelper.SetDynamicVariable("WV.IsKioskView", isKioskView, true);
 

@@ -14,24 +14,12 @@ using System.Windows.Input;
 using AvalonDock.Layout;
 using Valrotia.DataHub;
 using Valrotia.DataHub.Extensions;
-using Valrotia.DataHub.Session;
-using Valrotia.DataHub.Types;
-using Valrotia.DataHubWebView.Configuration;
-using Valrotia.DataHubWebView.Content;
 using Valrotia.DataHubWebView.Controls;
-using Valrotia.DataHubWebView.Core;
 using static Valrotia.DataHubWebView.Diagnostics.Trace;
 using Valrotia.DataHubWebView.Literals;
-using Valrotia.DataHubWebView.ResourceHelpers;
-using Valrotia.DataHubWebView.Script.Debug;
-using Valrotia.DataHubWebView.Script.Debug.Proxies;
 using Valrotia.Helper;
-using Valrotia.Licensing;
 using DataHubWebView;
-using DataHubWebView.Class.Conversion;
 using DataHubWebView.Core;
-using DataHubWebView.GraphicsObject;
-using DotNetProjects.Wpf.Extended.Toolkit;
 using Ninject;
 using Scripting.SSharp.Runtime;
 
@@ -153,7 +141,7 @@ namespace Valrotia.DataHubWebView {
                                     DialogIconType.None,
                                     DialogContentType.TraceLogFilterConfigurationView,
                                     null,
-                                    DialogButtons.SaveButton | DialogButtons.CancelButton,
+                                    DialogButtons.SaveButton | DialogButtons.Cancel,
                                     null,
                                     null,
                                     true,

@@ -14,22 +14,10 @@ using System.Windows.Threading;
 using System.Xml.Serialization;
 using AvalonDock.Layout.Serialization;
 using Valrotia.DataHubWebView.Controls;
-using Valrotia.DataHubWebView.Core;
 using Valrotia.DataHubWebView.Diagnostics;
-using Valrotia.Helper.Extensions;
-using DataHubWebViewResources.Controls;
-using DataHubWebViewResources.Properties;
+using static Valrotia.Helper.Extensions;
 using DataHubWebView.Core;
-using DataHubWebView.Core.Properties;
-using DataHubWebView.Core.Runtime;
-using DataHubWebView.Core.Utilities;
-using DataHubWebView.Runtime.Client;
-using DataHubWebView.Runtime.Silverlight;
-using DataHubWebView.WPF;
 using DataHubWebViewApplicationInfrastructure.Commands.Core;
-using DataHubWebViewPropertyEditors;
-using DataHubWebViewPropertyEditors.Utilities;
-using DotNetProjects.Wpf.Extended.Toolkit.UI.SearchTextBox;
 using Microsoft.Win32;
 using Scripting.SSharp;
 using Scripting.SSharp.Runtime;
@@ -790,7 +778,7 @@ namespace Valrotia.DataHubWebView
                     }
 
                     // Without edit permission, design mode falls back to edit mode.
-                    if (ViewModel.CurrentEditorMode == EditorModes.DesignMode)
+                    if (ViewModel.CurrentEditorMode == EditorModes.Design)
                     {
                         SetEditorMode(EditorModes.EditMode);
                     }
