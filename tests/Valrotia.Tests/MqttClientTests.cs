@@ -46,6 +46,8 @@ namespace Valrotia.Tests
                 new XmlSerializer(typeof(MqttConfig)).Serialize(writer, config);
             var plugin = (MqttMainThread)host.Load("Plugin_Mqtt.MqttMainThread");
             connection = plugin.Config.Connections.Single();
+            // The connector starts the connection's thread on its own thread, soon after the load.
+            Wait.Until(() => connection.Thread != null);
             return connection.Thread as MqttThread;
         }
 
