@@ -8,7 +8,7 @@ namespace Plugin_Security
 {
     public class SecurityThread : ThreadClass
     {
-        public SecurityMain Plugin;
+        public PluginClass Plugin;
         public bool InitializeOnly;
         string[] BasicAndWebViewGroupName = new string[] { "BasicConnectivity", "WebView", "HTTPUser" };
         string[] BasicUserName = new string[] { "Anonymous", "TCP", "DDE", "OPC", "Mirror", "admin" };

@@ -498,7 +498,7 @@ namespace Valrotia.DataHub
         /// <summary>
         /// A null type counts across every cached type. An uncached type counts 0.
         /// </summary>
-        public int GetFileCount(WebServerFileContentType? contentType)
+        public int GetFileCount(WebServerFileContentType? contentType = null)
         {
             int retval = 0;
             if(this.Cache == null)
@@ -685,7 +685,7 @@ namespace Valrotia.DataHub
 
             if(logVerbose == true)
             {
-                ManagerAccessor.SecurityManagerHelper.InsertSignificantEvent("ContentManager", "ContentFileChanged", true, null, null, string.Format("{0} {1}: {2}", e.ContentType.ToString(), e.ChangeType.ToString(), e.FileName));
+                ManagerAccessor.SecurityManagerHelper.InsertSignificantEvent("ContentManager", "ContentFileChanged", true, (string)null, null, string.Format("{0} {1}: {2}", e.ContentType.ToString(), e.ChangeType.ToString(), e.FileName));
             }
 
             // Folder and Content changes recache their folder at once. Only Created, Deleted and

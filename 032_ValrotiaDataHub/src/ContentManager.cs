@@ -600,7 +600,7 @@ namespace Valrotia.DataHub
                 var rootInfo = new DirectoryInfo(webServerRootPath);
 				WebServerRootPath = rootInfo.FullName;
                 ManagerAccessor.LogAndMetadataHelper.LogMessage(DataHubLogSeverity.Info, String.Format("Content Manager: web server root is '{0}'", WebServerRootPath));
-                ((ILogAndMetadataHelper)ManagerAccessor.SecurityManagerHelper).InsertSignificantEvent("ContentManager", "RootPathChanged", true, null, null, webServerRootPath);
+                ((ILogAndMetadataHelper)ManagerAccessor.SecurityManagerHelper).InsertSignificantEvent("ContentManager", "RootPathChanged", true, (string)null, null, webServerRootPath);
             }
             else if (String.IsNullOrEmpty(webServerRootPath))
             {
@@ -1202,7 +1202,7 @@ namespace Valrotia.DataHub
                                         new String[] { "WebView Client", "WebView Client (mobile)" },
                                         "EventNotification", new String[] { "WebContentRecached" });
                                     ManagerAccessor.LogAndMetadataHelper.InsertSignificantEvent("ContentManager",
-                                        isInitialCaching ? "WebContentCached" : "WebContentRecached", true, null, null, cachesDesc);
+                                        isInitialCaching ? "WebContentCached" : "WebContentRecached", true, (string)null, null, cachesDesc);
                                 }
                             }
                         }

@@ -20,7 +20,14 @@ namespace Valrotia.DataHub
 			Delete,
 			Rename,
 			SetReadOnly,
-			ClearReadOnly
+			ClearReadOnly,
+			// The names the WebView request handler uses.
+			Read_File = Read,
+			Write_File = Save,
+			Delete_File = Delete,
+			Rename_File = Rename,
+			SetPageReadOnlyFlag = SetReadOnly,
+			ClearPageReadOnlyFlag = ClearReadOnly
 		}
 
 		public static string PerformContentFileOperation(Operations operation, IDataHubSessionInfo session, WebServerFileContentType contentType, string folder, string oldFileName, string newFileName)

@@ -16,12 +16,12 @@ namespace Valrotia.DataHub
                 switch (contentType)
                 {
                     case WebServerFileContentType.dha:
-                        List<string> x1 = ContentOperations.GetPageList(null, "Local").Items
+                        List<string> x1 = ContentOperations.GetPageList(null, "Local", null, true).Items
                             .Select(x => PathHelper.ConvertToWebPath(Path.Combine(x.Folder, x.FileName))).ToList();
                         return x1;
 
                     case WebServerFileContentType.BrandingTheme:
-                        List<string> x2 = ContentOperations.GetContentItemList(null, "Local", WebServerFileContentType.BrandingTheme).Items
+                        List<string> x2 = ContentOperations.GetContentItemList(null, "Local", WebServerFileContentType.BrandingTheme, null, true).Items
                             .Select(x => x.Folder).Distinct().ToList()
                             .Select(x => new DirectoryInfo(x)).Where(x => x.Parent?.Name == "Branding").Select(x => x.Name).Distinct()
                             .OrderBy(x => x).ToList();

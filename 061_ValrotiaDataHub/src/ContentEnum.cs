@@ -28,6 +28,39 @@ namespace Valrotia.DataHub {
         LanguageSupport,
         Branding,
 
+        // The names the content manager, its file operations and the security plugin use. A name
+        // for a kind of file listed above shares its value, so the cache keeps one index per kind.
+        WebPage = Page,
+        PageContent = Page,
+        XmlLayout = Page,
+        XmlLayoutBackUp = PageBackup,
+        PageControl = Control,
+        XmlControl = Control,
+        XmlControlBackUp = ControlBackup,
+        PageXaml = ControlXaml,
+        WebImage = Image,
+        JavaScript = Script,
+        WebControlAssembly = ControlAssembly,
+        BrandingTheme = Branding,
+
+        None = Branding + 1,
+        NotSpecified,
+        HTML,
+        PageComp1,
+        PageComp2,
+        PageComp3,
+        Content,
+        Other,
+        String,
+        Css,
+        GlobalResource,
+        ControlSupportFile,
+        BrowserOrganizationContent,
+        Configuration,
+        Command,
+        Profile,
+        Script2,
+        dha,
     }
 
     /// <summary>
@@ -39,5 +72,7 @@ namespace Valrotia.DataHub {
         Area,
         Project,
         My,
+        // The user's own folder, as My.
+        Default = My,
     }
 }

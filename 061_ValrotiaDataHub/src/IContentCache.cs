@@ -54,7 +54,7 @@ namespace Valrotia.DataHub {
         /// <summary>
         /// A null contentType asks for a count across all types.
         /// </summary>
-        int GetFileCount(WebServerFileContentType? contentType);
+        int GetFileCount(WebServerFileContentType? contentType = null);
     }
 
     /// <summary>
@@ -67,5 +67,10 @@ namespace Valrotia.DataHub {
         Common = 1,
         Organization = 2,
         OrganizationUser = 4,
+        // The content manager's caches: the web server root's content, and the ones the web
+        // applications and the data visibility settings write to.
+        WebServerRoot = 8,
+        DataVisibilityWriter = 16,
+        WebAppWriter = 32,
     }
 }

@@ -12,7 +12,11 @@ namespace Valrotia.DataHub {
         Error = 1,
         Warning = 2,
         Info = 4,
-        Debug = 8
+        Debug = 8,
+        Trace = 16,
+        Audit = 32,
+        Warn = Warning,
+        Information = Info
     }
 
     /*

@@ -12,7 +12,9 @@ namespace Valrotia.DataHub
     {
         public enum PathType
         {
-            FullFilePath, RelativeFilePath, RelativeWebPath
+            FullFilePath, RelativeFilePath, RelativeWebPath,
+            // The names the content caches and the security plugin use for the same three kinds.
+            ContentCacheRoot = FullFilePath, RelativeCachedPathFromRoot = RelativeFilePath, DesignerGenerated = RelativeWebPath, Http = RelativeWebPath
         }
 
         public static string WebServerRootPath

@@ -25,6 +25,10 @@ namespace Valrotia {
 		Application    = DHF_GENERAL,
 		Plugin         = 0x0000100, //!< Plugin operations
 		PlugInThreadManager = Plugin,
+		WebServer      = HTTPServer,  //!< The hub's web server and its request handlers
+		User           = 0x0000400, //!< Messages meant for the user
+		Security       = 0x0002000, //!< Authentication and authorization
+		DataAccess     = 0x0004000, //!< Client data connections
 		ThreadClass    = Plugin,      //!< Plugin thread operations
 		Configuration  = DHF_GENERAL  //!< Configuration operations
 	}
@@ -50,7 +54,14 @@ namespace Valrotia {
 		Normal         = DHTL_INFO,
 		Detailed       = DHTL_DEBUG,
 		Information    = DHTL_INFO,
-		Diagnostic     = DHTL_DEBUG
+		Diagnostic     = DHTL_DEBUG,
+		WARN           = DHTL_WARNING,
+		Severe         = DHTL_ERROR,
+		Critical       = DHTL_ERROR,
+		DEBUG1         = DHTL_DEBUG,
+		DEBUG2         = DHTL_DEBUG,
+		DEBUG4         = DHTL_DEBUG,
+		Trace          = DHTL_DEBUG
 	}
 
 	/// <remarks>
@@ -59,6 +70,14 @@ namespace Valrotia {
 	public static class LOG_CLASSES
 	{
 		public const int LOG_FAIL = (int)LogLevel.DHTL_ERROR;
+	}
+
+	/// <remarks>
+	/// Logging facilities as plain numbers, for DataHubLog(int facility, int severity, string)
+	/// </remarks>
+	public static class DataHubLogFacility
+	{
+		public const int DataAccess = (int)LogFacility.DataAccess;
 	}
 
 	/// <remarks>

@@ -73,6 +73,17 @@ namespace Valrotia
             PluginClass.m_MainThread = this;
         }
 
+        /// <summary>
+        /// The version of the hub's .NET plugins, as built.
+        /// </summary>
+        public string Version
+        {
+            get
+            {
+                return this.GetType().Assembly.GetName().Version.ToString();
+            }
+        }
+
         public string HKCURegistryKey
         {
             get

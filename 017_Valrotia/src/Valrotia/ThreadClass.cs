@@ -683,7 +683,7 @@ namespace Valrotia
         /// Only the semaphore is released; the registry entry and queued messages are left as they
         /// are.
         /// </summary>
-        public void Dispose()
+        public virtual void Dispose()
         {
             messageSink.Dispose();
         }
@@ -790,6 +790,34 @@ namespace Valrotia
         public object GetSetting(string name)
         {
             return PluginClassInstance.GetSetting(name);
+        }
+
+        /// <summary>
+        /// True when the hub runs as a cloud configuration, read through the plugin's main object.
+        /// </summary>
+        public bool IsCloudConfiguration
+        {
+            get { return PluginClassInstance.IsCloudConfiguration; }
+        }
+
+        /// <summary>
+        /// The version of the plugin this thread belongs to.
+        /// </summary>
+        public string Version
+        {
+            get { return PluginClassInstance.Version; }
+        }
+
+        /// <summary>
+        /// A version in its four parts, major.minor.revision.build ("9.1" gives "9.1.0.0"); the
+        /// text as it is when it is no version.
+        /// </summary>
+        public static string GetVersionMajorMinorRevisionBuild(string version)
+        {
+            System.Version parsed;
+            if (!System.Version.TryParse(version, out parsed))
+                return version;
+            return string.Format("{0}.{1}.{2}.{3}", parsed.Major, parsed.Minor, Math.Max(parsed.Build, 0), Math.Max(parsed.Revision, 0));
         }
 
         /// <summary>

@@ -16,7 +16,7 @@ namespace Plugin_Security
 	{
 
 		public SecurityThread PluginThread;		// plugin thread class - not form
-		public SecurityMain Plugin;				// plugin class that owns the thread, not the form
+		public PluginClass Plugin;				// plugin class that owns the thread, not the form
 		private SecurityDatabase Database;		// our settings database
 	
 		private System.ComponentModel.IContainer components;	// required member for designer

@@ -14,7 +14,7 @@ using System.Collections.Concurrent;
 namespace Valrotia.DataHub.Security
 {
 
-	internal abstract class BaseDataHubPrincipal : IDataHubPrincipal
+	internal abstract class BaseDataHubPrincipal : IDataHubPrincipal, IUserProfile, IUpdatableUserProfile
 	{
 
 		#region IPrincipal

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Valrotia.DataHub.Security.Thread;
 
 namespace Valrotia.DataHub.Security
 {

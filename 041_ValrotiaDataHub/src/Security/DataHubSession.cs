@@ -1,7 +1,6 @@
 using Valrotia;
 using Valrotia.DataHub;
 using Valrotia.DataHub.Configuration;
-using Valrotia.DataHub.Credentials;
 using Valrotia.DataHub.Security;
 using System;
 using System.Collections.Concurrent;

@@ -27,7 +27,7 @@ namespace Valrotia.DataHub.Security
             }
             public string Encrypt(object o, byte[] key, byte[] iv)
             {
-                string text = Serialization.SerializationHelper.SerializeObject(o);
+                string text = Valrotia.DataHub.Serialization.SerializationHelper.SerializeObject(o);
 
                 return Encrypt(text, key, iv);
             }
@@ -58,7 +58,7 @@ namespace Valrotia.DataHub.Security
             {
                 string decryptedText = Decrypt(text, key, iv);
 
-                return Serialization.SerializationHelper.DeserializeObject<T>(decryptedText, false);
+                return Valrotia.DataHub.Serialization.SerializationHelper.DeserializeObject<T>(decryptedText, false);
             }
             public string Decrypt(string text, string key, string iv)
             {

@@ -55,7 +55,7 @@ namespace Valrotia.DataHub.Security
         public static Uri CreateRequestUriForThisHost(AspHostRequest request, string rootPath, string methodName, string query = null)
         {
             string host = string.IsNullOrEmpty(request.SafeHttpParams("HOST")) ?
-                string.Format("{0}.{1}", "security", ServiceManager.ServiceDomain) :
+                string.Format("{0}.{1}", "security", CloudServiceConfiguration.ServiceManager.ServiceDomain) :
                 request.SafeHttpParams("HOST").Split(new char[] { ',' })[0];
 
             return new UriBuilder("https", host, -1) { Path = $"{rootPath}/{methodName}.dhreq", Query = query }.Uri;
@@ -85,7 +85,7 @@ namespace Valrotia.DataHub.Security
 
         private static Uri CreateRequestUri(string subdomain, int port, string rootPath, string methodName, string query = null)
         {
-            string host = $"{subdomain}.{ServiceManager.ServiceDomain}";
+            string host = $"{subdomain}.{CloudServiceConfiguration.ServiceManager.ServiceDomain}";
 
             string path = $"{rootPath}/{methodName}.dhreq";
 

@@ -47,7 +47,12 @@ namespace Valrotia.DataHub.Security {
         ResetUsers = 1,
         ResetGroups = 2,
         ResetAll = 4,
-        ResetMissing = 8
+        ResetMissing = 8,
+        // The names the plugin and its config window start the worker with.
+        ConditionalUser = ResetMissing,
+        ResetDefaultUsersAndGroups = ResetUsers | ResetGroups,
+        ResetEntirePermissionDatabase = ResetAll,
+        All = ResetUsers | ResetGroups | ResetMissing
     }
 }
 

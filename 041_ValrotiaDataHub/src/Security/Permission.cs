@@ -1,11 +1,9 @@
-using Valrotia.DataHub.SecurityRequests;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Text;
-using Valrotia.Security.Infrastructure.Interfaces;
 
 namespace Valrotia.DataHub.Security
 {

@@ -3,7 +3,7 @@ namespace Valrotia.DataHub.Security
     using System;
     using System.Collections.Generic;
     using System.Linq;
-    using ManagerAccessor;
+    using static ManagerAccessor;
 
     /// <summary>
     /// Static lookup tables that translate between cloud permission names and local "Category:Name"

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Remoting;
 using System.Collections.Generic;
 using System.Linq;
-using Valrotia.DataHub.DataModel;
 
 namespace Valrotia.DataHub.Security
 {

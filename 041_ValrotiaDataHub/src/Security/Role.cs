@@ -202,6 +202,12 @@ namespace Valrotia.DataHub.Security
             return principal != null && principal.IsInWebRole(path, roleName, allowUnauthenticated);
         }
 
+        public IRole Clone()
+        {
+            // Every member is an immutable value or string, so a shallow copy is a full one.
+            return (IRole)MemberwiseClone();
+        }
+
         public override string ToString()
         {
             // Application roles are shown as "Org.App: Name" and all others as "Org: Name". A

@@ -6,7 +6,7 @@ namespace Valrotia.DataHub.Security
    using System.Text;
    using System.Threading;   // need this for ReaderWriterLock
    using Valrotia;
-   using Valrotia.DataHub.ManagerAccessor;
+   using static Valrotia.DataHub.ManagerAccessor;
    using System.Security.Cryptography;
 
    using GroupList = System.Collections.Generic.List<string>;

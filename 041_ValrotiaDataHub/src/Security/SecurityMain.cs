@@ -14,7 +14,6 @@ using System.Security.Principal;
 using System.Security.Policy;
 using System.Threading.Tasks;
 using System.Net;
-using Valrotia.DataHub.Utility;
 
 namespace Valrotia.DataHub.Security
 {
@@ -245,6 +244,44 @@ namespace Valrotia.DataHub.Security
             else
             {
                 DataHubLog(DataHubLogFacility.DataAccess, (int)LogLevel.Info, $"Content Manager will not be initialized because the web server is not configured to run");
+            }
+        }
+        #endregion
+
+        #region Firewall
+        /// <summary>
+        /// Opens the TCP port to inbound connections in the host's firewall (netsh on Windows), in
+        /// a rule named after the purpose unless a rule name is given, for the program when one is
+        /// given. A failure throws unless ignoreFailure, which then only logs it.
+        /// </summary>
+        void OpenFirewallPort(int port, string purpose, bool ignoreFailure, string ruleName, string program)
+        {
+            RunFirewallCommand(String.Format("advfirewall firewall add rule name=\"{0}\" dir=in action=allow protocol=TCP localport={1}{2}",
+                (ruleName ?? purpose).Replace("\"", "'"), port, program != null ? " program=\"" + program.Replace("\"", "'") + "\"" : ""), ignoreFailure);
+        }
+
+        /// <summary>
+        /// Removes the rule that opened the TCP port.
+        /// </summary>
+        void CloseFirewallPort(int port, string purpose, bool ignoreFailure, string ruleName, string program)
+        {
+            RunFirewallCommand(String.Format("advfirewall firewall delete rule name=\"{0}\" protocol=TCP localport={1}", (ruleName ?? purpose).Replace("\"", "'"), port), ignoreFailure);
+        }
+
+        void RunFirewallCommand(string arguments, bool ignoreFailure)
+        {
+            try
+            {
+                using (Process netsh = Process.Start(new ProcessStartInfo("netsh", arguments) { UseShellExecute = false, CreateNoWindow = true }))
+                {
+                    netsh.WaitForExit();
+                    if (netsh.ExitCode != 0)
+                        throw new Exception($"netsh {arguments} failed ({netsh.ExitCode})");
+                }
+            }
+            catch (Exception e) when (ignoreFailure)
+            {
+                DataHubLog(DataHubLogFacility.DataAccess, (int)LogLevel.Warning, $"Firewall: {e.Message}");
             }
         }
         #endregion
@@ -814,12 +851,12 @@ namespace Valrotia.DataHub.Security
         /// </summary>
         private string Escq(string s)
         {
-            return LispString.EscapedString(s, addDoubleQuotes: true, escapeAll: true);
+            return LispString.EscapedString(s, quoted: true, special_only: false);
         }
 
         private string Esc(string s)
         {
-            return LispString.EscapedString(s, addDoubleQuotes: false, escapeAll: true);
+            return LispString.EscapedString(s, quoted: false, special_only: false);
         }
 
         private string AuthGetPermissionHandler(string[] argv)

@@ -13,9 +13,7 @@ using System.Web;
 
 using Valrotia.DataHub;
 using Valrotia.DataHub.Configuration;
-using Valrotia.DataHub.Definitions;
 using Valrotia.DataHub.Security;
-using Valrotia.DataHub.Security.DataOperator;
 using Valrotia.DataHub.Security.Serialization;
 using Valrotia.DataHub.Serialization;
 

@@ -186,7 +186,7 @@ namespace Valrotia.DataHub.Security
 
                             ValidateQueryParams(request, validationRequiredQueryParams, true, true);
 
-                            Serialization.UserProfile sessionUserProfile = ((IDataHubSessionTargetPrincipal)m_Session).GetSerializableUserProfile();
+                            Valrotia.DataHub.Serialization.UserProfile sessionUserProfile = ((IDataHubSessionTargetPrincipal)m_Session).GetSerializableUserProfile();
 
                             SetActivityResultAndSendSerializableObject(sessionUserProfile);
 
@@ -625,6 +625,57 @@ namespace Valrotia.DataHub.Security
         private void CreateSessionUsingCredentials(AspHostRequest request)
         {
             CreateSessionUsingCredentials(request, false, out IDataHubSessionInfo newSession, out SessionMessage sessionMessage);
+        }
+
+        /// <summary>
+        /// Opens a session for the user whose credentials (organization, user, password or
+        /// evidence) the request carries, from the client's address, of the session type it names.
+        /// A wrong password, an unknown user or a user who may not connect is answered 401 or 403
+        /// and gets no session. The session's id goes back in a SessionMessage, at once unless a
+        /// second factor is still to come.
+        /// </summary>
+        private void CreateSessionUsingCredentials(AspHostRequest request, bool secondFactorFollows, out IDataHubSessionInfo newSession, out SessionMessage sessionMessage)
+        {
+            newSession = null;
+            sessionMessage = null;
+            string organization = m_CredentialOrganizationNameQueryParam;
+            string user = m_CredentialUserNameQueryParam;
+            if (string.IsNullOrEmpty(organization) && !string.IsNullOrEmpty(user))
+            {
+                SecurityManager.Authentication.ParseOrganizationAndUserFromIdentity(user, out organization, out user);
+            }
+
+            string reason = "Invalid credentials.";
+            IDataHubIdentity identity = string.IsNullOrEmpty(user) ? null : SecurityManager.Authentication.CreateDataHubIdentity(organization, user);
+            if (identity != null && identity.IsRecognized)
+            {
+                identity.IpAddress = IPAddress.Parse(m_ClientIpAddress);
+                if (identity.Authenticate("Password", m_CredentialEvidenceQueryParam, out reason))
+                {
+                    SessionTypes sessionType;
+                    Enum.TryParse(request.SafeQueryParams("sessiontype") ?? string.Empty, true, out sessionType);
+                    IDataHubPrincipal principal = SecurityManager.Authentication.CreateDataHubPrincipal(identity, m_ClientIpAddress);
+                    if (!SecurityManager.Authorization.CanUserConnect(principal, sessionType, out reason))
+                    {
+                        SetActivityResultAndSendRequestError(RequestErrorFactory.Create((int)HttpStatusCode.Forbidden, reason));
+                        return;
+                    }
+
+                    DataHubSession session = SecurityManager.InternalInstance.AddSession(new DataHubSession(Guid.Empty, principal));
+                    session.SessionType = sessionType;
+                    newSession = session;
+                    sessionMessage = new SessionMessage { Request = "CreateSessionUsingCredentials", Response = "Success", SessionId = session.SessionId, IpAddress = m_ClientIpAddress };
+                    this.DataHubLog(LogFacility.Security, LogLevel.Information, $"Session {session.SessionId} created for {identity.FullUserName} [{m_ClientIpAddress}]");
+                    if (!secondFactorFollows)
+                    {
+                        SetActivityResultAndSendSerializableObject(sessionMessage);
+                    }
+                    return;
+                }
+            }
+
+            this.DataHubLog(LogFacility.Security, LogLevel.Warning, $"Unable to create a session for {organization}/{user} [{m_ClientIpAddress}]: {reason}");
+            SetActivityResultAndSendRequestError(RequestErrorFactory.Create((int)HttpStatusCode.Unauthorized, "Invalid credentials."));
         }
 
         private void CreateSessionUsing2FA(AspHostRequest request)

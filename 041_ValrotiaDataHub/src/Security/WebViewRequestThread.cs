@@ -8,10 +8,8 @@ namespace Valrotia.DataHub.Security
     using Valrotia.DataHub.Serialization;
     using System.Collections.Generic;
     using System.Linq;
-    using Valrotia.DataHub.WebServer;
     using static Valrotia.DataHub.FileOperations;
     using System.Text;
-    using Oak;
     using System.Diagnostics;
     using System.Text.RegularExpressions;
 

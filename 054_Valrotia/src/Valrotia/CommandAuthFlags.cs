@@ -56,5 +56,10 @@ namespace Valrotia
         /// 0xF41 is READ | CONNECT plus all four USE_ restrictions.
         /// </summary>
         ANON_SECURITY   = 0xF41,
+
+        /* Caller restrictions */
+        AtLeastUser     = USER,        //!< Only a logged-in user may run the command
+        NotUnderCluster = 0x00004000,  //!< Not forwarded to the other members of a cluster
+        DenyWebView     = 0x00008000,  //!< Refused to WebView clients
     }
 }

@@ -10,6 +10,9 @@ namespace Valrotia.DataHub.Security
     public enum AuthenticateOptions
     {
         Normal              = 0x00000000,
-        NoLoginInfoUpdate   = 0x00000100
+        NoLoginInfoUpdate   = 0x00000100,
+        // The security plugin's names for the same two.
+        None                = Normal,
+        SuppressRecordTimestamps = NoLoginInfoUpdate
     }
 }

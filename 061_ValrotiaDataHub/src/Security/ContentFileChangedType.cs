@@ -14,6 +14,9 @@ namespace Valrotia.DataHub.Security
         Added = 1,
         Removed = 2,
         PropertiesChanged = 4,
-        ContentChanged = 8
+        ContentChanged = 8,
+        // The content manager's names for the same two changes.
+        Changed = PropertiesChanged,
+        ChangedEdit = ContentChanged
     }
 }

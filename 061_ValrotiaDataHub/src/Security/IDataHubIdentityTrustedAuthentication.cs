@@ -14,6 +14,6 @@ namespace Valrotia.DataHub.Security
         /// <param name="authenticationFactor">authentication factor to set</param>
         /// <param name="isAuthenticated">authentication flag for <paramref name="authenticationFactor"/> to set</param>
         /// <param name="authenticationProhibitedReason">authentication prohibited reason for <paramref name="authenticationFactor"/> to set</param>
-        void SetAuthenticationFactor(string authenticationFactor, bool isAuthenticated, string authenticationProhibitedReason);
+        void SetAuthenticationFactor(string authenticationFactor, bool isAuthenticated, string authenticationProhibitedReason = null);
     }
 }

@@ -58,7 +58,7 @@ namespace Valrotia.DataHub.Security
         /// <summary>
         /// Converts to the serializable Permission type, adding the shadowed URIs.
         /// </summary>
-        IEnumerable<Permission> CreateSerializedPermissionsWithShadowedUris(IEnumerable<IPermission> permissions);
+        IEnumerable<Valrotia.DataHub.Serialization.Permission> CreateSerializedPermissionsWithShadowedUris(IEnumerable<IPermission> permissions);
 
         #endregion
     }

@@ -14,6 +14,9 @@ namespace Valrotia.DataHub.Security
         Closing = 3,
         Closed = 4,
         Transitioning = 5,
-        Transitioned = 6
+        Transitioned = 6,
+        // A session made but not yet opened, and one rebuilt from a stored record.
+        New = Unassigned,
+        Reconstituted = 7
     }
 }

@@ -15,6 +15,21 @@ namespace Valrotia.DataHub.Security
         MobileWebView = 3,
         Portal = 4,
         BillingPortal = 5,
-        ServiceManager = 6
+        ServiceManager = 6,
+        // The names the security plugin and the content manager use: the kinds above, and the
+        // client and internal kinds it tells apart.
+        DataConnection = Data,
+        WebViewUser = WebView,
+        PortalUser = Portal,
+        WebViewGuest = 7,
+        PortalGuest = 8,
+        WebInternal = 9,
+        InternalService = 10,
+        ClientApplication = 11,
+        ClientScriptTool = 12,
+        ClientExcelAddIn = 13,
+        ClientRestAdapter = 14,
+        SilverlightClient = 15,
+        HTMLClient = 16
     }
 }

@@ -272,12 +272,29 @@ namespace Valrotia
         {
             return Rows[row][Array.IndexOf(ColumnNames, col)];
         }
+        /// <summary>
+        /// The column's position in ColumnNames (case ignored), -1 when there is no such column.
+        /// </summary>
+        public int GetColumnIndex(string name)
+        {
+            return Array.FindIndex(ColumnNames, c => string.Equals(c, name, StringComparison.OrdinalIgnoreCase));
+        }
+        /// <summary>
+        /// The named column's value in the row as T (a null value gives T's default).
+        /// </summary>
+        public T GetColumnValue<T>(object[] row, string name)
+        {
+            object value = row[GetColumnIndex(name)];
+            if (value == null || value is DBNull)
+                return default(T);
+            return value is T ? (T)value : (T)Convert.ChangeType(value, typeof(T), System.Globalization.CultureInfo.InvariantCulture);
+        }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SQLiteResultSet()
         {
         }
     }
-    public class SQLiteDatabaseBase
+    public class SQLiteDatabaseBase : IDisposable
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual SQLiteResultSet Query(string sqlquery)
@@ -287,6 +304,13 @@ namespace Valrotia
         [MethodImpl(MethodImplOptions.NoInlining)]
         public virtual void Close()
         {
+        }
+        /// <summary>
+        /// Closes the database, so it can be held in a using block.
+        /// </summary>
+        public void Dispose()
+        {
+            Close();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SQLiteDatabaseBase()
