@@ -183,7 +183,7 @@ namespace Plugin_Security
         }
 
 
-        private void InitializeDatabase(bool clearGroups)
+        protected virtual void InitializeDatabase(bool clearGroups)
         {
             SQLiteDatabaseBase Database = Plugin.OpenSettingsDatabase();
             if (Database == null)

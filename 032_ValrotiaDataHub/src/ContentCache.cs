@@ -86,8 +86,10 @@ namespace Valrotia.DataHub
             Priority = priority;
 
             // A DirectoryInfo can be built for a folder that does not exist, so this never touches
-            // the disk.
+            // the disk. The root is kept as the file system writes it, so the files found under it
+            // start with it.
             RootDirectoryInfo = new System.IO.DirectoryInfo(RootPath);
+            RootPath = RootDirectoryInfo.FullName;
 
             // File name keys are matched without regard to case, so "A.JS" and "a.js" share one
             // entry.

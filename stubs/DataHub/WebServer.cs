@@ -45,7 +45,8 @@ namespace DataHub
 
         /// <summary>
         /// The web server's document root, given to the plugins as the status point Root of the
-        /// web server branch.
+        /// web server branch, also under the name the project's literals give it
+        /// (KnownDataPoints.WebServerRoot), which the content manager registers.
         /// </summary>
         public string WebRoot
         {
@@ -54,6 +55,7 @@ namespace DataHub
             {
                 webRoot = value;
                 Write(null, PluginClass.BRANCH_WEBSERVER + ".Root", value, PointQuality.GOOD, 0);
+                Write(null, Valrotia.DataHub.Configuration.Literals.KnownDataPoints.WebServerRoot, value, PointQuality.GOOD, 0);
             }
         }
 

@@ -520,6 +520,11 @@ namespace Valrotia
             TerminationRequested?.Invoke(this);
             OnTerminate();
             IsTerminating?.Invoke(this);
+            lock (queueLock)
+            {
+                if (m_DisposeWhenTerminated)
+                    messageSink.Dispose();
+            }
         }
 
         /// <summary>
@@ -681,12 +686,21 @@ namespace Valrotia
 
         /// <summary>
         /// Only the semaphore is released; the registry entry and queued messages are left as they
-        /// are.
+        /// are. A thread still running goes on waiting on it, so then it is released when the
+        /// thread has terminated.
         /// </summary>
         public virtual void Dispose()
         {
-            messageSink.Dispose();
+            lock (queueLock)
+            {
+                if (IsTerminated)
+                    messageSink.Dispose();
+                else
+                    m_DisposeWhenTerminated = true;
+            }
         }
+
+        private bool m_DisposeWhenTerminated;
 
         #endregion
 

@@ -29,10 +29,17 @@ namespace Valrotia.DataHub.Security
         public static event EventHandler<DataHubSessionEventArgs> PrincipalChanged;
         public static event EventHandler<DataHubSessionEventArgs> IdentityAuthenticated;
         public static event EventHandler<DataHubSessionEventArgs> IpAddressChanged;
+        public static event EventHandler<DataHubSessionEventArgs> SessionReconstituted;
+        public static event EventHandler<DataHubSessionEventArgs> SessionTransitioning;
+        public static event EventHandler<DataHubSessionEventArgs> SessionTransitioned;
+        public static event EventHandler<DataHubSessionEventArgs> SessionNameChanged;
+        public static event EventHandler<DataHubSessionEventArgs> SessionTypeChanged;
+        public static event EventHandler<DataHubSessionEventArgs> SessionStatusChanged;
+        public static event EventHandler<DataHubSessionEventArgs> OriginalSessionIdChanged;
 
         // public constructors are for creating brand new sessions. to swap out an existing session
         // for a different identity, a private constructor (below) is used.
-        public DataHubSession(Guid originalSessionId, IDataHubPrincipal principal) : this(true, null, principal)
+        public DataHubSession(Guid originalSessionId, IDataHubPrincipal principal) : this(true, null, principal, originalSessionId: originalSessionId)
         {
         }
 
@@ -53,10 +60,13 @@ namespace Valrotia.DataHub.Security
 
         // private constructor for creating copies of a DataHubSession (associated with a new
         // authentication identity).
-        private DataHubSession(bool fireCreatedEvent, Guid? sessionId, IDataHubPrincipal principal, string sessionName = null, string sessionType = null, string sessionStatus = null, int? timeout = null)
+        private DataHubSession(bool fireCreatedEvent, Guid? sessionId, IDataHubPrincipal principal, string sessionName = null, string sessionType = null, string sessionStatus = null, int? timeout = null, Guid originalSessionId = default(Guid))
         {
             // A null id means a new session, so a fresh Guid is generated.
             this.SessionId = (sessionId != null) ? sessionId.Value : Guid.NewGuid();
+            // A new session that continues another keeps that one's id as its original.
+            this.m_OriginalSessionId = originalSessionId;
+            this.m_SessionState = new ConcurrentDictionary<string, object>();
 
 
             SessionTypes sessionTypeEnum = SessionTypes.Unknown;
@@ -760,6 +770,8 @@ namespace Valrotia.DataHub.Security
 
         public void LogWebViewClientActivity(string eventName, string page, string editorMode, string note)
         {
+            SecurityManager.LogMessage(LogLevel.Info, String.Format("WebView {0}: page '{1}' ({2}){3} [{4}]", eventName, page, editorMode,
+                String.IsNullOrEmpty(note) ? String.Empty : " " + note, this));
         }
 
         public void CloseSync(string sessionStats = null)
@@ -801,9 +813,31 @@ namespace Valrotia.DataHub.Security
             }
         }
 
+        /// <summary>
+        /// Hands an open session over to a new one: a copy with a new SessionId, the same user
+        /// (a fresh identity) and state, whose OriginalSessionId is this one. This session then
+        /// stands Transitioned and is no longer open; the copy is kept by the security manager.
+        /// Only an open, authenticated session transitions; false otherwise.
+        /// </summary>
         public bool Transition()
         {
-            return false;
+            if (this.SessionStatus != SessionStatus.Open || !this.IsAuthenticated)
+            {
+                return false;
+            }
+
+            this.SessionStatus = SessionStatus.Transitioning;
+            DataHubSession next = Copy();
+            if (next == null)
+            {
+                this.SessionStatus = SessionStatus.Open;
+                return false;
+            }
+            next.OriginalSessionId = this.SessionId;
+            SecurityManager.InternalInstance.AddSession(next);
+            this.SessionStatus = SessionStatus.Transitioned;
+            next.FireSessionTransitionedEvent();
+            return true;
         }
 
         public override string ToString()
@@ -840,6 +874,7 @@ namespace Valrotia.DataHub.Security
 
         private void FireSessionReconstitutedEvent()
         {
+            SessionReconstituted?.Invoke(this, new DataHubSessionEventArgs(this.SessionId));
         }
 
         private void FireSessionClosingEvent()
@@ -860,10 +895,15 @@ namespace Valrotia.DataHub.Security
 
         private void FireSessionTransitioningEvent()
         {
+            SessionTransitioning?.Invoke(this, new DataHubSessionEventArgs(this.SessionId));
         }
 
+        /// <summary>
+        /// Raised by the session that continues another, with that one's id as the original.
+        /// </summary>
         private void FireSessionTransitionedEvent()
         {
+            SessionTransitioned?.Invoke(this, new DataHubSessionEventArgs(this.SessionId, this.OriginalSessionId));
         }
 
         private void FirePrincipalChangedEvent(IDataHubPrincipal oldPrincipal)
@@ -884,18 +924,22 @@ namespace Valrotia.DataHub.Security
 
         private void FireSessionNameChangedEvent(string oldSessionName)
         {
+            SessionNameChanged?.Invoke(this, new DataHubSessionEventArgs(this.SessionId));
         }
 
         private void FireSessionTypeChangedEvent(SessionTypes oldSessionType)
         {
+            SessionTypeChanged?.Invoke(this, new DataHubSessionEventArgs(this.SessionId));
         }
 
         private void FireSessionStatusChangedEvent(SessionStatus oldSessionStatus)
         {
+            SessionStatusChanged?.Invoke(this, new DataHubSessionEventArgs(this.SessionId));
         }
 
         private void FireOriginalSessionIdChangedEvent(Guid oldOriginalSessionId)
         {
+            OriginalSessionIdChanged?.Invoke(this, new DataHubSessionEventArgs(this.SessionId, this.OriginalSessionId));
         }
 
         /// <summary>

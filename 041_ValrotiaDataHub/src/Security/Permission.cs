@@ -32,8 +32,17 @@ namespace Valrotia.DataHub.Security
 
 
         /// <summary>Initializes the static class (used to ensure static class constructor has been invoked).</summary>
+        /// <remarks>The map between the security database's permissions and the names the callers
+        /// ask for is filled here, once per process (a second fill would list each entry twice).</remarks>
         internal static void Initialize()
         {
+            lock (PermissionMapHelpers.CloudToSqlitePermissionMap)
+            {
+                if (PermissionMapHelpers.CloudToSqlitePermissionMap.Count == 0)
+                {
+                    PermissionMapHelpers.InitializePermissionMap();
+                }
+            }
         }
 
 

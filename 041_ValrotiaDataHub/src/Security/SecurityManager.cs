@@ -48,11 +48,13 @@ namespace Valrotia.DataHub.Security
         }
 
         /// <summary>
-        /// Publishes the running plugin's manager to the other plugins (ManagerAccessor).
+        /// Publishes the running plugin's manager to the other plugins (ManagerAccessor), with a
+        /// new key pair of the hub for the sessions' key exchange (SecureHandshake).
         /// </summary>
         public static void CreateInstance()
         {
             ManagerAccessor.SetSecurityManager(InternalInstance);
+            SecureHandshake.SetSecureHandshakeKeys(new System.Security.Cryptography.RSACryptoServiceProvider(2048));
         }
 
         internal SecurityMain Plugin { get; private set; }

@@ -931,7 +931,17 @@ namespace Valrotia.DataHub.Security
             {
                m_MethodNameFieldInfo[callingObject] = new Dictionary<string, FieldInfo>( StringComparer.InvariantCultureIgnoreCase );
             }
-            foreach (Type t in knownTypeAsStartingPoint.Assembly.GetExportedTypes().Where(
+            // Types that cannot be loaded here (such as WPF types under Mono) are left out.
+            Type[] exportedTypes;
+            try
+            {
+               exportedTypes = knownTypeAsStartingPoint.Assembly.GetExportedTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+               exportedTypes = e.Types.Where( t => t != null && t.IsVisible ).ToArray();
+            }
+            foreach (Type t in exportedTypes.Where(
                 t => t.IsClass &&
                       t.Namespace != null &&
                       t.Namespace.Equals( knownTypeAsStartingPoint.Namespace, StringComparison.InvariantCultureIgnoreCase )).ToList())

@@ -4,10 +4,11 @@ namespace Valrotia.DataHub.Security
     using Plugin_AspHost;
 
 	/// <summary>
-	/// Request handler for the "/Session" URI prefix; its only action applies an optional session
-	/// timeout taken from the query string.
+	/// Request handler for the "/Session" URI prefix: the session methods (create a session with
+	/// credentials, check, transition or terminate it) as /Security serves them, and its own
+	/// action, which applies an optional session timeout taken from the query string.
 	/// </summary>
-	public class SessionRequestThread : SecurityManagerRequestThreadBase
+	public class SessionRequestThread : SecurityRequestThread
 	{
 		string m_SessionTimeout;
 
@@ -17,6 +18,25 @@ namespace Valrotia.DataHub.Security
 		}
 
 		protected override string RootUriPrefix { get { return "/Session"; } }
+
+		protected override void Process(AspHostRequest request)
+		{
+			ExtractMethodFromRequest(request);
+			if (m_Method.Equals(Literals.UriMapping.Methods.Security.Session.SetSessionProperties, StringComparison.InvariantCultureIgnoreCase))
+			{
+				ExtractSecurityHeaders(request);
+				ExtractCommonQueryParams(request);
+				m_Session = SecurityManager.GetSession(m_SessionId.ParseAsGuid(Guid.Empty), m_ClientIpAddress);
+				if (m_Session != null)
+				{
+					SetSessionProperties();
+					return;
+				}
+			}
+			// Anything else, and a session property change without a valid session, goes the way
+			// of the session methods.
+			base.Process(request);
+		}
 
 		protected override void ExtractCommonQueryParams(AspHostRequest request)
         {
