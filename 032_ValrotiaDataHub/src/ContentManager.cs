@@ -317,7 +317,7 @@ namespace Valrotia.DataHub
             if (m_ContentManagerThread != null)
             {
                 ManagerAccessor.LogAndMetadataHelper.LogMessage(DataHubLogSeverity.Trace, "Content Manager: calling Initialize (per Reset)");
-                m_ContentManagerThread.RunInThread(() =>
+                m_ContentManagerThread.RunInThreadAsync(() =>
                 {
                     this.Initialize(this.WebServerRootPath);
                 });
@@ -524,9 +524,11 @@ namespace Valrotia.DataHub
         /// </summary>
         internal static void CreateInstance(ThreadClass thread)
         {
-            // Only one instance may be created; a second call throws.
-            if (InternalInstance == null)
+            // Only one instance may run; a second call throws while the first one's thread runs.
+            // One whose thread has ended (its plugin was stopped and started again) is replaced.
+            if (InternalInstance == null || InternalInstance.m_ContentManagerThread.IsTerminated)
             {
+                InternalInstance?.m_ProcessContentFilesTimer?.Dispose();
                 InternalInstance = new ContentManager(thread);
             }
             else
@@ -816,7 +818,7 @@ namespace Valrotia.DataHub
             {
                 if (m_ContentManagerThread != null)
                 {
-                    m_ContentManagerThread.RunInThread(() => { this.StartContentProcessingTimer(); });
+                    m_ContentManagerThread.RunInThreadAsync(() => { this.StartContentProcessingTimer(); });
                 }
                 else
                 {
@@ -840,7 +842,7 @@ namespace Valrotia.DataHub
             {
                 if (m_ContentManagerThread != null)
                 {
-                    m_ContentManagerThread.RunInThread(() => { this.StopContentProcessingTimer(); });
+                    m_ContentManagerThread.RunInThreadAsync(() => { this.StopContentProcessingTimer(); });
                 }
                 else
                 {
@@ -876,7 +878,7 @@ namespace Valrotia.DataHub
             {
                 if (m_ContentManagerThread != null)
                 {
-                    m_ContentManagerThread.RunInThread(() => { this.ProcessAllWebServerContentFiles(); });
+                    m_ContentManagerThread.RunInThreadAsync(() => { this.ProcessAllWebServerContentFiles(); });
                 }
                 else
                 {
@@ -937,7 +939,7 @@ namespace Valrotia.DataHub
             {
                 if (m_ContentManagerThread != null)
                 {
-                    m_ContentManagerThread.RunInThread(() => { this.ProcessWebServerContentFile(contentType, fileName, removeOnly); });
+                    m_ContentManagerThread.RunInThreadAsync(() => { this.ProcessWebServerContentFile(contentType, fileName, removeOnly); });
                 }
                 else
                 {
@@ -958,7 +960,7 @@ namespace Valrotia.DataHub
             {
                 if (m_ContentManagerThread != null)
                 {
-                    m_ContentManagerThread.RunInThread(() => { this.RecacheFolderContent(di); });
+                    m_ContentManagerThread.RunInThreadAsync(() => { this.RecacheFolderContent(di); });
 
                 }
                 else
@@ -1107,7 +1109,7 @@ namespace Valrotia.DataHub
 
             if (Interlocked.CompareExchange(ref lock_CurrentlyProcessingContentFiles, 1, 0) == 0)
             {
-                m_ContentManagerThread.RunInThread(() => { this.ProcessContentFiles_TimerCallback_Worker(); });
+                m_ContentManagerThread.RunInThreadAsync(() => { this.ProcessContentFiles_TimerCallback_Worker(); });
             }
         }
 

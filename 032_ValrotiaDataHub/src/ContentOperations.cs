@@ -123,10 +123,11 @@ namespace Valrotia.DataHub
                 if (principal is IUserProfile)
                 {
                     serializedList.User = principal.Identity.FullUserName;
-                    personalFolder = (principal as IUserProfile).GetPersonalFolder(WebServerFileContentType.ControlAssembly);
+                    personalFolder = (principal as IUserProfile).GetPersonalFolder(WebServerFileContentType.PageControl);
                 }
 
-                IEnumerable<IWebServerContentFileInfo> webServerContentFileInfo = ManagerAccessor.ContentManager.GetWebServerContentFileInfo(WebServerFileContentType.ControlAssembly);
+                // The control definitions are cached as PageControl (XmlControl) content.
+                IEnumerable<IWebServerContentFileInfo> webServerContentFileInfo = ManagerAccessor.ContentManager.GetWebServerContentFileInfo(WebServerFileContentType.PageControl);
                 List<SerializableControlFileInfo> controlFileInfoList = new List<SerializableControlFileInfo>();
                 if (webServerContentFileInfo != null)
                 {

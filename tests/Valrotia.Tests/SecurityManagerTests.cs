@@ -5,7 +5,10 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using DataHub;
+using Microsoft.Data.Sqlite;
+using Plugin_Security;
 using Xunit;
 using SecurityMain = Valrotia.DataHub.Security.SecurityMain;
 
@@ -18,14 +21,16 @@ namespace Valrotia.Tests
     /// </summary>
     public class SecurityManagerTests : IDisposable
     {
-        readonly Host host = new Host { Out = Console.Out };
+        readonly Host host = new Host { Out = TextWriter.Null };
         readonly string root = Path.Combine(Path.GetTempPath(), "security-" + Guid.NewGuid().ToString("N"));
         readonly SecurityMain security;
+        readonly string database;
 
         public SecurityManagerTests()
         {
             string config = Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(typeof(PluginClass).Assembly.Location)), "config");
-            File.Delete(Path.Combine(config, "Security.db"));
+            database = Path.Combine(config, "Security.db");
+            File.Delete(database);
             File.Delete(Path.Combine(config, "AspHost.xml"));
             Directory.CreateDirectory(Path.Combine(root, "Content", "Common", "Pages"));
             Directory.CreateDirectory(Path.Combine(root, "Content", "Common", "Controls"));
@@ -84,11 +89,54 @@ namespace Valrotia.Tests
             return Regex.Match(response, "<SessionId>([^<]+)</SessionId>").Groups[1].Value;
         }
 
+        string Command(params string[] argv)
+        {
+            return host.Command(argv);
+        }
+
+        /// <summary>
+        /// A session from AuthStartSession (the internal Anonymous user) at the address.
+        /// </summary>
+        string StartSession(string ipAddress = "127.0.0.1")
+        {
+            return Regex.Match(Command("AuthStartSession", ipAddress), "\"([^\"]+)\"").Groups[1].Value;
+        }
+
+        /// <summary>
+        /// Runs SQL on the security database, with $0, $1... as parameters.
+        /// </summary>
+        void Sql(string sql, params object[] values)
+        {
+            using (SqliteConnection connection = new SqliteConnection(new SqliteConnectionStringBuilder { DataSource = database, Pooling = false }.ToString()))
+            {
+                connection.Open();
+                SqliteCommand command = new SqliteCommand(sql, connection);
+                for (int i = 0; i < values.Length; i++) {
+                    command.Parameters.AddWithValue("$" + i, values[i]);
+                }
+                command.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// A group holding the permissions ("Category:Name" and value) with admin as a member.
+        /// </summary>
+        void GiveAdminGroup(string group, params object[] permissionsAndValues)
+        {
+            Sql("insert into Groups (GroupName) values ($0)", group);
+            Sql("insert into UserGroups (UserID, GroupID) select u.ID, g.ID from Users u, Groups g where u.UserName = 'admin' and g.GroupName = $0", group);
+            for (int i = 0; i < permissionsAndValues.Length; i += 2) {
+                string[] permission = ((string)permissionsAndValues[i]).Split(':');
+                Sql("insert into GroupPermissions (GroupID, PermissionID, Value) select g.ID, p.ID, $3 from Groups g, PermissionTypes p join PermissionCategories c on c.ID = p.CategoryID"
+                    + " where g.GroupName = $0 and c.CatName = $1 and p.PermName = $2", group, permission[0], permission[1], permissionsAndValues[i + 1]);
+            }
+        }
+
         [Fact]
         public void UserLogsInOverSessionAndAWrongPasswordIsRefused()
         {
             string login = Login("admin", "admin");
-            Assert.True(login.StartsWith("HTTP/1.1 200"), login + string.Join(",", host.SpecialUrls));
+            Assert.StartsWith("HTTP/1.1 200", login);
             string sid = SessionId(login);
             Assert.True(sid.Length > 0, login);
             Assert.Equal("(AuthGetPermission \"" + sid + "\" \"\" Connect 1)", host.Command(new[] { "AuthGetPermission", sid, "", "Connect" }));
@@ -97,18 +145,90 @@ namespace Valrotia.Tests
             Assert.DoesNotContain("<SessionId>", refused);
             Assert.Contains("Invalid credentials.", refused);
         }
-    }
-}
-namespace Valrotia.Tests
-{
-    public class TmpProbe
-    {
-        [Xunit.Fact]
-        public void Probe()
+
+        [Fact]
+        public void AuthSecurityCheckGrantsAndRefusesAsThePermissionsSay()
         {
-            var t = System.Type.GetType("Valrotia.DataHub.Security.SessionRequestThread, Valrotia");
-            System.Console.WriteLine(t);
-            try { System.Activator.CreateInstance(t); } catch (System.Exception e) { System.Console.WriteLine(e); }
+            string sid = StartSession();
+            // Anonymous is in HTTPUser (HTTP:Connect, read access to web content), not in WebView.
+            Assert.Equal("(AuthSecurityCheck 1)", Command("AuthSecurityCheck", sid, "http", "GET", "127.0.0.1", "/Content/Common/Pages/Main.xml"));
+            Assert.Equal("(AuthSecurityCheck 0)", Command("AuthSecurityCheck", sid, "http", "GET", "127.0.0.1", "/Content/Common/Pages/", "WebDesignMode_SavePage"));
+
+            Assert.StartsWith("(AuthAuthenticateSession", Command("AuthAuthenticateSession", sid, "Local", "admin", "127.0.0.1", "admin", "0"));
+            Assert.Equal("(AuthSecurityCheck 1)", Command("AuthSecurityCheck", sid, "http", "GET", "127.0.0.1", "/Content/Common/Pages/", "WebDesignMode_SavePage"));
+            Assert.Equal("(AuthSecurityCheck 0)", Command("AuthSecurityCheck", Guid.NewGuid().ToString(), "http", "GET", "127.0.0.1", "/Content/Common/Pages/"));
+        }
+
+        [Fact]
+        public void PermissionQueryAnswersFromTheSecurityDatabase()
+        {
+            string sid = SessionId(Login("admin", "admin"));
+            Assert.StartsWith("(error", Command("AuthGetPermission", sid, "", "Shutdown"));
+            Assert.Contains("(\"*\" Connection Connect True)", Command("AuthGetPermissions", sid));
+
+            GiveAdminGroup("Operators", "Admin:Shutdown", "1");
+            string later = SessionId(Login("admin", "admin"));
+            Assert.Equal("(AuthGetPermission \"" + later + "\" \"\" Shutdown 1)", Command("AuthGetPermission", later, "", "Shutdown"));
+        }
+
+        [Fact]
+        public void PermissionsOfSeveralGroupsCombineByTheirTypeAndDataPermissionsHoldForEveryDomain()
+        {
+            // Connect combines AnyTrue, LimitConcurrentLogins AnyFalse.
+            GiveAdminGroup("Limited", "Connection:Connect", "0", "Restrictions:LimitConcurrentLogins", "1");
+            GiveAdminGroup("Unlimited", "Restrictions:LimitConcurrentLogins", "0");
+            string sid = SessionId(Login("admin", "admin"));
+
+            string permissions = Command("AuthGetPermissions", sid);
+            Assert.Contains("(\"*\" Connection Connect True)", permissions);
+            Assert.Contains("(\"*\" Restrictions LimitConcurrentLogins False)", permissions);
+            Assert.StartsWith("(AuthGetPermission", Command("AuthGetPermission", sid, "AnyDomain", "WritePoint"));
+        }
+
+        [Fact]
+        public void SessionIsBoundToItsAddressKeepsItsUserAndEndsWhenClosed()
+        {
+            string sid = StartSession("10.0.0.5");
+            Command("AuthAuthenticateSession", sid, "Local", "admin", "10.0.0.5", "admin", "0");
+            Assert.Equal("(AuthSecurityCheck 1)", Command("AuthSecurityCheck", sid, "http", "GET", "10.0.0.5", "/Content/"));
+            Assert.Equal("(AuthSecurityCheck 0)", Command("AuthSecurityCheck", sid, "http", "GET", "10.1.2.3", "/Content/"));
+
+            // Once a user holds the session no other user takes it over.
+            Sql("insert into Users (UserName, Password) values ('operator', '4b583376b2767b923c3e1da60d10de59')"); // MD5 of "operator"
+            Assert.Contains("already been set", Command("AuthAuthenticateSession", sid, "Local", "operator", "10.0.0.5", "operator", "0"));
+
+            // A session being handed over stays usable until it is closed.
+            string local = SessionId(Login("admin", "admin"));
+            Assert.Contains("(success transitionsession)", Http("/Session/transitionsession.dhreq", "X-Session-ID: " + local + "\r\n"));
+            Assert.Equal("(AuthSecurityCheck 1)", Command("AuthSecurityCheck", local, "http", "GET", "127.0.0.1", "/Content/"));
+            Assert.Equal("t", Command("AuthEndSession", local));
+            Assert.Equal("(AuthSecurityCheck 0)", Command("AuthSecurityCheck", local, "http", "GET", "127.0.0.1", "/Content/"));
+            Assert.Contains("session not found", Command("AuthGetPermission", local, "", "Connect"));
+        }
+
+        [Fact]
+        public void ContentManagerListsThePagesAndControlsOfTheWebRootAndPicksUpANewPage()
+        {
+            string session = "X-Session-ID: " + SessionId(Login("admin", "admin")) + "\r\n";
+            Assert.Contains("PageName=\"Main\"", Http("/WebView/getcontentitemlist.dhreq?contentItemType=Page", session));
+            Assert.Contains("ControlID=\"Gauge1\"", Http("/WebView/getcontentitemlist.dhreq?contentItemType=Command&platform=HTML5", session));
+
+            File.WriteAllText(Path.Combine(root, "Content", "Common", "Pages", "Second.xml"), Page("Second"));
+            Assert.True(Wait.Until(() => Command("GetContentItemList", "dha").Contains("Content/Common/Pages/Second.xml")));
+            Assert.Contains("PageName=\"Second\"", Http("/WebView/getcontentitemlist.dhreq?contentItemType=Page", session));
+        }
+
+        [Fact]
+        public void ConfigWindowOpensAndStartsThePermissionEditor()
+        {
+            Form dialog = host.OpenConfig(security);
+            Button configure = host.OnMain(() => (Button)dialog.Controls.Find("BConfigure", true).Single());
+            Assert.Equal("Configure Permissions", host.OnMain(() => configure.Text));
+
+            host.OnMain(() => configure.PerformClick());
+            PermissionEditor editor = null;
+            Assert.True(Wait.Until(() => (editor = host.OnMain(() => Application.OpenForms.OfType<PermissionEditor>().FirstOrDefault())) != null));
+            editor.Invoke(new Action(editor.Close));
         }
     }
 }

@@ -814,29 +814,17 @@ namespace Valrotia.DataHub.Security
         }
 
         /// <summary>
-        /// Hands an open session over to a new one: a copy with a new SessionId, the same user
-        /// (a fresh identity) and state, whose OriginalSessionId is this one. This session then
-        /// stands Transitioned and is no longer open; the copy is kept by the security manager.
-        /// Only an open, authenticated session transitions; false otherwise.
+        /// Marks an open session as being handed over to the session that will continue it (one
+        /// made with this one as its original session). It stays usable meanwhile, and its
+        /// principal may still be set. False when the session is not open.
         /// </summary>
         public bool Transition()
         {
-            if (this.SessionStatus != SessionStatus.Open || !this.IsAuthenticated)
+            if (this.SessionStatus != SessionStatus.Open)
             {
                 return false;
             }
-
             this.SessionStatus = SessionStatus.Transitioning;
-            DataHubSession next = Copy();
-            if (next == null)
-            {
-                this.SessionStatus = SessionStatus.Open;
-                return false;
-            }
-            next.OriginalSessionId = this.SessionId;
-            SecurityManager.InternalInstance.AddSession(next);
-            this.SessionStatus = SessionStatus.Transitioned;
-            next.FireSessionTransitionedEvent();
             return true;
         }
 

@@ -74,6 +74,9 @@ namespace Valrotia.DataHub.Security
                || sqlquery.IndexOf("create", StringComparison.InvariantCultureIgnoreCase) != -1);
          }
 
+         // The plugin opens its database on the hub's main thread, which may itself be waiting for
+         // this lock; so the database is opened before the lock is taken.
+         using (SQLiteDatabaseBase sqdb = SecurityManager.InternalInstance.Plugin.OpenSettingsDatabase())
          try
          {
             if (isWrite.Value)
@@ -87,14 +90,11 @@ namespace Valrotia.DataHub.Security
 
             if (DatabaseLock.IsReaderLockHeld || DatabaseLock.IsWriterLockHeld)
             {
-               using (SQLiteDatabaseBase sqdb = SecurityManager.InternalInstance.Plugin.OpenSettingsDatabase())
-               {
-                  resultset = sqdb.Query(sqlquery);
+               resultset = sqdb.Query(sqlquery);
 
-                  if (resultset.ErrorCode != 0)
-                  {
-                     LogAndMetadataHelper.LogMessage(DataHubLogSeverity.Error, resultset.ErrorMessage);
-                  }
+               if (resultset.ErrorCode != 0)
+               {
+                  LogAndMetadataHelper.LogMessage(DataHubLogSeverity.Error, resultset.ErrorMessage);
                }
             }
             else

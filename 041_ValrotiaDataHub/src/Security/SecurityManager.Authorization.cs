@@ -63,8 +63,7 @@ namespace Valrotia.DataHub.Security
 
         IDataHubPrincipal SessionPrincipal(Guid sessionId)
         {
-            DataHubSession session = GetSession(sessionId);
-            return session != null && session.SessionStatus == SessionStatus.Open ? session.Principal : null;
+            return GetSession(sessionId, null)?.Principal;
         }
 
         public bool[] GetDataHubPermissions(string organizationName, string userName, string evidence, string ipAddress, string[] permissionNames)

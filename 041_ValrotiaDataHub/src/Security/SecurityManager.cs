@@ -184,8 +184,9 @@ namespace Valrotia.DataHub.Security
 
         /// <summary>
         /// As GetSession(sessionId, ipAddress), telling why a session named by the caller is not
-        /// usable: unknown, bound to another address, or no longer open. No session id
-        /// (Guid.Empty) is no session but not an invalid one.
+        /// usable: unknown, bound to another address, or not open (a session being handed over to
+        /// another, or rebuilt from a record, is still usable). No session id (Guid.Empty) is no
+        /// session but not an invalid one.
         /// </summary>
         public static DataHubSession GetSession(Guid sessionId, string ipAddress, out InvalidSessionReasons reason, out bool isInvalid)
         {
@@ -199,7 +200,7 @@ namespace Valrotia.DataHub.Security
                 reason = InvalidSessionReasons.NotFoundInCache;
             else if (!IsSessionAddress(session, ipAddress))
                 reason = InvalidSessionReasons.IpAddressMismatch;
-            else if (session.SessionStatus != SessionStatus.Open)
+            else if (session.SessionStatus != SessionStatus.Open && session.SessionStatus != SessionStatus.Transitioning && session.SessionStatus != SessionStatus.Reconstituted)
                 reason = InvalidSessionReasons.InvalidSessionStatus;
             isInvalid = reason != InvalidSessionReasons.NoError;
             return isInvalid ? null : session;
