@@ -274,10 +274,12 @@ namespace Valrotia.DataHub
         }
 
         /// <summary>
-        /// Function called by Valrotia DataHub because the plugin is being terminated.
+        /// Function called by Valrotia DataHub because the plugin is being terminated. The content
+        /// files are no longer processed.
         /// </summary>
         public override void OnTerminate()
         {
+            ContentManager.InternalInstance?.StopContentProcessingTimer();
             base.OnTerminate();
         }
 

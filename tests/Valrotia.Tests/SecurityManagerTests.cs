@@ -214,7 +214,7 @@ namespace Valrotia.Tests
             Assert.Contains("ControlID=\"Gauge1\"", Http("/WebView/getcontentitemlist.dhreq?contentItemType=Command&platform=HTML5", session));
 
             File.WriteAllText(Path.Combine(root, "Content", "Common", "Pages", "Second.xml"), Page("Second"));
-            Assert.True(Wait.Until(() => Command("GetContentItemList", "dha").Contains("Content/Common/Pages/Second.xml")));
+            Assert.True(Wait.Until(() => Command("GetContentItemList", "dha").Contains("Content/Common/Pages/Second.xml")), string.Join("\n", host.Messages.Where(m => m.Contains("Watcher") || m.Contains("Second"))));
             Assert.Contains("PageName=\"Second\"", Http("/WebView/getcontentitemlist.dhreq?contentItemType=Page", session));
         }
 

@@ -61,7 +61,8 @@ namespace Valrotia.DataHub.Security
         /// <returns System.Boolean></returns>
         public override Boolean IsEmailAddressAllowed(String emailAddress)
         {
-            return true;
+            // A listed address is allowed; any other unless it is barred.
+            return IsEmailAddressOnWhitelist(emailAddress) || !IsEmailAddressOnBlacklist(emailAddress);
         }
 
         /// <summary>
