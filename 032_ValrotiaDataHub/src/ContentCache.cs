@@ -86,8 +86,10 @@ namespace Valrotia.DataHub
             Priority = priority;
 
             // A DirectoryInfo can be built for a folder that does not exist, so this never touches
-            // the disk.
+            // the disk. The root is kept as the file system writes it, so the files found under it
+            // start with it.
             RootDirectoryInfo = new System.IO.DirectoryInfo(RootPath);
+            RootPath = RootDirectoryInfo.FullName;
 
             // File name keys are matched without regard to case, so "A.JS" and "a.js" share one
             // entry.
@@ -498,7 +500,7 @@ namespace Valrotia.DataHub
         /// <summary>
         /// A null type counts across every cached type. An uncached type counts 0.
         /// </summary>
-        public int GetFileCount(WebServerFileContentType? contentType)
+        public int GetFileCount(WebServerFileContentType? contentType = null)
         {
             int retval = 0;
             if(this.Cache == null)
@@ -685,7 +687,7 @@ namespace Valrotia.DataHub
 
             if(logVerbose == true)
             {
-                ManagerAccessor.SecurityManagerHelper.InsertSignificantEvent("ContentManager", "ContentFileChanged", true, null, null, string.Format("{0} {1}: {2}", e.ContentType.ToString(), e.ChangeType.ToString(), e.FileName));
+                ManagerAccessor.SecurityManagerHelper.InsertSignificantEvent("ContentManager", "ContentFileChanged", true, (string)null, null, string.Format("{0} {1}: {2}", e.ContentType.ToString(), e.ChangeType.ToString(), e.FileName));
             }
 
             // Folder and Content changes recache their folder at once. Only Created, Deleted and

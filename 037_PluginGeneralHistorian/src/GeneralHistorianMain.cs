@@ -491,7 +491,7 @@ namespace Plugin_GeneralHistorian
                     var dataLen = int.Parse(argv[5]);
                     var base64 = argv[6];
                     string jsonStr = Encoding.UTF8.GetString(Convert.FromBase64String(base64));
-                    jsonStr = ZipHelper.GetStringFromEncodedString(jsonStr);
+                    jsonStr = Valrotia.ZipHelper.GetStringFromEncodedString(jsonStr);
                     var data = Newtonsoft.Json.JsonConvert.DeserializeObject<IEnumerable<PointVQT>>(jsonStr);
 
                     var arrayData = data.ToArray();

@@ -34,7 +34,10 @@ namespace Valrotia {
 		Device         = 0x0000800, //!< Device operations
 		Protocol       = 0x0001000, //!< Protocol traffic
 		DataHub        = DHF_GENERAL, //!< The hub's own operations
-		Historian      = 0x0002000  //!< Historian operations
+		Historian      = 0x0002000, //!< Historian operations
+		WebServer      = HTTPServer,  //!< The hub's web server and its request handlers
+		Security       = 0x0004000, //!< Authentication and authorization
+		DataAccess     = 0x0008000  //!< Client data connections
 	}
 
 	/// <remarks>
@@ -69,7 +72,12 @@ namespace Valrotia {
 		Full           = DHTL_DEBUG,   //!< Every message
 		Trace          = DHTL_DEBUG,
 		Club           = DHTL_DEBUG,
-		Fatal          = DHTL_ERROR
+		Fatal          = DHTL_ERROR,
+		WARN           = DHTL_WARNING,
+		Severe         = DHTL_ERROR,
+		DEBUG1         = DHTL_DEBUG,
+		DEBUG2         = DHTL_DEBUG,
+		DEBUG4         = DHTL_DEBUG
 	}
 
 	/// <remarks>
@@ -78,6 +86,14 @@ namespace Valrotia {
 	public static class LOG_CLASSES
 	{
 		public const int LOG_FAIL = (int)LogLevel.DHTL_ERROR;
+	}
+
+	/// <remarks>
+	/// Logging facilities as plain numbers, for DataHubLog(int facility, int severity, string)
+	/// </remarks>
+	public static class DataHubLogFacility
+	{
+		public const int DataAccess = (int)LogFacility.DataAccess;
 	}
 
 	/// <remarks>

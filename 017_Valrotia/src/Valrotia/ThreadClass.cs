@@ -571,6 +571,11 @@ namespace Valrotia
             TerminationRequested?.Invoke(this);
             OnTerminate();
             IsTerminating?.Invoke(this);
+            lock (queueLock)
+            {
+                if (m_DisposeWhenTerminated)
+                    messageSink.Dispose();
+            }
         }
 
         /// <summary>
@@ -754,12 +759,21 @@ namespace Valrotia
 
         /// <summary>
         /// Only the semaphore is released; the registry entry and queued messages are left as they
-        /// are.
+        /// are. A thread still running goes on waiting on it, so then it is released when the
+        /// thread has terminated.
         /// </summary>
-        public void Dispose()
+        public virtual void Dispose()
         {
-            messageSink.Dispose();
+            lock (queueLock)
+            {
+                if (IsTerminated)
+                    messageSink.Dispose();
+                else
+                    m_DisposeWhenTerminated = true;
+            }
         }
+
+        private bool m_DisposeWhenTerminated;
 
         #endregion
 
@@ -863,6 +877,34 @@ namespace Valrotia
         public object GetSetting(string name)
         {
             return PluginClassInstance.GetSetting(name);
+        }
+
+        /// <summary>
+        /// True when the hub runs as a cloud configuration, read through the plugin's main object.
+        /// </summary>
+        public bool IsCloudConfiguration
+        {
+            get { return PluginClassInstance.IsCloudConfiguration; }
+        }
+
+        /// <summary>
+        /// The version of the plugin this thread belongs to.
+        /// </summary>
+        public string Version
+        {
+            get { return PluginClassInstance.Version; }
+        }
+
+        /// <summary>
+        /// A version in its four parts, major.minor.revision.build ("9.1" gives "9.1.0.0"); the
+        /// text as it is when it is no version.
+        /// </summary>
+        public static string GetVersionMajorMinorRevisionBuild(string version)
+        {
+            System.Version parsed;
+            if (!System.Version.TryParse(version, out parsed))
+                return version;
+            return string.Format("{0}.{1}.{2}.{3}", parsed.Major, parsed.Minor, Math.Max(parsed.Build, 0), Math.Max(parsed.Revision, 0));
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using Valrotia;
 using Valrotia.DataHub;
 using Valrotia.DataHub.Configuration;
-using Valrotia.DataHub.Credentials;
 using Valrotia.DataHub.Security;
 using System;
 using System.Collections.Concurrent;
@@ -30,10 +29,17 @@ namespace Valrotia.DataHub.Security
         public static event EventHandler<DataHubSessionEventArgs> PrincipalChanged;
         public static event EventHandler<DataHubSessionEventArgs> IdentityAuthenticated;
         public static event EventHandler<DataHubSessionEventArgs> IpAddressChanged;
+        public static event EventHandler<DataHubSessionEventArgs> SessionReconstituted;
+        public static event EventHandler<DataHubSessionEventArgs> SessionTransitioning;
+        public static event EventHandler<DataHubSessionEventArgs> SessionTransitioned;
+        public static event EventHandler<DataHubSessionEventArgs> SessionNameChanged;
+        public static event EventHandler<DataHubSessionEventArgs> SessionTypeChanged;
+        public static event EventHandler<DataHubSessionEventArgs> SessionStatusChanged;
+        public static event EventHandler<DataHubSessionEventArgs> OriginalSessionIdChanged;
 
         // public constructors are for creating brand new sessions. to swap out an existing session
         // for a different identity, a private constructor (below) is used.
-        public DataHubSession(Guid originalSessionId, IDataHubPrincipal principal) : this(true, null, principal)
+        public DataHubSession(Guid originalSessionId, IDataHubPrincipal principal) : this(true, null, principal, originalSessionId: originalSessionId)
         {
         }
 
@@ -54,10 +60,13 @@ namespace Valrotia.DataHub.Security
 
         // private constructor for creating copies of a DataHubSession (associated with a new
         // authentication identity).
-        private DataHubSession(bool fireCreatedEvent, Guid? sessionId, IDataHubPrincipal principal, string sessionName = null, string sessionType = null, string sessionStatus = null, int? timeout = null)
+        private DataHubSession(bool fireCreatedEvent, Guid? sessionId, IDataHubPrincipal principal, string sessionName = null, string sessionType = null, string sessionStatus = null, int? timeout = null, Guid originalSessionId = default(Guid))
         {
             // A null id means a new session, so a fresh Guid is generated.
             this.SessionId = (sessionId != null) ? sessionId.Value : Guid.NewGuid();
+            // A new session that continues another keeps that one's id as its original.
+            this.m_OriginalSessionId = originalSessionId;
+            this.m_SessionState = new ConcurrentDictionary<string, object>();
 
 
             SessionTypes sessionTypeEnum = SessionTypes.Unknown;
@@ -761,6 +770,8 @@ namespace Valrotia.DataHub.Security
 
         public void LogWebViewClientActivity(string eventName, string page, string editorMode, string note)
         {
+            SecurityManager.LogMessage(LogLevel.Info, String.Format("WebView {0}: page '{1}' ({2}){3} [{4}]", eventName, page, editorMode,
+                String.IsNullOrEmpty(note) ? String.Empty : " " + note, this));
         }
 
         public void CloseSync(string sessionStats = null)
@@ -802,9 +813,19 @@ namespace Valrotia.DataHub.Security
             }
         }
 
+        /// <summary>
+        /// Marks an open session as being handed over to the session that will continue it (one
+        /// made with this one as its original session). It stays usable meanwhile, and its
+        /// principal may still be set. False when the session is not open.
+        /// </summary>
         public bool Transition()
         {
-            return false;
+            if (this.SessionStatus != SessionStatus.Open)
+            {
+                return false;
+            }
+            this.SessionStatus = SessionStatus.Transitioning;
+            return true;
         }
 
         public override string ToString()
@@ -841,6 +862,7 @@ namespace Valrotia.DataHub.Security
 
         private void FireSessionReconstitutedEvent()
         {
+            SessionReconstituted?.Invoke(this, new DataHubSessionEventArgs(this.SessionId));
         }
 
         private void FireSessionClosingEvent()
@@ -861,10 +883,15 @@ namespace Valrotia.DataHub.Security
 
         private void FireSessionTransitioningEvent()
         {
+            SessionTransitioning?.Invoke(this, new DataHubSessionEventArgs(this.SessionId));
         }
 
+        /// <summary>
+        /// Raised by the session that continues another, with that one's id as the original.
+        /// </summary>
         private void FireSessionTransitionedEvent()
         {
+            SessionTransitioned?.Invoke(this, new DataHubSessionEventArgs(this.SessionId, this.OriginalSessionId));
         }
 
         private void FirePrincipalChangedEvent(IDataHubPrincipal oldPrincipal)
@@ -885,18 +912,22 @@ namespace Valrotia.DataHub.Security
 
         private void FireSessionNameChangedEvent(string oldSessionName)
         {
+            SessionNameChanged?.Invoke(this, new DataHubSessionEventArgs(this.SessionId));
         }
 
         private void FireSessionTypeChangedEvent(SessionTypes oldSessionType)
         {
+            SessionTypeChanged?.Invoke(this, new DataHubSessionEventArgs(this.SessionId));
         }
 
         private void FireSessionStatusChangedEvent(SessionStatus oldSessionStatus)
         {
+            SessionStatusChanged?.Invoke(this, new DataHubSessionEventArgs(this.SessionId));
         }
 
         private void FireOriginalSessionIdChangedEvent(Guid oldOriginalSessionId)
         {
+            OriginalSessionIdChanged?.Invoke(this, new DataHubSessionEventArgs(this.SessionId, this.OriginalSessionId));
         }
 
         /// <summary>

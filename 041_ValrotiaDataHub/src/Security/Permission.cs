@@ -1,11 +1,9 @@
-using Valrotia.DataHub.SecurityRequests;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Text;
-using Valrotia.Security.Infrastructure.Interfaces;
 
 namespace Valrotia.DataHub.Security
 {
@@ -34,8 +32,17 @@ namespace Valrotia.DataHub.Security
 
 
         /// <summary>Initializes the static class (used to ensure static class constructor has been invoked).</summary>
+        /// <remarks>The map between the security database's permissions and the names the callers
+        /// ask for is filled here, once per process (a second fill would list each entry twice).</remarks>
         internal static void Initialize()
         {
+            lock (PermissionMapHelpers.CloudToSqlitePermissionMap)
+            {
+                if (PermissionMapHelpers.CloudToSqlitePermissionMap.Count == 0)
+                {
+                    PermissionMapHelpers.InitializePermissionMap();
+                }
+            }
         }
 
 

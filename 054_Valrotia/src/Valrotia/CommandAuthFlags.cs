@@ -62,5 +62,10 @@ namespace Valrotia
         /// The right the hub asks for its own configuration commands.
         /// </summary>
         Builtin         = CONFIG,
+
+        /* Caller restrictions */
+        AtLeastUser     = USER,        //!< Only a logged-in user may run the command
+        NotUnderCluster = 0x00004000,  //!< Not forwarded to the other members of a cluster
+        DenyWebView     = 0x00008000,  //!< Refused to WebView clients
     }
 }

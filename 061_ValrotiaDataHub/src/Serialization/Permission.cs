@@ -7,7 +7,7 @@ namespace Valrotia.DataHub.Serialization {
   /// Permissions are stored per identity (username or role name). 
   /// Each permission object stores a name, value, permission type, and other optional attributes describing aspects of the permission.
   /// </summary>
-  public class Permission {
+  public class Permission : IEquatable<Permission> {
     #region Constructor
 
     /// <summary>
@@ -83,6 +83,79 @@ namespace Valrotia.DataHub.Serialization {
     /// </summary>
     [XmlAttribute("WebPath")]
     public string WebPath { get; set; }
+    #endregion
+
+    #region Key, rights and equality (the client's permission cache)
+
+    /// <summary>
+    /// Set by the hub on a permission it has just changed.
+    /// </summary>
+    [XmlAttribute("IsUpdated")]
+    public bool IsUpdated { get; set; }
+
+    /// <summary>
+    /// "Type|path|Name": the path is DataDomain for Data, WebPath for Web, empty otherwise, so
+    /// "Data|D|N" or "Web||N" when WebPath is null. Throws where PermissionTypeAsEnum does.
+    /// </summary>
+    public string Key {
+      get {
+        PermissionType type = PermissionTypeAsEnum;
+        string path = type == Valrotia.DataHub.Security.PermissionType.Data ? DataDomain : type == Valrotia.DataHub.Security.PermissionType.Web ? WebPath : null;
+        return string.Format("{0}|{1}|{2}", PermissionType, path, Name);
+      }
+    }
+
+    /// <summary>
+    /// Parsed ignoring case; throws when PermissionType does not parse.
+    /// </summary>
+    public PermissionType PermissionTypeAsEnum {
+      get {
+        PermissionType parsedPType;
+        if (!Enum.TryParse<PermissionType>(PermissionType, true, out parsedPType)) {
+          throw new Exception(string.Format("PermissionType '{0}' is not recognized.", PermissionType));
+        }
+        return parsedPType;
+      }
+    }
+
+    public static string GetKey(PermissionType permissionType, string dataDomain, string webPath, string permissionName) {
+      return new Permission { PermissionType = permissionType.ToString(), DataDomain = dataDomain, WebPath = webPath, Name = permissionName }.Key;
+    }
+
+    /// <summary>
+    /// Any leading part of "true" ignoring case ("t", "TRUE"), or a non-zero integer; null,
+    /// blank and any other text are denied.
+    /// </summary>
+    public bool IsPermitted {
+      get {
+        string value = Value == null ? null : Value.Trim();
+        if (String.IsNullOrEmpty(value)) {
+          return false;
+        }
+        if (value.ToLower() == bool.TrueString.ToLower().Substring(0, Math.Min(value.Length, bool.TrueString.Length))) {
+          return true;
+        }
+        int integerValue;
+        return int.TryParse(value, out integerValue) && integerValue != 0;
+      }
+    }
+
+    /// <summary>
+    /// Keys compared ignoring case; Category, DataType, Description and Value only where this side
+    /// has them set (so not symmetric); then what the values mean (IsPermitted).
+    /// </summary>
+    public bool Equals(Permission other) {
+      if (other == null || !Key.Equals(other.Key, StringComparison.InvariantCultureIgnoreCase)) {
+        return false;
+      }
+      if ((Category != null && !Category.Equals(other.Category, StringComparison.InvariantCultureIgnoreCase))
+          || (DataType != null && !DataType.Equals(other.DataType, StringComparison.InvariantCultureIgnoreCase))
+          || (Description != null && !Description.Equals(other.Description, StringComparison.InvariantCultureIgnoreCase))
+          || (Value != null && (other.Value == null || !Value.Equals(other.Value, StringComparison.InvariantCultureIgnoreCase)))) {
+        return false;
+      }
+      return IsPermitted == other.IsPermitted;
+    }
     #endregion
 
     #region ToString

@@ -12,6 +12,7 @@ using System.Windows.Threading;
 using System.Diagnostics;
 using Valrotia.DataHubWebView.Diagnostics;
 using Valrotia.DataHub.Security;
+using Permission = Valrotia.DataHub.Serialization.Permission;
 
 namespace Valrotia.DataHubWebView
 {

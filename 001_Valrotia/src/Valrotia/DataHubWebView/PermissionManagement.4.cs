@@ -3,6 +3,7 @@ using System.Text.RegularExpressions;
 using System.Linq;
 using Valrotia.DataHub.Serialization;
 using Valrotia.DataHub.Security;
+using Permission = Valrotia.DataHub.Serialization.Permission;
 
 namespace Valrotia.DataHubWebView
 {

@@ -10,6 +10,7 @@ using System.Reflection;
 using Valrotia.DataHub;
 using Valrotia.DataHub.Serialization;
 using Valrotia.DataHub.Security;
+using Permission = Valrotia.DataHub.Serialization.Permission;
 
 namespace Valrotia.DataHubWebView
 {
