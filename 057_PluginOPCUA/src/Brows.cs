@@ -119,7 +119,7 @@ namespace Plugin_OPCUA {
         /// This browses recursively along hierarchical references, level by level, until no new
         /// nodes are found or the node limit is hit.
         /// </summary>
-        public static BrowseTree BrowseFullTree(Session session, int nodeLimit, int maxNodesPerBrowse, NodeId rootNode, BrowseProgressCallback callback) {
+        public static BrowseTree BrowseFullTree(Session session, int nodeLimit, int maxNodesPerBrowse, NodeId rootNode, BrowseProgressCallback callback = null) {
             BrowseTree tree = new BrowseTree(rootNode, nodeLimit);
             BrowseDown(session, tree, new List<BrowseTreeItem> { tree.root }, callback, maxNodesPerBrowse, true, BrowseDirection.Forward, 0, Opc.Ua.ReferenceTypeIds.HierarchicalReferences);
             return tree;

@@ -45,13 +45,18 @@ namespace Plugin_OPCUA
         public bool IsHttpsValidateSuspended { get; set; }
 
         /// <summary>
+        /// True while the configuration is being edited; copied with the validator's settings.
+        /// </summary>
+        public bool IsConfiguring { get; set; }
+
+        /// <summary>
         /// 0 turns the check of the certificate's validity period off.
         /// </summary>
         public int ValidateCertificateTime { get; set; }
 
         public CertificateValidationOptions ValidationOptions { get; set; }
 
-        public EndpointValidationResult EndpointResult { get; private set; }
+        public EndpointValidationResult EndpointResult { get; protected set; }
 
         /// <summary>
         /// Starts the validation of the endpoint's certificate.

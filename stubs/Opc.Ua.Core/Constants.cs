@@ -57,7 +57,8 @@ namespace Opc.Ua
         ServiceAdditionalInfo = 4,
         ServiceInnerStatusCode = 8,
         ServiceInnerDiagnostics = 16,
-        ServiceAll = 31
+        ServiceAll = 31,
+        All = ServiceAll
     }
 
     public static class Attributes

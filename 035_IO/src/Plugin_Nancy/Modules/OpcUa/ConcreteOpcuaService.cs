@@ -287,9 +287,9 @@ namespace Plugin_Nancy.Modules.OpcUa
                 uiEndPoint.CopySimilarTypes(ep);
 
                 SecurityModes[] supportedModes;
-                // SSL endpoints expose only the None security mode. Other protocols list every
+                // HTTPS endpoints expose only the None security mode. Other protocols list every
                 // SecurityModes value, each one enabled when its flag is set in SecurityPolicy.
-                if (ep.ProtocolType == ProtocolType.SSL)
+                if (ep.ProtocolType == ProtocolType.HTTPS)
                 {
                     supportedModes = new [] { SecurityModes.None };
                 }
