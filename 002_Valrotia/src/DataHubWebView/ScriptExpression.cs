@@ -62,6 +62,9 @@ namespace Valrotia.DataHubWebView
 
         public string Label { get; set; }
 
+        /// <summary>The caller's own tag for the script, such as the file an application script came from.</summary>
+        public string ClientData { get; set; }
+
         public string EventName { get; set; }
 
         public bool IsAutoExecute { get; set; }

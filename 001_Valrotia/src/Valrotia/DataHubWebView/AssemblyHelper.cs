@@ -47,6 +47,16 @@ namespace Valrotia.DataHubWebView
 
         private static IList<string> m_LoaderExceptions = new List<string>();
 
+        /// <summary>
+        /// The application version and its build date, e.g. "10.0.2.948 (2023-03-02)", for the trace
+        /// log, the branding data and the About box; leadingSpace puts a space before it, for text
+        /// that follows a caption.
+        /// </summary>
+        public static string GetFormattedVersionAndBuildDate(bool leadingSpace)
+        {
+            return string.Format("{0}{1} ({2:yyyy-MM-dd})", leadingSpace ? " " : string.Empty, VersionHelper.AppVersion, Valrotia.Version.VersionDate);
+        }
+
         private static object cacheLock = new object();
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

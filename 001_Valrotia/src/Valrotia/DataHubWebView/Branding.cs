@@ -331,6 +331,24 @@ namespace Valrotia.DataHubWebView
             return SourceFolder + "/" + url;
         }
 
+        /// <summary>
+        /// Turns the branding images named by file (in SourceFolder) into absolute URLs on the hub,
+        /// which the image loader needs; images already given as absolute URLs stay as they are.
+        /// </summary>
+        public void SetImageUrls()
+        {
+            CompanyImageSource = GetImageUrl(CompanyImageSource);
+            CompanyImageSourceSmall = GetImageUrl(CompanyImageSourceSmall);
+            ServiceImageSource = GetImageUrl(ServiceImageSource);
+            m_ProductImageSource = GetImageUrl(m_ProductImageSource);
+            m_LogoHyperlinkButtonImageSource = GetImageUrl(m_LogoHyperlinkButtonImageSource);
+        }
+
+        private string GetImageUrl(string imageSource)
+        {
+            return string.IsNullOrEmpty(imageSource) ? imageSource : DataHubConnectionController.CreateDynamicURL(GetRootRelativeImageSource(imageSource));
+        }
+
         #endregion
 
         /// <summary>

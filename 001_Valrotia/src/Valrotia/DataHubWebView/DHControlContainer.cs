@@ -1209,9 +1209,22 @@ namespace Valrotia.DataHubWebView
 		private IPageElementParameter m_ContentStaticRotationParameter = null;
 		private IPageElementParameter m_BackgroundImageStaticRotationParameter = null;
 
+		/// <summary>
+		/// Containers built and disposed so far, shown next to the element counts by the
+		/// troubleshooting indicator.
+		/// </summary>
+		public static int DHControlContainerConstructed;
+		public static int DHControlContainerDisposed;
+
+		public DHControlContainer()
+		{
+			System.Threading.Interlocked.Increment(ref DHControlContainerConstructed);
+		}
+
 		/// <summary> Disposes the object. Useful when overriding the base Dispose function. </summary>
 		public void Dispose()
 		{
+			System.Threading.Interlocked.Increment(ref DHControlContainerDisposed);
 			// The disposed event is raised before the host subscription is dropped.
 			if (ControlDisposed != null)
 			{

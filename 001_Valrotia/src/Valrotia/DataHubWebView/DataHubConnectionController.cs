@@ -1006,6 +1006,23 @@ namespace Valrotia.DataHubWebView
     }
     private string m_CapsLockWarningText = "Warning: CAPS LOCK is on";
 
+    /// <summary>
+    /// What the last server availability test got back: empty when the server answered, else its
+    /// reply, for the connection settings to show.
+    /// </summary>
+    public string InfoMessage
+    {
+      get { return m_InfoMessage; }
+      set
+      {
+        if (string.Equals(m_InfoMessage, value, StringComparison.Ordinal)) { return; }
+
+        m_InfoMessage = value;
+        NotifyPropertyChanged("InfoMessage");
+      }
+    }
+    private string m_InfoMessage;
+
     public Visibility CapsLockWarningVisibility
     {
       get { return m_CapsLockWarningVisibility; }
@@ -1036,6 +1053,15 @@ namespace Valrotia.DataHubWebView
     public bool IsOrganizationEditable
     {
       get { return IsAppRunningCloudConfiguration; }
+    }
+
+    /// <summary>
+    /// True when the login form holds every credential a login needs: the user name, the password
+    /// and, where the organization is asked for, the organization.
+    /// </summary>
+    public bool AreAllRequiredCredentialsSet()
+    {
+      return !string.IsNullOrEmpty(Username) && !string.IsNullOrEmpty(Password) && (!IsOrganizationEditable || !string.IsNullOrEmpty(Organization));
     }
 
     public bool IsAppRunningFileManager

@@ -490,6 +490,7 @@ namespace Valrotia.DataHubWebView
             // The flag is set before any release work, so a re-entrant call made from the handlers
             // below returns immediately.
             m_DisposeAlreadyCalled = true;
+            System.Threading.Interlocked.Increment(ref DynamicElementDisposed);
 
             // Subscribers are notified first, while the icons, configuration and child elements
             // are still intact.

@@ -89,6 +89,18 @@ namespace Valrotia.DataHubWebView
 
         public override event EventHandler Disposing;
 
+        /// <summary>
+        /// Elements built and disposed so far; the troubleshooting indicator shows both, so a gap
+        /// that keeps growing points to elements that are never disposed.
+        /// </summary>
+        public static int DynamicElementConstructed;
+        public static int DynamicElementDisposed;
+
+        public DynamicElement()
+        {
+            System.Threading.Interlocked.Increment(ref DynamicElementConstructed);
+        }
+
         static DynamicElement()
         {
             m_AllControlConfigs = new Dictionary<string, ElementDefinition>();

@@ -64,6 +64,11 @@ namespace Valrotia.DataHubWebView
     public static bool UseKioskView { get; set; }
 
     /// <summary>
+    /// If true, run mode fills the screen (parameterized via deep link).
+    /// </summary>
+    public static bool UseFullScreenMode { get; set; }
+
+    /// <summary>
     /// If true, DataHubWebView will hide the UI elements outlined red in
     /// Rtp/DataHubWebView_UIElements:Initial Display.jpg"].
     /// </summary>

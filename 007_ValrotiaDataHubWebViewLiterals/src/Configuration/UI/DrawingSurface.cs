@@ -85,6 +85,13 @@ namespace Valrotia.DataHubWebView.Literals.Configuration.UI
             = 20;
 
         /// <summary>
+        /// The extent of the drawing surface; an element further left or up than its negative has
+        /// no position the info bar can show.
+        /// </summary>
+        public const double DrawingSurfaceSize
+            = 10000.0;
+
+        /// <summary>
         /// Static fields, unlike the const values above, are read at run time, so a change made
         /// here reaches every caller without recompiling. This flag is tagged with the
         /// PageEditingPageDefaults option and starts out true.

@@ -27,13 +27,15 @@ namespace Valrotia.Helper
         public static string XamlSchema;
 
         /// <summary>
-        /// The application's root visual (in WPF the content of the main window); null before the
-        /// main window has content.
+        /// The application's root visual: the one the program sets (the designer sets its main view
+        /// as it is built), else the content of the main window; null before either exists.
         /// </summary>
         public static DependencyObject RootVisual
         {
-            get { return Application.Current?.MainWindow?.Content as DependencyObject; }
+            get { return s_RootVisual ?? Application.Current?.MainWindow?.Content as DependencyObject; }
+            set { s_RootVisual = value; }
         }
+        private static DependencyObject s_RootVisual;
 
         private static Dictionary<Type, Type> PseudoEnumMap;
         static Extensions()

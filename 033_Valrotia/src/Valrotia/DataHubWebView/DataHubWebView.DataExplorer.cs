@@ -147,7 +147,7 @@ namespace Valrotia.DataHubWebView
                     // If smart navigation is in force, the panel is not visible and you are 
                     // using this method to toggle visibility, we do not wish to hide the panel.
                     if (!toggle || (!pageExplorerPanel.IsVisible && 
-                        Configuration.UI.Explorer.UseSmartExplorerNavigation))
+                        Literals.Configuration.UI.Explorer.UseSmartExplorerNavigation))
                     {
                         pageExplorerPanel.Show();
                         pageExplorerPanel.IsActive = true;
@@ -163,7 +163,7 @@ namespace Valrotia.DataHubWebView
                     // If smart navigation is in force, the panel is not visible and you are 
                     // using this method to toggle visibility, we do not wish to hide the panel.
                     if (!toggle || (!controlsPanel.IsVisible &&
-                        Configuration.UI.Explorer.UseSmartExplorerNavigation))
+                        Literals.Configuration.UI.Explorer.UseSmartExplorerNavigation))
                     {
                         controlsPanel.IsActive = true;
                         controlsPanel.Show();
@@ -182,12 +182,12 @@ namespace Valrotia.DataHubWebView
                     propertiesPanel.Show();
                     break;
 
-                case ExplorerComponent.MessageOutput:
+                case ExplorerComponent.MessageExplorer:
 
                     // If smart navigation is in force, the panel is not visible and you are 
                     // using this method to toggle visibility, we do not wish to hide the panel.
                     if (!toggle || (!messagesPanel.IsVisible &&
-                        Configuration.UI.Explorer.UseSmartExplorerNavigation))
+                        Literals.Configuration.UI.Explorer.UseSmartExplorerNavigation))
                     {
                         messagesPanel.IsActive = true;
                         messagesPanel.Show();
@@ -203,7 +203,7 @@ namespace Valrotia.DataHubWebView
                     // If smart navigation is in force, the panel is not visible and you are 
                     // using this method to toggle visibility, we do not wish to hide the panel.
                     if (!toggle || (!scriptsPanel.IsVisible &&
-                        Configuration.UI.Explorer.UseSmartExplorerNavigation))
+                        Literals.Configuration.UI.Explorer.UseSmartExplorerNavigation))
                     {
                         scriptsPanel.IsActive = true;
                         scriptsPanel.Show();
@@ -247,10 +247,10 @@ namespace Valrotia.DataHubWebView
                 case ExplorerComponent.PropertyExplorer:
                     datagrid = PropertiesDataGrid;
                     break;
-                case ExplorerComponent.PagePropertyExplorer:
+                case ExplorerComponent.PagePropertiesExplorer:
                     datagrid = PagePropertiesDataGrid;
                     break;
-                case ExplorerComponent.MessageOutput:
+                case ExplorerComponent.MessageExplorer:
                     datagrid = MessagesDataGrid;
                     break;
             }
@@ -278,10 +278,10 @@ namespace Valrotia.DataHubWebView
                 case ExplorerComponent.PropertyExplorer:
                     datagrid = PropertiesDataGrid;
                     break;
-                case ExplorerComponent.PagePropertyExplorer:
+                case ExplorerComponent.PagePropertiesExplorer:
                     datagrid = PagePropertiesDataGrid;
                     break;
-                case ExplorerComponent.MessageOutput:
+                case ExplorerComponent.MessageExplorer:
                     datagrid = MessagesDataGrid;
                     break;
             }
@@ -890,7 +890,7 @@ namespace Valrotia.DataHubWebView
                     // If the deleted page is the current page, start a new page.
                     if (pc == ViewModel.CurrentPage)
                     {
-                        FileNew(true, FileNewOverrideFlags.Page);
+                        FileNew(true, FileNewOverrideFlags.UseUserDefaultCanvasProperties);
                     }
 
                     SayMessage(string.Format(ResourceManagerHelper.GetResourceTextString(
@@ -1019,7 +1019,7 @@ namespace Valrotia.DataHubWebView
 
             SayMessage(string.Format(ResourceManagerHelper.GetResourceTextString(
                 "STATUS_ChangingPageProperties"), pc.PageName));
-            pc.PendingFileOperationConfirmation = FileOperation.SetReadOnlyFlag;
+            pc.PendingFileOperationConfirmation = FileOperation.PropertyChange;
         }
 
         private void SetPageReadOnlyFlagRequest_Completed(object sender, string result, HttpStatusCode statusCode, object userdata)
@@ -1036,7 +1036,7 @@ namespace Valrotia.DataHubWebView
             }
 
             // Allow other pending file requests to operate.
-            if (pc.PendingFileOperationConfirmation == FileOperation.SetReadOnlyFlag)
+            if (pc.PendingFileOperationConfirmation == FileOperation.PropertyChange)
             {
                 pc.PendingFileOperationConfirmation = FileOperation.None;
             }
@@ -1082,7 +1082,7 @@ namespace Valrotia.DataHubWebView
 
             // Show the work area cover manually so that the drop will be detected more reliably 
             // in Windows 8.1 +.
-            SetWorkAreaCoverVisibility(WorkAreaCoverVisibilityReason.NewControlPlacementInitiated);
+            SetWorkAreaCoverVisibility(WorkAreaCoverVisibilityReason.DraggingObject);
             // Sizes come from GetDefaultControlSize, so a prototype without a positive width or
             // height is placed at 200 by 50.
             DrawingSurface.CaptureNewControlPlacementPoint(true, 

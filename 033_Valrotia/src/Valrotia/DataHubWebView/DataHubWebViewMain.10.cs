@@ -506,7 +506,7 @@ namespace Valrotia.DataHubWebView
                         }
                         if (m_ParameterPickerAddContextMenuItemToolTips)
                         {
-                            string tooltip = string.Format(ResourceManagerHelper.GetResourceTextString("PROPERTYEXPLORER_BindingToolTip"), ParameterBindingType.Parameter.ToString(), parameter.GetParameterNameReference());
+                            string tooltip = string.Format(ResourceManagerHelper.GetResourceTextString("PROPERTYEXPLORER_BindingToolTip"), ParameterBindingType.Simple.ToString(), parameter.GetParameterNameReference());
                             menuItem2.SetValue(ToolTipService.ToolTipProperty, tooltip);
                         }
                         menuItem2.Command = ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_SubmitParameterPickerResult"];
@@ -607,7 +607,7 @@ namespace Valrotia.DataHubWebView
                     case GroupPropertiesBy.EditorType:
                         datagridicv.GroupDescriptions.Add(new PropertyGroupDescription("EditorType"));
                         break;
-                    case GroupPropertiesBy.Binding:
+                    case GroupPropertiesBy.BindingType:
                         datagridicv.GroupDescriptions.Add(new PropertyGroupDescription("BindingType"));
                         break;
                     default:
@@ -652,7 +652,7 @@ namespace Valrotia.DataHubWebView
 
                 bool show = string.IsNullOrEmpty(filter) || name.Contains(filter) || desc.Contains(filter);
                 // The owner is compared with the connected user's full name, ignoring case.
-                bool IsPageFromOtherOwner = !cfg.Owner.Equals(((DataConnection)DataHubConnectionController.Instance).FullUsername, StringComparison.InvariantCultureIgnoreCase);
+                bool IsPageFromOtherOwner = !cfg.Owner.Equals(DataHubConnectionController.Instance.FullUsername, StringComparison.InvariantCultureIgnoreCase);
 
                 if ((!IsPageFromOtherOwner && PermissionManagement.HasWebPermission(cfg.Folder, "WebRunMode_ViewPage"))
                  || ( IsPageFromOtherOwner && PermissionManagement.HasWebPermission(cfg.Folder, "WebRunMode_ViewOtherOwnerPage")) 
@@ -682,7 +682,7 @@ namespace Valrotia.DataHubWebView
                 string descriptionKey = eoc.GetLocalizationResourceLabel(eoc.DescriptionKey, eoc.Description);
                 string shortDescription = eoc.ShortDescription;
 
-                if (!Configuration.UI.Explorer.FilterControlsWithMatchCase)
+                if (!Literals.Configuration.UI.Explorer.FilterControlsWithMatchCase)
                 {
                     name = name.ToLower();
                     category = category.ToLower();

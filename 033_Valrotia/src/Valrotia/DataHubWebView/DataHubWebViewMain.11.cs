@@ -270,7 +270,7 @@ namespace Valrotia.DataHubWebView
 
         private void RefreshConnectionStatusIndicator()
         {
-            DataConnection connection = (DataConnection)DataHubConnectionController.Instance;
+            DataHubConnectionController connection = DataHubConnectionController.Instance;
             bool isConnected = connection.IsConnected;
             string iconName = isConnected ? "ConnectionOkay" : "ConnectionError";
 

@@ -117,7 +117,7 @@ namespace Valrotia.DataHubWebView
             foreach (IPageElementParameter ppp in de.GetAllParameters())
             {
                 // Get the current binding expression
-                string bindingExpression = ppp.GetBindingExpression(BindingType.PointConnection);
+                string bindingExpression = ppp.GetBindingExpression(BindingType.Point);
 
                 // Prepare to store a new expression if the string is updated
                 string newBindingExpression = null;
@@ -152,10 +152,10 @@ namespace Valrotia.DataHubWebView
                 if (newBindingExpression != null)
                 {
                     // Store the new binding expression
-                    ppp.SetBindingExpression(BindingType.PointConnection, newBindingExpression);
+                    ppp.SetBindingExpression(BindingType.Point, newBindingExpression);
 
                     // Confirm that it stuck
-                    if (newBindingExpression == ppp.GetBindingExpression(BindingType.PointConnection))
+                    if (newBindingExpression == ppp.GetBindingExpression(BindingType.Point))
                     {
                         appliedChanges += 1;
                     }
@@ -205,7 +205,7 @@ namespace Valrotia.DataHubWebView
             DialogButtons buttonTypes = (DialogButtons.OK | DialogButtons.Cancel);
 
             ShowPopupDialogAsync(titleText, captionText, messageText,
-                                 DialogIconType.High, DialogContentType.RemapPointBindings, null, buttonTypes, null, true, true, null, false, false, ShowRemapPointBindingsDialog_Callback);
+                                 DialogIconType.PropertyEditor, DialogContentType.RemapPointBindings, null, buttonTypes, null, true, true, null, false, false, ShowRemapPointBindingsDialog_Callback);
         }
 
         private void ShowEditPointBindingsDialog()
@@ -336,7 +336,7 @@ namespace Valrotia.DataHubWebView
             else
             {
                 ShowPopupDialogAsync(ResourceManagerHelper.GetResourceTextString("TITLE_Tags_SelectTaggedElements"), ResourceManagerHelper.GetResourceTextString("CAPTION_Tags_InputTagsForSelect"),
-                                               null, DialogIconType.High, DialogContentType.TagsInput, null, (DialogButtons.OK | DialogButtons.Cancel), null, true, true, "COMMAND_SelectElementsWithTags", false, false, InputTags_PopupDialogCompleted);
+                                               null, DialogIconType.Input, DialogContentType.InputBox, null, (DialogButtons.OK | DialogButtons.Cancel), null, true, true, "COMMAND_SelectElementsWithTags", false, false, InputTags_PopupDialogCompleted);
             }
         }
 
@@ -385,13 +385,13 @@ namespace Valrotia.DataHubWebView
                         string captionText = ResourceManagerHelper.GetResourceTextString("CAPTION_Tags_ValidTagSyntaxExplanation");
 
                         ShowPopupDialogAsync(titleText, messageText,
-                                         null, DialogIconType.Low, DialogContentType.Text, captionText, DialogButtons.OK, null, true, false);
+                                         null, DialogIconType.Information, DialogContentType.TextBlock, captionText, DialogButtons.OK, null, true, false);
                     }
                 }
                 else
                 {
                     ShowPopupDialogAsync(ResourceManagerHelper.GetResourceTextString("TITLE_Tags_AddTags"), ResourceManagerHelper.GetResourceTextString("CAPTION_Tags_InputTagsForAdd"),
-                                                   null, DialogIconType.High, DialogContentType.TagsInput, null, (DialogButtons.OK | DialogButtons.Cancel), null, true, true, "COMMAND_AddTagsToSelectedElements", false, false, InputTags_PopupDialogCompleted);
+                                                   null, DialogIconType.Input, DialogContentType.InputBox, null, (DialogButtons.OK | DialogButtons.Cancel), null, true, true, "COMMAND_AddTagsToSelectedElements", false, false, InputTags_PopupDialogCompleted);
                 }
             }
         }
@@ -439,13 +439,13 @@ namespace Valrotia.DataHubWebView
                         string captionText = ResourceManagerHelper.GetResourceTextString("CAPTION_Tags_ValidTagSyntaxExplanation");
 
                         ShowPopupDialogAsync(titleText, messageText,
-                                         null, DialogIconType.Low, DialogContentType.Text, captionText, DialogButtons.OK, null, true, false);
+                                         null, DialogIconType.Information, DialogContentType.TextBlock, captionText, DialogButtons.OK, null, true, false);
                     }
                 }
                 else
                 {
                     ShowPopupDialogAsync(ResourceManagerHelper.GetResourceTextString("TITLE_Tags_RemoveTags"), ResourceManagerHelper.GetResourceTextString("CAPTION_Tags_InputTagsForRemove"),
-                                                   null, DialogIconType.High, DialogContentType.TagsInput, null, (DialogButtons.OK | DialogButtons.Cancel), null, true, true, "COMMAND_RemoveTagsFromSelectedElements", false, false, InputTags_PopupDialogCompleted);
+                                                   null, DialogIconType.Input, DialogContentType.InputBox, null, (DialogButtons.OK | DialogButtons.Cancel), null, true, true, "COMMAND_RemoveTagsFromSelectedElements", false, false, InputTags_PopupDialogCompleted);
                 }
             }
         }
@@ -711,7 +711,7 @@ namespace Valrotia.DataHubWebView
                 // document as normal.
                 if ((status != HttpStatusCode.NotFound) || (reportNotFoundErrors == true))
                 {
-                    SayWarning(string.Format(ResourceManagerHelper.GetResourceTextString("STATUS_XmlReadFailed"), status, resultCode), StatusType.ActionMessage);
+                    SayWarning(string.Format(ResourceManagerHelper.GetResourceTextString("STATUS_XmlReadFailed"), status, resultCode), StatusType.FileIO);
                 }
                 if (clearCursor == true)
                 {

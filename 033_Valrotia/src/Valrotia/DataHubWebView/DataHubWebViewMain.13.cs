@@ -294,7 +294,7 @@ namespace Valrotia.DataHubWebView
 
             // The solution logo falls back to the built-in 32-pixel icon for the icon type when
             // branding has no product image or the URL comes out empty.
-            if (popParm.Icon == DialogIconType.SolutionLogo)
+            if (popParm.Icon == DialogIconType.BrandedProductImage)
             {
                 if (!string.IsNullOrEmpty(ViewModel.BrandingData?.ProductImageSource))
                 {
@@ -310,25 +310,25 @@ namespace Valrotia.DataHubWebView
 
             switch (popParm.ContentType)
             {
-                case DialogContentType.InputDialog:
+                case DialogContentType.InputBox:
                     model = new InputDialogViewModel();
                     break;
                 case DialogContentType.MessageHistory:
                     model = new MessageHistoryViewModel();
                     break;
-                case DialogContentType.OptionsDialog:
+                case DialogContentType.Options:
                     model = new OptionsDialogViewModel();
                     break;
-                case DialogContentType.PropertyEditorDialog:
+                case DialogContentType.PropertyEditor:
                     model = new PropertyEditorDialogViewModel();
                     break;
-                case DialogContentType.SavePageDialog:
+                case DialogContentType.SavePageAs:
                     model = new SavePageDialogViewModel();
                     break;
-                case DialogContentType.SecurityDialog:
+                case DialogContentType.Security:
                     model = new SecurityDialogViewModel();
                     break;
-                case DialogContentType.TraceFilterConfigDialog:
+                case DialogContentType.TraceFilterConfiguration:
                     model = new TraceFilterConfigViewModel();
                     break;
                 case DialogContentType.RemapPointBindings:
@@ -337,9 +337,9 @@ namespace Valrotia.DataHubWebView
                 case DialogContentType.EditPointBindings:
                     model = new EditPointBindingsDialogViewModel();
                     break;
-                case DialogContentType.Custom:
-                case DialogContentType.BusyIndicator:
-                case DialogContentType.MessageBox:
+                case DialogContentType.TextBlock:
+                case DialogContentType.WaitMessage:
+                case DialogContentType.None:
                 default:
                     model = new MessageBoxDialogViewModel();
                     break;
@@ -379,7 +379,7 @@ namespace Valrotia.DataHubWebView
 
             switch (popParm.ContentType)
             {
-                case DialogContentType.InputDialog:
+                case DialogContentType.InputBox:
                     (model as InputDialogViewModel).ResultText = popParm.ContentSource == null ? string.Empty : popParm.ContentSource.ToString();
                     global::DataHubWebView.Core.IoC.UI.ShowInputDialog(model as InputDialogViewModel);
                     break;
@@ -411,7 +411,7 @@ namespace Valrotia.DataHubWebView
 
                     global::DataHubWebView.Core.IoC.UI.ShowMessageHistoryDialog(model as MessageHistoryViewModel);
                     break;
-                case DialogContentType.OptionsDialog:
+                case DialogContentType.Options:
                     (model as OptionsDialogViewModel).ResetText = popParm.Custom1ButtonText;
                     model.Message = popParm.Caption;
 
@@ -427,7 +427,7 @@ namespace Valrotia.DataHubWebView
                     (model as OptionsDialogViewModel).ResetCallback = ShowOptionsDialog_ResetOptions;
                     global::DataHubWebView.Core.IoC.UI.ShowOptionsDialog(model as OptionsDialogViewModel);
                     break;
-                case DialogContentType.SavePageDialog:
+                case DialogContentType.SavePageAs:
                     model.Message = ResourceManagerHelper.GetResourceTextString("LABEL_Filename");
                     (model as SavePageDialogViewModel).SetPages(popParm.ContentSource as IEnumerable);
                     (model as SavePageDialogViewModel).ComboBoxLabel = ResourceManagerHelper.GetResourceTextString("TEXT_SavePageAs");
@@ -435,22 +435,22 @@ namespace Valrotia.DataHubWebView
 
                     global::DataHubWebView.Core.IoC.UI.ShowSavePageAsDialog(model as SavePageDialogViewModel);
                     break;
-                case DialogContentType.TraceFilterConfigDialog:
+                case DialogContentType.TraceFilterConfiguration:
                     (model as TraceFilterConfigViewModel).Config = popParm.AsyncState as TraceFilterConfiguration;
                     global::DataHubWebView.Core.IoC.UI.ShowTraceFilterConfigurationDialog(model as TraceFilterConfigViewModel);
                     break;
-                case DialogContentType.PropertyEditorDialog:
+                case DialogContentType.PropertyEditor:
                     (model as PropertyEditorDialogViewModel).Property = popParm.ContentSource;
                     (model as PropertyEditorDialogViewModel).PropertyPath = "Value";
                     global::DataHubWebView.Core.IoC.UI.ShowPropertiesEditorDialog(model as PropertyEditorDialogViewModel);
                     break;
-                case DialogContentType.SecurityDialog:
+                case DialogContentType.Security:
                     (model as SecurityDialogViewModel).Username = DataHubConnectionController.Instance.FullUsername;
 
                     global::DataHubWebView.Core.IoC.UI.ShowSecurityDialog(model as SecurityDialogViewModel);
                     break;
-                case DialogContentType.BusyIndicator:
-                case DialogContentType.WaitProgressDialog:
+                case DialogContentType.WaitMessage:
+                case DialogContentType.WaitProgressMessage:
                     // Busy and progress dialogs skip the view model built above. They go straight
                     // to the wait dialog, and only the cancel button flag and cancel callback are
                     // passed on.
@@ -494,14 +494,14 @@ namespace Valrotia.DataHubWebView
         {
             // This flag is set before the request is queued. CloseWaitDialog clears it.
             m_WaitDialogIsNeeded = true;
-            this.ShowPopupDialogAsync(title, caption, message, DialogIconType.Wait, DialogContentType.BusyIndicator,
+            this.ShowPopupDialogAsync(title, caption, message, DialogIconType.Wait, DialogContentType.WaitMessage,
                 null, DialogButtons.OK, null, true, false, null, true, true, null, showWaitCancelButton, cancelCallback, null, null, null, null, null, null, null);
         }
 
         public void ShowWaitProgressDialog(string title, string caption, string message, int initialProgressPercentage = 0, bool overrideRunSilently = true, bool showWaitCancelButton = false)
         {
             m_WaitDialogIsNeeded = true;
-            this.ShowPopupDialogAsync(title, caption, message, DialogIconType.Wait, DialogContentType.WaitProgressDialog,
+            this.ShowPopupDialogAsync(title, caption, message, DialogIconType.Wait, DialogContentType.WaitProgressMessage,
                 buttons: DialogButtons.OK, callbackObject: initialProgressPercentage, overrideRunSilently: overrideRunSilently, showWaitCancelButton: showWaitCancelButton);
         }
 
@@ -536,7 +536,7 @@ namespace Valrotia.DataHubWebView
             var title = ResourceManagerHelper.GetResourceTextString("TITLE_CacheOfAcceptedControlAssemblies");
             var caption = ResourceManagerHelper.GetResourceTextString("CAPTION_ClearAcceptanceControlAssemblies");
             var message = string.Format(ResourceManagerHelper.GetResourceTextString("TEXT_ClearAcceptanceControlAssemblies"), GetThisAppDataDomain());
-            this.ShowPopupDialogAsync(title, caption, message, icon: DialogIconType.Cache, contentType: DialogContentType.MessageBox,
+            this.ShowPopupDialogAsync(title, caption, message, icon: DialogIconType.Question, contentType: DialogContentType.None,
                 buttons: DialogButtons.Cancel | DialogButtons.Custom1 | DialogButtons.Custom2, custom1ButtonText: ResourceManagerHelper.GetResourceTextString("LABEL_ThisDomainOnly"),
                 custom1Callback: (x) =>
                 {
@@ -581,7 +581,7 @@ namespace Valrotia.DataHubWebView
                     e.Message);
             }
             var title = ResourceManagerHelper.GetResourceTextString("TITLE_CacheOfAcceptedControlAssemblies");
-            this.ShowMessageBox(title, message, null, DialogIconType.Cache);
+            this.ShowMessageBox(title, message, null, DialogIconType.Information);
         }
 
         private string GetThisAppDataDomain()
@@ -617,7 +617,7 @@ namespace Valrotia.DataHubWebView
         {
             // Include and Exclude filters need at least one category. The None filter ignores the
             // category list.
-            if (filter != OptionCategoryFilter.None && (categories == null || categories.Count == 0))
+            if (filter != OptionCategoryFilter.All && (categories == null || categories.Count == 0))
             {
                 throw new ArgumentException("At least one option category must be specified.", "categories");
             }
@@ -635,15 +635,15 @@ namespace Valrotia.DataHubWebView
             List<OptionAttribute> filteredOptions = null;
             switch (filter)
             {
-                case OptionCategoryFilter.None:
+                case OptionCategoryFilter.All:
                     // An unknown filter value results in an empty options dialog rather than an
                     // exception.
                     filteredOptions = options.ToList();
                     break;
-                case OptionCategoryFilter.Include:
+                case OptionCategoryFilter.TheseCategories:
                     filteredOptions = options.Where(o => categories.Contains(o.CategoryKey)).ToList();
                     break;
-                case OptionCategoryFilter.Exclude:
+                case OptionCategoryFilter.NotTheseCategories:
                     filteredOptions = options.Where(o => !categories.Contains(o.CategoryKey)).ToList();
                     break;
                 default:
@@ -680,13 +680,13 @@ namespace Valrotia.DataHubWebView
             {
                 title = ResourceManagerHelper.GetResourceTextString("TITLE_Options");
                 caption = ResourceManagerHelper.GetResourceTextString("CAPTION_Options");
-                icon = DialogIconType.Advanced;
+                icon = DialogIconType.Options;
                 buttons = DialogButtons.Cancel | DialogButtons.OK | DialogButtons.Custom1;
             }
 
             // The command name is passed as the async state. When the dialog is saved, it decides
             // whether script cookies or user options are written.
-            this.ShowPopupDialogAsync_OverrideRunSilently(title, caption, null, icon, DialogContentType.OptionsDialog, sorted, buttons, ResourceManagerHelper.GetResourceTextString("BUTTONTEXT_Reset"),
+            this.ShowPopupDialogAsync_OverrideRunSilently(title, caption, null, icon, DialogContentType.Options, sorted, buttons, ResourceManagerHelper.GetResourceTextString("BUTTONTEXT_Reset"),
                 focusedCategory, true, true, commandName, false, false, this.ShowOptionsDialog_SaveOptions, false, null);
         }
 

@@ -755,7 +755,7 @@ namespace Valrotia.DataHubWebView
                     {
                         return false;
                     }
-                case OptionAccessibility.Global:
+                case OptionAccessibility.Public:
                     {
                         return true;
                     }
@@ -773,7 +773,7 @@ namespace Valrotia.DataHubWebView
 
                         return ownerModule == callerModule;
                     }
-                case OptionAccessibility.Type:
+                case OptionAccessibility.DeclaringType:
                     {
                         // Only the declaring types are compared, so any method of the owning type
                         // passes. A method of a nested or derived type does not pass.
@@ -897,7 +897,7 @@ namespace Valrotia.DataHubWebView
                                 .Where(pn => pn.FullName.Contains(queryString))
                                 .Select(pn => pn.FullName).ToArray();
                     }
-                case PointQueryOptions.RegExMatch:
+                case PointQueryOptions.Regex:
                     {
                         // The query is taken as a regular expression, so an invalid pattern throws
                         // ArgumentException here. Singleline lets "." match newlines.
@@ -1056,7 +1056,7 @@ namespace Valrotia.DataHubWebView
             SayMessage(string.Format(ResourceManagerHelper.GetResourceTextString("STATUS_DeletingPage"), pc.PageName));
             // The pending delete is recorded after the request is queued.
             // DeletePageRequest_Completed can use it to confirm the operation.
-            pc.PendingFileOperationConfirmation = FileOperation.TypeDeleted;
+            pc.PendingFileOperationConfirmation = FileOperation.Delete;
         }
 
         /// <summary>
@@ -1121,7 +1121,7 @@ namespace Valrotia.DataHubWebView
         public void SavePageWithDialog(PageConfig pc)
         {
             //Refresh the content item list. This might have been changed since the last update.
-            DataHubConnectionController.Instance.ReadContentItemList(ContentItemType.TypeWebViewPageConfig);
+            DataHubConnectionController.Instance.ReadContentItemList(ContentItemType.Page);
 
             if (string.IsNullOrEmpty(pc.Folder))
             {
@@ -1144,7 +1144,7 @@ namespace Valrotia.DataHubWebView
             // Where(p => true) passes the whole page list as a lazy sequence. The dialog therefore
             // sees m_AllPages as it is when it enumerates, not a snapshot taken here.
             items = m_AllPages.Where(p => true);
-            ShowPopupDialogAsync(message, title, null, DialogIconType.TypeText, DialogContentType.TypeSaveFileSelector, items, DialogButtons.OK | DialogButtons.Cancel, null, true, true, pc);
+            ShowPopupDialogAsync(message, title, null, DialogIconType.Save, DialogContentType.SavePageAs, items, DialogButtons.OK | DialogButtons.Cancel, null, true, true, pc);
         }
         /// <summary>
         /// Saves the page.

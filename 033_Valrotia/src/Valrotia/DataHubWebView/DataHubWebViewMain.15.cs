@@ -198,7 +198,7 @@ namespace Valrotia.DataHubWebView
       string sInput = pc.FileName.TrimEndsWith(".xml");
 
 			ShowPopupDialogAsync(sTitle, sHeader, null,
-								DialogIconType.Warning, DialogContentType.Input, sInput, (DialogButtons.OK | DialogButtons.Cancel), null,
+								DialogIconType.Warning, DialogContentType.InputBox, sInput, (DialogButtons.OK | DialogButtons.Cancel), null,
 				ValidatePageContent: true, AllowEscapeKey: true, Data: pc, RestrictInputText: true, RelaxNameRestrictionsForEditModeCopyForMethod: true, DialogPopupCompleteCallback: RenamePageCallback);
 		}
 
@@ -227,7 +227,7 @@ namespace Valrotia.DataHubWebView
 					p = ControlExplorerFilterPredicate;
 					dgExplorer = this.ControlsDataGrid;
 					break;
-				case ExplorerComponent.MessageLog:
+				case ExplorerComponent.MessageExplorer:
 					// Special case... we don't yet have a layer of semantics that lets us say "apply
 					// this predicate to one explorer" or to "any explorer in collection whatever".
 					// PagedCollectionView implements just about everything we would want... needed
@@ -282,19 +282,19 @@ namespace Valrotia.DataHubWebView
 
 				switch (groupby)
 				{
-					case GroupControlsBy.Categories:
+					case GroupControlsBy.Category:
 						collectionView.GroupDescriptions.Add(new PropertyGroupDescription("Category"));
 						break;
-					case GroupControlsBy.Folders:
+					case GroupControlsBy.Folder:
 						collectionView.GroupDescriptions.Add(new PropertyGroupDescription("Folder"));
 						break;
-					case GroupControlsBy.CategoriesFolders:
+					case GroupControlsBy.CategoryThenFolder:
 						// The order of the descriptions sets the nesting; the first one added
 						// forms the outer groups.
 						collectionView.GroupDescriptions.Add(new PropertyGroupDescription("Category"));
 						collectionView.GroupDescriptions.Add(new PropertyGroupDescription("Folder"));
 						break;
-					case GroupControlsBy.FoldersCategories:
+					case GroupControlsBy.FolderThenCategory:
 						collectionView.GroupDescriptions.Add(new PropertyGroupDescription("Folder"));
 						collectionView.GroupDescriptions.Add(new PropertyGroupDescription("Category"));
 						break;
@@ -302,7 +302,7 @@ namespace Valrotia.DataHubWebView
 						break;
 				}
 
-				if (groupby != GroupControlsBy.NoGrouping)
+				if (groupby != GroupControlsBy.None)
 				{
 					// Collapse the groups once the grouping has been set.
 					var c2 = ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_ControlExplorer_CollapseAllGroups"];
@@ -337,17 +337,17 @@ namespace Valrotia.DataHubWebView
 
 				switch (groupby)
 				{
-					case GroupPagesBy.Folders:
+					case GroupPagesBy.Folder:
 					collectionView.GroupDescriptions.Add(new PropertyGroupDescription("FolderDisplayName"));
 						break;
-					case GroupPagesBy.Owners:
+					case GroupPagesBy.Owner:
 						collectionView.GroupDescriptions.Add(new PropertyGroupDescription("Owner"));
 						break;
-					case GroupPagesBy.FoldersOwners:
+					case GroupPagesBy.FolderThenOwner:
 					collectionView.GroupDescriptions.Add(new PropertyGroupDescription("FolderDisplayName"));
 						collectionView.GroupDescriptions.Add(new PropertyGroupDescription("Owner"));
 						break;
-					case GroupPagesBy.OwnersFolders:
+					case GroupPagesBy.OwnerThenFolder:
 						collectionView.GroupDescriptions.Add(new PropertyGroupDescription("Owner"));
 					collectionView.GroupDescriptions.Add(new PropertyGroupDescription("FolderDisplayName"));
 						break;
@@ -355,7 +355,7 @@ namespace Valrotia.DataHubWebView
 						break;
 				}
 
-				if (groupby != GroupPagesBy.NoGrouping)
+				if (groupby != GroupPagesBy.None)
 				{
 					// Collapse the groups once the grouping has been set.
 					var c2 = ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_PageExplorer_CollapseAllGroups"];
@@ -391,7 +391,7 @@ namespace Valrotia.DataHubWebView
 			DrawingSurface.RefreshGrabHandles(null);
 
 			// The focus surface takes keyboard focus only outside runtime mode.
-			if(ViewModel.CurrentEditorMode != EditorModes.Runtime)
+			if(ViewModel.CurrentEditorMode != EditorModes.Run)
 				FocusSurface.Focus();
 
 			SetWorkAreaCoverVisibility(WorkAreaCoverVisibilityReason.None);
@@ -422,7 +422,7 @@ namespace Valrotia.DataHubWebView
 			// unchanged.
 			switch (ViewModel.CurrentMessageExplorerFilterMessageCategory)
 			{
-				case MessageCategory.Console:
+				case MessageCategory.Diagnostic:
 					// The log is copied to an array first because items are removed from it inside
 					// the loop.
 					var items = m_MessageLog.ToArray();

@@ -62,7 +62,7 @@ namespace Valrotia.DataHubWebView
             ViewModel.IncludeControlHelpOnDynamicElementContextMenu = true;
             ViewModel.IncludeDrawingSurfaceCommandsOnDynamicElementContextMenu = true;
 
-            ViewModel.PageExplorerGroupingSelectedItem = GroupPagesBy.Groupless;
+            ViewModel.PageExplorerGroupingSelectedItem = GroupPagesBy.None;
             ViewModel.ControlExplorerGroupingSelectedItem = GroupControlsBy.None;
             ViewModel.PropertyExplorerGroupingSelectedItem = GroupPropertiesBy.Category;
 
@@ -315,7 +315,7 @@ namespace Valrotia.DataHubWebView
             // This code is here in case the browser doesn't have an Accept-Languages that is acceptable
             ResourceManagerHelper.ChangeUICulture(System.Threading.Thread.CurrentThread.CurrentUICulture);
 
-            DataHubConnectionController.Instance.ResetConnectionTreatment = DataHubConnectionController.ResetConnectionTreatmentType.DontReset;
+            DataHubConnectionController.Instance.ResetConnectionTreatment = DataHubConnectionController.ResetConnectionTreatmentType.Ignore;
             ResetServerDependentInitialization();
         }
 
@@ -341,7 +341,7 @@ namespace Valrotia.DataHubWebView
             HookDataHubConnectionEvents(false);
             HookNetworkChangeEvents();
 
-            DataHubConnectionController.Instance.ResetConnectionTreatment = DataHubConnectionController.ResetConnectionTreatmentType.NewConnection;
+            DataHubConnectionController.Instance.ResetConnectionTreatment = DataHubConnectionController.ResetConnectionTreatmentType.Delay;
             LoadSavedConnectionParameters();
             ProcessStartupParameters(true, null);
         }
@@ -381,11 +381,11 @@ namespace Valrotia.DataHubWebView
                 if (m_ServerDependentInitializationState == ServerDependentInitializationState.Complete)
                 {
                     // End of the line. Subsequent invocations of this method come from network change events, so the connection parameters are not new
-                    DataHubConnectionController.Instance.ResetConnectionTreatment = DataHubConnectionController.ResetConnectionTreatmentType.DontReset;
+                    DataHubConnectionController.Instance.ResetConnectionTreatment = DataHubConnectionController.ResetConnectionTreatmentType.Ignore;
                 }
                 else
                 {
-                    DataHubConnectionController.Instance.ResetConnectionTreatment = DataHubConnectionController.ResetConnectionTreatmentType.Automatic;
+                    DataHubConnectionController.Instance.ResetConnectionTreatment = DataHubConnectionController.ResetConnectionTreatmentType.Normal;
                 }
 
                 // NOTE: Do NOT set m_ServerDependentInitializationState again in the Case for Complete. By the time the DataHubPublicKey
@@ -395,7 +395,7 @@ namespace Valrotia.DataHubWebView
                     case ServerDependentInitializationState.Restarting:
                     case ServerDependentInitializationState.NotStarted:
                         m_ServerDependentInitializationState = ServerDependentInitializationState.ServerAvailability_StartTest;
-                        DataHubConnectionController.Instance.ResetConnectionTreatment = DataHubConnectionController.ResetConnectionTreatmentType.Automatic;
+                        DataHubConnectionController.Instance.ResetConnectionTreatment = DataHubConnectionController.ResetConnectionTreatmentType.Normal;
                         break;
 
                     case ServerDependentInitializationState.ServerAvailability_StartTest:
@@ -454,8 +454,8 @@ namespace Valrotia.DataHubWebView
                         break;
 
                     case ServerDependentInitializationState.Complete:
-                        if (DataHubConnectionController.Instance.ConnectionSettingsResult != DataHubConnectionController.ConnectionResult.Failure)
-                            DataHubConnectionController.Instance.ConnectionSettingsResult = DataHubConnectionController.ConnectionResult.Success;
+                        if (DataHubConnectionController.Instance.ConnectionSettingsResult != DataHubConnectionController.ConnectionResult.Error)
+                            DataHubConnectionController.Instance.ConnectionSettingsResult = DataHubConnectionController.ConnectionResult.OK;
                         m_ServerDependentInitializationTimer.Stop();
 
                         m_InitializationIsComplete = true;
@@ -482,9 +482,9 @@ namespace Valrotia.DataHubWebView
 
          private void StartServerAvailabilityTest()
         {
-            if (DataHubConnectionController.Instance.ConnectionSettingsResult != DataHubConnectionController.ConnectionResult.InProgress)
+            if (DataHubConnectionController.Instance.ConnectionSettingsResult != DataHubConnectionController.ConnectionResult.Testing)
             {
-                DataHubConnectionController.Instance.ConnectionSettingsResult = DataHubConnectionController.ConnectionResult.InProgress;
+                DataHubConnectionController.Instance.ConnectionSettingsResult = DataHubConnectionController.ConnectionResult.Testing;
 
                 if (m_ServerAvailabilityTestTimer == null)
                 {
@@ -558,11 +558,11 @@ namespace Valrotia.DataHubWebView
 
             if (endedOkay)
             {
-                DataHubConnectionController.Instance.ConnectionSettingsResult = DataHubConnectionController.ConnectionResult.Success;
+                DataHubConnectionController.Instance.ConnectionSettingsResult = DataHubConnectionController.ConnectionResult.OK;
             }
             else
             {
-                DataHubConnectionController.Instance.ConnectionSettingsResult = DataHubConnectionController.ConnectionResult.Failure;
+                DataHubConnectionController.Instance.ConnectionSettingsResult = DataHubConnectionController.ConnectionResult.Error;
             }
 
             if (aborted)

@@ -206,11 +206,11 @@ namespace Valrotia.DataHubWebView
         {
             if (m_CurrentZoomIsBestFit)
             {
-                ApplyZoom(Zoom.BestFit);
+                ApplyZoom(Zoom.ZoomBestFit);
             }
             else
             {
-                ApplyZoom(Zoom.GetValue);
+                ApplyZoom(Zoom.None);
             }
         }
 
@@ -228,7 +228,7 @@ namespace Valrotia.DataHubWebView
 
             switch (zoomTo)
             {
-                case Zoom.GetValue:
+                case Zoom.None:
                     applyZoom = currentZoom;
                     break;
 
@@ -237,7 +237,7 @@ namespace Valrotia.DataHubWebView
                     // current scale overwrites applyZoom, so the last one kept is the smallest
                     // preset above the current zoom. For example, with presets 50/100/200 and a
                     // current scale of 1.0, the result is 2.0.
-                    foreach (var zoom in EnumHelper.GetEnumValues<ZoomInOutPercent>().OrderByDescending(x => x.ToInt()).Select(x => x.ToInt()))
+                    foreach (var zoom in EnumHelper.GetEnumValues<ZoomInOutPercent>().OrderByDescending(x => (int)x).Select(x => (int)x))
                     {
                         var compareTo = (double)zoom / 100;
                         if (currentZoom < compareTo)
@@ -259,7 +259,7 @@ namespace Valrotia.DataHubWebView
                     // This is the mirror of zoom in. Ascending order leaves the largest preset
                     // below the current scale. For example, at 1.0 with presets 50/100/200 the
                     // result is 0.5.
-                    foreach (var zoom in EnumHelper.GetEnumValues<ZoomInOutPercent>().OrderBy(x => x.ToInt()).Select(x => x.ToInt()))
+                    foreach (var zoom in EnumHelper.GetEnumValues<ZoomInOutPercent>().OrderBy(x => (int)x).Select(x => (int)x))
                     {
                         var compareTo = (double)zoom / 100;
                         if (currentZoom > compareTo)
@@ -275,54 +275,54 @@ namespace Valrotia.DataHubWebView
                     }
                     break;
 
-                case Zoom.BestFit:
+                case Zoom.ZoomBestFit:
                     applyZoom = -1.0;
                     break;
 
-                case Zoom.BestFitToggle:
+                case Zoom.ZoomToggleBestFit:
                     // The toggle leaves best fit by restoring the last non-best-fit scale, and
                     // enters best fit otherwise.
                     applyZoom = m_CurrentZoomIsBestFit ? m_MostRecentNonBestFitZoom : -1.0;
                     break;
 
-                case Zoom.Zoom25Percent:
+                case Zoom.Zoom25:
                     applyZoom = 0.25;
                     break;
 
-                case Zoom.Zoom50Percent:
+                case Zoom.Zoom50:
                     applyZoom = 0.5;
                     break;
 
-                case Zoom.Zoom75Percent:
+                case Zoom.Zoom75:
                     applyZoom = 0.75;
                     break;
 
-                case Zoom.Zoom100Percent:
+                case Zoom.Zoom100:
                     applyZoom = 1.0;
                     break;
 
-                case Zoom.Zoom150Percent:
+                case Zoom.Zoom150:
                     applyZoom = 1.5;
                     break;
 
-                case Zoom.Zoom200Percent:
+                case Zoom.Zoom200:
                     applyZoom = 2.0;
                     break;
 
-                case Zoom.Zoom400Percent:
+                case Zoom.Zoom400:
                     applyZoom = 4.0;
                     break;
 
-                case Zoom.Zoom800Percent:
+                case Zoom.Zoom800:
                     applyZoom = 8.0;
                     break;
 
-                case Zoom.ZoomMaximum:
-                    applyZoom = EnumHelper.GetEnumValues<ZoomInOutPercent>().Select(x => x.ToDouble()).Max();
+                case Zoom.ZoomMax:
+                    applyZoom = EnumHelper.GetEnumValues<ZoomInOutPercent>().Select(x => (int)x / 100D).Max();
                     break;
 
-                case Zoom.ZoomMinimum:
-                    applyZoom = EnumHelper.GetEnumValues<ZoomInOutPercent>().Select(x => x.ToDouble()).Min();
+                case Zoom.ZoomMin:
+                    applyZoom = EnumHelper.GetEnumValues<ZoomInOutPercent>().Select(x => (int)x / 100D).Min();
                     break;
 
                 default:
@@ -499,7 +499,7 @@ namespace Valrotia.DataHubWebView
                 ShowMessageBox(ResourceManagerHelper.GetResourceTextString("TITLE_Troubleshooting"),
                                string.Format(ResourceManagerHelper.GetResourceTextString("FORMATSTRING_TraceLoggingEnabledOrDisabled"), (Trace.TraceLoggingIsEnabled ? ResourceManagerHelper.GetResourceTextString("KEYWORD_Enabled") : ResourceManagerHelper.GetResourceTextString("KEYWORD_Disabled"))),
                                null,
-                               DialogIconType.None,
+                               DialogIconType.Information,
                                DialogButtons.OK);
             }
         }
@@ -527,13 +527,13 @@ namespace Valrotia.DataHubWebView
 
             // Nothing is shown while disconnected. Nothing is recorded either, so a later
             // notification can still prompt the user.
-            if (ViewModel.CurrentEditorMode == EditorModes.Disconnected)
+            if (ViewModel.CurrentEditorMode == EditorModes.Initialization)
             {
                 // Do-nothing here; we will try back later
                 return;
             }
 
-            if (ViewModel.CurrentEditorMode == EditorModes.ApplicationDisconnected)
+            if (ViewModel.CurrentEditorMode == EditorModes.Login)
             {
                 // Do-nothing here; we will not notify users of low isolated storage space just-after a DataHub has disconnected due to runtime failure
                 return;
@@ -548,7 +548,7 @@ namespace Valrotia.DataHubWebView
 
             string caption = null;
             string traceMessage = null;
-            DialogIconType icon = DialogIconType.None;
+            DialogIconType icon = DialogIconType.Information;
 
             // Assign trace output based on action
             if (Trace.IsolatedStorageFreespaceCriticallyLow)
@@ -564,7 +564,7 @@ namespace Valrotia.DataHubWebView
                 if ((DateTime.Now - m_LastNotifiedUserOfIsolatedStorageIncreaseRequired).TotalMinutes > 30)
                 {
                     traceMessage = ResourceManagerHelper.GetResourceTextString("CAPTION_IsolatedStorageIncreaseRequired");
-                    icon = DialogIconType.None;
+                    icon = DialogIconType.Question;
 
                     m_LastNotifiedUserOfIsolatedStorageIncreaseRequired = DateTime.Now;
                 }
@@ -588,7 +588,7 @@ namespace Valrotia.DataHubWebView
                                                                                        ResourceManagerHelper.GetResourceCommandText("COMMAND_IncreaseIsolatedStorageQuota", false),
                                                                                        ResourceManagerHelper.GetResourceCommandText("MENUITEM_Tools", false));
 
-            ShowPopupDialogAsync(caption, traceMessage, null, icon, DialogContentType.QuestionOverTextBoxOverDetailTextOverCheckBox, detailText, (DialogButtons.OK | DialogButtons.Cancel),
+            ShowPopupDialogAsync(caption, traceMessage, null, icon, DialogContentType.TextBlock, detailText, (DialogButtons.OK | DialogButtons.Cancel),
                                  null, true, showIfDebugMode: true, 
                                  parameterSelector: optionalStringSelector);
         }
@@ -629,7 +629,7 @@ namespace Valrotia.DataHubWebView
             switch (e.Severity)
             {
                 // Severities that have no case here, if any exist, are not logged.
-                case Trace.TraceMessageSeverity.Informative:
+                case Trace.TraceMessageSeverity.Information:
                     m_MessageLog.Add(MessageItem.CreateTraceMessageItem(e));
                     break;
 
@@ -672,7 +672,7 @@ namespace Valrotia.DataHubWebView
             // errors interrupt the user.
             if (e.Severity == Trace.TraceMessageSeverity.Warning || e.Severity == Trace.TraceMessageSeverity.Error)
             {
-                string caption = GetDialogTitleForTraceMessageHistory(Trace.TraceMessageType.Unloggable);
+                string caption = GetDialogTitleForTraceMessageHistory(Trace.TraceMessageType.Trace);
                 string detailText = string.Format(ResourceManagerHelper.GetResourceTextString("FORMATSTRING_TraceMessageWhileTraceLoggingDisabled"), e.Message);
                 DialogIconType icon = (e.Severity == Trace.TraceMessageSeverity.Error) ? DialogIconType.Error : DialogIconType.Warning;
 
@@ -791,7 +791,7 @@ namespace Valrotia.DataHubWebView
 
             // In Development mode the page explorer tab is selected every time, whatever settings
             // are given.
-            if (ViewModel.CurrentEditorMode == EditorModes.Development)
+            if (ViewModel.CurrentEditorMode == EditorModes.Design)
             {
                 pageExplorerPanel.IsSelected = true;
             }

@@ -148,7 +148,7 @@ namespace Valrotia.DataHubWebView
             if (m_InitializationIsComplete && m_BrandingDataAndLoginPageLoaded && !m_SwitchToLoginModeAlreadyCalled)
             {
                 // if a login is required AND the login credentials are all set then we will attempt auto login.
-                if ((DataHubConnectionController.ConnectionResult.Login == DataHubConnectionController.Instance.ConnectionSettingsResult) && ((DataConnection)DataHubConnectionController.Instance).AreAllRequiredCredentialsSet())
+                if ((DataHubConnectionController.ConnectionResult.OK == DataHubConnectionController.Instance.ConnectionSettingsResult) && DataHubConnectionController.Instance.AreAllRequiredCredentialsSet())
                 {
                     // Auto login happens only when the connection check asked for a login and
                     // every required credential is already filled in. Otherwise the user gets the
@@ -217,7 +217,7 @@ namespace Valrotia.DataHubWebView
         {
             // Customize mode counts as run mode for the drawing surface, the same as in
             // SetDrawingBackgroundOverlay.
-            e.IsRunMode = (this.ViewModel.CurrentEditorMode == EditorModes.Run || this.ViewModel.CurrentEditorMode == EditorModes.Customize);
+            e.IsRunMode = (this.ViewModel.CurrentEditorMode == EditorModes.Run || this.ViewModel.CurrentEditorMode == EditorModes.Kiosk);
         }
 
         public void SetWorkAreaCoverVisibility(WorkAreaCoverVisibilityReason reason)
@@ -252,7 +252,7 @@ namespace Valrotia.DataHubWebView
                         }
                         break;
                     }
-                case WorkAreaCoverVisibilityReason.SelectDynamicElement:
+                case WorkAreaCoverVisibilityReason.DraggingObject:
                     {
                         this.ViewModel.IsWorkAreaCoverVisible = Visibility.Visible;
                         this.LayoutRootCover.Visibility = Visibility.Collapsed;
@@ -261,20 +261,20 @@ namespace Valrotia.DataHubWebView
 
                         break;
                     }
-                case WorkAreaCoverVisibilityReason.PageLoadStart:
-                case WorkAreaCoverVisibilityReason.PageLoading:
+                case WorkAreaCoverVisibilityReason.ProhibitUserInteraction:
+                case WorkAreaCoverVisibilityReason.ProhibitUserInteractionLightCover:
                     {
                         // PageLoadStart uses alpha 128, about half opacity. PageLoading uses 64,
                         // or a fully transparent cover when the configuration flag is set, so the
                         // cover still blocks input but does not dim the page.
-                        if ((reason == WorkAreaCoverVisibilityReason.PageLoading) && Literals.Configuration.UI.DataHubWebViewMain.UseTransparentOverlayWhileLoadingPageInRunMode)
+                        if ((reason == WorkAreaCoverVisibilityReason.ProhibitUserInteractionLightCover) && Literals.Configuration.UI.DataHubWebViewMain.UseTransparentOverlayWhileLoadingPageInRunMode)
                         {
                             themeShadowColor = Colors.Transparent;
                         }
                         else 
                         {
                             themeShadowColor = (Color)Application.Current.Resources["ThemeShadowColor"];
-                            themeShadowColor.A = Convert.ToByte((reason == WorkAreaCoverVisibilityReason.PageLoadStart) ? 128 : 64);
+                            themeShadowColor.A = Convert.ToByte((reason == WorkAreaCoverVisibilityReason.ProhibitUserInteraction) ? 128 : 64);
                         }
 
                         this.LayoutRootCover.Background = new SolidColorBrush(themeShadowColor);
@@ -323,7 +323,7 @@ namespace Valrotia.DataHubWebView
 
                 // Unfreezing in run or customize mode puts the run-mode background back, because
                 // the frozen snapshot was covering it.
-                if (this.ViewModel.CurrentEditorMode == EditorModes.Run || this.ViewModel.CurrentEditorMode == EditorModes.Customize)
+                if (this.ViewModel.CurrentEditorMode == EditorModes.Run || this.ViewModel.CurrentEditorMode == EditorModes.Kiosk)
                 {
                     this.ApplyRunModeBackground();
                 }
@@ -366,7 +366,7 @@ namespace Valrotia.DataHubWebView
         {
             ModifierKeys modifiers = Keyboard.Modifiers;
 
-            if (this.ViewModel.CurrentEditorMode == EditorModes.SelectDynamicElement)
+            if (this.ViewModel.CurrentEditorMode == EditorModes.Design)
             {
                 // A capture command fires only when the released key is the last one pressed and
                 // no modifiers are still held. For example, releasing Ctrl while Shift is still
@@ -417,7 +417,7 @@ namespace Valrotia.DataHubWebView
 
         private void ExecuteUserStartupScript()
         {
-            this.ApplyZoom(Zoom.FitToWindow);
+            this.ApplyZoom(Zoom.ZoomBestFit);
 
             // The indexer is expected to return a command for this key. Execute is given false
             // here, which is taken to mean the debug window is turned off and not toggled.

@@ -88,23 +88,23 @@ namespace Valrotia.DataHubWebView
 
                     // In run modes the screen can be frozen with an overlay and a work area cover.
                     // Either the init parameter or the configuration literal turns this on.
-                    if (this.ViewModel.CurrentEditorMode == EditorModes.Run || ViewModel.CurrentEditorMode == EditorModes.RunModeReadOnly)
+                    if (this.ViewModel.CurrentEditorMode == EditorModes.Run || ViewModel.CurrentEditorMode == EditorModes.Kiosk)
                     {
                         if (InitParamSettings.FreezeScreenWhileLoadingPageInRunMode || Valrotia.DataHubWebView.Literals.Configuration.UI.DataHubWebViewMain.FreezeScreenWhileLoadingPageInRunMode)
                         {
                             SetDrawingBackgroundOverlay(true);
-                            SetWorkAreaCoverVisibility(WorkAreaCoverVisibilityReason.LoadPageInProgress);
+                            SetWorkAreaCoverVisibility(WorkAreaCoverVisibilityReason.ProhibitUserInteractionLightCover);
                         }
                     }
 
                     // In run modes the progress dialog is replaced by the plain cover when either
                     // setting hides the loading message. Design mode always shows the dialog.
-                    if (this.ViewModel.CurrentEditorMode == EditorModes.Run || ViewModel.CurrentEditorMode == EditorModes.RunModeReadOnly)
+                    if (this.ViewModel.CurrentEditorMode == EditorModes.Run || ViewModel.CurrentEditorMode == EditorModes.Kiosk)
                     {
                         // if the InitParam HideLoadingPageMessageInRunMode is true use no message
                         if (InitParamSettings.HideLoadingPageMessageInRunMode || Valrotia.DataHubWebView.Literals.Configuration.UI.DataHubWebViewMain.HideLoadingPageMessageInRunMode)
                         {
-                            SetWorkAreaCoverVisibility(WorkAreaCoverVisibilityReason.LoadPageInProgress);
+                            SetWorkAreaCoverVisibility(WorkAreaCoverVisibilityReason.ProhibitUserInteractionLightCover);
                         }
                         else
                         {
@@ -465,7 +465,7 @@ namespace Valrotia.DataHubWebView
                 {
                     string msg = "Your permissions have changed. You are no longer authorized to view pages. Check with your administrator.";
                     Trace.TraceError(msg, true);
-                    ShowMessageBox("Not Authorized", msg, null, DialogIconType.Alert);
+                    ShowMessageBox("Not Authorized", msg, null, DialogIconType.Error);
                     SecurityLogout(false);
                 }
 
@@ -652,7 +652,7 @@ namespace Valrotia.DataHubWebView
                 {
                     string caption = "Control has been Added";
                     string message = "New controls have been loaded. This may resolve the problem with controls on the current page.\n\nYou should consider re-opening the current page.";
-                    ShowMessageBox(caption, message, null, DialogIconType.None, DialogButtons.OK);
+                    ShowMessageBox(caption, message, null, DialogIconType.Information, DialogButtons.OK);
                 }
             }
         }
@@ -702,11 +702,11 @@ namespace Valrotia.DataHubWebView
                     string s = string.Format("This page is not compatible with the target platforms ({0}). You need to either remove the problem controls or change the target platforms ('{1}' page property).\n\n{2} control{3} {4} problem{3}:\n", InterfaceLayoutPlatform.PlatformSupportToString(currentInterfaceLayout.PlatformSupport), "Advanced", problemElements.Count, (problemElements.Count == 1 ? "" : "s"), (problemElements.Count == 1 ? "has a" : "have"));
                     sb.Insert(0, s);
                     string caption = "Compatibility Problems";
-                    ShowMessageBoxAsync(caption, sb.ToString(), null, DialogIconType.Alert, DialogButtons.OK, null, display: false);
+                    ShowMessageBoxAsync(caption, sb.ToString(), null, DialogIconType.Warning, DialogButtons.OK, null, display: false);
                     foreach (var de in orderedElements)
                     {
-                        de.SetAdorningIcon(AdornmentStyle.Alert);
-                        de.SetAdorningRectangle(AdornmentStyle.Alert);
+                        de.SetAdorningIcon(AdornmentStyle.PlatformSupportError);
+                        de.SetAdorningRectangle(AdornmentStyle.PlatformSupportError);
                     }
                 }
 
@@ -767,7 +767,7 @@ namespace Valrotia.DataHubWebView
             {
                 string prompt = ResourceManagerHelper.GetResourceTextString("CAPTION_DefaultPageNotSet");
                 string caption = this.GetApplicationTitle();
-                this.ShowPopupDialog(caption, prompt, null, DialogIconType.NoCircle, DialogButtons: DialogButtons.OK, Modal: true);
+                this.ShowPopupDialog(caption, prompt, null, DialogIconType.Information, DialogButtons: DialogButtons.OK, Modal: true);
             }
         }
 
@@ -779,7 +779,7 @@ namespace Valrotia.DataHubWebView
         {
             if (m_DefaultPageRequestedForFirstTime)
             {
-                FileNew(false, FileNewOverrideFlags.NoRefreshOpenPages);
+                FileNew(false, FileNewOverrideFlags.None);
                 m_DefaultPageRequestedForFirstTime = false;
             }
         }

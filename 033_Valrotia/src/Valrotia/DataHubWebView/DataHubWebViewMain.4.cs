@@ -54,14 +54,14 @@ namespace Valrotia.DataHubWebView
 
             switch (e.Mode)
             {
-                case MouseMoveMode.Normal:
-                case MouseMoveMode.Dragging:
+                case MouseMoveMode.Hover:
+                case MouseMoveMode.Unknown:
                     // The "0" format rounds to whole canvas units, so 12.6,40.2 displays as 13,40.
                     this.MousePositionTextBlock.Text = string.Format("{0:0},{1:0}", e.RelativeToCanvas.X, e.RelativeToCanvas.Y);
                     break;
                 // While lasso selecting, the info bar shows the lasso's width and height instead
                 // of a position.
-                case MouseMoveMode.LassoSelecting:
+                case MouseMoveMode.Lasso:
                     this.MousePositionTextBlock.Text = string.Format("{0:0},{1:0}", e.LassoSize.Width, e.LassoSize.Height);
                     break;
                 default:
@@ -173,7 +173,7 @@ namespace Valrotia.DataHubWebView
                 // A selection left of minus DrawingSurfaceSize counts as mixed or unknown and
                 // blanks X; otherwise X comes from the first selected element only, not from the
                 // bounds of the whole selection.
-                if (this.m_DrawingSurfaceSelectedControlsForInfoBar.Any(cc => Canvas.GetLeft(cc) < -Literals.Configuration.DrawingSurface.DrawingSurfaceSize))
+                if (this.m_DrawingSurfaceSelectedControlsForInfoBar.Any(cc => Canvas.GetLeft(cc) < -Literals.Configuration.UI.DrawingSurface.DrawingSurfaceSize))
                 {
                     this.PositionX.Text = string.Empty;
                 }
@@ -186,7 +186,7 @@ namespace Valrotia.DataHubWebView
                     if (this.PositionX.Text != NewPositionX) this.PositionX.Text = NewPositionX;
                 }
 
-                if (this.m_DrawingSurfaceSelectedControlsForInfoBar.Any(cc => Canvas.GetTop(cc) < -Literals.Configuration.DrawingSurface.DrawingSurfaceSize))
+                if (this.m_DrawingSurfaceSelectedControlsForInfoBar.Any(cc => Canvas.GetTop(cc) < -Literals.Configuration.UI.DrawingSurface.DrawingSurfaceSize))
                 {
                     this.PositionY.Text = string.Empty;
                 }
@@ -262,7 +262,7 @@ namespace Valrotia.DataHubWebView
             #endregion
 
             // we only want to do this if we're in edit mode
-            if (this.ViewModel.CurrentEditorMode != EditorModes.Edit)
+            if (this.ViewModel.CurrentEditorMode != EditorModes.Design)
                 return;
 
 
@@ -350,7 +350,7 @@ namespace Valrotia.DataHubWebView
 
             // This repeats the edit-mode check from the start of the method, which already
             // returned for any other mode, so this block always runs.
-            if (this.ViewModel.CurrentEditorMode == EditorModes.Edit)
+            if (this.ViewModel.CurrentEditorMode == EditorModes.Design)
             {
                 if (this.m_AllSelections == null || this.m_AllSelections.Count == 0)
                 {
@@ -565,12 +565,12 @@ namespace Valrotia.DataHubWebView
                 {
                     // nothing selected: show page properties                   
                     this.m_PropertyExplorerCurrentObject = this.ViewModel.CurrentInterfaceLayout;
-                    PropertyEditors.PropertyEditorHelper.PropertyExplorerCurrentControl = null;
-                    PropertyEditors.PropertyEditorHelper.PropertyExplorerCurrentPage = this.ViewModel.CurrentInterfaceLayout;
+                    PropertyEditorHelper.PropertyExplorerCurrentControl = null;
+                    PropertyEditorHelper.PropertyExplorerCurrentPage = this.ViewModel.CurrentInterfaceLayout;
 
                     this.SetPropertiesDataGridStatusMessage(PropertiesDataGridStatusType.Hide);
 
-                    PropertyEditors.PropertyEditorHelper.BuildMappingOfParametersToPropertyEditors(null);
+                    PropertyEditorHelper.BuildMappingOfParametersToPropertyEditors(null);
 
                     this.PagePropertiesDataGrid.Visibility = Visibility.Visible;
                     this.PropertiesDataGrid.Visibility = Visibility.Hidden;
@@ -580,7 +580,7 @@ namespace Valrotia.DataHubWebView
                     PagedCollectionView pageProperties = new PagedCollectionView(this.ViewModel.CurrentInterfaceLayout.GetPageProperties().Where(pp => !pp.IsHidden));
                     this.ViewModel.PagePropertiesItemsSource = pageProperties;
 
-                    PropertyEditors.PropertyEditorHelper.BuildMappingOfPagePropertiesToPropertyEditors(this.ViewModel.CurrentInterfaceLayout);
+                    PropertyEditorHelper.BuildMappingOfPagePropertiesToPropertyEditors(this.ViewModel.CurrentInterfaceLayout);
 
                     // put back any previously remembered sorting and grouping
                     if (this.m_PropertyExplorerCurrentPageSortDescriptions != null)
@@ -598,7 +598,7 @@ namespace Valrotia.DataHubWebView
                     var currentPageView = this.PagePropertiesDataGrid.ItemsSource as PagedCollectionView;
                     // Groups are collapsed first; with no remembered groups the ExpandGroup
                     // command opens the "Identity" group, otherwise the saved set is restored.
-                    if (selectedItem != GroupPropertiesBy.Nothing && currentPageView != null && currentPageView.Groups != null && currentPageView.Groups.Count > 0)
+                    if (selectedItem != GroupPropertiesBy.None && currentPageView != null && currentPageView.Groups != null && currentPageView.Groups.Count > 0)
                     {
                         this.ExpandCollapseDataGridGroups(this.PagePropertiesDataGrid, false);
                         if (this.ViewModel.CurrentPage.ExpandedPropertyGroups == null || this.ViewModel.CurrentPage.ExpandedPropertyGroups.Count == 0)
@@ -621,8 +621,8 @@ namespace Valrotia.DataHubWebView
 
                     this.m_PropertyExplorerCurrentObject = config;
 
-                    PropertyEditors.PropertyEditorHelper.PropertyExplorerCurrentControl = config;
-                    PropertyEditors.PropertyEditorHelper.PropertyExplorerCurrentPage = null;
+                    PropertyEditorHelper.PropertyExplorerCurrentControl = config;
+                    PropertyEditorHelper.PropertyExplorerCurrentPage = null;
 
                     // An element's cached PagedView is reused so its filtering and current item
                     // carry over; otherwise parameters come from the prototype, or from an empty
@@ -646,7 +646,7 @@ namespace Valrotia.DataHubWebView
                     this.PropertiesDataGrid.Visibility = Visibility.Visible;
                     this.SetPropertiesDataGridStatusMessage(PropertiesDataGridStatusType.Hide);
 
-                    PropertyEditors.PropertyEditorHelper.BuildMappingOfParametersToPropertyEditors(config);
+                    PropertyEditorHelper.BuildMappingOfParametersToPropertyEditors(config);
 
                     bool showOnlyWithErrors = false;
                     if (bindableProperties.CanFilter)

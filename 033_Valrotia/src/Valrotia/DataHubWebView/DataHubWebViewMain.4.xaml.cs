@@ -56,47 +56,47 @@ namespace Valrotia.DataHubWebView
             {
                 switch (type)
                 {
-                    case StatusType.ApplicationStatus:
+                    case StatusType.General:
                         Valrotia.DataHubWebView.Diagnostics.Trace.TraceApplicationStatus(message, parsedSeverity);
                         break;
 
-                    case StatusType.ApplicationToolTip:
+                    case StatusType.ToolTip:
                         // Tooltips are logged only when configured to be, and always at
                         // Informational severity, whatever severity was passed.
                         if (Valrotia.DataHubWebView.Literals.Configuration.Diagnostics.Trace.SaveToolTipsAsApplicationStatusMessages)
                         {
-                            Valrotia.DataHubWebView.Diagnostics.Trace.TraceApplicationStatus(message, Valrotia.DataHubWebView.Diagnostics.Trace.TraceMessageSeverity.Informational);
+                            Valrotia.DataHubWebView.Diagnostics.Trace.TraceApplicationStatus(message, Valrotia.DataHubWebView.Diagnostics.Trace.TraceMessageSeverity.Information);
                         }
                         break;
 
-                    case StatusType.ConnectionStatus:
+                    case StatusType.Connection:
                         Valrotia.DataHubWebView.Diagnostics.Trace.TraceConnectionStatus(message, parsedSeverity);
                         break;
 
-                    case StatusType.ConnectionToolTip:
+                    case StatusType.FileIO:
                         Valrotia.DataHubWebView.Diagnostics.Trace.TraceConnectionStatus(message, parsedSeverity);
                         break;
 
                     default:
-                        throw new Exception(string.Format(Valrotia.DataHubWebView.Resources.ResourceManagerHelper.GetResourceTextString("EX_UnexpectedSwitchValue"), type.ToString()));
+                        throw new Exception(string.Format(ResourceManagerHelper.GetResourceTextString("EX_UnexpectedSwitchValue"), type.ToString()));
                 }
             }
 
             // An empty ApplicationToolTip message is the only empty text allowed through. It
             // blanks the application status bar, for example when a tooltip goes away. A null
             // message does not pass.
-            if (!string.IsNullOrEmpty(message) || (type == StatusType.ApplicationToolTip && message == String.Empty))
+            if (!string.IsNullOrEmpty(message) || (type == StatusType.ToolTip && message == String.Empty))
             {
                 switch (type)
                 {
-                    case StatusType.ApplicationStatus:
-                    case StatusType.ApplicationToolTip:
+                    case StatusType.General:
+                    case StatusType.ToolTip:
                         this.ApplicationStatusBar.Text = message;
                         break;
 
                     // ConnectionToolTip has no case here, so it is traced but never shown in a
                     // status bar.
-                    case StatusType.ConnectionStatus:
+                    case StatusType.Connection:
                         if (Valrotia.DataHubWebView.Literals.Configuration.UI.DataHubWebViewMain.ShowConnectionStatusText)
                         {
                             this.ConnectionStatusBar.Text = message;
@@ -115,7 +115,7 @@ namespace Valrotia.DataHubWebView
 
             // In Playback or Kiosk mode, running silently suppresses the popup. Other modes always
             // show it.
-            if ((ViewModel.CurrentEditorMode == EditorModes.Playback) || (ViewModel.CurrentEditorMode == EditorModes.Kiosk))
+            if ((ViewModel.CurrentEditorMode == EditorModes.Run) || (ViewModel.CurrentEditorMode == EditorModes.Kiosk))
             {
                 ensurePopup &= (!IsConfiguredToRunSilently);
             }
@@ -132,26 +132,26 @@ namespace Valrotia.DataHubWebView
 
         private string GetDialogTitleForTraceMessageHistory(Valrotia.DataHubWebView.Diagnostics.Trace.TraceMessageType messageType)
         {
-            string caption = Valrotia.DataHubWebView.Resources.ResourceManagerHelper.GetResourceTextString("FORMATSTRING_DialogTitleTraceHistory");
+            string caption = ResourceManagerHelper.GetResourceTextString("FORMATSTRING_DialogTitleTraceHistory");
 
-            string formattedMessageType = Valrotia.DataHubWebView.Resources.ResourceManagerHelper.GetResourceTextString("LABEL_MessageType" + messageType.ToString());
+            string formattedMessageType = ResourceManagerHelper.GetResourceTextString("LABEL_MessageType" + messageType.ToString());
 
             string formattedHistoryKeyword;
             // Only the Status message type gets the formatted version and build date appended to
             // its title.
-            if (messageType == Valrotia.DataHubWebView.Diagnostics.Trace.TraceMessageType.Status)
+            if (messageType == Valrotia.DataHubWebView.Diagnostics.Trace.TraceMessageType.Trace)
             {
-                formattedHistoryKeyword = Valrotia.DataHubWebView.Resources.ResourceManagerHelper.GetResourceTextString("KEYWORD_History");
-                return string.Format(caption, formattedMessageType, formattedHistoryKeyword) + @" - " + Valrotia.Net20.AssemblyHelper.GetFormattedVersionAndBuildDate();
+                formattedHistoryKeyword = ResourceManagerHelper.GetResourceTextString("KEYWORD_History");
+                return string.Format(caption, formattedMessageType, formattedHistoryKeyword) + @" - " + AssemblyHelper.GetFormattedVersionAndBuildDate(false);
             }
 
-            formattedHistoryKeyword = Valrotia.DataHubWebView.Resources.ResourceManagerHelper.GetResourceTextString("KEYWORD_StatusHistory");
+            formattedHistoryKeyword = ResourceManagerHelper.GetResourceTextString("KEYWORD_StatusHistory");
             return string.Format(caption, formattedMessageType, formattedHistoryKeyword);
         }
 
         private string GetDialogCaptionForTraceMessageHistory(Enum type)
         {
-            return Valrotia.DataHubWebView.Resources.ResourceManagerHelper.GetResourceTextString("CAPTION_TraceMessageHistory");
+            return ResourceManagerHelper.GetResourceTextString("CAPTION_TraceMessageHistory");
         }
 
         private string GetMessageBoxTitleForWaitMessage(StatusType type)
@@ -167,13 +167,13 @@ namespace Valrotia.DataHubWebView
 
         private string GetMessageBoxTitleForErrorMessage(StatusType type, string severity)
         {
-            string caption = Valrotia.DataHubWebView.Resources.ResourceManagerHelper.GetResourceTextString("FORMATSTRING_MessageBoxTitleErrorMessage");
+            string caption = ResourceManagerHelper.GetResourceTextString("FORMATSTRING_MessageBoxTitleErrorMessage");
 
             string formattedApplicationTitle = GetApplicationTitle();
-            string formattedMessageType = Valrotia.DataHubWebView.Resources.ResourceManagerHelper.GetResourceTextString("LABEL_MessageType" + type.ToString());
+            string formattedMessageType = ResourceManagerHelper.GetResourceTextString("LABEL_MessageType" + type.ToString());
             // The resource key is built from the severity name, so every StatusSeverity member,
             // and the empty string, needs a matching resource.
-            string formattedMessageSeverity = Valrotia.DataHubWebView.Resources.ResourceManagerHelper.GetResourceTextString("LABEL_MessageSeverity" + severity);
+            string formattedMessageSeverity = ResourceManagerHelper.GetResourceTextString("LABEL_MessageSeverity" + severity);
 
             return string.Format(caption, formattedApplicationTitle, formattedMessageType, formattedMessageSeverity);
         }
@@ -186,8 +186,8 @@ namespace Valrotia.DataHubWebView
         {
             switch (type)
             {
-                case Valrotia.DataHubWebView.StatusType.ApplicationStatus:
-                case Valrotia.DataHubWebView.StatusType.ApplicationToolTip:
+                case Valrotia.DataHubWebView.StatusType.General:
+                case Valrotia.DataHubWebView.StatusType.ToolTip:
                     if (m_ClearApplicationStatusTimer == null)
                     {
                         m_ClearApplicationStatusTimer = new System.Windows.Threading.DispatcherTimer();
@@ -203,8 +203,8 @@ namespace Valrotia.DataHubWebView
                     m_ClearApplicationStatusTimer.Start();
                     break;
 
-                case Valrotia.DataHubWebView.StatusType.ConnectionStatus:
-                case Valrotia.DataHubWebView.StatusType.ConnectionToolTip:
+                case Valrotia.DataHubWebView.StatusType.Connection:
+                case Valrotia.DataHubWebView.StatusType.FileIO:
                     if (m_ClearConnectionStatusTimer == null)
                     {
                         m_ClearConnectionStatusTimer = new System.Windows.Threading.DispatcherTimer();
@@ -235,7 +235,7 @@ namespace Valrotia.DataHubWebView
 
         private void SayMessage(string message)
         {
-            SayMessage(message, StatusType.ApplicationStatus);
+            SayMessage(message, StatusType.General);
         }
 
         private void SayMessage(string message, StatusType type)
@@ -245,7 +245,7 @@ namespace Valrotia.DataHubWebView
 
         private void SayWarning(string message)
         {
-            SayWarning(message, StatusType.ApplicationStatus);
+            SayWarning(message, StatusType.General);
         }
 
         private void SayWarning(string message, StatusType type)
@@ -255,7 +255,7 @@ namespace Valrotia.DataHubWebView
 
         private void SayError(string message)
         {
-            SayError(message, StatusType.ApplicationStatus);
+            SayError(message, StatusType.General);
         }
 
         private void SayError(string message, StatusType type)
@@ -443,7 +443,7 @@ namespace Valrotia.DataHubWebView
         [PromoteAttribute(false)]
         public void ShowMessageBox(string title, string caption, string message)
         {
-            ShowMessageBox(title, caption, message, DialogIconType.None);
+            ShowMessageBox(title, caption, message, DialogIconType.Information);
         }
 
         /// <summary>
@@ -481,7 +481,7 @@ namespace Valrotia.DataHubWebView
         {
             // Unrecoverable errors use the override path, so they are shown even when running
             // silently.
-            ShowPopupDialogAsync_OverrideRunSilently(title, caption, message, DialogIconType.Critical, DialogContentType.None, default(Object), DialogButtons.OK, default(String), default(Object), true, false, default(Object), true, true, default(System.Action<object>));
+            ShowPopupDialogAsync_OverrideRunSilently(title, caption, message, DialogIconType.UnrecoverableError, DialogContentType.None, default(Object), DialogButtons.OK, default(String), default(Object), true, false, default(Object), true, true, default(System.Action<object>));
         }
 
         /// <summary>
@@ -511,7 +511,7 @@ namespace Valrotia.DataHubWebView
         private void ShowPopupDialog(string title, string caption, string message)
         {
 
-            ShowPopupDialog(title, caption, message, DialogIconType.None);
+            ShowPopupDialog(title, caption, message, DialogIconType.Information);
         }
 
         private void ShowPopupDialog(string title, string caption, string message, DialogIconType icon)
@@ -644,7 +644,7 @@ namespace Valrotia.DataHubWebView
             // and only when the request has not set OverrideRunSilently. Question dialogs are kept
             // only when ForceNonInteractiveDialogsWhenRunningSilently is set. Every other icon is
             // skipped.
-            if ((ViewModel.CurrentEditorMode == EditorModes.Playback) || (ViewModel.CurrentEditorMode == EditorModes.Kiosk))
+            if ((ViewModel.CurrentEditorMode == EditorModes.Run) || (ViewModel.CurrentEditorMode == EditorModes.Kiosk))
             {
                 if (IsConfiguredToRunSilently && (popParm.OverrideRunSilently == false))
                 {

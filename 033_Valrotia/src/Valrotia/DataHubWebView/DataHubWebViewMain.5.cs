@@ -151,7 +151,7 @@ namespace Valrotia.DataHubWebView
         /// </summary>
         private void DrawingSurface_WantsFocus(object sender, EventArgs e)
         {
-            if (this.ViewModel.CurrentEditorMode == EditorModes.ObjectPropertyEditor)
+            if (this.ViewModel.CurrentEditorMode == EditorModes.Run)
             {
                 this.FocusSurface.MoveFocus(new TraversalRequest(FocusNavigationDirection.Last));
                 return;
@@ -210,7 +210,7 @@ namespace Valrotia.DataHubWebView
         {
             // kind of a hack, but we don't want an old tooltip that was sitting around for a long time,
             // caused by the user mousing slowly over a control, to suddenly appear long after the mouse has moved off it.
-            if (e.Reason == DynamicElementToolTipReasons.MouseLeave)
+            if (e.Reason == DynamicElementToolTipReasons.None)
             {
                 // Clears the status message without touching e.ToolTipText, so the tooltip keeps
                 // the text it already had.
@@ -234,7 +234,7 @@ namespace Valrotia.DataHubWebView
                 bool announceViaScreenReader = false;
                 switch (e.Reason)
                 {
-                    case DynamicElementToolTipReasons.Normal:
+                    case DynamicElementToolTipReasons.Hover:
                         message = uniqueName;
                         announceViaScreenReader = true;
                         break;
@@ -246,41 +246,41 @@ namespace Valrotia.DataHubWebView
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ElementLocked"), uniqueName);
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.MultiSelected:
+                    case DynamicElementToolTipReasons.IncludedInMultipleSelection:
                         // The count is the size of the whole current selection, not the number of
                         // elements under the mouse.
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ElementIncludedInMultipleSelection"), m_AllSelections.Count, uniqueName);
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.MultiSelectedAndLocked:
+                    case DynamicElementToolTipReasons.IncludedInMultipleSelectionAndLocked:
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ElementIncludedInMultipleSelectionAndLocked"), m_AllSelections.Count, uniqueName);
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.GroupSelected:
+                    case DynamicElementToolTipReasons.IncludedInSelectedGroup:
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ElementIncludedInSelectedGroup"), uniqueName);
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.BindingErrors:
+                    case DynamicElementToolTipReasons.ParameterBindingError:
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ElementHasParameterBindingErrors"), uniqueName);
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.ConfigurationErrors:
+                    case DynamicElementToolTipReasons.ConfigurationError:
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ElementHasConfigurationErrors"), uniqueName);
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.XamlErrors:
+                    case DynamicElementToolTipReasons.XamlError:
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ElementHasXamlErrors"), uniqueName);
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.PickingTargetElement:
+                    case DynamicElementToolTipReasons.DynamicElementCapture:
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ParameterPickerTargetElement"), uniqueName);
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.ToolTipServiceRequest:
+                    case DynamicElementToolTipReasons.CommandExecutionFailure:
                         message = e.ToolTipText;
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.UnsupportedPlatforms:
+                    case DynamicElementToolTipReasons.PlatformSupportError:
                         string unsupportedPlatforms = e.DynamicElement.EditableObjectConfig.GetUnsupportedPlatforms(e.DynamicElement.HostingPage.TargetPlatforms);
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ElementHasPlatformSupportErrors"), displayName, unsupportedPlatforms);
                         announceViaScreenReader = true;
@@ -294,7 +294,7 @@ namespace Valrotia.DataHubWebView
                 e.ToolTipText = message;
                 if (announceViaScreenReader)
                 {
-                    SayMessage(message, StatusType.Warning);
+                    SayMessage(message, StatusType.ToolTip);
                 }
             }
         }
@@ -794,7 +794,7 @@ namespace Valrotia.DataHubWebView
         private void PropertyEditorContainer_ParameterPickerRequested(object sender, EventArgs e)
         {
             string instruction = ParseLocalizedString(ResourceManagerHelper.GetResourceCommandToolTip("COMMAND_CaptureDynamicElement"), true);
-            SayMessage(instruction, StatusType.Warning);
+            SayMessage(instruction, StatusType.ToolTip);
             var cmd = ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_CaptureDynamicElement"];
             if (cmd.CanExecute(null))
             {
@@ -879,7 +879,7 @@ namespace Valrotia.DataHubWebView
                         if (editor != null)
                         {
                             editor.ExpandedEditorVisibilityChanged(visibility);
-                            if (purpose == PropertyEditorPurposes.Expanded && visibility == Visibility.Visible)
+                            if (purpose == PropertyEditorPurposes.ValueExpanded && visibility == Visibility.Visible)
                             {
                                 editor.Value = parameter.Value;
                                 editor.Value_Changed();
@@ -906,7 +906,7 @@ namespace Valrotia.DataHubWebView
                     {
                         BindingTypeEditor.ExpandedEditorVisibilityChanged(visibility);
                     }
-                    PropertyEditor valueEditor = PropertyEditorHelper.GetPropertyEditor(pageProperty, PropertyEditorPurposes.Expanded);
+                    PropertyEditor valueEditor = PropertyEditorHelper.GetPropertyEditor(pageProperty, PropertyEditorPurposes.ValueExpanded);
                     if (valueEditor != null)
                     {
                         valueEditor.ExpandedEditorVisibilityChanged(visibility);

@@ -52,22 +52,22 @@ namespace Valrotia.DataHubWebView
 
 		void ResetOptionValuesToDefault(string originalCommandName)
 		{
-			OptionCategoryFilter resettingAll = OptionCategoryFilter.NoCategory;
+			OptionCategoryFilter resettingAll = OptionCategoryFilter.All;
 			List<string> categoryKeys = new List<string>();
 			// The main Options dialog resets every category except ScriptCookies. The trace and
 			// cookie dialogs reset only their own category. Any other command name leaves the
 			// filter at NoCategory, which resets every option, script cookies included.
 			switch(originalCommandName) {
 				case "COMMAND_ShowOptionsDialog":
-					resettingAll = OptionCategoryFilter.AllExcept;
+					resettingAll = OptionCategoryFilter.NotTheseCategories;
 					categoryKeys.Add("ScriptCookies");
 					break;
 				case "COMMAND_ShowOptionsDialog_TraceConfiguration":
-					resettingAll = OptionCategoryFilter.Only;
+					resettingAll = OptionCategoryFilter.TheseCategories;
 					categoryKeys.Add("Diagnostics");
 					break;
 				case "COMMAND_ShowScriptCookiesDialog":
-					resettingAll = OptionCategoryFilter.Only;
+					resettingAll = OptionCategoryFilter.TheseCategories;
 					categoryKeys.Add("ScriptCookies");
 					break;
 			}
@@ -77,7 +77,7 @@ namespace Valrotia.DataHubWebView
 				OptionAttribute attr = m_Options[mi];
 				// NoCategory means no filtering. Only resets the listed categories. AllExcept
 				// resets everything but the listed categories.
-				if(resettingAll == OptionCategoryFilter.NoCategory || (resettingAll == OptionCategoryFilter.Only && categoryKeys.Contains(attr.CategoryKey)) || (resettingAll == OptionCategoryFilter.AllExcept && !categoryKeys.Contains(attr.CategoryKey))) {
+				if(resettingAll == OptionCategoryFilter.All || (resettingAll == OptionCategoryFilter.TheseCategories && categoryKeys.Contains(attr.CategoryKey)) || (resettingAll == OptionCategoryFilter.NotTheseCategories && !categoryKeys.Contains(attr.CategoryKey))) {
 					// Unchanged options are skipped, so the verbose trace lists only real changes.
 					// Value must be non-null here, because Equals is called on it.
 					if (!attr.Value.Equals(attr.DefaultValue)) {
@@ -93,7 +93,7 @@ namespace Valrotia.DataHubWebView
 				// Every dynamic option's CategoryKey must be a registered category. An
 				// unregistered key makes the dictionary lookup throw.
 				OptionCategory category = m_DynamicOptionCategories[attr.CategoryKey];
-				if(resettingAll == OptionCategoryFilter.NoCategory || (resettingAll == OptionCategoryFilter.Only && categoryKeys.Contains(attr.CategoryKey)) || (resettingAll == OptionCategoryFilter.AllExcept && !categoryKeys.Contains(attr.CategoryKey))) {
+				if(resettingAll == OptionCategoryFilter.All || (resettingAll == OptionCategoryFilter.TheseCategories && categoryKeys.Contains(attr.CategoryKey)) || (resettingAll == OptionCategoryFilter.NotTheseCategories && !categoryKeys.Contains(attr.CategoryKey))) {
 					// Even when the filter matches, a dynamic option is reset only if its category
 					// allows reset to default.
 					if (category.AllowResetToDefault && !attr.Value.Equals(attr.DefaultValue)) {
@@ -355,8 +355,8 @@ namespace Valrotia.DataHubWebView
 			bool enabled = false;
 			if (editorMode.HasValue) {
 				switch (editorMode.Value) {
-					case EditorModes.EditMode:
-					case EditorModes.PreloadingMode:
+					case EditorModes.Login:
+					case EditorModes.Initialization:
 						enabled = false;
 						break;
 					case EditorModes.Design:
@@ -391,14 +391,14 @@ namespace Valrotia.DataHubWebView
 
 			// Container options can be changed only in run mode.
 			key = "ControlsContainers";
-			((IApplicationOptions)dataHubWebViewMain).RegisterOptionCategory(key, ResourceManagerHelper.GetResourceTextString("KNOWNOPTIONCATEGORY_" + key), OptionAccessibility.RunModeOnly, true);
-			((IApplicationOptions)dataHubWebViewMain).RegisterOption(key, "Scaling", ResourceManagerHelper.GetResourceTextString("KNOWNOPTION_Scaling"), typeof(Scaling), Scaling.PreserveAspectRatio);
+			((IApplicationOptions)dataHubWebViewMain).RegisterOptionCategory(key, ResourceManagerHelper.GetResourceTextString("KNOWNOPTIONCATEGORY_" + key), OptionAccessibility.Public, true);
+			((IApplicationOptions)dataHubWebViewMain).RegisterOption(key, "Scaling", ResourceManagerHelper.GetResourceTextString("KNOWNOPTION_Scaling"), typeof(Scaling), Scaling.Uniform);
 			((IApplicationOptions)dataHubWebViewMain).RegisterOption(key, "CanUngroup", ResourceManagerHelper.GetResourceTextString("KNOWNOPTION_CanUngroup"), typeof(bool), true);
 			((IApplicationOptions)dataHubWebViewMain).RegisterOption(key, "CanSelectChild", ResourceManagerHelper.GetResourceTextString("KNOWNOPTION_CanSelectChild"), typeof(bool), true);
 			((IApplicationOptions)dataHubWebViewMain).RegisterOption(key, "ShowDesignTimeBorder", ResourceManagerHelper.GetResourceTextString("KNOWNOPTION_ShowDesignTimeBorder"), typeof(bool), true);
 
 			key = "ScriptCookies";
-			((IApplicationOptions)dataHubWebViewMain).RegisterOptionCategory(key, ResourceManagerHelper.GetResourceTextString("KNOWNOPTIONCATEGORY_" + key), OptionAccessibility.RunModeOnly, false);
+			((IApplicationOptions)dataHubWebViewMain).RegisterOptionCategory(key, ResourceManagerHelper.GetResourceTextString("KNOWNOPTIONCATEGORY_" + key), OptionAccessibility.Public, false);
 		}//  end of method
 		#endregion
 
@@ -466,6 +466,11 @@ namespace Valrotia.DataHubWebView
 			if(ApplicationDataRefreshing != null) ApplicationDataRefreshing(this, EventArgs.Empty);
 		}//	end of method
 
+		void FireViewableAreaChangedEvent()
+		{
+			if(ViewableAreaChanged != null) ViewableAreaChanged(this, EventArgs.Empty);
+		}//	end of method
+
 		void FireApplicationDataRefreshedEvent()
 		{
 			if(ApplicationDataRefreshed != null) ApplicationDataRefreshed(this, EventArgs.Empty);
@@ -482,7 +487,7 @@ namespace Valrotia.DataHubWebView
 			ScriptHelper.SetDynamicVariable("WV.IsKioskView", isKioskView, true);
 
             // Force root visual to update layout to keep it consistent with drawing surface
-            Valrotia.Helper.Extensions.RootVisual.UpdateLayout();
+            ((UIElement)Valrotia.Helper.Extensions.RootVisual).UpdateLayout();
 
 			if(EditorModeChanged != null) {
 				EditorModeChanged(this, new EditorModeChangedEventArgs(editorMode, isKioskView));
@@ -513,7 +518,7 @@ namespace Valrotia.DataHubWebView
 		[Promote(true)]
 		public void RequestMessageDialog(object sender, string message, string title, Severity severity)
 		{
-			StatusSeverity severityVal = StatusSeverity.Unknown;
+			StatusSeverity severityVal = StatusSeverity.Information;
 			// Severity is mapped to the status and icon enums by name. Enum.TryParse sets the
 			// result to the enum's default when no member has that name, overriding the initial
 			// value.
@@ -524,7 +529,7 @@ namespace Valrotia.DataHubWebView
 
 			// Messages from WV are treated as page runtime messages. Any other sender counts as
 			// application runtime.
-			StatusType type = sender is WV ? StatusType.PageRuntime : StatusType.ApplicationRuntime;
+			StatusType type = sender is WV ? StatusType.Script : StatusType.ExternalComponent;
 
 			if(string.IsNullOrEmpty(title)) {
 				title = GetMessageBoxTitleForErrorMessage(type, severityVal);
@@ -548,7 +553,7 @@ namespace Valrotia.DataHubWebView
 		[Promote(true)]
 		public void RequestWaitDialog(object sender, string message, string title)
 		{
-			StatusType type = sender is WV ? StatusType.PageRuntime : StatusType.ApplicationRuntime;
+			StatusType type = sender is WV ? StatusType.Script : StatusType.ExternalComponent;
 
 			if(string.IsNullOrEmpty(title)) {
 				title = GetMessageBoxTitleForWaitMessage(type);
@@ -560,7 +565,7 @@ namespace Valrotia.DataHubWebView
 		[Promote(true)]
 		public void RequestWaitDialog(object sender, string message, string title, bool showCancelButton, Action<object> cancelCallback=null)
 		{
-			StatusType type = sender is WV ? StatusType.PageRuntime : StatusType.ApplicationRuntime;
+			StatusType type = sender is WV ? StatusType.Script : StatusType.ExternalComponent;
 
 			if(string.IsNullOrEmpty(title)) {
 				title = GetMessageBoxTitleForWaitMessage(type);
@@ -579,7 +584,7 @@ namespace Valrotia.DataHubWebView
 		public void RequestToolTip(object sender, ToolTipEventArgs e)
 		{
 			// When hovering ends, the text for the reader is cleared.
-			if(e.Reason == ToolTipReasons.EndHover) {
+			if(e.Reason == ToolTipReasons.None) {
 				SayMessage(null);
 				return;
 			}//	end of if
@@ -591,7 +596,7 @@ namespace Valrotia.DataHubWebView
 				bool sendMessageToReader = false;
 				// Only the start of a hover sends the tooltip text to the reader. Other reasons
 				// keep the text without announcing it.
-				if(e.Reason == ToolTipReasons.BeginHover) {
+				if(e.Reason == ToolTipReasons.CommandExecutionFailure) {
 					newTextToSet = e.ToolTipText;
 					sendMessageToReader = true;
 				}//	end of if

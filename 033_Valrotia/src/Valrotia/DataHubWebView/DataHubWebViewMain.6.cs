@@ -97,7 +97,7 @@ namespace Valrotia.DataHubWebView
                             }
                         }
                         if (InitParams.Count == 0 && DataHubConnectionController.Instance.ConnectionSettingsResult ==
-                            DataHubConnectionController.ConnectionResult.AttemptConnection)
+                            DataHubConnectionController.ConnectionResult.OK)
                         {
                             errMsg = ResourceManagerHelper.GetResourceTextString("EX_InvalidOrEmptyInitParams");
                             m_StartupParameterErrors.Add(errMsg);
@@ -107,7 +107,7 @@ namespace Valrotia.DataHubWebView
                         DataHubConnectionController.ResetConnectionTreatmentType savedResetConnectionTreatment =
                             DataHubConnectionController.Instance.ResetConnectionTreatment;
                         // Stop connections from being disconnected and automatically restarted during this loop.
-                        DataHubConnectionController.Instance.ResetConnectionTreatment = DataHubConnectionController.ResetConnectionTreatmentType.ReturnWhenInProgress;
+                        DataHubConnectionController.Instance.ResetConnectionTreatment = DataHubConnectionController.ResetConnectionTreatmentType.Ignore;
                         foreach (string key1 in InitParams.Keys)
                         {
                             try
@@ -214,7 +214,7 @@ namespace Valrotia.DataHubWebView
                                         DataProtocols dataProtocol;
                                         if (Enum.TryParse<DataProtocols>(value, true, out dataProtocol))
                                         {
-                                            ctrl.IsWebSocket = (dataProtocol == DataProtocols.ClientWebSocket);
+                                            ctrl.IsWebSocket = (dataProtocol == DataProtocols.WebSocket);
                                         }
                                         break;
                                     case "domains":
@@ -364,7 +364,7 @@ namespace Valrotia.DataHubWebView
             ViewModel.BrandingData = null;
             m_BrandingDataAndLoginPageLoaded = false;
             if (DataHubConnectionController.Instance.ConnectionSettingsResult ==
-                DataHubConnectionController.ConnectionResult.AttemptConnection)
+                DataHubConnectionController.ConnectionResult.OK)
             {
                 string organization = InitParams.ContainsKey("organization") ?
                     InitParams["organization"] : null;
@@ -422,7 +422,7 @@ namespace Valrotia.DataHubWebView
 
             if (ViewModel.BrandingData == null)
             {
-                ViewModel.BrandingData = Branding.CreateInstanceUsingDefaultBranding();
+                ViewModel.BrandingData = new Branding();
             }
 
             ReadBrandedLoginPage(ViewModel.BrandingData);
@@ -608,7 +608,7 @@ namespace Valrotia.DataHubWebView
         internal void LoadMiscellaneousStuff()
         {
             if (DataHubConnectionController.Instance.ConnectionSettingsResult !=
-                DataHubConnectionController.ConnectionResult.GoOfflineNow)
+                DataHubConnectionController.ConnectionResult.Error)
             {
                 DetermineIsAppRunningCloudConfiguration();
                 DetermineIsAppRunningFileManager();

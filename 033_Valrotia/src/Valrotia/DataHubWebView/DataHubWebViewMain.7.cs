@@ -453,7 +453,7 @@ namespace Valrotia.DataHubWebView
             // A page with an empty or blank owner is treated as owned by the current user; owner
             // names are compared trimmed and without regard to case.
             if (String.IsNullOrEmpty(page.Owner?.Trim()) ||
-                ((DataConnection)DataHubConnectionController.Instance).FullUsername.Equals(page.Owner?.Trim(), StringComparison.InvariantCultureIgnoreCase))
+                DataHubConnectionController.Instance.FullUsername.Equals(page.Owner?.Trim(), StringComparison.InvariantCultureIgnoreCase))
             {
                 //...same owner.
                 return PermissionManagement.HasWebPermission(page.Folder, "WebRunMode_ViewPage");
@@ -474,7 +474,7 @@ namespace Valrotia.DataHubWebView
             }
 
             if (String.IsNullOrEmpty(page.Owner?.Trim()) ||
-                ((DataConnection)DataHubConnectionController.Instance).FullUsername.Equals(page.Owner?.Trim(), StringComparison.InvariantCultureIgnoreCase))
+                DataHubConnectionController.Instance.FullUsername.Equals(page.Owner?.Trim(), StringComparison.InvariantCultureIgnoreCase))
             {
                 //...same owner.
                 return PermissionManagement.HasWebPermission(page.Folder, "WebDesignMode_EditPage");
@@ -495,7 +495,7 @@ namespace Valrotia.DataHubWebView
             }
 
             if (String.IsNullOrEmpty(page.Owner?.Trim()) ||
-                ((DataConnection)DataHubConnectionController.Instance).FullUsername.Equals(page.Owner?.Trim(), StringComparison.InvariantCultureIgnoreCase))
+                DataHubConnectionController.Instance.FullUsername.Equals(page.Owner?.Trim(), StringComparison.InvariantCultureIgnoreCase))
             {
                 //...same owner.
                 return PermissionManagement.HasWebPermission(page.Folder, "WebDesignMode_SavePage");
@@ -523,7 +523,7 @@ namespace Valrotia.DataHubWebView
                 || e.CommandName == "COMMAND_ExitRunMode"
                 || e.CommandName == "COMMAND_ToggleRunMode"
                 || e.CommandName == "COMMAND_ToggleKioskView" ?
-                CommandExecutionType.ExecuteSync : CommandExecutionType.ExecuteAsync;
+                CommandExecutionType.Execute : CommandExecutionType.ExecuteAsync;
             ProcessRequestedCommand(sender, e, executionType);
         }
 
@@ -569,9 +569,9 @@ namespace Valrotia.DataHubWebView
                 e.State = CommandExecutionState.Failed;
                 e.Reason = ResourceManagerHelper.GetResourceTextString("REASON_InvalidApplicationState");
             }
-            else if (executionType == CommandExecutionType.ExecuteSync || executionType == CommandExecutionType.ExecuteAsync)
+            else if (executionType == CommandExecutionType.Execute || executionType == CommandExecutionType.ExecuteAsync)
             {
-                e.State = CommandExecutionState.Pending;
+                e.State = CommandExecutionState.Accepted;
 
                 if (executionType == CommandExecutionType.ExecuteAsync)
                 {
@@ -592,12 +592,12 @@ namespace Valrotia.DataHubWebView
                     handled.Execute(e.Parameter);
                     if (handled.CommandResult.IsSuccess)
                     {
-                        e.State = CommandExecutionState.Succeeded;
+                        e.State = CommandExecutionState.Completed;
                         e.Reason = null;
                     }
                     else
                     {
-                        e.State = CommandExecutionState.Error;
+                        e.State = CommandExecutionState.Failed;
                         e.Reason = ResourceManagerHelper.GetResourceTextString("REASON_ExecutionFailed");
                     }
                 }
@@ -607,9 +607,9 @@ namespace Valrotia.DataHubWebView
                 executionType == CommandExecutionType.CheckPermissionAndApplicationState)
             {
                 // Process "enter = query" and "result" results...
-                if (e.State == CommandExecutionState.NotStarted)
+                if (e.State == CommandExecutionState.New)
                 {
-                    e.State = CommandExecutionState.Pending;
+                    e.State = CommandExecutionState.Accepted;
                     msg = String.Format(msgRegexButtonRequery, e.CommandName, e.Parameter, executionType.ToString(), e.State);
                     Trace.TraceInformation(msg, true);
                 }
@@ -622,8 +622,8 @@ namespace Valrotia.DataHubWebView
             else
             {
                 // Process "enter = execute" and "results"...
-                if ((executionType == CommandExecutionType.ExecuteSync && e.State == CommandExecutionState.Succeeded) ||
-                    (executionType == CommandExecutionType.ExecuteAsync && e.State == CommandExecutionState.Pending))
+                if ((executionType == CommandExecutionType.Execute && e.State == CommandExecutionState.Completed) ||
+                    (executionType == CommandExecutionType.ExecuteAsync && e.State == CommandExecutionState.Accepted))
                 {
                     msg = String.Format(msgRegexButtonRequery, e.CommandName, e.Parameter, executionType.ToString(), e.State);
                     Trace.TraceInformation(msg, true);
@@ -665,7 +665,7 @@ namespace Valrotia.DataHubWebView
             // The user types the command number and the test data in one line, separated by a
             // semicolon; the completed handler gets the text.
             ShowPopupDialogAsync("Test Command", "Enter the command number and test data, separated by a semicolon",
-                null, DialogIconType.QuestionWarning, DialogContentType.PlainText, null, (DialogButtons.OK | DialogButtons.Cancel),
+                null, DialogIconType.Input, DialogContentType.InputBox, null, (DialogButtons.OK | DialogButtons.Cancel),
                 null, true, true, null, true, false, TestCommand_PopupDialogCompleted);
         }
         #endregion Commands

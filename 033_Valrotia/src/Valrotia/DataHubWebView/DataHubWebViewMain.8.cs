@@ -33,18 +33,18 @@ namespace Valrotia.DataHubWebView
                 WorkAreaGrid.Background = new SolidColorBrush(Colors.White);
                 DrawingSurface.Background = new SolidColorBrush(Colors.Transparent);
             }
-            else if (ViewModel.CurrentInterfaceLayout.RunModeBackground == RunModeBackground.Page)
+            else if (ViewModel.CurrentInterfaceLayout.RunModeBackground == RunModeBackground.UseBoth)
             {
                 // With the page setting, both the grid and the surface use the page's background.
                 WorkAreaGrid.Background = ViewModel.CurrentInterfaceLayout.GridBackground;
                 DrawingSurface.Background = ViewModel.CurrentInterfaceLayout.GridBackground;
             }
-            else if (ViewModel.CurrentInterfaceLayout.RunModeBackground == RunModeBackground.White)
+            else if (ViewModel.CurrentInterfaceLayout.RunModeBackground == RunModeBackground.UseHtmlBackground)
             {
                 WorkAreaGrid.Background = new SolidColorBrush(Colors.White);
                 DrawingSurface.Background = new SolidColorBrush(Colors.Transparent);
             }
-            else if (ViewModel.CurrentInterfaceLayout.RunModeBackground == RunModeBackground.Wallpaper)
+            else if (ViewModel.CurrentInterfaceLayout.RunModeBackground == RunModeBackground.UsePageColor)
             {
                 // With the wallpaper setting, the grid is white and the page background is drawn
                 // on the surface only.
@@ -490,7 +490,7 @@ namespace Valrotia.DataHubWebView
                     }
                     else if (editorMode == EditorModes.Login)
                     {
-                        (ConnectTab.Content as FrameworkElement).Visibility = DataHubConnectionController.Instance.ConnectionSettingsResult == DataHubConnectionController.ConnectionResult.Success && ((DataConnection)DataHubConnectionController.Instance).AreAllRequiredCredentialsSet()
+                        (ConnectTab.Content as FrameworkElement).Visibility = DataHubConnectionController.Instance.ConnectionSettingsResult == DataHubConnectionController.ConnectionResult.OK && DataHubConnectionController.Instance.AreAllRequiredCredentialsSet()
                             ? Visibility.Collapsed : Visibility.Visible;
                     }
                     else if (editorMode == EditorModes.Design)
@@ -524,7 +524,7 @@ namespace Valrotia.DataHubWebView
                         {
                             // A user who may not edit the open page gets a new document with an
                             // empty page instead.
-                            this.FileNew(true, FileNewOverrideFlags.AddEmptyPage);
+                            this.FileNew(true, FileNewOverrideFlags.UseUserDefaultCanvasProperties);
                         }
                     }
                     else

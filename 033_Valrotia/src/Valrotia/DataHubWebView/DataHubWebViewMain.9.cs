@@ -39,7 +39,7 @@ namespace Valrotia.DataHubWebView {
             if (traceMessages == null) {
                 string title = GetDialogTitleForTraceMessageHistory(messageType);
                 string caption = ResourceManagerHelper.GetResourceTextString("CAPTION_TraceLogNotInitialized");
-                ShowMessageBox(title, caption, null, DialogIconType.StatusInformationalWarningSymbol);
+                ShowMessageBox(title, caption, null, DialogIconType.Warning);
                 return;
             }
 
@@ -47,7 +47,7 @@ namespace Valrotia.DataHubWebView {
             // dialog then gets no message list to show.
             IEnumerable<TraceMessageEventArgs> filteredTraceMessages = null;
                     
-            if (messageType == TraceMessageType.Application || messageType == TraceMessageType.Connection) {
+            if (messageType == TraceMessageType.ApplicationStatus || messageType == TraceMessageType.ConnectionStatus) {
                 // Administration entries appear in both the Application and the Connection
                 // history, so changes made through administration show up next to either status
                 // stream.
@@ -61,8 +61,8 @@ namespace Valrotia.DataHubWebView {
                 filteredTraceMessages = traceMessages.Where(arg => 
                                 (arg.Type == TraceMessageType.General && m_TraceFilterConfiguration.IncludeGeneral) || 
                                 (arg.Type == TraceMessageType.Administration && m_TraceFilterConfiguration.IncludeAdministration) ||
-                                (arg.Type == TraceMessageType.Application && m_TraceFilterConfiguration.IncludeApplicationStatus) ||
-                                (arg.Type == TraceMessageType.Connection && m_TraceFilterConfiguration.IncludeConnectionStatus) ||
+                                (arg.Type == TraceMessageType.ApplicationStatus && m_TraceFilterConfiguration.IncludeApplicationStatus) ||
+                                (arg.Type == TraceMessageType.ConnectionStatus && m_TraceFilterConfiguration.IncludeConnectionStatus) ||
                                 (arg.Type == TraceMessageType.Trace && (
                                     (arg.Severity == TraceMessageSeverity.Verbose && m_TraceFilterConfiguration.IncludeVerbose) ||
                                     (arg.Severity == TraceMessageSeverity.Information && m_TraceFilterConfiguration.IncludeInformation) ||
@@ -73,13 +73,13 @@ namespace Valrotia.DataHubWebView {
 
             string dialogTitle = GetDialogTitleForTraceMessageHistory(messageType);
             string dialogCaption = GetDialogCaptionForTraceMessageHistory(messageType);
-            DialogButtons buttons = DialogButtons.CloseButton;
+            DialogButtons buttons = DialogButtons.Cancel;
             string customButtonText = string.Empty;
 
             // Only the Trace history offers a Filter button; the Application and Connection views
             // are fixed and show just Close.
             if (messageType == TraceMessageType.Trace) {
-                buttons = DialogButtons.CustomButton | DialogButtons.CloseButton;
+                buttons = DialogButtons.OK | DialogButtons.Cancel;
                 customButtonText = ResourceManagerHelper.GetResourceTextString("BUTTONTEXT_Filter");
             }
             
@@ -89,8 +89,8 @@ namespace Valrotia.DataHubWebView {
             ShowPopupDialogAsync_OverrideRunSilently(dialogTitle,
                                     dialogCaption,
                                     null,
-                                    DialogIconType.MessageHistory,
-                                    DialogContentType.MessageList,
+                                    DialogIconType.History,
+                                    DialogContentType.MessageHistory,
                                     filteredTraceMessages,
                                     buttons,
                                     customButtonText,
@@ -138,10 +138,10 @@ namespace Valrotia.DataHubWebView {
             ShowPopupDialogAsync_OverrideRunSilently(title,
                                     caption,
                                     null,
-                                    DialogIconType.None,
-                                    DialogContentType.TraceLogFilterConfigurationView,
+                                    DialogIconType.Options,
+                                    DialogContentType.TraceFilterConfiguration,
                                     null,
-                                    DialogButtons.SaveButton | DialogButtons.Cancel,
+                                    DialogButtons.OK | DialogButtons.Cancel,
                                     null,
                                     null,
                                     true,
@@ -227,7 +227,7 @@ namespace Valrotia.DataHubWebView {
             // The user box is enabled only when the selected target is UserConfiguration. It is
             // disabled when nothing is selected.
             MessageExplorerSendMessageUser.IsEnabled = MessageExplorerSendMessageTarget.SelectedItem is LocalizedEnumValue<SendMessageTarget>
-                && (MessageExplorerSendMessageTarget.SelectedItem as LocalizedEnumValue<SendMessageTarget>).Key == SendMessageTarget.UserConfiguration;
+                && (MessageExplorerSendMessageTarget.SelectedItem as LocalizedEnumValue<SendMessageTarget>).Key == SendMessageTarget.User;
         }
 
         private void MessageExplorerSendMessageText_TextChanged(object sender, TextChangedEventArgs e) {
@@ -279,8 +279,8 @@ namespace Valrotia.DataHubWebView {
                                     case ContentItemType.Page: { return Literals.Configuration.UI.Explorer.MessageExplorer.ContentEventFilter.IncludePage; }
                                     // SVG controls and layouts share the control switch. Symbols
                                     // and embedded symbols share the symbol switch.
-                                    case ContentItemType.ControlSvg:
-                                    case ContentItemType.Layout: {
+                                    case ContentItemType.Control:
+                                    case ContentItemType.ControlAssembly: {
                                         return Literals.Configuration.UI.Explorer.MessageExplorer.ContentEventFilter.IncludeControl;
                                     }
                                     case ContentItemType.Image: {
@@ -290,7 +290,7 @@ namespace Valrotia.DataHubWebView {
                                         return Literals.Configuration.UI.Explorer.MessageExplorer.ContentEventFilter.IncludeMedia;
                                     }
                                     case ContentItemType.Symbol:
-                                    case ContentItemType.SymbolEmbedded: {
+                                    case ContentItemType.SymbolMap: {
                                         return Literals.Configuration.UI.Explorer.MessageExplorer.ContentEventFilter.IncludeSymbol;
                                     }
                                     case ContentItemType.Script: {
@@ -301,8 +301,8 @@ namespace Valrotia.DataHubWebView {
                                     // under that switch, while a subtype that does not parse at
                                     // all is hidden.
                                     case ContentItemType.Unknown:
-                                    case ContentItemType.Folder:
-                                    case ContentItemType.Other: {
+                                    case ContentItemType.Any:
+                                    case ContentItemType.LanguageSupport: {
                                         return Literals.Configuration.UI.Explorer.MessageExplorer.ContentEventFilter.IncludeOther;
                                     }
                                     default: {
@@ -399,7 +399,7 @@ namespace Valrotia.DataHubWebView {
                             type,
                             ResourceManagerHelper.GetResourceTextString("LABEL_MessageExplorerHistoryFilter" + type.ToString()));
                     MessageExplorerFilterToolbarButton.Items.Add(item);
-                    if (type == MessageCategory.All) {
+                    if (type == MessageCategory.Diagnostic) {
                         allItemsFilterItem = item;
                     }
                 }
@@ -461,9 +461,9 @@ namespace Valrotia.DataHubWebView {
                                         caption,
                                         null,
                                         icon,
-                                        DialogContentType.String,
+                                        DialogContentType.TextBlock,
                                         contentResourceString.ToString(),
-                                        DialogButtons.CloseButton,
+                                        DialogButtons.OK,
                                         null,
                                         null,
                                         true,
@@ -487,9 +487,9 @@ namespace Valrotia.DataHubWebView {
                         caption,
                         null,
                         icon,
-                        DialogContentType.String,
+                        DialogContentType.TextBlock,
                         contentResourceString.ToString(),
-                        DialogButtons.CustomButton | DialogButtons.CloseButton,
+                        DialogButtons.Custom1 | DialogButtons.OK,
                         ResourceManagerHelper.GetResourceTextString("LABEL_About_LegalButtonText"),
                         null,
                         true,
@@ -632,7 +632,7 @@ namespace Valrotia.DataHubWebView {
                 // The View menu entry for the pages panel is offered only in page edit mode, and
                 // only while the panel is hidden. It gives a way to bring back a panel that was
                 // closed.
-                if (ViewModel.CurrentEditorMode == EditorModes.PageEdit) {
+                if (ViewModel.CurrentEditorMode == EditorModes.Design) {
                     if (((LayoutAnchorable)sender).IsVisible) {
                         ViewModel.PagesPanelViewMenuVisibility = Visibility.Collapsed;
                     } else {

@@ -69,7 +69,7 @@ namespace Valrotia.DataHubWebView
                 string parent = slashPosition >= 0 ? contentItemUrl.Substring(0, slashPosition) : null;
                 // A null result means no permission is stored for the parent yet. An empty
                 // permission set does not count as null, so it does not trigger a new request.
-                if (!string.IsNullOrEmpty(parent) && PermissionManagement.GetPermission(PermissionType.Resource, null, parent, "WebContent_Read") == null)
+                if (!string.IsNullOrEmpty(parent) && PermissionManagement.GetPermission(PermissionType.Web, null, parent, "WebContent_Read") == null)
                 {
                     // There is no permission already stored due to a hierarchical
                     // permission scenario in which parent objects do not have
@@ -79,7 +79,7 @@ namespace Valrotia.DataHubWebView
                 }
             }
             bool logEventInMessageLog = false;
-            ContentItemType logFileObjectType = ContentItemType.None;
+            ContentItemType logFileObjectType = ContentItemType.Unknown;
             // This first switch only decides whether and how the event is logged. The second
             // switch does the work. The log entry is added at the very end, after all handling is
             // done.
@@ -87,11 +87,11 @@ namespace Valrotia.DataHubWebView
             {
                 case "WebServerRootPathChanged":
                     logEventInMessageLog = true;
-                    logFileObjectType = ContentItemType.ServerRootPath;
+                    logFileObjectType = ContentItemType.Any;
                     break;
                 case "WebContentRecached":
                     logEventInMessageLog = true;
-                    logFileObjectType = ContentItemType.ServerRootPath;
+                    logFileObjectType = ContentItemType.Any;
                     break;
                 case "PageChanged":
                     // A change of kind None is reloaded but not logged.
@@ -114,7 +114,7 @@ namespace Valrotia.DataHubWebView
                     break;
                 case "ControlAssemblyChanged":
                     logEventInMessageLog = contentFileChangedType != ContentFileChangedType.None;
-                    logFileObjectType = ContentItemType.CustomControlAssembly;
+                    logFileObjectType = ContentItemType.ControlAssembly;
                     break;
                 case "ImageChanged":
                     logEventInMessageLog = contentFileChangedType != ContentFileChangedType.None;
@@ -126,7 +126,7 @@ namespace Valrotia.DataHubWebView
                     break;
                 case "ScriptChanged":
                     logEventInMessageLog = contentFileChangedType != ContentFileChangedType.None;
-                    logFileObjectType = ContentItemType.ScriptText;
+                    logFileObjectType = ContentItemType.Script;
                     break;
                 case "SymbolChanged":
                     logEventInMessageLog = contentFileChangedType != ContentFileChangedType.None;
@@ -138,7 +138,7 @@ namespace Valrotia.DataHubWebView
                     break;
                 default:
                     logEventInMessageLog = false;
-                    logFileObjectType = ContentItemType.None;
+                    logFileObjectType = ContentItemType.Unknown;
                     break;
             }
 
@@ -177,7 +177,7 @@ namespace Valrotia.DataHubWebView
                                 title2 = "Page Deleted";
                                 // In Edit Mode the working copy is left open. The break leaves the
                                 // switch, so the later log step still runs.
-                                if (ViewModel.CurrentEditorMode == EditorModes.EditMode)
+                                if (ViewModel.CurrentEditorMode == EditorModes.Design)
                                 {
                                     msg2 = "The current page has been deleted. Your working version will be left open in case you need to save your work.";
                                     ShowMessageBox(title2, msg2);
@@ -196,9 +196,9 @@ namespace Valrotia.DataHubWebView
                                 }
                                 else
                                 {
-                                    FileNew(newPage: false, overrideFlags: FileNewOverrideFlags.IgnoreDefaultPage);
+                                    FileNew(newPage: false, overrideFlags: FileNewOverrideFlags.UseUserDefaultCanvasProperties);
                                 }
-                                ShowMessageBoxAsync(title2, msg2, null, DialogIconType.None, DialogButtons.OK);
+                                ShowMessageBoxAsync(title2, msg2, null, DialogIconType.Information, DialogButtons.OK);
                             }
                             
                         }
@@ -240,7 +240,7 @@ namespace Valrotia.DataHubWebView
                             // Whenever a control changes on the server, we need to check to see
                             // if the current page contains that control.  If so, we need to refresh 
                             // the entire current page.
-                            if ((contentFileChangedType & (ContentFileChangedType.ContentUpdated | ContentFileChangedType.Removed)) > 0)
+                            if ((contentFileChangedType & (ContentFileChangedType.ContentChanged | ContentFileChangedType.Removed)) > 0)
                             {
                                 IList<IPageElement> affectedElements = DrawingSurface.GetElementsWithControlId(affectedControl.ControlID);
                                 if (affectedElements != null && affectedElements.Count > 0)
@@ -251,19 +251,19 @@ namespace Valrotia.DataHubWebView
                                     // In Run or Preview Mode the page is reloaded right away; the
                                     // notice is skipped when the app is set to run silently.
                                     if (ViewModel.CurrentEditorMode == EditorModes.Run || 
-                                        ViewModel.CurrentEditorMode == EditorModes.PreviewMode)
+                                        ViewModel.CurrentEditorMode == EditorModes.Kiosk)
                                     {
                                         if (!IsConfiguredToRunSilently)
                                         {
                                             msg2 = string.Format((removed ? "Server-side removal of the '{0}' control has been detected. " : "Server-side changes to the '{0}' control have been detected. ") + "The current page uses that control and is being re-loaded.", affectedElements[0].ControlName);
-                                            ShowMessageBox(ms2Title, null, msg2, DialogIconType.None, DialogButtons.OK);
+                                            ShowMessageBox(ms2Title, null, msg2, DialogIconType.Information, DialogButtons.OK);
                                         }
                                         if (ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_ReopenCurrentPage"].CanExecute(ViewModel.CurrentPage))
                                         {
                                             ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_ReopenCurrentPage"].Execute(ViewModel.CurrentPage);
                                         }
                                     }
-                                    else if (ViewModel.CurrentEditorMode == EditorModes.EditMode)
+                                    else if (ViewModel.CurrentEditorMode == EditorModes.Design)
                                     {
                                         // A page that was saved can be reloaded from the server
                                         // after the user confirms. An unsaved page cannot, so the
@@ -296,7 +296,7 @@ namespace Valrotia.DataHubWebView
                                             msg2 = string.Format((removed ? "Server-side removal of the '{0}' control has been detected. " : 
                                                 "Server-side changes to the '{0}' control have been detected. ") + 
                                                 "The current page uses that control. The control will be updated the next time the page loads.", affectedElements[0].ControlName);
-                                            ShowMessageBox(ms2Title, null, msg2, DialogIconType.None, DialogButtons.OK);
+                                            ShowMessageBox(ms2Title, null, msg2, DialogIconType.Information, DialogButtons.OK);
                                         }
                                     }
                                 }
@@ -313,7 +313,7 @@ namespace Valrotia.DataHubWebView
                         DataHubConnectionController.Instance.ReadContentItemList(ContentItemType.Image);
                         // Only an update, a content update or a removal reloads the image; other
                         // change kinds only refresh the list.
-                        ContentFileChangedType reloadImageTriggerEvents = ContentFileChangedType.Updated | ContentFileChangedType.ContentUpdated | ContentFileChangedType.Removed;
+                        ContentFileChangedType reloadImageTriggerEvents = ContentFileChangedType.PropertiesChanged | ContentFileChangedType.ContentChanged | ContentFileChangedType.Removed;
                         if (!string.IsNullOrEmpty(contentItemUrl) && ((contentFileChangedType & reloadImageTriggerEvents) > 0))
                         {
                             DataHubHelper.AsyncReloadImage(contentItemUrl);
@@ -323,7 +323,7 @@ namespace Valrotia.DataHubWebView
                 case "MediaChanged":
                     {
                         DataHubConnectionController.Instance.ReadContentItemList(ContentItemType.Media);
-                        ContentFileChangedType reloadMediaTriggerEvents = ContentFileChangedType.Updated | ContentFileChangedType.ContentUpdated | ContentFileChangedType.Removed;
+                        ContentFileChangedType reloadMediaTriggerEvents = ContentFileChangedType.PropertiesChanged | ContentFileChangedType.ContentChanged | ContentFileChangedType.Removed;
                         // Media is not reloaded here. The URL is queued once on the current page,
                         // so repeated notices do not add it twice.
                         if (!string.IsNullOrEmpty(contentItemUrl) && ((contentFileChangedType & reloadMediaTriggerEvents) > 0)
@@ -334,7 +334,7 @@ namespace Valrotia.DataHubWebView
                         break;
                     }
                 case "ScriptChanged":
-                    DataHubConnectionController.Instance.ReadContentItemList(ContentItemType.ScriptText);
+                    DataHubConnectionController.Instance.ReadContentItemList(ContentItemType.Script);
                     break;
                 case "PrincipalPermissionsChanged":
                     DataHubConnectionController.Instance.GetInitialPermissions();
@@ -346,7 +346,7 @@ namespace Valrotia.DataHubWebView
                         ShowMessageBox("Session Closed",
                                        closeMessage,
                                        null,
-                                       DialogIconType.Critical);
+                                       DialogIconType.UnrecoverableError);
                         // The session is ended after the user has been shown the message.
                         SecurityLogout(false);
                         break;
@@ -387,13 +387,13 @@ namespace Valrotia.DataHubWebView
                 else
                 {
                     // User authenticated to DataHub, but does not have permission to view any pages.
-                    DataHubConnectionController.Instance.ResetHttpSession(false, DataHubConnectionController.DataConnectionAction.None);
+                    DataHubConnectionController.Instance.ResetHttpSession(false, DataHubConnectionController.DataConnectionAction.DoNothing);
                     ShowMessageBox(ResourceManagerHelper.GetResourceTextString("CAPTION_LoginFailedNoViewPagePermission"));
                 }
             }
             else
             {
-                DataHubConnectionController.Instance.ResetHttpSession(false, DataHubConnectionController.DataConnectionAction.None);
+                DataHubConnectionController.Instance.ResetHttpSession(false, DataHubConnectionController.DataConnectionAction.DoNothing);
                 ShowMessageBox(ResourceManagerHelper.GetResourceTextString("CAPTION_LoginFailedNotAuthorizedToConnect"));
             }
         }
@@ -422,7 +422,7 @@ namespace Valrotia.DataHubWebView
             if (PermissionManagement.HasDataHubPermission("WebView_DesignMode") &&
                 PermissionManagement.HasWebPermission("WebDesignMode_EditPage"))
             {
-                editorModeDefaultUponStartup = EditorModes.EditMode;
+                editorModeDefaultUponStartup = EditorModes.Design;
             }
             else
             {
@@ -443,7 +443,7 @@ namespace Valrotia.DataHubWebView
             // Edit Mode is entered first, even when the startup mode will be Run Mode, so that
             // message explorer filters, options and script state are set up under design settings.
             // The chosen startup mode is applied further down.
-            SetEditorMode(EditorModes.EditMode);
+            SetEditorMode(EditorModes.Design);
 
             LoadMessageExplorerFilterItems(forDesignMode: false);
 
@@ -475,7 +475,7 @@ namespace Valrotia.DataHubWebView
 
             if (InitParamSettings.MakeDataPointsReadOnly)
             {
-                DataPoint.Options.GlobalReadOnly = true;
+                Literals.DataHub.DataPoint.Options.GlobalReadOnly = true;
             }
 
             if (InitParamSettings.DisablePageInformationButton)
@@ -490,13 +490,13 @@ namespace Valrotia.DataHubWebView
             FileNewOverrideFlags overrideFlags = FileNewOverrideFlags.None;
             if (!string.IsNullOrEmpty(InitParamSettings.DefaultPageName))
             {
-                if (editorModeDefaultUponStartup == EditorModes.Run || editorModeDefaultUponStartup == EditorModes.PreviewMode)
+                if (editorModeDefaultUponStartup == EditorModes.Run || editorModeDefaultUponStartup == EditorModes.Kiosk)
                 {
                     // Configure the FileNew call so that if a professional user has
                     // already assigned a default page for this machine, it will be only
                     // temporarily overridden. If not overridden, it will be picked up
                     // when transitioning into Edit Mode moments later.
-                    overrideFlags = FileNewOverrideFlags.TemporaryOverride;
+                    overrideFlags = FileNewOverrideFlags.None;
                 }
             }
 
@@ -505,7 +505,7 @@ namespace Valrotia.DataHubWebView
 
             // Because DataHub workspaces are part of the Cloud, and we can no longer trust the file system,
             // do not allow default page setting.
-            overrideFlags |= FileNewOverrideFlags.PreventSettingDefaultPage;
+            overrideFlags |= FileNewOverrideFlags.None;
 
             // The flags combine the temporary override, when a default page name is set and the
             // app starts in Run or Preview Mode, with the flag that always blocks setting a
@@ -594,7 +594,7 @@ namespace Valrotia.DataHubWebView
 
             // In Run or Preview Mode, design mode is entered only when asked for and allowed by
             // both permissions, and the startup settings do not lock the app in Run Mode.
-            if (ViewModel.CurrentEditorMode == EditorModes.Run || ViewModel.CurrentEditorMode == EditorModes.PreviewMode)
+            if (ViewModel.CurrentEditorMode == EditorModes.Run || ViewModel.CurrentEditorMode == EditorModes.Kiosk)
             {
                 bool allowDesignMode = false;
                 if (PermissionManagement.HasDataHubPermission("WebView_DesignMode") &&
@@ -608,10 +608,10 @@ namespace Valrotia.DataHubWebView
                 }
                 if (allowDesignMode && allowSwitchToDesignMode)
                 {
-                    SetEditorMode(EditorModes.EditMode);
+                    SetEditorMode(EditorModes.Design);
                 }
             }
-            else if (ViewModel.CurrentEditorMode == EditorModes.EditMode)
+            else if (ViewModel.CurrentEditorMode == EditorModes.Design)
             {
                 // The new permission context doesn't allow Edit Mode, so switch to run mode
                 bool forceSwitchToRunMode = false;
@@ -636,7 +636,7 @@ namespace Valrotia.DataHubWebView
             // change, because the permission step below could otherwise change them.
             if (InitParamSettings.MakeDataPointsReadOnly)
             {
-                DataPoint.Options.GlobalReadOnly = true;
+                Literals.DataHub.DataPoint.Options.GlobalReadOnly = true;
             }
 
             if (InitParamSettings.DisablePageInformationButton)
@@ -656,26 +656,26 @@ namespace Valrotia.DataHubWebView
             if (PermissionManagement.HasDataHubPermission("WebView_RunMode_ChangeData")
                 && PermissionManagement.HasWebPermission("WebRunMode_ChangeData"))
             {
-                if (!PermissionManagement.HasPermission(PermissionType.Resource, null, 
+                if (!PermissionManagement.HasPermission(PermissionType.Web, null, 
                                                         PermissionManagement.PreviousPermissionContext, 
                                                         "WebRunMode_ChangeData"))
                 {
-                    if (DataPoint.Options.AutoEnableChangeDataWhenPermissionContextChanges)
+                    if (Literals.DataHub.DataPoint.Options.AutoEnableChangeDataWhenPermissionContextChanges)
                     {
-                        DataPoint.Options.GlobalReadOnly = false;
+                        Literals.DataHub.DataPoint.Options.GlobalReadOnly = false;
                     }
                 }
             }
             else
             {
-                DataPoint.Options.GlobalReadOnly = true;
+                Literals.DataHub.DataPoint.Options.GlobalReadOnly = true;
             }
 
             // The page list is filtered again only after it has been loaded, so pages follow the
             // permissions of the new context.
             if (PagesDataGrid.ItemsSource != null)
             {
-                ExplorerApplyFilter(ExplorerComponent.Pages);
+                ExplorerApplyFilter(ExplorerComponent.PageExplorer);
             }
         }
 
@@ -713,14 +713,14 @@ namespace Valrotia.DataHubWebView
             // Custom control assemblies are read only on the first load.
             if (m_IsFirstApplicationObjectLoad)
             {
-                DataHubConnectionController.Instance.ReadContentItemList(ContentItemType.CustomControlAssembly);
+                DataHubConnectionController.Instance.ReadContentItemList(ContentItemType.ControlAssembly);
             }
             DataHubConnectionController.Instance.ReadContentItemList(ContentItemType.Image);
             DataHubConnectionController.Instance.ReadContentItemList(ContentItemType.Media);
             DataHubConnectionController.Instance.ReadContentItemList(ContentItemType.Symbol);
             DataHubConnectionController.Instance.ReadContentItemList(ContentItemType.Control);
             DataHubConnectionController.Instance.ReadContentItemList(ContentItemType.Page);
-            DataHubConnectionController.Instance.ReadContentItemList(ContentItemType.ScriptText);
+            DataHubConnectionController.Instance.ReadContentItemList(ContentItemType.Script);
             m_IsFirstApplicationObjectLoad = false;
 
             DataHubConnectionController.Instance.ReadUserSettings();
@@ -758,7 +758,7 @@ namespace Valrotia.DataHubWebView
         {
             m_AreApplicationObjectsLoading = false;
 
-            SetWorkAreaCoverVisibility(WorkAreaCoverVisibilityReason.Unspecified);
+            SetWorkAreaCoverVisibility(WorkAreaCoverVisibilityReason.None);
 
             Trace.TraceConnectionStatus("Control-specific refresh completed");
 

@@ -271,12 +271,12 @@ namespace Valrotia.DataHubWebView
 
     internal static DataHubWebViewMain GetRootVisual()
     {
-      return Extensions.RootVisual as DataHubWebViewMain;
+      return Valrotia.Helper.Extensions.RootVisual as DataHubWebViewMain;
     }
 
     internal static void SetRootVisual(DataHubWebViewMain root)
     {
-      Extensions.RootVisual = root;
+      Valrotia.Helper.Extensions.RootVisual = root;
     }
 
     public MainViewModel ViewModel { get; set; }

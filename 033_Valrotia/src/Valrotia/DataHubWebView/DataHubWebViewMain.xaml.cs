@@ -48,7 +48,7 @@ namespace Valrotia.DataHubWebView
             var propEditorGrid = row.FindVisualChild(typeof(Grid), "ExpandedPropertyEditorContainerGrid") as Grid;
             if (propEditorGrid != null)
             {
-                string propertyPath = parameter.BindingType == ParameterBindingType.Value ? "Value" : parameter.BindingType + "BindingExpression";
+                string propertyPath = parameter.BindingType == ParameterBindingType.None ? "Value" : parameter.BindingType + "BindingExpression";
 
                 foreach (UIElement child in propEditorGrid.Children)
                 {
@@ -92,7 +92,7 @@ namespace Valrotia.DataHubWebView
 
             Trace.TraceConnectionStatus("Login failed for " + e.Organization + "/" + e.UserName + ": " + e.Reason, Trace.TraceMessageSeverity.Error);
             m_LoginSucceeded = false;
-            DataHubConnectionController.Instance.ResetConnectionTreatment = DataHubConnectionController.ResetConnectionTreatmentType.AssumeNoChange;
+            DataHubConnectionController.Instance.ResetConnectionTreatment = DataHubConnectionController.ResetConnectionTreatmentType.Ignore;
             DataHubConnectionController.Instance.ResetHttpSession(false);
             m_RejectedLogins++;
 
@@ -303,7 +303,7 @@ namespace Valrotia.DataHubWebView
                                     ViewModel.CurrentPage.IsDirty = currentPageIsDirty;
                                 });
                         }
-                        else if (this.ViewModel.CurrentEditorMode == EditorModes.ConnectionSelect || this.ViewModel.CurrentEditorMode == EditorModes.Preview)
+                        else if (this.ViewModel.CurrentEditorMode == EditorModes.Run || this.ViewModel.CurrentEditorMode == EditorModes.Kiosk)
                         {
                             if (!IsConfiguredToRunSilently)
                             {
@@ -319,7 +319,7 @@ namespace Valrotia.DataHubWebView
                                 reOpenCommand.Execute(ViewModel.CurrentPage);
                             }
                         }
-                        else if (ViewModel.CurrentEditorMode == EditorModes.DataEntry)
+                        else if (ViewModel.CurrentEditorMode == EditorModes.Design)
                         {
                             message = "The current page has been changed. Do you want to reload the page now?";
 
@@ -343,7 +343,7 @@ namespace Valrotia.DataHubWebView
                     }
                     else if (currentPageReadOnlyStatusChanged)
                     {
-                        if (this.ViewModel.CurrentEditorMode == EditorModes.DataEntry)
+                        if (this.ViewModel.CurrentEditorMode == EditorModes.Design)
                         {
                             var message = ViewModel.CurrentPage.IsReadOnly ? "The current page is now read only."
                                                                            : "The current page is no longer read only.";
@@ -605,7 +605,7 @@ namespace Valrotia.DataHubWebView
                     Connection_SymbolMapListLoaded(sender, new FileListEventArgs(e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), e.Error));
                     break;
 
-                case ContentItemType.Controls:
+                case ContentItemType.Control:
                     // I would like to have sent this down a different treatment path, but we need to get the task done. The rats nest of path two different treatments can wait until another day.
                     propertyExplorerNeedsToBeUpdated = false;
 

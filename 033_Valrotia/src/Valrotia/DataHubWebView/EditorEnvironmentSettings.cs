@@ -95,7 +95,7 @@ namespace Valrotia.DataHubWebView
             // adding a field means assigning it in each case, or it silently keeps its default.
             switch (editorMode)
             {
-                case EditorModes.None:
+                case EditorModes.Initialization:
                     IsFullscreen = false;
 
                     InitializationWallpaperVisibility = Visibility.Visible;
@@ -142,7 +142,7 @@ namespace Valrotia.DataHubWebView
                     InfoBarVisibility = Visibility.Collapsed;
                     ScriptDebugWindowVisibility = Visibility.Collapsed;
                     break;
-                case EditorModes.SourceCodeEditor:
+                case EditorModes.Login:
                     IsFullscreen = false;
 
                     InitializationWallpaperVisibility = Visibility.Collapsed;
@@ -188,7 +188,7 @@ namespace Valrotia.DataHubWebView
                     InfoBarVisibility = Visibility.Collapsed;
                     ScriptDebugWindowVisibility = Visibility.Collapsed;
                     break;
-                case EditorModes.WebView:
+                case EditorModes.Design:
 
                     IsFullscreen = false;
 
@@ -202,7 +202,7 @@ namespace Valrotia.DataHubWebView
                     // so if the root visual is not a DataHubWebViewMain the call runs on null and
                     // throws a NullReferenceException instead of returning settings.
                     PropertyContainerGridColumnVisibility = Visibility.Visible;
-                    (Extensions.RootVisual as DataHubWebViewMain).ApplyExplorerTabVisibilityDesignModeOptions(this);
+                    (Valrotia.Helper.Extensions.RootVisual as DataHubWebViewMain).ApplyExplorerTabVisibilityDesignModeOptions(this);
 
                     PropertyGridSelectedTabName = "PagesTab";
 
@@ -237,7 +237,7 @@ namespace Valrotia.DataHubWebView
                 // Simple mode shows only the language, zoom, page, data and tools toolbars. Its
                 // resize splitter and property column are hidden, so the drawing surface cannot be
                 // resized against a side panel.
-                case EditorModes.Simple:
+                case EditorModes.Run:
                     IsFullscreen = false;
                     InitializationWallpaperVisibility = Visibility.Collapsed;
                     PropertyContainerGridColumnVisibility = Visibility.Collapsed;
@@ -279,7 +279,7 @@ namespace Valrotia.DataHubWebView
                 // This case matches Simple except that the toolbar, menu and status containers are
                 // collapsed. The individual toolbar flags are still set, but they cannot show
                 // while their container is hidden.
-                case EditorModes.DrawingEditorEmbedded:
+                case EditorModes.Kiosk:
                     IsFullscreen = false;
                     InitializationWallpaperVisibility = Visibility.Collapsed;
                     PropertyContainerGridColumnVisibility = Visibility.Collapsed;

@@ -170,7 +170,7 @@ namespace Valrotia.DataHubWebView
             IsWaitDialog = (icon == DialogIconType.Wait);
             // Derived once here from the content type; changing ContentType afterwards does not
             // update IsExpandedEditor.
-            IsExpandedEditor = (contentType == DialogContentType.ExpandedEditor);
+            IsExpandedEditor = (contentType == DialogContentType.PropertyEditor);
         }
 
         public override string ToString()

@@ -16,6 +16,7 @@ using AvalonDock.Layout.Serialization;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Diagnostics;
 using static Valrotia.Helper.Extensions;
+using DataHubWebView;
 using DataHubWebView.Core;
 using DataHubWebViewApplicationInfrastructure.Commands.Core;
 using Microsoft.Win32;
@@ -318,7 +319,7 @@ namespace Valrotia.DataHubWebView
                         {
                             string oemBrandingKey = Branding.GetOemKeyFromBranding(ViewModel.BrandingData);
                             ShowPopupDialog("OEM Branding Key", "Use this hash for the OemKey property in the Branding.xml file.",
-                                contentType: DialogContentType.LongText, content: oemBrandingKey);
+                                contentType: DialogContentType.TextBox, content: oemBrandingKey);
                             break;
                         }
 
@@ -346,7 +347,7 @@ namespace Valrotia.DataHubWebView
                             sb.AppendLine(line3);
 
                             ShowPopupDialog("Session Information", "Properties of the current session:",
-                                contentType: DialogContentType.Text, content: sb.ToString());
+                                contentType: DialogContentType.TextBlock, content: sb.ToString());
                             break;
                         }
 
@@ -674,9 +675,9 @@ namespace Valrotia.DataHubWebView
             // Without a permission check, the page is always created. With the check, the user
             // needs edit permission on some path plus permission to create either a control or a
             // page.
-            if ((PermissionManagement.HasWebPermissionForAnyPath(Literals.CommonLiterals.ContentPermissionTypes.WebDesignMode_EditPage) &&
-                (PermissionManagement.HasWebPermissionForAnyPath(Literals.CommonLiterals.ContentPermissionTypes.WebDesignMode_CreateControl) ||
-                PermissionManagement.HasWebPermissionForAnyPath(Literals.CommonLiterals.ContentPermissionTypes.WebDesignMode_CreatePage))) ||
+            if ((PermissionManagement.HasWebPermissionForAnyPath(Literals.Security.Permissions.Web.DesignMode.EditPage) &&
+                (PermissionManagement.HasWebPermissionForAnyPath(Literals.Security.Permissions.Web.DesignMode.CreateControl) ||
+                PermissionManagement.HasWebPermissionForAnyPath(Literals.Security.Permissions.Web.DesignMode.CreatePage))) ||
                 !checkPermission)
             {
                 // Create a new InterfaceLayout
@@ -720,14 +721,14 @@ namespace Valrotia.DataHubWebView
                     DrawingSurface.CopyCanvasPropertiesToPageConfig(ViewModel.UserDefaultCanvasProperties, ViewModel.CurrentInterfaceLayout);
                 }
 
-                bool allowEditInMyFolder = PermissionManagement.HasWebPermission(CommonLiterals.ContentFolder.Virtual.My, Valrotia.DataHubWebView.Literals.CommonLiterals.ContentPermissionTypes.WebDesignMode_EditPage)
-                    && PermissionManagement.HasWebPermission(CommonLiterals.ContentFolder.Virtual.My, Valrotia.DataHubWebView.Literals.CommonLiterals.ContentPermissionTypes.WebDesignMode_SavePage);      // if newly created page cannot be saved to the configured share (Retransmit), it should be saved to 'My' folder. 
+                bool allowEditInMyFolder = PermissionManagement.HasWebPermission(Literals.Security.Permissions.Context.My, Literals.Security.Permissions.Web.DesignMode.EditPage)
+                    && PermissionManagement.HasWebPermission(Literals.Security.Permissions.Context.My, Literals.Security.Permissions.Web.DesignMode.SavePage);      // if newly created page cannot be saved to the configured share (Retransmit), it should be saved to 'My' folder. 
 
                 // The page context switches to the "My" folder when the user cannot both edit and
                 // save in the current context, or when both are allowed in "My" anyway.
-                if (!(PermissionManagement.HasWebPermission(Valrotia.DataHubWebView.Literals.CommonLiterals.ContentPermissionTypes.WebDesignMode_EditPage) && PermissionManagement.HasWebPermission(Valrotia.DataHubWebView.Literals.CommonLiterals.ContentPermissionTypes.WebDesignMode_SavePage)) || allowEditInMyFolder)
+                if (!(PermissionManagement.HasWebPermission(Literals.Security.Permissions.Web.DesignMode.EditPage) && PermissionManagement.HasWebPermission(Literals.Security.Permissions.Web.DesignMode.SavePage)) || allowEditInMyFolder)
                 {
-                    SetPermissionContext(CommonLiterals.ContentFolder.Virtual.My);
+                    SetPermissionContext(Literals.Security.Permissions.Context.My);
                 }
 
                 // Create the PageConfig (much like the old document). This will have to change for multi-doc support.
@@ -739,7 +740,7 @@ namespace Valrotia.DataHubWebView
 
                 pageDocument.Title = string.IsNullOrEmpty(ViewModel.CurrentPage.PageName) ? ResourceManagerHelper.GetResourceTextString("PAGEPROPERTY_UntitledPageText") : ViewModel.CurrentPage.PageName;
 
-                if (overrideFlags.HasFlag(FileNewOverrideFlags.ShowPageExplorer))
+                if (overrideFlags.HasFlag(FileNewOverrideFlags.SelectPageExplorer))
                 {
                     var savePageCommand = ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_ViewPageExplorer"] as WebViewCommand;
                     if (savePageCommand.CanExecute(null))
@@ -748,9 +749,9 @@ namespace Valrotia.DataHubWebView
                     }
                 }
 
-                if (overrideFlags.HasFlag(FileNewOverrideFlags.RunInGraybackgroundMode))
+                if (overrideFlags.HasFlag(FileNewOverrideFlags.UseHtmlBackground))
                 {
-                    ViewModel.CurrentInterfaceLayout.RunModeBackground = RunModeBackground.Gray;
+                    ViewModel.CurrentInterfaceLayout.RunModeBackground = RunModeBackground.UseHtmlBackground;
                 }
 
                 // Load the interface in the drawing canvas
@@ -767,11 +768,11 @@ namespace Valrotia.DataHubWebView
                 // Certain EditorModes have UpdateDataPoints disabled
                 EnableOrDisableDataPointUpdatesBasedOnEditorMode();
 
-                if (!PermissionManagement.HasWebPermission(Valrotia.DataHubWebView.Literals.CommonLiterals.ContentPermissionTypes.WebDesignMode_EditPage))
+                if (!PermissionManagement.HasWebPermission(Literals.Security.Permissions.Web.DesignMode.EditPage))
                 {
                     // The permission-denied message is not shown in edit or load mode when the
                     // application is set to run silently. In design mode it is always shown.
-                    if (!((ViewModel.CurrentEditorMode == EditorModes.EditMode || ViewModel.CurrentEditorMode == EditorModes.LoadMode) && IsConfiguredToRunSilently))
+                    if (!((ViewModel.CurrentEditorMode == EditorModes.Run || ViewModel.CurrentEditorMode == EditorModes.Kiosk) && IsConfiguredToRunSilently))
                     {
                         ShowMessageBox(ResourceManagerHelper.GetResourceTextString("TITLE_PermissionDenied"),
                             ResourceManagerHelper.GetResourceTextString("CAPTION_NoEditPagePermission"), icon: DialogIconType.Error);
@@ -780,7 +781,7 @@ namespace Valrotia.DataHubWebView
                     // Without edit permission, design mode falls back to edit mode.
                     if (ViewModel.CurrentEditorMode == EditorModes.Design)
                     {
-                        SetEditorMode(EditorModes.EditMode);
+                        SetEditorMode(EditorModes.Run);
                     }
                 }
 

@@ -253,7 +253,7 @@ namespace Valrotia.DataHubWebView
                 {
                     var scriptMessage = string.Format("Unable to create ScriptExpression from script file '{0}' -- compile error:\n{1}", spurl, se.CompileException.Message);
                     Diagnostics.Trace.TraceError(scriptMessage, true);
-                    ScriptHelper.Debug(se, ScriptMessageType.Error, scriptMessage);
+                    ScriptHelper.Debug(se, ScriptMessageType.CompileError, scriptMessage);
                 }
                 else
                 {
@@ -263,7 +263,7 @@ namespace Valrotia.DataHubWebView
                     {
                         var scriptMessage = string.Format("Unable to create ScriptExpression from script file '{0}' -- run-time error:\n{1}", spurl, se.CompileException.Message);
                         Diagnostics.Trace.TraceError(scriptMessage, true);
-                        ScriptHelper.Debug(se, ScriptMessageType.Verbose, scriptMessage);
+                        ScriptHelper.Debug(se, ScriptMessageType.RunTimeError, scriptMessage);
                     }
                 }
             }
@@ -321,7 +321,7 @@ namespace Valrotia.DataHubWebView
             else
             {
                 string errorMessage = e.Error.Message;
-                SayError(string.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ControlAssemblyReadFailed"), e.UserState, errorMessage), StatusType.Content);
+                SayError(string.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ControlAssemblyReadFailed"), e.UserState, errorMessage), StatusType.FileIO);
             }
         }
 
@@ -615,7 +615,7 @@ namespace Valrotia.DataHubWebView
             else
             {
                 string errorMessage = e.Error.Message;
-                SayError(string.Format(ResourceManagerHelper.GetResourceTextString("STATUS_LanguageSupportFileReadFailed"), uri, errorMessage), StatusType.Content);
+                SayError(string.Format(ResourceManagerHelper.GetResourceTextString("STATUS_LanguageSupportFileReadFailed"), uri, errorMessage), StatusType.FileIO);
             }
         }
 
@@ -632,7 +632,7 @@ namespace Valrotia.DataHubWebView
             ScriptHelper.SetDynamicVariable("WV.IsCloudConfiguration", DataHubConnectionController.Instance.IsAppRunningCloudConfiguration, true);
 
             // This message may have not changed
-            Diagnostics.Trace.TraceConnectionStatus(e.Message, Diagnostics.Trace.TraceMessageSeverity.Success);
+            Diagnostics.Trace.TraceConnectionStatus(e.Message, Diagnostics.Trace.TraceMessageSeverity.Information);
 
             // Change the connection indicator in the grid upper-right corner
             RefreshConnectionStatusIndicator();
@@ -812,7 +812,7 @@ namespace Valrotia.DataHubWebView
                             caption = e.Arguments[1];
                         }
 
-                        DialogIconType icon = DialogIconType.NoIcon;
+                        DialogIconType icon = DialogIconType.Information;
 
                         if (e.Arguments != null && e.Arguments.Length > 2 && !string.IsNullOrEmpty(e.Arguments[2]))
                         {
@@ -856,7 +856,7 @@ namespace Valrotia.DataHubWebView
         {
             // Start a new HTTP session to reconnect
             DataHubConnectionController.Instance.StartNewHttpSession(false,
-                DataHubConnectionController.DataConnectionAction.Reconnect,
+                DataHubConnectionController.DataConnectionAction.CloseAndReset,
                 "IP address mistmatch detected");
         }
 
