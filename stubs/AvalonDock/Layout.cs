@@ -95,6 +95,16 @@ namespace AvalonDock.Layout
         }
 
         /// <summary>
+        /// Whether the user can interact with the content; on by default.
+        /// </summary>
+        public bool IsEnabled
+        {
+            get { return m_IsEnabled; }
+            set { m_IsEnabled = value; RaiseUpdated(); }
+        }
+        private bool m_IsEnabled = true;
+
+        /// <summary>
         /// The active content is also the selected one of its pane.
         /// </summary>
         public bool IsActive

@@ -472,7 +472,7 @@ namespace Valrotia.DataHubWebView
         /// </summary>
         private void AdjustScrollViewerOffset(DataGrid datagrid, double horizontalOffset, double verticalOffset)
         {
-            ScrollViewer sv = datagrid.FindVisualChild(typeof(ScrollViewer)) as ScrollViewer;
+            ScrollViewer sv = datagrid.FindVisualChild(typeof(ScrollViewer), null) as ScrollViewer;
             if (sv != null)
             {
                 // Layout is updated first so the new extent is known; otherwise the offset is

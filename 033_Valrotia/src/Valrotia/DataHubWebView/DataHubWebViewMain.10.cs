@@ -114,7 +114,7 @@ namespace Valrotia.DataHubWebView
 
                 // Handlers are unhooked before the children are cleared, so old buttons stop
                 // receiving events once they are removed.
-                foreach (UIElement child in ControlToolbarContainer.FindAllVisualChildren<WrapPanel>(typeof(UIElement)))
+                foreach (UIElement child in ControlToolbarContainer.FindAllVisualChildren<WrapPanel>(typeof(UIElement), null, false))
                 {
                     UnhookAllEvents(child, false);
                 }
@@ -399,11 +399,11 @@ namespace Valrotia.DataHubWebView
                 // View menu, so both show the same entries.
                 ObservableCollection<System.Object> list = new ObservableCollection<object>();
 
-                foreach (UIElement child in ControlToolbarVisibilityMenuContainer.FindAllVisualChildren<MenuItem>(typeof(UIElement)))
+                foreach (UIElement child in ControlToolbarVisibilityMenuContainer.FindAllVisualChildren<MenuItem>(typeof(UIElement), null, false))
                 {
                     UnhookAllEvents(child, false);
                 }
-                foreach (UIElement child in cmControlToolbarVisibility.FindAllVisualChildren<ContextMenu>(typeof(UIElement)))
+                foreach (UIElement child in cmControlToolbarVisibility.FindAllVisualChildren<ContextMenu>(typeof(UIElement), null, false))
                 {
                     UnhookAllEvents(child, false);
                 }

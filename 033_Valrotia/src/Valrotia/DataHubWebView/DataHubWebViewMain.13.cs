@@ -472,7 +472,7 @@ namespace Valrotia.DataHubWebView
             m_PopupDialogIsBusy = false;
         }
 
-        private void ShowWaitDialog(string title, string caption, string message, Action<object> callback = null, object callbackObject = null, bool showCancelButton = false, Action<object> cancelCallback = null)
+        private void ShowWaitDialog(string title, string caption, string message = null, Action<object> callback = null, object callbackObject = null, bool showCancelButton = false, Action<object> cancelCallback = null)
         {
             var vm = new WaitDialogViewModel<ContentControl>();
             vm.LoadingIndicator = loadingIndicator;
@@ -501,8 +501,8 @@ namespace Valrotia.DataHubWebView
         public void ShowWaitProgressDialog(string title, string caption, string message, int initialProgressPercentage = 0, bool overrideRunSilently = true, bool showWaitCancelButton = false)
         {
             m_WaitDialogIsNeeded = true;
-            this.ShowPopupDialogAsync(title, caption, message, DialogIconType.Wait, DialogContentType.WaitProgressMessage,
-                buttons: DialogButtons.OK, callbackObject: initialProgressPercentage, overrideRunSilently: overrideRunSilently, showWaitCancelButton: showWaitCancelButton);
+            this.ShowPopupDialogAsync_Common(title, caption, message, DialogIconType.Wait, DialogContentType.WaitProgressMessage,
+                null, DialogButtons.OK, null, true, false, initialProgressPercentage, overrideRunSilently: overrideRunSilently, showWaitCancelButton: showWaitCancelButton);
         }
 
         private void CloseWaitDialog()
@@ -519,7 +519,7 @@ namespace Valrotia.DataHubWebView
 
         public void SecurityLogout(bool restart)
         {
-            this.SendActivityEventNotification(Controls.ActivityEvents.Logout.ToString());
+            this.SendActivityEventNotification("Logout");
             // Logout and shutdown are queued on the dispatcher after the activity notification has
             // been sent.
             StaticDispatcher.BeginInvoke(new Action(() =>

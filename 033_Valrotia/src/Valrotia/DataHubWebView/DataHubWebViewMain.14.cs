@@ -45,12 +45,12 @@ namespace Valrotia.DataHubWebView
             }
 
             // Change Script Helper's properties
-            ScriptHelper.SetDynamicVariable("WV.CultureEnglishName", Thread.CurrentThread.CurrentUICulture.EnglishName);
+            ScriptHelper.SetDynamicVariable("WV.CultureEnglishName", Thread.CurrentThread.CurrentUICulture.EnglishName, true);
             // These values come from the current thread's UI culture, not from the culture
             // argument. The caller must therefore have already switched the thread culture before
             // firing this event.
-            ScriptHelper.SetDynamicVariable("WV.CultureNativeName", Thread.CurrentThread.CurrentUICulture.NativeName);
-            ScriptHelper.SetDynamicVariable("WV.Language", Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName);
+            ScriptHelper.SetDynamicVariable("WV.CultureNativeName", Thread.CurrentThread.CurrentUICulture.NativeName, true);
+            ScriptHelper.SetDynamicVariable("WV.Language", Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName, true);
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace Valrotia.DataHubWebView
             }
 
             // Change Script Helper's properties
-            ScriptHelper.SetDynamicVariable("WV.Zoom", args.Text);
+            ScriptHelper.SetDynamicVariable("WV.Zoom", args.Text, true);
         }
 
         /// <summary>
@@ -717,7 +717,7 @@ namespace Valrotia.DataHubWebView
                 }
 
                 UserOptions.SaveScriptCookie(name, value);
-                ScriptHelper.SetDynamicVariable(name, value);
+                ScriptHelper.SetDynamicVariable(name, value, true);
             }
         }
 

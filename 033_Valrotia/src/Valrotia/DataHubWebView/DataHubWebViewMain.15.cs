@@ -79,7 +79,7 @@ namespace Valrotia.DataHubWebView
         // Fallback when no page name matches exactly: the path without its query string is
         // resolved against all page names, ignoring case. Only this path step uses the query-free
         // url; the loop above compared the full trimmed, lower-cased url.
-        string v = UriHelper.ResolveTargetUri(urlWithoutParameters, m_AllPages.Select(pc => pc.FullName).ToList(), ignoreCase: true); 
+        string v = UriHelper.ResolveTargetUri(urlWithoutParameters, m_AllPages.Select(pc => pc.FullName).ToList(), allowPartial: true); 
         if (!String.IsNullOrEmpty(v))
         {
 				  // The recursive call passes the resolved name with exactMatchOnly false. Its
@@ -199,7 +199,7 @@ namespace Valrotia.DataHubWebView
 
 			ShowPopupDialogAsync(sTitle, sHeader, null,
 								DialogIconType.Warning, DialogContentType.InputBox, sInput, (DialogButtons.OK | DialogButtons.Cancel), null,
-				ValidatePageContent: true, AllowEscapeKey: true, Data: pc, RestrictInputText: true, RelaxNameRestrictionsForEditModeCopyForMethod: true, DialogPopupCompleteCallback: RenamePageCallback);
+				isModal: true, isAsync: true, asyncState: pc, callback: RenamePageCallback);
 		}
 
 		public void ExplorerApplyFilter(ExplorerComponent explorer, bool clear = false)

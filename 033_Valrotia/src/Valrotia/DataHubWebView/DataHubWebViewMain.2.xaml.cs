@@ -69,7 +69,7 @@ namespace Valrotia.DataHubWebView
                         // The content goes to the server as a base-64 string, so the request is
                         // about a third larger than the file. For example, a 3,000-byte file
                         // becomes 4,000 characters.
-                        ISharpConnection dataHubConnection = DataHubConnectionController.Instance;
+                        DataHubConnectionController dataHubConnection = DataHubConnectionController.Instance;
                         dataHubConnection.UploadContentItem(contentItemType, contentFolder, null, fileInfo.Name, Convert.ToBase64String(fileContent));
                     }
                 }
@@ -589,8 +589,8 @@ namespace Valrotia.DataHubWebView
                                                                                        ResourceManagerHelper.GetResourceCommandText("MENUITEM_Tools", false));
 
             ShowPopupDialogAsync(caption, traceMessage, null, icon, DialogContentType.TextBlock, detailText, (DialogButtons.OK | DialogButtons.Cancel),
-                                 null, true, showIfDebugMode: true, 
-                                 parameterSelector: optionalStringSelector);
+                                 null, true, isAsync: true, 
+                                 asyncState: optionalStringSelector);
         }
 
         /// <summary>
@@ -692,7 +692,7 @@ namespace Valrotia.DataHubWebView
         {
             string caption = ResourceManagerHelper.GetResourceTextString("TITLE_IsolatedStorage");
             string detailText = ResourceManagerHelper.GetResourceTextString("CAPTION_PurgeOldLogFiles");
-            ShowMessageBoxAsync(caption, detailText, null, DialogIconType.Question, (DialogButtons.Yes | DialogButtons.No), null, confirmDefaultChoice: true, runWhenButtonOkClicked: (o) =>
+            ShowMessageBoxAsync(caption, detailText, null, DialogIconType.Question, (DialogButtons.Yes | DialogButtons.No), null, isAsync: true, callback: (o) =>
             {
                 // The purge runs only through the canvas command, and only if that command can
                 // currently execute. Choosing No does nothing.

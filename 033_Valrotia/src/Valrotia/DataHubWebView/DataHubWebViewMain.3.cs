@@ -564,14 +564,14 @@ namespace Valrotia.DataHubWebView
             // Since the logo hyperlink button content container is torn apart
             // in the style, we need to tie it to the hyperlink button content
             // container rather than reference the logos directly.
-            this.LogoHyperlinkButtonImage = ((sender as HyperlinkButton).Content as Image);
+            this.LogoHyperlinkButtonImage = ((sender as GardeBex.HyperlinkButton).Content as Image);
 
             this.SetLogoHyperlinkButtonProperties();
         }
 
         private void SetLogoHyperlinkButtonProperties()
         {
-            HyperlinkButton button = this.LogoHyperlinkButton;
+            GardeBex.HyperlinkButton button = this.LogoHyperlinkButton;
 
             // The button may not exist yet when this is called. It is called again when the button
             // loads.
@@ -650,7 +650,7 @@ namespace Valrotia.DataHubWebView
         private void DrawingSurface_ElementSized(object sender, DynamicElementEventArgs e)
         {
             this.IsDirty = true;
-            this.SetElementSizes(e.element, e.size, e.selections);
+            this.SetElementSizes();
         }
 
         private void DrawingSurface_NewElementSelected(object sender, EventArgs e)

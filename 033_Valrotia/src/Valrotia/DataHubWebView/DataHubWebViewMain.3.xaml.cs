@@ -140,7 +140,7 @@ namespace Valrotia.DataHubWebView
         {
             if (pc != null && pc.FileName != null)
             {
-                ViewModel.PageInfo.UpdatePageInfo(pc);
+                ViewModel.PageInfo.UpdatePageInfo(pc, true);
                 ViewModel.PageInfo.PageRequested = DateTime.Now;
                 pageDocument.Title = pc.PageName;
                 // Recording the config per slot lets GetBannerPosition and SetBannerPages find the
@@ -175,7 +175,7 @@ namespace Valrotia.DataHubWebView
                 }
 
                 DataHubConnectionController.XMLReadDelegate del = new DataHubConnectionController.XMLReadDelegate(this.ReceivedNewLayout);
-                var callbackdata = new DataHubConnectionController.CallbackData(del, userdata: new PageConfigAndBannerPosition(pc, bannerPosition));
+                var callbackdata = new DataHubConnectionController.CallbackData(del, null, new PageConfigAndBannerPosition(pc, bannerPosition));
                 // The request completes asynchronously, so the status message below is shown while
                 // the page is still being fetched.
                 DataHubConnectionController.ReadXMLFromURL(fullPath, callbackdata);
@@ -341,7 +341,7 @@ namespace Valrotia.DataHubWebView
             if (!String.IsNullOrEmpty(mapFile))
             {
                 DataHubConnectionController.XMLReadDelegate del = new DataHubConnectionController.XMLReadDelegate(ReceivedSymbolMap);
-                var callbackdata = new DataHubConnectionController.CallbackData(del, userdata: mapFile);
+                var callbackdata = new DataHubConnectionController.CallbackData(del, null, mapFile);
                 DataHubConnectionController.ReadXMLFromURL(mapFile, callbackdata);
             }
         }
@@ -702,7 +702,7 @@ namespace Valrotia.DataHubWebView
                     string s = string.Format("This page is not compatible with the target platforms ({0}). You need to either remove the problem controls or change the target platforms ('{1}' page property).\n\n{2} control{3} {4} problem{3}:\n", InterfaceLayoutPlatform.PlatformSupportToString(currentInterfaceLayout.PlatformSupport), "Advanced", problemElements.Count, (problemElements.Count == 1 ? "" : "s"), (problemElements.Count == 1 ? "has a" : "have"));
                     sb.Insert(0, s);
                     string caption = "Compatibility Problems";
-                    ShowMessageBoxAsync(caption, sb.ToString(), null, DialogIconType.Warning, DialogButtons.OK, null, display: false);
+                    ShowMessageBoxAsync(caption, sb.ToString(), null, DialogIconType.Warning, DialogButtons.OK, null, isAsync: false);
                     foreach (var de in orderedElements)
                     {
                         de.SetAdorningIcon(AdornmentStyle.PlatformSupportError);
@@ -767,7 +767,7 @@ namespace Valrotia.DataHubWebView
             {
                 string prompt = ResourceManagerHelper.GetResourceTextString("CAPTION_DefaultPageNotSet");
                 string caption = this.GetApplicationTitle();
-                this.ShowPopupDialog(caption, prompt, null, DialogIconType.Information, DialogButtons: DialogButtons.OK, Modal: true);
+                this.ShowPopupDialog(caption, prompt, null, DialogIconType.Information, DialogContentType.None, null, DialogButtons.OK, true);
             }
         }
 

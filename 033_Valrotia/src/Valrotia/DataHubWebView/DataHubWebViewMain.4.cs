@@ -345,7 +345,7 @@ namespace Valrotia.DataHubWebView
             if (size != null)
             {
                 // Display the infobar
-                this.SetElementSizes(selected, size.Value, all_selections);
+                this.SetElementSizes();
             }
 
             // This repeats the edit-mode check from the start of the method, which already

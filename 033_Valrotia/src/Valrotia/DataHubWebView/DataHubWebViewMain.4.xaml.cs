@@ -459,7 +459,7 @@ namespace Valrotia.DataHubWebView
         /// Shows the messageBox with the specified parameters.
         /// </summary>
         [PromoteAttribute(false)]
-        public void ShowMessageBox(string title, string caption, string message, DialogIconType icon, DialogButtons buttons)
+        public void ShowMessageBox(string title, string caption, string message = null, DialogIconType icon = DialogIconType.Information, DialogButtons buttons = DialogButtons.OK)
         {
             ShowMessageBoxAsync(title, caption, message, icon, buttons, String.Empty, false, default(Object));
         }
@@ -488,7 +488,7 @@ namespace Valrotia.DataHubWebView
         /// Shows the messageBox with the specified parameters.
         /// </summary>
         [PromoteAttribute(false)]
-        public void ShowMessageBoxAsync(string title, string caption, string message, DialogIconType icon, DialogButtons buttons, string customButtonText, bool isAsync, object asyncState, bool showImmediately = false, bool isCritical = false, System.Action<object> callback = default(System.Action<object>), System.Action<object> cancelCallback = default(System.Action<object>), System.Action<object> noCallback = default(System.Action<object>), System.Action<object> customCallback = default(System.Action<object>))
+        public void ShowMessageBoxAsync(string title, string caption, string message = null, DialogIconType icon = DialogIconType.Information, DialogButtons buttons = DialogButtons.OK, string customButtonText = null, bool isAsync = true, object asyncState = null, bool showImmediately = false, bool isCritical = false, System.Action<object> callback = default(System.Action<object>), System.Action<object> cancelCallback = default(System.Action<object>), System.Action<object> noCallback = default(System.Action<object>), System.Action<object> customCallback = default(System.Action<object>))
         {
             this.ShowPopupDialogAsync(title, caption, message, icon, DialogContentType.None, default(Object), buttons, null, true, isAsync, asyncState, showImmediately, isCritical, callback, false, cancelCallback, noCallback, customButtonText, customCallback, default(string), default(System.Action<object>), default(string), default(System.Action<object>));
         }
@@ -529,7 +529,7 @@ namespace Valrotia.DataHubWebView
             ShowPopupDialogAsync(title, caption, message, icon, contentType, contentSource, buttons, null, isModal, false, null, false, false, default(Action<object>), default(bool), default(Action<object>), default(Action<object>), customButtonText, default(Action<object>), default(string), default(Action<object>), default(string), default(Action<object>));
         }
 
-        private void ShowPopupDialogAsync(string title, string caption, string message, DialogIconType icon, DialogContentType contentType, object contentSource, DialogButtons buttons, object dialogArgument, bool isModal, bool isAsync, object asyncState, bool showImmediately = false, bool isCritical = false, System.Action<object> callback = null, bool showWaitCancelButton = false, System.Action<object> cancelCallback = null, System.Action<object> noCallback = null, string custom1ButtonText = null, System.Action<object> custom1Callback = null, string custom2ButtonText = null, System.Action<object> custom2Callback = null, string custom3ButtonText = null, System.Action<object> custom3Callback = null)
+        private void ShowPopupDialogAsync(string title, string caption, string message = null, DialogIconType icon = DialogIconType.Information, DialogContentType contentType = DialogContentType.None, object contentSource = null, DialogButtons buttons = DialogButtons.OK, object dialogArgument = null, bool isModal = true, bool isAsync = true, object asyncState = null, bool showImmediately = false, bool isCritical = false, System.Action<object> callback = null, bool showWaitCancelButton = false, System.Action<object> cancelCallback = null, System.Action<object> noCallback = null, string custom1ButtonText = null, System.Action<object> custom1Callback = null, string custom2ButtonText = null, System.Action<object> custom2Callback = null, string custom3ButtonText = null, System.Action<object> custom3Callback = null)
         {
             ShowPopupDialogAsync_Common(title, caption, message, icon, contentType, contentSource, buttons, dialogArgument, isModal, isAsync, asyncState, false, showImmediately, isCritical, callback, showWaitCancelButton, cancelCallback, noCallback, custom1ButtonText, custom1Callback, custom2ButtonText, custom2Callback, custom3ButtonText, custom3Callback);
         }

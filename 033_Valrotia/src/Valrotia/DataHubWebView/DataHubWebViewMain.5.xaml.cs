@@ -120,7 +120,7 @@ namespace Valrotia.DataHubWebView
 
 			// The dictionary is refreshed with all options, not only the user-saved ones, so every
 			// current value gets written.
-			UserOptions.PopulateOptionsDictionary(m_Options, userSavedOptionsOnly: false);
+			UserOptions.PopulateOptionsDictionary(m_Options, refresh: false);
 
 			Trace.TraceInformation("Saving Options...");
 			foreach (OptionAttribute attr in m_Options.Values) {
@@ -302,7 +302,7 @@ namespace Valrotia.DataHubWebView
 
 			// Each stored cookie is pushed through SetCookie, so scripts see the values saved in a
 			// previous session.
-			List<string> cookieNames = UserOptions.RetrieveScriptCookieList();
+			IList<string> cookieNames = UserOptions.RetrieveScriptCookieList();
 			foreach(string item in cookieNames) {
 				object val = UserOptions.RetrieveScriptCookie(item);
 				SetCookie(item, val, true);
@@ -480,8 +480,8 @@ namespace Valrotia.DataHubWebView
 		{
 			// The mode is collapsed the same way as in EditorMode, so the event and the script
 			// variables always agree.
-			EditorModes editorMode = ViewModel.CurrentEditorMode == EditorModes.Design ? EditorModes.Design : EditorModes.Run;
-			bool isRunMode = editorMode == EditorModes.Run;
+			Controls.EditorModes editorMode = ViewModel.CurrentEditorMode == EditorModes.Design ? Controls.EditorModes.Design : Controls.EditorModes.Run;
+			bool isRunMode = editorMode == Controls.EditorModes.Run;
 			bool isKioskView = isRunMode && ViewModel.CurrentEditorMode == EditorModes.Kiosk;
 			ScriptHelper.SetDynamicVariable("WV.IsRunMode", isRunMode, true);
 			ScriptHelper.SetDynamicVariable("WV.IsKioskView", isKioskView, true);
@@ -541,7 +541,7 @@ namespace Valrotia.DataHubWebView
 			}//	end of if
 
 			// This path shows the message even when the application is set to run silently.
-			ShowMessageBoxAsync_OverrideRunSilently(title, message, null, iconType, DialogButtons.OK);
+			ShowMessageBoxAsync_OverrideRunSilently(title, message, null, iconType, DialogButtons.OK, null, true, null);
 		}//	end of method
 
 		[Promote(true)]

@@ -481,7 +481,7 @@ namespace Valrotia.DataHubWebView
 
             if (loginPage != null)
             {
-                dataHubConnection = loginPage.FindVisualChild<FrameworkElement>(typeof(DataHubConnection)) as DataHubConnection;
+                dataHubConnection = loginPage.FindVisualChild<FrameworkElement>(typeof(DataHubConnection), null) as DataHubConnection;
                 hasBranding = (dataHubConnection != null);
 
                 if (dataHubConnection == null)
@@ -499,7 +499,7 @@ namespace Valrotia.DataHubWebView
                 loginPage = new ContentControl();
                 loginPage.Style = Application.Current.Resources["DefaultLoginPage"] as Style;
                 loginPage.ApplyTemplate();
-                dataHubConnection = loginPage.FindVisualChild<FrameworkElement>(typeof(DataHubConnection)) as DataHubConnection;
+                dataHubConnection = loginPage.FindVisualChild<FrameworkElement>(typeof(DataHubConnection), null) as DataHubConnection;
                 if (dataHubConnection == null)
                 {
                     throw new Exception("Unable to load default LoginPage: DataHubConnection element is missing.");
@@ -536,7 +536,7 @@ namespace Valrotia.DataHubWebView
             if (ViewModel.BrandingData != null)
             {
                 // Apply localized strings.
-                ViewModel.BrandingData.Strings = Application.Current.Resources["localizedStrings"] as DataHubWebViewResources.Resources.TextStrings;
+                ViewModel.BrandingData.Strings = Application.Current.Resources["localizedStrings"] as Valrotia.DataHubWebView.Resources.TextStrings;
                 ViewModel.BrandingData.SetCopyrightNotice(ResourceManagerHelper.GetResourceTextString("LABEL_About_CopyrightNotice"));
                 ViewModel.BrandingData.SetPatentNotice(ResourceManagerHelper.GetResourceTextString("LABEL_About_PatentNotice"));
                 ViewModel.BrandingData.SetVersion(AssemblyHelper.GetFormattedVersionAndBuildDate(true));

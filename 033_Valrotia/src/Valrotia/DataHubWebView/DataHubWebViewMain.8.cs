@@ -61,11 +61,11 @@ namespace Valrotia.DataHubWebView
         /// </summary>
         private void ApplyBorderHack(EditorModes editorMode)
         {
-            var border = WorkAreaGrid.FindVisualAncestor<Border>();
+            var border = WorkAreaGrid.FindVisualParent<Border>();
 
             if (border != null)
             {
-                var parentBorder = border.FindVisualAncestor<Border>();
+                var parentBorder = border.FindVisualParent<Border>();
 
                 // Nothing changes unless the grandparent border has the expected template name, so
                 // a different dock theme leaves the layout untouched.
@@ -81,7 +81,7 @@ namespace Valrotia.DataHubWebView
                         parentPresenter.Margin = (editorMode == EditorModes.Run || editorMode == EditorModes.Kiosk) ? new Thickness(0.0, -2.0, 0.0, -2.0) : new Thickness(0.0, 0.0, 0.0, 0.0);
                     }
 
-                    var lpc = parentBorder.FindVisualAncestor<AvalonDock.Controls.LayoutDocumentPaneControl>();
+                    var lpc = parentBorder.FindVisualParent<AvalonDock.Controls.LayoutDocumentPaneControl>();
 
                     if (lpc != null)
                     {

@@ -15,6 +15,7 @@ using AvalonDock.Layout;
 using Valrotia.DataHub;
 using Valrotia.DataHub.Extensions;
 using Valrotia.DataHubWebView.Controls;
+using Valrotia.DataHubWebView.Controls.Helpers;
 using static Valrotia.DataHubWebView.Diagnostics.Trace;
 using Valrotia.DataHubWebView.Literals;
 using Valrotia.Helper;
@@ -421,7 +422,7 @@ namespace Valrotia.DataHubWebView {
         }
 
         public void NavigateToUrl(Uri url) {
-            Common.NavigateToUrl(url, DataHubConnectionController.Instance.DefaultWebProtocol, DataHubConnectionController.Instance.Host, DataHubConnectionController.Instance.WebPort, DataHubConnectionController.Instance?.HttpSession?.SessionId.ToString() ?? "null");
+            Common.NavigateToUrl(url, DataHubConnectionController.Instance.IsWebHttps ? "https" : "http", DataHubConnectionController.Instance.Host, DataHubConnectionController.Instance.WebPort, DataHubConnectionController.Instance?.HttpSession?.SessionId.ToString() ?? "null");
         }
 
         public void ShowAboutDialog(bool showBrandedInformation) {

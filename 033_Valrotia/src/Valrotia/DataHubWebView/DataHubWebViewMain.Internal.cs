@@ -196,7 +196,7 @@ namespace Valrotia.DataHubWebView
                                 }
                                 else
                                 {
-                                    FileNew(newPage: false, overrideFlags: FileNewOverrideFlags.UseUserDefaultCanvasProperties);
+                                    FileNew(checkPermission: false, overrideFlags: FileNewOverrideFlags.UseUserDefaultCanvasProperties);
                                 }
                                 ShowMessageBoxAsync(title2, msg2, null, DialogIconType.Information, DialogButtons.OK);
                             }
@@ -445,14 +445,14 @@ namespace Valrotia.DataHubWebView
             // The chosen startup mode is applied further down.
             SetEditorMode(EditorModes.Design);
 
-            LoadMessageExplorerFilterItems(forDesignMode: false);
+            LoadMessageExplorerFilterItems(clearAndReload: false);
 
             // Reset to defaults in preparation for retrieving user options
             SetOptionDefaults();
             // Options are filled for edit mode to match the Edit Mode set just above; the startup
             // mode is not yet applied at this point.
-            m_Options = UserOptions.PopulateOptionsDictionary(m_Options, isEditMode: true);
-            RetrieveUserOptions(reloadThemes: false);
+            m_Options = UserOptions.PopulateOptionsDictionary(m_Options, refresh: true);
+            RetrieveUserOptions(controlToolbarsOnly: false);
 
             EnsureScriptEnvironmentVariablesAreInitialized();
             InitializeScriptCookies();
@@ -510,7 +510,7 @@ namespace Valrotia.DataHubWebView
             // The flags combine the temporary override, when a default page name is set and the
             // app starts in Run or Preview Mode, with the flag that always blocks setting a
             // default page.
-            FileNew(newPage: false, overrideFlags: overrideFlags);
+            FileNew(checkPermission: false, overrideFlags: overrideFlags);
 
             // Running after FileNew(), in case the startup script changes the page or mode.
 
@@ -820,8 +820,8 @@ namespace Valrotia.DataHubWebView
 
         private void ProcessStartupParameters(string urlArgumentString)
         {
-             // The parameters from the URL are processed without default-only mode.
-             ProcessStartupParameters(overrideDefaultOnlyMode: false, urlArgumentString: urlArgumentString);
+             // The parameters read from the hub are processed as a later pass, not the first one.
+             ProcessStartupParameters(isFirstTime: false, urlArgumentString: urlArgumentString);
         }
 
     }

@@ -197,7 +197,7 @@ namespace Valrotia.DataHubWebView
                 return;
             }
 
-            var orderedPages = (e.PageList ?? new List<PageConfig>()).OrderBy(p => !p.IsPersonalItem).ThenBy(p => p.Folder).ThenBy(p => p.FileName);
+            var orderedPages = ((IEnumerable<PageConfig>)e.PageList ?? new List<PageConfig>()).OrderBy(p => !p.IsPersonalItem).ThenBy(p => p.Folder).ThenBy(p => p.FileName);
 
             var expandedDataGridGroups = this.GetExpandedDataGridGroups(PagesDataGrid);
 
@@ -278,7 +278,7 @@ namespace Valrotia.DataHubWebView
                     ViewModel.CurrentPage = fresherPageConfig;
 
                     PropertyEditorContainer.AllEditorsShouldBeReadOnly = ViewModel.CurrentPage.IsReadOnly;
-                    this.SetSelected(m_DrawingSurfaceSelectedControl, m_AllSelections, null, canBeDragged: true);
+                    this.SetSelected(m_DrawingSurfaceSelectedControl, m_AllSelections, null, updateIfUnchanged: true);
                     this.ResetForNextOperation();
 
                     // Now, if the page is dirty or currentPageReadonlyStatusChanged, then prompt the user to confirm a refresh:
@@ -291,14 +291,14 @@ namespace Valrotia.DataHubWebView
                         {
                             message = "The current page has been changed, and you have made changes to your working version. Do you want to discard your changes and reload the page now?";
 
-                            ShowMessageBoxAsync(caption, message, buttons: (DialogButtons.Yes | DialogButtons.No), completionAction: (o) =>
+                            ShowMessageBoxAsync(caption, message, buttons: (DialogButtons.Yes | DialogButtons.No), callback: (o) =>
                                 {
                                     if (ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_ReopenCurrentPage"].CanExecute(ViewModel.CurrentPage))
                                     {
                                         ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_ReopenCurrentPage"].Execute(ViewModel.CurrentPage);
                                     }
                                 },
-                                cancelAction: (o) =>
+                                noCallback: (o) =>
                                 {
                                     ViewModel.CurrentPage.IsDirty = currentPageIsDirty;
                                 });
@@ -323,7 +323,7 @@ namespace Valrotia.DataHubWebView
                         {
                             message = "The current page has been changed. Do you want to reload the page now?";
 
-                            ShowMessageBoxAsync(caption, message, buttons: (DialogButtons.Yes | DialogButtons.No), completionAction: (o) =>
+                            ShowMessageBoxAsync(caption, message, buttons: (DialogButtons.Yes | DialogButtons.No), callback: (o) =>
                             {
                                 if (ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_ReopenCurrentPage"].CanExecute(ViewModel.CurrentPage))
                                 {
@@ -602,7 +602,7 @@ namespace Valrotia.DataHubWebView
                     propertyExplorerNeedsToBeUpdated = false; // the treatment fires it's own events
 
                     // HACK: We handle the Symbol Map List differently (since we have one of them)
-                    Connection_SymbolMapListLoaded(sender, new FileListEventArgs(e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), e.Error));
+                    Connection_SymbolMapListLoaded(sender, new FileListEventArgs { Files = e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), Error = e.Error });
                     break;
 
                 case ContentItemType.Control:
@@ -610,7 +610,7 @@ namespace Valrotia.DataHubWebView
                     propertyExplorerNeedsToBeUpdated = false;
 
                     // HACK: We handle the Control Assembly List differently (since we have one of them):
-                    Connection_ControlAssemblyListLoaded(sender, new FileListEventArgs(e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), e.Error));
+                    Connection_ControlAssemblyListLoaded(sender, new FileListEventArgs { Files = e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), Error = e.Error });
                     break;
 
                 case ContentItemType.Script:
@@ -618,7 +618,7 @@ namespace Valrotia.DataHubWebView
                     propertyExplorerNeedsToBeUpdated = false;
 
                     // HACK: We handle the Script List differently (since we have one of them):
-                    Connection_ScriptListLoaded(sender, new FileListEventArgs(e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), e.Error));
+                    Connection_ScriptListLoaded(sender, new FileListEventArgs { Files = e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), Error = e.Error });
                     break;
 
                 case ContentItemType.LanguageSupport:
@@ -626,7 +626,7 @@ namespace Valrotia.DataHubWebView
                     propertyExplorerNeedsToBeUpdated = false;
 
                     // HACK: We handle the Language Support Lists differently (since we do not have one of them):
-                    Connection_LanguageSupportListLoaded(sender, new FileListEventArgs(e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), e.Error));
+                    Connection_LanguageSupportListLoaded(sender, new FileListEventArgs { Files = e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), Error = e.Error });
                     break;
             }
 

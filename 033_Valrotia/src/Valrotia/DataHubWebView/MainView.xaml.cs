@@ -97,7 +97,7 @@ namespace Valrotia.DataHubWebView
                         break;
                     case (int)TestCommandType.XXX_ClickMeToUpgradeControlsThatDontExistInV45:
                     {
-                        foreach (var de in DrawingSurface.GetAllDynamicElements(recursive: true, hideUnserializable: false))
+                        foreach (var de in DrawingSurface.GetAllDynamicElements(topLevelOnly: false, reverseList: false))
                         {
                             if (de.EditableObjectConfig.ControlID == ControlHelper.GetPlatformSymbolControlId())
                             {
@@ -319,7 +319,7 @@ namespace Valrotia.DataHubWebView
                         {
                             string oemBrandingKey = Branding.GetOemKeyFromBranding(ViewModel.BrandingData);
                             ShowPopupDialog("OEM Branding Key", "Use this hash for the OemKey property in the Branding.xml file.",
-                                contentType: DialogContentType.TextBox, content: oemBrandingKey);
+                                null, DialogIconType.Information, DialogContentType.TextBox, oemBrandingKey, DialogButtons.OK, true);
                             break;
                         }
 
@@ -347,7 +347,7 @@ namespace Valrotia.DataHubWebView
                             sb.AppendLine(line3);
 
                             ShowPopupDialog("Session Information", "Properties of the current session:",
-                                contentType: DialogContentType.TextBlock, content: sb.ToString());
+                                null, DialogIconType.Information, DialogContentType.TextBlock, sb.ToString(), DialogButtons.OK, true);
                             break;
                         }
 
@@ -732,7 +732,7 @@ namespace Valrotia.DataHubWebView
                 }
 
                 // Create the PageConfig (much like the old document). This will have to change for multi-doc support.
-                ViewModel.CurrentPage = new PageConfig(ViewModel.CurrentInterfaceLayout);
+                ViewModel.CurrentPage = new PageConfig { InterfaceLayout = ViewModel.CurrentInterfaceLayout, Owner = ViewModel.CurrentInterfaceLayout.Owner };
 
                 SetApplicationTitle();
 

@@ -71,7 +71,7 @@ namespace Valrotia.DataHubWebView
                 Uri assemblyUri = new Uri(DataHubConnectionController.CreateDynamicURL(spurl), UriKind.Absolute);
 
                 // Issue a request to read the file - might get a cached response
-                AsyncReadQueue.AsyncHttpRequest(assemblyUri, null, assemblyUri, ReadAssemblyFromURLCompleted, ignoreCachedResponse: false, denyCachedResponse: true);
+                AsyncReadQueue.AsyncHttpRequest(assemblyUri, null, assemblyUri, ReadAssemblyFromURLCompleted, waitUntilClear: false, expectStream: true);
             }
 
             AsyncReadQueue.SynchronizationPoint(null, LoadControlAssembliesInProgress);
@@ -140,7 +140,7 @@ namespace Valrotia.DataHubWebView
             // Issue a read request for each Script file
             foreach (string spurl in e.Files)
             {
-                AsyncReadQueue.AsyncHttpRequest(new Uri(DataHubConnectionController.CreateDynamicURL(spurl), UriKind.Absolute), null, spurl, ReadScriptFileCompleted, ignoreCachedResponse: false, denyCachedResponse: true);
+                AsyncReadQueue.AsyncHttpRequest(new Uri(DataHubConnectionController.CreateDynamicURL(spurl), UriKind.Absolute), null, spurl, ReadScriptFileCompleted, waitUntilClear: false, expectStream: true);
 
                 m_ScriptFilesToBeLoaded.Add(spurl);
             }
