@@ -49,11 +49,12 @@ namespace Valrotia.DataHubWebView
         }
 
         /// <summary>
-        /// Reports the newly added (selected) element as the selection.
+        /// Reports the newly added (selected) element as the selection, then as a new element.
         /// </summary>
         public void FireNewElementSelectedEvent()
         {
             FireSelectionEvent(m_SelectedElements?.FirstOrDefault());
+            NewElementSelected?.Invoke(this, System.EventArgs.Empty);
         }
 
         /// <summary>

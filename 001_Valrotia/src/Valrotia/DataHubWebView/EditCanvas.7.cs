@@ -185,6 +185,7 @@ namespace Valrotia.DataHubWebView
 			m_SizeOffset = e.GetPosition(elt);
 
 			m_DraggingHandle = elt;
+			FireSelectedElementsStartedResizingEvent();
 
 			// Clearing the element drag keeps a move and a resize from running at the same time.
 			m_DragElement = null;
@@ -212,6 +213,7 @@ namespace Valrotia.DataHubWebView
 				(sender as FrameworkElement).ReleaseMouseCapture();
 				m_DraggingHandle = null;
 				SetElementAdorningIcons();
+				FireSelectedElementsFinishedResizingEvent();
 			}
 		}
 

@@ -321,6 +321,10 @@ namespace Valrotia.DataHubWebView
                 // that, m_WasDragged keeps every later move active, even small ones.
                 if (m_WasDragged || Math.Abs(dx) >= m_DragDeadband || Math.Abs(dy) >= m_DragDeadband)
                 {
+                    if (!m_WasDragged)
+                    {
+                        FireSelectedElementsStartedMovingEvent();
+                    }
                     FireSelectedElementsMovingEvent();
 
                     //

@@ -202,6 +202,26 @@ namespace Valrotia.DataHubWebView
             }
         }
 
+        private void FireSelectedElementsStartedMovingEvent()
+        {
+            SelectedElementsStartedMoving?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void FireSelectedElementsFinishedMovingEvent()
+        {
+            SelectedElementsFinishedMoving?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void FireSelectedElementsStartedResizingEvent()
+        {
+            SelectedElementsStartedResizing?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void FireSelectedElementsFinishedResizingEvent()
+        {
+            SelectedElementsFinishedResizing?.Invoke(this, EventArgs.Empty);
+        }
+
         public void FireDynamicElementToolTipEvent(DynamicElementToolTipReasons reason)
         {
             FireDynamicElementToolTipEvent(reason, null, null);

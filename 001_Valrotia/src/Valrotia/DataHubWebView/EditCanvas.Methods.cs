@@ -114,6 +114,11 @@ namespace Valrotia.DataHubWebView
                 PlaceGrabHandles(true);
             }
 
+            if (m_WasDragged)
+            {
+                FireSelectedElementsFinishedMovingEvent();
+            }
+
             m_DragElement = null;
             e.Handled = true;
         }

@@ -361,6 +361,19 @@ namespace Valrotia.DataHubWebView
 
 		public event EventHandler<MouseCaptureEventArgs> NewControlPlaced;
 
+		/// <summary>A newly added element became the selection (FireNewElementSelectedEvent).</summary>
+		public event EventHandler NewElementSelected;
+
+		/// <summary>A drag of the selection began or ended (the designer records the move for undo).</summary>
+		public event EventHandler SelectedElementsStartedMoving;
+
+		public event EventHandler SelectedElementsFinishedMoving;
+
+		/// <summary>A grab handle was pressed or released (the designer records the resize for undo).</summary>
+		public event EventHandler SelectedElementsStartedResizing;
+
+		public event EventHandler SelectedElementsFinishedResizing;
+
 		#endregion Events
 
 	}

@@ -334,6 +334,44 @@ namespace Valrotia.DataHubWebView
             ApplyZoom(applyZoom, reApply);
         }
 
+        /// <summary>
+        /// Scales the drawing surface by a factor (1.0 is 100%), about the zoom focal point when one
+        /// is set; -1.0 is best fit, the largest scale at which the page fits the drawing
+        /// background. A scale already in effect is applied again only when reApply is set. The
+        /// zoom selection, the last scale that was not best fit and the ZoomChanged event follow.
+        /// </summary>
+        private void ApplyZoom(double scale, bool reApply)
+        {
+            bool bestFit = scale < 0;
+            if (bestFit)
+            {
+                scale = Math.Min(DrawingBackground.ActualWidth / DrawingSurface.Width, DrawingBackground.ActualHeight / DrawingSurface.Height);
+                if (double.IsNaN(scale) || double.IsInfinity(scale) || scale <= 0)
+                {
+                    scale = 1.0;
+                }
+            }
+
+            if (!reApply && bestFit == m_CurrentZoomIsBestFit && scale == DrawingSurface.GetCurrentZoomScale())
+            {
+                return;
+            }
+
+            m_CurrentZoomIsBestFit = bestFit;
+            if (!bestFit)
+            {
+                m_MostRecentNonBestFitZoom = scale;
+            }
+
+            Point focalPoint = ViewModel.ZoomFocalPoint ?? new Point(0, 0);
+            DrawingSurface.RenderTransform = new ScaleTransform(scale, scale, focalPoint.X, focalPoint.Y);
+            DrawingSurface.RenderTransformChanged();
+
+            ViewModel.SelectedZoomPercent = ViewModel.ZoomPercentList?.FirstOrDefault(z => bestFit ? z.ZoomPercentValue < 0 : z.ZoomPercentValue == scale);
+            string zoomText = bestFit ? ResourceManagerHelper.GetResourceTextString("LABEL_ZoomPercentComboBoxBestFit") : string.Format("{0:0}%", scale * 100);
+            FireZoomChangedEvent(zoomText, scale, bestFit);
+        }
+
         private void RunZoomFocalPointAnimation()
         {
             // A run that is still going is stopped first, so each request starts the animation

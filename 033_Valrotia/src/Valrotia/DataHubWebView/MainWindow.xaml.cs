@@ -867,7 +867,7 @@ namespace Valrotia.DataHubWebView
         /// </summary>
         public void SetDefaultBanners()
         {
-            if (ViewModel.CurrentEditCanvas.AreBannersEnabled)
+            if (EditCanvas.AreBannersEnabled)
             {
                 m_BannerPageConfigTop = FindPageByUrl(InitParamSettings.DefaultTopBannerPageName, false);
                 m_BannerPageConfigBottom = FindPageByUrl(InitParamSettings.DefaultBottomBannerPageName, false);
