@@ -224,6 +224,55 @@ namespace Valrotia.DataHubWebView
         RaiseApplicationStartupEvent();
       }));
     }
+    /// <summary>
+    /// Writes the designer's build (version and build date) to the trace log as it starts, so each
+    /// log tells which build wrote it.
+    /// </summary>
+    private static class VersionTracker
+    {
+      public static void SetWebViewBuildInformation()
+      {
+        Diagnostics.Trace.TraceInformation("WebView build " + AssemblyHelper.GetFormattedVersionAndBuildDate(false));
+      }
+    }
+
+    /// <summary>
+    /// Other processes command the designer (OpenPage, Exit) through window messages to its
+    /// MainWindow; hosted in any other window it cannot take them, which is logged.
+    /// </summary>
+    private void VerifyCrossProcessCommunication()
+    {
+      if (!(Window.GetWindow(this) is MainWindow))
+      {
+        Diagnostics.Trace.TraceWarning("The WebView is not hosted in its main window: OpenPage and Exit requests from other processes will not reach it.");
+      }
+    }
+
+    /// <summary>
+    /// Sets the whole designer up for a stage of its start: as the overall initialization starts,
+    /// the initialization layout (wallpaper, explorers and toolbars hidden) until the login.
+    /// </summary>
+    private void ReconfigureAll(InitializationStage stage)
+    {
+      if (stage == InitializationStage.OverallInitializationIsStarting)
+      {
+        SetEditorMode(EditorModes.Initialization);
+      }
+    }
+
+    /// <summary>
+    /// Fires the scripts' Application_Startup event once, as soon as the application-level scripts
+    /// are there; before they are loaded, RegisterApplicationLevelScripts fires it when they are.
+    /// </summary>
+    private void RaiseApplicationStartupEvent()
+    {
+      if (!m_ApplicationStartupEventAlreadyFired && m_ApplicationLevelScriptExpressions != null && m_ApplicationLevelScriptExpressions.Count > 0)
+      {
+        m_ApplicationStartupEventAlreadyFired = true;
+        ScriptHelper.FireApplicationEvent(this, "Application_Startup", null);
+      }
+    }
+
     [PromoteAttribute(false)]
     public DataHubWebViewMain()
     {

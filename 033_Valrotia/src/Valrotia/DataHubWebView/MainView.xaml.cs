@@ -99,18 +99,18 @@ namespace Valrotia.DataHubWebView
                     {
                         foreach (var de in DrawingSurface.GetAllDynamicElements(topLevelOnly: false, reverseList: false))
                         {
-                            if (de.EditableObjectConfig.ControlID == ControlHelper.GetPlatformSymbolControlId())
+                            if (de.EditableObjectConfig.ControlID == Literals.Symbol.VersionSupport.ControlIDs.V1)
                             {
                                 // Only platform symbols whose UpgradeInstructions parameter is
                                 // InitializeUsingSymbolID are upgraded and rebound. All other
                                 // elements are left unchanged.
-                                if (de.EditableObjectConfig.GetParameter(nameof(Valrotia.DataHubWebView.Controls.Symbol.UpgradeInstructions)).Value.ToString() == nameof(Valrotia.DataHubWebView.Controls.Symbol.UpgradeInstructions.InitializeUsingSymbolID))
+                                if (de.EditableObjectConfig.GetParameter(Literals.Symbol.Properties.UpgradeInstructions).Value.ToString() == Literals.Symbol.VersionSupport.UpgradeInstructions.InitializeUsingSymbolID)
                                 {
                                     // This doesn't do anything for us now, but leaving it here for future upgrades.
                                     PerformDynamicControlsUpgrade(de.EditableObjectConfig, false);
 
                                     // Rebind the de after upgrading the EditableObjectConfig.
-                                    de.Bind();
+                                    de.EditableObjectConfig.BindParameters();
                                 }
                             }
                         }
@@ -486,7 +486,7 @@ namespace Valrotia.DataHubWebView
 
         private void TestPerformanceOfRebindAllControls(string count)
         {
-            string functionName = nameof(DynamicRenderer.RebindAllControls);
+            string functionName = nameof(EditCanvas.RebindAllControls);
             int iterations = 10;
             // Parsing sets iterations to 0 when count is empty or not a number, so the loop then
             // does not run. Pass an explicit count, for example "10;25" runs 25 rebinds.
@@ -501,6 +501,16 @@ namespace Valrotia.DataHubWebView
             string message = string.Format("Called function:\n\t{0}\n\t{1} times\n\t{2}", functionName, iterations, end.Subtract(start).ToString());
 
             ShowMessageBox("Performance Test", message);
+        }
+
+        /// <summary>
+        /// Brings a control configuration up to its control's current version. No control needs it at
+        /// present (symbols of the earlier versions are upgraded as the drawing surface places them),
+        /// so the configuration stays as it is; the step is kept for later upgrades.
+        /// </summary>
+        private void PerformDynamicControlsUpgrade(EditableObjectConfig config, bool force)
+        {
+            Trace.TraceVerbose(string.Format("No configuration upgrade is defined for {0}.", config.ControlID));
         }
 
         private void TestEnumerateFontFamily()

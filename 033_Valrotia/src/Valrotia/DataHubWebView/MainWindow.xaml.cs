@@ -272,11 +272,7 @@ namespace Valrotia.DataHubWebView
             this.ScriptExplorerScriptExpressions.ItemsSource = m_ApplicationLevelScriptExpressions.OrderBy(se => se.ClientData);
 
             // Fire the Startup event for the instantiated classes
-            if (!m_ApplicationStartupEventAlreadyFired)
-            {
-                m_ApplicationStartupEventAlreadyFired = true;
-                ScriptHelper.FireApplicationEvent(this, "Application_Startup", null);
-            }
+            RaiseApplicationStartupEvent();
 
             // Also fire the UserChanged event for the instantiated clases, with the connected user or empty string
             if (!m_ApplicationUserChangedEventAlreadyFired)

@@ -73,6 +73,47 @@ namespace Valrotia.DataHubWebView
         CheckPermissionOnly = 3,
     }
 
+    /// <summary>
+    /// The diagnostics commands the test-command dialog takes by number (TestCommand_PopupDialogCompleted).
+    /// </summary>
+    private enum TestCommandType
+    {
+        TestClearCollectionsForMemoryLeakTest,
+        SerializeTestObjects,
+        RuntimeException,
+        PerformanceOfUpdateAllFrameworkElementsForCommandState,
+        TestEnumerateFontFamily,
+        UpdatePropertyExplorerForSelection,
+        ForceGarbageCollection,
+        TestLogAutoPurge,
+        ShowTroubleshootingStatusIndicator,
+        HideTroubleshootingStatusIndicator,
+        XXX_ClickMeToUpgradeControlsThatDontExistInV45,
+        LoadTestBegin,
+        LoadTestStop,
+        TestDynamicResource,
+        PerformanceOfRebindAllControls,
+        TestDuplicateSymbolIDs,
+        TestCspDomainInHttpHeader,
+        ChangeUICulture,
+        SetSessionProperties,
+        CheckHttpSessionIntegrity,
+        TestResetSessionCommand,
+        TestReopenCurrentPageCommand,
+        ShowCurrentPagePageDataProperty,
+        IdentifyAllParametersWithNullTargetPathMemberType,
+        TestMainThreadUnhandledException,
+        TestBackgroundThreadUnhandledException,
+    }
+
+    /// <summary>
+    /// The stage of the designer's start for which ReconfigureAll sets the designer up.
+    /// </summary>
+    private enum InitializationStage
+    {
+        OverallInitializationIsStarting,
+    }
+
     private enum DynamicMenuContentTypes
     {
         SelectByControlId = 0,
