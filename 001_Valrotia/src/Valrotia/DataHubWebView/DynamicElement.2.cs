@@ -160,9 +160,17 @@ namespace Valrotia.DataHubWebView
 				InitializeThemeSupport();
 			}
 
+			HasLoadCompleted = true;
+
 			if (LoadCompleteEvent != null)
 					LoadCompleteEvent(this, new LoadCompleteEventArgs(control));
 		} 
+
+		/// <summary>
+		/// True once the element has finished loading its control (onLoadComplete), until the control
+		/// is reloaded.
+		/// </summary>
+		public bool HasLoadCompleted { get; private set; }
 		
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ReloadChildControl()
@@ -172,6 +180,7 @@ namespace Valrotia.DataHubWebView
 			if (m_Element != null)
 			{
 				m_Element = null;
+				HasLoadCompleted = false;
 				URL = null;
 
 				this.EditableObjectConfig = null;

@@ -142,7 +142,7 @@ namespace Valrotia.DataHubWebView
             return null;
         }
 
-        internal DynamicElement GetHostingDynamicElement()
+        public DynamicElement GetHostingDynamicElement()
         {
             // Null whenever the parameter is not attached to a category on an element.
             ParameterCategory par = this.Parent;

@@ -253,6 +253,11 @@ namespace Valrotia.DataHubWebView
 			return HasErrorCounts.HasError(errorType);
 		}
 
+		public bool HasAnyError()
+		{
+			return HasErrorCounts.HasAnyError();
+		}
+
 		internal void SetErrorFlag(ParameterErrorType errorType, bool hasError)
 		{
 			HasErrorCounts.SetErrorCount(errorType, hasError);

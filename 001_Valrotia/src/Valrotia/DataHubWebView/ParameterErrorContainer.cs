@@ -21,6 +21,7 @@ namespace Valrotia.DataHubWebView
     /// </summary>
     public bool IsValid(ParameterErrorType errorType) { return ((int) (~(int)Invalid) & (int)errorType) == (int)errorType; }
     public bool HasError(ParameterErrorType errorType) { return (GetErrorCount(errorType) > 0);  }
+    public bool HasAnyError() { return Errors != null && Errors.Count > 0; /* counts of 0 or less are not stored */ }
 
     public int GetErrorCount(ParameterErrorType errorType)
     {

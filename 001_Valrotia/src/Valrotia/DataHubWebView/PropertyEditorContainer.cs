@@ -65,6 +65,16 @@ namespace Valrotia.DataHubWebView
 
             public event EventHandler                               ScriptBuilderDismissed;
 
+            /// <summary>
+            /// A mouse button went down outside the element that has captured the mouse (WPF's
+            /// Mouse.PreviewMouseDownOutsideCapturedElement, on this container).
+            /// </summary>
+            public event System.Windows.Input.MouseButtonEventHandler PreviewMouseDownOutsideCapturedElement
+            {
+                add { System.Windows.Input.Mouse.AddPreviewMouseDownOutsideCapturedElementHandler(this, value); }
+                remove { System.Windows.Input.Mouse.RemovePreviewMouseDownOutsideCapturedElementHandler(this, value); }
+            }
+
         #endregion
 
 

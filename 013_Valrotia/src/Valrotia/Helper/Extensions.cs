@@ -1199,6 +1199,20 @@ namespace Valrotia.Helper
             return null;
         }
 
+        /// <summary>
+        /// The element's top-left corner in device-independent pixels of the root visual; (0, 0)
+        /// while the element is not shown.
+        /// </summary>
+        public static Point GetTopLeftPositionInPixels(this UIElement element)
+        {
+            UIElement root = RootVisual as UIElement;
+            if (root == null || !element.IsVisible)
+            {
+                return new Point(0, 0);
+            }
+            return element.TranslatePoint(new Point(0, 0), root);
+        }
+
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static T FindVisualParent<T>(this DependencyObject me) where T : DependencyObject
         {

@@ -1012,7 +1012,7 @@ namespace Valrotia.DataHubWebView
                 return null;
             }
 
-            LiveDataPoint liveDataPoint = new LiveDataPoint() { PointName = pointName };
+            DataPoint liveDataPoint = new DataPoint() { PointName = pointName };
             Binding binding = new Binding
             {
                 Source = liveDataPoint,

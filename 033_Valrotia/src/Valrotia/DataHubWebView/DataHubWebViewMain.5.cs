@@ -679,19 +679,7 @@ namespace Valrotia.DataHubWebView
                     //== We assume the user transitioned away from the property editor, and isn't interacting with a PointPicker overlaid, so clear the point picker data binding
                     if (pec != null)
                     {
-                        var parameter = pec.Property as Parameter;
-                        if (parameter != null)
-                        {
-                            PropertyEditorHelper.RemovePerferredSizedOverlaidPropertyEditor(parameter);
-                        }
-                        else
-                        {
-                            var listitem = pec.Property as DropdownList.DropdownListItem;
-                            if (listitem != null)
-                            {
-                                PropertyEditorHelper.RemovePerferredSizedOverlaidPropertyEditor(listitem);
-                            }
-                        }
+                        RemovePerferredSizedOverlaidPropertyEditor(pec.Property);
                     }
                     PropertyEditorPointPicker.DataContext = null;
                 }
@@ -700,6 +688,43 @@ namespace Valrotia.DataHubWebView
                 timer.IsEnabled = false;
                 timer.Stop();
                 timer.Tag = null;
+            }
+        }
+
+        /// <summary>
+        /// The overlaid point picker edits one property at a time at its preferred size, bound to
+        /// it; this takes it off that property (a parameter or a list item).
+        /// </summary>
+        private void RemovePerferredSizedOverlaidPropertyEditor(object property)
+        {
+            if (property != null && this.PropertyEditorPointPicker.DataContext == property)
+            {
+                this.PropertyEditorPointPicker.DataContext = null;
+            }
+        }
+
+        /// <summary>
+        /// Focus left the overlaid point picker: it is taken off its property.
+        /// </summary>
+        private void PropertyEditorPointPicker_LostFocus(object sender, RoutedEventArgs e)
+        {
+            this.PropertyEditorPointPicker.LostFocus -= new RoutedEventHandler(PropertyEditorPointPicker_LostFocus);
+            this.PropertyEditorPointPicker.DataContext = null;
+        }
+
+        /// <summary>
+        /// A click outside the editor while the point picker was overlaid: the editor gets its
+        /// LostFocus handling back, and the picker is taken off its property unless the click was
+        /// on it.
+        /// </summary>
+        private void PropertyEditorContainer_PreviewMouseDownOutsideCapturedElement(object sender, MouseButtonEventArgs e)
+        {
+            PropertyEditorContainer pec = (PropertyEditorContainer)sender;
+            pec.PreviewMouseDownOutsideCapturedElement -= new MouseButtonEventHandler(PropertyEditorContainer_PreviewMouseDownOutsideCapturedElement);
+            pec.LostFocus += new RoutedEventHandler(PropertyEditorContainer_LostFocus);
+            if (this.PropertyEditorPointPicker.InputHitTest(e.GetPosition(this.PropertyEditorPointPicker)) == null)
+            {
+                this.PropertyEditorPointPicker.DataContext = null;
             }
         }
 

@@ -73,6 +73,7 @@ namespace Valrotia.DataHubWebView
         internal DataGrid PagePropertiesDataGrid;
         internal DataGrid PropertiesDataGrid;
         internal Canvas PropertyExplorerAreaCover;
+        internal PropertyEditorContainer PropertyEditorPointPicker;
         #endregion
 
         #region Control explorer

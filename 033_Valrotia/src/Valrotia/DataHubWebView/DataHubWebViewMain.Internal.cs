@@ -727,7 +727,7 @@ namespace Valrotia.DataHubWebView
 
             //Force a reload of all images to make sure that they are properly
             //loaded and that no out-of-date images are being displayed
-            DataHubHelper.AsycnLoadImageClearCache();
+            DataHubHelper.AsyncLoadImageClearCache();
 
             Trace.TraceConnectionStatus("Application object lists have been requested");
 
