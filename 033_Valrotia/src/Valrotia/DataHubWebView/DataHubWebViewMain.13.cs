@@ -615,7 +615,7 @@ namespace Valrotia.DataHubWebView
 
         public void ShowOptionsWithFilter(string commandName, OptionCategoryFilter filter, List<string> categories, string focusedCategory, bool refreshValues)
         {
-            // Include and Exclude filters need at least one category. The None filter ignores the
+            // TheseCategories and NotTheseCategories need at least one category. The All filter ignores the
             // category list.
             if (filter != OptionCategoryFilter.All && (categories == null || categories.Count == 0))
             {

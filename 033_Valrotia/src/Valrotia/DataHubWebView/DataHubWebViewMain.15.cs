@@ -390,7 +390,7 @@ namespace Valrotia.DataHubWebView
 
 			DrawingSurface.RefreshGrabHandles(null);
 
-			// The focus surface takes keyboard focus only outside runtime mode.
+			// The focus surface takes keyboard focus only outside run mode.
 			if(ViewModel.CurrentEditorMode != EditorModes.Run)
 				FocusSurface.Focus();
 

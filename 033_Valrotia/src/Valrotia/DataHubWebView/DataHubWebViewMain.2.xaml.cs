@@ -563,7 +563,7 @@ namespace Valrotia.DataHubWebView
                 return;
             }
 
-            // Nothing is shown while disconnected. Nothing is recorded either, so a later
+            // Nothing is shown while the application initializes. Nothing is recorded either, so a later
             // notification can still prompt the user.
             if (ViewModel.CurrentEditorMode == EditorModes.Initialization)
             {
@@ -827,7 +827,7 @@ namespace Valrotia.DataHubWebView
         public void ApplyExplorerTabVisibilityDesignModeOptions(EditorEnvironmentSettings settings = null)
         {
 
-            // In Development mode the page explorer tab is selected every time, whatever settings
+            // In design mode the page explorer tab is selected every time, whatever settings
             // are given.
             if (ViewModel.CurrentEditorMode == EditorModes.Design)
             {

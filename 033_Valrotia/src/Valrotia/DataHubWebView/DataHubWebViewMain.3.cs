@@ -215,7 +215,7 @@ namespace Valrotia.DataHubWebView
 
         private void DrawingSurface_IsRunModeRequested(object sender, IsRunModeEventArgs e)
         {
-            // Customize mode counts as run mode for the drawing surface, the same as in
+            // Kiosk mode counts as run mode for the drawing surface, the same as in
             // SetDrawingBackgroundOverlay.
             e.IsRunMode = (this.ViewModel.CurrentEditorMode == EditorModes.Run || this.ViewModel.CurrentEditorMode == EditorModes.Kiosk);
         }
@@ -264,7 +264,7 @@ namespace Valrotia.DataHubWebView
                 case WorkAreaCoverVisibilityReason.ProhibitUserInteraction:
                 case WorkAreaCoverVisibilityReason.ProhibitUserInteractionLightCover:
                     {
-                        // PageLoadStart uses alpha 128, about half opacity. PageLoading uses 64,
+                        // ProhibitUserInteraction uses alpha 128, about half opacity. The light cover uses 64,
                         // or a fully transparent cover when the configuration flag is set, so the
                         // cover still blocks input but does not dim the page.
                         if ((reason == WorkAreaCoverVisibilityReason.ProhibitUserInteractionLightCover) && Literals.Configuration.UI.DataHubWebViewMain.UseTransparentOverlayWhileLoadingPageInRunMode)

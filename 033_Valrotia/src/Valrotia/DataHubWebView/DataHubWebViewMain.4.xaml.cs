@@ -82,7 +82,7 @@ namespace Valrotia.DataHubWebView
                 }
             }
 
-            // An empty ApplicationToolTip message is the only empty text allowed through. It
+            // An empty ToolTip message is the only empty text allowed through. It
             // blanks the application status bar, for example when a tooltip goes away. A null
             // message does not pass.
             if (!string.IsNullOrEmpty(message) || (type == StatusType.ToolTip && message == String.Empty))
@@ -94,7 +94,7 @@ namespace Valrotia.DataHubWebView
                         this.ApplicationStatusBar.Text = message;
                         break;
 
-                    // ConnectionToolTip has no case here, so it is traced but never shown in a
+                    // FileIO has no case here, so it is traced but never shown in a
                     // status bar.
                     case StatusType.Connection:
                         if (Valrotia.DataHubWebView.Literals.Configuration.UI.DataHubWebViewMain.ShowConnectionStatusText)
@@ -113,7 +113,7 @@ namespace Valrotia.DataHubWebView
             // true. Information never does.
             bool ensurePopup = severity == StatusSeverity.Error || (severity == StatusSeverity.Warning && ensureUserNotified);
 
-            // In Playback or Kiosk mode, running silently suppresses the popup. Other modes always
+            // In Run or Kiosk mode, running silently suppresses the popup. Other modes always
             // show it.
             if ((ViewModel.CurrentEditorMode == EditorModes.Run) || (ViewModel.CurrentEditorMode == EditorModes.Kiosk))
             {
@@ -137,7 +137,7 @@ namespace Valrotia.DataHubWebView
             string formattedMessageType = ResourceManagerHelper.GetResourceTextString("LABEL_MessageType" + messageType.ToString());
 
             string formattedHistoryKeyword;
-            // Only the Status message type gets the formatted version and build date appended to
+            // Only the Trace message type gets the formatted version and build date appended to
             // its title.
             if (messageType == Valrotia.DataHubWebView.Diagnostics.Trace.TraceMessageType.Trace)
             {
@@ -499,8 +499,7 @@ namespace Valrotia.DataHubWebView
         [PromoteAttribute(false)]
         public void ShowMessageBoxAsync_OverrideRunSilently(string title, string caption, string message, DialogIconType icon, DialogButtons buttons, string customButtonText, bool isAsync, object asyncState)
         {
-            // The message argument is not forwarded here; the dialog gets a null message.
-            this.ShowPopupDialogAsync_OverrideRunSilently(title, caption, default(string), icon, DialogContentType.None, default(Object), buttons, customButtonText, default(Object), true, isAsync, asyncState, true, true, default(System.Action<object>), false, default(System.Action<object>));
+            this.ShowPopupDialogAsync_OverrideRunSilently(title, caption, message, icon, DialogContentType.None, default(Object), buttons, customButtonText, default(Object), true, isAsync, asyncState, true, true, default(System.Action<object>), false, default(System.Action<object>));
         }
 
         private void ShowPopupDialog(string caption)
@@ -640,7 +639,7 @@ namespace Valrotia.DataHubWebView
 
             bool skipDialog = false; // Default to showing the dialog under normal conditions.
 
-            // Dialogs are suppressed only in Playback or Kiosk mode, only when running silently,
+            // Dialogs are suppressed only in Run or Kiosk mode, only when running silently,
             // and only when the request has not set OverrideRunSilently. Question dialogs are kept
             // only when ForceNonInteractiveDialogsWhenRunningSilently is set. Every other icon is
             // skipped.

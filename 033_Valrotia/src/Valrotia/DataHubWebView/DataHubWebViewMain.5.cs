@@ -145,7 +145,7 @@ namespace Valrotia.DataHubWebView
         }
 
         /// <summary>
-        /// In the object property editor mode, focus is moved within the surface rather than taken,
+        /// In run mode, focus is moved within the surface rather than taken,
         /// so the editor keeps its place. Otherwise focus is posted at Background priority so it
         /// runs after the current input handling has settled.
         /// </summary>

@@ -56,7 +56,7 @@ namespace Valrotia.DataHubWebView
 			List<string> categoryKeys = new List<string>();
 			// The main Options dialog resets every category except ScriptCookies. The trace and
 			// cookie dialogs reset only their own category. Any other command name leaves the
-			// filter at NoCategory, which resets every option, script cookies included.
+			// filter at All, which resets every option, script cookies included.
 			switch(originalCommandName) {
 				case "COMMAND_ShowOptionsDialog":
 					resettingAll = OptionCategoryFilter.NotTheseCategories;
@@ -75,8 +75,8 @@ namespace Valrotia.DataHubWebView
 			Trace.TraceInformation("Resetting Options to default values...");
 			foreach(MemberInfo mi in m_Options.Keys) {
 				OptionAttribute attr = m_Options[mi];
-				// NoCategory means no filtering. Only resets the listed categories. AllExcept
-				// resets everything but the listed categories.
+				// All means no filtering. TheseCategories resets only the listed categories.
+				// NotTheseCategories resets everything but the listed categories.
 				if(resettingAll == OptionCategoryFilter.All || (resettingAll == OptionCategoryFilter.TheseCategories && categoryKeys.Contains(attr.CategoryKey)) || (resettingAll == OptionCategoryFilter.NotTheseCategories && !categoryKeys.Contains(attr.CategoryKey))) {
 					// Unchanged options are skipped, so the verbose trace lists only real changes.
 					// Value must be non-null here, because Equals is called on it.
@@ -389,7 +389,7 @@ namespace Valrotia.DataHubWebView
 			var dataHubWebViewMain = this;
 			string key = null;
 
-			// Container options can be changed only in run mode.
+			// Any caller may use the container options: the container controls read them.
 			key = "ControlsContainers";
 			((IApplicationOptions)dataHubWebViewMain).RegisterOptionCategory(key, ResourceManagerHelper.GetResourceTextString("KNOWNOPTIONCATEGORY_" + key), OptionAccessibility.Public, true);
 			((IApplicationOptions)dataHubWebViewMain).RegisterOption(key, "Scaling", ResourceManagerHelper.GetResourceTextString("KNOWNOPTION_Scaling"), typeof(Scaling), Scaling.Uniform);

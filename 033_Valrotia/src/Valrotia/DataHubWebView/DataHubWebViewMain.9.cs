@@ -278,8 +278,8 @@ namespace Valrotia.DataHubWebView {
                             if (Enum.TryParse<ContentItemType>(currentItem.Subtype, true, out contentType)) {
                                 switch (contentType) {
                                     case ContentItemType.Page: { return Literals.Configuration.UI.Explorer.MessageExplorer.ContentEventFilter.IncludePage; }
-                                    // SVG controls and layouts share the control switch. Symbols
-                                    // and embedded symbols share the symbol switch.
+                                    // Controls and control assemblies share the control switch.
+                                    // Symbols and symbol maps share the symbol switch.
                                     case ContentItemType.Control:
                                     case ContentItemType.ControlAssembly: {
                                         return Literals.Configuration.UI.Explorer.MessageExplorer.ContentEventFilter.IncludeControl;
@@ -297,7 +297,7 @@ namespace Valrotia.DataHubWebView {
                                     case ContentItemType.Script: {
                                         return Literals.Configuration.UI.Explorer.MessageExplorer.ContentEventFilter.IncludeScript;
                                     }
-                                    // Unknown, Folder and Other share the "other" switch. A
+                                    // Unknown, Any and LanguageSupport share the "other" switch. A
                                     // subtype that parses to the name Unknown is therefore shown
                                     // under that switch, while a subtype that does not parse at
                                     // all is hidden.
@@ -630,7 +630,7 @@ namespace Valrotia.DataHubWebView {
 
         public void PageExplorerPanel_IsVisibleChanged(object sender, EventArgs e) {
             if (ViewModel != null) {
-                // The View menu entry for the pages panel is offered only in page edit mode, and
+                // The View menu entry for the pages panel is offered only in design mode, and
                 // only while the panel is hidden. It gives a way to bring back a panel that was
                 // closed.
                 if (ViewModel.CurrentEditorMode == EditorModes.Design) {

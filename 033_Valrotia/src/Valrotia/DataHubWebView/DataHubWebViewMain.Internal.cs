@@ -248,7 +248,7 @@ namespace Valrotia.DataHubWebView
                                     bool removed = (contentFileChangedType & ContentFileChangedType.Removed) > 0;
                                     string ms2Title = removed ? "Control has been Removed" : "Control has Changed";
                                     string msg2;
-                                    // In Run or Preview Mode the page is reloaded right away; the
+                                    // In Run or Kiosk Mode the page is reloaded right away; the
                                     // notice is skipped when the app is set to run silently.
                                     if (ViewModel.CurrentEditorMode == EditorModes.Run || 
                                         ViewModel.CurrentEditorMode == EditorModes.Kiosk)
@@ -492,10 +492,9 @@ namespace Valrotia.DataHubWebView
             {
                 if (editorModeDefaultUponStartup == EditorModes.Run || editorModeDefaultUponStartup == EditorModes.Kiosk)
                 {
-                    // Configure the FileNew call so that if a professional user has
-                    // already assigned a default page for this machine, it will be only
-                    // temporarily overridden. If not overridden, it will be picked up
-                    // when transitioning into Edit Mode moments later.
+                    // A default page assigned for this machine would only be overridden for
+                    // this start; FileNew sets no default page (FileNewOverrideFlags has no
+                    // such override), so the flags stay None.
                     overrideFlags = FileNewOverrideFlags.None;
                 }
             }
@@ -504,12 +503,9 @@ namespace Valrotia.DataHubWebView
             ForceInitializationOfCertainMenuItems();
 
             // Because DataHub workspaces are part of the Cloud, and we can no longer trust the file system,
-            // do not allow default page setting.
+            // do not allow default page setting (FileNew sets none, so no flag is needed).
             overrideFlags |= FileNewOverrideFlags.None;
 
-            // The flags combine the temporary override, when a default page name is set and the
-            // app starts in Run or Preview Mode, with the flag that always blocks setting a
-            // default page.
             FileNew(checkPermission: false, overrideFlags: overrideFlags);
 
             // Running after FileNew(), in case the startup script changes the page or mode.
@@ -592,7 +588,7 @@ namespace Valrotia.DataHubWebView
         private void ApplyPermissionContextChange(bool allowSwitchToDesignMode = false)
         {
 
-            // In Run or Preview Mode, design mode is entered only when asked for and allowed by
+            // In Run or Kiosk Mode, design mode is entered only when asked for and allowed by
             // both permissions, and the startup settings do not lock the app in Run Mode.
             if (ViewModel.CurrentEditorMode == EditorModes.Run || ViewModel.CurrentEditorMode == EditorModes.Kiosk)
             {

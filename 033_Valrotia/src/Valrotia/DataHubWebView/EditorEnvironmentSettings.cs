@@ -198,7 +198,7 @@ namespace Valrotia.DataHubWebView
                     // explorer-side fields, so any field it sets must not be assigned again
                     // further down, or the later assignment wins. The column width, minimum width
                     // and the individual tab visibilities are not assigned anywhere in this case,
-                    // so in WebView mode they are left entirely to that call. The cast uses "as",
+                    // so in design mode they are left entirely to that call. The cast uses "as",
                     // so if the root visual is not a DataHubWebViewMain the call runs on null and
                     // throws a NullReferenceException instead of returning settings.
                     PropertyContainerGridColumnVisibility = Visibility.Visible;
@@ -234,7 +234,7 @@ namespace Valrotia.DataHubWebView
                     ScriptDebugWindowVisibility = Visibility.Collapsed;
                     break;
 
-                // Simple mode shows only the language, zoom, page, data and tools toolbars. Its
+                // Run mode shows only the language, zoom, page, data and tools toolbars. Its
                 // resize splitter and property column are hidden, so the drawing surface cannot be
                 // resized against a side panel.
                 case EditorModes.Run:
@@ -276,7 +276,7 @@ namespace Valrotia.DataHubWebView
                     ScriptDebugWindowVisibility = Visibility.Collapsed;
                     break;
 
-                // This case matches Simple except that the toolbar, menu and status containers are
+                // Kiosk matches Run except that the toolbar, menu and status containers are
                 // collapsed. The individual toolbar flags are still set, but they cannot show
                 // while their container is hidden.
                 case EditorModes.Kiosk:

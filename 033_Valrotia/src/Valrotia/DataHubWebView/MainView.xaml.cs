@@ -780,7 +780,7 @@ namespace Valrotia.DataHubWebView
 
                 if (!PermissionManagement.HasWebPermission(Literals.Security.Permissions.Web.DesignMode.EditPage))
                 {
-                    // The permission-denied message is not shown in edit or load mode when the
+                    // The permission-denied message is not shown in run or kiosk mode when the
                     // application is set to run silently. In design mode it is always shown.
                     if (!((ViewModel.CurrentEditorMode == EditorModes.Run || ViewModel.CurrentEditorMode == EditorModes.Kiosk) && IsConfiguredToRunSilently))
                     {
@@ -788,7 +788,7 @@ namespace Valrotia.DataHubWebView
                             ResourceManagerHelper.GetResourceTextString("CAPTION_NoEditPagePermission"), icon: DialogIconType.Error);
                     }
 
-                    // Without edit permission, design mode falls back to edit mode.
+                    // Without edit permission, design mode falls back to run mode.
                     if (ViewModel.CurrentEditorMode == EditorModes.Design)
                     {
                         SetEditorMode(EditorModes.Run);
