@@ -27,13 +27,15 @@ namespace Valrotia.Helper
         public static string XamlSchema;
 
         /// <summary>
-        /// The application's root visual (in WPF the content of the main window); null before the
-        /// main window has content.
+        /// The application's root visual: the one the program sets (the designer sets its main view
+        /// as it is built), else the content of the main window; null before either exists.
         /// </summary>
         public static DependencyObject RootVisual
         {
-            get { return Application.Current?.MainWindow?.Content as DependencyObject; }
+            get { return s_RootVisual ?? Application.Current?.MainWindow?.Content as DependencyObject; }
+            set { s_RootVisual = value; }
         }
+        private static DependencyObject s_RootVisual;
 
         private static Dictionary<Type, Type> PseudoEnumMap;
         static Extensions()
@@ -1195,6 +1197,20 @@ namespace Valrotia.Helper
                 }
             }
             return null;
+        }
+
+        /// <summary>
+        /// The element's top-left corner in device-independent pixels of the root visual; (0, 0)
+        /// while the element is not shown.
+        /// </summary>
+        public static Point GetTopLeftPositionInPixels(this UIElement element)
+        {
+            UIElement root = RootVisual as UIElement;
+            if (root == null || !element.IsVisible)
+            {
+                return new Point(0, 0);
+            }
+            return element.TranslatePoint(new Point(0, 0), root);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

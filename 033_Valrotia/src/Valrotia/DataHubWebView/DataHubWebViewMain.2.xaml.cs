@@ -69,7 +69,7 @@ namespace Valrotia.DataHubWebView
                         // The content goes to the server as a base-64 string, so the request is
                         // about a third larger than the file. For example, a 3,000-byte file
                         // becomes 4,000 characters.
-                        ISharpConnection dataHubConnection = DataHubConnectionController.Instance;
+                        DataHubConnectionController dataHubConnection = DataHubConnectionController.Instance;
                         dataHubConnection.UploadContentItem(contentItemType, contentFolder, null, fileInfo.Name, Convert.ToBase64String(fileContent));
                     }
                 }
@@ -206,11 +206,11 @@ namespace Valrotia.DataHubWebView
         {
             if (m_CurrentZoomIsBestFit)
             {
-                ApplyZoom(Zoom.BestFit);
+                ApplyZoom(Zoom.ZoomBestFit);
             }
             else
             {
-                ApplyZoom(Zoom.GetValue);
+                ApplyZoom(Zoom.None);
             }
         }
 
@@ -228,7 +228,7 @@ namespace Valrotia.DataHubWebView
 
             switch (zoomTo)
             {
-                case Zoom.GetValue:
+                case Zoom.None:
                     applyZoom = currentZoom;
                     break;
 
@@ -237,7 +237,7 @@ namespace Valrotia.DataHubWebView
                     // current scale overwrites applyZoom, so the last one kept is the smallest
                     // preset above the current zoom. For example, with presets 50/100/200 and a
                     // current scale of 1.0, the result is 2.0.
-                    foreach (var zoom in EnumHelper.GetEnumValues<ZoomInOutPercent>().OrderByDescending(x => x.ToInt()).Select(x => x.ToInt()))
+                    foreach (var zoom in EnumHelper.GetEnumValues<ZoomInOutPercent>().OrderByDescending(x => (int)x).Select(x => (int)x))
                     {
                         var compareTo = (double)zoom / 100;
                         if (currentZoom < compareTo)
@@ -259,7 +259,7 @@ namespace Valrotia.DataHubWebView
                     // This is the mirror of zoom in. Ascending order leaves the largest preset
                     // below the current scale. For example, at 1.0 with presets 50/100/200 the
                     // result is 0.5.
-                    foreach (var zoom in EnumHelper.GetEnumValues<ZoomInOutPercent>().OrderBy(x => x.ToInt()).Select(x => x.ToInt()))
+                    foreach (var zoom in EnumHelper.GetEnumValues<ZoomInOutPercent>().OrderBy(x => (int)x).Select(x => (int)x))
                     {
                         var compareTo = (double)zoom / 100;
                         if (currentZoom > compareTo)
@@ -275,54 +275,54 @@ namespace Valrotia.DataHubWebView
                     }
                     break;
 
-                case Zoom.BestFit:
+                case Zoom.ZoomBestFit:
                     applyZoom = -1.0;
                     break;
 
-                case Zoom.BestFitToggle:
+                case Zoom.ZoomToggleBestFit:
                     // The toggle leaves best fit by restoring the last non-best-fit scale, and
                     // enters best fit otherwise.
                     applyZoom = m_CurrentZoomIsBestFit ? m_MostRecentNonBestFitZoom : -1.0;
                     break;
 
-                case Zoom.Zoom25Percent:
+                case Zoom.Zoom25:
                     applyZoom = 0.25;
                     break;
 
-                case Zoom.Zoom50Percent:
+                case Zoom.Zoom50:
                     applyZoom = 0.5;
                     break;
 
-                case Zoom.Zoom75Percent:
+                case Zoom.Zoom75:
                     applyZoom = 0.75;
                     break;
 
-                case Zoom.Zoom100Percent:
+                case Zoom.Zoom100:
                     applyZoom = 1.0;
                     break;
 
-                case Zoom.Zoom150Percent:
+                case Zoom.Zoom150:
                     applyZoom = 1.5;
                     break;
 
-                case Zoom.Zoom200Percent:
+                case Zoom.Zoom200:
                     applyZoom = 2.0;
                     break;
 
-                case Zoom.Zoom400Percent:
+                case Zoom.Zoom400:
                     applyZoom = 4.0;
                     break;
 
-                case Zoom.Zoom800Percent:
+                case Zoom.Zoom800:
                     applyZoom = 8.0;
                     break;
 
-                case Zoom.ZoomMaximum:
-                    applyZoom = EnumHelper.GetEnumValues<ZoomInOutPercent>().Select(x => x.ToDouble()).Max();
+                case Zoom.ZoomMax:
+                    applyZoom = EnumHelper.GetEnumValues<ZoomInOutPercent>().Select(x => (int)x / 100D).Max();
                     break;
 
-                case Zoom.ZoomMinimum:
-                    applyZoom = EnumHelper.GetEnumValues<ZoomInOutPercent>().Select(x => x.ToDouble()).Min();
+                case Zoom.ZoomMin:
+                    applyZoom = EnumHelper.GetEnumValues<ZoomInOutPercent>().Select(x => (int)x / 100D).Min();
                     break;
 
                 default:
@@ -332,6 +332,44 @@ namespace Valrotia.DataHubWebView
             // reApply is passed through so that choosing the zoom that is already in effect can
             // still force a recalculation.
             ApplyZoom(applyZoom, reApply);
+        }
+
+        /// <summary>
+        /// Scales the drawing surface by a factor (1.0 is 100%), about the zoom focal point when one
+        /// is set; -1.0 is best fit, the largest scale at which the page fits the drawing
+        /// background. A scale already in effect is applied again only when reApply is set. The
+        /// zoom selection, the last scale that was not best fit and the ZoomChanged event follow.
+        /// </summary>
+        private void ApplyZoom(double scale, bool reApply)
+        {
+            bool bestFit = scale < 0;
+            if (bestFit)
+            {
+                scale = Math.Min(DrawingBackground.ActualWidth / DrawingSurface.Width, DrawingBackground.ActualHeight / DrawingSurface.Height);
+                if (double.IsNaN(scale) || double.IsInfinity(scale) || scale <= 0)
+                {
+                    scale = 1.0;
+                }
+            }
+
+            if (!reApply && bestFit == m_CurrentZoomIsBestFit && scale == DrawingSurface.GetCurrentZoomScale())
+            {
+                return;
+            }
+
+            m_CurrentZoomIsBestFit = bestFit;
+            if (!bestFit)
+            {
+                m_MostRecentNonBestFitZoom = scale;
+            }
+
+            Point focalPoint = ViewModel.ZoomFocalPoint ?? new Point(0, 0);
+            DrawingSurface.RenderTransform = new ScaleTransform(scale, scale, focalPoint.X, focalPoint.Y);
+            DrawingSurface.RenderTransformChanged();
+
+            ViewModel.SelectedZoomPercent = ViewModel.ZoomPercentList?.FirstOrDefault(z => bestFit ? z.ZoomPercentValue < 0 : z.ZoomPercentValue == scale);
+            string zoomText = bestFit ? ResourceManagerHelper.GetResourceTextString("LABEL_ZoomPercentComboBoxBestFit") : string.Format("{0:0}%", scale * 100);
+            FireZoomChangedEvent(zoomText, scale, bestFit);
         }
 
         private void RunZoomFocalPointAnimation()
@@ -499,7 +537,7 @@ namespace Valrotia.DataHubWebView
                 ShowMessageBox(ResourceManagerHelper.GetResourceTextString("TITLE_Troubleshooting"),
                                string.Format(ResourceManagerHelper.GetResourceTextString("FORMATSTRING_TraceLoggingEnabledOrDisabled"), (Trace.TraceLoggingIsEnabled ? ResourceManagerHelper.GetResourceTextString("KEYWORD_Enabled") : ResourceManagerHelper.GetResourceTextString("KEYWORD_Disabled"))),
                                null,
-                               DialogIconType.None,
+                               DialogIconType.Information,
                                DialogButtons.OK);
             }
         }
@@ -525,15 +563,15 @@ namespace Valrotia.DataHubWebView
                 return;
             }
 
-            // Nothing is shown while disconnected. Nothing is recorded either, so a later
+            // Nothing is shown while the application initializes. Nothing is recorded either, so a later
             // notification can still prompt the user.
-            if (ViewModel.CurrentEditorMode == EditorModes.Disconnected)
+            if (ViewModel.CurrentEditorMode == EditorModes.Initialization)
             {
                 // Do-nothing here; we will try back later
                 return;
             }
 
-            if (ViewModel.CurrentEditorMode == EditorModes.ApplicationDisconnected)
+            if (ViewModel.CurrentEditorMode == EditorModes.Login)
             {
                 // Do-nothing here; we will not notify users of low isolated storage space just-after a DataHub has disconnected due to runtime failure
                 return;
@@ -548,7 +586,7 @@ namespace Valrotia.DataHubWebView
 
             string caption = null;
             string traceMessage = null;
-            DialogIconType icon = DialogIconType.None;
+            DialogIconType icon = DialogIconType.Information;
 
             // Assign trace output based on action
             if (Trace.IsolatedStorageFreespaceCriticallyLow)
@@ -564,7 +602,7 @@ namespace Valrotia.DataHubWebView
                 if ((DateTime.Now - m_LastNotifiedUserOfIsolatedStorageIncreaseRequired).TotalMinutes > 30)
                 {
                     traceMessage = ResourceManagerHelper.GetResourceTextString("CAPTION_IsolatedStorageIncreaseRequired");
-                    icon = DialogIconType.None;
+                    icon = DialogIconType.Question;
 
                     m_LastNotifiedUserOfIsolatedStorageIncreaseRequired = DateTime.Now;
                 }
@@ -588,9 +626,9 @@ namespace Valrotia.DataHubWebView
                                                                                        ResourceManagerHelper.GetResourceCommandText("COMMAND_IncreaseIsolatedStorageQuota", false),
                                                                                        ResourceManagerHelper.GetResourceCommandText("MENUITEM_Tools", false));
 
-            ShowPopupDialogAsync(caption, traceMessage, null, icon, DialogContentType.QuestionOverTextBoxOverDetailTextOverCheckBox, detailText, (DialogButtons.OK | DialogButtons.Cancel),
-                                 null, true, showIfDebugMode: true, 
-                                 parameterSelector: optionalStringSelector);
+            ShowPopupDialogAsync(caption, traceMessage, null, icon, DialogContentType.TextBlock, detailText, (DialogButtons.OK | DialogButtons.Cancel),
+                                 null, true, isAsync: true, 
+                                 asyncState: optionalStringSelector);
         }
 
         /// <summary>
@@ -629,7 +667,7 @@ namespace Valrotia.DataHubWebView
             switch (e.Severity)
             {
                 // Severities that have no case here, if any exist, are not logged.
-                case Trace.TraceMessageSeverity.Informative:
+                case Trace.TraceMessageSeverity.Information:
                     m_MessageLog.Add(MessageItem.CreateTraceMessageItem(e));
                     break;
 
@@ -672,7 +710,7 @@ namespace Valrotia.DataHubWebView
             // errors interrupt the user.
             if (e.Severity == Trace.TraceMessageSeverity.Warning || e.Severity == Trace.TraceMessageSeverity.Error)
             {
-                string caption = GetDialogTitleForTraceMessageHistory(Trace.TraceMessageType.Unloggable);
+                string caption = GetDialogTitleForTraceMessageHistory(Trace.TraceMessageType.Trace);
                 string detailText = string.Format(ResourceManagerHelper.GetResourceTextString("FORMATSTRING_TraceMessageWhileTraceLoggingDisabled"), e.Message);
                 DialogIconType icon = (e.Severity == Trace.TraceMessageSeverity.Error) ? DialogIconType.Error : DialogIconType.Warning;
 
@@ -692,7 +730,7 @@ namespace Valrotia.DataHubWebView
         {
             string caption = ResourceManagerHelper.GetResourceTextString("TITLE_IsolatedStorage");
             string detailText = ResourceManagerHelper.GetResourceTextString("CAPTION_PurgeOldLogFiles");
-            ShowMessageBoxAsync(caption, detailText, null, DialogIconType.Question, (DialogButtons.Yes | DialogButtons.No), null, confirmDefaultChoice: true, runWhenButtonOkClicked: (o) =>
+            ShowMessageBoxAsync(caption, detailText, null, DialogIconType.Question, (DialogButtons.Yes | DialogButtons.No), null, isAsync: true, callback: (o) =>
             {
                 // The purge runs only through the canvas command, and only if that command can
                 // currently execute. Choosing No does nothing.
@@ -789,9 +827,9 @@ namespace Valrotia.DataHubWebView
         public void ApplyExplorerTabVisibilityDesignModeOptions(EditorEnvironmentSettings settings = null)
         {
 
-            // In Development mode the page explorer tab is selected every time, whatever settings
+            // In design mode the page explorer tab is selected every time, whatever settings
             // are given.
-            if (ViewModel.CurrentEditorMode == EditorModes.Development)
+            if (ViewModel.CurrentEditorMode == EditorModes.Design)
             {
                 pageExplorerPanel.IsSelected = true;
             }

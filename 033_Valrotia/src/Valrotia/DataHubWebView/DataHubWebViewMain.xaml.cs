@@ -48,7 +48,7 @@ namespace Valrotia.DataHubWebView
             var propEditorGrid = row.FindVisualChild(typeof(Grid), "ExpandedPropertyEditorContainerGrid") as Grid;
             if (propEditorGrid != null)
             {
-                string propertyPath = parameter.BindingType == ParameterBindingType.Value ? "Value" : parameter.BindingType + "BindingExpression";
+                string propertyPath = parameter.BindingType == ParameterBindingType.None ? "Value" : parameter.BindingType + "BindingExpression";
 
                 foreach (UIElement child in propEditorGrid.Children)
                 {
@@ -92,7 +92,7 @@ namespace Valrotia.DataHubWebView
 
             Trace.TraceConnectionStatus("Login failed for " + e.Organization + "/" + e.UserName + ": " + e.Reason, Trace.TraceMessageSeverity.Error);
             m_LoginSucceeded = false;
-            DataHubConnectionController.Instance.ResetConnectionTreatment = DataHubConnectionController.ResetConnectionTreatmentType.AssumeNoChange;
+            DataHubConnectionController.Instance.ResetConnectionTreatment = DataHubConnectionController.ResetConnectionTreatmentType.Ignore;
             DataHubConnectionController.Instance.ResetHttpSession(false);
             m_RejectedLogins++;
 
@@ -197,7 +197,7 @@ namespace Valrotia.DataHubWebView
                 return;
             }
 
-            var orderedPages = (e.PageList ?? new List<PageConfig>()).OrderBy(p => !p.IsPersonalItem).ThenBy(p => p.Folder).ThenBy(p => p.FileName);
+            var orderedPages = ((IEnumerable<PageConfig>)e.PageList ?? new List<PageConfig>()).OrderBy(p => !p.IsPersonalItem).ThenBy(p => p.Folder).ThenBy(p => p.FileName);
 
             var expandedDataGridGroups = this.GetExpandedDataGridGroups(PagesDataGrid);
 
@@ -278,7 +278,7 @@ namespace Valrotia.DataHubWebView
                     ViewModel.CurrentPage = fresherPageConfig;
 
                     PropertyEditorContainer.AllEditorsShouldBeReadOnly = ViewModel.CurrentPage.IsReadOnly;
-                    this.SetSelected(m_DrawingSurfaceSelectedControl, m_AllSelections, null, canBeDragged: true);
+                    this.SetSelected(m_DrawingSurfaceSelectedControl, m_AllSelections, null, updateIfUnchanged: true);
                     this.ResetForNextOperation();
 
                     // Now, if the page is dirty or currentPageReadonlyStatusChanged, then prompt the user to confirm a refresh:
@@ -291,19 +291,19 @@ namespace Valrotia.DataHubWebView
                         {
                             message = "The current page has been changed, and you have made changes to your working version. Do you want to discard your changes and reload the page now?";
 
-                            ShowMessageBoxAsync(caption, message, buttons: (DialogButtons.Yes | DialogButtons.No), completionAction: (o) =>
+                            ShowMessageBoxAsync(caption, message, buttons: (DialogButtons.Yes | DialogButtons.No), callback: (o) =>
                                 {
                                     if (ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_ReopenCurrentPage"].CanExecute(ViewModel.CurrentPage))
                                     {
                                         ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_ReopenCurrentPage"].Execute(ViewModel.CurrentPage);
                                     }
                                 },
-                                cancelAction: (o) =>
+                                noCallback: (o) =>
                                 {
                                     ViewModel.CurrentPage.IsDirty = currentPageIsDirty;
                                 });
                         }
-                        else if (this.ViewModel.CurrentEditorMode == EditorModes.ConnectionSelect || this.ViewModel.CurrentEditorMode == EditorModes.Preview)
+                        else if (this.ViewModel.CurrentEditorMode == EditorModes.Run || this.ViewModel.CurrentEditorMode == EditorModes.Kiosk)
                         {
                             if (!IsConfiguredToRunSilently)
                             {
@@ -319,11 +319,11 @@ namespace Valrotia.DataHubWebView
                                 reOpenCommand.Execute(ViewModel.CurrentPage);
                             }
                         }
-                        else if (ViewModel.CurrentEditorMode == EditorModes.DataEntry)
+                        else if (ViewModel.CurrentEditorMode == EditorModes.Design)
                         {
                             message = "The current page has been changed. Do you want to reload the page now?";
 
-                            ShowMessageBoxAsync(caption, message, buttons: (DialogButtons.Yes | DialogButtons.No), completionAction: (o) =>
+                            ShowMessageBoxAsync(caption, message, buttons: (DialogButtons.Yes | DialogButtons.No), callback: (o) =>
                             {
                                 if (ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_ReopenCurrentPage"].CanExecute(ViewModel.CurrentPage))
                                 {
@@ -343,7 +343,7 @@ namespace Valrotia.DataHubWebView
                     }
                     else if (currentPageReadOnlyStatusChanged)
                     {
-                        if (this.ViewModel.CurrentEditorMode == EditorModes.DataEntry)
+                        if (this.ViewModel.CurrentEditorMode == EditorModes.Design)
                         {
                             var message = ViewModel.CurrentPage.IsReadOnly ? "The current page is now read only."
                                                                            : "The current page is no longer read only.";
@@ -602,15 +602,15 @@ namespace Valrotia.DataHubWebView
                     propertyExplorerNeedsToBeUpdated = false; // the treatment fires it's own events
 
                     // HACK: We handle the Symbol Map List differently (since we have one of them)
-                    Connection_SymbolMapListLoaded(sender, new FileListEventArgs(e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), e.Error));
+                    Connection_SymbolMapListLoaded(sender, new FileListEventArgs { Files = e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), Error = e.Error });
                     break;
 
-                case ContentItemType.Controls:
+                case ContentItemType.Control:
                     // I would like to have sent this down a different treatment path, but we need to get the task done. The rats nest of path two different treatments can wait until another day.
                     propertyExplorerNeedsToBeUpdated = false;
 
                     // HACK: We handle the Control Assembly List differently (since we have one of them):
-                    Connection_ControlAssemblyListLoaded(sender, new FileListEventArgs(e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), e.Error));
+                    Connection_ControlAssemblyListLoaded(sender, new FileListEventArgs { Files = e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), Error = e.Error });
                     break;
 
                 case ContentItemType.Script:
@@ -618,7 +618,7 @@ namespace Valrotia.DataHubWebView
                     propertyExplorerNeedsToBeUpdated = false;
 
                     // HACK: We handle the Script List differently (since we have one of them):
-                    Connection_ScriptListLoaded(sender, new FileListEventArgs(e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), e.Error));
+                    Connection_ScriptListLoaded(sender, new FileListEventArgs { Files = e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), Error = e.Error });
                     break;
 
                 case ContentItemType.LanguageSupport:
@@ -626,7 +626,7 @@ namespace Valrotia.DataHubWebView
                     propertyExplorerNeedsToBeUpdated = false;
 
                     // HACK: We handle the Language Support Lists differently (since we do not have one of them):
-                    Connection_LanguageSupportListLoaded(sender, new FileListEventArgs(e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), e.Error));
+                    Connection_LanguageSupportListLoaded(sender, new FileListEventArgs { Files = e.ContentItemList.Items.Select(item => item.FullName).Select(s => s).OrderBy(s => s).ToArray(), Error = e.Error });
                     break;
             }
 

@@ -95,7 +95,7 @@ namespace Valrotia.DataHubWebView
             // adding a field means assigning it in each case, or it silently keeps its default.
             switch (editorMode)
             {
-                case EditorModes.None:
+                case EditorModes.Initialization:
                     IsFullscreen = false;
 
                     InitializationWallpaperVisibility = Visibility.Visible;
@@ -142,7 +142,7 @@ namespace Valrotia.DataHubWebView
                     InfoBarVisibility = Visibility.Collapsed;
                     ScriptDebugWindowVisibility = Visibility.Collapsed;
                     break;
-                case EditorModes.SourceCodeEditor:
+                case EditorModes.Login:
                     IsFullscreen = false;
 
                     InitializationWallpaperVisibility = Visibility.Collapsed;
@@ -188,7 +188,7 @@ namespace Valrotia.DataHubWebView
                     InfoBarVisibility = Visibility.Collapsed;
                     ScriptDebugWindowVisibility = Visibility.Collapsed;
                     break;
-                case EditorModes.WebView:
+                case EditorModes.Design:
 
                     IsFullscreen = false;
 
@@ -198,11 +198,11 @@ namespace Valrotia.DataHubWebView
                     // explorer-side fields, so any field it sets must not be assigned again
                     // further down, or the later assignment wins. The column width, minimum width
                     // and the individual tab visibilities are not assigned anywhere in this case,
-                    // so in WebView mode they are left entirely to that call. The cast uses "as",
+                    // so in design mode they are left entirely to that call. The cast uses "as",
                     // so if the root visual is not a DataHubWebViewMain the call runs on null and
                     // throws a NullReferenceException instead of returning settings.
                     PropertyContainerGridColumnVisibility = Visibility.Visible;
-                    (Extensions.RootVisual as DataHubWebViewMain).ApplyExplorerTabVisibilityDesignModeOptions(this);
+                    (Valrotia.Helper.Extensions.RootVisual as DataHubWebViewMain).ApplyExplorerTabVisibilityDesignModeOptions(this);
 
                     PropertyGridSelectedTabName = "PagesTab";
 
@@ -234,10 +234,10 @@ namespace Valrotia.DataHubWebView
                     ScriptDebugWindowVisibility = Visibility.Collapsed;
                     break;
 
-                // Simple mode shows only the language, zoom, page, data and tools toolbars. Its
+                // Run mode shows only the language, zoom, page, data and tools toolbars. Its
                 // resize splitter and property column are hidden, so the drawing surface cannot be
                 // resized against a side panel.
-                case EditorModes.Simple:
+                case EditorModes.Run:
                     IsFullscreen = false;
                     InitializationWallpaperVisibility = Visibility.Collapsed;
                     PropertyContainerGridColumnVisibility = Visibility.Collapsed;
@@ -276,10 +276,10 @@ namespace Valrotia.DataHubWebView
                     ScriptDebugWindowVisibility = Visibility.Collapsed;
                     break;
 
-                // This case matches Simple except that the toolbar, menu and status containers are
+                // Kiosk matches Run except that the toolbar, menu and status containers are
                 // collapsed. The individual toolbar flags are still set, but they cannot show
                 // while their container is hidden.
-                case EditorModes.DrawingEditorEmbedded:
+                case EditorModes.Kiosk:
                     IsFullscreen = false;
                     InitializationWallpaperVisibility = Visibility.Collapsed;
                     PropertyContainerGridColumnVisibility = Visibility.Collapsed;
