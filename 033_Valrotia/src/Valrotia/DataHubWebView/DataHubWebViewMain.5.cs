@@ -145,13 +145,13 @@ namespace Valrotia.DataHubWebView
         }
 
         /// <summary>
-        /// In the object property editor mode, focus is moved within the surface rather than taken,
+        /// In run mode, focus is moved within the surface rather than taken,
         /// so the editor keeps its place. Otherwise focus is posted at Background priority so it
         /// runs after the current input handling has settled.
         /// </summary>
         private void DrawingSurface_WantsFocus(object sender, EventArgs e)
         {
-            if (this.ViewModel.CurrentEditorMode == EditorModes.ObjectPropertyEditor)
+            if (this.ViewModel.CurrentEditorMode == EditorModes.Run)
             {
                 this.FocusSurface.MoveFocus(new TraversalRequest(FocusNavigationDirection.Last));
                 return;
@@ -210,7 +210,7 @@ namespace Valrotia.DataHubWebView
         {
             // kind of a hack, but we don't want an old tooltip that was sitting around for a long time,
             // caused by the user mousing slowly over a control, to suddenly appear long after the mouse has moved off it.
-            if (e.Reason == DynamicElementToolTipReasons.MouseLeave)
+            if (e.Reason == DynamicElementToolTipReasons.None)
             {
                 // Clears the status message without touching e.ToolTipText, so the tooltip keeps
                 // the text it already had.
@@ -234,7 +234,7 @@ namespace Valrotia.DataHubWebView
                 bool announceViaScreenReader = false;
                 switch (e.Reason)
                 {
-                    case DynamicElementToolTipReasons.Normal:
+                    case DynamicElementToolTipReasons.Hover:
                         message = uniqueName;
                         announceViaScreenReader = true;
                         break;
@@ -246,41 +246,41 @@ namespace Valrotia.DataHubWebView
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ElementLocked"), uniqueName);
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.MultiSelected:
+                    case DynamicElementToolTipReasons.IncludedInMultipleSelection:
                         // The count is the size of the whole current selection, not the number of
                         // elements under the mouse.
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ElementIncludedInMultipleSelection"), m_AllSelections.Count, uniqueName);
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.MultiSelectedAndLocked:
+                    case DynamicElementToolTipReasons.IncludedInMultipleSelectionAndLocked:
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ElementIncludedInMultipleSelectionAndLocked"), m_AllSelections.Count, uniqueName);
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.GroupSelected:
+                    case DynamicElementToolTipReasons.IncludedInSelectedGroup:
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ElementIncludedInSelectedGroup"), uniqueName);
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.BindingErrors:
+                    case DynamicElementToolTipReasons.ParameterBindingError:
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ElementHasParameterBindingErrors"), uniqueName);
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.ConfigurationErrors:
+                    case DynamicElementToolTipReasons.ConfigurationError:
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ElementHasConfigurationErrors"), uniqueName);
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.XamlErrors:
+                    case DynamicElementToolTipReasons.XamlError:
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ElementHasXamlErrors"), uniqueName);
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.PickingTargetElement:
+                    case DynamicElementToolTipReasons.DynamicElementCapture:
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ParameterPickerTargetElement"), uniqueName);
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.ToolTipServiceRequest:
+                    case DynamicElementToolTipReasons.CommandExecutionFailure:
                         message = e.ToolTipText;
                         announceViaScreenReader = true;
                         break;
-                    case DynamicElementToolTipReasons.UnsupportedPlatforms:
+                    case DynamicElementToolTipReasons.PlatformSupportError:
                         string unsupportedPlatforms = e.DynamicElement.EditableObjectConfig.GetUnsupportedPlatforms(e.DynamicElement.HostingPage.TargetPlatforms);
                         message = String.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ElementHasPlatformSupportErrors"), displayName, unsupportedPlatforms);
                         announceViaScreenReader = true;
@@ -294,7 +294,7 @@ namespace Valrotia.DataHubWebView
                 e.ToolTipText = message;
                 if (announceViaScreenReader)
                 {
-                    SayMessage(message, StatusType.Warning);
+                    SayMessage(message, StatusType.ToolTip);
                 }
             }
         }
@@ -679,19 +679,7 @@ namespace Valrotia.DataHubWebView
                     //== We assume the user transitioned away from the property editor, and isn't interacting with a PointPicker overlaid, so clear the point picker data binding
                     if (pec != null)
                     {
-                        var parameter = pec.Property as Parameter;
-                        if (parameter != null)
-                        {
-                            PropertyEditorHelper.RemovePerferredSizedOverlaidPropertyEditor(parameter);
-                        }
-                        else
-                        {
-                            var listitem = pec.Property as DropdownList.DropdownListItem;
-                            if (listitem != null)
-                            {
-                                PropertyEditorHelper.RemovePerferredSizedOverlaidPropertyEditor(listitem);
-                            }
-                        }
+                        RemovePerferredSizedOverlaidPropertyEditor(pec.Property);
                     }
                     PropertyEditorPointPicker.DataContext = null;
                 }
@@ -700,6 +688,43 @@ namespace Valrotia.DataHubWebView
                 timer.IsEnabled = false;
                 timer.Stop();
                 timer.Tag = null;
+            }
+        }
+
+        /// <summary>
+        /// The overlaid point picker edits one property at a time at its preferred size, bound to
+        /// it; this takes it off that property (a parameter or a list item).
+        /// </summary>
+        private void RemovePerferredSizedOverlaidPropertyEditor(object property)
+        {
+            if (property != null && this.PropertyEditorPointPicker.DataContext == property)
+            {
+                this.PropertyEditorPointPicker.DataContext = null;
+            }
+        }
+
+        /// <summary>
+        /// Focus left the overlaid point picker: it is taken off its property.
+        /// </summary>
+        private void PropertyEditorPointPicker_LostFocus(object sender, RoutedEventArgs e)
+        {
+            this.PropertyEditorPointPicker.LostFocus -= new RoutedEventHandler(PropertyEditorPointPicker_LostFocus);
+            this.PropertyEditorPointPicker.DataContext = null;
+        }
+
+        /// <summary>
+        /// A click outside the editor while the point picker was overlaid: the editor gets its
+        /// LostFocus handling back, and the picker is taken off its property unless the click was
+        /// on it.
+        /// </summary>
+        private void PropertyEditorContainer_PreviewMouseDownOutsideCapturedElement(object sender, MouseButtonEventArgs e)
+        {
+            PropertyEditorContainer pec = (PropertyEditorContainer)sender;
+            pec.PreviewMouseDownOutsideCapturedElement -= new MouseButtonEventHandler(PropertyEditorContainer_PreviewMouseDownOutsideCapturedElement);
+            pec.LostFocus += new RoutedEventHandler(PropertyEditorContainer_LostFocus);
+            if (this.PropertyEditorPointPicker.InputHitTest(e.GetPosition(this.PropertyEditorPointPicker)) == null)
+            {
+                this.PropertyEditorPointPicker.DataContext = null;
             }
         }
 
@@ -794,7 +819,7 @@ namespace Valrotia.DataHubWebView
         private void PropertyEditorContainer_ParameterPickerRequested(object sender, EventArgs e)
         {
             string instruction = ParseLocalizedString(ResourceManagerHelper.GetResourceCommandToolTip("COMMAND_CaptureDynamicElement"), true);
-            SayMessage(instruction, StatusType.Warning);
+            SayMessage(instruction, StatusType.ToolTip);
             var cmd = ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_CaptureDynamicElement"];
             if (cmd.CanExecute(null))
             {
@@ -879,7 +904,7 @@ namespace Valrotia.DataHubWebView
                         if (editor != null)
                         {
                             editor.ExpandedEditorVisibilityChanged(visibility);
-                            if (purpose == PropertyEditorPurposes.Expanded && visibility == Visibility.Visible)
+                            if (purpose == PropertyEditorPurposes.ValueExpanded && visibility == Visibility.Visible)
                             {
                                 editor.Value = parameter.Value;
                                 editor.Value_Changed();
@@ -906,7 +931,7 @@ namespace Valrotia.DataHubWebView
                     {
                         BindingTypeEditor.ExpandedEditorVisibilityChanged(visibility);
                     }
-                    PropertyEditor valueEditor = PropertyEditorHelper.GetPropertyEditor(pageProperty, PropertyEditorPurposes.Expanded);
+                    PropertyEditor valueEditor = PropertyEditorHelper.GetPropertyEditor(pageProperty, PropertyEditorPurposes.ValueExpanded);
                     if (valueEditor != null)
                     {
                         valueEditor.ExpandedEditorVisibilityChanged(visibility);

@@ -15,6 +15,7 @@ using AvalonDock.Layout;
 using Valrotia.DataHub;
 using Valrotia.DataHub.Extensions;
 using Valrotia.DataHubWebView.Controls;
+using Valrotia.DataHubWebView.Controls.Helpers;
 using static Valrotia.DataHubWebView.Diagnostics.Trace;
 using Valrotia.DataHubWebView.Literals;
 using Valrotia.Helper;
@@ -39,7 +40,7 @@ namespace Valrotia.DataHubWebView {
             if (traceMessages == null) {
                 string title = GetDialogTitleForTraceMessageHistory(messageType);
                 string caption = ResourceManagerHelper.GetResourceTextString("CAPTION_TraceLogNotInitialized");
-                ShowMessageBox(title, caption, null, DialogIconType.StatusInformationalWarningSymbol);
+                ShowMessageBox(title, caption, null, DialogIconType.Warning);
                 return;
             }
 
@@ -47,7 +48,7 @@ namespace Valrotia.DataHubWebView {
             // dialog then gets no message list to show.
             IEnumerable<TraceMessageEventArgs> filteredTraceMessages = null;
                     
-            if (messageType == TraceMessageType.Application || messageType == TraceMessageType.Connection) {
+            if (messageType == TraceMessageType.ApplicationStatus || messageType == TraceMessageType.ConnectionStatus) {
                 // Administration entries appear in both the Application and the Connection
                 // history, so changes made through administration show up next to either status
                 // stream.
@@ -61,8 +62,8 @@ namespace Valrotia.DataHubWebView {
                 filteredTraceMessages = traceMessages.Where(arg => 
                                 (arg.Type == TraceMessageType.General && m_TraceFilterConfiguration.IncludeGeneral) || 
                                 (arg.Type == TraceMessageType.Administration && m_TraceFilterConfiguration.IncludeAdministration) ||
-                                (arg.Type == TraceMessageType.Application && m_TraceFilterConfiguration.IncludeApplicationStatus) ||
-                                (arg.Type == TraceMessageType.Connection && m_TraceFilterConfiguration.IncludeConnectionStatus) ||
+                                (arg.Type == TraceMessageType.ApplicationStatus && m_TraceFilterConfiguration.IncludeApplicationStatus) ||
+                                (arg.Type == TraceMessageType.ConnectionStatus && m_TraceFilterConfiguration.IncludeConnectionStatus) ||
                                 (arg.Type == TraceMessageType.Trace && (
                                     (arg.Severity == TraceMessageSeverity.Verbose && m_TraceFilterConfiguration.IncludeVerbose) ||
                                     (arg.Severity == TraceMessageSeverity.Information && m_TraceFilterConfiguration.IncludeInformation) ||
@@ -73,13 +74,13 @@ namespace Valrotia.DataHubWebView {
 
             string dialogTitle = GetDialogTitleForTraceMessageHistory(messageType);
             string dialogCaption = GetDialogCaptionForTraceMessageHistory(messageType);
-            DialogButtons buttons = DialogButtons.CloseButton;
+            DialogButtons buttons = DialogButtons.Cancel;
             string customButtonText = string.Empty;
 
             // Only the Trace history offers a Filter button; the Application and Connection views
             // are fixed and show just Close.
             if (messageType == TraceMessageType.Trace) {
-                buttons = DialogButtons.CustomButton | DialogButtons.CloseButton;
+                buttons = DialogButtons.OK | DialogButtons.Cancel;
                 customButtonText = ResourceManagerHelper.GetResourceTextString("BUTTONTEXT_Filter");
             }
             
@@ -89,8 +90,8 @@ namespace Valrotia.DataHubWebView {
             ShowPopupDialogAsync_OverrideRunSilently(dialogTitle,
                                     dialogCaption,
                                     null,
-                                    DialogIconType.MessageHistory,
-                                    DialogContentType.MessageList,
+                                    DialogIconType.History,
+                                    DialogContentType.MessageHistory,
                                     filteredTraceMessages,
                                     buttons,
                                     customButtonText,
@@ -138,10 +139,10 @@ namespace Valrotia.DataHubWebView {
             ShowPopupDialogAsync_OverrideRunSilently(title,
                                     caption,
                                     null,
-                                    DialogIconType.None,
-                                    DialogContentType.TraceLogFilterConfigurationView,
+                                    DialogIconType.Options,
+                                    DialogContentType.TraceFilterConfiguration,
                                     null,
-                                    DialogButtons.SaveButton | DialogButtons.Cancel,
+                                    DialogButtons.OK | DialogButtons.Cancel,
                                     null,
                                     null,
                                     true,
@@ -227,7 +228,7 @@ namespace Valrotia.DataHubWebView {
             // The user box is enabled only when the selected target is UserConfiguration. It is
             // disabled when nothing is selected.
             MessageExplorerSendMessageUser.IsEnabled = MessageExplorerSendMessageTarget.SelectedItem is LocalizedEnumValue<SendMessageTarget>
-                && (MessageExplorerSendMessageTarget.SelectedItem as LocalizedEnumValue<SendMessageTarget>).Key == SendMessageTarget.UserConfiguration;
+                && (MessageExplorerSendMessageTarget.SelectedItem as LocalizedEnumValue<SendMessageTarget>).Key == SendMessageTarget.User;
         }
 
         private void MessageExplorerSendMessageText_TextChanged(object sender, TextChangedEventArgs e) {
@@ -277,10 +278,10 @@ namespace Valrotia.DataHubWebView {
                             if (Enum.TryParse<ContentItemType>(currentItem.Subtype, true, out contentType)) {
                                 switch (contentType) {
                                     case ContentItemType.Page: { return Literals.Configuration.UI.Explorer.MessageExplorer.ContentEventFilter.IncludePage; }
-                                    // SVG controls and layouts share the control switch. Symbols
-                                    // and embedded symbols share the symbol switch.
-                                    case ContentItemType.ControlSvg:
-                                    case ContentItemType.Layout: {
+                                    // Controls and control assemblies share the control switch.
+                                    // Symbols and symbol maps share the symbol switch.
+                                    case ContentItemType.Control:
+                                    case ContentItemType.ControlAssembly: {
                                         return Literals.Configuration.UI.Explorer.MessageExplorer.ContentEventFilter.IncludeControl;
                                     }
                                     case ContentItemType.Image: {
@@ -290,19 +291,19 @@ namespace Valrotia.DataHubWebView {
                                         return Literals.Configuration.UI.Explorer.MessageExplorer.ContentEventFilter.IncludeMedia;
                                     }
                                     case ContentItemType.Symbol:
-                                    case ContentItemType.SymbolEmbedded: {
+                                    case ContentItemType.SymbolMap: {
                                         return Literals.Configuration.UI.Explorer.MessageExplorer.ContentEventFilter.IncludeSymbol;
                                     }
                                     case ContentItemType.Script: {
                                         return Literals.Configuration.UI.Explorer.MessageExplorer.ContentEventFilter.IncludeScript;
                                     }
-                                    // Unknown, Folder and Other share the "other" switch. A
+                                    // Unknown, Any and LanguageSupport share the "other" switch. A
                                     // subtype that parses to the name Unknown is therefore shown
                                     // under that switch, while a subtype that does not parse at
                                     // all is hidden.
                                     case ContentItemType.Unknown:
-                                    case ContentItemType.Folder:
-                                    case ContentItemType.Other: {
+                                    case ContentItemType.Any:
+                                    case ContentItemType.LanguageSupport: {
                                         return Literals.Configuration.UI.Explorer.MessageExplorer.ContentEventFilter.IncludeOther;
                                     }
                                     default: {
@@ -399,7 +400,7 @@ namespace Valrotia.DataHubWebView {
                             type,
                             ResourceManagerHelper.GetResourceTextString("LABEL_MessageExplorerHistoryFilter" + type.ToString()));
                     MessageExplorerFilterToolbarButton.Items.Add(item);
-                    if (type == MessageCategory.All) {
+                    if (type == MessageCategory.Diagnostic) {
                         allItemsFilterItem = item;
                     }
                 }
@@ -421,7 +422,7 @@ namespace Valrotia.DataHubWebView {
         }
 
         public void NavigateToUrl(Uri url) {
-            Common.NavigateToUrl(url, DataHubConnectionController.Instance.DefaultWebProtocol, DataHubConnectionController.Instance.Host, DataHubConnectionController.Instance.WebPort, DataHubConnectionController.Instance?.HttpSession?.SessionId.ToString() ?? "null");
+            Common.NavigateToUrl(url, DataHubConnectionController.Instance.IsWebHttps ? "https" : "http", DataHubConnectionController.Instance.Host, DataHubConnectionController.Instance.WebPort, DataHubConnectionController.Instance?.HttpSession?.SessionId.ToString() ?? "null");
         }
 
         public void ShowAboutDialog(bool showBrandedInformation) {
@@ -461,9 +462,9 @@ namespace Valrotia.DataHubWebView {
                                         caption,
                                         null,
                                         icon,
-                                        DialogContentType.String,
+                                        DialogContentType.TextBlock,
                                         contentResourceString.ToString(),
-                                        DialogButtons.CloseButton,
+                                        DialogButtons.OK,
                                         null,
                                         null,
                                         true,
@@ -487,9 +488,9 @@ namespace Valrotia.DataHubWebView {
                         caption,
                         null,
                         icon,
-                        DialogContentType.String,
+                        DialogContentType.TextBlock,
                         contentResourceString.ToString(),
-                        DialogButtons.CustomButton | DialogButtons.CloseButton,
+                        DialogButtons.Custom1 | DialogButtons.OK,
                         ResourceManagerHelper.GetResourceTextString("LABEL_About_LegalButtonText"),
                         null,
                         true,
@@ -629,10 +630,10 @@ namespace Valrotia.DataHubWebView {
 
         public void PageExplorerPanel_IsVisibleChanged(object sender, EventArgs e) {
             if (ViewModel != null) {
-                // The View menu entry for the pages panel is offered only in page edit mode, and
+                // The View menu entry for the pages panel is offered only in design mode, and
                 // only while the panel is hidden. It gives a way to bring back a panel that was
                 // closed.
-                if (ViewModel.CurrentEditorMode == EditorModes.PageEdit) {
+                if (ViewModel.CurrentEditorMode == EditorModes.Design) {
                     if (((LayoutAnchorable)sender).IsVisible) {
                         ViewModel.PagesPanelViewMenuVisibility = Visibility.Collapsed;
                     } else {

@@ -16,6 +16,7 @@ using AvalonDock.Layout.Serialization;
 using Valrotia.DataHubWebView.Controls;
 using Valrotia.DataHubWebView.Diagnostics;
 using static Valrotia.Helper.Extensions;
+using DataHubWebView;
 using DataHubWebView.Core;
 using DataHubWebViewApplicationInfrastructure.Commands.Core;
 using Microsoft.Win32;
@@ -96,20 +97,20 @@ namespace Valrotia.DataHubWebView
                         break;
                     case (int)TestCommandType.XXX_ClickMeToUpgradeControlsThatDontExistInV45:
                     {
-                        foreach (var de in DrawingSurface.GetAllDynamicElements(recursive: true, hideUnserializable: false))
+                        foreach (var de in DrawingSurface.GetAllDynamicElements(topLevelOnly: false, reverseList: false))
                         {
-                            if (de.EditableObjectConfig.ControlID == ControlHelper.GetPlatformSymbolControlId())
+                            if (de.EditableObjectConfig.ControlID == Literals.Symbol.VersionSupport.ControlIDs.V1)
                             {
                                 // Only platform symbols whose UpgradeInstructions parameter is
                                 // InitializeUsingSymbolID are upgraded and rebound. All other
                                 // elements are left unchanged.
-                                if (de.EditableObjectConfig.GetParameter(nameof(Valrotia.DataHubWebView.Controls.Symbol.UpgradeInstructions)).Value.ToString() == nameof(Valrotia.DataHubWebView.Controls.Symbol.UpgradeInstructions.InitializeUsingSymbolID))
+                                if (de.EditableObjectConfig.GetParameter(Literals.Symbol.Properties.UpgradeInstructions).Value.ToString() == Literals.Symbol.VersionSupport.UpgradeInstructions.InitializeUsingSymbolID)
                                 {
                                     // This doesn't do anything for us now, but leaving it here for future upgrades.
                                     PerformDynamicControlsUpgrade(de.EditableObjectConfig, false);
 
                                     // Rebind the de after upgrading the EditableObjectConfig.
-                                    de.Bind();
+                                    de.EditableObjectConfig.BindParameters();
                                 }
                             }
                         }
@@ -318,7 +319,7 @@ namespace Valrotia.DataHubWebView
                         {
                             string oemBrandingKey = Branding.GetOemKeyFromBranding(ViewModel.BrandingData);
                             ShowPopupDialog("OEM Branding Key", "Use this hash for the OemKey property in the Branding.xml file.",
-                                contentType: DialogContentType.LongText, content: oemBrandingKey);
+                                null, DialogIconType.Information, DialogContentType.TextBox, oemBrandingKey, DialogButtons.OK, true);
                             break;
                         }
 
@@ -346,7 +347,7 @@ namespace Valrotia.DataHubWebView
                             sb.AppendLine(line3);
 
                             ShowPopupDialog("Session Information", "Properties of the current session:",
-                                contentType: DialogContentType.Text, content: sb.ToString());
+                                null, DialogIconType.Information, DialogContentType.TextBlock, sb.ToString(), DialogButtons.OK, true);
                             break;
                         }
 
@@ -485,7 +486,7 @@ namespace Valrotia.DataHubWebView
 
         private void TestPerformanceOfRebindAllControls(string count)
         {
-            string functionName = nameof(DynamicRenderer.RebindAllControls);
+            string functionName = nameof(EditCanvas.RebindAllControls);
             int iterations = 10;
             // Parsing sets iterations to 0 when count is empty or not a number, so the loop then
             // does not run. Pass an explicit count, for example "10;25" runs 25 rebinds.
@@ -500,6 +501,16 @@ namespace Valrotia.DataHubWebView
             string message = string.Format("Called function:\n\t{0}\n\t{1} times\n\t{2}", functionName, iterations, end.Subtract(start).ToString());
 
             ShowMessageBox("Performance Test", message);
+        }
+
+        /// <summary>
+        /// Brings a control configuration up to its control's current version. No control needs it at
+        /// present (symbols of the earlier versions are upgraded as the drawing surface places them),
+        /// so the configuration stays as it is; the step is kept for later upgrades.
+        /// </summary>
+        private void PerformDynamicControlsUpgrade(EditableObjectConfig config, bool force)
+        {
+            Trace.TraceVerbose(string.Format("No configuration upgrade is defined for {0}.", config.ControlID));
         }
 
         private void TestEnumerateFontFamily()
@@ -674,9 +685,9 @@ namespace Valrotia.DataHubWebView
             // Without a permission check, the page is always created. With the check, the user
             // needs edit permission on some path plus permission to create either a control or a
             // page.
-            if ((PermissionManagement.HasWebPermissionForAnyPath(Literals.CommonLiterals.ContentPermissionTypes.WebDesignMode_EditPage) &&
-                (PermissionManagement.HasWebPermissionForAnyPath(Literals.CommonLiterals.ContentPermissionTypes.WebDesignMode_CreateControl) ||
-                PermissionManagement.HasWebPermissionForAnyPath(Literals.CommonLiterals.ContentPermissionTypes.WebDesignMode_CreatePage))) ||
+            if ((PermissionManagement.HasWebPermissionForAnyPath(Literals.Security.Permissions.Web.DesignMode.EditPage) &&
+                (PermissionManagement.HasWebPermissionForAnyPath(Literals.Security.Permissions.Web.DesignMode.CreateControl) ||
+                PermissionManagement.HasWebPermissionForAnyPath(Literals.Security.Permissions.Web.DesignMode.CreatePage))) ||
                 !checkPermission)
             {
                 // Create a new InterfaceLayout
@@ -720,18 +731,18 @@ namespace Valrotia.DataHubWebView
                     DrawingSurface.CopyCanvasPropertiesToPageConfig(ViewModel.UserDefaultCanvasProperties, ViewModel.CurrentInterfaceLayout);
                 }
 
-                bool allowEditInMyFolder = PermissionManagement.HasWebPermission(CommonLiterals.ContentFolder.Virtual.My, Valrotia.DataHubWebView.Literals.CommonLiterals.ContentPermissionTypes.WebDesignMode_EditPage)
-                    && PermissionManagement.HasWebPermission(CommonLiterals.ContentFolder.Virtual.My, Valrotia.DataHubWebView.Literals.CommonLiterals.ContentPermissionTypes.WebDesignMode_SavePage);      // if newly created page cannot be saved to the configured share (Retransmit), it should be saved to 'My' folder. 
+                bool allowEditInMyFolder = PermissionManagement.HasWebPermission(Literals.Security.Permissions.Context.My, Literals.Security.Permissions.Web.DesignMode.EditPage)
+                    && PermissionManagement.HasWebPermission(Literals.Security.Permissions.Context.My, Literals.Security.Permissions.Web.DesignMode.SavePage);      // if newly created page cannot be saved to the configured share (Retransmit), it should be saved to 'My' folder. 
 
                 // The page context switches to the "My" folder when the user cannot both edit and
                 // save in the current context, or when both are allowed in "My" anyway.
-                if (!(PermissionManagement.HasWebPermission(Valrotia.DataHubWebView.Literals.CommonLiterals.ContentPermissionTypes.WebDesignMode_EditPage) && PermissionManagement.HasWebPermission(Valrotia.DataHubWebView.Literals.CommonLiterals.ContentPermissionTypes.WebDesignMode_SavePage)) || allowEditInMyFolder)
+                if (!(PermissionManagement.HasWebPermission(Literals.Security.Permissions.Web.DesignMode.EditPage) && PermissionManagement.HasWebPermission(Literals.Security.Permissions.Web.DesignMode.SavePage)) || allowEditInMyFolder)
                 {
-                    SetPermissionContext(CommonLiterals.ContentFolder.Virtual.My);
+                    SetPermissionContext(Literals.Security.Permissions.Context.My);
                 }
 
                 // Create the PageConfig (much like the old document). This will have to change for multi-doc support.
-                ViewModel.CurrentPage = new PageConfig(ViewModel.CurrentInterfaceLayout);
+                ViewModel.CurrentPage = new PageConfig { InterfaceLayout = ViewModel.CurrentInterfaceLayout, Owner = ViewModel.CurrentInterfaceLayout.Owner };
 
                 SetApplicationTitle();
 
@@ -739,7 +750,7 @@ namespace Valrotia.DataHubWebView
 
                 pageDocument.Title = string.IsNullOrEmpty(ViewModel.CurrentPage.PageName) ? ResourceManagerHelper.GetResourceTextString("PAGEPROPERTY_UntitledPageText") : ViewModel.CurrentPage.PageName;
 
-                if (overrideFlags.HasFlag(FileNewOverrideFlags.ShowPageExplorer))
+                if (overrideFlags.HasFlag(FileNewOverrideFlags.SelectPageExplorer))
                 {
                     var savePageCommand = ViewModel.CurrentEditCanvas.CanvasViewModel.Commands["COMMAND_ViewPageExplorer"] as WebViewCommand;
                     if (savePageCommand.CanExecute(null))
@@ -748,9 +759,9 @@ namespace Valrotia.DataHubWebView
                     }
                 }
 
-                if (overrideFlags.HasFlag(FileNewOverrideFlags.RunInGraybackgroundMode))
+                if (overrideFlags.HasFlag(FileNewOverrideFlags.UseHtmlBackground))
                 {
-                    ViewModel.CurrentInterfaceLayout.RunModeBackground = RunModeBackground.Gray;
+                    ViewModel.CurrentInterfaceLayout.RunModeBackground = RunModeBackground.UseHtmlBackground;
                 }
 
                 // Load the interface in the drawing canvas
@@ -767,20 +778,20 @@ namespace Valrotia.DataHubWebView
                 // Certain EditorModes have UpdateDataPoints disabled
                 EnableOrDisableDataPointUpdatesBasedOnEditorMode();
 
-                if (!PermissionManagement.HasWebPermission(Valrotia.DataHubWebView.Literals.CommonLiterals.ContentPermissionTypes.WebDesignMode_EditPage))
+                if (!PermissionManagement.HasWebPermission(Literals.Security.Permissions.Web.DesignMode.EditPage))
                 {
-                    // The permission-denied message is not shown in edit or load mode when the
+                    // The permission-denied message is not shown in run or kiosk mode when the
                     // application is set to run silently. In design mode it is always shown.
-                    if (!((ViewModel.CurrentEditorMode == EditorModes.EditMode || ViewModel.CurrentEditorMode == EditorModes.LoadMode) && IsConfiguredToRunSilently))
+                    if (!((ViewModel.CurrentEditorMode == EditorModes.Run || ViewModel.CurrentEditorMode == EditorModes.Kiosk) && IsConfiguredToRunSilently))
                     {
                         ShowMessageBox(ResourceManagerHelper.GetResourceTextString("TITLE_PermissionDenied"),
                             ResourceManagerHelper.GetResourceTextString("CAPTION_NoEditPagePermission"), icon: DialogIconType.Error);
                     }
 
-                    // Without edit permission, design mode falls back to edit mode.
+                    // Without edit permission, design mode falls back to run mode.
                     if (ViewModel.CurrentEditorMode == EditorModes.Design)
                     {
-                        SetEditorMode(EditorModes.EditMode);
+                        SetEditorMode(EditorModes.Run);
                     }
                 }
 

@@ -71,7 +71,7 @@ namespace Valrotia.DataHubWebView
                 Uri assemblyUri = new Uri(DataHubConnectionController.CreateDynamicURL(spurl), UriKind.Absolute);
 
                 // Issue a request to read the file - might get a cached response
-                AsyncReadQueue.AsyncHttpRequest(assemblyUri, null, assemblyUri, ReadAssemblyFromURLCompleted, ignoreCachedResponse: false, denyCachedResponse: true);
+                AsyncReadQueue.AsyncHttpRequest(assemblyUri, null, assemblyUri, ReadAssemblyFromURLCompleted, waitUntilClear: false, expectStream: true);
             }
 
             AsyncReadQueue.SynchronizationPoint(null, LoadControlAssembliesInProgress);
@@ -140,7 +140,7 @@ namespace Valrotia.DataHubWebView
             // Issue a read request for each Script file
             foreach (string spurl in e.Files)
             {
-                AsyncReadQueue.AsyncHttpRequest(new Uri(DataHubConnectionController.CreateDynamicURL(spurl), UriKind.Absolute), null, spurl, ReadScriptFileCompleted, ignoreCachedResponse: false, denyCachedResponse: true);
+                AsyncReadQueue.AsyncHttpRequest(new Uri(DataHubConnectionController.CreateDynamicURL(spurl), UriKind.Absolute), null, spurl, ReadScriptFileCompleted, waitUntilClear: false, expectStream: true);
 
                 m_ScriptFilesToBeLoaded.Add(spurl);
             }
@@ -253,7 +253,7 @@ namespace Valrotia.DataHubWebView
                 {
                     var scriptMessage = string.Format("Unable to create ScriptExpression from script file '{0}' -- compile error:\n{1}", spurl, se.CompileException.Message);
                     Diagnostics.Trace.TraceError(scriptMessage, true);
-                    ScriptHelper.Debug(se, ScriptMessageType.Error, scriptMessage);
+                    ScriptHelper.Debug(se, ScriptMessageType.CompileError, scriptMessage);
                 }
                 else
                 {
@@ -263,7 +263,7 @@ namespace Valrotia.DataHubWebView
                     {
                         var scriptMessage = string.Format("Unable to create ScriptExpression from script file '{0}' -- run-time error:\n{1}", spurl, se.CompileException.Message);
                         Diagnostics.Trace.TraceError(scriptMessage, true);
-                        ScriptHelper.Debug(se, ScriptMessageType.Verbose, scriptMessage);
+                        ScriptHelper.Debug(se, ScriptMessageType.RunTimeError, scriptMessage);
                     }
                 }
             }
@@ -272,11 +272,7 @@ namespace Valrotia.DataHubWebView
             this.ScriptExplorerScriptExpressions.ItemsSource = m_ApplicationLevelScriptExpressions.OrderBy(se => se.ClientData);
 
             // Fire the Startup event for the instantiated classes
-            if (!m_ApplicationStartupEventAlreadyFired)
-            {
-                m_ApplicationStartupEventAlreadyFired = true;
-                ScriptHelper.FireApplicationEvent(this, "Application_Startup", null);
-            }
+            RaiseApplicationStartupEvent();
 
             // Also fire the UserChanged event for the instantiated clases, with the connected user or empty string
             if (!m_ApplicationUserChangedEventAlreadyFired)
@@ -321,7 +317,7 @@ namespace Valrotia.DataHubWebView
             else
             {
                 string errorMessage = e.Error.Message;
-                SayError(string.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ControlAssemblyReadFailed"), e.UserState, errorMessage), StatusType.Content);
+                SayError(string.Format(ResourceManagerHelper.GetResourceTextString("STATUS_ControlAssemblyReadFailed"), e.UserState, errorMessage), StatusType.FileIO);
             }
         }
 
@@ -615,7 +611,7 @@ namespace Valrotia.DataHubWebView
             else
             {
                 string errorMessage = e.Error.Message;
-                SayError(string.Format(ResourceManagerHelper.GetResourceTextString("STATUS_LanguageSupportFileReadFailed"), uri, errorMessage), StatusType.Content);
+                SayError(string.Format(ResourceManagerHelper.GetResourceTextString("STATUS_LanguageSupportFileReadFailed"), uri, errorMessage), StatusType.FileIO);
             }
         }
 
@@ -632,7 +628,7 @@ namespace Valrotia.DataHubWebView
             ScriptHelper.SetDynamicVariable("WV.IsCloudConfiguration", DataHubConnectionController.Instance.IsAppRunningCloudConfiguration, true);
 
             // This message may have not changed
-            Diagnostics.Trace.TraceConnectionStatus(e.Message, Diagnostics.Trace.TraceMessageSeverity.Success);
+            Diagnostics.Trace.TraceConnectionStatus(e.Message, Diagnostics.Trace.TraceMessageSeverity.Information);
 
             // Change the connection indicator in the grid upper-right corner
             RefreshConnectionStatusIndicator();
@@ -812,7 +808,7 @@ namespace Valrotia.DataHubWebView
                             caption = e.Arguments[1];
                         }
 
-                        DialogIconType icon = DialogIconType.NoIcon;
+                        DialogIconType icon = DialogIconType.Information;
 
                         if (e.Arguments != null && e.Arguments.Length > 2 && !string.IsNullOrEmpty(e.Arguments[2]))
                         {
@@ -856,7 +852,7 @@ namespace Valrotia.DataHubWebView
         {
             // Start a new HTTP session to reconnect
             DataHubConnectionController.Instance.StartNewHttpSession(false,
-                DataHubConnectionController.DataConnectionAction.Reconnect,
+                DataHubConnectionController.DataConnectionAction.CloseAndReset,
                 "IP address mistmatch detected");
         }
 
@@ -867,7 +863,7 @@ namespace Valrotia.DataHubWebView
         /// </summary>
         public void SetDefaultBanners()
         {
-            if (ViewModel.CurrentEditCanvas.AreBannersEnabled)
+            if (EditCanvas.AreBannersEnabled)
             {
                 m_BannerPageConfigTop = FindPageByUrl(InitParamSettings.DefaultTopBannerPageName, false);
                 m_BannerPageConfigBottom = FindPageByUrl(InitParamSettings.DefaultBottomBannerPageName, false);
