@@ -219,6 +219,39 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void RestApiLogsInThroughTheSecurityManagerAndListsItsUsers()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            File.WriteAllText(Path.Combine(Path.GetDirectoryName(database), "Nancy.config"), "<NancyConfig Port=\"" + port + "\" />");
+            host.Load("Plugin_Nancy.NancyMain");
+            Func<string, HttpStatusCode> get = password =>
+            {
+                HttpWebRequest request = WebRequest.CreateHttp("http://127.0.0.1:" + port + "/config/security");
+                request.Accept = "application/json";
+                request.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("admin:" + password));
+                try
+                {
+                    using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                    {
+                        Assert.Contains("\"UserName\":\"admin\"", new StreamReader(response.GetResponseStream()).ReadToEnd());
+                        return response.StatusCode;
+                    }
+                }
+                catch (WebException e) when (e.Response != null)
+                {
+                    return ((HttpWebResponse)e.Response).StatusCode;
+                }
+            };
+            Assert.True(Wait.Until(() => { try { return get("admin") == HttpStatusCode.Forbidden; } catch (WebException) { return false; } }));
+            GiveAdminGroup("Configurators", "Admin:ConfigAdmin", "1");
+            Assert.Equal(HttpStatusCode.OK, get("admin"));
+            Assert.Equal(HttpStatusCode.Unauthorized, get("wrong"));
+        }
+
+        [Fact]
         public void ConfigWindowOpensAndStartsThePermissionEditor()
         {
             Form dialog = host.OpenConfig(security);

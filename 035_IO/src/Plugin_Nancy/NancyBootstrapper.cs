@@ -45,13 +45,14 @@ namespace Plugin_Nancy
 
     /// <summary>
     /// A user name and password the hub's security manager accepts give the user's principal.
-    /// Without a security manager nobody is accepted.
+    /// Without a security manager nobody is accepted. The API listens on the loopback address
+    /// only (NancyThread), so that is the client's address the security manager is told.
     /// </summary>
     public class NancyUserValidator : IUserValidator
     {
         public IUserIdentity Validate(string username, string password)
         {
-            IDataHubPrincipal principal = Valrotia.DataHub.ManagerAccessor.SecurityManagerAuthentication?.CreateDataHubPrincipal(username, password, null);
+            IDataHubPrincipal principal = Valrotia.DataHub.ManagerAccessor.SecurityManagerAuthentication?.CreateDataHubPrincipal(username, password, "127.0.0.1");
             return principal?.Identity?.IsAuthenticated == true ? new NancyDataHubIdentity(principal) : null;
         }
     }

@@ -20,7 +20,7 @@ namespace Valrotia.DataHub.Security
       public int PasswordIndex = -1;
       #endregion
       #region ctor
-      public SecurityTableModel(Valrotia.SQLiteResultSet dataset, string groupColName)
+      public SecurityTableModel(Valrotia.SQLiteResultSet dataset, string groupColName = null)
       {
          Columns = new List<SecurityTableColumn>();
          Rows = new BindingList<SecurityDataRow>();
