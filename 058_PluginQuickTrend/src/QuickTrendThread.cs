@@ -2004,7 +2004,9 @@ namespace Plugin_QuickTrend
         /// </summary>
         private void OnDataChanged(DataPointBase basepoint, PointVQT previous, ChangeFlags flags)
         {
-            if (m_Form == null || IsClosing)
+            // Before the window has its handle, InvokeRequired cannot reach the window's thread,
+            // which is still building the curves from the history up to now.
+            if (m_Form == null || IsClosing || !m_Form.IsHandleCreated)
                 return;
             if (m_Form.InvokeRequired)
             {

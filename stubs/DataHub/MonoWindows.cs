@@ -3,7 +3,10 @@
 // copies the area and then blocks until the X server's GraphicsExpose/NoExpose reply for that
 // window comes; with windows on two threads (the hub's main thread and a plugin thread) the
 // other thread's event loop can read that reply first, and the wait never ends. The wait is
-// skipped here and the scrolled window is repainted whole instead.
+// skipped here and the scrolled window is repainted whole instead. Mono's X input method (XIM)
+// is not safe with several such threads either: one thread's XFilterEvent walks the display's
+// input-context filters while another creates the input context of a new window, and the process
+// dies (SIGSEGV); XIM is turned off before the first window is made.
 using System;
 using System.Reflection;
 using System.Windows.Forms;
@@ -17,6 +20,7 @@ namespace DataHub
 
         public static void Apply()
         {
+            Environment.SetEnvironmentVariable("MONO_WINFORMS_XIM_STYLE", "disabled");
             MethodInfo wait = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11")?
                 .GetMethod("ProcessGraphicsExpose", BindingFlags.NonPublic | BindingFlags.Instance);
             if (wait == null || applied) {

@@ -26,10 +26,15 @@ namespace Valrotia.Tests
             get { return Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(typeof(PluginClass).Assembly.Location)), "config", "quicktrend19.xml"); }
         }
 
+        /// <summary>
+        /// No settings file and no window layout from earlier tests or runs: the trend window keeps
+        /// its splitter positions in the user's registry (under Mono, in ~/.mono/registry).
+        /// </summary>
         public QuickTrendTests()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(ConfigFile));
             File.Delete(ConfigFile);
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\OSIsoft\DataHub\Plugin_QuickTrend", false);
         }
 
         public void Dispose()
