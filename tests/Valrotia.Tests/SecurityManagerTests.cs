@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -9,6 +10,9 @@ using System.Windows.Forms;
 using DataHub;
 using Microsoft.Data.Sqlite;
 using Plugin_Security;
+using Valrotia.NancyApi.Api;
+using Valrotia.NancyApi.Client;
+using Valrotia.NancyApi.Model;
 using Xunit;
 using SecurityMain = Valrotia.DataHub.Security.SecurityMain;
 
@@ -218,8 +222,11 @@ namespace Valrotia.Tests
             Assert.Contains("PageName=\"Second\"", Http("/WebView/getcontentitemlist.dhreq?contentItemType=Page", session));
         }
 
+        /// <summary>
+        /// 030's client against the REST API (035) with this security manager behind its login.
+        /// </summary>
         [Fact]
-        public void RestApiLogsInThroughTheSecurityManagerAndListsItsUsers()
+        public void RestApiLogsInThroughTheSecurityManagerAndEditsItsGroups()
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
@@ -227,28 +234,17 @@ namespace Valrotia.Tests
             probe.Stop();
             File.WriteAllText(Path.Combine(Path.GetDirectoryName(database), "Nancy.config"), "<NancyConfig Port=\"" + port + "\" />");
             host.Load("Plugin_Nancy.NancyMain");
-            Func<string, HttpStatusCode> get = password =>
-            {
-                HttpWebRequest request = WebRequest.CreateHttp("http://127.0.0.1:" + port + "/config/security");
-                request.Accept = "application/json";
-                request.Headers["Authorization"] = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("admin:" + password));
-                try
-                {
-                    using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
-                    {
-                        Assert.Contains("\"UserName\":\"admin\"", new StreamReader(response.GetResponseStream()).ReadToEnd());
-                        return response.StatusCode;
-                    }
-                }
-                catch (WebException e) when (e.Response != null)
-                {
-                    return ((HttpWebResponse)e.Response).StatusCode;
-                }
-            };
-            Assert.True(Wait.Until(() => { try { return get("admin") == HttpStatusCode.Forbidden; } catch (WebException) { return false; } }));
+            Func<string, SecurityApi> api = password => new SecurityApi(new Configuration(new ApiClient("http://127.0.0.1:" + port + "/config/"), null, "admin", password, null, null, null, null, null, 100000, "RemoteConfig"));
+            // admin does not hold the ConfigAdmin right at first.
+            Assert.True(Wait.Until(() => { try { api("admin").GetConfiguration(); return false; } catch (ApiException e) { return e.ErrorCode == 403; } }));
             GiveAdminGroup("Configurators", "Admin:ConfigAdmin", "1");
-            Assert.Equal(HttpStatusCode.OK, get("admin"));
-            Assert.Equal(HttpStatusCode.Unauthorized, get("wrong"));
+
+            SecurityConfiguration read = api("admin").GetConfiguration();
+            Assert.Contains(read.Users, u => u.UserName == "admin");
+            read.Groups.Add(new SecurityGroup(GroupName: "Operators", Permissions: new ObservableCollection<SecurityGroupPermission>()));
+            Assert.Equal(ErrorCode.None, api("admin").SetConfiguration(read).Code);
+            Assert.Contains(api("admin").GetConfiguration().Groups, g => g.GroupName == "Operators");
+            Assert.Equal(401, Assert.Throws<ApiException>(() => api("wrong").GetConfiguration()).ErrorCode);
         }
 
         [Fact]
