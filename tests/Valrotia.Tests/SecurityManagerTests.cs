@@ -61,6 +61,8 @@ namespace Valrotia.Tests
         public void Dispose()
         {
             host.Dispose();
+            // The security manager stays the hub's once started; later tests start without one.
+            Valrotia.DataHub.ManagerAccessor.SetSecurityManager(null);
             Directory.Delete(root, true);
         }
 
