@@ -57,7 +57,7 @@ namespace DataHub
         /// <summary>
         /// Log lines and host messages, as they are printed.
         /// </summary>
-        public readonly List<string> Messages = new List<string>();
+        public readonly ConcurrentQueue<string> Messages = new ConcurrentQueue<string>();
 
         public TextWriter Out = Console.Out;
 
@@ -108,10 +108,7 @@ namespace DataHub
 
         public void Print(string line, bool quiet = false)
         {
-            lock (Messages)
-            {
-                Messages.Add(line);
-            }
+            Messages.Enqueue(line);
             if (!quiet)
                 Out.WriteLine(line);
         }

@@ -113,6 +113,8 @@ namespace Valrotia.Tests
 
         public void Dispose()
         {
+            // Stop first: under Mono, Close alone leaves IsListening true and the serving loop spinning.
+            listener.Stop();
             listener.Close();
         }
     }
