@@ -71,13 +71,19 @@ namespace Valrotia.Tests
             return "<c:InterfaceLayout xmlns:c=\"urn:c\" PageName=\"" + name + "\" Owner=\"admin\" />";
         }
 
-        string Http(string target, string headers = "")
+        /// <summary>
+        /// The answer to a GET, or to a POST where a body is given.
+        /// </summary>
+        string Http(string target, string headers = "", byte[] body = null)
         {
+            string method = body == null ? "GET " : "POST ";
+            body = body ?? new byte[0];
             using (TcpClient client = new TcpClient("127.0.0.1", host.WebPort))
             {
                 NetworkStream stream = client.GetStream();
-                byte[] head = Encoding.UTF8.GetBytes("GET " + target + " HTTP/1.1\r\nHost: 127.0.0.1\r\n" + headers + "Content-Length: 0\r\n\r\n");
+                byte[] head = Encoding.UTF8.GetBytes(method + target + " HTTP/1.1\r\nHost: 127.0.0.1\r\n" + headers + "Content-Length: " + body.Length + "\r\n\r\n");
                 stream.Write(head, 0, head.Length);
+                stream.Write(body, 0, body.Length);
                 return new StreamReader(stream, Encoding.UTF8).ReadToEnd();
             }
         }
@@ -247,6 +253,32 @@ namespace Valrotia.Tests
             Assert.Equal(ErrorCode.None, api("admin").SetConfiguration(read).Code);
             Assert.Contains(api("admin").GetConfiguration().Groups, g => g.GroupName == "Operators");
             Assert.Equal(401, Assert.Throws<ApiException>(() => api("wrong").GetConfiguration()).ErrorCode);
+        }
+
+        /// <summary>
+        /// The first elFinder root of a logged-in session is its user's image folder in the
+        /// writable content cache (config/WebContent); the session id comes in the query.
+        /// </summary>
+        [Fact]
+        public void ElfinderListsAndUploadsFilesInItsRootForALoggedInSession()
+        {
+            string session = "&X-Session-ID=" + SessionId(Login("admin", "admin"));
+            string webContent = Path.Combine(Path.GetDirectoryName(database), "WebContent");
+            foreach (string earlier in Directory.GetFiles(webContent, "uploaded.png", SearchOption.AllDirectories))
+                File.Delete(earlier);
+            string init = Http("/filesystem/elfinder?cmd=open&init=1" + session);
+            Assert.Contains("\"cwd\":{\"volumeId\":\"v0_\",\"dirs\":0,\"name\":\"[User,Local] My Images\"", init);
+            Assert.DoesNotContain("uploaded.png", init);
+
+            const string boundary = "b0undary";
+            byte[] upload = Encoding.UTF8.GetBytes("--" + boundary + "\r\nContent-Disposition: form-data; name=\"cmd\"\r\n\r\nupload\r\n--" + boundary
+                + "\r\nContent-Disposition: form-data; name=\"upload[]\"; filename=\"uploaded.png\"\r\nContent-Type: image/png\r\n\r\npng\r\n--" + boundary + "--\r\n");
+            Assert.Contains("\"added\":[{", Http("/filesystem/elfinder?target=v0_" + session, "Content-Type: multipart/form-data; boundary=" + boundary + "\r\n", upload));
+
+            Assert.Contains("\"name\":\"uploaded.png\"", Http("/filesystem/elfinder?cmd=open&target=v0_" + session));
+            string stored = Directory.GetFiles(webContent, "uploaded.png", SearchOption.AllDirectories).Single();
+            Assert.Equal("png", File.ReadAllText(stored));
+            File.Delete(stored);
         }
 
         [Fact]

@@ -72,11 +72,16 @@ namespace Valrotia.DataHub.Plugin
             return (path.Root.Url.TrimEnd('/') + "/" + path.RelativePath).TrimEnd('/');
         }
 
+        /// <summary>
+        /// The entry if the session may have the access to it. A root itself is the folder of a
+        /// directory the thread offers (the rules grant what is inside it, not the folder) and is
+        /// read without a rule.
+        /// </summary>
         private FullPath Require(FullPath path, FileSystemAccess access)
         {
             DirectorySpec spec;
             string reason = "unknown target";
-            if (path == null || !Thread.HaveFileAccess(Url(path), access, out spec, out reason))
+            if (path == null || !(access == FileSystemAccess.Read && path.RelativePath.Length == 0) && !Thread.HaveFileAccess(Url(path), access, out spec, out reason))
                 throw new UnauthorizedAccessException("errAccess: " + reason);
             if (access != FileSystemAccess.Read && path.Root.IsReadOnly)
                 throw new UnauthorizedAccessException("errPerm: read-only");
