@@ -4,9 +4,11 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using DataHub;
 using Microsoft.Data.Sqlite;
 using Plugin_Security;
@@ -15,6 +17,8 @@ using Valrotia.NancyApi.Client;
 using Valrotia.NancyApi.Model;
 using Xunit;
 using SecurityMain = Valrotia.DataHub.Security.SecurityMain;
+using RSACrypto = Valrotia.DataHubWebView.RSACrypto;
+using WebViewSerialization = Valrotia.DataHubWebView.SerializationHelper;
 
 namespace Valrotia.Tests
 {
@@ -150,6 +154,61 @@ namespace Valrotia.Tests
             string refused = Login("admin", "wrong");
             Assert.DoesNotContain("<SessionId>", refused);
             Assert.Contains("Invalid credentials.", refused);
+        }
+
+        /// <summary>
+        /// Reads a hub request as the WebView client reads its answers (ZipHelper), in the session
+        /// when one is given.
+        /// </summary>
+        string Read(string target, string sessionId = null)
+        {
+            using (WebClient client = new WebClient())
+            {
+                if (sessionId != null) {
+                    client.Headers["X-Session-ID"] = sessionId;
+                }
+                return Valrotia.DataHubWebView.Helpers.ZipHelper.GetStringFromEncodedStream(client.OpenRead("http://127.0.0.1:" + host.WebPort + "/" + target));
+            }
+        }
+
+        /// <summary>
+        /// The WebView client's key exchange and login (001's DataHubConnectionController:
+        /// SecureHandshake, ValidateCredentials) through its pieces that run under Mono: the RSA
+        /// keys (RSACrypto), the reading of the answers (ZipHelper, SerializationHelper). The
+        /// controller is a WPF Grid, and Mono's System.Xaml fails once WindowsBase is loaded, so
+        /// the answer's attributes and the AES steps are taken here as the controller takes them.
+        /// </summary>
+        [Fact]
+        public void WebViewClientExchangesKeysWithTheHubLogsInAndAWrongPasswordIsRefused()
+        {
+            RSACrypto hubKey = new RSACrypto();
+            hubKey.FromXmlString(Read("Security/GetServerPublicKey.dhreq"));
+            RSACrypto clientKey = RSACrypto.CreateNewInstance();
+            string wvpk = Valrotia.Helper.StringFunctions.UrlEncode(Convert.ToBase64String(hubKey.Encrypt(Encoding.UTF8.GetBytes(clientKey.ToXmlString(false)))));
+            string version = Valrotia.DataHubWebView.VersionHelper.GetVersionMajorMinor(Valrotia.DataHubWebView.VersionHelper.AppVersion).ToString(System.Globalization.CultureInfo.InvariantCulture);
+            XElement handshake = XElement.Parse(Read("Security/CreateSession.dhreq?wvpk=" + wvpk + "&originalsid=" + Guid.Empty + "&client=DTWV&version=" + version));
+            Func<string, byte[]> field = name => Convert.FromBase64String((string)handshake.Attribute(name));
+            string sessionId = (string)handshake.Attribute("SessionId");
+            Assert.Equal("127.0.0.1", (string)handshake.Attribute("IPAddress"));
+
+            var sessionKey = new AesManaged { Key = clientKey.Decrypt(field("SKey")), IV = clientKey.Decrypt(field("SIV")) };
+            Assert.Equal("Hello World!", Encoding.UTF8.GetString(sessionKey.CreateDecryptor().TransformFinalBlock(field("TestData"), 0, field("TestData").Length)));
+            Func<string, string> validateCredentials = password => {
+                byte[] plain = Encoding.UTF8.GetBytes(password);
+                string evidence = Convert.ToBase64String(sessionKey.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length));
+                return Read("Security/ValidateCredentials.dhreq?organization=Local&user=admin&evidence=" + Valrotia.Helper.StringFunctions.UrlEncode(evidence), sessionId);
+            };
+
+            // A wrong password is answered with a RequestError (the controller's login fails on it).
+            string refused = validateCredentials("wrong");
+            Assert.Equal("ValidateCredentials", WebViewSerialization.DeserializeObject<Valrotia.DataHub.Serialization.RequestError>(refused).Method);
+            Assert.Null(WebViewSerialization.DeserializeObject<Valrotia.DataHub.Serialization.UserProfile>(refused));
+            Func<string> designRight = () => Command("AuthSecurityCheck", sessionId, "http", "GET", "127.0.0.1", "/Content/Common/Pages/", "WebDesignMode_SavePage");
+            Assert.Equal("(AuthSecurityCheck 0)", designRight());
+            var profile = WebViewSerialization.DeserializeObject<Valrotia.DataHub.Serialization.UserProfile>(validateCredentials("admin"));
+            Assert.True(profile.IsAuthenticated);
+            Assert.Equal("admin", profile.UserName.Value);
+            Assert.Equal("(AuthSecurityCheck 1)", designRight());
         }
 
         [Fact]

@@ -5,13 +5,12 @@ using Valrotia.DataHubWebView.Helpers;
 using Xunit;
 using Permission = Valrotia.DataHub.Serialization.Permission;
 using PermissionRecord = Valrotia.DataHub.Serialization.PermissionRecord;
-using RequestError = Valrotia.DataHub.Serialization.RequestError;
 
 namespace Valrotia.Tests
 {
     /// <summary>
     /// The WebView application infrastructure (001) beneath its WPF classes: the page data a page is
-    /// saved and read back as, and the hub's answers to a login (its refusal, the permissions).
+    /// saved and read back as, and the permissions the hub answers a login with.
     /// </summary>
     public class WebViewInfrastructureTests
     {
@@ -37,7 +36,7 @@ namespace Valrotia.Tests
         }
 
         [Fact]
-        public void TheHubsPermissionsAndItsRefusalOfAWrongPasswordReadAsTheLoginReadsThem()
+        public void TheHubsPermissionsReadAsTheLoginReadsThem()
         {
             PermissionRecord record = SerializationHelper.DeserializeObject<PermissionRecord>(
                 "<PermissionRecord Identity=\"Plant/ann\">" +
@@ -54,12 +53,6 @@ namespace Valrotia.Tests
             Assert.True(design.Equals(same));
             Assert.Contains(same, record.Permissions);
             Assert.False(design.Equals(record.Permissions[1]));
-
-            // The hub's answer to a wrong password is a RequestError, read before any profile.
-            RequestError refused = SerializationHelper.DeserializeObject<RequestError>("<RequestError Method=\"ValidateCredentials\" Message=\"Invalid credentials.\" ErrorCode=\"401\" />");
-            Assert.Equal("Invalid credentials.", refused.Message);
-            Assert.Equal(401, refused.ErrorCode);
-            Assert.Null(SerializationHelper.DeserializeObject<RequestError>("<UserProfile />"));
         }
     }
 }

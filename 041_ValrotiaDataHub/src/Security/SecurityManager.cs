@@ -48,13 +48,15 @@ namespace Valrotia.DataHub.Security
         }
 
         /// <summary>
-        /// Publishes the running plugin's manager to the other plugins (ManagerAccessor), with a
-        /// new key pair of the hub for the sessions' key exchange (SecureHandshake).
+        /// Publishes the running plugin's manager to the other plugins (ManagerAccessor), with the
+        /// hub's key pair for the sessions' key exchange (SecureHandshake), made once: 4096 bits,
+        /// so that it carries a client's 2048-bit public key (its XML, OAEP) to the hub.
         /// </summary>
         public static void CreateInstance()
         {
             ManagerAccessor.SetSecurityManager(InternalInstance);
-            SecureHandshake.SetSecureHandshakeKeys(new System.Security.Cryptography.RSACryptoServiceProvider(2048));
+            if (!SecureHandshake.IsReady)
+                SecureHandshake.SetSecureHandshakeKeys(new System.Security.Cryptography.RSACryptoServiceProvider(4096));
         }
 
         internal SecurityMain Plugin { get; private set; }

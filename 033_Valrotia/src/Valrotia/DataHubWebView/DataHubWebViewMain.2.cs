@@ -337,6 +337,8 @@ namespace Valrotia.DataHubWebView
         private void InitializeDataHubConnection()
         {
             DataHubConnectionController.CreateInstance();
+            // The client's RSA key pair for the key exchange (SecureHandshake waits for it).
+            DataHubConnectionController.SecureHandshake.GenerateWebViewRsaKeys();
             // Hook up the events that handle network changes, so that we can properly deal with intermittent connections
             HookDataHubConnectionEvents(false);
             HookNetworkChangeEvents();

@@ -34,6 +34,16 @@ namespace Valrotia.DataHubWebView.Helpers
             if (stream == null)
                 return null;
 
+            // A response stream from the network (WebClient, HttpWebRequest) cannot seek; it is
+            // read into memory first.
+            if (!stream.CanSeek)
+            {
+                MemoryStream buffered = new MemoryStream();
+                stream.CopyTo(buffered);
+                buffered.Position = 0;
+                stream = buffered;
+            }
+
             // This reads the whole stream from the start. The position is restored so that the
             // caller can read the same stream again.
             long startPosition = stream.Position; // so we can return stream to its original position.
