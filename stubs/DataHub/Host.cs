@@ -146,9 +146,13 @@ namespace DataHub
         public void Unload(PluginClass plugin)
         {
             HostPlugin hp = loaded.First(p => p.Plugin == plugin);
+            hp.Unloading = true;
             OnMain(() => plugin.OnDeactivatePlugin());
-            foreach (HostThread thread in ThreadsOf(hp)) {
-                thread.Stop();
+            // A thread the plugin starts meanwhile (a connector's restart) is stopped too.
+            for (HostThread[] threads = ThreadsOf(hp); threads.Length > 0; threads = ThreadsOf(hp).Except(threads).ToArray()) {
+                foreach (HostThread thread in threads) {
+                    thread.Stop();
+                }
             }
             loaded.Remove(hp);
             lock (Plugins)
@@ -182,6 +186,10 @@ namespace DataHub
             lock (Threads)
             {
                 Threads[thread.Id] = thread;
+            }
+            // A plugin being unloaded starts no more work: the thread only terminates.
+            if (owner != null && owner.Unloading) {
+                thread.RequestStop();
             }
             thread.Start();
             return thread.Thread;
@@ -505,6 +513,7 @@ namespace DataHub
         public readonly PluginClass Plugin;
         public readonly int Id;
         public readonly HostMainCallback Callback;
+        public volatile bool Unloading;
 
         public HostPlugin(Host host, PluginClass plugin, int id)
         {
@@ -594,7 +603,9 @@ namespace DataHub
             lock (Registry) Thread.RecordThread(managedId, Thread);
             try
             {
-                Thread.Run();
+                if (!stopRequested) {
+                    Thread.Run();
+                }
                 while (!stopRequested)
                 {
                     signal.WaitOne(20);

@@ -51,6 +51,12 @@ namespace Valrotia.DataHubWebView
 
         #region Request Queue Management
 
+        public AsyncReadQueue()
+        {
+            DataHubConnection.PrimaryConnectionChanged += DataHubConnection_PrimaryConnectionChanged;
+            DataHubConnection.PrimaryHttpSessionReset += DataHubConnection_PrimaryHttpSessionReset;
+        }
+
         /// <summary>
         /// Called whenever the DataHub connection is changed. Necessary to get an explicit reset of the
         /// HTTP session.
