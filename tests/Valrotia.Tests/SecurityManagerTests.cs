@@ -350,7 +350,7 @@ namespace Valrotia.Tests
             host.OnMain(() => configure.PerformClick());
             PermissionEditor editor = null;
             Assert.True(Wait.Until(() => (editor = host.OnMain(() => Application.OpenForms.OfType<PermissionEditor>().FirstOrDefault())) != null));
-            editor.Invoke(new Action(editor.Close));
+            host.OnThread(editor.PluginThread, editor.Close);
         }
     }
 }

@@ -34,7 +34,7 @@ namespace Valrotia.Tests
         public void Dispose()
         {
             foreach (Form editor in Application.OpenForms.OfType<PermissionEditor>().ToArray()) {
-                editor.Invoke(new Action(editor.Close));
+                host.OnThread(((PermissionEditor)editor).PluginThread, editor.Close);
             }
             host.Dispose();
         }
@@ -119,7 +119,7 @@ namespace Valrotia.Tests
         void Close(PermissionEditor editor)
         {
             int reloads = Reloads();
-            editor.Invoke(new Action(() => editor.ButtonApply.PerformClick()));
+            host.OnThread(editor.PluginThread, () => editor.ButtonApply.PerformClick());
             Assert.True(Wait.Until(() => Reloads() == reloads + 1));
         }
 
@@ -186,14 +186,14 @@ namespace Valrotia.Tests
             Start();
             PermissionEditor editor = OpenEditor();
             object shown = null;
-            editor.Invoke(new Action(() => {
+            host.OnThread(editor.PluginThread, () => {
                 SecurityDataGrid groups = editor.GroupsGroupGrid, permissions = editor.GroupsPermissionsGrid;
                 groups.CurrentCell = groups.Rows[RowOf(groups, r => (string)r["GroupName"] == "HTTPUser")].Cells["GroupName"];
                 DataGridViewCell select = permissions.Rows[RowOf(permissions, r => (string)r["CatName"] == "Data" && (string)r["PermName"] == "Read")].Cells["Select"];
                 permissions.CurrentCell = select;
                 select.Value = true;
                 shown = permissions.GetModelRow(select.RowIndex)["Value"];
-            }));
+            });
             Assert.Equal(new[] { "Data:Read=1", "HTTP:Connect=1" }, Permissions("HTTPUser"));
             Assert.Equal("true", shown);
             Close(editor);
@@ -224,12 +224,12 @@ namespace Valrotia.Tests
             Start();
             PermissionEditor editor = OpenEditor();
             SQLiteDatabaseBase db = plugin.OpenSettingsDatabase();
-            editor.Invoke(new Action(() => {
+            host.OnThread(editor.PluginThread, () => {
                 SecurityDataGrid users = editor.UsersUserGrid;
                 SecurityDataRow row = new SecurityDataRow(users.TableModel, new object[users.TableModel.Columns.Count]) { IsNew = true };
                 row["UserName"] = "admin";
                 users.UpdateOrInsertRow(db, null, row);
-            }));
+            });
             db.Close();
             Assert.Single(Column("select ID from Users where UserName = $0", "admin"));
         }
