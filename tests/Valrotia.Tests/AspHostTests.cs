@@ -36,10 +36,7 @@ namespace Valrotia.Tests
             File.WriteAllBytes(Path.Combine(root, "webapp", "app1", "img", "b.png"), new byte[] { 1, 2, 3 });
             File.Delete(Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(typeof(PluginClass).Assembly.Location)), "config", "AspHost.xml"));
 
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = MqttPeer.FreePort();
             host.WebRoot = root;
             host.WebPort = port;
             aspHost = host.Load("Plugin_AspHost.AspHostMain");

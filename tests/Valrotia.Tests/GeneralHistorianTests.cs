@@ -188,10 +188,7 @@ namespace Valrotia.Tests
         [Fact]
         public void KinesisConnectionStopsWithoutItsLicenceAndItsHistorianPutsARecordPerValue()
         {
-            System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = MqttPeer.FreePort();
             using (Process kinesalite = StartKinesalite(port))
             {
                 try

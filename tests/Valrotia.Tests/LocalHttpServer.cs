@@ -18,10 +18,7 @@ namespace Valrotia.Tests
         public LocalHttpServer(Func<HttpListenerRequest, string> respond)
         {
             Respond = respond;
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            Port = MqttPeer.FreePort();
             listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
             listener.Start();
             new Thread(Serve) { IsBackground = true }.Start();

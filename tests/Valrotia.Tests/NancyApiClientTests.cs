@@ -26,8 +26,15 @@ namespace Valrotia.Tests
 
         Configuration Login(string password = "secret", int port = 0)
         {
-            var client = new ApiClient("http://127.0.0.1:" + (port == 0 ? server.port : port) + "/config/");
-            return new Configuration(client, null, "admin", password, null, null, null, null, null, 100000, "RemoteConfig");
+            return Login(port == 0 ? server.port : port, password);
+        }
+
+        /// <summary>
+        /// The client's configuration for admin on the REST API at the port, as RemoteConfig makes it.
+        /// </summary>
+        internal static Configuration Login(int port, string password)
+        {
+            return new Configuration(new ApiClient("http://127.0.0.1:" + port + "/config/"), null, "admin", password, null, null, null, null, null, 100000, "RemoteConfig");
         }
 
         static string ConfigFile(string name)
@@ -98,10 +105,7 @@ namespace Valrotia.Tests
             Assert.Contains("Plugin_Historian.cfg", (string)failed.ErrorContent);
             Assert.Equal("Error calling GetConfiguration: " + failed.ErrorContent, failed.Message);
 
-            var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            probe.Start();
-            int closedPort = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int closedPort = MqttPeer.FreePort();
             var unreachable = await Assert.ThrowsAsync<ApiException>(() => new AboutApi(Login(port: closedPort)).GetConfigurationAsync());
             Assert.Equal(0, unreachable.ErrorCode);
             Assert.StartsWith("Error calling GetConfiguration: ", unreachable.Message);

@@ -94,7 +94,7 @@ namespace Valrotia.Tests
             Assert.Contains(api.host.Messages.ToArray(), m => m == "hub command: (enable_license MB 0 1)");
 
             // 030's client reads what the plugins now hold, and the licences the configuration names.
-            var login = new Valrotia.NancyApi.Client.Configuration(new Valrotia.NancyApi.Client.ApiClient("http://127.0.0.1:" + api.port + "/config/"), null, "admin", "secret", null, null, null, null, null, 100000, "RemoteConfig");
+            var login = NancyApiClientTests.Login(api.port, "secret");
             Assert.Equal("S2", new Valrotia.NancyApi.Api.ModbusApi(login).GetConfiguration().ClientSettings.Clients.Single().Name);
             Assert.Equal("DataHub:Tank.Level", new Valrotia.NancyApi.Api.MqttclientApi(login).GetConfiguration().Connections.Single().SelectedPoints.Single());
             Assert.NotNull(new Valrotia.NancyApi.Api.LicensingApi(login).GetConfiguration().LicenseInfo);

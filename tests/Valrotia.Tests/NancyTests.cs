@@ -31,10 +31,7 @@ namespace Valrotia.Tests
 
         public NancyTests()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            port = MqttPeer.FreePort();
             Directory.CreateDirectory(ConfigDir);
             File.WriteAllText(Path.Combine(ConfigDir, "Nancy.config"), "<NancyConfig Port=\"" + port + "\" />");
             File.Delete(Path.Combine(ConfigDir, "Plugin_WebServer.cfg"));

@@ -47,10 +47,7 @@ namespace Valrotia.Tests
                 "<c:EditableObjectConfig xmlns:c=\"urn:c\" ControlID=\"Gauge1\" ControlName=\"Gauge\" Category=\"Meters\" ControlFileName=\"Gauge.xaml\">"
                 + "<c:EditableObjectConfig.PlatformSupport><c:EditableObjectConfigPlatform Platform=\"HTML5\" IsSupported=\"True\" /></c:EditableObjectConfig.PlatformSupport></c:EditableObjectConfig>");
 
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = MqttPeer.FreePort();
             host.Settings["IsAspHostRunning"] = true;
             host.WebRoot = root;
             host.WebPort = port;
@@ -295,13 +292,10 @@ namespace Valrotia.Tests
         [Fact]
         public void RestApiLogsInThroughTheSecurityManagerAndEditsItsGroups()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            int port = MqttPeer.FreePort();
             File.WriteAllText(Path.Combine(Path.GetDirectoryName(database), "Nancy.config"), "<NancyConfig Port=\"" + port + "\" />");
             host.Load("Plugin_Nancy.NancyMain");
-            Func<string, SecurityApi> api = password => new SecurityApi(new Configuration(new ApiClient("http://127.0.0.1:" + port + "/config/"), null, "admin", password, null, null, null, null, null, 100000, "RemoteConfig"));
+            Func<string, SecurityApi> api = password => new SecurityApi(NancyApiClientTests.Login(port, password));
             // admin does not hold the ConfigAdmin right at first.
             Assert.True(Wait.Until(() => { try { api("admin").GetConfiguration(); return false; } catch (ApiException e) { return e.ErrorCode == 403; } }));
             GiveAdminGroup("Configurators", "Admin:ConfigAdmin", "1");

@@ -33,8 +33,8 @@ namespace Valrotia.Tests
 
         public void Dispose()
         {
-            foreach (Form editor in Application.OpenForms.OfType<PermissionEditor>().ToArray()) {
-                host.OnThread(((PermissionEditor)editor).PluginThread, editor.Close);
+            foreach (PermissionEditor editor in Application.OpenForms.OfType<PermissionEditor>().ToArray()) {
+                host.OnThread(editor.PluginThread, editor.Close);
             }
             host.Dispose();
         }
