@@ -13,6 +13,8 @@ namespace Valrotia.DataHub
         public String ContentCacheName { get; private set; }
         private IContentCache m_OwningContentCache;
         private ContentFileWatcher m_ContentFileWatcher;
+        private readonly object m_DisposeLock = new object();
+        private bool m_Disposed;
         public String RootPath { get { return m_OwningContentCache?.RootPath; } }
 
         public ContentManagerWatchersThread()
@@ -49,8 +51,16 @@ namespace Valrotia.DataHub
                 return;
             }
 
-            Thread.CurrentThread.Priority = ThreadPriority.BelowNormal;
-            StartFileWatcher();
+            lock (m_DisposeLock)
+            {
+                // Disposed while looking (the content manager was reinitialized), this thread
+                // found the cache of the same name that replaced its own; that cache has its
+                // own thread, and this one would stop the watcher it handed it when it terminates.
+                if (m_Disposed)
+                    return;
+                Thread.CurrentThread.Priority = ThreadPriority.BelowNormal;
+                StartFileWatcher();
+            }
         }
 
         void StartFileWatcher()
@@ -107,6 +117,10 @@ namespace Valrotia.DataHub
 
         public override void Dispose()
         {
+            lock (m_DisposeLock)
+            {
+                m_Disposed = true;
+            }
             // Disposing terminates first, which stops the file watcher through OnTerminate before
             // the base class releases the thread.
             SelfTerminate();
