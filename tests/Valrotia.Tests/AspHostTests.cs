@@ -152,16 +152,19 @@ namespace Valrotia.Tests
                 editor.Controls.Find("TBFilename", true)[0].Text = source;
                 ((Button)editor.Controls.Find("BOK", true)[0]).PerformClick();
             });
-            Assert.True(Wait.Until(() => host.OnMain(() => !Application.OpenForms.OfType<UrlEditor>().Any())));
+            // The panel lists the new URL once the editor's ShowDialog has returned to BAdd_Click.
+            Assert.True(Wait.Until(() => host.OnMain(() => ((ListView)dialog.Controls.Find("LUrls", true)[0]).Items.Cast<ListViewItem>().Any(i => i.Text == "/echo"))));
             host.OnMain(() => ((Button)dialog.Controls.Find("OK", true)[0]).PerformClick());
 
             const string boundary = "xyz";
             byte[] form = Encoding.UTF8.GetBytes("--" + boundary + "\r\nContent-Disposition: form-data; name=\"a\"\r\n\r\n1\r\n--" + boundary
                 + "\r\nContent-Disposition: form-data; name=\"f\"; filename=\"f.bin\"\r\nContent-Type: application/octet-stream\r\n\r\nxx\r\n--" + boundary + "--\r\n");
-            string response = Http("POST", "/echo?q=2", "Content-Type: multipart/form-data; boundary=" + boundary + "\r\n", form);
+            // The applied configuration reaches the plugin thread on its own time.
+            string body = null;
+            Wait.Until(() => (body = Body(Http("POST", "/echo?q=2", "Content-Type: multipart/form-data; boundary=" + boundary + "\r\n", form))) != "Not found");
 
             // The form's text field joins the query; the file part does not.
-            Assert.Equal("q=2;a=1;", Body(response));
+            Assert.Equal("q=2;a=1;", body);
         }
     }
 }
