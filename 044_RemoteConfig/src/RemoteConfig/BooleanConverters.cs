@@ -46,6 +46,31 @@ namespace RemoteConfig
     }
     
     /// <summary>
+    /// EnumBooleanConverter for an enum of any type: the member named in the parameter is looked
+    /// up in the bound value's own enum type, and in the target's when converting back.
+    /// </summary>
+    public class BroadcastEnumConverter : IValueConverter
+    {
+        public object Convert( object value, Type targetType, object parameter, CultureInfo culture )
+        {
+            string parameterString = parameter as string;
+            if( parameterString == null || value == null || !value.GetType().IsEnum )
+                return DependencyProperty.UnsetValue;
+
+            return Enum.Parse( value.GetType(), parameterString ).Equals( value );
+        }
+
+        public object ConvertBack( object value, Type targetType, object parameter, CultureInfo culture )
+        {
+            string parameterString = parameter as string;
+            if( parameterString == null || (bool)value == false )
+                return DependencyProperty.UnsetValue;
+
+            return Enum.Parse( Nullable.GetUnderlyingType( targetType ) ?? targetType, parameterString );
+        }
+    }
+
+    /// <summary>
     /// Compares an enum value with the member named in the parameter; when TBool is BoolTrue the
     /// match is inverted.
     /// </summary>
