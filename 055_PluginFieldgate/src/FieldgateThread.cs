@@ -387,6 +387,9 @@ namespace Plugin_Fieldgate
                 forRemoval = new List<FieldgateServerSpec>();
             // Settings-level values are copied first; the server list is reconciled below.
             Settings.CopyConfigFrom(newSettings);
+            // The new refresh rate takes over at once; the poll at the end stands for this tick.
+            TimeSpan period = new TimeSpan((long)(Settings.RefreshRate * 10000000));
+            TickTimer.Change(period, period);
 
 
             foreach (FieldgateServerSpec spec in Settings.Servers)

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using DataHub;
 using Plugin_Fieldgate;
@@ -84,6 +85,10 @@ namespace Valrotia.Tests
                 ((Button)dialog.Controls.Find("OK", true)[0]).PerformClick();
             });
             Assert.True(Wait.Until(() => Point("FG2:main.Tag") != null));
+            int polls = 0;
+            device.Respond = request => { polls++; return string.Format(Status, level); };
+            Thread.Sleep(4000);
+            Assert.InRange(polls, 1, 2); // every 3 seconds now, not every second
             FieldgateSettings saved = plugin.ReadConfigFile<FieldgateSettings>(plugin.m_ConfigFile);
             Assert.Equal(3, saved.RefreshRate);
             Assert.Equal("FG2", saved.Servers.Single().Domain);
