@@ -32,7 +32,7 @@ namespace WVPageInfo {
     {
         const string PK_HEADER = "PK";
         const string ZIP_HEADER = "zip";
-        const string ZIP_PASSWORD = "<ZIP_PASSWORD>";
+        const string ZIP_PASSWORD = "<zip-password>"; // the designer's (001's ZipHelper)
         const int MAX_CHARS = 4096;
         static string baseDir = null;
         #region Utility Functions

@@ -46,7 +46,8 @@ namespace Valrotia.Tests
         {
             Directory.CreateDirectory(Path.Combine(pages, "Plant"));
             File.WriteAllText(Path.Combine(pages, "Main.xml"), Page("Main", "ops", "Overview & alarms"));
-            File.WriteAllText(Path.Combine(pages, "Plant", "Pumps.xml"), Zipped(Page("Pumps", "maint", "Pump house"), null));
+            // Zipped as the designer saves a page.
+            File.WriteAllText(Path.Combine(pages, "Plant", "Pumps.xml"), Valrotia.DataHubWebView.Helpers.ZipHelper.Zip(Page("Pumps", "maint", "Pump house")));
             // Encrypted with another password than the program's: it cannot be read and is left out.
             File.WriteAllText(Path.Combine(pages, "Plant", "Secret.xml"), Zipped(Page("Secret", "x", "y"), "another"));
             File.WriteAllText(Path.Combine(pages, "notes.txt"), Page("Notes", "x", "y"));
