@@ -875,7 +875,7 @@ namespace Plugin_Notification
 			if (!contentLoaded)
 			{
 				this._contentLoaded = true;
-				Uri uri = new Uri("/Plugin_Notification;component/scriptactiondialog.xaml", UriKind.Relative);
+				Uri uri = new Uri("/Valrotia;component/059_pluginnotification/src/scriptactiondialog.xaml", UriKind.Relative);
 				Application.LoadComponent(this, uri);
 			}
 		}

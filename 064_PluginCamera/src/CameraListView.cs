@@ -84,7 +84,7 @@ namespace Plugin_Camera
 			if (!this._contentLoaded)
 			{
 				this._contentLoaded = true;
-				Application.LoadComponent(this, new Uri("/Plugin_Camera;component/cameralistview.xaml", UriKind.Relative));
+				Application.LoadComponent(this, new Uri("/Valrotia;component/064_plugincamera/src/cameralistview.xaml", UriKind.Relative));
 			}
 		}
 

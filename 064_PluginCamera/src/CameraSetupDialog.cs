@@ -87,7 +87,7 @@ namespace Plugin_Camera
 			if (!_contentLoaded)
 			{
 				_contentLoaded = true;
-				Uri resourceLocator = new Uri("/Plugin_Camera;component/cameracaptureview.xaml", UriKind.Relative);
+				Uri resourceLocator = new Uri("/Valrotia;component/064_plugincamera/src/cameracaptureview.xaml", UriKind.Relative);
 				Application.LoadComponent(this, resourceLocator);
 			}
 		}

@@ -240,7 +240,7 @@ namespace Plugin_Camera
 			if (!_contentLoaded)
 			{
 				_contentLoaded = true;
-				Uri resourceLocator = new Uri("/Plugin_Camera;component/cameracapturesetupeditor.xaml", UriKind.Relative);
+				Uri resourceLocator = new Uri("/Valrotia;component/064_plugincamera/src/cameracapturesetupeditor.xaml", UriKind.Relative);
 				Application.LoadComponent(this, resourceLocator);
 			}
 		}

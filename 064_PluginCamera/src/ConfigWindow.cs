@@ -120,7 +120,7 @@ namespace Plugin_Camera
 			if (!_contentLoaded)
 			{
 				_contentLoaded = true;
-				Uri resourceLocator = new Uri("/Plugin_Camera;component/configwindow.xaml", UriKind.Relative);
+				Uri resourceLocator = new Uri("/Valrotia;component/064_plugincamera/src/configwindow.xaml", UriKind.Relative);
 				Application.LoadComponent(this, resourceLocator);
 			}
 		}

@@ -42,7 +42,7 @@ namespace Plugin_Camera
 			if (!_contentLoaded)
 			{
 				_contentLoaded = true;
-				Uri resourceLocator = new Uri("/Plugin_Camera;component/viewwindow.xaml", UriKind.Relative);
+				Uri resourceLocator = new Uri("/Valrotia;component/064_plugincamera/src/viewwindow.xaml", UriKind.Relative);
 				Application.LoadComponent(this, resourceLocator);
 			}
 		}
