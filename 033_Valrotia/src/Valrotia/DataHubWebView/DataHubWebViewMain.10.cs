@@ -559,7 +559,8 @@ namespace Valrotia.DataHubWebView
 
         private void PropertiesDataGrid_BeginningEdit(object sender, DataGridBeginningEditEventArgs e)
         {
-            PropertyEditorContainer propertyEditorContainer = e.Column.GetCellContent(e.Row) as PropertyEditorContainer;
+            // WPF's template column shows the cell template in a ContentPresenter: the container is inside it.
+            PropertyEditorContainer propertyEditorContainer = e.Column.GetCellContent(e.Row)?.FindVisualChild<PropertyEditorContainer>();
 
             if (propertyEditorContainer != null)
             {

@@ -54,7 +54,9 @@ namespace Valrotia.DataHubWebView
             ViewModel.WaitDialogViewModel = new WaitDialogViewModel<ContentControl>();
             DrawingSurfaceInformationBubble.DataContext = ViewModel;
             loadingIndicator.DataContext = ViewModel;
-            ViewModel.CurrentEditorMode = EditorModes.Design;
+            // The designer starts in initialization mode: leaving it for the first mode (the Loaded
+            // handler's SetEditorMode) captures no settings of a mode never entered.
+            ViewModel.CurrentEditorMode = EditorModes.Initialization;
             ViewModel.ShowBanners = InitParamSettings.EnableBannerFeatures;
             ViewModel.ShowPageInformationButtonInRunMode = false;
             ViewModel.ZoomOnSelectedControl = true;

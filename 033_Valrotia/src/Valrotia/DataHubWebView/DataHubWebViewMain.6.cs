@@ -214,6 +214,8 @@ namespace Valrotia.DataHubWebView
                                         DataProtocols dataProtocol;
                                         if (Enum.TryParse<DataProtocols>(value, true, out dataProtocol))
                                         {
+                                            // The data connection makes its connector (Tcp: the hub's data port) by this default.
+                                            DataHubConnection.DefaultDataProtocol = dataProtocol;
                                             ctrl.IsWebSocket = (dataProtocol == DataProtocols.WebSocket);
                                         }
                                         break;

@@ -1,6 +1,7 @@
 using System;
 using System.Reflection;
 using System.Windows;
+using System.Windows.Input;
 using System.Windows.Markup;
 
 namespace Valrotia.DataHubWebView
@@ -23,6 +24,11 @@ namespace Valrotia.DataHubWebView
 
             var layout = (FrameworkElement)Application.LoadComponent(new Uri("/DataHubWebView;component/src/valrotia/datahubwebview/datahubwebviewmain.xaml", UriKind.Relative));
             Content = layout;
+            // The layout's key bindings are the main view's own (SetFullscreen looks for its gesture there).
+            var inputBindings = new InputBinding[layout.InputBindings.Count];
+            layout.InputBindings.CopyTo(inputBindings, 0);
+            layout.InputBindings.Clear();
+            InputBindings.AddRange(inputBindings);
             foreach (FieldInfo field in typeof(DataHubWebViewMain).GetFields(BindingFlags.Instance | BindingFlags.NonPublic))
             {
                 object element = field.IsAssembly ? layout.FindName(field.Name) : null;
