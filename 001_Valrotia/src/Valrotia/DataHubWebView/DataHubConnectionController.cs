@@ -670,6 +670,8 @@ namespace Valrotia.DataHubWebView
       : base()
     {
       base.PropertyChanged += new PropertyChangedEventHandler(DataConnection_PropertyChanged);
+      // No domains to register yet: MakeConnection reads the list when it connects.
+      SetValue(DomainsProperty, new System.Collections.ObjectModel.ObservableCollection<Domain>());
       base.ConnectionSucceeded += DataConnection_ConnectionSucceeded;
       base.ConnectionFailed += DataConnection_ConnectionFailed;
     }
@@ -2515,7 +2517,8 @@ namespace Valrotia.DataHubWebView
                 HttpSession.UserProfile = userProfileData;
                 FireUserProfileLoaded(userProfileData);
 
-                AutoConnect = true;
+                // The data connection opens once the user is authenticated (as DataHubConnection's login does).
+                SetAutoConnect(true);
 
                 FireLoginSucceeded(Organization, Username);
                 GetInitialPermissions();
