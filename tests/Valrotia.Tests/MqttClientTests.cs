@@ -35,10 +35,11 @@ namespace Valrotia.Tests
         /// <summary>
         /// Loads the plugin with one connection to the peer and returns the connection's thread.
         /// </summary>
-        MqttThread LoadClient()
+        MqttThread LoadClient(Action<MqttConnectionConfig> settings = null)
         {
             connection = new MqttConnectionConfig { Label = "peer", Hostname = "127.0.0.1", Port = peer.Port, IsEnabled = true, PushDataPoints = true, ClientId = "valrotia-client", RetryMs = 500 };
             connection.SelectedPoints.Add("DataHub:Tank.Level");
+            settings?.Invoke(connection);
             var config = new MqttConfig { IsEnabled = true };
             config.Connections.Add(connection);
             Directory.CreateDirectory(Path.GetDirectoryName(SettingsFile));
@@ -136,6 +137,41 @@ namespace Valrotia.Tests
                 Assert.True(Wait.Until(() => client.ProcessMessages(10, 10) != 0 || !client.IsConnected, 10));
             }
             Assert.Equal(1, System.Text.RegularExpressions.Regex.Matches(peer.BrokerLog, "New client connected").Count);
+        }
+
+        [Fact]
+        public void EdgeNodeBeneathTheGatePublishesAHubChangeAsDeviceDataOfItsMetric()
+        {
+            peer.Start();
+            MqttThread owner = LoadClient(c => { c.IsSparkplugEnabled = true; c.SparkplugConfig.IsEonDevice = true; c.SparkplugConfig.EonGroupName = "Plant"; c.SparkplugConfig.EonNodeName = "Hub"; });
+            Assert.True(Wait.Until(() => Logged("Could not acquire license: MQL")));
+            // The edge node as the link sets it up: its metrics from the model of its registered
+            // points, its messages published through the client.
+            using (var client = new MqttSparkplugClient(owner, connection))
+            using (var edge = new SparkplugEonProcessor(owner) { NameProcessing = connection.ReaderNameProcessing, EonGroupName = connection.SparkplugConfig.EonGroupName, EonNodeName = connection.SparkplugConfig.EonNodeName, IsEonDevice = true })
+            {
+                client.Connect(new MqttClientOptionsBuilder().WithTcpServer("127.0.0.1", peer.Port).WithClientId(connection.ClientId).Build());
+                edge.OnEventPublish += (s, message) => client.Publish(message);
+                var registrar = new PointRegistrar(owner, "Mqtt Client");
+                registrar.AddRegisteredPoint("DataHub:Tank.Level");
+                var model = new DataModel<DataPoint>(owner);
+                model.AddToDataModel("DataHub:Tank.Level", '.', PointFlags.Automatic | PointFlags.NoDelete);
+                edge.GetNodesFromModel(model, registrar);
+                var sub = MqttPeer.Subscribe(peer.Port, "spBv1.0/Plant/DDATA/Hub/#", 1, "-F \"%t %x\"");
+
+                // A hub change, queued and sent as the link's OnPointChange does.
+                host.Write(null, "Tank.Level", 7.5, PointQuality.GOOD, 0);
+                var queued = new DataPoint();
+                queued.copy(host.Read("DataHub:Tank.Level"));
+                edge.AddPendingDataChange(queued);
+                edge.SendMqttMessages(edge.BuildDataChangeMessages(edge.MySparkplugNode));
+                Assert.True(Wait.Until(() => client.ProcessMessages(10, 10) == 0 && sub.HasExited));
+                string[] received = sub.StandardOutput.ReadToEnd().Trim().Split(' ');
+                Assert.Equal("spBv1.0/Plant/DDATA/Hub/Tank", received[0]);
+                byte[] payload = Enumerable.Range(0, received[1].Length / 2).Select(i => Convert.ToByte(received[1].Substring(2 * i, 2), 16)).ToArray();
+                Assert.Equal(7.5, Org.Eclipse.Tahu.Protobuf.Payload.Parser.ParseFrom(payload).Metrics.Single().DoubleValue);
+                Assert.True(client.IsConnected);
+            }
         }
 
         [Fact]

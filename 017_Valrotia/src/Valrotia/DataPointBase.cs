@@ -162,6 +162,11 @@ namespace Valrotia
         /// </summary>
         public virtual void copy(DataPointBase src)
         {
+            m_name = src.m_name;
+            m_basename = src.m_basename;
+            m_parentname = src.m_parentname;
+            m_shortname = src.m_shortname;
+            m_domainname = src.m_domainname;
             m_value = src.m_value;
             setInfo(src);
         }
