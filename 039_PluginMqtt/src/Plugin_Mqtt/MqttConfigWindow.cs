@@ -32,12 +32,15 @@ namespace Plugin_Mqtt
             Connections.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("Connections"));
 
             var add = new Button { Content = owner._("Add"), Margin = new Thickness(4) };
-            add.Click += (s, e) => Config.Connections.Add(new MqttConnectionConfig());
+            add.Click += (s, e) => EditConnection(new MqttConnectionConfig(), true);
+            var edit = new Button { Content = owner._("Edit"), Margin = new Thickness(4) };
+            edit.Click += (s, e) => { if (Connections.SelectedItem is MqttConnectionConfig c) EditConnection(c, false); };
             var remove = new Button { Content = owner._("Remove"), Margin = new Thickness(4) };
             remove.Click += (s, e) => { if (Connections.SelectedItem is MqttConnectionConfig c) Config.Connections.Remove(c); };
 
             var buttons = new StackPanel { Orientation = Orientation.Horizontal };
             buttons.Children.Add(add);
+            buttons.Children.Add(edit);
             buttons.Children.Add(remove);
 
             var panel = new DockPanel();
@@ -47,6 +50,15 @@ namespace Plugin_Mqtt
             panel.Children.Add(buttons);
             panel.Children.Add(Connections);
             Content = panel;
+        }
+
+        /// <summary>
+        /// Opens the server dialog for the connection on its own thread; OK puts the edited
+        /// connection back into this window's config (a new one is added).
+        /// </summary>
+        void EditConnection(MqttConnectionConfig connection, bool isNew)
+        {
+            Owner.InstantiateThread<MqttServerConfigThread>(new MqttServerConfigArgs { BaseConfig = Config, Parent = this, ConnectionConfig = connection, IsNew = isNew });
         }
 
         public MqttConfig GetConfiguration()
