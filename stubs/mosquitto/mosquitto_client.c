@@ -47,10 +47,27 @@ int embedded_publish_message(struct mosquitto *mosq, int *mid, const char *topic
     return mosquitto_publish(mosq, mid, topic, payloadlen, payload, qos, retain != 0);
 }
 
+/* The system's error number as the Windows library reports it: a socket's error is a Winsock
+ * code there (WSAGetLastError), which is the code the plugin turns into its text. */
+static int windows_errno(int e)
+{
+    switch (e) {
+    case ECONNREFUSED: return 10061;  /* WSAECONNREFUSED */
+    case ETIMEDOUT: return 10060;     /* WSAETIMEDOUT */
+    case EHOSTUNREACH: return 10065;  /* WSAEHOSTUNREACH */
+    case ENETUNREACH: return 10051;   /* WSAENETUNREACH */
+    case ECONNRESET: return 10054;    /* WSAECONNRESET */
+    case ECONNABORTED: return 10053;  /* WSAECONNABORTED */
+    case EADDRINUSE: return 10048;    /* WSAEADDRINUSE */
+    case EADDRNOTAVAIL: return 10049; /* WSAEADDRNOTAVAIL */
+    default: return e;
+    }
+}
+
 /* The text of a Mosquitto result code; for MOSQ_ERR_ERRNO also the system's error number. */
 const char *embedded_mosquitto_strerror(int mosq_errno, int *sys_errno)
 {
-    *sys_errno = mosq_errno == MOSQ_ERR_ERRNO ? errno : 0;
+    *sys_errno = mosq_errno == MOSQ_ERR_ERRNO ? windows_errno(errno) : 0;
     return mosquitto_strerror(mosq_errno);
 }
 

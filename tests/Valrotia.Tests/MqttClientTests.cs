@@ -89,7 +89,7 @@ namespace Valrotia.Tests
                 client.ApplicationMessageReceived += (s, e) => received.Add(e.ApplicationMessage);
                 client.Connect(options);
                 Assert.False(client.IsConnected);
-                Assert.True(Logged("Client connection failed"));
+                Assert.True(Logged("Client connection failed: Connection refused"));
 
                 peer.Start();
                 client.Connect(options);
