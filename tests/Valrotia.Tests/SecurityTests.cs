@@ -199,6 +199,28 @@ namespace Valrotia.Tests
             Close(editor);
         }
 
+        /// <summary>
+        /// A tick as a click makes it: the cell in edit mode takes the value, then is left.
+        /// </summary>
+        [Fact]
+        public void GroupTickedInTheEditorStaysWhenTheCellIsLeft()
+        {
+            Start();
+            PermissionEditor editor = OpenEditor();
+            host.OnThread(editor.PluginThread, () => {
+                SecurityDataGrid users = editor.UsersUserGrid, groups = editor.UsersGroupGrid;
+                users.CurrentCell = users.Rows[RowOf(users, r => (string)r["UserName"] == "Anonymous")].Cells["UserName"];
+                DataGridViewCell select = groups.Rows[RowOf(groups, r => (string)r["GroupName"] == "WebView")].Cells["Select"];
+                groups.CurrentCell = select;
+                groups.BeginEdit(false);
+                select.Value = true;
+                groups.CurrentCell = groups.Rows[select.RowIndex].Cells["GroupName"];
+            });
+            Close(editor);
+            Assert.Equal(new[] { "BasicConnectivity", "HTTPUser", "WebView" }, Column("select g.GroupName from Groups g join UserGroups ug on ug.GroupID = g.ID"
+                + " join Users u on u.ID = ug.UserID where u.UserName = $0 order by 1", "Anonymous"));
+        }
+
         [Fact]
         public void PasswordSetInTheEditorIsStoredAsItsHash()
         {

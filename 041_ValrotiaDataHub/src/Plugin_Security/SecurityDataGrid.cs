@@ -415,6 +415,12 @@ namespace Plugin_Security
         {
             if (!_doNotApplyColumnStuff)
             {
+                // A tick counts once, with the value it committed: its check box ends the edit
+                // here, so that leaving the cell does not commit the box's editing value again.
+                if (IsCurrentCellInEditMode && CurrentCell is DataGridViewCheckBoxCell && CurrentCellAddress == new Point(e.ColumnIndex, e.RowIndex))
+                {
+                    CancelEdit();
+                }
                 SecurityDataRow dataRow = TableModel.Rows[CurrentRow.Index];
                 if (DataRowChanged != null)
                 {
