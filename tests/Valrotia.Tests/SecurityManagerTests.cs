@@ -287,14 +287,23 @@ namespace Valrotia.Tests
         }
 
         /// <summary>
+        /// Starts the REST API (035) on a free port and gives the port.
+        /// </summary>
+        int StartRestApi()
+        {
+            int port = MqttPeer.FreePort();
+            File.WriteAllText(Path.Combine(Path.GetDirectoryName(database), "Nancy.config"), "<NancyConfig Port=\"" + port + "\" />");
+            host.Load("Plugin_Nancy.NancyMain");
+            return port;
+        }
+
+        /// <summary>
         /// 030's client against the REST API (035) with this security manager behind its login.
         /// </summary>
         [Fact]
         public void RestApiLogsInThroughTheSecurityManagerAndEditsItsGroups()
         {
-            int port = MqttPeer.FreePort();
-            File.WriteAllText(Path.Combine(Path.GetDirectoryName(database), "Nancy.config"), "<NancyConfig Port=\"" + port + "\" />");
-            host.Load("Plugin_Nancy.NancyMain");
+            int port = StartRestApi();
             Func<string, SecurityApi> api = password => new SecurityApi(NancyApiClientTests.Login(port, password));
             // admin does not hold the ConfigAdmin right at first.
             Assert.True(Wait.Until(() => { try { api("admin").GetConfiguration(); return false; } catch (ApiException e) { return e.ErrorCode == 403; } }));
@@ -306,6 +315,25 @@ namespace Valrotia.Tests
             Assert.Equal(ErrorCode.None, api("admin").SetConfiguration(read).Code);
             Assert.Contains(api("admin").GetConfiguration().Groups, g => g.GroupName == "Operators");
             Assert.Equal(401, Assert.Throws<ApiException>(() => api("wrong").GetConfiguration()).ErrorCode);
+        }
+
+        /// <summary>
+        /// The REST API's Azure security rules come from this security manager through 050's Azure
+        /// management client, which, with no organization registered with Azure, refuses without
+        /// calling the service: no rules, and the refusal in the log.
+        /// </summary>
+        [Fact]
+        public void RestApiAzureSecurityRulesAnswerThroughTheAzureManagementClient()
+        {
+            GiveAdminGroup("Configurators", "Admin:ConfigAdmin", "1");
+            ApplicationApi api = new ApplicationApi(NancyApiClientTests.Login(StartRestApi(), "admin"));
+            AzureSecurityRules rules = null;
+            Assert.True(Wait.Until(() => {
+                try { rules = api.GetAzureSecurityRulesAsync().Result; return true; }
+                catch (AggregateException e) when (((ApiException)e.InnerException).ErrorCode == 0) { return false; }
+            }));
+            Assert.Empty(rules.Rules);
+            Assert.Contains(host.Messages.ToArray(), m => m.Contains("GetAzureSecurityRules: The organization name registered with Azure has not yet been set. (417 ExpectationFailed)"));
         }
 
         /// <summary>
