@@ -1,5 +1,5 @@
 // Stand-in for the S# script engine (Scripting.SSharp), which no registry serves. It holds only
-// the members the project calls. Scripts are not interpreted by this stand-in.
+// the members the project calls.
 using System;
 
 namespace Scripting.SSharp.Runtime

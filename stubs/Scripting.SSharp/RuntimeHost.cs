@@ -1,6 +1,6 @@
 // Stand-in for the S# script engine (Scripting.SSharp), which no registry serves: its runtime host
 // (the types scripts may name), script contexts with their scope of variables and functions, and
-// functions written in .NET (IInvokable). Scripts are not interpreted by this stand-in.
+// functions written in .NET (IInvokable). Scripts run through Script.Execute (ScriptRun.cs).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -16,6 +16,8 @@ namespace Scripting.SSharp.Runtime
         void AddType(string alias, Type type);
 
         bool HasType(string alias);
+
+        Type GetType(string alias);
     }
 
     /// <summary>
@@ -140,6 +142,15 @@ namespace Scripting.SSharp.Runtime
         {
             return ShortTypes.ContainsKey(alias) || Types.ContainsKey(alias);
         }
+
+        /// <summary>
+        /// The type registered by that short or full name, or null.
+        /// </summary>
+        public Type GetType(string alias)
+        {
+            Type type;
+            return ShortTypes.TryGetValue(alias, out type) || Types.TryGetValue(alias, out type) ? type : null;
+        }
     }
 
     public static class RuntimeHost
@@ -177,6 +188,11 @@ namespace Scripting.SSharp.Runtime
         public static bool HasType(string alias)
         {
             return AssemblyManager != null && AssemblyManager.HasType(alias);
+        }
+
+        public static Type GetType(string alias)
+        {
+            return AssemblyManager == null ? null : AssemblyManager.GetType(alias);
         }
 
         /// <summary>

@@ -149,10 +149,14 @@ namespace Valrotia.Tests
                 Assert.True(rest.Write(Values(2)).Result);
                 Assert.Equal(5, requests.Count);
 
-                rest.Settings.SetPropertyValue("AspPage", "<%= point.Name %>");
+                rest.Settings.SetPropertyValue("AspPage", "{\"level\": <%= point.Value %>}");
+                Assert.True(rest.Write(Values(1)).Result);
+                Assert.Equal("POST /in application/raw {\"level\": 1.5}", requests[5]);
+
+                rest.Settings.SetPropertyValue("AspPage", "<%= point.Valeu %>");
                 Assert.False(rest.Write(Values(1)).Result);
-                Assert.Equal(5, requests.Count);
-                Assert.Contains(host.Messages.ToArray(), m => m.Contains("Could not send REST message: The S# stand-in does not interpret scripts"));
+                Assert.Equal(6, requests.Count);
+                Assert.Contains(host.Messages.ToArray(), m => m.Contains("Could not send REST message: No property or field 'Valeu' exists in type 'PointVQT'"));
             }
         }
 

@@ -19,7 +19,8 @@ namespace Valrotia.Tests
     /// <summary>
     /// The Notification plugin started by the host stand-in, with an SMTP server and HTTP peers on
     /// 127.0.0.1. The hub holds no licence, so the processors (licence NOT) refuse to act; the
-    /// notifiers' delivery and the processors' rules beneath that gate are driven directly.
+    /// notifiers' delivery and the processors' rules and scripts beneath that gate are driven
+    /// directly.
     /// </summary>
     public class NotificationTests : IDisposable
     {
@@ -184,16 +185,13 @@ namespace Valrotia.Tests
         public void StatefulProcessorHoldsAStateWhoseExitConditionFailsAndLeavesItOtherwise()
         {
             NotificationThread thread = Start("Stateful");
-            host.Write(null, "Level", 72.5, PointQuality.GOOD, 0);
-            Assert.True(Wait.Until(() => host.Messages.ToArray().Any(m => m.Contains("Stateful Processor: No available license of type NOT"))));
-            ActionBinding binding = thread.LiveActionBindings.Single();
+            NotificationPoint level;
+            ActionBinding binding = Refused(thread, "Stateful", 72.5, out level);
             StatefulProcessor processor = (StatefulProcessor)binding.GetProcessor(thread);
             Assert.False(processor.IsEnabled);
             ActionState high = binding.ActionDefinition.ActionStates.Single();
-            NotificationPoint level = (NotificationPoint)thread.LookupExistingPoint("DataHub:Level");
             thread.RunInThread(() => {
-                // Scripts give no true here (they are not interpreted), so an exit condition
-                // never holds and the state stays locked.
+                // The exit condition does not hold at 72.5, so the state stays locked.
                 binding.CurrentState = high;
                 high.Properties.Set(Plugin_Notification.Constants.ExitConditionScript, "Level.Value < 40");
                 processor.ProcessAction(binding, level);
@@ -214,7 +212,46 @@ namespace Valrotia.Tests
                 processor.ProcessStateEntry(binding, level);
                 Assert.Same(high, binding.CurrentState);
             });
-            Assert.Contains(host.Messages.ToArray(), m => m.Contains("Error in script expression: HighLevel - High") && m.Contains("does not interpret scripts"));
+        }
+
+        /// <summary>
+        /// Writes the trigger point and waits until the action's processor has been refused its
+        /// licence (NOT); gives the action's binding and the point as the thread holds it.
+        /// </summary>
+        ActionBinding Refused(NotificationThread thread, string processor, double value, out NotificationPoint level)
+        {
+            host.Write(null, "Level", value, PointQuality.GOOD, 0);
+            Assert.True(Wait.Until(() => host.Messages.ToArray().Any(m => m.Contains(processor + " Processor: No available license of type NOT"))));
+            level = (NotificationPoint)thread.LookupExistingPoint("DataHub:Level");
+            return thread.LiveActionBindings.Single();
+        }
+
+        [Fact]
+        public void TheConditionOnTheBoundPointSendsTheEmailOnceThePointCrossesTheLimit()
+        {
+            NotificationThread thread = Start();
+            NotificationPoint level;
+            ActionBinding binding = Refused(thread, "Stateless", 42.0, out level);
+            // Without the licence the processor runs on no change: the test runs it on each value.
+            thread.RunInThread(() => binding.GetProcessor(thread).ProcessAction(binding, level));
+            host.Write(null, "Level", 72.5, PointQuality.GOOD, 0);
+            Assert.True(Wait.Until(() => 72.5.Equals(level.Value)));
+            thread.RunInThread(() => binding.GetProcessor(thread).ProcessAction(binding, level));
+            Assert.True(Wait.Until(() => smtp.Messages.Count > 0));
+            Assert.Contains("Level 72.5", smtp.Messages.Single());
+        }
+
+        [Fact]
+        public void AConditionWithATypoIsLoggedAsAnErrorInTheScript()
+        {
+            NotificationThread thread = Start();
+            NotificationPoint level;
+            ActionBinding binding = Refused(thread, "Stateless", 72.5, out level);
+            thread.RunInThread(() => {
+                binding.ActionDefinition.ActionStates.Single().Properties.Set(Plugin_Notification.Constants.EntryConditionScript, "Levle.Value > 50");
+                binding.GetProcessor(thread).ProcessAction(binding, level);
+            });
+            Assert.Contains(host.Messages.ToArray(), m => m.Contains("Error in script expression: HighLevel - High - Condition") && m.EndsWith("Script item not found: Levle"));
         }
     }
 
