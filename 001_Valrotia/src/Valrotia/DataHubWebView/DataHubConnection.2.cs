@@ -421,6 +421,7 @@ namespace Valrotia.DataHubWebView
             m_PendingContentItemLists = new List<ContentItemType>();
             if (isXamlInstance)
             {
+                InitializeComponent();
                 Loaded += DataHubConnection_Loaded;
             }
         }

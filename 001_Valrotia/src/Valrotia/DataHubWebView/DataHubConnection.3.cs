@@ -45,8 +45,14 @@ namespace Valrotia.DataHubWebView
 			// by hand.
 			Credentials_TextChanged(this, new RoutedEventArgs());
 
-            // Give the focus to Silverlight
-            HtmlPage.Plugin.Focus();
+            // Give the focus to Silverlight (where a browser page hosts the application)
+            try
+            {
+                HtmlPage.Plugin.Focus();
+            }
+            catch (InvalidOperationException)
+            {
+            }
 
             if (tbOrganization.Text == string.Empty)
                 tbOrganization.Focus();
