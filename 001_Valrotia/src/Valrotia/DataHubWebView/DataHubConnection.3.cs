@@ -31,6 +31,16 @@ namespace Valrotia.DataHubWebView
             // the control is loaded again.
             Loaded -= DataHubConnection_Loaded;
 
+			// Attached to the designer's connection controller (its DataContext), the form shows
+			// the controller's credentials and the controller logs in (Login below).
+			if (DataContext is DataHubConnectionController controller)
+			{
+				tbOrganization.Text = controller.Organization ?? string.Empty;
+				tbUsername.Text = controller.Username ?? string.Empty;
+				Credentials_TextChanged(this, new RoutedEventArgs());
+				return;
+			}
+
 			// When a default organization exists the field is read-only and keeps the stored
 			// value.
 			tbOrganization.IsEnabled = string.IsNullOrEmpty(DefaultOrganization);
@@ -92,7 +102,7 @@ namespace Valrotia.DataHubWebView
 			if (ApplyButton.IsEnabled && e.Key == Key.Enter)
 			{
 				e.Handled = true;
-				StartNewHttpSession(true);
+				Login();
 			}
 		}
 
@@ -100,6 +110,18 @@ namespace Valrotia.DataHubWebView
 		private void ApplyButton_Click(object sender, RoutedEventArgs e)
 		{
 			if (ApplyButton.IsEnabled)
+				Login();
+		}
+
+		private void Login()
+		{
+			if (DataContext is DataHubConnectionController controller)
+			{
+				controller.Organization = tbOrganization.Text.Trim();
+				controller.Username = tbUsername.Text.Trim();
+				controller.StartLogin(tbPassword.Password);
+			}
+			else
 				StartNewHttpSession(true);
 		}
 
