@@ -122,6 +122,10 @@ namespace DataHub
             return OnMain(() => {
                 Proxy.Load(typeof(PluginClass).Assembly.GetName().Name);
                 PluginClass plugin = Proxy.Instantiate(classname);
+                // The hub runs its ASP host when the AspHost plugin is loaded.
+                if (plugin is Plugin_AspHost.AspHostMain) {
+                    Settings[Valrotia.DataHub.Literals.Settings.IsAspHostRunning] = true;
+                }
                 HostPlugin hp = new HostPlugin(this, plugin, Interlocked.Increment(ref LastId));
                 lock (Plugins)
                 {
@@ -470,37 +474,45 @@ namespace DataHub
             Print("log " + ((LogLevel)severity) + ": " + message);
         }
 
+        /// <summary>
+        /// The running thread; null for one that has gone (stopping it or asking about it is then
+        /// a no-op).
+        /// </summary>
         static HostThread ThreadOf(CDataHubPlugin* plugin)
         {
             lock (Threads)
             {
-                return Threads[plugin->Id];
+                HostThread thread;
+                return Threads.TryGetValue(plugin->Id, out thread) ? thread : null;
             }
         }
 
         static void SelfTerminate(CDataHubPlugin* plugin)
         {
-            ThreadOf(plugin).RequestStop();
+            ThreadOf(plugin)?.RequestStop();
         }
 
         static int GetPointQueueDepth(CDataHubPlugin* plugin)
         {
-            return ThreadOf(plugin).QueueDepth;
+            return ThreadOf(plugin)?.QueueDepth ?? 0;
         }
 
         static void SetPointQueueDepth(CDataHubPlugin* plugin, int depth)
         {
-            ThreadOf(plugin).QueueDepth = depth;
+            HostThread thread = ThreadOf(plugin);
+            if (thread != null) {
+                thread.QueueDepth = depth;
+            }
         }
 
         static int GetPointQueueCount(CDataHubPlugin* plugin)
         {
-            return ThreadOf(plugin).QueueCount;
+            return ThreadOf(plugin)?.QueueCount ?? 0;
         }
 
         static int GetPointPendingCount(CDataHubPlugin* plugin)
         {
-            return ThreadOf(plugin).QueueCount;
+            return ThreadOf(plugin)?.QueueCount ?? 0;
         }
     }
 

@@ -26,10 +26,22 @@ namespace DataHub
         public event Action<PointVQT> PointWritten;
 
         /// <summary>
-        /// The user names and passwords the data port accepts; while there are none, clients need
-        /// no login.
+        /// The user names and passwords the data port accepts when no security manager is loaded;
+        /// while there are none, clients need no login.
         /// </summary>
         public readonly Dictionary<string, string> Users = new Dictionary<string, string>();
+
+        /// <summary>
+        /// A data port login: a loaded security manager checks the user's password, as its own
+        /// logins do; without one the user and password are looked up in Users.
+        /// </summary>
+        public bool CheckLogin(string user, string password, string address)
+        {
+            Valrotia.DataHub.Security.ISecurityManagerAuthentication security = Valrotia.DataHub.ManagerAccessor.SecurityManagerAuthentication;
+            string known;
+            return security != null ? security.CreateDataHubPrincipal(user, password, address)?.Identity?.IsAuthenticated == true
+                : Users.TryGetValue(user, out known) && known == password;
+        }
 
         /// <summary>
         /// The data port on 127.0.0.1, 0 (the default) for none. Setting it closes the old port
@@ -238,8 +250,7 @@ namespace DataHub
                 switch (command)
                 {
                     case "auth":
-                        string password;
-                        loggedIn = args.Length == 3 && host.Users.TryGetValue(args[1], out password) && password == args[2];
+                        loggedIn = args.Length == 3 && host.CheckLogin(args[1], args[2], ((IPEndPoint)socket.Client.RemoteEndPoint).Address.ToString());
                         if (!loggedIn) {
                             refused = Api.DataHubStatus.SECURITY;
                             reason = "unknown user or wrong password";

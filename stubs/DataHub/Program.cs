@@ -16,6 +16,15 @@ namespace DataHub
         [STAThread]
         public static int Main(string[] args)
         {
+            // The hub ends as the native one does: its plugins unloaded, the process is gone,
+            // whatever threads of their own (windows) are still open.
+            int code = Serve(args);
+            Environment.Exit(code);
+            return code;
+        }
+
+        static int Serve(string[] args)
+        {
             if (args.Length == 0) {
                 Console.Error.WriteLine("usage: DataHub.exe [-port <data port>] [-webport <web port> [-webroot <folder>]] <plugin class> [<plugin class>...]");
                 return 2;
@@ -34,7 +43,19 @@ namespace DataHub
                         args = args.Where((arg, i) => i != at && i != at + 1).ToArray();
                     }
                 }
-                List<PluginClass> plugins = args.Select(name => host.Load(name)).ToList();
+                List<PluginClass> plugins = new List<PluginClass>();
+                foreach (string name in args) {
+                    try
+                    {
+                        plugins.Add(host.Load(name));
+                    }
+                    catch (Exception e)
+                    {
+                        Exception cause = e.InnerException ?? e;
+                        Console.Error.WriteLine("cannot load " + name + ": " + cause.GetType().Name + ": " + cause.Message);
+                        return 1;
+                    }
+                }
                 host.AllLoaded();
                 Console.WriteLine(Usage);
                 string line;

@@ -16,6 +16,7 @@ using Valrotia.NancyApi.Api;
 using Valrotia.NancyApi.Client;
 using Valrotia.NancyApi.Model;
 using Xunit;
+using Api = Valrotia.DataHubAPI;
 using SecurityMain = Valrotia.DataHub.Security.SecurityMain;
 using RSACrypto = Valrotia.DataHubWebView.RSACrypto;
 using WebViewSerialization = Valrotia.DataHubWebView.SerializationHelper;
@@ -48,7 +49,6 @@ namespace Valrotia.Tests
                 + "<c:EditableObjectConfig.PlatformSupport><c:EditableObjectConfigPlatform Platform=\"HTML5\" IsSupported=\"True\" /></c:EditableObjectConfig.PlatformSupport></c:EditableObjectConfig>");
 
             int port = MqttPeer.FreePort();
-            host.Settings["IsAspHostRunning"] = true;
             host.WebRoot = root;
             host.WebPort = port;
             host.Load("Plugin_AspHost.AspHostMain");
@@ -157,6 +157,24 @@ namespace Valrotia.Tests
             string refused = Login("admin", "wrong");
             Assert.DoesNotContain("<SessionId>", refused);
             Assert.Contains("Invalid credentials.", refused);
+        }
+
+        /// <summary>
+        /// 040's client logs in to the host's data port with a user of the security database.
+        /// </summary>
+        [Fact]
+        public void DataPortLogsInThroughTheSecurityManagerAndRefusesAWrongPassword()
+        {
+            host.ListenPort = MqttPeer.FreePort();
+            foreach (string password in new[] { "wrong", "admin" }) {
+                DataHubApiTests.Consumer consumer = new DataHubApiTests.Consumer();
+                var connector = new Api.DataHubConnector<Api.DataPoint>(consumer);
+                connector.setConnectionParms("127.0.0.1", host.ListenPort, "admin", password);
+                connector.openConnection();
+                Api.DataHubConnectionStatus expected = password == "admin" ? Api.DataHubConnectionStatus.Connected : Api.DataHubConnectionStatus.Disconnected;
+                Assert.True(Wait.Until(() => consumer.Status == (int)expected), string.Join(" ", consumer.Failures));
+                connector.shutdown("test over");
+            }
         }
 
         /// <summary>
