@@ -102,8 +102,7 @@ namespace Scripting.SSharp
             }
             if (code[pos] == '{')
             {
-                pos++;
-                return Sequence(Statements(true));
+                return Block();
             }
             int start = pos;
             string word = Word();

@@ -55,6 +55,11 @@ namespace Valrotia.Tests
         /// </summary>
         string Http(string method, string target, string headers = "", byte[] body = null)
         {
+            return Http(host, method, target, headers, body);
+        }
+
+        internal static string Http(Host host, string method, string target, string headers = "", byte[] body = null)
+        {
             using (TcpClient client = new TcpClient("127.0.0.1", host.WebPort))
             {
                 NetworkStream stream = client.GetStream();

@@ -77,16 +77,7 @@ namespace Valrotia.Tests
         /// </summary>
         string Http(string target, string headers = "", byte[] body = null)
         {
-            string method = body == null ? "GET " : "POST ";
-            body = body ?? new byte[0];
-            using (TcpClient client = new TcpClient("127.0.0.1", host.WebPort))
-            {
-                NetworkStream stream = client.GetStream();
-                byte[] head = Encoding.UTF8.GetBytes(method + target + " HTTP/1.1\r\nHost: 127.0.0.1\r\n" + headers + "Content-Length: " + body.Length + "\r\n\r\n");
-                stream.Write(head, 0, head.Length);
-                stream.Write(body, 0, body.Length);
-                return new StreamReader(stream, Encoding.UTF8).ReadToEnd();
-            }
+            return AspHostTests.Http(host, body == null ? "GET" : "POST", target, headers, body);
         }
 
         /// <summary>
