@@ -573,6 +573,7 @@ namespace Valrotia
             IsTerminating?.Invoke(this);
             lock (queueLock)
             {
+                m_TerminateDispatched = true;
                 if (m_DisposeWhenTerminated)
                     messageSink.Dispose();
             }
@@ -759,14 +760,14 @@ namespace Valrotia
 
         /// <summary>
         /// Only the semaphore is released; the registry entry and queued messages are left as they
-        /// are. A thread still running goes on waiting on it, so then it is released when the
-        /// thread has terminated.
+        /// are. A thread still running, or still in its OnTerminate (which may post to it), goes on
+        /// using it, so then it is released once DispatchTerminate is done.
         /// </summary>
         public virtual void Dispose()
         {
             lock (queueLock)
             {
-                if (IsTerminated)
+                if (m_TerminateDispatched)
                     messageSink.Dispose();
                 else
                     m_DisposeWhenTerminated = true;
@@ -774,6 +775,7 @@ namespace Valrotia
         }
 
         private bool m_DisposeWhenTerminated;
+        private bool m_TerminateDispatched;
 
         #endregion
 
