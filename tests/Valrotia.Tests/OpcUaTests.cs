@@ -166,7 +166,8 @@ namespace Valrotia.Tests
                 OpcUaClientThread thread = plugin.PluginConfiguration.OpcUaClient.Connections[0].MyThread;
                 return thread != null && thread.State != null && thread.State.StartsWith("BadNotConnected");
             }));
-            Assert.Contains(host.Messages.ToArray(), m => m.Contains("UA Client: Could not connect. Name='Loop'"));
+            // The tracer thread writes the stack's trace to the log on its own turn, after the status.
+            Assert.True(Wait.Until(() => host.Messages.ToArray().Any(m => m.Contains("UA Client: Could not connect. Name='Loop'"))));
         }
 
         [Fact]
