@@ -1,12 +1,15 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Resources;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Threading;
+using System.Xml.Linq;
 using System.Xml.Serialization;
 using DataHub;
 using RemoteConfig;
@@ -116,6 +119,30 @@ namespace Valrotia.Tests
                 var refused = new RemoteConfig.WebServer.WebServerApiWrapper { Configuration = config.CreateApiConfiguration() };
                 Assert.Equal(401, (await Assert.ThrowsAsync<Valrotia.NancyApi.Client.ApiException>(() => refused.GetConfigurationAsync())).ErrorCode);
             }
+        }
+
+        /// <summary>
+        /// WPF opens App.xaml's StartupUri resolved against the assembly's root (App.xaml has no
+        /// markup of its own), reads it from RemoteConfig.g.resources under its lower-case path with
+        /// .xaml as .baml, and resolves the window's relative Icon beside the window.
+        /// </summary>
+        [Fact]
+        public void StartupUriAndMainWindowIconNameTheBuiltResources()
+        {
+            var assembly = typeof(UiConfig).Assembly;
+            var source = Path.Combine(Path.GetDirectoryName(assembly.Location), "../../../../../044_RemoteConfig/src/RemoteConfig");
+            var startup = XDocument.Load(Path.Combine(source, "App.xaml")).Root.Attribute("StartupUri").Value;
+            var icon = XDocument.Load(Path.Combine(source, "MainWindow.xaml")).Root.Attribute("Icon").Value;
+            var resources = new Hashtable();
+            using (var reader = new ResourceReader(assembly.GetManifestResourceStream("RemoteConfig.g.resources")))
+                foreach (DictionaryEntry entry in reader) resources[entry.Key] = entry.Value;
+            // http://application/ stands for pack://application:,,,/: both resolve relative URIs alike.
+            var window = new Uri(new Uri("http://application/"), startup);
+            Func<Uri, string> part = uri => Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/').Replace("RemoteConfig;component/", "").ToLowerInvariant();
+            var baml = Path.ChangeExtension(part(window), ".baml");
+            Assert.True(resources.ContainsKey(baml), baml);
+            Assert.Contains("RemoteConfig.MainWindow", new StreamReader((Stream)resources[baml], Encoding.UTF8).ReadToEnd());
+            Assert.True(resources.ContainsKey(part(new Uri(window, icon))), part(new Uri(window, icon)));
         }
 
         [Fact]
