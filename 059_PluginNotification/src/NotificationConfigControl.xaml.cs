@@ -146,7 +146,9 @@ using System.Windows.Interop;
                 ActionDefinition tmpAction = action.Copy();
                 dlg.SetAction(tmpAction);
 
-                bool? dlgres = await dlg.ShowDialog(this);
+                // The page sits in an ElementHost, whose visual root is no Control: the page's own
+                // HwndSource owns the dialog.
+                bool? dlgres = await dlg.ShowDialog(this, (HwndSource)PresentationSource.FromVisual(this));
                 if (dlgres == true)
                 {
                     // Copying back into the existing object keeps its identity, so the list entry

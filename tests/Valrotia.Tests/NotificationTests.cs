@@ -253,6 +253,48 @@ namespace Valrotia.Tests
             });
             Assert.Contains(host.Messages.ToArray(), m => m.Contains("Error in script expression: HighLevel - High - Condition") && m.EndsWith("Script item not found: Levle"));
         }
+
+        /// <summary>
+        /// The States tab of the script action dialog (OnInitConfig's page, EditAction's copy of
+        /// the action): the selected state's script properties are shown through the template the
+        /// template selector finds under their Type among the plugin's DataTemplates' resource
+        /// keys; what the template writes into the property reaches the action on OK
+        /// (action.CopyFrom) and config/Notification.xml on Apply.
+        /// </summary>
+        [Fact]
+        public void AStateScriptEditedOnTheStatesTabIsAppliedToTheConfigFile()
+        {
+            Start("Stateful");
+            NotificationMain main = NotificationMain.Current;
+            NotificationConfig page = new NotificationConfig(main.Config);
+            ActionDefinition action = page.ActionDefinitions.Single(), edited = action.Copy();
+            SettingsProperty condition = edited.ActionStates.Single().Properties[Plugin_Notification.Constants.EntryConditionScript];
+            Assert.Contains((char)condition.Type.Length + condition.Type, Baml(typeof(NotificationMain).Assembly, "059_pluginnotification/src/datatemplates.baml"));
+
+            condition.Value = "Level.Value > 60";
+            action.CopyFrom(edited);
+            // Apply (UpdateConfiguration) writes a page that differs from the running
+            // configuration; the rest of that method names the WPF page, which Mono cannot load.
+            Assert.False(page.Equals(main.Config));
+            main.Config.CopyFrom(page);
+            main.WriteConfiguration();
+            Assert.Equal("Level.Value > 60", main.LoadConfiguration().ActionDefinitions.Single().ActionStates.Single().EntryConditionScript.ScriptText);
+        }
+
+        /// <summary>
+        /// The compiled XAML (BAML) of a page among an assembly's WPF resources, as text: BAML
+        /// keeps each name and resource key as a length-prefixed UTF-8 string.
+        /// </summary>
+        internal static string Baml(System.Reflection.Assembly assembly, string page)
+        {
+            using (var reader = new System.Resources.ResourceReader(assembly.GetManifestResourceStream(assembly.GetName().Name + ".g.resources")))
+            {
+                string type;
+                byte[] data;
+                reader.GetResourceData(page, out type, out data);
+                return Encoding.UTF8.GetString(data);
+            }
+        }
     }
 
     /// <summary>

@@ -118,6 +118,18 @@ namespace Valrotia.Tests
             }
         }
 
+        /// <summary>
+        /// The remote action dialog's States tab shows a state's script properties (Type
+        /// ScriptDefinition, as the plugin names them) through the template the selector finds
+        /// under that key among the remote DataTemplates' resources.
+        /// </summary>
+        [Fact]
+        public void StateScriptsFindTheRemoteScriptTemplate()
+        {
+            string type = Plugin_Notification.Constants.ScriptDefinitionTemplate;
+            Assert.Contains((char)type.Length + type, NotificationTests.Baml(typeof(UiConfig).Assembly, "src/remoteconfig/notifications/datatemplates.baml"));
+        }
+
         [Fact]
         public void ItemFileRowsAreReadTrimmedWithQuotedSeparators()
         {

@@ -100,12 +100,14 @@ namespace Valrotia.Wpf
             DataTemplate dt = null;
 
             // Gives null for a non-FrameworkElement container or any item that is not a
-            // SettingsProperty.
-            if (element != null && item != null && item is SettingsProperty)
+            // SettingsProperty, the library's or the REST model's (030) that the remote
+            // configuration program edits.
+            var remoteProp = item as Valrotia.NancyApi.Model.SettingsProperty;
+            if (element != null && item != null && (item is SettingsProperty || remoteProp != null))
             {
-                SettingsProperty prop = item as SettingsProperty;
+                string type = remoteProp != null ? remoteProp.Type : (item as SettingsProperty).Type;
 
-                switch (prop.Type)
+                switch (type)
                 {
                     case "Integer":
                         dt = IntegerTemplate;
@@ -144,9 +146,9 @@ namespace Valrotia.Wpf
                         break;
 
                     // Unlisted type names fall back to templates gathered from registered
-                    // controls, matched case-sensitively.
+                    // controls, matched case-sensitively, and then to the string template.
                     default:
-                        dt = GetTemplate(prop.Type);
+                        dt = GetTemplate(type) ?? StringTemplate;
                         break;
                 }
             }
