@@ -146,6 +146,19 @@ namespace Plugin_Camera
             }
         }
 
+        /// <summary>
+        /// Shows the preview of the running camera of the setup's name (matched as ApplyConfig
+        /// matches setups), on that camera's thread, which makes the window and feeds it frames.
+        /// </summary>
+        public void ShowPreview(CameraSetup camera)
+        {
+            CameraThread thread = Config.Cameras.Where(x => x.IsSameSetup(camera)).Select(x => x.SubThread).FirstOrDefault();
+            if (thread != null)
+            {
+                thread.RunInThreadAsync(() => thread.StartPreview());
+            }
+        }
+
         private void SendTermination(CameraThread thread)
         {
             thread.RunInThreadAsync(() => {

@@ -20,6 +20,7 @@ namespace Plugin_Camera
 	{
 		private HwndSource _ParentContainer;
 		private CameraConfig _Config;
+		private CameraMain Plugin;
 		internal CheckBox CBEnableCamera;
 		internal CameraListView CameraList;
 		private bool _contentLoaded;
@@ -43,6 +44,7 @@ namespace Plugin_Camera
 		public ConfigWindow(CameraMain parentThread)
 		{
 			InitializeComponent();
+			Plugin = parentThread;
 
 			CameraList.AddClicked += CameraList_AddClicked;
 			CameraList.EditClicked += CameraList_EditClicked;
@@ -108,9 +110,7 @@ namespace Plugin_Camera
 			if (x.Camera == null)
 				return;
 
-			ViewWindow view = new ViewWindow();
-			view.Title = GetDeviceName(x.Camera.Moniker);
-			view.Show();
+			Plugin.ShowPreview(x.Camera);
 		}
 
 		[DebuggerNonUserCode]

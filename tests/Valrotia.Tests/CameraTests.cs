@@ -218,6 +218,25 @@ namespace Valrotia.Tests
             host.Write(null, "CAM:snap.Enabled", 0, PointQuality.GOOD, 0);
             Assert.True(Wait.Until(() => Quiet("/snap.jpg")));
         }
+
+        [Fact]
+        public void ViewAsksTheRunningCameraOfTheSelectedNameToShowItsPreviewOnItsOwnThread()
+        {
+            WriteSettings(Camera("Snap", "JPEG", "snap.jpg", "snap"), Camera("Stream", "MJPEG", "stream.mjpg", "stream"));
+            CameraMain plugin = (CameraMain)host.Load("Plugin_Camera.CameraMain");
+            CameraThread[] threads = null;
+            Assert.True(Wait.Until(() => (threads = host.ThreadsOf(plugin).OfType<CameraThread>().Where(t => t.CurrentCameraSetup != null).ToArray()).Length == 2));
+            foreach (CameraThread thread in threads)
+                host.OnThread(thread, thread.Pause);
+            CameraThread stream = threads.Single(t => t.CurrentCameraSetup.Name == "Stream");
+            // The config window's list hands on its own copy of the camera.
+            host.OnMain(() => plugin.ShowPreview(new CameraSetup { Name = "Stream" }));
+            Assert.True(Wait.Until(() => !stream.IsPaused));
+            Assert.True(threads.Single(t => t != stream).IsPaused);
+            // The preview window is made on the camera's own thread; where WPF is missing (Mono) that fails there.
+            Assert.True(Wait.Until(() => host.Messages.Any(m => m.StartsWith("thread Plugin_Camera.AccordCameraThread failed")
+                && m.Contains("'PresentationFramework") && m.Contains("at Plugin_Camera.CameraThread.StartPreview"))));
+        }
     }
 
     /// <summary>
