@@ -63,6 +63,20 @@ namespace Valrotia.DataHubWebView
         /// </summary>
         void DataHubConnection_PrimaryConnectionChanged(object sender, ConnectionChangedEventArgs e)
         {
+            UseConnection(e.NewConnection);
+        }
+        /// <summary>
+        /// Makes the connection the queue's (the designer's DataHubConnectionController): it adds the
+        /// session and security headers to each request, and its success and failure reach the queue.
+        /// Until either is known the queue may send, so that a first answer can tell it is connected.
+        /// </summary>
+        public static void SetConnection(IAsyncReadQueueConnection connection)
+        {
+            AsyncReadRequestQueue.UseConnection(connection);
+            AsyncReadRequestQueue.m_BypassIsConnectedCheck = true;
+        }
+        void UseConnection(IAsyncReadQueueConnection connection)
+        {
             // Handlers are detached from the old connection before the swap, so it can no longer
             // drive this queue.
             if (m_Connection != null)
@@ -70,7 +84,7 @@ namespace Valrotia.DataHubWebView
                 m_Connection.ConnectionSucceeded -= new System.EventHandler<StatusEventArgs>(Connection_ConnectionSucceeded);
                 m_Connection.ConnectionFailed -= new System.EventHandler<StatusEventArgs>(Connection_ConnectionFailed);
             }
-            m_Connection = e.NewConnection;
+            m_Connection = connection;
             if (m_Connection != null)
             {
                 m_Connection.ConnectionSucceeded += new System.EventHandler<StatusEventArgs>(Connection_ConnectionSucceeded);

@@ -338,7 +338,8 @@ namespace Valrotia.DataHubWebView
 
         private void InitializeDataHubConnection()
         {
-            DataHubConnectionController.CreateInstance();
+            // The controller is the read queue's connection: each request carries its session headers.
+            AsyncReadQueue.SetConnection(DataHubConnectionController.CreateInstance());
             // The client's RSA key pair for the key exchange (SecureHandshake waits for it).
             DataHubConnectionController.SecureHandshake.GenerateWebViewRsaKeys();
             // Hook up the events that handle network changes, so that we can properly deal with intermittent connections
