@@ -24,6 +24,8 @@ namespace ElleLix
         const int ForwardIntervalMs = 200;
 
         readonly object sync = new object();
+        /// <summary>Held while a tick of the forwarder delivers.</summary>
+        readonly object forwarding = new object();
         readonly Dictionary<uint, HistorianTag> tagsByKey = new Dictionary<uint, HistorianTag>();
         readonly Dictionary<string, HistorianTag> tagsByName = new Dictionary<string, HistorianTag>(StringComparer.OrdinalIgnoreCase);
         readonly List<HistorianDataValue> storeForward = new List<HistorianDataValue>();
@@ -240,9 +242,14 @@ namespace ElleLix
             return true;
         }
 
-        /// <summary>Offers the waiting values to the server; those it took leave the store.</summary>
+        /// <summary>
+        /// Offers the waiting values to the server; those it took leave the store. A tick that comes
+        /// while the one before still delivers is skipped: it would send the same values again.
+        /// </summary>
         void Forward()
         {
+            if (!Monitor.TryEnter(forwarding))
+                return;
             List<HistorianDataValue> waiting;
             lock (sync)
                 waiting = storeForward.ToList();
@@ -251,6 +258,7 @@ namespace ElleLix
                 lock (sync)
                     storeForward.RemoveRange(0, waiting.Count);
             }
+            Monitor.Exit(forwarding);
         }
 
         bool Deliver(List<HistorianDataValue> values)

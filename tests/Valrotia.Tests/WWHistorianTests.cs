@@ -66,6 +66,9 @@ namespace Valrotia.Tests
             List<JObject> rows = new List<JObject>();
             List<string> requests = new List<string>();
             using (LocalHttpServer insight = new LocalHttpServer(r => {
+                // A service slower than the store's forward interval: values still being posted are not posted again.
+                if (r.HttpMethod == "POST")
+                    System.Threading.Thread.Sleep(500);
                 lock (rows)
                 {
                     requests.Add(r.HttpMethod + " " + r.Headers["Authorization"] + " " + Uri.UnescapeDataString(r.Url.PathAndQuery));
