@@ -197,9 +197,13 @@ namespace Valrotia.Tests
                     Assert.True(Wait.Until(() => browser.GetDomainViewModel("Plant") != null));
 
                     client.Registrar.InitializeDomain("Plant");
-                    // Tank1.Level shows below its branch Tank1, at the top of the domain.
-                    Assert.True(Wait.Until(() => browser.GetDomainViewModel("Plant").BindableRootPoints
-                        .Any(p => p.Name == "Plant:Tank1" && p.BindableChildren.Any(c => c.ShortName == "Level" && Equals(c.Point.Value, 10.5)))));
+                    // Tank1.Level shows below its branch Tank1, at the top of the domain. The client's
+                    // threads fill the tree while it is read here: a read that meets a change tries again.
+                    Assert.True(Wait.Until(() => {
+                        try { return browser.GetDomainViewModel("Plant").BindableRootPoints
+                            .Any(p => p.Name == "Plant:Tank1" && p.BindableChildren.Any(c => c.ShortName == "Level" && Equals(c.Point.Value, 10.5))); }
+                        catch (InvalidOperationException) { return false; }
+                    }));
                 }
                 finally
                 {
