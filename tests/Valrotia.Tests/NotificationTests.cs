@@ -269,7 +269,7 @@ namespace Valrotia.Tests
             NotificationConfig page = new NotificationConfig(main.Config);
             ActionDefinition action = page.ActionDefinitions.Single(), edited = action.Copy();
             SettingsProperty condition = edited.ActionStates.Single().Properties[Plugin_Notification.Constants.EntryConditionScript];
-            Assert.Contains((char)condition.Type.Length + condition.Type, Baml(typeof(NotificationMain).Assembly, "059_pluginnotification/src/datatemplates.baml"));
+            Assert.Contains((char)condition.Type.Length + condition.Type, Baml(WpfResources(typeof(NotificationMain).Assembly), "059_pluginnotification/src/datatemplates.baml"));
 
             condition.Value = "Level.Value > 60";
             action.CopyFrom(edited);
@@ -282,18 +282,23 @@ namespace Valrotia.Tests
         }
 
         /// <summary>
+        /// An assembly's WPF resources (its .g.resources) by their names.
+        /// </summary>
+        internal static System.Collections.Hashtable WpfResources(System.Reflection.Assembly assembly)
+        {
+            var resources = new System.Collections.Hashtable();
+            using (var reader = new System.Resources.ResourceReader(assembly.GetManifestResourceStream(assembly.GetName().Name + ".g.resources")))
+                foreach (System.Collections.DictionaryEntry entry in reader) resources[entry.Key] = entry.Value;
+            return resources;
+        }
+
+        /// <summary>
         /// The compiled XAML (BAML) of a page among an assembly's WPF resources, as text: BAML
         /// keeps each name and resource key as a length-prefixed UTF-8 string.
         /// </summary>
-        internal static string Baml(System.Reflection.Assembly assembly, string page)
+        internal static string Baml(System.Collections.Hashtable resources, string page)
         {
-            using (var reader = new System.Resources.ResourceReader(assembly.GetManifestResourceStream(assembly.GetName().Name + ".g.resources")))
-            {
-                string type;
-                byte[] data;
-                reader.GetResourceData(page, out type, out data);
-                return Encoding.UTF8.GetString(data);
-            }
+            return new StreamReader((Stream)resources[page], Encoding.UTF8).ReadToEnd();
         }
     }
 

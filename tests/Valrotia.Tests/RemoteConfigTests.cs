@@ -1,9 +1,7 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Resources;
 using System.Runtime.Serialization;
 using System.Text;
 using System.Threading;
@@ -133,15 +131,13 @@ namespace Valrotia.Tests
             var source = Path.Combine(Path.GetDirectoryName(assembly.Location), "../../../../../044_RemoteConfig/src/RemoteConfig");
             var startup = XDocument.Load(Path.Combine(source, "App.xaml")).Root.Attribute("StartupUri").Value;
             var icon = XDocument.Load(Path.Combine(source, "MainWindow.xaml")).Root.Attribute("Icon").Value;
-            var resources = new Hashtable();
-            using (var reader = new ResourceReader(assembly.GetManifestResourceStream("RemoteConfig.g.resources")))
-                foreach (DictionaryEntry entry in reader) resources[entry.Key] = entry.Value;
+            var resources = NotificationTests.WpfResources(assembly);
             // http://application/ stands for pack://application:,,,/: both resolve relative URIs alike.
             var window = new Uri(new Uri("http://application/"), startup);
             Func<Uri, string> part = uri => Uri.UnescapeDataString(uri.AbsolutePath).TrimStart('/').Replace("RemoteConfig;component/", "").ToLowerInvariant();
             var baml = Path.ChangeExtension(part(window), ".baml");
             Assert.True(resources.ContainsKey(baml), baml);
-            Assert.Contains("RemoteConfig.MainWindow", new StreamReader((Stream)resources[baml], Encoding.UTF8).ReadToEnd());
+            Assert.Contains("RemoteConfig.MainWindow", NotificationTests.Baml(resources, baml));
             Assert.True(resources.ContainsKey(part(new Uri(window, icon))), part(new Uri(window, icon)));
         }
 
@@ -154,7 +150,7 @@ namespace Valrotia.Tests
         public void StateScriptsFindTheRemoteScriptTemplate()
         {
             string type = Plugin_Notification.Constants.ScriptDefinitionTemplate;
-            Assert.Contains((char)type.Length + type, NotificationTests.Baml(typeof(UiConfig).Assembly, "src/remoteconfig/notifications/datatemplates.baml"));
+            Assert.Contains((char)type.Length + type, NotificationTests.Baml(NotificationTests.WpfResources(typeof(UiConfig).Assembly), "src/remoteconfig/notifications/datatemplates.baml"));
         }
 
         [Fact]
