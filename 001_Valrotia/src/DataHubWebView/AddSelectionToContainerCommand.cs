@@ -59,9 +59,23 @@ namespace DataHubWebView
         {
             // default targetContainerName to what's passed into the parameter, or the first found container
             string targetContainerName = parameter as string;
-            // The parameter names the target container, compared ignoring case; a null or
-            // non-string parameter finds nothing and ends with the "does not exist" message.
-            DynamicElement targetContainer = CurrentCanvas.GetAllDynamicElements(false).FirstOrDefault(de => de.PageElementName.Equals(targetContainerName, StringComparison.InvariantCultureIgnoreCase));
+            // The parameter names the target container, compared ignoring case; without a
+            // name, the first unselected container that can accept children is used.
+            DynamicElement targetContainer = targetContainerName != null
+                ? CurrentCanvas.GetAllDynamicElements(false).FirstOrDefault(de => de.PageElementName.Equals(targetContainerName, StringComparison.InvariantCultureIgnoreCase))
+                : CurrentCanvas.GetAllDynamicElements(false).FirstOrDefault(de =>
+                    {
+                        if (CurrentCanvas.SelectedElements != null && CurrentCanvas.SelectedElements.Contains(de))
+                        {
+                            return false;
+                        }
+                        IControlContainer container = de.GetInterface(typeof(IControlContainer), false, false) as IControlContainer;
+                        return container != null && container.CanAddChild;
+                    });
+            if (targetContainerName == null && targetContainer != null)
+            {
+                targetContainerName = targetContainer.PageElementName;
+            }
             
             if (targetContainer == null)
             {
