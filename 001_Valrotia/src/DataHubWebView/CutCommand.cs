@@ -102,7 +102,7 @@ namespace DataHubWebView
             // Earlier undo entries still point at the deleted elements; this swaps in the re-added
             // ones.
             CurrentCanvas.CanvasViewModel.UndoService.UpdateDynamicElementsInStack(dynamicElementsPreExecute);
-            CurrentCanvas.SelectElements(PreExecuteElements);
+            CurrentCanvas.SelectElements(new ObservableCollection<DynamicElement>(dynamicElementsPreExecute));
         }
     }
 }
