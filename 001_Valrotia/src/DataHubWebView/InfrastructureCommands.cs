@@ -588,14 +588,14 @@ namespace DataHubWebView
 
 		public override void ExecuteInternal(object parameter)
 		{
-			// A bool parameter sets dot-style gridlines directly; with no bool the grid is toggled
-			// instead.
+			// A bool parameter sets dot-style gridlines directly; with no bool the dot/line style
+			// is toggled instead.
 			if (parameter is bool)
 			{
 				CurrentCanvas.DrawGridlinesAsDots = (bool)parameter;
 				return;
 			}			
-			CurrentCanvas.ToggleGrid();
+			CurrentCanvas.DrawGridlinesAsDots = !CurrentCanvas.DrawGridlinesAsDots;
 		}
 	}
 
