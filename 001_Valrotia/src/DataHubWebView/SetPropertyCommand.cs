@@ -567,10 +567,9 @@ namespace DataHubWebView
         public override void PostExecute(object parameter)
         {
             // A non-null parameter marks a new edit rather than a redo, so redo history is
-            // disposed and cleared; this runs only when the undo stack is not empty.
+            // disposed and cleared.
             if (parameter != null && //if we're executing a redo command we don't want to clear the redo stack.
-                (CurrentCanvas.CanvasViewModel.UndoService.RedoStack.Count > 0) &&
-                (CurrentCanvas.CanvasViewModel.UndoService.UndoStack.Count > 0))
+                (CurrentCanvas.CanvasViewModel.UndoService.RedoStack.Count > 0))
             {
                 foreach (UndoableWebViewCommand command in CurrentCanvas.CanvasViewModel.UndoService.RedoStack)
                 {
