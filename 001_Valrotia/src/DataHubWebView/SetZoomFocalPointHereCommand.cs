@@ -20,6 +20,11 @@ namespace DataHubWebView
         private Point? preExecuteMousePosition;
 
         /// <summary>
+        /// This holds the mouse position used by the last execution, so that Undo can keep it for Redo.
+        /// </summary>
+        private Point? executedMousePosition;
+
+        /// <summary>
         /// Gets the command text - this is what gets shown on the context menu
         /// This should be replaced to support multiple languges
         /// </summary>
@@ -107,7 +112,9 @@ namespace DataHubWebView
         {
             // On a redo, the position captured by Undo is used. On the first run it is null, so
             // the live mouse position is used instead.
-            this.App.SetZoomFocalPointHere(this.PreExecuteMousePosition ?? App.ViewModel.DrawingSurfaceLastMousePosition);
+            Point? position = this.PreExecuteMousePosition ?? App.ViewModel.DrawingSurfaceLastMousePosition;
+            this.executedMousePosition = position;
+            this.App.SetZoomFocalPointHere(position);
 
             // null assignment needed as otherwise the undo variable doesn't get reset in this case
             this.PreExecuteMousePosition = null;
@@ -115,9 +122,9 @@ namespace DataHubWebView
 
         public override void Undo()
         {
-            // Undo records the current mouse position for a later redo, then clears the focal
+            // Undo records the position used by the last execution for a later redo, then clears the focal
             // point. The earlier focal point is not restored.
-            this.PreExecuteMousePosition = App.ViewModel.DrawingSurfaceLastMousePosition;
+            this.PreExecuteMousePosition = this.executedMousePosition;
             App.SetZoomFocalPoint(false);
         }
     }
