@@ -73,9 +73,9 @@ namespace DataHubWebView
 
 			// Any non-run target, including an explicit mode parameter, falls through to this
 			// check and ends in design mode.
-			bool currentPageEditable = PermissionManagement.UserProfile.Identity.Equals(App.ViewModel.CurrentPage.Owner, StringComparison.InvariantCultureIgnoreCase) ?
+			bool currentPageEditable = App.ViewModel.CurrentPage == null || (PermissionManagement.UserProfile.Identity.Equals(App.ViewModel.CurrentPage.Owner, StringComparison.InvariantCultureIgnoreCase) ?
 				PermissionManagement.HasWebPermission(App.ViewModel.CurrentPage.GetPermissionContext(), "WebDesignMode_EditPage") :
-				PermissionManagement.HasWebPermission(App.ViewModel.CurrentPage.GetPermissionContext(), "WebDesignMode_EditOtherOwnerPage");
+				PermissionManagement.HasWebPermission(App.ViewModel.CurrentPage.GetPermissionContext(), "WebDesignMode_EditOtherOwnerPage"));
 
 			if (!currentPageEditable)
 			{
