@@ -419,11 +419,11 @@ namespace Valrotia.DataHub.Serialization
 
 		public override string ToString()
 		{
-			// Throws NullReferenceException if Organization or UserName is still unset, since
-			// their registrations give no default value and this dereferences both. The doubled
+			// Organization or UserName may still be unset, since their registrations give no
+			// default value, so each is checked before its Value is read. The doubled
 			// braces are format escapes, so a profile of organization "Plant" and user "jdoe"
 			// prints as "{UserProfile} Plant/jdoe".
-			return string.Format("{{{0}}} {1}/{2}",GetType().Name, Organization.Value, UserName.Value);
+			return string.Format("{{{0}}} {1}/{2}",GetType().Name, Organization == null ? null : Organization.Value, UserName == null ? null : UserName.Value);
 		}
 	}
 }
