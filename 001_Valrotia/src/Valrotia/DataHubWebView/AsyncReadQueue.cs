@@ -583,11 +583,11 @@ namespace Valrotia.DataHubWebView
                     bool success = false;
                     // The check succeeds when there is no error and either no result stream or a
                     // body of exactly "(success)".
-                    if (e.Error == null)
+                    if (e2.Error == null)
                     {
-                        if (e.Result != null)
+                        if (e2.Result != null)
                         {
-                            using (StreamReader reader = new StreamReader(e.Result))
+                            using (StreamReader reader = new StreamReader(e2.Result))
                             {
                                 success = reader.ReadToEnd().Equals("(success)");
                             }
