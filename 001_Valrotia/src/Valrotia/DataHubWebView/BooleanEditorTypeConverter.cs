@@ -60,23 +60,23 @@ namespace Valrotia.DataHubWebView
 
             if (culture == null)
                 culture = CultureInfo.InvariantCulture;
-            // The target type is resolved here but not read by the text and number checks that
+            // The target type is resolved here and applied to the results of the checks that
             // follow.
             targetType = ConverterHelper.GetTrueTargetType(this, targetType, value, parameter);
 
             // The enum cases come before the text matching so they do not depend on how their
             // names happen to read.
             if (value is TrueFalseEnum)
-                return (TrueFalseEnum)value == TrueFalseEnum.True;
+                return this.Convert((TrueFalseEnum)value == TrueFalseEnum.True, targetType, parameter, culture);
             if (value is YesNoEnum)
-                return (YesNoEnum)value == YesNoEnum.Yes;
+                return this.Convert((YesNoEnum)value == YesNoEnum.Yes, targetType, parameter, culture);
 
             // The match ignores case; for example, "Yes", "VISIBLE" and "true" all become true.
             string text = value.ToString().ToLower();
             if ((text == "true") || (text == "yes") || (text == Visibility.Visible.ToString().ToLower()))
-                return true;
+                return this.Convert(true, targetType, parameter, culture);
             if ((text == "false") || (text == "no") || (text == Visibility.Collapsed.ToString().ToLower()))
-                return false;
+                return this.Convert(false, targetType, parameter, culture);
 
             //Convert this into a boolean as is appropriate - which it than needs to be again
             //into visibility.
@@ -85,12 +85,12 @@ namespace Valrotia.DataHubWebView
             // The text is parsed with invariant rules, so "0.5" gives true and "0" gives false,
             // whatever the current culture.
             if (double.TryParse(value.ToStringCultureInvariant(), NumberStyles.Float, CultureInfo.InvariantCulture.NumberFormat, out dbl))
-                return (dbl != 0);
+                return this.Convert(dbl != 0, targetType, parameter, culture);
             else
                 Trace.TraceWarning(string.Format("Unable to parse text for Boolean conversion: '{0}'", value.ToString()), true);
 
             //Return a false if there is a problem
-            return false;
+            return this.Convert(false, targetType, parameter, culture);
         }
 
         /// <summary>
