@@ -86,7 +86,7 @@ namespace Valrotia.DataHubWebView
                     chartablePoint.DataSourceId = DataSourceDataPoint.Value == null ? null : DataSourceDataPoint.Value.ToString();
                 }
 
-                if (DataHubAPI.getPoint(feedId + ".DataStreamId") != null)
+                if (DataHubAPI.getPoint(basePointName + ".DataStreamId") != null)
 				{
                     DataPoint DataSourceMemberDataPoint = new DataPoint() { PointName = basePointName + ".DataStreamId" };
                     chartablePoint.DataSourceMember = DataSourceMemberDataPoint.Value == null ? null : DataSourceMemberDataPoint.Value.ToString();
