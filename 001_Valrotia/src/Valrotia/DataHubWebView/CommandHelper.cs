@@ -15,7 +15,7 @@ namespace Valrotia.DataHubWebView
             {
                 foreach (Type type in assembly.GetTypes())
                 {
-                    attributes = type.GetCustomAttributes(typeof(global::DataHubWebView.WebViewCommandAttribute), true);
+                    attributes = type.GetCustomAttributes(attributeType, true);
                     if (attributes != null && attributes.Length > 0)
                     {
                         for (int k = 0; k < attributes.Length; k++)
