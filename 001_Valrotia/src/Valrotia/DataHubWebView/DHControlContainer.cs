@@ -750,6 +750,10 @@ namespace Valrotia.DataHubWebView
 			// This flag is set last, so the Update methods run only after all parts have been
 			// looked up.
 			m_TemplateApplied = true;
+			if (!String.IsNullOrEmpty(BackgroundImageSource))
+			{
+				UpdateBackgroundImage();
+			}
 		}
 
 		#region UpdateStates
@@ -889,6 +893,10 @@ namespace Valrotia.DataHubWebView
 		#region UpdateBackgroundImage
 		void UpdateBackgroundImage()
 		{
+			if (m_BackgroundImage == null)
+			{
+				return;
+			}
 			if (!String.IsNullOrEmpty(BackgroundImageSource))
 			{
 				// A changing query value is appended so each change of the source requests the
@@ -905,6 +913,7 @@ namespace Valrotia.DataHubWebView
                     {
                         m_BackgroundImage.Width = bitmapImage.PixelWidth;
                         m_BackgroundImage.Height = bitmapImage.PixelHeight;
+                        bitmapImage.DownloadCompleted += new EventHandler(BackgroundBitmapImage_DownloadCompleted);
                     }
                     else
                     {
@@ -921,6 +930,20 @@ namespace Valrotia.DataHubWebView
 					// Clearing the source releases the current bitmap through ImageHelper.
 					ImageHelper.ReleaseBitmapImage(m_BackgroundImage, m_BackgroundImage.Source);
 				}
+			}
+		}
+		private void BackgroundBitmapImage_DownloadCompleted(object sender, EventArgs e)
+		{
+			BitmapImage bitmapImage = sender as BitmapImage;
+			if (bitmapImage == null)
+			{
+				return;
+			}
+			bitmapImage.DownloadCompleted -= new EventHandler(BackgroundBitmapImage_DownloadCompleted);
+			if (m_BackgroundImage != null && m_BackgroundImage.Source == bitmapImage)
+			{
+				m_BackgroundImage.Width = bitmapImage.PixelWidth;
+				m_BackgroundImage.Height = bitmapImage.PixelHeight;
 			}
 		}
 		#endregion UpdateBackgroundImage
