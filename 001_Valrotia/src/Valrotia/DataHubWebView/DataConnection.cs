@@ -96,7 +96,7 @@ namespace Valrotia.DataHubWebView
             }
 
             // The same protocol switch as in MakeConnection. Keep the two in step.
-            switch (DataHubConnection.DefaultDataProtocol)
+            switch (DataProtocol)
             {
                 case DataProtocols.Tcp:
                     m_Conn = new DataHubConnector( this, Dispatcher, DHCONNECTION_ApplicationName, DHCONNECTION_LicenseType );
@@ -185,12 +185,15 @@ namespace Valrotia.DataHubWebView
             // The old connector is closed before being replaced, so two live connections never
             // exist at once.
             if (m_Conn != null)
+            {
+                m_Conn.cancelHeartbeatTimers();
+                m_Conn.cancelReconnectionTimer();
                 m_Conn.closeConnection("Connection parameters changed", false, true);
+            }
 
-            // The connector type follows DataHubConnection.DefaultDataProtocol, not this control's
-            // DataProtocol property; isWeb above uses DataProtocol, so the port given to
-            // setConnectionParms can differ from the connector type when the two disagree.
-            switch (DataHubConnection.DefaultDataProtocol)
+            // The connector type follows this control's DataProtocol property, as isWeb above
+            // does, so the port given to setConnectionParms matches the connector type.
+            switch (DataProtocol)
             {
                 case DataProtocols.Tcp:
                     m_Conn = new DataHubConnector(this, Dispatcher, DHCONNECTION_ApplicationName, DHCONNECTION_LicenseType);
@@ -441,7 +444,9 @@ namespace Valrotia.DataHubWebView
         public TextBox Console { get { return (TextBox)GetValue(DataConnection.ConsoleProperty); } set { SetValue(DataConnection.ConsoleProperty, value); } }
         public TextBox Message { get { return (TextBox)GetValue(DataConnection.MessageProperty); } set { SetValue(DataConnection.MessageProperty, value); } }
         public bool AutoConnect { get { return (bool)GetValue(DataConnection.AutoConnectProperty); } set { SetValue(DataConnection.AutoConnectProperty, value); } }
-        public DataProtocols DataProtocol { get { return (DataProtocols)GetValue( DataConnection.DataProtocolProperty ); } set { SetValue(DataConnection.DataProtocolProperty, value); } }
+        // Until a protocol is set on this connection, DataHubConnection.DefaultDataProtocol (the start
+        // parameters' choice) is its protocol.
+        public DataProtocols DataProtocol { get { return ReadLocalValue(DataConnection.DataProtocolProperty) == DependencyProperty.UnsetValue ? DataHubConnection.DefaultDataProtocol : (DataProtocols)GetValue( DataConnection.DataProtocolProperty ); } set { SetValue(DataConnection.DataProtocolProperty, value); } }
 
         public static readonly DependencyProperty HostProperty;
         public static readonly DependencyProperty PortProperty;
