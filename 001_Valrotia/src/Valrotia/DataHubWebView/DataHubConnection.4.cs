@@ -53,7 +53,7 @@ namespace Valrotia.DataHubWebView
                     string platform = (contentItemType == ContentItemType.Control || contentItemType == ContentItemType.ControlAssembly) ? "Silverlight" : string.Empty;
 
                     string request = string.Format("contentItemType={0}&filter={1}&platform={2}", contentItemType, filter, platform);
-                    ReadXMLFromURL("WebView/GetContentItemList.dhreq", request, ReceivedContentItemList, contentItemType, true);
+                    ReadXMLFromURL("WebView/GetContentItemList.dhreq", request, ReceivedContentItemList, new object[] { contentItemType, filter }, true);
                 }
             }
         }
@@ -316,23 +316,39 @@ namespace Valrotia.DataHubWebView
                 client.UseDefaultCredentials = false;
                 client.Credentials = null;
                 AddSessionAndSecurityHeaders(client);
-                // Only data is URL-encoded; the type, folder and file name go in as they are, so
-                // an ampersand or equals sign in a folder or file name would split the form field.
-                byte[] payload = System.Text.Encoding.UTF8.GetBytes(string.Format("contentItemType={0}&contentfolder={1}&folder={2}&file={3}&data={4}", contentItemType, contentFolder, folder, fileName, HttpUtility.UrlEncode(data)));
+                // The folder, file name and data are URL-encoded, so an ampersand or equals sign
+                // in them stays inside its own form field.
+                byte[] payload = System.Text.Encoding.UTF8.GetBytes(string.Format("contentItemType={0}&contentfolder={1}&folder={2}&file={3}&data={4}", contentItemType, contentFolder, HttpUtility.UrlEncode(folder), HttpUtility.UrlEncode(fileName), HttpUtility.UrlEncode(data)));
                 client.Headers["Content-Type"] = "application/x-www-form-urlencoded";
                 // Content-Length is the UTF-8 byte count of the payload, not its character count.
                 // For example, "data=é" is 6 characters, but é encodes to 6 ASCII bytes (%C3%A9),
                 // so the field alone is 10 bytes.
                 client.Headers["Content-Length"] = payload.Length.ToString();
-                // The body is written only once the write stream opens. Errors raised inside this
-                // handler, including a failed open that makes Result throw, happen after this
-                // method has returned and are not reached by the catch below.
+                // The body is written only once the write stream opens. A failed open happens
+                // after this method has returned, so it is reported from the handler itself.
                 client.OpenWriteCompleted += (openWriteSender, openWrite_e) =>
                 {
-                    using (Stream wstream = openWrite_e.Result)
+                    if (openWrite_e.Cancelled || openWrite_e.Error != null)
                     {
-                        wstream.Write(payload, 0, payload.Length);
-                        wstream.Close();
+                        string message = openWrite_e.Error != null ? openWrite_e.Error.Message : "Cancelled";
+                        Trace.TraceError(message, true);
+                        SayError(string.Format(ResourceManagerHelper.GetResourceTextString("STATUS_FileUploadFailed"), message));
+                        return;
+                    }
+                    // Closing the stream sends the body and reads the server's reply; a failed
+                    // upload throws there and is reported here.
+                    try
+                    {
+                        using (Stream wstream = openWrite_e.Result)
+                        {
+                            wstream.Write(payload, 0, payload.Length);
+                            wstream.Close();
+                        }
+                    }
+                    catch (Exception closeException)
+                    {
+                        Trace.TraceError(closeException.Message, true);
+                        SayError(string.Format(ResourceManagerHelper.GetResourceTextString("STATUS_FileUploadFailed"), closeException.Message));
                     }
                 };
                 client.OpenWriteAsync(requestUri, "POST", client);
