@@ -134,8 +134,8 @@ namespace Valrotia.DataHubWebView
             string encryptedPassword = string.IsNullOrEmpty(password) ? string.Empty : Current.HttpSession.EncryptWithSessionKey(password);
             string evidence = HttpUtility.UrlEncode(encryptedPassword);
 
-            // The organization and user are placed into the form data unencoded.
-            string dataString = string.Format("organization={0}&user={1}&evidence={2}", organization, user, evidence);
+            // The organization and user are URL-encoded before being placed into the form data.
+            string dataString = string.Format("organization={0}&user={1}&evidence={2}", HttpUtility.UrlEncode(organization), HttpUtility.UrlEncode(user), evidence);
             ReadXMLFromURL("Security/ValidateCredentials.dhreq", dataString, ReceivedValidateCredentialsResponse, null, true);
 
         }
