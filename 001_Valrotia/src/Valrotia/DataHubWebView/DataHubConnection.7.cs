@@ -168,7 +168,7 @@ namespace Valrotia.DataHubWebView
                         IsHandshakeComplete = false;
 
                         ServerVersion = response.ServerVersion;
-                        if (VersionHelper.GetVersionMajorMinor(response.ServerVersion) >= 9.1)
+                        if (VersionHelper.GetVersionMajorMinor(response.ServerVersion) < 9.1)
                         {
                             failed = true;
                             bad_response = string.Format("The version of the server{0} is not compatible with the version of this application ({1:0.0}).", string.IsNullOrEmpty(response.ServerVersion) ? null : string.Format(" ({0})", response.ServerVersion), VersionHelper.GetVersionMajorMinor(VersionHelper.AppVersion));
