@@ -1185,7 +1185,7 @@ namespace Valrotia.DataHubWebView
           return;
         }
 
-        var recentHosts = (value == null ? null : value.Split(new[] { m_RecentHostsDelimiter }, StringSplitOptions.RemoveEmptyEntries).ToList());
+        var recentHosts = (value == null ? new List<string>() : value.Split(new[] { m_RecentHostsDelimiter }, StringSplitOptions.RemoveEmptyEntries).ToList());
         if (recentHosts.Contains("*", StringComparer.InvariantCultureIgnoreCase))
         {
           recentHosts.Remove("*");
@@ -1222,7 +1222,7 @@ namespace Valrotia.DataHubWebView
         }
 
         var connectionSettingsArray = this.Deserialize<DataConnectionSettings[]>(value);
-        foreach (var dataConnectionSettings in connectionSettingsArray)
+        foreach (var dataConnectionSettings in connectionSettingsArray ?? new DataConnectionSettings[0])
         {
           m_ConnectionSettingsByHost.Add(dataConnectionSettings.Host, dataConnectionSettings);
         }
@@ -1924,6 +1924,8 @@ namespace Valrotia.DataHubWebView
       {
         filter = null;
       }
+      DateTime pendingTime;
+      m_PendingContentItemLists.TryRemove(contentItemType, out pendingTime);
       ReadContentItemList(contentItemType, filter);
 
       if (ContentListRequested != null)
