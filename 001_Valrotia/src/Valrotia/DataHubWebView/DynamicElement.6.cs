@@ -126,11 +126,12 @@ namespace Valrotia.DataHubWebView
 
             // The image is only swapped on a state change, so the visibility and tooltip steps
             // below still run on every call even when the source is kept.
-            if (imageChanged == true)
+            if (imageChanged == true || (showDataBindingIcon && DataBindingIcon.Source == null))
             {
                 // The previous bitmap is released before a new one is created, also when the icon
                 // is about to be hidden, so a hidden icon holds no image.
                 ImageHelper.ReleaseBitmapImage(DataBindingIcon, DataBindingIcon.Source);
+                DataBindingIcon.Source = null;
 
                 if (showDataBindingIcon)
                 {
