@@ -308,6 +308,12 @@ namespace Valrotia.DataHubWebView
             while (m_SelectedElements.Count == 1)
             {
                 DynamicElement group = m_SelectedElements.First();
+                if (group == null || group.EditableObjectConfig == null || !group.EditableObjectConfig.IsContainer
+                    || !(group.GetInterface(typeof(IControlContainer), false, false) is IControlContainer))
+                {
+                    Valrotia.DataHubWebView.Diagnostics.Trace.TraceError("Only a container element can be ungrouped.", true);
+                    return;
+                }
                 {
                     // The child list is copied before removal so that it can become the new
                     // selection after the group is disposed.
@@ -328,8 +334,8 @@ namespace Valrotia.DataHubWebView
                     }
 
                     UpdateElementLists();
-                    // If the group had no children the selection is now empty, and First() throws.
-                    DoSelectionChanged(this.m_SelectedElements.First());
+                    // If the group had no children the selection is now empty and null is reported.
+                    DoSelectionChanged(this.m_SelectedElements.FirstOrDefault());
                     return;
                 }
             }
