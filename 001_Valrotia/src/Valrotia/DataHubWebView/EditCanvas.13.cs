@@ -45,7 +45,10 @@ namespace Valrotia.DataHubWebView
         {
             // The selection is emptied before refilling, so calling this replaces the previous
             // selection rather than adding to it.
-            m_SelectedElements.Clear();
+            if (m_SelectedElements == null)
+                m_SelectedElements = new List<DynamicElement>();
+            else
+                m_SelectedElements.Clear();
 
             // This ensures the sorted child order exists before the top-level elements are
             // enumerated.
@@ -203,9 +206,9 @@ namespace Valrotia.DataHubWebView
         public void SelectElements(ICollection<DynamicElement> elements)
         {
             // The caller's collection becomes the selection itself rather than a copy, so later
-            // changes the caller makes to it change the selection. Null is accepted and reported
-            // as no first element.
-            m_SelectedElements = elements;
+            // changes the caller makes to it change the selection. Null is accepted as an empty
+            // selection and reported as no first element.
+            m_SelectedElements = elements ?? new List<DynamicElement>();
 
             var firstElement = m_SelectedElements == null || m_SelectedElements.Count == 0
                 ? null
@@ -434,13 +437,12 @@ namespace Valrotia.DataHubWebView
                 // one configuration all match.
                 var controlIdWithoutVersionNumber = EditableObjectConfig.TrimVersionNumberFromControlID(controlId, true);
                 return elements
-                    .Where(t => EditableObjectConfig.TrimVersionNumberFromControlID(t.ControlId, true).Equals(controlIdWithoutVersionNumber, StringComparison.CurrentCultureIgnoreCase))
+                    .Where(t => t.ControlId != null && EditableObjectConfig.TrimVersionNumberFromControlID(t.ControlId, true).Equals(controlIdWithoutVersionNumber, StringComparison.CurrentCultureIgnoreCase))
                     .ToList();
             }
-            // Unlike GetAllControlIds, this does not skip elements whose ControlId is null, so
-            // such an element in the input makes this throw. The comparison ignores case under the
-            // current culture, not ordinally.
-            return elements.Where(t => t.ControlId.Equals(controlId, StringComparison.CurrentCultureIgnoreCase)).ToList();
+            // Like GetAllControlIds, this skips elements whose ControlId is null. The comparison
+            // ignores case under the current culture, not ordinally.
+            return elements.Where(t => t.ControlId != null && t.ControlId.Equals(controlId, StringComparison.CurrentCultureIgnoreCase)).ToList();
         }
 
         [PromoteAttribute(true)]
