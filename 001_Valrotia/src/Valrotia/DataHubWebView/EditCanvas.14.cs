@@ -163,10 +163,17 @@ namespace Valrotia.DataHubWebView
                     && propertyString.StartsWith("{", StringComparison.Ordinal)
                     && propertyString.EndsWith("}", StringComparison.Ordinal))
                     {
-                    // Strips the outer braces and splits on every comma, so a background image
-                    // source that contains a comma yields more than PROPERTY_COUNT values and the
-                    // whole string falls back to the defaults.
+                    // Strips the outer braces and splits on every comma; any extra values from a
+                    // background image source that contains a comma are joined back into that source.
                     var values = propertyString.Substring(1, propertyString.Length - 2).Split(',');
+                    int extraValues = values.Length - PROPERTY_COUNT;
+                    if (extraValues > 0)
+                        {
+                        values = values.Take(IDX_BackgroundImageSource)
+                            .Concat(new[] { string.Join(",", values, IDX_BackgroundImageSource, extraValues + 1) })
+                            .Concat(values.Skip(IDX_BackgroundImageSource + extraValues + 1))
+                            .ToArray();
+                        }
                     if (values.Length == PROPERTY_COUNT)
                         {
                         // The parse order follows the && chain; the first failure stops it, and
@@ -190,10 +197,12 @@ namespace Valrotia.DataHubWebView
                                 if (tempColor != null)
                                     {
                                     m_GridLineColor = (Color)tempColor;
-                                    // The image source is copied as-is after the split, with no
-                                    // parsing; an empty entry between two commas is accepted as an
-                                    // empty source.
-                                    m_BackgroundImageSource = values[IDX_BackgroundImageSource];
+                                    // The image source is copied after the split with only the one
+                                    // leading separator space removed; an empty entry between two
+                                    // commas is accepted as an empty source.
+                                    m_BackgroundImageSource = values[IDX_BackgroundImageSource].StartsWith(" ", StringComparison.Ordinal)
+                                        ? values[IDX_BackgroundImageSource].Substring(1)
+                                        : values[IDX_BackgroundImageSource];
 
                                     // use a validation method in case the ctor is modified later
                                     if (IsInitialized())
@@ -246,8 +255,8 @@ namespace Valrotia.DataHubWebView
             public override string ToString()
                 {
                 // Fields are joined with ", ", so every value after the first is read back with a
-                // leading space; int.TryParse accepts the space, and the image source keeps it as
-                // part of the stored string.
+                // leading space; int.TryParse accepts the space, and the parsing constructor removes
+                // it from the image source.
                 return string.Format("{{{0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}}}",
                     m_Width,
                     m_Height,
