@@ -142,8 +142,8 @@ namespace Valrotia.DataHubWebView
         private void NotifyAllControlsInitializationComplete()
         {
             // Only elements not yet notified are visited, so elements already initialized one by
-            // one are not notified again. ControlContainer is dereferenced here without the null
-            // check used elsewhere.
+            // one are not notified again. ControlContainer is checked for null before it is
+            // notified.
             foreach (DynamicElement control in GetAllDynamicElements(false, false).Where(de => de.IntializationCompleteHasBeenNotified == false))
             {
                 // Notify all IControlInitialization implementors of this element
@@ -153,7 +153,10 @@ namespace Valrotia.DataHubWebView
                 {
                     item.InitializationComplete(control.InitializedFromPrototype);
                 }
-                control.ControlContainer.OnControlInitialized();
+                if (control.ControlContainer != null)
+                {
+                    control.ControlContainer.OnControlInitialized();
+                }
                 control.IntializationCompleteHasBeenNotified = true;
             }
         }
