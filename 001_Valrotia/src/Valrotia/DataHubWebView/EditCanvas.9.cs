@@ -197,13 +197,14 @@ namespace Valrotia.DataHubWebView
 
 		void ApplyCanvasProperties(InterfaceLayout page)
 		{
-			// The size-changed event fires before Width and Height are assigned, so listeners
-			// still see the old size.
-			if (Width != page.Width || Height != page.Height)
-				FirePageSizeChangedEvent();
+			// The size-changed event fires after Width and Height are assigned, so listeners
+			// see the new size.
+			bool sizeChanged = Width != page.Width || Height != page.Height;
 
 			Width = page.Width;
 			Height = page.Height;
+			if (sizeChanged)
+				FirePageSizeChangedEvent();
 			SetGridSize(page.GridSize);
 			SetGridLineColor(page.GridLineColor);
 			SetCanvasBackgroundImage(page.BackgroundImageSource, page.BackgroundImageStretch);
