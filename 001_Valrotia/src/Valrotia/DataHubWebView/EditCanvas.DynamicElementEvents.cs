@@ -383,12 +383,9 @@ namespace Valrotia.DataHubWebView
         /// </summary>
         private void BeginDragging(DynamicElement element, Point p)
         {
-            // If any element on the page prevents dragging, nothing happens here, not even
-            // selecting the clicked element.
-            if (GetAllDynamicElements(false, false).Any(IsDragPrevented))
-            {
-                return;
-            }
+            // If any element on the page prevents dragging, the selection cannot move, but the
+            // clicked element is still selected below.
+            bool dragPrevented = GetAllDynamicElements(false, false).Any(IsDragPrevented);
 
             // further movability rules
             if (m_SelectedElements.Contains(element))
@@ -407,6 +404,7 @@ namespace Valrotia.DataHubWebView
 
             // A read-only page never allows moving, whatever the elements allow.
             m_IsSelectionMovable &= !m_CurrentInterfaceLayout.PageConfig.IsReadOnly;
+            m_IsSelectionMovable &= !dragPrevented;
 
             if (m_IsSelectionMovable)
             {
