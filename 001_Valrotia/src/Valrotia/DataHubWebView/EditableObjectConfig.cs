@@ -316,13 +316,15 @@ namespace Valrotia.DataHubWebView
         }
       }
 
-      // drop parameters which no longer refer to the value of the point they are listed under
+      // drop parameters which no longer refer to a listed attribute of the point they are listed under
       foreach (DataPoint point in m_DataPointBindings.Keys)
       {
         if (m_DataPointBindings[point] != null)
           foreach (Parameter stale in m_DataPointBindings[point].Where(bp => bp.BindingType != ParameterBindingType.Point
                                                                             || !object.ReferenceEquals(bp.DataPoint, point)
-                                                                            || (bp.DataPointAttribute != DataHubPointAttributes.Value && bp.DataPointAttribute != DataHubPointAttributes.ValueAsString)).ToList())
+                                                                            || (bp.DataPointAttribute != DataHubPointAttributes.Value && bp.DataPointAttribute != DataHubPointAttributes.ValueAsString
+                                                                                && bp.DataPointAttribute != DataHubPointAttributes.Quality && bp.DataPointAttribute != DataHubPointAttributes.QualityAsString
+                                                                                && bp.DataPointAttribute != DataHubPointAttributes.Timestamp)).ToList())
             m_DataPointBindings[point].Remove(stale);
       }
 
