@@ -326,11 +326,13 @@ namespace Valrotia.DataHubWebView
 
                     // Retrieve annoation, if present.
                     object[] annotations = mi.GetCustomAttributes(typeof(EnumEnumeratorAnnotationAttribute), false);
-                    // Only the first annotation is read, and Ignore is not checked here, so
-                    // members hidden from GetNames still appear in this list, and the two lists
-                    // can differ in length and order.
+                    // Only the first annotation is read; members marked Ignore are skipped, as
+                    // they are in GetNames.
                     if (annotations != null && annotations.Length > 0)
                     {
+                        if ((annotations[0] as EnumEnumeratorAnnotationAttribute).Ignore)
+                            continue;
+
                         // Find the first property and use it to replace underscores.
                         replaceUnderscores = (annotations[0] as EnumEnumeratorAnnotationAttribute).ReplaceUnderscores;
                     }
@@ -400,9 +402,8 @@ namespace Valrotia.DataHubWebView
                     FieldInfo[] fields = type.GetFields(BindingFlags.Static | BindingFlags.Public);
                     foreach (FieldInfo field in fields)
                     {
-                        // The cast to int unboxes the parsed enum, so it throws
-                        // InvalidCastException for enums whose underlying type is not int.
-                        values.Add((int)Enum.Parse(type, field.Name, false));
+                        // The parsed enum is converted to int, whatever its underlying type.
+                        values.Add(Convert.ToInt32(Enum.Parse(type, field.Name, false)));
                     }
 
                     // Add them
@@ -462,7 +463,7 @@ namespace Valrotia.DataHubWebView
                     values.Add(new EnumValueDetail()
                         {
                             EnumValue = Enum.Parse(type, field.Name, false),
-                            Value = (int)Enum.Parse(type, field.Name, false),
+                            Value = Convert.ToInt32(Enum.Parse(type, field.Name, false)),
                             Name = field.Name,
                             IconPath = ResourceManagerHelper.GetIconPath(type.Name + "_" + field.Name.ToString(), 16)
                         });
