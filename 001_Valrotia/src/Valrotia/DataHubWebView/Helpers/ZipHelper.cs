@@ -49,7 +49,10 @@ namespace Valrotia.DataHubWebView.Helpers
             long startPosition = stream.Position; // so we can return stream to its original position.
 
             byte[] buffer = new byte[stream.Length];
-            stream.Read(buffer, 0, (int)stream.Length);
+            stream.Position = 0;
+            int total = 0, read;
+            while (total < buffer.Length && (read = stream.Read(buffer, total, buffer.Length - total)) > 0)
+                total += read;
 
             stream.Position = startPosition; // return it back to its original position.
 
