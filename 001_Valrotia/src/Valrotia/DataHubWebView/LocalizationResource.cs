@@ -30,8 +30,8 @@ namespace Valrotia.DataHubWebView
         /// </summary>
         public static readonly DependencyProperty UICultureProperty = DependencyProperty.Register("UICulture", typeof(string), typeof(LocalizationResource), null);
         /// <summary>
-        /// Backed by a dependency property so markup can set or bind it. Like LabelKeys, it reads
-        /// null until assigned.
+        /// Backed by a dependency property so markup can set or bind it. It reads null until
+        /// assigned.
         /// </summary>
         public string UICulture
         {
@@ -44,13 +44,18 @@ namespace Valrotia.DataHubWebView
         /// </summary>
         public static readonly DependencyProperty LabelKeysProperty = DependencyProperty.Register("LabelKeys", typeof(ObservableCollection<LabelKey>), typeof(LocalizationResource), null);
         /// <summary>
-        /// The property is registered without metadata, so it reads null until markup or code
-        /// assigns a collection.
+        /// The property is registered without metadata; the constructor assigns an empty
+        /// collection, so a new resource (a copy, a converted one) can be added to at once.
         /// </summary>
         public ObservableCollection<LabelKey> LabelKeys
         {
             get { return (ObservableCollection<LabelKey>)GetValue(LabelKeysProperty); }
             set { SetValue(LabelKeysProperty, value); }
+        }
+
+        public LocalizationResource()
+        {
+            LabelKeys = new ObservableCollection<LabelKey>();
         }
 
         /// <summary>
