@@ -55,13 +55,15 @@ namespace Valrotia.DataHubWebView
 
         public IEnumerator<PageConfig> GetEnumerator()
         {
-            // Enumeration passes straight through to Pages, so enumerating a list whose Pages was
-            // never assigned throws.
+            // Enumeration passes straight through to Pages; a list whose Pages was
+            // never assigned enumerates as empty.
+            if (this.Pages == null)
+                return new List<PageConfig>().GetEnumerator();
             return this.Pages.GetEnumerator();
         }
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return this.Pages.GetEnumerator();
+            return this.GetEnumerator();
         }
 
         #endregion
