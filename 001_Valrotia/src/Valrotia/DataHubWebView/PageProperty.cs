@@ -355,9 +355,8 @@ namespace Valrotia.DataHubWebView
         [XmlIgnore]
         public object EditorBackupValue
         {
-            // The setter takes any object but the getter casts to string, so storing a non-string
-            // value makes the getter throw InvalidCastException; null reads back as null.
-            get { return (string)GetValue(EditorBackupValueProperty); }
+            // The getter returns whatever object was stored; null reads back as null.
+            get { return GetValue(EditorBackupValueProperty); }
             set { SetValue(EditorBackupValueProperty, value); }
         }
 
@@ -487,9 +486,9 @@ namespace Valrotia.DataHubWebView
         {
             Binding b = new Binding();
 
-            // The source is always InterfaceLayoutParent, even when IsPageConfigProperty is true,
-            // so this binding can target a different owner than DependencyObjectToBind.
-            b.Source = InterfaceLayoutParent;
+            // The source is the same owner as DependencyObjectToBind, or null when
+            // InterfaceLayoutParent is null.
+            b.Source = (InterfaceLayoutParent == null) ? null : DependencyObjectToBind;
             // Building the path from the DependencyProperty object rather than from a name string
             // makes it resolve to that exact property, unaffected by how PropertyName is spelled.
             b.Path = new PropertyPath(DependencyPropertyToBind);
