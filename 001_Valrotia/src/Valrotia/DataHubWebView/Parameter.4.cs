@@ -146,7 +146,9 @@ namespace Valrotia.DataHubWebView
                     // An explicit name here is looked up with GetNamedDynamicElement on the
                     // referenced parameter's canvas, without the banner check used above.
                     if (hasElementName)
-                        refElement = referencedParameter.GetParentEditCanvas().GetNamedDynamicElement(refElementName);
+                        refElement = (referencedParameter.GetParentEditCanvas() != null)
+                            ? referencedParameter.GetParentEditCanvas().GetNamedDynamicElement(refElementName)
+                            : null;
                     else
                         refElement = referencedParameter.Parent.Parent.DynamicElement;
 
