@@ -55,7 +55,7 @@ namespace Valrotia.DataHubWebView
         private Type FindCommonBaseType(IEnumerable<Type> topTypes)
         {
             // if there are no types listed, then return null
-            if (topTypes.Count() == 0)
+            if (topTypes.Count() == 0 || topTypes.Contains(null))
             {
                 return null;
             }
