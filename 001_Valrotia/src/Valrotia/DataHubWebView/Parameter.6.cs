@@ -88,7 +88,7 @@ namespace Valrotia.DataHubWebView
             // must keep both uses identical.
             string infoStr = "UnsupportedBehavior: " + ResourceManagerHelper.GetResourceTextString("PROPERTYEXPLORER_INFO_ControlDoesNotSupportThisBehavior");
 
-            string propertyName = GetPropertyName(this.TargetPath);
+            string propertyName = (this.TargetPath == null) ? null : GetPropertyName(this.TargetPath);
             if (string.IsNullOrEmpty(propertyName))
                 return;
 
