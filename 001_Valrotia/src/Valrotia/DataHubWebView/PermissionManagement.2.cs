@@ -643,15 +643,15 @@ namespace Valrotia.DataHubWebView
         // view rights on the current page.
         case "COMMAND_TogglePageInformationBubble":
           return !InitParamSettings.DisablePageInformationButton
-            && HasWebPermission(currentPermissionContext, "WebRunMode_ViewPage")
-            || HasWebPermission(currentPermissionContext, "WebRunMode_ViewOtherOwnerPage");
+            && (HasWebPermission(currentPermissionContext, "WebRunMode_ViewPage")
+            || HasWebPermission(currentPermissionContext, "WebRunMode_ViewOtherOwnerPage"));
         #endregion
 
         #region COMMAND_ToggleShowPageInformationButtonInRunMode
         case "COMMAND_ToggleShowPageInformationButtonInRunMode":
           return !InitParamSettings.DisablePageInformationButton
-            && HasWebPermission(currentPermissionContext, "WebDesignMode_EditPage")
-            || HasWebPermission(currentPermissionContext, "WebDesignMode_EditOtherOwnerPage");
+            && (HasWebPermission(currentPermissionContext, "WebDesignMode_EditPage")
+            || HasWebPermission(currentPermissionContext, "WebDesignMode_EditOtherOwnerPage"));
         #endregion
 
         #region COMMAND_ToggleRunMode
