@@ -228,12 +228,12 @@ namespace Valrotia.DataHubWebView
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool HasPermissionForAnyContext(PermissionType permissionType, string permissionName)
         {
-            // Matches on type and exact, case-sensitive name across every context; any entry
-            // counts, without looking at IsPermitted, so a present but denied permission still
-            // yields true.
+            // Matches on type and exact, case-sensitive name across every context; only an entry
+            // whose IsPermitted is set counts, so a present but denied permission yields false.
             return m_AllPermissions.Values.Any(p =>
                 ((p.PermissionTypeAsEnum == permissionType)
-                && (p.Name == permissionName)));
+                && (p.Name == permissionName)
+                && p.IsPermitted));
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
