@@ -47,9 +47,10 @@ namespace Valrotia.DataHubWebView
 						foreach (Permission permission in m_AllPermissions.Values) {
 							// Exact key lookup failed, so each stored data domain is treated as a
 							// pattern where "*" matches any run of characters, ignoring case. The
-							// pattern is not anchored, so "Plant*" also matches "OldPlant1". The
-							// first match in dictionary order wins.
-							if (permission.PermissionTypeAsEnum == PermissionType.Data && permission.Name == permissionName && new Regex (permission.DataDomain.Replace ("*", ".*"), RegexOptions.Singleline | RegexOptions.IgnoreCase).IsMatch(dataDomain)) {
+							// pattern is anchored at the start of the domain, as the hub matches it,
+							// so "Plant*" does not match "OldPlant1". The first match in dictionary
+							// order wins.
+							if (permission.PermissionTypeAsEnum == PermissionType.Data && permission.Name == permissionName && new Regex ("^" + permission.DataDomain.Replace ("*", ".*"), RegexOptions.Singleline | RegexOptions.IgnoreCase).IsMatch(dataDomain)) {
 								return permission;
 							}
 						}
@@ -63,6 +64,9 @@ namespace Valrotia.DataHubWebView
 							// back to the "My" literal, which resolves to the user's personal
 							// folder.
 							webPath = GetDefaultWebPath ();
+							if (webPath == null) {
+								return null;
+							}
 						}
 
 						// The lookup key uses the nearest folder that actually holds web
@@ -147,12 +151,8 @@ namespace Valrotia.DataHubWebView
 				return false;
 			}
 
-			// Every folder other than the root passes on its parent's rights. Only the root
-			// consults the stored flags.
-			if (webPath != "/") {
-				return true;
-			}
-			else if (m_PermissionContextsThatInheritPermissions.ContainsKey (webPath)) {
+			// Every folder consults the stored flags; a folder without a flag does not inherit.
+			if (m_PermissionContextsThatInheritPermissions.ContainsKey (webPath)) {
 				return m_PermissionContextsThatInheritPermissions[webPath];
 			}
 			else {
