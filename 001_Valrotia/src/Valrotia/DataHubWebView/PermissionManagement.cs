@@ -100,7 +100,7 @@ namespace Valrotia.DataHubWebView
             }
             set {
                 string newPermissionContext = value;
-                if (null != newPermissionContext) {
+                if (null != newPermissionContext && null != UserProfile) {
                     // Both the personal folder itself and any path below it collapse to the single
                     // alias "My", so all pages in the user's own folder share one cached set of
                     // web permissions. The "/" suffix keeps a sibling folder whose name merely
@@ -121,7 +121,7 @@ namespace Valrotia.DataHubWebView
                 // later.
                 PreviousPermissionContext = m_CurrentPermissionContext;
                 m_CurrentPermissionContext = newPermissionContext;
-                if (UserProfile.AreWebPermissionsPathIndependent) {
+                if (null != UserProfile && UserProfile.AreWebPermissionsPathIndependent) {
                     SetInheritedWebPermissionContext (newPermissionContext);
                     // With path-independent permissions nothing is fetched per folder; an empty
                     // DataHubPermissions list on the profile is reported as an error, and the
