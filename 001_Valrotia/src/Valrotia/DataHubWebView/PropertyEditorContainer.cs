@@ -616,8 +616,9 @@ namespace Valrotia.DataHubWebView
                 if (converter != null)
                 {                        
                     // The converter's target type is taken from the current value of the bound
-                    // property. A null current value makes GetType throw here.
-                    parameterValue = converter.Convert(e.IsPreview ? e.PreviewValue : m_Editor.Value, pageProperty.DependencyObjectToBind.GetValue(pageProperty.DependencyPropertyToBind).GetType(), null, null);
+                    // property. A null current value uses the dependency property's declared type.
+                    object currentValue = pageProperty.DependencyObjectToBind.GetValue(pageProperty.DependencyPropertyToBind);
+                    parameterValue = converter.Convert(e.IsPreview ? e.PreviewValue : m_Editor.Value, currentValue != null ? currentValue.GetType() : pageProperty.DependencyPropertyToBind.PropertyType, null, null);
                 }
                 else
                 {
