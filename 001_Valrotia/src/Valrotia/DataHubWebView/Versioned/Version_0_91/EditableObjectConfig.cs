@@ -105,8 +105,8 @@ namespace Valrotia.DataHubWebView.Versioned.Version_0_91
       newVersion.SupportsCommonParameters = this.SupportsCommonParameters;
       newVersion.IsContainer = this.IsContainer;
       newVersion.InitializationString = this.InitializationString;
-      // GroupX and GroupY are not carried over, so the converted control keeps whatever the new
-      // type gives them by default.
+      newVersion.GroupX = this.GroupX;
+      newVersion.GroupY = this.GroupY;
       newVersion.X = this.X;
       newVersion.Y = this.Y;
       newVersion.Z = this.Z;
