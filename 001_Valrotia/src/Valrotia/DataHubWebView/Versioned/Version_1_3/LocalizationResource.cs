@@ -47,8 +47,9 @@ namespace Valrotia.DataHubWebView.Versioned.Version_1_3
             // Each key converts itself through its own IVersionedClassConverter implementation,
             // and the keys are added in their original order. The result is cast with "as", so a
             // conversion that returned another type would add null.
-            foreach (LabelKey key in LabelKeys)
-                rv.LabelKeys.Add(((IVersionedClassConverter)key).ConvertToCurrent() as Valrotia.DataHubWebView.LabelKey);
+            if (LabelKeys != null)
+                foreach (LabelKey key in LabelKeys)
+                    rv.LabelKeys.Add(((IVersionedClassConverter)key).ConvertToCurrent() as Valrotia.DataHubWebView.LabelKey);
 
             // The caller receives a Valrotia.DataHubWebView.LocalizationResource typed as object.
             return rv;
