@@ -40,8 +40,8 @@ namespace Valrotia.DataHubWebView.Versioned.Version_2_0
       {
 UICulture=this.UICulture
 };
-      // Throws if LabelKeys is null. Duplicate keys are copied as they are, without merging.
-      foreach (var item in this.LabelKeys)
+      // Nothing is added if LabelKeys is null. Duplicate keys are copied as they are, without merging.
+      foreach (var item in this.LabelKeys ?? new ObservableCollection<LabelKey>())
       {
         obj.LabelKeys.Add(((IVersionedClassConverter)item).ConvertToCurrent() as Valrotia.DataHubWebView.LabelKey);
       }
