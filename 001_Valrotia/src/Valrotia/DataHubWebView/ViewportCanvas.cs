@@ -105,7 +105,7 @@ namespace Valrotia.DataHubWebView
         }
 
         public static readonly DependencyProperty ViewportProperty =
-            DependencyProperty.Register("Viewport", typeof(Rect), typeof(ViewportCanvas), null);
+            DependencyProperty.Register("Viewport", typeof(Rect), typeof(ViewportCanvas), new FrameworkPropertyMetadata(new Rect(), FrameworkPropertyMetadataOptions.AffectsArrange));
 
 
 
