@@ -625,8 +625,8 @@ namespace Valrotia.DataHubWebView
 
         public override string ToString()
         {
-            // Requires Vqt, which stays null until the first server update arrives.
-            return Vqt.ToString();
+            // Empty until the first server update sets Vqt.
+            return Vqt == null ? String.Empty : Vqt.ToString();
         }
 
         public string ToNameAndQualityString()
@@ -644,14 +644,14 @@ namespace Valrotia.DataHubWebView
 
         public string ToNameAndQualityAndTimestampString()
         {
-            if (Point == null)
+            if (Point == null || Vqt == null)
             {
                 return String.Empty;
             }
             else
             {
                 // A non-null Point is not enough here. Vqt must also have been set by a server
-                // update, or this throws.
+                // update, or this returns an empty string.
                 return String.Format(
                     DisplayNameAndQualityAndTimestamp_FormatString,
                     DisplayName,
@@ -662,7 +662,7 @@ namespace Valrotia.DataHubWebView
 
         public string ToNameAndQualityAndPreciseTimestampString()
         {
-            if (Point == null)
+            if (Point == null || Vqt == null)
             {
                 return String.Empty;
             }
