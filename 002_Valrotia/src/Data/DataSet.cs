@@ -517,7 +517,7 @@ namespace Valrotia.Data
 
             incomingDs.RemoveNodes();
             incomingDs.Add(incomingSh);
-            _schema = incomingDs;
+            _schema = incomingSh;
 
             // Rows loaded from XML are accepted first, so only rows added by NormilizeDataSet come
             // after the baseline.
