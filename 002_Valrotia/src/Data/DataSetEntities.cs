@@ -461,7 +461,7 @@ namespace Valrotia.Data
             table.Rows.Add(row);
             row._inEditMode = _inEditMode;
             row._lastEditedDataField = _lastEditedDataField;
-            row._rowErrors = _rowErrors;
+            row.RecalculateErrors();
             row._state = _state;
             row._rowVersion = _rowVersion;
         }
@@ -642,7 +642,7 @@ namespace Valrotia.Data
             {
                 throw new ArgumentOutOfRangeException("columnName");
             }
-            value = this[columnName].ToString();
+            value = (this[columnName] == null) ? null : this[columnName].ToString();
         }
 
         /// <summary>
@@ -737,6 +737,7 @@ namespace Valrotia.Data
                 {
                     field.Value = _state.ToString();
                     field.AcceptChanges();
+                    _state = DataRowState.Unchanged;
                 }
                 _rowVersion = DataRowVersion.Original;
             }
