@@ -359,10 +359,12 @@ namespace Valrotia.Data
                     }
                 }
 
+                this.RecalculateErrors();
                 return;
             }
 
             Evaluator.Where(this, this._whereClosure, this._parameters);
+            this.RecalculateErrors();
         }
 
         /// <summary>
