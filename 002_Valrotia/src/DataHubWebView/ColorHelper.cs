@@ -283,16 +283,28 @@ namespace Valrotia.DataHubWebView
             }
 
             // Only "#AARRGGBB" (9 chars) is accepted; "#RRGGBB" and other lengths fall back to the
-            // default. Non-hex digits make Convert.ToByte throw rather than return the default.
+            // default. Non-hex digits also give the default.
             if (s.Length == 9)
             {
                 s = s.Substring(1);
-                byte color1 = Convert.ToByte(s.Substring(0, 2), 16);
-                byte color2 = Convert.ToByte(s.Substring(2, 2), 16);
-                byte color3 = Convert.ToByte(s.Substring(4, 2), 16);
-                byte color4 = Convert.ToByte(s.Substring(6, 2), 16);
-                // The first pair is alpha, so "#80FF0000" gives half-transparent red.
-                return Color.FromArgb(color1, color2, color3, color4);
+                try
+                {
+                    byte color1 = Convert.ToByte(s.Substring(0, 2), 16);
+                    byte color2 = Convert.ToByte(s.Substring(2, 2), 16);
+                    byte color3 = Convert.ToByte(s.Substring(4, 2), 16);
+                    byte color4 = Convert.ToByte(s.Substring(6, 2), 16);
+                    // The first pair is alpha, so "#80FF0000" gives half-transparent red.
+                    return Color.FromArgb(color1, color2, color3, color4);
+                }
+                catch (FormatException)
+                {
+                    return dflt;
+                }
+                catch (ArgumentException)
+                {
+                    // A leading '-', as in "#-1000000", is refused by Convert.ToByte in base 16.
+                    return dflt;
+                }
             }
 
             return dflt;
