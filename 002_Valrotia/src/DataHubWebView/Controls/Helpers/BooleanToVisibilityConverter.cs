@@ -22,10 +22,13 @@ namespace Valrotia.DataHubWebView.Controls.Helpers
         
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Null maps to false. Any non-null value is cast to UIElement, so only visual elements
-            // can be converted back.
+            // Null maps to false. A Visibility value is compared directly; any other non-null value
+            // is cast to UIElement.
             if (value == null)
                 return false;
+
+            if (value is System.Windows.Visibility)
+                return (System.Windows.Visibility)value == System.Windows.Visibility.Visible;
 
             return (value as UIElement).Visibility == System.Windows.Visibility.Visible;
         }
