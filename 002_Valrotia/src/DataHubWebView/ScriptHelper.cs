@@ -428,7 +428,7 @@ namespace Valrotia.DataHubWebView
 
             // The point is always marked Dynamic.
             point.Flags = point.Flags | PointFlags.ReadOnly | PointFlags.Dynamic;
-            if (readOnly)
+            if (!readOnly)
             {
                 // Needs to be changed from Read Only to Read/Write ..
                 point.Flags = point.Flags & ~PointFlags.ReadOnly;
