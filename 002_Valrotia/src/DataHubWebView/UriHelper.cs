@@ -285,9 +285,9 @@ namespace Valrotia.DataHubWebView
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetShadowedUriString(string target)
         {
-            // The "Organizations" branch requires a whitespace character right after
-            // "Organizations/". ".*" is greedy, so it runs to the last '/' in the string.
-            string pattern = @"^/Content/(Common/|Organizations/\s.*/)";
+            // The "Organizations" branch consumes the single organization folder name that
+            // follows "Organizations/", up to the next '/'.
+            string pattern = @"^/Content/(Common/|Organizations/[^/]+/)";
             if (target != null)
             {
                 // Only a prefix is replaced, and at most once because of the '^' anchor. Paths not
