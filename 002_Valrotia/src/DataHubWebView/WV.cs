@@ -597,8 +597,8 @@ namespace Valrotia.DataHubWebView
          {
             string credentials = string.Format("organization={0}&user={1}&password={2}",
                  DataHubAPI.getConnector().Organization, DataHubAPI.getConnector().Username, DataHubAPI.getConnector().PasswordHash);
-            url = url + (url.Contains("?") ? "&" : "?") + credentials;
-            credentialRequest = DataHubAPI.getConnector().CreateDynamicURL(url);
+            string requestUrl = url + (url.Contains("?") ? "&" : "?") + credentials;
+            credentialRequest = DataHubAPI.getConnector().CreateDynamicURL(requestUrl);
          }
 
          m_ApplicationConnection.ReadFromUrl(credentialRequest, ReadWebRequestCompleted, new WebRequestData(url, ResultHandler, xpathSearch, userData));
@@ -643,7 +643,15 @@ namespace Valrotia.DataHubWebView
 
                if (!string.IsNullOrEmpty(wrd.XpathSearch))
                {
-                  v = XpathSearchXml(str, wrd.XpathSearch);
+                  try
+                  {
+                     var match = XpathSearchXml(str, wrd.XpathSearch).FirstOrDefault();
+                     v = match != null ? match.Value : string.Empty;
+                  }
+                  catch (Exception)
+                  {
+                     return;
+                  }
                }
 
                DataHubAPI.setPoint(name, v, 192, DateTime.UtcNow, false);
