@@ -463,7 +463,7 @@ namespace Valrotia.DataHubWebView.Controls
             if (ThemeColors != null)
             {
                 // Writes only to slots that exist in ThemeColors.
-                if (indexForColor < ThemeColors.Count)
+                if ((indexForColor >= 0) && (indexForColor < ThemeColors.Count))
                 {
                     ThemeColors[indexForColor] = color;
                     ThemeColorDescriptions[indexForColor] = description;
