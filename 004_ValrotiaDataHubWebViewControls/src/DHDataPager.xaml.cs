@@ -74,7 +74,7 @@ namespace Valrotia.DataHubWebView.Controls
         /// The display mode the control is using.
         /// </summary>
         public static readonly DependencyProperty DisplayModeProperty =
-            DependencyProperty.Register("DisplayMode", typeof(string), typeof(DHDataPager), new PropertyMetadata(OnDisplayModeChangedCallback));
+            DependencyProperty.Register("DisplayMode", typeof(PagerDisplayMode), typeof(DHDataPager), new PropertyMetadata(OnDisplayModeChangedCallback));
 
         /// <summary>
         /// Controls whether additional ellipsisled navigation buttons are added to the list of numeric buttons.
@@ -274,7 +274,7 @@ namespace Valrotia.DataHubWebView.Controls
                 this.Source.MoveToFirstPage();
                 // Set directly rather than read back from Source.
                 this.CurrentPage = 1;
-                this.SetCurrentPagerPage(false);
+                this.CurrentPagerPage = 0;
                 this.UpdateNumericPages();
 
                 if (this.ButtonsPanel != null)
@@ -295,9 +295,8 @@ namespace Valrotia.DataHubWebView.Controls
                 // TotalPages is recomputed from the item count and page size, so the last page is
                 // always the ceiling page.
                 this.CurrentPage = this.TotalPages;
-                // The window moves by at most one step per call, even if the jump spans several
-                // windows.
-                this.SetCurrentPagerPage(true);
+                // The window jumps directly to the one containing the last page.
+                this.CurrentPagerPage = this.NumericButtonCount > 0 ? (this.TotalPages - 1) / this.NumericButtonCount : 0;
                 this.UpdateNumericPages();
 
                 if (this.ButtonsPanel != null)
@@ -569,14 +568,32 @@ namespace Valrotia.DataHubWebView.Controls
         public static void OnSourceChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             DHDataPager pager = d as DHDataPager;
+            PagedCollectionView oldSource = e.OldValue as PagedCollectionView;
+            if (oldSource != null)
+            {
+                oldSource.CollectionChanged -= pager.Source_CollectionChanged;
+                oldSource.PageChanging -= pager.Source_PageChanging;
+                oldSource.PageChanged -= pager.Source_PageChanged;
+            }
+
             if (pager.Source != null)
             {
                 // The handlers are attached each time a non-null Source is assigned. Page events
                 // are re-raised with the pager as sender.
-                pager.Source.CollectionChanged += (o, e2) => pager.Source_CollectionChanged(o, e2);
-                pager.Source.PageChanging += (o, e2) => pager.PageIndexChanging?.Invoke(pager, e2);
-                pager.Source.PageChanged += (o, e2) => pager.PageIndexChanged?.Invoke(pager, e2);
+                pager.Source.CollectionChanged += pager.Source_CollectionChanged;
+                pager.Source.PageChanging += pager.Source_PageChanging;
+                pager.Source.PageChanged += pager.Source_PageChanged;
             }
+        }
+
+        private void Source_PageChanging(object sender, PageChangingEventArgs e)
+        {
+            this.PageIndexChanging?.Invoke(this, e);
+        }
+
+        private void Source_PageChanged(object sender, EventArgs e)
+        {
+            this.PageIndexChanged?.Invoke(this, e);
         }
 
         /// <summary>
