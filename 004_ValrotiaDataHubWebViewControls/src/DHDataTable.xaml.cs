@@ -276,9 +276,8 @@ namespace Valrotia.DataHubWebView.Controls
         private bool FilterByValue(object row)
         {
             DHWebViewNetAPI.TableRow r = row as DHWebViewNetAPI.TableRow;
-            // Keeps rows whose "pvalue" exceeds 50. A null value converts to 0 and is hidden,
-            // while non-numeric text throws.
-            return r != null && Convert.ToDouble(r["pvalue"]) > 50.0;
+            // Keeps every table row; the table is generic, so no column value is assumed.
+            return r != null;
         }
 
         /// <summary>
