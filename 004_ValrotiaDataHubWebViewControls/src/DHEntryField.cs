@@ -358,13 +358,13 @@ namespace Valrotia.DataHubWebView.Controls
         // try int conversion - need to do this due to the logic for the default format string.
         int intValue;
         // Order matters: "5" becomes int 5 and "5.5" becomes double 5.5. Both parses use the
-        // current culture.
-        bool isInt = int.TryParse(Text, out intValue);
+        // invariant culture, matching the displayed text.
+        bool isInt = int.TryParse(Text, NumberStyles.Integer, CultureInfo.InvariantCulture, out intValue);
         if (isInt) { Value = intValue; return; }
 
         // try float/double conversion
         double doubleValue;
-        bool isDouble = double.TryParse(Text, out doubleValue);
+        bool isDouble = double.TryParse(Text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out doubleValue);
         if (isDouble) { Value = doubleValue; return; }
 
         // no float or int conversion - just pass the string back to value
@@ -583,10 +583,11 @@ namespace Valrotia.DataHubWebView.Controls
 
     private void TextEntry_LostFocus(object sender, RoutedEventArgs e)
     {
-      // The flag is not cleared here. After one edit, every later loss of focus parses the text
-      // again.
+      // The flag is cleared here, so only the loss of focus that follows an edit parses the
+      // text.
       if (m_UserHasEnteredSomething)
       {
+        m_UserHasEnteredSomething = false;
         // If the user has pressed Enter, the value will automatically have been updated.
         // However, if they have not (i.e. they have clicked on something else without doing that)
         // then the value is no longer the same as the text in the box
@@ -748,8 +749,8 @@ namespace Valrotia.DataHubWebView.Controls
           // 5678 data points".
           double pi = 0.1234;
           double someNumber = 5678;
-          DateTime date1 = DateTime.Parse("December 14, 1989 14:57");
-          DateTime date2 = DateTime.Parse("April 29, 1993 15:04");
+          DateTime date1 = DateTime.Parse("December 14, 1989 14:57", CultureInfo.InvariantCulture);
+          DateTime date2 = DateTime.Parse("April 29, 1993 15:04", CultureInfo.InvariantCulture);
           string exampleString = "Down";
 
           INFOSTRING_Numeric =
