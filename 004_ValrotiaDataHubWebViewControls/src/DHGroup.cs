@@ -95,9 +95,12 @@ namespace Valrotia.DataHubWebView.Controls
             DHGroup gp = sender as DHGroup;
             if (gp != null)
             {
-                // This assumes the template has been applied. A change made before OnApplyTemplate
-                // finds GroupContainer null.
-                gp.GroupContainer.Scaling = gp.Scaling;
+                // Before OnApplyTemplate GroupContainer is null. The value is passed on when the
+                // template is applied.
+                if (gp.GroupContainer != null)
+                {
+                    gp.GroupContainer.Scaling = gp.Scaling;
+                }
                 gp.UpdateStates();
             }
         }
@@ -120,7 +123,10 @@ namespace Valrotia.DataHubWebView.Controls
             DHGroup gp = sender as DHGroup;
             if (gp != null)
             {
-                gp.GroupContainer.ContentAlignment = gp.ContentAlignment;
+                if (gp.GroupContainer != null)
+                {
+                    gp.GroupContainer.ContentAlignment = gp.ContentAlignment;
+                }
                 gp.UpdateStates();
             }
         }
@@ -452,6 +458,16 @@ namespace Valrotia.DataHubWebView.Controls
             // throws.
             SizeChanged += new SizeChangedEventHandler(DHGroup_SizeChanged);
             GroupContainer.ScalingAndAlignmentTransformChanged += new EventHandler(GroupContainer_ScalingAndAlignmentTransformChanged);
+            // Values set before the template was applied are passed on now; unset ones keep
+            // the container's own defaults.
+            if (ReadLocalValue(ScalingProperty) != DependencyProperty.UnsetValue)
+            {
+                GroupContainer.Scaling = Scaling;
+            }
+            if (ReadLocalValue(ContentAlignmentProperty) != DependencyProperty.UnsetValue)
+            {
+                GroupContainer.ContentAlignment = ContentAlignment;
+            }
             UpdateStates();
 
         }
