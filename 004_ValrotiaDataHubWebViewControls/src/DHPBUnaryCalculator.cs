@@ -380,9 +380,9 @@ namespace Valrotia.DataHubWebView.Controls
             Ln = Math.Log(Input1);
             Log10 = Math.Log10(Input1);
             // Math.Sign returns an int, which widens to double. It throws ArithmeticException for
-            // NaN. When that happens, Sin, SinH, Square, SquareRoot, Tan, TanH and both durations
-            // keep their previous values.
-            Sign = Math.Sign(Input1);
+            // NaN, so a NaN input gives a NaN Sign without calling it, and the later outputs are
+            // still updated.
+            Sign = double.IsNaN(Input1) ? double.NaN : Math.Sign(Input1);
             Sin = Math.Sin(Input1);
             SinH = Math.Sinh(Input1);
             
@@ -409,8 +409,8 @@ namespace Valrotia.DataHubWebView.Controls
                 // Converts revolutions per minute to the time of one revolution in milliseconds:
                 // 60 / rpm seconds, times 1000. For example, 40 rpm gives 1500 ms. Convert.ToInt32
                 // rounds half to even. If 60000 / Input1 exceeds int.MaxValue, which happens for
-                // very small positive inputs, it throws OverflowException.
-                int milli = Convert.ToInt32(Math.Abs((60.0 / Input1) * 1000));
+                // very small positive inputs, the value is capped at int.MaxValue.
+                int milli = Convert.ToInt32(Math.Min(Math.Abs((60.0 / Input1) * 1000), int.MaxValue));
                 // Splits the milliseconds so the TimeSpan gets whole seconds plus a milliseconds
                 // part. For example, 1500 gives remainder 500 and seconds 1.
                 int remainder = Convert.ToInt32(milli % 1000);
