@@ -488,6 +488,13 @@ namespace Valrotia.DataHubWebView.Controls
                 if (LightFlashingStoryboard != Storyboard)
                 {
                     LightFlashingStoryboard = Storyboard;
+                    RectangleAnimation = LightFlashingStoryboard.Children[0] as DoubleAnimation;
+                    EllipseAnimation = LightFlashingStoryboard.Children[1] as DoubleAnimation;
+                    foreach (VisualStateGroup group in VisualStateManager.GetVisualStateGroups(ControlRoot))
+                        if (group.Name == "LightStates")
+                            foreach (VisualState state in group.States)
+                                if (state.Name == "LightFlashing")
+                                    state.Storyboard = Storyboard;
                 }
 
             # endregion Use the storyboard assigned to the control
@@ -547,13 +554,16 @@ namespace Valrotia.DataHubWebView.Controls
 
             #region Adjust brightness of the gradient
 
-            // Brightness is applied to the middle stops in both modes, after any automatic
-            // calculation, so it also acts on stops set in the editor.
-            LightGradientBrush.GradientStops[1].Color =
-                AdjustBrightness(LightGradientBrush.GradientStops[1].Color, BrightnessAdjustment);
+            // Brightness is applied to the middle stops after the automatic calculation only.
+            // Stops set in the editor are used as they are.
+            if (AutoCalculateGradient)
+            {
+                LightGradientBrush.GradientStops[1].Color =
+                    AdjustBrightness(LightGradientBrush.GradientStops[1].Color, BrightnessAdjustment);
 
-            LightGradientBrush.GradientStops[2].Color =
-                AdjustBrightness(LightGradientBrush.GradientStops[2].Color, BrightnessAdjustment);
+                LightGradientBrush.GradientStops[2].Color =
+                    AdjustBrightness(LightGradientBrush.GradientStops[2].Color, BrightnessAdjustment);
+            }
 
             #endregion Adjust brightness of the gradient
 
