@@ -108,15 +108,14 @@ namespace Valrotia.DataHubWebView.Controls
                 string page = null;
                 if (m.Groups.Count > 2) page = m.Groups[2].Value;
 
-                // With no scheme in the text, the scheme comes from the parsed uri. Writing
-                // LinkText here also runs LinkText_Changed, and so CheckPageUri, before the
-                // switch.
+                // With no scheme in the text, the scheme comes from the parsed uri and the page
+                // from its path.
                 if (protocol == "")
                 {
                     //  No protocol given: take the scheme from the parsed uri and keep only its path.
                     Uri u = Valrotia.DataHubWebView.UriHelper.CreateUri(LinkText);
                     protocol = u.Scheme;
-                    LinkText = u.AbsolutePath;
+                    page = u.AbsolutePath;
                 }
 
                 // "page" and "layout" both resolve against the host's available pages and open the
@@ -170,7 +169,7 @@ namespace Valrotia.DataHubWebView.Controls
 
         private void CheckPageUri()
         {
-            if (string.IsNullOrEmpty(LinkText)) return;
+            if (string.IsNullOrEmpty(LinkText) || m_HostingApplication == null) return;
             // Only "page" links are checked. Other schemes are never flagged here.
             if (Valrotia.DataHubWebView.UriHelper.GetProtocolFromUriString(LinkText) != "page") return;
 
