@@ -191,7 +191,7 @@ namespace Valrotia.DataHubWebView.Controls
 
     private void PositionSlider_ValueChanged(object sender,RoutedPropertyChangedEventArgs<Double> e)
     {
-      if(!m_ChangingSlider)
+      if(!m_ChangingSlider&&mediaElement.NaturalDuration.HasTimeSpan)
       {
         // This is the reverse of Timer_Tick: the fraction times the duration in ticks gives the
         // new position. For example, 0.25 of a 120 s clip seeks to 30 s.
@@ -216,7 +216,7 @@ namespace Valrotia.DataHubWebView.Controls
         // While m_ChangingSlider is set, PositionSlider_ValueChanged does not seek. Without this
         // guard, moving the slider to follow playback would write the position back into the media
         // element.
-        if(!m_ChangingSlider)
+        if(!m_ChangingSlider&&mediaElement.NaturalDuration.HasTimeSpan)
         {
           m_ChangingSlider=true;
 
