@@ -53,6 +53,7 @@ namespace Valrotia.DataHubWebView.Controls
             // these names makes this method throw.
             ElementNameListBox.SelectionChanged += ElementNameListBox_SelectionChanged;
             SetExpressionButton.Click += SetExpressionButton_Click;
+            RefreshElementsButton.Click += RefreshElementsButton_Click;
             // Two handlers are attached to ElementNameListBox.SelectionChanged, in this order: the
             // parameter list is refilled first, and only then is the button state computed.
             ElementNameListBox.SelectionChanged += EnableSetExpressionButton;
@@ -103,6 +104,11 @@ namespace Valrotia.DataHubWebView.Controls
 
                 break;
             }
+        }
+
+        private void RefreshElementsButton_Click(object sender, RoutedEventArgs e)
+        {
+            RefreshElements();
         }
 
         private void ElementNameListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
