@@ -1288,6 +1288,9 @@ using System.Windows.Threading;
 		/// </summary>
 		private void PopulateZoomComboBox()
 		{
+			if (ZoomComboBox == null)
+				return;
+
 			m_SuspendZoomChangeRequests = true;
 
 			ZoomComboBox.Items.Clear();
@@ -1376,6 +1379,12 @@ using System.Windows.Threading;
 
 			if (m_IsKioskViewScriptExpression != null)
 				m_IsKioskViewScriptExpression.Dispose();
+
+			if (m_UpdateGridSizeTimer != null)
+			{
+				m_UpdateGridSizeTimer.Stop();
+				m_UpdateGridSizeTimer.Tick -= UpdateGridSize_Tick;
+			}
 		}
 
 		#endregion
