@@ -376,7 +376,7 @@ namespace Valrotia.DataHubWebView.Controls
 		void UpdateAxisRange()
 		{
 			double min = 0, max = 100;
-			if ((AutoComputeYAxis) && (SingleYAxis))
+			if (AutoComputeYAxis)
 			{
 				bool stacked = (this.Series.Count > 0) && (this.Series[0] is DefinitionSeries);
 				// Stacked100 series plot percentages, so min is 0 and max stays at the initial
@@ -582,6 +582,7 @@ namespace Valrotia.DataHubWebView.Controls
 			// Null or empty text empties the text table.
 			this.DataFromText.Columns.Clear();
 			this.DataFromText.Rows.Clear();
+			this.SetData(DataFromText);
 
 		}
 
