@@ -187,7 +187,7 @@ namespace Valrotia.DataHubWebView.Controls
 
         void ComputeXAxisEffectiveSeconds(bool bounds_changed, double override_value)
         {
-            if (bounds_changed || XAxisSecondsEffective > XAxisMaxSeconds)
+            if (bounds_changed || (XAxisMaxSeconds > 0 && XAxisSecondsEffective > XAxisMaxSeconds))
             {
                 double secs;
                 if (override_value > 0)
