@@ -92,6 +92,11 @@ namespace Valrotia.DataHubWebView.Controls
 			m_BackgroundRect.MouseMove += new MouseEventHandler(GaugeFace_MouseMove);
 
 			RecomputeTicks();
+			if (FaceLabel != null)
+			{
+				Canvas.SetLeft(FaceLabel, TextPos.X);
+				Canvas.SetTop(FaceLabel, TextPos.Y);
+			}
 
 			// Set last so property changes made during load do not call RecomputeTicks before the
 			// paths and background exist.
@@ -647,10 +652,10 @@ namespace Valrotia.DataHubWebView.Controls
 		}
 
 		private bool m_IsLoaded = false;
-		private Path m_MajorTickPath;
-		private Path m_MinorTickPath;
-		private Path m_OutlineTickPath;
+		private Path m_MajorTickPath = new Path();
+		private Path m_MinorTickPath = new Path();
+		private Path m_OutlineTickPath = new Path();
 		private Rectangle m_BackgroundRect;
-		private CircularGaugeTransforms m_Xform;
+		private CircularGaugeTransforms m_Xform = new CircularGaugeTransforms();
 	}
 }
