@@ -65,7 +65,17 @@ namespace Valrotia.DataHubWebView.Controls {
             DependencyProperty.Register("Needle", typeof(GaugeNeedle), typeof(GaugeScale), null);
         public GaugeNeedle Needle {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]get { return (GaugeNeedle)GetValue(NeedleProperty); }
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set { this.SetValue(NeedleProperty, value); this.Content=value; }
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+            set {
+                GaugeNeedle old = Needle;
+                this.SetValue(NeedleProperty, value);
+                if (m_Outline != null) {
+                    if (old != null) m_TopLevelPanel.Children.Remove(old);
+                    RecomputeNeedle((PathGeometry)m_Outline.Data, false);
+                    // The top plate stays above the needle, as after a full build.
+                    if (TopPlate != null) { m_TopLevelPanel.Children.Remove(TopPlate); m_TopLevelPanel.Children.Add(TopPlate); }
+                }
+            }
         }
 //More Needle
         public static readonly DependencyProperty GaugeTickCoverProperty =
@@ -91,9 +101,9 @@ namespace Valrotia.DataHubWebView.Controls {
             DependencyProperty.Register("Position", typeof(double), typeof(GaugeScale), new PropertyMetadata(0d, OnPositionChanged));
         public double Position {
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]get { return (double)GetValue(PositionProperty); }
-            // Assigning only re-applies the needle rotation from the stored dependency value.
-            // OnPositionChanged calls this setter so bound changes move the needle.
-            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set { this.UpdateNeedle(); }
+            // Assigning stores the dependency value; OnPositionChanged then re-applies the needle rotation.
+            // Bound changes move the needle through the same callback.
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]set { this.SetValue(PositionProperty, value); }
         }
         #endregion Position
         public static readonly DependencyProperty KeepAspectRatioProperty =
@@ -223,9 +233,9 @@ namespace Valrotia.DataHubWebView.Controls {
         public static void OnPositionChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
             GaugeScale obj = (GaugeScale)d;
             double newval = (double)e.NewValue;
-            // Routes every Position change through the setter, so UpdateNeedle runs for bindings
-            // and animations too.
-            obj.Position = newval;
+            // Every Position change runs UpdateNeedle, including changes from bindings
+            // and animations.
+            obj.UpdateNeedle();
         }
         public static readonly DependencyProperty TickScaleLineProperty =
             DependencyProperty.Register("TickScaleLine", typeof(GaugeTickLine), typeof(GaugeScale), null);
@@ -274,8 +284,8 @@ namespace Valrotia.DataHubWebView.Controls {
 	}
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]public void GaugeScale_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
-            m_Captured = false;
             if (m_Captured) {
+                m_Captured = false;
                 this.ReleaseMouseCapture();
             }
         }
@@ -664,7 +674,7 @@ namespace Valrotia.DataHubWebView.Controls {
                     }
                     // No minor ticks run past the last major tick. Each run fills from this major
                     // angle up to the next one in yScaling steps and stops at AngleRange.Y.
-                    if (TickScaleLine.MinorTickLength != 0 && !ApproxEqual(startangle, AngleRange.Y)) {
+                    if (TickScaleLine.MinorTickLength != 0 && yScaling != 0 && !ApproxEqual(startangle, AngleRange.Y)) {
                         for (double current_x = startangle; current_x < startangle + xScaling; current_x += yScaling) {
                             if (!(current_x < AngleRange.Y) && !ApproxEqual(current_x, AngleRange.Y)) break;
                             AddTickLine(current_x, TickScaleLine.MinorTickLength, parentmatrix);
