@@ -235,6 +235,8 @@ namespace Valrotia.DataHubWebView
       {
         double x = DynamicCanvas.GetLeft( element );
         double y = DynamicCanvas.GetTop( element );
+        if ( double.IsNaN( x ) ) x = 0;
+        if ( double.IsNaN( y ) ) y = 0;
 
         // Only continue if the point is valid.
         if ( !double.IsNaN( x ) && !double.IsNaN( y ) )
