@@ -37,6 +37,8 @@ namespace Valrotia.DataHubWebView.Diagnostics
 
         #endregion
 
+        private static readonly object m_TraceLogListLock = new object();
+
         #region Constructors
 
         /// <summary>
@@ -373,9 +375,12 @@ namespace Valrotia.DataHubWebView.Diagnostics
             // Add the trace message to the end of the log list
             if (traceLogList != null)
             {
-                // The list grows without bound between archive runs and is not synchronized with
-                // the timer threads that read and replace it.
-                traceLogList.Add(e);
+                // The list grows without bound between archive runs; adds are synchronized with
+                // the archive swap that replaces it.
+                lock (m_TraceLogListLock)
+                {
+                    traceLogList.Add(e);
+                }
             }
             else
             {
@@ -652,12 +657,12 @@ namespace Valrotia.DataHubWebView.Diagnostics
 
 
         /// <summary>
-        /// This does not reset lastItemWritten, so later items at indexes up to the old value are
-        /// treated as already written.
+        /// This also resets lastItemWritten, so later items are written starting from index 0.
         /// </summary>
         public static void ClearTraceLogListItems()
         {
             traceLogList.Clear();
+            lastItemWritten = -1;
         }
 
 
@@ -701,8 +706,23 @@ namespace Valrotia.DataHubWebView.Diagnostics
                     {
                         // Builds a new list instead of removing in place, so an existing reference
                         // held by another thread keeps the old contents.
-                        traceLogList = traceLogList.Skip(archiveIndex).ToList();
-                        lastItemWritten -= archiveIndex;
+                        while (Interlocked.CompareExchange(ref m_FlushTraceLogLock, 1, 0) != 0)
+                        {
+                            Thread.Sleep(10);
+                        }
+
+                        try
+                        {
+                            lock (m_TraceLogListLock)
+                            {
+                                traceLogList = traceLogList.Skip(archiveIndex).ToList();
+                                lastItemWritten -= archiveIndex;
+                            }
+                        }
+                        finally
+                        {
+                            Interlocked.Exchange(ref m_FlushTraceLogLock, 0);
+                        }
                         countItemsArchived += archiveIndex;
 
                         TraceMessage(new TraceMessageEventArgs(string.Format(ResourceManagerHelper.GetResourceTextString("ADMIN_StatusMessagesArchived"),
@@ -735,7 +755,15 @@ namespace Valrotia.DataHubWebView.Diagnostics
                                                        TraceMessageType.Administration,
                                                        TraceMessageSeverity.Information));
 
-                logFilename = CreateLogFile();
+                try
+                {
+                    logFilename = CreateLogFile();
+                }
+                catch (Exception ex)
+                {
+                    TraceError(string.Format("Unable to create new trace log file. {0}: {1}",
+                               ex.GetType().Name, ex.Message));
+                }
             }
         }
 
@@ -830,11 +858,17 @@ namespace Valrotia.DataHubWebView.Diagnostics
                                 if (autoEnable)
                                 {
                                     // No log file exists yet, so Initialize creates one. If
-                                    // Initialize already ran, it does nothing because of its
-                                    // once-only guard.
+                                    // Initialize already ran, the log file is created directly.
                                     if (string.IsNullOrEmpty(logFilename))
                                     {
-                                        Initialize(null);
+                                        if (traceLogInitialized)
+                                        {
+                                            logFilename = CreateLogFile();
+                                        }
+                                        else
+                                        {
+                                            Initialize(null);
+                                        }
                                     }
                                     else
                                     {
