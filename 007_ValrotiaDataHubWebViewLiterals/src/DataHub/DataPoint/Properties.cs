@@ -20,6 +20,6 @@ namespace Valrotia.DataHubWebView.Literals.DataHub.DataPoint {
     /// A dotted path, so it reaches Columns inside TableData.
     /// </summary>
     public const string TableColumns = @"TableData.Columns";
-    public const string TableRows = @"TableData";
+    public const string TableRows = @"TableData.Rows";
   }
 }
