@@ -304,6 +304,11 @@ namespace Valrotia.DataHubWebView.Controls
 		/// </summary>
 		private ObservableCollection<IChartablePoint> m_CurrentPushpinPoints = new ObservableCollection<IChartablePoint>();
 
+		/// <summary>
+		/// Maps pushpins created from bound points to the chartable point they show.
+		/// </summary>
+		private Dictionary<Pushpin, IChartablePoint> m_PushpinChartablePoints = new Dictionary<Pushpin, IChartablePoint>();
+
 		private bool m_InitializationComplete;
 		private bool m_FirstTime;
 
@@ -971,6 +976,7 @@ namespace Valrotia.DataHubWebView.Controls
 			};
 
 			AddPushpin(item);
+			m_PushpinChartablePoints[item.Owner as Pushpin] = chartablePoint;
 		}
 
 		/// <summary>
@@ -1142,6 +1148,7 @@ namespace Valrotia.DataHubWebView.Controls
 		private void RemoveAllPushpinsFromBingMap()
 		{
 			HookPushpinMouseEvents(false);
+			m_PushpinChartablePoints.Clear();
 
 			// The loop walks backwards, so removing an item does not shift the children that have
 			// not been visited yet. Non-pushpin children, such as the pan rectangle polygon, stay
@@ -1213,13 +1220,20 @@ namespace Valrotia.DataHubWebView.Controls
 
 			if (pushpin != null)
 			{
-				// Pushpins built by this control always have a PushpinItem as their Tag, so the
-				// IChartablePoint branch below is reached only by pushpins tagged some other way.
+				// Pushpins built by this control always have a PushpinItem as their Tag. The bound
+				// point of a pushpin built from a chartable point is looked up separately.
 				PushpinItemLastHover = pushpin.Tag as PushpinItem;
-					
-				if (pushpin.Tag is IChartablePoint)
+
+				IChartablePoint hoverPoint = pushpin.Tag as IChartablePoint;
+
+				if (hoverPoint == null)
 				{
-					PushpinHoverChartablePoint = pushpin.Tag as IChartablePoint;
+					m_PushpinChartablePoints.TryGetValue(pushpin, out hoverPoint);
+				}
+					
+				if (hoverPoint != null)
+				{
+					PushpinHoverChartablePoint = hoverPoint;
 					PushpinHoverPointName = PushpinHoverChartablePoint.OriginalPointName;
 					PushpinHoverDataSourceType = PushpinHoverChartablePoint.DataSourceType.ToString();
 					PushpinHoverDataSourceUrl = PushpinHoverChartablePoint.DataSourceUrl;
@@ -2276,11 +2290,12 @@ namespace Valrotia.DataHubWebView.Controls
 		/// <param name="e">The <see cref="System.EventArgs"/> instance containing the event data.</param>
 		private void HostingPage_PageSizeChanged(object sender, EventArgs e)
 		{
-			// Page resizes before initialization are ignored, so the saved size is not taken from
-			// a control that has not been set up yet.
-			if (m_InitializationComplete == true)
+			// Page resizes before initialization are ignored. Afterwards only a sized-to-fit
+			// element follows the page, and the saved size and position are kept.
+			if ((m_InitializationComplete == true) && SizeToFitCanvas)
 			{
-				SetSizeToFitPage();
+				m_HostingElement.PageElementPosition = new Point(0, 0);
+				m_HostingElement.PageElementSize = m_HostingPage.PageSize;
 			}
 		}
 		#endregion
