@@ -124,7 +124,7 @@ namespace Valrotia.DataHubWebView
 
                 // Set the read-only state of child editors.
                 foreach( UIElement item in ContentGrid.Children )
-                    if( item is Control ) ((Control)item).IsEnabled = !m_IsReadOnly;
+                    if( item is Control ) ((Control)item).IsEnabled = !m_IsReadOnly && !(item is CheckBox && m_DisabledItems.Contains( ((CheckBox)item).Content as string ));
 
                 // Set read-only state for buttons.
                 OKButton.IsEnabled = !m_IsReadOnly;
@@ -328,7 +328,7 @@ namespace Valrotia.DataHubWebView
         private Grid ContentGrid;
         private bool m_IsReadOnly;
         private HashSet<string> m_AvailableItems;
-        private HashSet<string> m_DisabledItems;
+        private HashSet<string> m_DisabledItems = new HashSet<string>( StringComparer.InvariantCultureIgnoreCase );
         private GridLength m_ItemRowHeight;
         private string m_InitializationString;
     }
