@@ -166,9 +166,9 @@ namespace Valrotia.DataHubWebView
                 }
 
                 // The old syntax-check expression is disposed and replaced by one built from the
-                // current text, so only one instance is ever held. This reads ScriptTextTextBox,
-                // so it needs the template to be applied first.
-                c.m_SyntaxCheckScriptExpression = ScriptEditorHelper.CreateSyntaxCheckScriptExpression((IPropertyEditorPagePropertyAwareness)c, c.ScriptTextTextBox.Text);
+                // current text, so only one instance is ever held. Before the template is applied
+                // there is no text box, so an empty text is used.
+                c.m_SyntaxCheckScriptExpression = ScriptEditorHelper.CreateSyntaxCheckScriptExpression((IPropertyEditorPagePropertyAwareness)c, c.ScriptTextTextBox?.Text ?? String.Empty);
             }
         }
 
@@ -190,7 +190,7 @@ namespace Valrotia.DataHubWebView
                     c.m_SyntaxCheckScriptExpression.Dispose();
                 }
 
-                c.m_SyntaxCheckScriptExpression = ScriptEditorHelper.CreateSyntaxCheckScriptExpression((IPropertyEditorParameterAwareness)c, c.ScriptTextTextBox.Text);
+                c.m_SyntaxCheckScriptExpression = ScriptEditorHelper.CreateSyntaxCheckScriptExpression((IPropertyEditorParameterAwareness)c, c.ScriptTextTextBox?.Text ?? String.Empty);
             }
         }
 
@@ -272,6 +272,11 @@ namespace Valrotia.DataHubWebView
         {
             // Sync the expression with the latest text before checking, so the run uses exactly
             // what is shown.
+            if (m_SyntaxCheckScriptExpression == null)
+            {
+                return;
+            }
+
             m_SyntaxCheckScriptExpression.ScriptText = ScriptTextTextBox.Text;
 
             CheckSyntax();
