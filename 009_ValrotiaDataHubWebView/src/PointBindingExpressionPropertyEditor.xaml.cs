@@ -338,8 +338,8 @@ namespace Valrotia.DataHubWebView
             if (m_SyntaxCheckScriptExpression != null)
                 m_SyntaxCheckScriptExpression.Dispose();
 
-            // Without a Parameter or a grandparent the script stays null, and CheckSyntax or
-            // ExecuteNow on "=" text would then fail.
+            // Without a Parameter or a grandparent the script stays null; CheckSyntax then skips
+            // "=" text, and ExecuteNow on "=" text would fail.
             if (this.Parameter != null && this.Parameter.Parent.Parent != null)
             {
                 DynamicElement dynamicElement = this.Parameter.Parent.Parent.DynamicElement;
@@ -372,6 +372,9 @@ namespace Valrotia.DataHubWebView
 
             if (IsScriptExpression())
             {
+                if (m_SyntaxCheckScriptExpression == null)
+                    return;
+
                 // Drops the leading "=" before compiling; "=1+2" compiles "1+2".
                 m_SyntaxCheckScriptExpression.ScriptText = BindingExpressionAutoCompleteBox.Text.Substring(1);
 
