@@ -59,9 +59,15 @@ namespace Valrotia.DataHubWebView
             RemoveButton.Click += new System.Windows.RoutedEventHandler(RemoveButton_Click);
 
             // Remove starts disabled because no row is selected yet; SelectionChanged enables it.
-            AddButton.IsEnabled = true;
+            AddButton.IsEnabled = !m_IsReadOnly;
 
             RemoveButton.IsEnabled = false;
+
+            if (m_IsReadOnly)
+            {
+                OKButton.IsEnabled = false;
+                ApplyButton.IsEnabled = false;
+            }
 
             // Binding is requested only after the template parts exist, since Value_Changed fills
             // the grid through UpdateEditorControls.
