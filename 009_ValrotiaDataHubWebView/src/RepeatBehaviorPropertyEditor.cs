@@ -72,6 +72,10 @@ namespace Valrotia.DataHubWebView
 					this.ContentGrid.RowDefinitions[2].Height = new GridLength((double)0);
 				}
 			}
+			if (this.m_IsReadOnly)
+			{
+				this.IsReadOnly = true;
+			}
 			// Requested last so the controls above exist when the value arrives and Value_Changed
 			// can fill them.
 			base.FireBindingRequested(this);
