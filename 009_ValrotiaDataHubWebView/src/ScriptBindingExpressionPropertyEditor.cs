@@ -56,7 +56,7 @@ namespace Valrotia.DataHubWebView
             // The casts above already assume sender is this editor type; the callback is only
             // registered on it, so the cast does not come back null here.
             ScriptBindingExpressionPropertyEditor propertyEditor = sender as ScriptBindingExpressionPropertyEditor;
-            if (propertyEditor.Parameter != null)
+            if (propertyEditor.Parameter != null && propertyEditor.BindingExpressionTextBox != null)
             {
                 // The old syntax-check script is disposed before replacement so that only one is
                 // held at a time.
@@ -65,7 +65,7 @@ namespace Valrotia.DataHubWebView
 
                 // This runs after SetControlTextAndVisibility, so the textbox already holds the
                 // new parameter's expression. Before the template is applied
-                // BindingExpressionTextBox is still null, and this line would throw.
+                // BindingExpressionTextBox is still null, so the script is created by OnApplyTemplate.
                 propertyEditor.m_SyntaxCheckScriptExpression = ScriptEditorHelper.CreateSyntaxCheckScriptExpression(propertyEditor, propertyEditor.BindingExpressionTextBox.Text);
             }
         }
@@ -221,8 +221,8 @@ namespace Valrotia.DataHubWebView
                 // parameter or any other binding type it is forced read-only.
                 bool isReadOnly = this.Parameter != null && this.Parameter.BindingType == ParameterBindingType.Script ? m_IsReadOnly : true;
                 BindingExpressionTextBox.IsReadOnly = isReadOnly;
-                // This line dereferences Parameter even when the check above found it null.
-                BindingExpressionTextBox.Text = this.Parameter.ScriptBindingExpression;
+                // A null parameter leaves the textbox empty.
+                BindingExpressionTextBox.Text = this.Parameter != null ? this.Parameter.ScriptBindingExpression : null;
             }
         }
 
@@ -272,7 +272,10 @@ namespace Valrotia.DataHubWebView
         void CreateSyntaxCheckScriptExpression()
         {
             if (m_SyntaxCheckScriptExpression != null)
+            {
                 m_SyntaxCheckScriptExpression.Dispose();
+                m_SyntaxCheckScriptExpression = null;
+            }
 
             // Parameter.Parent is dereferenced without a check; only the grandparent is tested for
             // null.
@@ -297,6 +300,8 @@ namespace Valrotia.DataHubWebView
         /// </summary>
         void CheckSyntax()
         {
+            if (m_SyntaxCheckScriptExpression == null)
+                return;
             // Assigning ScriptText recompiles; compile errors are suppressed, so any failure shows
             // up in CompileException rather than being thrown.
             m_SyntaxCheckScriptExpression.ScriptText = BindingExpressionTextBox.Text;
@@ -329,6 +334,8 @@ namespace Valrotia.DataHubWebView
         /// </summary>
         void ExecuteNow()
         {
+            if (m_SyntaxCheckScriptExpression == null)
+                return;
             // Clearing the text first forces a fresh compile even when the text has not changed
             // since the last syntax check.
             m_SyntaxCheckScriptExpression.ScriptText = null;
