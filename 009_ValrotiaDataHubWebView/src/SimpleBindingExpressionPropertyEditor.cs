@@ -91,6 +91,7 @@ namespace Valrotia.DataHubWebView
 			ParameterPickerButton = GetTemplateChild("ParameterPickerButton") as Button;
 			ParameterPickerButton.IsEnabled = !m_IsReadOnly;
 			ParameterPickerButton.Click += new RoutedEventHandler(ParameterPickerButton_Click);
+			SetControlTextAndVisibility();
 			// Binding is requested only after the parts exist and their handlers are attached.
 			FireBindingRequested(this);
 		}
@@ -192,7 +193,7 @@ namespace Valrotia.DataHubWebView
 			{
 				BindingExpressionTextBox.IsReadOnly = !enabled;
 				ParameterPickerButton.IsEnabled = enabled;
-				BindingExpressionTextBox.Text = Parameter.SimpleBindingExpression;
+				BindingExpressionTextBox.Text = Parameter != null ? Parameter.SimpleBindingExpression : string.Empty;
 			}
 		}
 
