@@ -27,7 +27,7 @@ namespace Valrotia.DataHubWebView
     	public bool IsImmediate { get; protected set; }
 		public bool UseEllipsisForKnownPatterns { get; protected set; }
 
-		private TextEditorTypeConverter Converter;
+		private TextEditorTypeConverter Converter = new TextEditorTypeConverter();
 
 		/// <summary>
 		/// Occurs when the template is applied.
