@@ -173,7 +173,7 @@ namespace Valrotia.DataHubWebView
                     // ReadToFollowing continues from there into the next data element.
                     if (reader.ReadToDescendant("value"))
                     {
-                        value = reader.ReadInnerXml();
+                        value = reader.ReadElementContentAsString();
                     }
                     // ignore data elements with no 'name' attribute or no value.
                     if (!string.IsNullOrEmpty(name) && !string.IsNullOrEmpty(value))
@@ -441,14 +441,14 @@ namespace Valrotia.DataHubWebView
             for (int i = 0; i < names.Length; i++)
             {
                 string propertyName = names[i];
-                // The cache ignores the culture argument, so a lookup for an explicit culture can
-                // return, or store, text cached for another culture.
-                if (!m_CommandsCache.TryGetValue(propertyName, out result))
+                // The cache holds only current UI culture text; a lookup for an explicit culture
+                // bypasses it.
+                if (culture != null || !m_CommandsCache.TryGetValue(propertyName, out result))
                 {
                     result = string.IsNullOrEmpty(propertyName) ? string.Empty : rmCommands.GetString(propertyName, culture);
                     // Only non-empty results are cached, so a missing name is asked of the
                     // resource manager again on every call.
-                    if (!string.IsNullOrEmpty(result))
+                    if (culture == null && !string.IsNullOrEmpty(result))
                     {
                         m_CommandsCache.Add(propertyName, result);
                     }
