@@ -68,7 +68,7 @@ namespace Valrotia.DataHubWebView.Controls
         m_HostingApplicationConnection = hostingApplication as IApplicationConnection;
 
       // Set the static hosting application object
-      if (m_StaticHostingApplication == null)
+      if (m_StaticHostingApplication == null && hostingApplication != null)
       {
         // Only the first hosting application handed to any instance becomes the static host, so
         // the data-refresh subscription is made once per type, not once per symbol.
