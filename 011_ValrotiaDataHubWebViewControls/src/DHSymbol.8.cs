@@ -177,7 +177,10 @@ namespace Valrotia.DataHubWebView.Controls
             {
                 Transform existingTransform = renderTransform;
                 renderTransform = new TransformGroup();
-                (renderTransform as TransformGroup).Children.Add(existingTransform);
+                if (null != existingTransform)
+                {
+                    (renderTransform as TransformGroup).Children.Add(existingTransform);
+                }
                 element.RenderTransform = renderTransform;
                 element.RenderTransformOrigin = new Point(0.5, 0.5);
             }
