@@ -277,14 +277,15 @@ namespace Valrotia.DataHubWebView.Controls
                                 break;
 
                             // An empty instruction means the page has no beta content to convert.
+                            // The marker written after a conversion means the same.
+                            case "Converted to Valrotia:Symbol:3":
                             case "":
 
                                 m_SymbolNeedsUpgradeFromBeta = false;
 
                                 break;
 
-                            // Any other text, including text written after a conversion, makes
-                            // this throw.
+                            // Any other text makes this throw.
                             default:
 
                                 throw new Exception(string.Format("Unexpected UpgradeInstructions ({0}).", instructionValue));
