@@ -175,7 +175,7 @@ namespace Valrotia.DataHubWebView.Controls
                 {
                     progressPercentage = (progressValue - ProgressMin) / (ProgressMax - ProgressMin);
                 }
-                progressPercentage = Math.Min(Math.Max(progressPercentage, 0), 100);
+                progressPercentage = Math.Min(Math.Max(progressPercentage, 0), 1);
             }
             ProgressPercentage = progressPercentage;
 
