@@ -217,7 +217,7 @@ namespace Valrotia.DataHubWebView {
                 return null;
             }
 
-            var symbols = from sm in m_SymbolMaps.Values select sm;
+            var symbols = from sm in m_SymbolMaps.Values where sm != null select sm;
             // Every occurrence is returned without removing duplicates, so the same ID can appear
             // once per map or version; an empty set name searches all sets.
             var symbolList = (from s in (from sm in (string.IsNullOrEmpty(symbolSet) ? symbols : from sm in symbols where sm.SymbolSet == symbolSet select sm).SelectMany(i => i.Symbols) select sm) where s.SymbolID == id select s);
@@ -237,7 +237,7 @@ namespace Valrotia.DataHubWebView {
                 return null;
             }
 
-            var symbols = m_SymbolMaps.Values;
+            var symbols = from sm in m_SymbolMaps.Values where sm != null select sm;
             // Which match comes first depends on the enumeration order of the dictionary values.
             var symbolList = (from s in (from sm in (string.IsNullOrEmpty(symbolSet) ? symbols : from sm in symbols where sm.SymbolSet == symbolSet select sm).SelectMany(i => i.Symbols) select sm) where s.SymbolID == id select s);
 
@@ -255,7 +255,7 @@ namespace Valrotia.DataHubWebView {
                 return null;
             }
 
-            var symbols = m_SymbolMaps.Values;
+            var symbols = from sm in m_SymbolMaps.Values where sm != null select sm;
             // The file name is matched as a case-sensitive substring, while the style must match
             // exactly.
             var symbolList = (from s in (from sm in (string.IsNullOrEmpty(symbolSet) ? symbols : from sm in symbols where sm.SymbolSet == symbolSet select sm).SelectMany(i => i.Symbols) select sm) where s.FileName.Contains(xamlFilename) && s.Style == xamlStyle select s);
