@@ -75,7 +75,7 @@ namespace Valrotia.Helper
             // With no value yet, the handler stays attached and runs again on the next Loaded.
             if (binding == null) { return; }
 
-            SetToolTipBinding(cell, binding);
+            cell.ToolTip = binding;
 
             // The flag stays true after this, so attaching again needs it set false then true.
             cell.Loaded -= cell_Loaded;
