@@ -91,6 +91,9 @@ namespace Valrotia.Helper
 	    [MethodImpl(MethodImplOptions.NoInlining)] 
         public static string ToStringCultureInvariant(this object value)
         {
+            IFormattable formattable = value as IFormattable;
+            if (formattable != null)
+                return formattable.ToString(null, CultureInfo.InvariantCulture);
             return value != null ? value.ToString() : null;
         }
 
@@ -281,14 +284,14 @@ namespace Valrotia.Helper
                     if ((prop.GetValue(target, null).ToString() != ""))
                     {
                         // Don't write the Name property out because the x:Name attribute is used for this.
-                        writer.WriteAttributeString("x" + prop.Name, value.ToString());
+                        writer.WriteAttributeString("x", prop.Name, "http://schemas.microsoft.com/winfx/2006/xaml", value.ToString());
                     }
                     return;
                 }
                 if (prop.Name == "Parent" || !prop.CanRead || !prop.CanWrite)
                     return;
-                // Collections are handled in a different method.
-                if (IsCollection(prop))
+                // Collections other than DoubleCollection are handled in a different method.
+                if (IsCollection(prop) && prop.PropertyType != typeof(DoubleCollection))
                     return;
 
                 obj = prop.GetValue(target, null);
@@ -302,7 +305,7 @@ namespace Valrotia.Helper
                 {
                     DoubleCollection val = obj as DoubleCollection;
                     // Written as a comma-separated list, for example "2,1,4".
-                    this.writer.WriteAttributeString(prop.Name, string.Join<double>(",", val));
+                    this.writer.WriteAttributeString(prop.Name, string.Join(",", val.Select(d => d.ToString(CultureInfo.InvariantCulture))));
                     return;
                 }
                 // Properties that Have Non-Primitive Values.
@@ -519,7 +522,7 @@ namespace Valrotia.Helper
                     }
                     // Parent and Resources are excluded so the writer does not climb back up the
                     // tree or dump resource dictionaries.
-                    if ((info.Name != "Parent") && (info.Name != "Resources") && IsCollection(info))
+                    if ((info.Name != "Parent") && (info.Name != "Resources") && IsCollection(info) && info.PropertyType != typeof(DoubleCollection))
                     {
                         // Count and items are read through reflection by the accessor names
                         // get_Count and get_Item. A collection type with no get_Count member is
@@ -1144,6 +1147,10 @@ namespace Valrotia.Helper
                             }
                         }
                     }
+                    if (!matches.ContainsKey(content) && content is UIElement && VisualTreeHelper.GetParent(content) == null)
+                    {
+                        FindAllVisualChildren_Inner(content, targettype, name, checkContentControl, matches);
+                    }
                 }
             }
         }
@@ -1398,9 +1405,8 @@ namespace Valrotia.Helper
                 // Strips Children property element tags, both opening and closing, so panel
                 // children sit directly inside their parent element.
                 Regex rgx = new Regex(@"(\<(/)?\w+\.Children\>)", RegexOptions.Singleline);
-                // Name was written earlier as an attribute called "xName"; this text replace turns
-                // it into x:Name, so any other text containing "xName" is rewritten too.
-                xaml = rgx.Replace(xaml, "").Replace("xName", "x:Name");
+                // Name was written earlier as an x:Name attribute in the XAML namespace.
+                xaml = rgx.Replace(xaml, "");
                 return xaml;
 
             }
