@@ -74,7 +74,7 @@ namespace Valrotia.DHSilverlightAPI
 			if (!this.Sources.ContainsKey(source.Name))
 				this.Sources.Add(source.Name, source);
 
-			return null;
+			return this.Sources[source.Name];
 		}
 	}
 }
