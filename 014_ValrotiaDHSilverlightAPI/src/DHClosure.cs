@@ -110,26 +110,23 @@ namespace Valrotia.DHSilverlightAPI
                         }
                     };
 
-                    // The setter captures the value read from the control now, not the point
-                    // value. It is stored in sd, so later Write calls reuse it. For example, a
-                    // getter that returned 3.5 keeps 3.5 written.
+                    // The setter converts the incoming point value to the type read from the
+                    // control now. It is stored in sd, so later Write calls reuse it.
                     if (sd.setter == null)
                     { // Use the current type as the binding type.
 
                         if (v is double)
                         {
-                            double val = (double)v;
                             sd.setter = (TableData.Row r, string h, Type t, object o) => 
                             {
-                                r.SetValue(h, val);
+                                r.SetValue(h, Convert.ToDouble(o));
                             };
                         }
                         else if (v is int)
                         {
-                            int val = (int)v;
                             sd.setter = (TableData.Row r, string h, Type t, object o) => 
                             {
-                                r.SetValue(h, val);
+                                r.SetValue(h, Convert.ToInt32(o));
                             };
                         }
                         else
@@ -138,7 +135,7 @@ namespace Valrotia.DHSilverlightAPI
                             string val = v.ToString();
                             sd.setter = (TableData.Row r, string h, Type t, object o) =>
                             {
-                                r.SetValue(h, val);
+                                r.SetValue(h, Convert.ToString(o));
                             };
                         }
                     }
