@@ -183,7 +183,7 @@ namespace Valrotia.DHSilverlightAPI
             if (parent == null) {
                 if (!TopLevelPoints.ContainsKey(fullname))
                     TopLevelPoints.Add(fullname, point);
-                if (!point.IsAssembly)
+                if (!point.IsAssembly && !BindableChildLeaves.Contains(point))
                     BindableChildLeaves.Add(point);
             }
             return point;
@@ -316,12 +316,10 @@ namespace Valrotia.DHSilverlightAPI
                 if (point != null) {
                     // A repeated instance replaces the stored entry but is not added to
                     // BindableBranchChildren again.
-                    if (TopLevelPoints.ContainsKey(point.UnqualifiedName)) {
-                        TopLevelPoints[point.UnqualifiedName] = point;
-                    } else {
+                    // LookupOrCreatePoint has already stored a root point under its full name.
+                    TopLevelPoints[point.FullName] = point;
+                    if (!BindableBranchChildren.Contains(point))
                         BindableBranchChildren.Add(point);
-                        TopLevelPoints.Add(point.UnqualifiedName, point);
-                    }
                     RecordInstance(point);
                 }
             } else {
