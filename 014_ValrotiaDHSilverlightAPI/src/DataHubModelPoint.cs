@@ -155,8 +155,8 @@ namespace Valrotia.DHSilverlightAPI
                 {
                     // Called when the first property arrives, so this point must already have a
                     // Parent, or this throws. If this point was first added as a leaf by
-                    // AddAttribute, it stays in the parent's leaf list and now also appears in the
-                    // branch list.
+                    // AddAttribute, it is moved from the parent's leaf list to the branch list.
+                    this.Parent.BindableChildLeaves.Remove(this);
                     this.Parent.BindableChildBranches.Add(this);
                 }
 
