@@ -136,8 +136,12 @@ namespace Valrotia.DHSilverlightAPI
                     m_ReadSemaphore.Set();
                 }
             }
-            catch(Exception)
+            catch(Exception e)
             {
+                // A stream that closeConnection closed (the state is no longer connected, e.g. a
+                // user change reconnecting) fails here too; only a live link is reopened.
+                if (m_connstate == DHC_STATE_CONNECTED)
+                    reopenConnection(e.Message);
             }
         }
         private void reopenConnection( string reason )
@@ -342,6 +346,7 @@ namespace Valrotia.DHSilverlightAPI
                     {
                         setConnState(DHC_STATE_CONNECTED);
                         m_WriteSemaphore.Set();
+                        m_ReadSemaphore.Set();
                     }
                 }
             }
