@@ -307,8 +307,8 @@ namespace Valrotia.DHSilverlightAPI
                             }
                         }
 
-                        // This path does not call CopyTableDataIntoCollection, so the bound
-                        // collection and the TableDataUpdated event are not refreshed by it.
+                        // The bound collection and the TableDataUpdated event are refreshed by
+                        // CopyTableDataIntoCollection once all rows are built.
                         Columns[colidx].OdbcType = (int)best;
                         Columns[colidx].TypeName = GetOdbcTypeName(best);
 
@@ -369,6 +369,8 @@ namespace Valrotia.DHSilverlightAPI
                     {
                         Rows.RemoveAt(Rows.Count - 1);
                     }
+
+                    CopyTableDataIntoCollection(true);
                 }
             }
             
@@ -670,7 +672,14 @@ namespace Valrotia.DHSilverlightAPI
                                 string newTypeName = GetOdbcTypeName(newType);
                                 bool changeType = false;
 
-                                if (newTypeName == DoubleType)
+                                if (col.TypeName == DateType && (newTypeName == IntType || newTypeName == DoubleType))
+                                {
+                                    //A number mixed with dates makes this a string column
+                                    newType = OdbcTypes.SQL_VARCHAR;
+                                    newTypeName = StringType;
+                                    changeType = true;
+                                }
+                                else if (newTypeName == DoubleType)
                                 {
                                     //An integer column becomes a double column
                                     changeType = (col.TypeName == IntType);
