@@ -94,7 +94,7 @@ namespace Valrotia.DHSilverlightAPI
             for (i = 0; i < Data.Columns.Count; i++)
             {
                 if (!Data.Columns[i].Equals(table.Data.Columns[i])) return false;
-                if (!this[i].Equals(table[i]))
+                if (!object.Equals(this[i], table[i]))
                     return false;
             }
 
@@ -106,7 +106,12 @@ namespace Valrotia.DHSilverlightAPI
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            int hash = 17;
+            if ((object)Data == null || (object)Data.Columns == null)
+                return hash;
+            for (int i = 0; i < Data.Columns.Count && i < Count; i++)
+                hash = unchecked(hash * 31 + (this[i] == null ? 0 : this[i].GetHashCode()));
+            return hash;
         }
 
         /// <summary>
