@@ -791,9 +791,9 @@ namespace Valrotia
         /// <returns></returns>
         public TimeSpan Renewal(ILease lease)
         {
-            // Answers every lease renewal request with a span of minus one tick, so the remote
+            // Answers every lease renewal request with the lease's initial lease time, so the remote
             // object is sponsored by itself instead of expiring on the default lease time.
-            return new TimeSpan(-1);
+            return lease.InitialLeaseTime;
         }
 
         #endregion
@@ -1191,7 +1191,7 @@ namespace Valrotia
         {
             // Both times are formatted by TimeSpecString; the point name is quoted so spaces in it
             // stay inside one argument.
-            string sscommand = "Valrotia.Historian.Query.Length" + " \"" + pointname + "\"" + TimeSpecString(start_utc) + " " + TimeSpecString(end_utc);
+            string sscommand = "Valrotia.Historian.Query.Length" + " \"" + pointname + "\" " + TimeSpecString(start_utc) + " " + TimeSpecString(end_utc);
             //format (string) (string)
             string result = GammaEval("DataHub.Call(\"CallHistorian\",\"" + sscommand + "\")");
             string[] resultarray = result.Split(' ');
@@ -1209,7 +1209,7 @@ namespace Valrotia
         /// </summary>
         private HistoryValue HistorianQueryExtreme(string pointname, string extreme)
         {
-            string sscommand = "Valrotia.Historian.Query." + extreme + '"' + pointname + "\"";
+            string sscommand = "Valrotia.Historian.Query." + extreme + " \"" + pointname + "\"";
             string result = GammaEval("DataHub.Call(\"CallHistorian\",\"" + sscommand + "\")");
             string[] resultarray = result.Split('"');
             HistoryValue val = new HistoryValue();
