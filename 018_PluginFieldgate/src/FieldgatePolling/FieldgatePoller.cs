@@ -28,6 +28,7 @@ namespace FieldgatePolling
         /// </summary>
         public FieldgatePoller()
         {
+            _results = new PointCache<FieldgateDataPoint>();
         }
 
         /// <summary>
