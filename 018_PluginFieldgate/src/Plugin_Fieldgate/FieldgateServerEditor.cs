@@ -25,7 +25,21 @@ namespace Plugin_Fieldgate
 		private System.Windows.Forms.TextBox broadcastBox;
 		private System.Windows.Forms.Label label17;
 
-		public FieldgateServerSpec ServerSpec { get { return _spec; } set { _spec = value; } }
+		public FieldgateServerSpec ServerSpec
+		{
+			get { return _spec; }
+			set
+			{
+				_spec = value;
+				if (value != null)
+				{
+					nameBox.Text = value.Name;
+					hostnameBox.Text = value.HostName;
+					portBox.Text = value.Port;
+					csvBox.Text = value.Description;
+				}
+			}
+		}
 		
 		public FieldgateServerEditor()
 		{
