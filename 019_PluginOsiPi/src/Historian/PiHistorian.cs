@@ -10,6 +10,7 @@ using OSIsoft.PIDevClub.PIWebApiClient.Model;
 using Valrotia;
 using Valrotia.Historian;
 using System.Collections;
+using System.Globalization;
 using System.Linq;
 
 namespace Plugin_OsiPi.Historian
@@ -381,10 +382,10 @@ namespace Plugin_OsiPi.Historian
             String pointName = args[0];
             String aggregateType = args[1];
             bool hadera = false;
-            // The number is parsed with the current culture, so a value such as 1505430614.41
-            // depends on the decimal separator.
-            double unixStart = double.Parse(args[2]);
-            double durationInSeconds = double.Parse(args[3]);
+            // The number is parsed with the invariant culture, so a value such as 1505430614.41
+            // always uses a period as the decimal separator.
+            double unixStart = double.Parse(args[2], CultureInfo.InvariantCulture);
+            double durationInSeconds = double.Parse(args[3], CultureInfo.InvariantCulture);
             // This is the default resolution, 1/100 of the duration: 3636 s gives 36.36 s. Both
             // interpolating branches replace it with args[4].
             double resolutionInSeconds = durationInSeconds / 100.0;
@@ -448,7 +449,10 @@ namespace Plugin_OsiPi.Historian
             if (IsInitialized)
             {
                 PIPoint PiPoint;
-                if (!AllPoints.TryGetValue(pointName, out PiPoint))
+                bool cached;
+                lock (AllPoints)
+                    cached = AllPoints.TryGetValue(pointName, out PiPoint);
+                if (!cached)
                 {
                     // The point wasn't found, let's see if this is a point that
                     // hasn't been created in the point source
@@ -459,7 +463,8 @@ namespace Plugin_OsiPi.Historian
                         // Only successful lookups are cached, so failures are retried on every
                         // call.
                         if (PiPoint != null)
-                            AllPoints.Add(pointName, PiPoint);
+                            lock (AllPoints)
+                                AllPoints[pointName] = PiPoint;
                     }
                 }
                 if (PiPoint != null)
