@@ -34,7 +34,10 @@ namespace SecureFileValidation
         var f = part.Split('=').Select(x => x.Trim(' ', '"')).ToArray();
         if (f.Length == 2)
         {
-          res.Add(f[0], f[1]);
+          if (!res.ContainsKey(f[0]))
+          {
+            res.Add(f[0], f[1]);
+          }
         }
       }
 
