@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
 using System.Text;
@@ -280,6 +281,10 @@ namespace SecureFileValidation
       try
       {
         var cer = X509Certificate.CreateFromSignedFile(Filename);
+        if (!IsSignatureIntact(Filename))
+        {
+          throw new CryptographicException();
+        }
         var x = new X509Certificate2(cer);
         if (x != null)
         {
@@ -300,6 +305,58 @@ namespace SecureFileValidation
 
       CertStatus = res;
       return res;
+    }
+
+    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
+    private struct WinTrustFileInfo
+    {
+      public uint cbStruct;
+      [MarshalAs(UnmanagedType.LPWStr)] public string pcwszFilePath;
+      public IntPtr hFile;
+      public IntPtr pgKnownSubject;
+    }
+
+    [StructLayout(LayoutKind.Sequential)]
+    private struct WinTrustData
+    {
+      public uint cbStruct;
+      public IntPtr pPolicyCallbackData;
+      public IntPtr pSIPClientData;
+      public uint dwUIChoice;
+      public uint fdwRevocationChecks;
+      public uint dwUnionChoice;
+      public IntPtr pFile;
+      public uint dwStateAction;
+      public IntPtr hWVTStateData;
+      public IntPtr pwszURLReference;
+      public uint dwProvFlags;
+      public uint dwUIContext;
+    }
+
+    [DllImport("wintrust.dll", CharSet = CharSet.Unicode)]
+    private static extern int WinVerifyTrust(IntPtr hwnd, [MarshalAs(UnmanagedType.LPStruct)] Guid pgActionID, ref WinTrustData pWVTData);
+
+    private static readonly Guid GenericVerifyV2 = new Guid("00AAC56B-CD44-11d0-8CC2-00C04FC295EE");
+
+    // Chain-trust results still mean the signature matches the file contents; chain validity is reported by CertificateStatus.
+    private static readonly uint[] SignatureIntactResults = { 0, 0x800B0101, 0x800B0109, 0x800B010A, 0x800B010D };
+
+    private static bool IsSignatureIntact(string filePath)
+    {
+      var fileInfo = new WinTrustFileInfo { cbStruct = (uint)Marshal.SizeOf(typeof(WinTrustFileInfo)), pcwszFilePath = filePath };
+      IntPtr pFile = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(WinTrustFileInfo)));
+      try
+      {
+        Marshal.StructureToPtr(fileInfo, pFile, false);
+        var data = new WinTrustData { cbStruct = (uint)Marshal.SizeOf(typeof(WinTrustData)), dwUIChoice = 2, dwUnionChoice = 1, pFile = pFile };
+        var result = unchecked((uint)WinVerifyTrust(IntPtr.Zero, GenericVerifyV2, ref data));
+        return SignatureIntactResults.Contains(result);
+      }
+      finally
+      {
+        Marshal.DestroyStructure(pFile, typeof(WinTrustFileInfo));
+        Marshal.FreeHGlobal(pFile);
+      }
     }
 
     public override string ToString()
