@@ -14,6 +14,8 @@ namespace Plugin_MqttBroker.Mosquitto
 
         private MqttBrokerThread OwnerThread;
 
+        private string TempPemFileName;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="MosquittoBrokerWrapper"/> class.
         /// </summary>
@@ -45,9 +47,14 @@ namespace Plugin_MqttBroker.Mosquitto
                             System.Security.Cryptography.X509Certificates.X509KeyStorageFlags.Exportable);
                         string pemText = helper.CertToPem(caFileName, null, DataHubPlugin.CertificateParts.PublicAndPrivateKey);
                         // GetTempFileName creates an empty file; the .pem suffix makes a second,
-                        // distinct path, and the written file holds the private key.
-                        string pemFileName = System.IO.Path.GetTempFileName() + ".pem";
+                        // distinct path, and the written file holds the private key. The empty file
+                        // is removed once the key file exists, and the key file when the wrapper is
+                        // finalized.
+                        string tempBaseName = System.IO.Path.GetTempFileName();
+                        string pemFileName = tempBaseName + ".pem";
+                        TempPemFileName = pemFileName;
                         System.IO.File.WriteAllText(pemFileName, pemText);
+                        System.IO.File.Delete(tempBaseName);
                         caFileName = pemFileName;
                     }
                     catch (Exception exc)
@@ -105,6 +112,18 @@ namespace Plugin_MqttBroker.Mosquitto
             {
                 Marshal.FreeCoTaskMem(TempReplacementPayload);
                 TempReplacementPayload = IntPtr.Zero;
+            }
+            // The converted certificate file is removed when the wrapper is collected.
+            if (TempPemFileName != null)
+            {
+                try
+                {
+                    System.IO.File.Delete(TempPemFileName);
+                }
+                catch (Exception)
+                {
+                }
+                TempPemFileName = null;
             }
         }
 
