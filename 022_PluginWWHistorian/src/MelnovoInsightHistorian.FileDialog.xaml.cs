@@ -18,7 +18,7 @@ namespace Plugin_WWHistorian
     {
       SettingsProperty insightApiKeyProperty = ( sender as Button ).DataContext as SettingsProperty;
       // GetTempFileName creates an empty file, so the existence check below alone cannot show the
-      // tool ran; an empty file yields an empty key.
+      // tool ran; a failed run or an empty file leaves the key unchanged.
       String foldername = Path.GetTempFileName ( );
 
       ProcessStartInfo processToken = new ProcessStartInfo ( Path.Combine ( PluginClass.m_MainThread.m_InstallDir , @"InsightPublisher\aahCloudConfigurator.exe" ) );
@@ -38,7 +38,9 @@ namespace Plugin_WWHistorian
         {
           // Whitespace is trimmed so a trailing newline from the tool does not end up in the
           // Authorization header.
-          insightApiKeyProperty.SetValue ( File.ReadAllText ( foldername ).Trim ( ) );
+          String token = File.ReadAllText ( foldername ).Trim ( );
+          if ( process.ExitCode == 0 && token.Length > 0 )
+            insightApiKeyProperty.SetValue ( token );
           File.Delete ( foldername );
         }
       }
