@@ -67,7 +67,14 @@ namespace Plugin_Modbus
 			// callback thread.
 			try {
 				ProcessReceiveResult( ar, false );
-			} catch( Exception ) {
+			} catch( Exception ex ) {
+				try {
+					if( onResponse != null )
+						onResponse(this, new GeneralEventArgs<CommResponse>(new CommResponse(null, 
+								(byte)CommResponse.ResponseStatus.Error, ex.Message)));
+				} catch( Exception ) {
+				}
+				StartReceiving();
 			}
 		}
 		public void ProcessReceiveResult(IAsyncResult ar, bool isSynchronous)
@@ -81,6 +88,8 @@ namespace Plugin_Modbus
 			} catch( Exception ) {
 				return;
 			}
+			if( recvd <= 0 )
+				return;
 			Incoming.WriteBytes( Buffer, 0, recvd );
 			ByteArrayReader rev = Incoming.ToReader();
 			int index = 0;
@@ -110,7 +119,7 @@ namespace Plugin_Modbus
 			} while( response != null );
 			// When more than MaxUnrecognizedBytes (512) remain undecoded, they are reported as
 			// garbage and all of Incoming is discarded, so the buffer cannot grow without bound.
-			if( !decodeFailed && Incoming.Length - index > MaxUnrecognizedBytes ) {
+			if( Incoming.Length - index > MaxUnrecognizedBytes ) {
 				if( onResponse != null ) {
 					System.Text.StringBuilder garbage = new System.Text.StringBuilder();
 					for( int i=index; i<Incoming.Length; i++)
