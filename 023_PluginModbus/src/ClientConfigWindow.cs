@@ -190,13 +190,19 @@ namespace Plugin_Modbus
     }
     
     /// <summary>
-    /// The range checks read the parsed values from ClientSpec, so CopyToSpec has to run first.
+    /// The range checks read parsed copies of the fields, so CopyToSpec runs only once all pass.
     /// Checks stop at the first failure, show its message, and leave the form open.
     /// </summary>
     private void BOk_Click(object sender, EventArgs e)
     {
       bool ok = false;
-      CopyToSpec();
+      int unitNumber, port, retryMs, timeoutMs, pollMs, maxMessageLength;
+      Int32.TryParse(TBSlaveId.Text, out unitNumber);
+      Int32.TryParse(TBPort.Text, out port);
+      Int32.TryParse(TBRetryMs.Text, out retryMs);
+      Int32.TryParse(TBTimeoutMs.Text, out timeoutMs);
+      Int32.TryParse(TBPollingRateMs.Text, out pollMs);
+      Int32.TryParse(TBMaxMessageLength.Text, out maxMessageLength);
 
       if (String.IsNullOrEmpty(TBHost.Text))
       {
@@ -220,38 +226,38 @@ namespace Plugin_Modbus
       }
 
       // 0xFF is 255, so accepted slave IDs are 0 to 255.
-      if (ClientSpec.UnitNumber < 0 || ClientSpec.UnitNumber > 0xFF)
+      if (unitNumber < 0 || unitNumber > 0xFF)
       {
         LErrorMessage.Text = "Slave ID must be in the range of 0 - 255";
         return;
       }
 
-      if (ClientSpec.Port < 1 || ClientSpec.Port > 65535)
+      if (port < 1 || port > 65535)
       {
         LErrorMessage.Text = "Port number must be in the range 1 - 65535";
         return;
       }
 
-      if (ClientSpec.ConnectionRetryMs < ModbusClientSpec.MinimumRetryMs)
+      if (retryMs < ModbusClientSpec.MinimumRetryMs)
       {
         LErrorMessage.Text = string.Format("Retry delay must be {0} ms or more", ModbusClientSpec.MinimumRetryMs);
         return;
       }
 
-      if (ClientSpec.ResponseTimeoutMs < ModbusClientSpec.MinimumResponseTimeout)
+      if (timeoutMs < ModbusClientSpec.MinimumResponseTimeout)
       {
         LErrorMessage.Text = string.Format("Response timeout must be {0} ms or more", ModbusClientSpec.MinimumResponseTimeout);
         return;
       }
 
-      if (ClientSpec.PollingRateMs < ModbusClientSpec.MinimumPollMs)
+      if (pollMs < ModbusClientSpec.MinimumPollMs)
       {
         LErrorMessage.Text = string.Format("Polling rate must be {0} ms or more", ModbusClientSpec.MinimumPollMs);
         return;
       }
 
 
-      if (ClientSpec.MaxMessageLength < 24 || ClientSpec.MaxMessageLength > 260)
+      if (maxMessageLength < 24 || maxMessageLength > 260)
       {
         LErrorMessage.Text = "Maximum message length must be in the range 24 - 260 bytes";
         return;
@@ -262,6 +268,7 @@ namespace Plugin_Modbus
       
       if (ok)
       {        
+        CopyToSpec();
         DialogResult = DialogResult.OK;
         this.Close();
       }                         
