@@ -357,6 +357,9 @@ namespace Plugin_Modbus
 
             // All six numbers are saved whatever the mode, and unparseable text becomes 0. In
             // range mode TBMultiply and TBAdd hold the values derived by ComputeLinearFromRange.
+            if (this.RBLinearRangeMap.Checked)
+                this.ComputeLinearFromRange();
+
             double.TryParse(this.TBMaxModbus.Text, out transform.ModbusMax);
             double.TryParse(this.TBMinModbus.Text, out transform.ModbusMin);
             double.TryParse(this.TBMaxPoint.Text, out transform.PointMax);
@@ -829,10 +832,10 @@ namespace Plugin_Modbus
 
             if (ok)
             {
-                // Colons are allowed here. Range names are colon-checked below after their {0}
-                // specifiers are stripped. A single point's name is colon-checked only in
-                // TBPointName_Validating.
-                ok = !this.IsEmptyStringCheck(this.TBPointName, "Point name cannot be empty", true);
+                // Colons are allowed here only for ranges. Range names are colon-checked below
+                // after their {0} specifiers are stripped. A single point's name is colon-checked
+                // here.
+                ok = !this.IsEmptyStringCheck(this.TBPointName, "Point name cannot be empty", this.Point is ModbusPointMap == false);
             }
 
             // Check for type selected
