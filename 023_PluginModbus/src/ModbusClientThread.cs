@@ -276,10 +276,9 @@ namespace Plugin_Modbus
     {
       int minTimeout = 5000;
 
-      if (ClientSpecList.Count > 0)
+      if (ClientSpecList.Any(x => x.ConnectionRetryMs > 0))
       {
-        // Only positive retry values count. If none are positive, Min throws on the empty
-        // sequence.
+        // Only positive retry values count. If none are positive, the default is kept.
         minTimeout = ClientSpecList.Where(x => x.ConnectionRetryMs > 0).Min(x => x.ConnectionRetryMs);
       }
 
@@ -835,9 +834,12 @@ namespace Plugin_Modbus
 
       // Id 0 stands for "not this spec", so a transaction whose id is 0 would never be removed
       // here.
-      foreach (int key in TransactionsInProgress.Select(x => (x.Value == spec) ? x.Key : 0).ToList().Where(x => x != 0))
+      lock (TransactionsInProgress)
       {
-        TransactionsInProgress.Remove(key);
+        foreach (int key in TransactionsInProgress.Select(x => (x.Value == spec) ? x.Key : 0).ToList().Where(x => x != 0))
+        {
+          TransactionsInProgress.Remove(key);
+        }
       }
 
       // Queued work is dropped along with in-flight ids. Otherwise callbacks could later fire
@@ -1325,13 +1327,13 @@ namespace Plugin_Modbus
               // The request length runs from the first unread point to the furthest end address in
               // the slice. It is not the sum of point sizes, because points may overlap.
               int nRegister = nextAddress - map00.Address;
-              List<ModbusAsyncTransaction> txs = map00.DataType.ReadRawBuffer(spec.Driver, spec.Medium, (byte)spec.UnitNumber, startAddress, nRegister);
+              List<ModbusAsyncTransaction> txs = map00.DataType.ReadRawBuffer(spec.Driver, spec.Medium, (byte)spec.UnitNumber, map00.Address, nRegister);
 
               // Only the last transaction of the batch gets the handler, so the slice is processed
               // once, after all parts have completed.
               QueueAllTransactions(spec, txs, (_cr) =>
               {
-                ReadRunResponseHandler(spec, _cr, nPoints, inputSlice);
+                ReadRunResponseHandler(spec, _cr, inputSlice.Count, inputSlice);
               });
             }
 
@@ -1374,7 +1376,7 @@ namespace Plugin_Modbus
       int startIndex = 0;
       ModbusPointMap map0 = inputMap[startIndex];
       List<ModbusPointMap> pointChanges = new List<ModbusPointMap>();
-      ModbusCommand response = (cr.Response != null && cr.Response.Data != null) ? cr.Response.Data.UserData as ModbusCommand : null;
+      ModbusCommand response = (cr != null && cr.Response != null && cr.Response.Data != null) ? cr.Response.Data.UserData as ModbusCommand : null;
       int startAddress = map0.Address;
 
       try
