@@ -123,7 +123,7 @@ namespace Plugin_Modbus
 				"(ModbusQuerySlave name)", 
 				auth_flags, 
 				ModbusQuerySlaveHandler); 
-			AddDataHubCommand("ModbusQueryMasterStatus", 2, 2, 
+			AddDataHubCommand("ModbusQueryMasterStatus", 1, 2, 
 				"(ModbusQueryMasterStatus)", 
 				auth_flags, 
 				ModbusQueryMasterStatusHandler); 
@@ -1017,6 +1017,8 @@ namespace Plugin_Modbus
 		private IEnumerable<ModbusClientSpec> GetMatchingClients(ModbusClientSettings settings, string globPattern)
 		{
 			string pattern = PatternToRegex(globPattern, false, false);
+			if (String.IsNullOrEmpty(pattern))
+				return Enumerable.Empty<ModbusClientSpec>(); 
 			return settings.Clients.Where(x => System.Text.RegularExpressions.Regex.IsMatch(x.Name, pattern)); 
 		}
 
@@ -1246,7 +1248,7 @@ namespace Plugin_Modbus
 				string pattern = PatternToRegex(argv[2], false, false);
 				// Point names are matched with the same glob rules as slave names; the list is
 				// built first so removal does not disturb the query.
-				List<ModbusPointOrRangeMap> found = clientSpec.Points.Where(x => Regex.IsMatch(x.PointName, pattern)).ToList(); 
+				List<ModbusPointOrRangeMap> found = clientSpec.Points.Where(x => pattern.Length > 0 && Regex.IsMatch(x.PointName, pattern)).ToList(); 
 				foreach (ModbusPointOrRangeMap map in found)
 				{
 					clientSpec.Points.Remove (map); 
