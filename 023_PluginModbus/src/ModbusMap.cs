@@ -261,8 +261,6 @@ namespace Plugin_Modbus
                 string[] parts = ioType.Split('.');
                 int size = int.Parse(parts[0].Substring(1));
                 switch (size) {
-                case 1:
-                    break;
                 case 2:
                     _DataType.NAddrs = 1;
                     _DataType.BytesPerAddr = 2;
@@ -276,10 +274,13 @@ namespace Plugin_Modbus
                     _DataType.NAddrs = 4;
                     _DataType.BytesPerAddr = 2;
                     break;
-                case 10:
-                    _DataType.NAddrs = 1;
-                    _DataType.BytesPerAddr = 1;
-                    if (isString) _DataType.StringType = ModbusStringType.ASCII;
+                case 1:
+                    // Only a string counts one byte per register; other types keep the 16-bit
+                    // register default.
+                    if (isString) {
+                        _DataType.BytesPerAddr = 1;
+                        _DataType.StringType = ModbusStringType.ASCII;
+                    }
                     break;
                 default:
                     throw new Exception(string.Format(@_("Invalid data size: {0}: use 1, 2, 4 or 8"), size));
@@ -546,7 +547,7 @@ namespace Plugin_Modbus
                 // the order; "l" adds byte swapping plus word swapping for over 2 bytes and dword
                 // swapping for over 4, e.g. "int32l" gives "i4.-bw".
                 string bitsStr = dataTypeId.Substring(unsigned ? 4 : 3, 2);
-                string lr = dataTypeId.Substring(unsigned ? 6 : 5, 1);
+                string lr = dataTypeId.Length > (unsigned ? 6 : 5) ? dataTypeId.Substring(unsigned ? 6 : 5, 1) : "";
                 int bytes = int.Parse(bitsStr) / 8;
                 Block = "MB_A" + (isInput ? "I" : "O");
                 Type = String.Format("i{0}.{1}{2}{3}{4}", bytes, unsigned ? "" : "-", lr=="l" ? "b" : "", 
