@@ -54,6 +54,7 @@ namespace Plugin_Modbus
     {
         public List<ModbusQueuedTransaction> Transactions;
         public ModbusClientSpec Owner;
+        bool clearing = false;
 
         bool IsWaiting      { get { return !IsEmpty && Transactions[0].AsyncTx.CommandResponse!=null; } }
         public bool IsEmpty { get { return Transactions.Count==0; } }        
@@ -78,8 +79,16 @@ namespace Plugin_Modbus
         public void Clear()
         {
             // Loops over a copy because CancelTransaction removes entries from Transactions.
-            foreach (ModbusQueuedTransaction tx in new List<ModbusQueuedTransaction>(Transactions))                
-                CancelTransaction(tx, Owner.Thread._("Cleaning up"));            
+            clearing = true;
+            try
+            {
+                foreach (ModbusQueuedTransaction tx in new List<ModbusQueuedTransaction>(Transactions))                
+                    CancelTransaction(tx, Owner.Thread._("Cleaning up"));            
+            }
+            finally
+            {
+                clearing = false;
+            }
         }
         /// <summary>
         /// A failure response with status 1 is reported only for an entry still in the queue. If a
@@ -156,7 +165,8 @@ namespace Plugin_Modbus
         public bool Start()
         {
             bool started = false;
-            if (!IsWaiting)
+            // Nothing is sent while Clear discards the queue.
+            if (!IsWaiting && !clearing)
             {
                 int idx               = 0;
                 int sent              = 0;
@@ -174,7 +184,7 @@ namespace Plugin_Modbus
                         if (tx != null && tx.AsyncTx.CommandResponse != null && tx.TransId != 0)
                         { 
                             // On status 2 the socket is disconnected. The entry is then dropped
-                            // from the queue without a result callback.
+                            // from the queue with a failure result.
                             if (tx.AsyncTx.CommandResponse.Response != null && tx.AsyncTx.CommandResponse.Response.Status == 2)
                             {
                                 Owner.Thread.Log(LogLevel.Error, tx.AsyncTx.CommandResponse.Response.Description);
@@ -204,9 +214,25 @@ namespace Plugin_Modbus
                     }
 
                     // Removing the entry moves the next one into idx, which is why idx is not
-                    // advanced here.
-                    if (!isWaiting)
-                        Transactions.Remove(tx);                                           
+                    // advanced here. An entry that a disconnect has already cleared was answered
+                    // there.
+                    if (!isWaiting && Transactions.Remove(tx))
+                    {
+                        try
+                        {
+                            Owner.Thread.CancelTransaction(tx.TransId);
+                            if (tx.TransId!=0)
+                                tx.AsyncTx.ExecuteResult(new CommResponse(tx.Owner.UnitNumber, null, 1, Owner.Thread._("Transmission failed") + ": " + tx.TransId.ToString()));
+                        }
+                        catch (Exception)
+                        {
+                        }
+                        tx.Dispose();
+                        // Serialized, cancelling the registration has already started the next
+                        // transaction, so the search for one ends here.
+                        if (Owner.SocketSerializeTransactions)
+                            return true;
+                    }
                 }
             }
             return started;
