@@ -74,6 +74,10 @@ namespace Plugin_Modbus
         /// </summary>
         public void SetPoints(List<ModbusPointOrRangeMap> points)
         {
+            if (!ReferenceEquals(points, Points))
+            {
+                LVPointMaps.Items.Clear();
+            }
             Points = points;
             foreach (var spec in Points)
             {
