@@ -350,8 +350,14 @@ namespace Valrotia.DHWebViewNetAPI
             m_DelegateCount++;
             PointBinding binding = new PointBinding(pointname, ev, userdata, m_DelegateCount);
 
-            m_PointBindings.Add(m_DelegateCount, binding);
-            Instance?.BindPoint(binding);
+            if (Instance != null)
+            {
+                Instance.BindPoint(binding);
+            }
+            else
+            {
+                m_PointBindings.Add(m_DelegateCount, binding);
+            }
             return binding;
         }
 
