@@ -113,10 +113,12 @@ namespace Valrotia.DHWebViewNetAPI
             }
             else if (!(this.Value is TableData) && (this.Value as XElement) != null)
             {
+                this.TableData = this.TableData ?? new TableData();
                 this.TableData.FromXmlElementList((this.Value as XElement).Elements());
             }
             else if (!(this.Value is TableData) && (this.Value as IEnumerable<XElement>) != null)
             {
+                this.TableData = this.TableData ?? new TableData();
                 this.TableData.FromXmlElementList(this.Value as IEnumerable<XElement>);
             }
             else if (!(this.Value is TableData))
