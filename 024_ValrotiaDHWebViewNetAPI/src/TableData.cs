@@ -370,8 +370,8 @@ namespace Valrotia.DHWebViewNetAPI
                 }
             }
 
-            // This loader never calls CopyTableDataIntoCollection, so the enumerable view and its
-            // events are not refreshed by it.
+            // This loader rebuilds the enumerable view with a single Reset.
+            CopyTableDataIntoCollection(true);
             return true;
         }
 
@@ -1032,17 +1032,17 @@ namespace Valrotia.DHWebViewNetAPI
         }
 
         /// <summary>
-        /// Both enumerators throw a NullReferenceException until the first load has built the
-        /// collection. The constructor alone does not create it.
+        /// Both enumerators yield no rows until the first load has built the collection. The
+        /// constructor alone does not create it.
         /// </summary>
         IEnumerator<TableDynamicRow> IEnumerable<TableDynamicRow>.GetEnumerator()
         {
-            return m_TableDataAsCollection.GetEnumerator();
+            return (m_TableDataAsCollection ?? Enumerable.Empty<TableDynamicRow>()).GetEnumerator();
         }
 
         public IEnumerator GetEnumerator()
         {
-            return m_TableDataAsCollection.GetEnumerator();
+            return (m_TableDataAsCollection ?? Enumerable.Empty<TableDynamicRow>()).GetEnumerator();
         }
 
         public event NotifyCollectionChangedEventHandler CollectionChanged
