@@ -272,7 +272,7 @@ namespace Plugin_Security
 
         private void grid_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyValue == (int)Keys.Delete && AllowUserToDeleteRows && DataRowDeleting != null)
+            if (e.KeyValue == (int)Keys.Delete && AllowUserToDeleteRows && DataRowDeleting != null && CurrentRow != null)
             {
                 SecurityDataRow r = TableModel.Rows[CurrentRow.Index];
                 DataRowChangedEventArgs args = new DataRowChangedEventArgs(CurrentRow, r);
@@ -309,7 +309,8 @@ namespace Plugin_Security
 
         public void FillGridWithData(SQLiteResultSet rs)
         {
-            FillGridWithData(new SecurityTableModel(rs, GroupColumnName));
+            TableModel = new SecurityTableModel(rs, GroupColumnName);
+            FillGridWithData(TableModel);
         }
 
         public void FillGridWithData(SecurityTableModel datamodel)
@@ -469,7 +470,8 @@ namespace Plugin_Security
             bool success = false;
             object[] args = EscapeArguments(ArgumentsFromRow(row));
             string query = string.Format(InsertString, args);
-            if (db.Query(query) != null)
+            SQLiteResultSet result = db.Query(query);
+            if (result != null && result.ErrorCode == 0)
                 success = true;
             return success;
         }
@@ -479,7 +481,8 @@ namespace Plugin_Security
             bool success = false;
             object[] args = EscapeArguments(ArgumentsFromRow(row));
             string query = string.Format(UpdateString, args);
-            if (db.Query(query) != null)
+            SQLiteResultSet result = db.Query(query);
+            if (result != null && result.ErrorCode == 0)
                 success = true;
             return success;
         }
@@ -513,7 +516,8 @@ namespace Plugin_Security
             }
 
             string query = string.Format(DeleteString, EscapeArguments(args));
-            if (db.Query(query) != null)
+            SQLiteResultSet result = db.Query(query);
+            if (result != null && result.ErrorCode == 0)
                 success = true;
             return success;
         }
