@@ -31,13 +31,19 @@ namespace Plugin_AutoUpdate
 
             // Arguments are whatever follows the first occurrence of the module name, with spaces
             // and quotes skipped.
-            int pos = CommandLine.IndexOf(ProgramName);
+            string matchedName = ProgramName;
+            int pos = CommandLine.IndexOf(matchedName, StringComparison.OrdinalIgnoreCase);
+            if (pos == -1)
+            {
+                matchedName = System.IO.Path.GetFileNameWithoutExtension(ProgramName);
+                pos = CommandLine.IndexOf(matchedName, StringComparison.OrdinalIgnoreCase);
+            }
 
             // GetCommandLine may return null, in which case IndexOf throws before this check.
             if (pos == -1)
                 throw new System.Exception("Program name: " + ProgramName + " not found in command line: " + CommandLine);
 
-            pos += ProgramName.Length;
+            pos += matchedName.Length;
             while (pos < CommandLine.Length && (CommandLine[pos] == ' ' || CommandLine[pos] == '"'))
                 pos++;
 
