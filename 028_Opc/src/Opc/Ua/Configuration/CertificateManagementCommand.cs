@@ -102,7 +102,10 @@ namespace Opc.Ua.Configuration
 						SslBindingCertificateCommand ssl = item as SslBindingCertificateCommand;
 						if (ssl != null)
 						{
-							UpdateSslBindingCertificate(ssl, storeId, cert);       
+							int sslResult = UpdateSslBindingCertificate(ssl, storeId, cert);
+							if (sslResult != 0){
+								hResult = sslResult;
+							}
 						}
 						else
 						{					
@@ -164,6 +167,11 @@ namespace Opc.Ua.Configuration
 								catch (Exception ex)
 								{
 									System.Console.WriteLine(ex.Message + " SubjectName=" + certificate.SubjectName + ", StorePath=" + command.StoreId.StorePath);
+
+									// The index advances by two per attempt; give up after the last one.
+									if (retryIndex + 2 >= maxRetryCount){
+										throw;
+									}
 								}
 
 								retryIndex++;
