@@ -199,9 +199,8 @@ namespace Plugin_QuickTrend
                     rpplist.Add(newbuf);
                     rpplist.Add(pplEnd);
                     this.GraphCurve.Points = rpplist;
-                    // Uses the point count rather than the capacity, so a later ApplyBufferSize
-                    // can grow the list again.
-                    this.ActualBufferSize = rpplist.Count;
+                    // Uses the capacity, so a later ApplyBufferSize only grows the list beyond it.
+                    this.ActualBufferSize = buffersize;
                     if (newbuf.Count > 0) {
                         this.HistoryLastTime = newbuf[newbuf.Count - 1].X;
                     } else {
