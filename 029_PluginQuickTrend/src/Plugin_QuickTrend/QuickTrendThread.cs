@@ -300,12 +300,12 @@ namespace Plugin_QuickTrend
 
 			_window.DetailGrid.ColumnHeadersDefaultCellStyle.WrapMode = DataGridViewTriState.False;
 
-			AddGridColumn(_("Point"), typeof(bool), "Label", 0);
+			AddGridColumn(_("Point"), typeof(string), "Label", 0);
 			AddGridColumn(_("Draw"), typeof(bool), "IsSelected", 0);
 			AddGridColumn(_("IsSquare"), typeof(int), "IsSquare", 20);
 			AddGridColumn(_("IsShowErrors"), typeof(int), "IsShowErrors", 20);
 			AddGridColumn(_("Extend"), typeof(double), "IsExtend", 20);
-			AddGridColumn(_("BufferSize"), typeof(string), "BufferSize", 100);
+			AddGridColumn(_("BufferSize"), typeof(int), "BufferSize", 100);
 			AddGridColumn(_("Color"), typeof(Color), "ColorName", 100);
 
 			BuildTreeViewFromZDatabase(_window.PointTree);
