@@ -764,12 +764,13 @@ namespace Valrotia.NancyApi.Model
             if (this.Properties == null) {
                 this.Properties = new ObservableCollection<CameraProperty>();
             }
+            var sourceProperties = other.Properties == null ? null : new List<CameraProperty>(other.Properties);
             this.Properties.Clear();
             // A null source collection leaves this one empty, not null. For example, copying a
             // camera whose Properties is null gives an empty Properties.
-            if (other.Properties != null)
+            if (sourceProperties != null)
             {
-                foreach(var p in other.Properties)
+                foreach(var p in sourceProperties)
                 {
                     // Each item is copied through its own Copy(), so the two cameras share no
                     // CameraProperty objects. A null entry is not skipped.
