@@ -229,7 +229,7 @@ namespace Valrotia.NancyApi.Model{
 			// Newtonsoft honours the DataContract and DataMember attributes. Only marked members
 			// are written, under their Name, and null values are left out because EmitDefaultValue
 			// is false.
-			return JsonConvert.SerializeObject(this, Formatting.Indented);
+			return JsonConvert.SerializeObject(this, Formatting.Indented, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
 		}
 
 		/// <summary>
@@ -294,9 +294,9 @@ namespace Valrotia.NancyApi.Model{
             this.IsExpanded = CopyProperty(other.IsExpanded);
             this.IsLeaf = CopyProperty(other.IsLeaf);
             this.IsBranch = CopyProperty(other.IsBranch);
-            // Parent is copied through its own Copy, so the copy points to a new parent object
-            // rather than sharing other's.
-            this.Parent = CopyProperty(other.Parent);
+            // Parent is shared rather than copied, so the copy points to the same parent object
+            // as other's.
+            this.Parent = other.Parent;
             // The existing collection is kept and cleared rather than replaced, so handlers on its
             // CollectionChanged see the reset and the new items. The setter raises nothing when
             // the instance is unchanged. It raises once when Children was null and a new
