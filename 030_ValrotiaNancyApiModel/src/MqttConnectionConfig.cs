@@ -1344,13 +1344,14 @@ namespace Valrotia.NancyApi.Model {
             // PropertyChanged for SelectedPoints.
             if (this.SelectedPoints == null)
                 this.SelectedPoints = new ObservableCollection<string>();
-            // If other is this same instance, this Clear empties the only collection before the
-            // loop below reads it, so the list ends empty. The same holds for SubscribedTopics.
+            // The source items are taken into a separate list before this Clear, so copying from
+            // this same instance or a shared collection keeps them. The same holds for SubscribedTopics.
+            List<string> selectedPoints = other.SelectedPoints == null ? null : new List<string>(other.SelectedPoints);
             this.SelectedPoints.Clear();
             // A null source list leaves this side empty, not null. After CopyFrom, SelectedPoints
             // and SubscribedTopics are never null.
-            if (other.SelectedPoints != null) {
-                foreach (string property in other.SelectedPoints)
+            if (selectedPoints != null) {
+                foreach (string property in selectedPoints)
                     this.SelectedPoints.Add(property);
             }
             this.Label = CopyProperty(other.Label);
@@ -1376,9 +1377,10 @@ namespace Valrotia.NancyApi.Model {
             // share a list.
             if (this.SubscribedTopics == null)
                 this.SubscribedTopics = new ObservableCollection<string>();
+            List<string> subscribedTopics = other.SubscribedTopics == null ? null : new List<string>(other.SubscribedTopics);
             this.SubscribedTopics.Clear();
-            if (other.SubscribedTopics != null) {
-                foreach (string property in other.SubscribedTopics)
+            if (subscribedTopics != null) {
+                foreach (string property in subscribedTopics)
                     this.SubscribedTopics.Add(property);
             }
             this.SubscribePublishedTopics = CopyProperty(other.SubscribePublishedTopics);
