@@ -150,7 +150,7 @@ namespace Valrotia.NancyApi.Model
     /// <returns>JSON string presentation of the object</returns>
     public string ToJson()
     {
-      return JsonConvert.SerializeObject(this, Formatting.Indented);
+      return JsonConvert.SerializeObject(this, Formatting.Indented, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
     }
 
     /// <summary>
@@ -243,9 +243,10 @@ namespace Valrotia.NancyApi.Model
       }
       
       
-      // The parent reference is not shared. Copy() builds a separate parent object, and that
-      // object is not any node of this tree.
-      Parent = CopyProperty<ScriptDocItem>(other.Parent);
+      // The parent reference is shared when the parent lists the source node among its Children.
+      // Otherwise Copy() builds a separate parent object, and that object is not any node of this tree.
+      Parent = other.Parent != null && other.Parent.Children != null && other.Parent.Children.Contains(other)
+        ? other.Parent : CopyProperty<ScriptDocItem>(other.Parent);
       
     }
 
