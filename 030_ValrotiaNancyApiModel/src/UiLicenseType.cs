@@ -499,10 +499,10 @@ namespace Valrotia.NancyApi.Model {
       if (Nullable.GetUnderlyingType(type) != null)
           type = Nullable.GetUnderlyingType(type);
 
-      // Primitives, enums and strings are returned as they are. Any other value must expose a Copy
+      // Primitives, enums, strings and dates are returned as they are. Any other value must expose a Copy
       // method, bound at run time through dynamic; if there is none, a RuntimeBinderException is
       // thrown when that value is copied.
-      if (type.IsPrimitive || type.IsEnum || (type == typeof(string)))
+      if (type.IsPrimitive || type.IsEnum || (type == typeof(string)) || (type == typeof(DateTime)))
         return other;
       return ((dynamic)other).Copy();
     }
