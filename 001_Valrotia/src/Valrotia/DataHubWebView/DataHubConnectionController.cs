@@ -1985,7 +1985,7 @@ namespace Valrotia.DataHubWebView
 
       // 			WebView/GetContentItemList.dhreq?contentItemType=symbol&filter=names&platform=WPF
       var args = string.Format("contentItemType={0}&filter={1}&platform={2}", contentItemType, filter, platform);
-      ReadXMLFromURL("WebView/GetContentItemList.dhreq", args, ReceivedContentItemList, contentItemType, true);
+      ReadXMLFromURL("WebView/GetContentItemList.dhreq", args, ReceivedContentItemList, new object[] { contentItemType, filter }, true);
     }
 
     private delegate void ContentItemProcessHandler(ContentItemType contentItemType, string result);
@@ -2198,8 +2198,8 @@ namespace Valrotia.DataHubWebView
         var encodedData = System.Text.Encoding.UTF8.GetBytes(string.Format("contentItemType={0}&contentfolder={1}&folder={2}&file={3}&data={4}",
                                                                            contentItemType,
                                                                            contentFolder,
-                                                                           folder,
-                                                                           fileName,
+                                                                           StringFunctions.UrlEncode(folder),
+                                                                           StringFunctions.UrlEncode(fileName),
                                                                            StringFunctions.UrlEncode(data)));
 
         client.Headers["Content-Type"] = null;
