@@ -2442,7 +2442,7 @@ namespace Valrotia.DataHubWebView
       string encryptedPassword = (string.IsNullOrEmpty(password) ? string.Empty : Instance.HttpSession.EncryptWithSessionKey(password));
       encryptedPassword = StringFunctions.UrlEncode(encryptedPassword);
 
-      string args = string.Format("organization={0}&user={1}&evidence={2}", organization, user, encryptedPassword);
+      string args = string.Format("organization={0}&user={1}&evidence={2}", StringFunctions.UrlEncode(organization), StringFunctions.UrlEncode(user), encryptedPassword);
       ReadXMLFromURL("Security/ValidateCredentials.dhreq", args, ReceivedValidateCredentialsResponse);
     }
 
