@@ -34,9 +34,9 @@ namespace Valrotia.DataHubWebView.Versioned.Version_0_9
          result = new Valrotia.DataHubWebView.LocalizationResource();
          result.UICulture = this.UICulture;
          
-         // Labels keep their order. A null LabelKeys collection throws here, and an item that does
+         // Labels keep their order. A null LabelKeys collection adds nothing, and an item that does
          // not convert to the current LabelKey is added as null.
-         foreach ( var labelKey in this.LabelKeys )
+         foreach ( var labelKey in this.LabelKeys ?? new ObservableCollection<LabelKey>() )
            result.LabelKeys.Add( ( (Valrotia.DataHubWebView.IVersionedClassConverter)labelKey ).ConvertToCurrent() as Valrotia.DataHubWebView.LabelKey );
 
          return result;
