@@ -39,8 +39,8 @@ namespace Valrotia.DataHubWebView.Versioned.Version_0_91
 
             l.UICulture = this.UICulture;
 
-            // LabelKeys must be set before conversion; a null collection makes the foreach throw.
-            foreach (Valrotia.DataHubWebView.Versioned.Version_0_91.LabelKey currentLabelKey in this.LabelKeys)
+            // A null LabelKeys collection adds nothing.
+            foreach (Valrotia.DataHubWebView.Versioned.Version_0_91.LabelKey currentLabelKey in this.LabelKeys ?? new ObservableCollection<Valrotia.DataHubWebView.Versioned.Version_0_91.LabelKey>())
             {
                 // An entry that does not convert to the current LabelKey type is added as null
                 // rather than skipped.
