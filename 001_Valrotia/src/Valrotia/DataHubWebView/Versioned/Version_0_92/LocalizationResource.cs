@@ -21,9 +21,9 @@ namespace Valrotia.DataHubWebView.Versioned.Version_0_92
 
             convertedObject.UICulture = this.UICulture;
 
-            // LabelKeys is never initialized here, so a saved resource without a LabelKeys
-            // collection throws on conversion.
-            foreach (var labelKey in this.LabelKeys)
+            // LabelKeys is never initialized here; a saved resource without a LabelKeys
+            // collection converts to an empty one.
+            foreach (var labelKey in this.LabelKeys ?? new ObservableCollection<LabelKey>())
             {
                 // Each key is converted through its own converter; a result that is not a current
                 // LabelKey is added as null.
