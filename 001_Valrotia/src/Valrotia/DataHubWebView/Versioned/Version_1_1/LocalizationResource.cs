@@ -31,9 +31,9 @@ namespace Valrotia.DataHubWebView.Versioned.Version_1_1
                 UICulture = UICulture,
             };
 
-            // A null LabelKeys throws here. An entry whose conversion is not a current LabelKey is
+            // A null LabelKeys adds nothing. An entry whose conversion is not a current LabelKey is
             // added as null.
-            foreach (LabelKey label_key in LabelKeys)
+            foreach (LabelKey label_key in LabelKeys ?? new ObservableCollection<LabelKey>())
                 converted.LabelKeys.Add(((IVersionedClassConverter)label_key).ConvertToCurrent() as Valrotia.DataHubWebView.LabelKey);
 
             return converted;
