@@ -26,9 +26,8 @@ namespace Valrotia.DataHubWebView.Versioned.Version_1_4
             var newLocalizationResource = new Valrotia.DataHubWebView.LocalizationResource();
             newLocalizationResource.UICulture = UICulture;
             // Adds to the LabelKeys collection that the new object already holds, and never
-            // replaces that collection. A null LabelKeys here throws NullReferenceException. An
-            // empty one gives an empty table.
-            foreach (var key in LabelKeys)
+            // replaces that collection. A null or empty LabelKeys here gives an empty table.
+            foreach (var key in LabelKeys ?? new ObservableCollection<LabelKey>())
                 newLocalizationResource.LabelKeys.Add(((IVersionedClassConverter)key).ConvertToCurrent() as Valrotia.DataHubWebView.LabelKey);
 
             return newLocalizationResource;
