@@ -28,8 +28,7 @@ namespace Valrotia.DataHubWebView.Versioned.Version_0_9
         private double _Y;
         private int _Z;
         /// <summary>
-        /// GroupX and GroupY are kept so old setups still load, but ConvertToCurrent never copies
-        /// them, so their values are dropped when converting.
+        /// GroupX and GroupY are kept so old setups still load, and ConvertToCurrent copies them.
         /// </summary>
         private double _GroupX;
         private double _GroupY;
@@ -227,6 +226,8 @@ namespace Valrotia.DataHubWebView.Versioned.Version_0_9
             obj.IsContainer = false;
             obj.IsLocked = false;
             obj.SupportsCommonParameters = true;
+            obj.GroupX = this.GroupX;
+            obj.GroupY = this.GroupY;
             obj.X = this.X;
             obj.Y = this.Y;
             obj.Z = this.Z;
