@@ -37,8 +37,8 @@ namespace Valrotia.DataHubWebView.Versioned.Version_0_92
         private double _Y;
         private int _Z;
         /// <summary>
-        /// GroupX and GroupY are read from the old file but not copied by ConvertToCurrent, so the
-        /// converted element carries no group offset.
+        /// GroupX and GroupY are read from the old file and copied by ConvertToCurrent, so the
+        /// converted element keeps its group offset.
         /// </summary>
         private double _GroupX;
         private double _GroupY;
@@ -294,6 +294,8 @@ namespace Valrotia.DataHubWebView.Versioned.Version_0_92
             newObj.InitializationString = InitializationString;
             // Coordinates and size are copied unchanged, with no scaling or rounding. X = 12.5
             // stays 12.5 and Z = 3 stays 3.
+            newObj.GroupX = GroupX;
+            newObj.GroupY = GroupY;
             newObj.X = X;
             newObj.Y = Y;
             newObj.Z = Z;
