@@ -309,8 +309,8 @@ namespace Valrotia.DataHubWebView.Versioned.Version_1_0
             to.SupportsCommonParameters = this.SupportsCommonParameters;
             to.IsContainer = this.IsContainer;
             to.InitializationString = this.InitializationString;
-            // GroupX and GroupY are never copied, so the current object keeps its own defaults for
-            // those two values.
+            to.GroupX = this.GroupX;
+            to.GroupY = this.GroupY;
             to.X = this.X;
             to.Y = this.Y;
             to.Z = this.Z;
