@@ -271,8 +271,7 @@ namespace Valrotia.DataHubWebView.Versioned.Version_1_1
 
     /// <summary>
     /// Builds a new current-format object and copies every field across. The old object is never
-    /// changed. GroupX and GroupY are not copied, so the current object keeps its own defaults for
-    /// them.
+    /// changed.
     /// </summary>
     Object IVersionedClassConverter.ConvertToCurrent()
     {
@@ -302,6 +301,8 @@ namespace Valrotia.DataHubWebView.Versioned.Version_1_1
       ScriptConfig.InitializationString = InitializationString;
       // Position and size are copied as they are, with no clamping or conversion of units. Z keeps
       // its int stacking order.
+      ScriptConfig.GroupX = GroupX;
+      ScriptConfig.GroupY = GroupY;
       ScriptConfig.X = X;
       ScriptConfig.Y = Y;
       ScriptConfig.Z = Z;
