@@ -52,8 +52,8 @@ namespace Valrotia.DataHubWebView.Versioned.Version_1_2
             returnValue.SupportsCommonParameters = this.SupportsCommonParameters;
             returnValue.IsContainer = this.IsContainer;
             returnValue.InitializationString = this.InitializationString;
-            // GroupX and GroupY are stored in this version but are not copied. They take whatever
-            // value the current object starts with.
+            returnValue.GroupX = this.GroupX;
+            returnValue.GroupY = this.GroupY;
             returnValue.X = this.X;
             returnValue.Y = this.Y;
             returnValue.Z = this.Z;
@@ -266,8 +266,8 @@ namespace Valrotia.DataHubWebView.Versioned.Version_1_2
         }
 
         /// <summary>
-        /// Group offsets are persisted in this version, but the conversion above does not carry
-        /// them over.
+        /// Group offsets are persisted in this version, and the conversion above carries them
+        /// over.
         /// </summary>
         private double _GroupX;
         public double GroupX
