@@ -521,6 +521,8 @@ namespace Valrotia.DataHubWebView.Versioned.Version_1_3
         editableObjectConfig.SupportsCommonParameters = this.SupportsCommonParameters;
         editableObjectConfig.IsContainer = this.IsContainer;
         editableObjectConfig.InitializationString = this.InitializationString;
+        editableObjectConfig.GroupX = this.GroupX;
+        editableObjectConfig.GroupY = this.GroupY;
         editableObjectConfig.X = this.X;
         editableObjectConfig.Y = this.Y;
         editableObjectConfig.Z = this.Z;
