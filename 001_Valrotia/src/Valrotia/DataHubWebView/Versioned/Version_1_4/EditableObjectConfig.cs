@@ -322,6 +322,8 @@ namespace Valrotia.DataHubWebView.Versioned.Version_1_4
             current.IsContainer = this.IsContainer;
             current.InitializationString = this.InitializationString;
 
+            current.GroupX = this.GroupX;
+            current.GroupY = this.GroupY;
             current.X = this.X;
             current.Y = this.Y;
             current.Z = this.Z;
