@@ -1075,7 +1075,7 @@ namespace Valrotia.DataHubWebView
             {
               // Parameters whose target path names no object are skipped. Every looked-up object
               // that implements IControlSupportedBehavior is queried.
-              string objectName = p.GetObjectName(p.TargetPath);
+              string objectName = (p.TargetPath == null) ? null : p.GetObjectName(p.TargetPath);
               if (!String.IsNullOrEmpty(objectName))
               {
                 ObservableCollection<System.Windows.DependencyObject> tmp = this.DynamicElement.LookupID(objectName);
