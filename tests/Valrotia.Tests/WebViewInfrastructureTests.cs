@@ -36,6 +36,17 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void APageStreamNotAtItsStartIsReadWhole()
+        {
+            // A stream the page was just written into still stands at its end.
+            byte[] page = Encoding.UTF8.GetBytes(Page);
+            var written = new MemoryStream();
+            written.Write(page, 0, page.Length);
+            Assert.Equal(Page, Valrotia.DataHubWebView.Helpers.ZipHelper.GetStringFromEncodedStream(written));
+            Assert.Equal(page.Length, written.Position);
+        }
+
+        [Fact]
         public void TheHubsPermissionsReadAsTheLoginReadsThem()
         {
             PermissionRecord record = SerializationHelper.DeserializeObject<PermissionRecord>(
