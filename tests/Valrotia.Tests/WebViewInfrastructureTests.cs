@@ -1,4 +1,6 @@
+using System.Collections.ObjectModel;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Valrotia.DataHubWebView;
 using Valrotia.DataHubWebView.Helpers;
@@ -44,6 +46,17 @@ namespace Valrotia.Tests
             written.Write(page, 0, page.Length);
             Assert.Equal(Page, Valrotia.DataHubWebView.Helpers.ZipHelper.GetStringFromEncodedStream(written));
             Assert.Equal(page.Length, written.Position);
+        }
+
+        [Fact]
+        public void AControlsLabelsCopyWithItFromItsPrototype()
+        {
+            // EditableObjectConfig copies each localization resource of the prototype this way.
+            var resource = new LocalizationResource { UICulture = "de-DE", LabelKeys = new ObservableCollection<LabelKey> { new LabelKey { Key = "Level", Label = "Füllstand" } } };
+            LocalizationResource copy = resource.Copy();
+            Assert.Equal("de-DE", copy.UICulture);
+            Assert.Equal("Füllstand", copy.LabelKeys.Single().Label);
+            Assert.NotSame(resource.LabelKeys[0], copy.LabelKeys[0]);
         }
 
         [Fact]
