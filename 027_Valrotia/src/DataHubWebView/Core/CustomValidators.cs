@@ -23,9 +23,9 @@ namespace DataHubWebView.Core
         public override ValidationResult Validate(object value, CultureInfo cultureInfo)
         {
             double test;
-            // Parses with the current culture, not cultureInfo; value must be non-null. NaN fails
-            // both comparisons and is reported as out of range.
-            if (double.TryParse(value.ToString(), out test))
+            // Parses with the invariant culture, as the entry field shows and parses its text;
+            // value must be non-null. NaN fails both comparisons and is reported as out of range.
+            if (double.TryParse(value.ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out test))
             {
                 if (test >= MinValue && test <= MaxValue)
                 {
