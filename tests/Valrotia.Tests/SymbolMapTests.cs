@@ -49,5 +49,20 @@ namespace Valrotia.Tests
                 SymbolMapHelper.SymbolMaps = null;
             }
         }
+
+        [Fact]
+        public void SymbolsAreFoundByIDWhileAnotherMapIsStillLoading()
+        {
+            SymbolMap loaded = Map(1.0, "V1", "V2");
+            SymbolMapHelper.SymbolMaps = new Dictionary<string, SymbolMap> { { "loading", null }, { "loaded", loaded } };
+            try
+            {
+                Assert.Same(loaded.Symbols[1], SymbolMapHelper.GetSymbolByID("Valves", "V2"));
+            }
+            finally
+            {
+                SymbolMapHelper.SymbolMaps = null;
+            }
+        }
     }
 }
