@@ -49,7 +49,7 @@ namespace Valrotia.DHWebViewNetAPI
 
         /// <summary>
         /// Two rows are equal when they have the same count, equal columns and equal cells at each
-        /// index. A null cell throws a NullReferenceException. GetHashCode stays the reference
+        /// index; null cells are equal to each other. GetHashCode stays the reference
         /// hash, so equal rows may hash differently.
         /// </summary>
         public override bool Equals(object obj)
@@ -71,13 +71,13 @@ namespace Valrotia.DHWebViewNetAPI
                 {
                     if (!Data.Columns[idx].Equals(row.Data.Columns[idx]))
                         return false;
-                    if (!this[idx].Equals(row[idx]))
+                    if (!object.Equals(this[idx], row[idx]))
                         return false;
                 }
                 c = Data.Columns.Count;
                 for (int idx = 0; idx < c; ++idx)
                 {
-                    if (!this[idx].Equals(row[idx]))
+                    if (!object.Equals(this[idx], row[idx]))
                         return false;
                 }
                 return true;
