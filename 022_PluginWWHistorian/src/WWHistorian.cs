@@ -115,7 +115,8 @@ namespace Plugin_WWHistorian
         {
             // The key here is the full point name, while the table is filled with cleaned names,
             // so only names that cleaning leaves unchanged are evicted.
-            TagIdTable.Remove(e.FullName);
+            lock (TagIdTable)
+                TagIdTable.Remove(e.FullName);
         }
 
         /// <summary>
@@ -279,8 +280,8 @@ namespace Plugin_WWHistorian
             var funcName = args[1];
 
             bool includeBounds = false;
-            double startTime = double.Parse(args[2]);
-            double endTime = double.Parse(args[3]);
+            double startTime = double.Parse(args[2], System.Globalization.CultureInfo.InvariantCulture);
+            double endTime = double.Parse(args[3], System.Globalization.CultureInfo.InvariantCulture);
             // Default interval is one hundredth of the duration, e.g. 3600 gives 36 s; it is used
             // only if no branch overrides it.
             double interpolateBy = endTime / 100;
@@ -514,11 +515,9 @@ namespace Plugin_WWHistorian
             tagName = tagName ?? originalPointName;
             tagName = ValidTagName(tagName);
 
-            if (TagIdTable.ContainsKey(tagName))
-            {
-                tag = TagIdTable[tagName];
-            }
-            else
+            lock (TagIdTable)
+                TagIdTable.TryGetValue(tagName, out tag);
+            if (tag == null)
             {
                 // In read-only mode tags are only looked up, never created.
                 if (IsReadOnly)
@@ -594,7 +593,8 @@ namespace Plugin_WWHistorian
                         tag.TagKey = tagId;
                 }
                 if (tag != null)
-                    TagIdTable.Add(tagName, tag);
+                    lock (TagIdTable)
+                        TagIdTable[tagName] = tag;
             }
 
             return tag;
