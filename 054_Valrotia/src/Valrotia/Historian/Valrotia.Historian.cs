@@ -1076,8 +1076,8 @@ namespace Valrotia.Historian
                             CheckArguments(args, 4, 4);
 
                             string pointname = RewritePointName(args, 1);
-                            double t1 = double.Parse(args[2]);
-                            double t2 = double.Parse(args[3]);
+                            double t1 = double.Parse(args[2], System.Globalization.CultureInfo.InvariantCulture);
+                            double t2 = double.Parse(args[3], System.Globalization.CultureInfo.InvariantCulture);
 
                             // t1 and t2 are Unix times. The start is converted to an OA date, and
                             // the span is passed as t2 - t1 in the same units as the arguments.
