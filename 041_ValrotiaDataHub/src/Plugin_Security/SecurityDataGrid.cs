@@ -291,7 +291,7 @@ namespace Plugin_Security
 
         void SecurityDataGrid_KeyDown(object sender, KeyEventArgs e)
         {
-            if (e.KeyValue == 46 && AllowUserToDeleteRows && DataRowDeleting != null)
+            if (e.KeyValue == 46 && AllowUserToDeleteRows && DataRowDeleting != null && CurrentRow != null)
             {
                 SecurityDataRow dataRow = TableModel.Rows[CurrentRow.Index];
                 DataRowChangedEventArgs e1 = new DataRowChangedEventArgs(CurrentRow, dataRow);
@@ -329,7 +329,8 @@ namespace Plugin_Security
 
         public void FillGridWithData(SQLiteResultSet rs)
         {
-            FillGridWithData(new SecurityTableModel(rs, GroupColumnName));
+            TableModel = new SecurityTableModel(rs, GroupColumnName);
+            FillGridWithData(TableModel);
         }
         
         #region DataGrid methods
@@ -507,7 +508,8 @@ namespace Plugin_Security
             bool b = false;
             object[] rowValues = PrepareArguments(row);
             string query = string.Format(InsertString, rowValues);
-            if (db.Query(query) != null)
+            SQLiteResultSet result = db.Query(query);
+            if (result != null && result.ErrorCode == 0)
             {
                 b = true;
             }
@@ -521,7 +523,8 @@ namespace Plugin_Security
             object[] rowValues = PrepareArguments(row);
             string query = string.Format(UpdateString, rowValues);
 
-            if (db.Query(query) != null)
+            SQLiteResultSet result = db.Query(query);
+            if (result != null && result.ErrorCode == 0)
             {
                 b = true;
             }
@@ -562,7 +565,8 @@ namespace Plugin_Security
                 i++;
             }
             string query = string.Format(DeleteString, rowValues);
-            if (db.Query(query) != null)
+            SQLiteResultSet result = db.Query(query);
+            if (result != null && result.ErrorCode == 0)
             {
                 b = true;
             }
