@@ -296,7 +296,7 @@ namespace Valrotia.DataHub.Security
         void SecurityDataGrid_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyValue == 46 && this.AllowUserToDeleteRows) {
-                if (this.DataRowDeleting != null) {
+                if (this.DataRowDeleting != null && this.CurrentRow != null) {
                     SecurityDataRow modelrow = this.TableModel.Rows[this.CurrentRow.Index];
                     DataRowChangedEventArgs args = new DataRowChangedEventArgs(this.CurrentRow, modelrow);
 
@@ -335,7 +335,8 @@ namespace Valrotia.DataHub.Security
         #region Gridview model functions and methods
         public void FillGridWithData(SQLiteResultSet rs)
         {
-            FillGridWithData(new SecurityTableModel(rs, this.GroupColumnName));
+            this.TableModel = new SecurityTableModel(rs, this.GroupColumnName);
+            FillGridWithData(this.TableModel);
         }
         public void FillGridWithData(SecurityTableModel datamodel)
         {
@@ -488,7 +489,8 @@ namespace Valrotia.DataHub.Security
             Object[] items = EscapeArguments(GetArgumentValues(row));
 
             String query = String.Format(this.InsertString, items);
-            if (db.Query(query) != null)
+            SQLiteResultSet result = db.Query(query);
+            if (result != null && result.ErrorCode == 0)
                 success = true;
             return success;
         }
@@ -500,7 +502,8 @@ namespace Valrotia.DataHub.Security
             Object[] items = EscapeArguments(GetArgumentValues(row));
 
             String query = String.Format(this.UpdateString, items);
-            if (db.Query(query) != null)
+            SQLiteResultSet result = db.Query(query);
+            if (result != null && result.ErrorCode == 0)
                 success = true;
             return success;
         }
@@ -538,7 +541,8 @@ namespace Valrotia.DataHub.Security
             }
 
             String query = String.Format(this.DeleteString, EscapeArguments(items));
-            if (db.Query(query) != null)
+            SQLiteResultSet result = db.Query(query);
+            if (result != null && result.ErrorCode == 0)
                 success = true;
             return success;
         }
