@@ -187,7 +187,7 @@ namespace Plugin_QuickTrend
                     newCollection.Add(history2);
                     newCollection.Add(right);
                     GraphCurve.Points = newCollection;
-                    ActualBufferSize = newCollection.Count;
+                    ActualBufferSize = count;
                     if (history2.Count > 0)
                         this.HistoryLastTime = history2[history2.Count - 1].X;
                     else
