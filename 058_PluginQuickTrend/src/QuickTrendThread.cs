@@ -369,7 +369,7 @@ namespace Plugin_QuickTrend
 
             m_Form.DetailGrid.ColumnHeadersDefaultCellStyle.WrapMode = DataGridViewTriState.False;
             AddColumn(_("Show"), typeof(bool), "Selected", 0);
-            AddColumn(_("Label"), typeof(bool), "Label", 0);
+            AddColumn(_("Label"), typeof(string), "Label", 0);
             AddColumn(_("LineThickness"), typeof(string), "LineThickness", 20);
             AddColumn(_("PointColor"), typeof(string), "PointColor", 20);
             AddColumn(_("Square"), typeof(double), "Square", 20);
