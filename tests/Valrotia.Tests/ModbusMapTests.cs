@@ -1,5 +1,7 @@
+using System.IO;
 using System.Linq;
 using System.Text;
+using System.Xml.Serialization;
 using Plugin_Modbus;
 using Xunit;
 
@@ -85,6 +87,15 @@ namespace Valrotia.Tests
             byte[] written = new byte[4];
             Map("i4.-w").DataType.SetValue(written, 0, -70000, null);
             Assert.Equal(new byte[] { 0xEE, 0x90, 0xFF, 0xFE }, written);
+        }
+
+        [Fact]
+        public void SettingsLoadALegacyIntegerIdWithoutAnOrderSuffix()
+        {
+            ModbusSettings settings = (ModbusSettings)new XmlSerializer(typeof(ModbusSettings)).Deserialize(new StringReader(
+                "<ModbusSettings><ClientSettings><Client Name=\"S1\"><Points><Point PointName=\"level\" DataTypeId=\"int16\" Address=\"0\" />"
+                + "</Points></Client></ClientSettings></ModbusSettings>"));
+            Assert.Equal("i2.-", settings.ClientSettings.Clients.Single().Points.Single().Type);
         }
 
         [Fact]
