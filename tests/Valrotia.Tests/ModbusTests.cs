@@ -141,6 +141,14 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void ASlavePatternWithAnEmptyCharacterClassDeletesNoSlave()
+        {
+            host.Load("Plugin_Modbus.ModbusMain");
+            Assert.False(Command("ModbusDeleteSlave", "[]").StartsWith("0"));
+            Assert.Equal("(ModbusQuerySlaves (S1 S2))", Command("ModbusQuerySlaves"));
+        }
+
+        [Fact]
         public void ExceptionRepliesAndADownSlaveShowAsBadQualityAndInTheStatus()
         {
             host.Load("Plugin_Modbus.ModbusMain");
