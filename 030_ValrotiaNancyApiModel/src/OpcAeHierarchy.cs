@@ -63,7 +63,7 @@ public OpcAeHierarchy() { }
     /// Gets the JSON string presentation of the object
     /// </summary>
     public string ToJson() {
-      return JsonConvert.SerializeObject(this, Newtonsoft.Json.Formatting.Indented);
+      return JsonConvert.SerializeObject(this, Newtonsoft.Json.Formatting.Indented, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
     }
 
     /// <summary>
