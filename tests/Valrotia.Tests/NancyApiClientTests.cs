@@ -142,6 +142,27 @@ namespace Valrotia.Tests
             Assert.Null(client.Deserialize(new RestResponse { Content = "", ContentType = "application/json" }, typeof(bool?)));
         }
 
+        /// <summary>
+        /// Trees whose children link back to their parent, as RemoteConfig's OpcAeServerDialog sets
+        /// them, copy and write JSON.
+        /// </summary>
+        [Fact]
+        public void TreesWithParentLinksCopyAndWriteJson()
+        {
+            var leaf = new GenericTreeItem(DisplayName: "Area1");
+            var root = new GenericTreeItem(DisplayName: "Areas", Children: new System.Collections.ObjectModel.ObservableCollection<GenericTreeItem> { leaf });
+            leaf.Parent = root;
+            Assert.Same(root, leaf.Copy().Parent);
+            Assert.Equal("Area1", root.Copy().Children[0].DisplayName);
+            Assert.Contains("\"Area1\"", new OpcAeHierarchy(root).ToJson());
+
+            var doc = new ScriptDocItem(Name: "Math");
+            var docRoot = new ScriptDocItem(Name: "Functions", Children: new System.Collections.ObjectModel.ObservableCollection<ScriptDocItem> { doc });
+            doc.Parent = docRoot;
+            Assert.Same(docRoot, doc.Copy().Parent);
+            Assert.Contains("\"Math\"", docRoot.ToJson());
+        }
+
         static T Read<T>(ApiClient client, string json)
         {
             return (T)client.Deserialize(new RestResponse { Content = json, ContentType = "application/json; charset=utf-8" }, typeof(T));
