@@ -163,6 +163,13 @@ namespace Valrotia.Tests
             Assert.Contains("\"Math\"", docRoot.ToJson());
         }
 
+        [Fact]
+        public void LicenseTypeWithExpiryCopies()
+        {
+            var expiry = new DateTime(2030, 1, 31);
+            Assert.Equal(expiry, new UiLicenseType(Name: "RST", Expiry: expiry, FirstExpiry: expiry).Copy().Expiry);
+        }
+
         static T Read<T>(ApiClient client, string json)
         {
             return (T)client.Deserialize(new RestResponse { Content = json, ContentType = "application/json; charset=utf-8" }, typeof(T));
