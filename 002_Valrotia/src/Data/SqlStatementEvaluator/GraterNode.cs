@@ -17,7 +17,7 @@ namespace Valrotia.Data.SqlStatementEvaluator
                 throw new InvalidOperationException("Unrecognized DataColumn: " + FieldName);
             }
 
-            if (dataRow[FieldName] == null)
+            if (dataRow[FieldName] == null || dataRow[FieldName] == DBNull.Value)
             {
                 return false;
             }
