@@ -135,9 +135,10 @@ namespace Valrotia.DataHubWebView
             {
                 var left = DynamicCanvas.GetLeft(child);
                 var top = DynamicCanvas.GetTop(child);
+                if (double.IsNaN(left)) left = 0;
+                if (double.IsNaN(top)) top = 0;
 
-                // Children without both Left and Top set are never arranged, so they are not
-                // placed by this canvas.
+                // Children without Left or Top set are placed at 0 there, as a canvas places them.
                 if (!double.IsNaN(left) && !double.IsNaN(top))
                 {
                     // Each child is placed at its own desired size, not stretched to the canvas.
