@@ -75,5 +75,13 @@ namespace Valrotia.Tests
             Assert.Equal("", Names("Name > @0", "a"));
             Assert.Equal(new object[] { 3, 7, 12, 40 }, Items().GetDataView(null, "Count", "Items", null).Rows.Select(r => r["Count"]).ToArray());
         }
+
+        [Fact]
+        public void ADataSetReadFromXmlKeepsItsNameAndCopies()
+        {
+            DataSet dataSet = Items();
+            Assert.Equal("Shop", dataSet.DataSetName);
+            Assert.Equal(4, dataSet.Copy().Tables["Items"].Rows.Count);
+        }
     }
 }
