@@ -84,6 +84,19 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void WritesNewMessagesAfterTheListIsCleared()
+        {
+            Trace.Initialize("WebView trace test");
+            string before = "Before clearing " + Guid.NewGuid();
+            Trace.TraceWarning(before, false);
+            Assert.True(Wait.Until(() => LogText().Contains(before)));
+            Trace.ClearTraceLogListItems();
+            string after = "After clearing " + Guid.NewGuid();
+            Trace.TraceWarning(after, false);
+            Assert.True(Wait.Until(() => LogText().Contains(after)));
+        }
+
+        [Fact]
         public void KeepsOnlyWarningsAndErrorsWhileLoggingIsSwitchedOff()
         {
             Trace.TraceLoggingIsEnabled = false;
