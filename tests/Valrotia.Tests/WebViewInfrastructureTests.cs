@@ -78,5 +78,12 @@ namespace Valrotia.Tests
             Assert.Contains(same, record.Permissions);
             Assert.False(design.Equals(record.Permissions[1]));
         }
+
+        [Fact]
+        public void AnOrganizationsContentLinkIsShadowedToTheRoot()
+        {
+            // As a page's background image link is switched before the page is used.
+            Assert.Equal("/Images/pump.png", UriHelper.GetShadowedUriString("/Content/Organizations/Acme/Images/pump.png"));
+        }
     }
 }
