@@ -726,14 +726,17 @@ namespace Valrotia.DHWebViewNetAPI
                                         break;
 
                                     case DoubleType:
-                                        // A double never narrows a column back from date. A double
-                                        // cell in a datetime column leaves the type as it is, and
-                                        // TranslateValue will then parse that cell as a date.
-                                        if (column.TypeName == IntType)
-                                            updateTypes = true;
-                                        break;
-
                                     case IntType:
+                                        // A number mixed with dates makes this a string column,
+                                        // and a double widens an integer column.
+                                        if (column.TypeName == DateType)
+                                        {
+                                            odbcType = OdbcTypes.SQL_VARCHAR;
+                                            odbcTypeName = StringType;
+                                            updateTypes = true;
+                                        }
+                                        else if (odbcTypeName == DoubleType && column.TypeName == IntType)
+                                            updateTypes = true;
                                         break;
                                         
                                     case StringType:
