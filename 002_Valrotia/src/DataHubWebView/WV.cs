@@ -596,7 +596,7 @@ namespace Valrotia.DataHubWebView
          else
          {
             string credentials = string.Format("organization={0}&user={1}&password={2}",
-                 DataHubAPI.getConnector().Organization, DataHubAPI.getConnector().Username, DataHubAPI.getConnector().PasswordHash);
+                 HttpUtility.UrlEncode(DataHubAPI.getConnector().Organization), HttpUtility.UrlEncode(DataHubAPI.getConnector().Username), DataHubAPI.getConnector().PasswordHash);
             string requestUrl = url + (url.Contains("?") ? "&" : "?") + credentials;
             credentialRequest = DataHubAPI.getConnector().CreateDynamicURL(requestUrl);
          }
