@@ -307,34 +307,8 @@ namespace SecureFileValidation
       return res;
     }
 
-    [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-    private struct WinTrustFileInfo
-    {
-      public uint cbStruct;
-      [MarshalAs(UnmanagedType.LPWStr)] public string pcwszFilePath;
-      public IntPtr hFile;
-      public IntPtr pgKnownSubject;
-    }
-
-    [StructLayout(LayoutKind.Sequential)]
-    private struct WinTrustData
-    {
-      public uint cbStruct;
-      public IntPtr pPolicyCallbackData;
-      public IntPtr pSIPClientData;
-      public uint dwUIChoice;
-      public uint fdwRevocationChecks;
-      public uint dwUnionChoice;
-      public IntPtr pFile;
-      public uint dwStateAction;
-      public IntPtr hWVTStateData;
-      public IntPtr pwszURLReference;
-      public uint dwProvFlags;
-      public uint dwUIContext;
-    }
-
     [DllImport("wintrust.dll", CharSet = CharSet.Unicode)]
-    private static extern int WinVerifyTrust(IntPtr hwnd, [MarshalAs(UnmanagedType.LPStruct)] Guid pgActionID, ref WinTrustData pWVTData);
+    private static extern int WinVerifyTrust(IntPtr hwnd, [MarshalAs(UnmanagedType.LPStruct)] Guid pgActionID, ref Valrotia.WINTRUST_DATA pWVTData);
 
     private static readonly Guid GenericVerifyV2 = new Guid("00AAC56B-CD44-11d0-8CC2-00C04FC295EE");
 
@@ -343,19 +317,19 @@ namespace SecureFileValidation
 
     private static bool IsSignatureIntact(string filePath)
     {
-      var fileInfo = new WinTrustFileInfo { cbStruct = (uint)Marshal.SizeOf(typeof(WinTrustFileInfo)), pcwszFilePath = filePath };
-      IntPtr pFile = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(WinTrustFileInfo)));
-      try
+      using (var fileInfo = new Valrotia.WINTRUST_FILE_INFO(filePath, Guid.Empty))
       {
-        Marshal.StructureToPtr(fileInfo, pFile, false);
-        var data = new WinTrustData { cbStruct = (uint)Marshal.SizeOf(typeof(WinTrustData)), dwUIChoice = 2, dwUnionChoice = 1, pFile = pFile };
-        var result = unchecked((uint)WinVerifyTrust(IntPtr.Zero, GenericVerifyV2, ref data));
-        return SignatureIntactResults.Contains(result);
-      }
-      finally
-      {
-        Marshal.DestroyStructure(pFile, typeof(WinTrustFileInfo));
-        Marshal.FreeHGlobal(pFile);
+        // Only the signature's match with the file is asked for here, so no revocation check.
+        var data = new Valrotia.WINTRUST_DATA(fileInfo) { fdwRevocationChecks = 0, dwProvFlags = 0 };
+        try
+        {
+          var result = unchecked((uint)WinVerifyTrust(IntPtr.Zero, GenericVerifyV2, ref data));
+          return SignatureIntactResults.Contains(result);
+        }
+        finally
+        {
+          data.Dispose();
+        }
       }
     }
 
