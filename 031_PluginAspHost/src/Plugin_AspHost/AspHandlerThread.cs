@@ -134,6 +134,25 @@ namespace Plugin_AspHost
     {
         static UrlChecker Checker;
 
+        // Resolves "." and ".." segments in a request url so rule checks see the real location.
+        private static string NormalizeUrl(string url)
+        {
+            if (url.Length == 0)
+                return url;
+            var parts = new List<string>();
+            foreach (var seg in url.Split('/', '\\'))
+            {
+                if (seg == "..")
+                {
+                    if (parts.Count > 0)
+                        parts.RemoveAt(parts.Count - 1);
+                }
+                else if (seg.Length > 0 && seg != ".")
+                    parts.Add(seg);
+            }
+            return "/" + string.Join("/", parts.ToArray());
+        }
+
         // Checks whether "child" is a child (subdirectory) of "parent"
         private bool IsChildPath(string parent, string child)
         {
@@ -186,8 +205,9 @@ namespace Plugin_AspHost
 
             if (!string.IsNullOrEmpty(filepath))
             {
-                // The rules are tested against the raw request url, not the resolved file path.
-                if (!Checker.IsAllowed(requesturl, host))
+                // The rules are tested against the request url with "." and ".." segments
+                // resolved, not the resolved file path.
+                if (!Checker.IsAllowed(NormalizeUrl(requesturl), host))
                 {
                     SendError(403, "Access denied");
                     return;
