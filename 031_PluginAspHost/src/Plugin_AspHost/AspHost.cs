@@ -33,9 +33,10 @@ namespace Plugin_AspHost
         public AspUrl AddUrl(string url, string filename, string classname, bool active, bool isInternal)
         {
             var previous_url = FindUrl(url);
-            // Removal goes through FindUrl, so the entry dropped is whichever one matches url by
-            // prefix or wildcard, not only one with an identical Url.
-            RemoveUrl(url);
+            // Only entries with an identical Url are dropped; entries that match url by
+            // prefix or wildcard stay.
+            Urls.RemoveAll(x => x.Url == url);
+            InternalUrls.RemoveAll(x => x.Url == url);
             return this.AddUrl(new AspUrl(url, filename, classname, active, isInternal));
         }
 
