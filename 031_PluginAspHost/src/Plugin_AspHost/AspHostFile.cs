@@ -58,9 +58,9 @@ namespace Plugin_AspHost
 
         public override HttpPostedFileBase Get(string name)
         {
-            // An unknown name throws KeyNotFoundException instead of returning null as the
-            // built-in collection does.
-            return Files[name];
+            // An unknown name returns null, as the built-in collection does.
+            HttpPostedFileBase file;
+            return Files.TryGetValue(name, out file) ? file : null;
         }
 
         public override HttpPostedFileBase this[string name]
@@ -278,9 +278,8 @@ namespace Plugin_AspHost
                 int received = 0;
                 while (received < length)
                 {
-                    // Read uses the raw socket, not Stream, so on an SSL connection it returns
-                    // encrypted bytes.
-                    int count = httpSocket.Receive(retval, received, length - received, System.Net.Sockets.SocketFlags.None);
+                    // Read goes through Stream, so on an SSL connection it returns decrypted bytes.
+                    int count = Stream.Read(retval, received, length - received);
                     // If the peer closes early the loop stops and the rest of the buffer stays
                     // zero; callers cannot tell a short read from zero content.
                     if (count <= 0) { break; }
