@@ -115,12 +115,14 @@ namespace Plugin_AspHost
             var pipe = new MemoryStream();
             part.Content.DecodeTo(pipe);
 
-            Request.Files.Add(part.FileName, new AspHostPostedFile(part.FileName, pipe));
+            // A repeated file name keeps the first file, as the built-in collection's indexer does.
+            if (Request.Files[part.FileName] == null)
+              Request.Files.Add(part.FileName, new AspHostPostedFile(part.FileName, pipe));
           } else if (part is TextPart) {
             // variables...
             var nameParam = param.FirstOrDefault(x => x.Name.Equals("name", StringComparison.InvariantCultureIgnoreCase));
             if (nameParam != null) {
-              Request.QueryParams.Add(nameParam.Value, (part as TextPart).Text);
+              Request.QueryParams[nameParam.Value] = (part as TextPart).Text;
             }
           }
         }
