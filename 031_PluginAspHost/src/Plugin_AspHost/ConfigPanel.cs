@@ -114,10 +114,18 @@ namespace Plugin_AspHost {
         }
 
         private void CBShowInternal_CheckedChanged(object sender, EventArgs e) {
-            // The list is rebuilt from Config, not from the current list items. SetConfig sets the
-            // checkbox to the value it already holds, so no further CheckedChanged follows.
+            // Only the internal items are removed and added again from Config, so the other
+            // current list items stay as they are.
             Config.ShowInternalUrls = (sender as CheckBox).Checked;
-            SetConfig(Config);
+            for ( int i = LUrls.Items.Count - 1; i >= 0; i-- ) {
+                if ( (LUrls.Items[i].Tag as AspUrl).IsInternal )
+                    LUrls.Items.RemoveAt(i);
+            }
+            if ( Config.ShowInternalUrls ) {
+                foreach ( AspUrl u in Config.InternalUrls ) {
+                    AddUrlToList(u);
+                }
+            }
         }
 
         private void LUrls_ItemCheck(object sender, ItemCheckEventArgs e) {
