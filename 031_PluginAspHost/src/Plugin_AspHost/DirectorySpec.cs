@@ -173,20 +173,6 @@ namespace Plugin_AspHost
 		                       bool ignoreAccessFlags = false,
 		                       bool ignorePatterns = false )
 		{
-			const FileSystemAccess apertureFlags =  FileSystemAccess.Read
-                                                  | FileSystemAccess.Write
-                                                  | FileSystemAccess.Delete
-                                                  | FileSystemAccess.CreateDir;
-
-            if ( ( accessFlags & apertureFlags ) == 0 )
-            {
-                acceptRoot = true;
-            }
-            else
-            {
-                acceptRoot = false;
-            }
-
 			if ( isGlobal == this.IsOrganizationRelative )
 				return false;
 			
