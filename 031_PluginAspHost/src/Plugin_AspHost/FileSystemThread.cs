@@ -295,7 +295,7 @@ namespace Plugin_AspHost
                         root.MaxUploadSizeInMb = maxUploadFileSize;
                         root.UploadOverwrite = false;
                         root.ThumbnailsSize = 48;
-                        root.ThumbnailsUrl = string.Format("/filesystem/thumbnail?root={0}&{1}={2}&target=", spec.DirectoryName, "X-Session-ID", Request.QueryParams["X-Session-ID"]);
+                        root.ThumbnailsUrl = string.Format("/filesystem/thumbnail?root={0}&{1}={2}&target=", spec.DirectoryName, "X-Session-ID", SessionId);
                         root.Alias = string.Format("[{0},{1}] {2}", spec.ContentCacheName, spec.IsOrganizationRelative ? spec.OrganizationName : "Common", (spec.IsUserSubdirectory ? "My " : string.Empty) + info.Name);
                                 
                         driver.AddRoot(root);
