@@ -58,7 +58,7 @@ namespace Plugin_AspHost
 
                     // Make sure we ARE going to send only files that are in the webapp folder
                     // (take care to not allow request_uri-s: "../../path.txt")
-                    if (!filePath.StartsWith(realPathBase, StringComparison.InvariantCultureIgnoreCase))
+                    if (!filePath.StartsWith(realPathBase + Path.DirectorySeparatorChar, StringComparison.InvariantCultureIgnoreCase))
                         throw new Exception("Requested file is not in the webapp path");
 
                     // Matches a file named manifest at any depth, ignoring case. The manifest then
