@@ -49,13 +49,18 @@ namespace Valrotia.DataHub.Serialization
             // example, code 5 with Message "x" and type IOException gives (error "5: x
             // (IOException)").
             if (IsException)
-                return String.Format("(error \"{0}: {1} ({2})\")", ErrorCode, Message, ExceptionType);
+                return String.Format("(error \"{0}: {1} ({2})\")", ErrorCode, EscapeLisp(Message), EscapeLisp(ExceptionType));
 
             // This form shows the session and address in place of ErrorCode.
             if (!String.IsNullOrEmpty(Method))
-                return String.Format("(error \"{0}: {1} ({2} | {3})\")", Method, Message, SessionId, IpAddress);
+                return String.Format("(error \"{0}: {1} ({2} | {3})\")", EscapeLisp(Method), EscapeLisp(Message), EscapeLisp(SessionId), EscapeLisp(IpAddress));
 
-            return String.Format("(error \"{0}: {1}\")", ErrorCode, Message);
+            return String.Format("(error \"{0}: {1}\")", ErrorCode, EscapeLisp(Message));
+        }
+
+        private static string EscapeLisp(string s)
+        {
+            return s == null ? s : s.Replace("\\", "\\\\").Replace("\"", "\\\"");
         }
     }
 }
