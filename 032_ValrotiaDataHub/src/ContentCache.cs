@@ -166,7 +166,7 @@ namespace Valrotia.DataHub
             {
                 return fi;
             }
-            var relative = cache.GetRelativePath(fi.FullName, false);
+            var relative = cache?.GetRelativePath(fi.FullName, false) ?? fi.Name;
             return new FileInfo(EnsurePathIsExplicit(ManagerAccessor.ContentManager.GetFirstWritableCache(), relative)); 
         }
 
