@@ -720,7 +720,8 @@ namespace Valrotia.DataHub
                     fi = new FileInfo(path);
                 }
 
-                UpdateApplicationFileMetadata(appName, fi?.Exists ?? false, fi?.Length, fi?.LastWriteTimeUtc);
+                bool exists = fi?.Exists ?? false;
+                UpdateApplicationFileMetadata(appName, exists, exists ? fi.Length : (long?)null, exists ? fi.LastWriteTimeUtc : (DateTime?)null);
             }
             catch (Exception ex)
             {
@@ -1464,9 +1465,9 @@ namespace Valrotia.DataHub
 
                                 foreach (string fileName in keys)
                                 {
-                                    // Prefix match is case-sensitive and would also match sibling
-                                    // folders that share the prefix.
-                                    if (fileName.StartsWith(di.FullName))
+                                    // Prefix match is case-sensitive and includes the trailing
+                                    // separator, so sibling folders that share the prefix are not matched.
+                                    if (fileName.StartsWith(di.FullName.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar))
                                     {
                                         var fileInfo = files[fileName];
                                         if(fileInfo != null && fileInfo.FileInfo != null)
