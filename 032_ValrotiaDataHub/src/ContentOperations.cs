@@ -142,20 +142,17 @@ namespace Valrotia.DataHub
 
                     foreach (IWebServerControlFileInfo controlFileInfo in wsControlFileInfos.OfType<IWebServerControlFileInfo>())
                     {
-                        // Controls need only read permission. A null principal never has
-                        // permission here, even when acceptNullPrincipal is set, because the
-                        // permission check requires a principal and there is no fallback to true.
-                        bool userHasPermissionToFile = (principal != null && principal.HasWebPermission(controlFileInfo.Folder, "WebContent_Read", false));
+                        // Controls need only read permission. A null principal has permission
+                        // here only when acceptNullPrincipal is set.
+                        bool userHasPermissionToFile = (principal != null ? principal.HasWebPermission(controlFileInfo.Folder, "WebContent_Read", false) : acceptNullPrincipal);
                         bool isPersonalFile = !string.IsNullOrEmpty(personalFolder) && controlFileInfo.Folder.StartsWith(personalFolder, System.StringComparison.InvariantCultureIgnoreCase);
                         bool isForeignOrganization = (hostOrganizationName != null && controlFileInfo.IsContentOrganization && !controlFileInfo.OrganizationName.Equals(hostOrganizationName, System.StringComparison.InvariantCultureIgnoreCase));
                         
                         
                         if ((userHasPermissionToFile || isPersonalFile) && !isForeignOrganization)
                         {
-                            // principal is dereferenced here. With a null principal and no
-                            // personal folder the condition above is false, so this line is not
-                            // reached in that case.
-                            string controlFileFolder = controlFileInfo.GetControlFileFolder(principal.Identity.OrganizationName, platform);
+                            // With a null principal no organization name is passed.
+                            string controlFileFolder = controlFileInfo.GetControlFileFolder(principal != null ? principal.Identity.OrganizationName : null, platform);
                             // A control that gives no folder for this organization and platform is
                             // left out entirely.
                             if (!string.IsNullOrEmpty(controlFileFolder))
