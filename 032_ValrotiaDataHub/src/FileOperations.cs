@@ -574,7 +574,7 @@ namespace Valrotia.DataHub
 						case WebServerFileContentType.Image:
 						case WebServerFileContentType.Media:
 						case WebServerFileContentType.JavaScript:
-							return principal.HasWebPermission(folder, "WebContent_Read");
+							return IsAuthorizedForContentFileOperation(principal, contentType, folder, Operations.Save, isOtherOwner);
 					}
 					break;
 
@@ -596,7 +596,7 @@ namespace Valrotia.DataHub
 						case WebServerFileContentType.Image:
 						case WebServerFileContentType.Media:
 						case WebServerFileContentType.JavaScript:
-							return principal.HasWebPermission(folder, "WebContent_Read");
+							return IsAuthorizedForContentFileOperation(principal, contentType, folder, Operations.Save, isOtherOwner);
 					}
 					break;
 			}
