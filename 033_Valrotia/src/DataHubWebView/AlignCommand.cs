@@ -22,6 +22,11 @@ namespace DataHubWebView
         /// </summary>
         Dictionary<DynamicElement, Position> _elementCurrentPositions;
 
+        /// <summary>
+        /// One saved position map per Execute, so each undo entry restores its own positions.
+        /// </summary>
+        private Stack<Dictionary<DynamicElement, Position>> _positionHistory = new Stack<Dictionary<DynamicElement, Position>>();
+
         public AlignCommand(EditCanvas canvas, ElementAlign alignment)
         {
             _canvas = canvas;
@@ -61,9 +66,9 @@ namespace DataHubWebView
         {
             if (_canvas.SelectedElements.Count > 0)
             {
-                // Cleared first because Add throws on a duplicate key; only the most recent
-                // alignment can be undone with this instance.
-                _elementCurrentPositions.Clear();
+                // A fresh map per run, kept on the history so every alignment can be undone.
+                _elementCurrentPositions = new Dictionary<DynamicElement, Position>();
+                _positionHistory.Push(_elementCurrentPositions);
                 foreach (DynamicElement e in _canvas.SelectedElements)
                 {
                     // All four Canvas offsets are kept; unset ones come back as NaN and are
@@ -88,10 +93,9 @@ namespace DataHubWebView
 
         public void Undo()
         {
-            // Does nothing if the selection is empty at undo time, even though saved positions
-            // exist.
-            if (_canvas.SelectedElements.Count > 0)
-                _canvas.ArrangeElementsToPosition(_elementCurrentPositions);
+            // Restores the positions saved by the matching Execute, whatever the current selection.
+            if (_positionHistory.Count > 0)
+                _canvas.ArrangeElementsToPosition(_positionHistory.Pop());
         }
     }
 }
