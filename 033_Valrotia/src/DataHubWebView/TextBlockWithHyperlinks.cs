@@ -20,10 +20,10 @@ namespace DataHubWebView
         /// </summary>
         Regex regexContainsHyperlink = new Regex(@"\[a\s+href='(?<link>[^']+)'\](?<text>.*?)\[/a\]", RegexOptions.Compiled);
         /// <summary>
-        /// The greedy textBeforeLink group runs to the last link on a line, so a line with two
-        /// links yields one match whose leading text still holds the first link's raw markup.
+        /// The lazy textBeforeLink group stops at the next link on a line, so each link yields
+        /// its own match carrying the text that precedes it.
         /// </summary>
-        Regex regexAllHyperlinks = new Regex(@"(?<textBeforeLink>.*)(\[a\s+href='(?<link>[^']+)'\](?<text>.*?)\[/a\])", RegexOptions.Compiled | RegexOptions.Multiline);
+        Regex regexAllHyperlinks = new Regex(@"(?<textBeforeLink>.*?)(\[a\s+href='(?<link>[^']+)'\](?<text>.*?)\[/a\])", RegexOptions.Compiled | RegexOptions.Multiline);
         /// <summary>
         /// With Multiline, each line of the text becomes one match, so links never span lines and
         /// each line is followed by a LineBreak.
