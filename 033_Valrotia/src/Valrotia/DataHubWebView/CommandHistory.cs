@@ -139,13 +139,13 @@ namespace Valrotia.DataHubWebView
       LinkedListNode<CommandItem> redoNode;
       if (currentNode == null)
       {
-        // The item returned by Redo sits two nodes past the current one; the node one past becomes
-        // current, so with entries A B C and A current, B becomes current and C is returned.
-        redoNode = this.history.First.Next;
+        // The item returned by Redo sits one node past the current one and becomes current, so with
+        // entries A B C and A current, B becomes current and B is returned.
+        redoNode = this.history.First;
       }
       else
       {
-        redoNode = currentNode.Next.Next;
+        redoNode = currentNode.Next;
       }
 
       if (redoNode == null)
@@ -159,6 +159,7 @@ namespace Valrotia.DataHubWebView
       // A redo that lands on an undo-marker entry removes that entry after returning it.
       if (redoNode.Value.CommandText == UNDO_MARKER)
       {
+        this.currentNode = redoNode.Previous;
         history.Remove(redoNode);
       }
 
