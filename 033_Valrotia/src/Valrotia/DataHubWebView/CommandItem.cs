@@ -61,12 +61,14 @@ namespace Valrotia.DataHubWebView
       {
         this.NameOfSelectedElementBeforeCommand = selectedName;
         this.NamesOfSelectedElementsBeforeCommand = selectedNames;
+        this.IsDirtyBefore = isDirty;
       }
 
       // The after-command values are written on both paths, so a before-command call also sets
       // them to the same selection.
       this.NameOfSelectedElementAfterCommand = selectedName;
       this.NamesOfSelectedElementsAfterCommand = selectedNames;
+      this.IsDirtyAfter = isDirty;
     }
   }
 }
