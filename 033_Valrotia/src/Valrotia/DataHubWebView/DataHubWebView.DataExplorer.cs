@@ -61,7 +61,7 @@ namespace Valrotia.DataHubWebView
                 {
                     // Matches on the text shown in any TextBlock within the expander, so a row
                     // text equal to the group name also counts as expanded.
-                    if (textblock.Text == group.Name.ToString())
+                    if (expander.IsExpanded && textblock.Text == group.Name.ToString())
                     {
                         return true;
                     }
@@ -925,7 +925,8 @@ namespace Valrotia.DataHubWebView
             }
 
             var data = string.Format("folder={0}&file={1}&file2={2}",
-                pc.Folder, pc.OldFileName, pc.FileName);
+                StringFunctions.UrlEncode(pc.Folder), StringFunctions.UrlEncode(pc.OldFileName),
+                StringFunctions.UrlEncode(pc.FileName));
 
             // Send request to the server for processing (asynchronous)
             DataHubConnectionController.ReadXMLFromURL(
@@ -1009,7 +1010,8 @@ namespace Valrotia.DataHubWebView
 
             var data = string.Format(isReadOnly
                 ? "folder={0}&file={1}"
-                : "folder={0}&file={1}", pc.Folder, pc.FileName);
+                : "folder={0}&file={1}", StringFunctions.UrlEncode(pc.Folder),
+                StringFunctions.UrlEncode(pc.FileName));
 
             // Send request to the server for processing (asynchronous)
             DataHubConnectionController.ReadXMLFromURL(
