@@ -1049,9 +1049,9 @@ namespace Valrotia.DataHubWebView
                 return;
             }
 
-            // Folder and file name are put into the form body as they are. They are not
-            // URL-encoded, so '&' or '=' in either name changes the request fields.
-            string postInput = string.Format("folder={0}&file={1}", pc.Folder, pc.FileName);
+            // Folder and file name are URL-encoded before they are put into the form body, so
+            // '&' or '=' in either name does not change the request fields.
+            string postInput = string.Format("folder={0}&file={1}", Uri.EscapeDataString(pc.Folder ?? string.Empty), Uri.EscapeDataString(pc.FileName ?? string.Empty));
             DataHubConnectionController.ReadXMLFromURL("WebView/DeletePage.dhreq", postInput, DeletePageRequest_Completed, pc, true);
             SayMessage(string.Format(ResourceManagerHelper.GetResourceTextString("STATUS_DeletingPage"), pc.PageName));
             // The pending delete is recorded after the request is queued.
