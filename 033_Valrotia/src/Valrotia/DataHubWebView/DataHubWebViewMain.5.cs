@@ -71,7 +71,7 @@ namespace Valrotia.DataHubWebView
                     // Quality below 192 gets the bad-quality brush; a value of 192 or higher, or
                     // no DataPoint at all, restores the default background captured on the first
                     // opening.
-                    toolTip.Background = parameter.BindingInfo.DataPoint != null && parameter.BindingInfo.DataPoint.Quality < 192 ? m_DataPointBadQualityBrush : m_DefaultToolTipBackgroundBrush;
+                    toolTip.Background = parameter != null && parameter.BindingInfo.DataPoint != null && parameter.BindingInfo.DataPoint.Quality < 192 ? m_DataPointBadQualityBrush : m_DefaultToolTipBackgroundBrush;
                 }
             }
         }
@@ -407,7 +407,7 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Parses with the invariant culture, so "12.5" works in every locale. Convert.ToInt32
         /// rounds to even, so 12.5 becomes 12 and 13.5 becomes 14; values outside the Int32 range
-        /// throw OverflowException.
+        /// give null.
         /// </summary>
         private object GetValueIfEnterPressed(TextBox textbox, KeyEventArgs e)
         {
@@ -415,7 +415,14 @@ namespace Valrotia.DataHubWebView
             if (e.Key == Key.Return && Double.TryParse(textbox.Text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out newValue))
             {
                 IsDirty = true;
-                return Convert.ToInt32(newValue);
+                try
+                {
+                    return Convert.ToInt32(newValue);
+                }
+                catch (OverflowException)
+                {
+                    return null;
+                }
             }
             return null;
         }
