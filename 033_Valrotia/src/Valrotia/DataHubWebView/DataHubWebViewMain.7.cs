@@ -112,9 +112,9 @@ namespace Valrotia.DataHubWebView
         [Obsolete("Work in Progress")]
         private void ReadThemeResourceDictionary_Callback(object sender, String result, HttpStatusCode statusCode)
         {
-            // The theme is applied only on a NotFound status; every other status goes to the
+            // The theme is applied only on an OK status; every other status goes to the
             // no-theme trace branch.
-            if (statusCode == HttpStatusCode.NotFound)
+            if (statusCode == HttpStatusCode.OK)
             {
                 try
                 {
@@ -130,7 +130,7 @@ namespace Valrotia.DataHubWebView
                         theme.Source = uri;
 
                         // Remove(!) old themes.
-                        foreach (var mergedResourceDictionary in Application.Current.Resources.MergedDictionaries)
+                        foreach (var mergedResourceDictionary in Application.Current.Resources.MergedDictionaries.ToList())
                         {
                             // Any merged dictionary whose source contains "ThemeBlue" or
                             // "ThemeLormelin" is taken out before the new theme is added, so only
@@ -650,7 +650,8 @@ namespace Valrotia.DataHubWebView
             // empty parts are removed first, so "|B" gives "B" either way.
             if (resourceString.Contains("|"))
             {
-                return resourceString.Split(new[] { "|" }, StringSplitOptions.RemoveEmptyEntries)[useSecondString == true ? 1 : 0];
+                string[] parts = resourceString.Split(new[] { "|" }, StringSplitOptions.RemoveEmptyEntries);
+                return parts.Length == 0 ? string.Empty : parts[Math.Min(useSecondString == true ? 1 : 0, parts.Length - 1)];
             }
             else
             {
