@@ -182,7 +182,7 @@ namespace Valrotia.DataHubWebView {
         private void SetMessageExplorerComponentVisibility(Visibility sendMessageVisibility, Visibility historyVisibility) {
             MessageExplorerSendMessageExpanderStackPanel.Visibility = sendMessageVisibility;
             MessageExplorerSendMessageGrid.Visibility = sendMessageVisibility;
-            MessageExplorerHistoryExpanderStackPanel.Visibility = sendMessageVisibility;
+            MessageExplorerHistoryExpanderStackPanel.Visibility = historyVisibility;
             MessageExplorerHistoryGrid.Visibility = historyVisibility;
         }
 
