@@ -133,9 +133,11 @@ namespace Valrotia.DataHubWebView
 			} else if (System.Text.RegularExpressions.Regex.IsMatch(DescEntry.Text, charSet)) {
 				ValidityMessage = "Invalid character in description";
 				IsFilenameValid = false;
-			} else if (OnCheck != null) {
-				OnCheck(this, new FilenameValidationArgs { 
-					FileName = FileEntry.Text });
+			} else {
+				IsFilenameValid = true;
+				if (OnCheck != null)
+					OnCheck(this, new FilenameValidationArgs { 
+						FileName = FileEntry.Text });
 			}
 
 			// OK stays disabled while the name is invalid, so an invalid name can't be confirmed.
