@@ -65,8 +65,12 @@ namespace Valrotia.DataHubWebView {
                 this.ValidityMessage = "Invalid category name";
                 this.IsFilenameValid = false;
             }
-            else if(this.FilenameValidationEvent != null)
-                this.FilenameValidationEvent(this, new FilenameValidationArgs(this.FileEntry.Text, this.CollectionEntry.Text, this.CategoryEntry.Text, this.ControlEntry.Text));
+            else
+            {
+                this.IsFilenameValid = true;
+                if(this.FilenameValidationEvent != null)
+                    this.FilenameValidationEvent(this, new FilenameValidationArgs(this.FileEntry.Text, this.CollectionEntry.Text, this.CategoryEntry.Text, this.ControlEntry.Text));
+            }
             
             if(this.IsFilenameValid)
             {
