@@ -348,7 +348,7 @@ namespace Valrotia.DataHubWebView
           // Doubles are parsed with the invariant culture, so "1.5" reads as 1.5 whatever the
           // user's locale.
           if (Double.TryParse(
-                value.ToString(),
+                Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture),
                 System.Globalization.NumberStyles.Float,
                 System.Globalization.CultureInfo.InvariantCulture.NumberFormat,
                 out interpolationValue))
