@@ -271,7 +271,7 @@ namespace Plugin_Kinesis.Historian
 			{
 				// The SDK (v4) leaves request collections null until they are given.
 				var request = new PutRecordsRequest { Records = new List<PutRecordsRequestEntry>() };
-				request.StreamName = KinesisStreamName;
+				request.StreamName = SanitizePointName(KinesisStreamName);
 
 				var multiplePoints = Settings.GetBoolean("MultiplePoints");
 
