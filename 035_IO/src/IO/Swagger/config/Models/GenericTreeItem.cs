@@ -65,7 +65,9 @@ namespace IO.Swagger.config.Models
 
     public override string ToString()
     {
-      return this.PropertiesToString();
+      return string.Format("GenericTreeItem{{FullPath={0}, DisplayName={1}, NodeClass={2}, IsSelected={3}, ChildIsSelected={4}, IsExpanded={5}, IsLeaf={6}, IsBranch={7}, Parent={8}, Children={9}}}",
+        FullPath, DisplayName, NodeClass, IsSelected, ChildIsSelected, IsExpanded, IsLeaf, IsBranch,
+        Parent == null ? "null" : Parent.FullPath, Children == null ? "null" : Children.Count.ToString());
     }
 
     /// <summary>
