@@ -114,7 +114,8 @@ namespace IO.Swagger.config.Modules
             foreach ( var key in keys )
             {
                 // DisconnectionTick returning true means the session should be dropped.
-                if ( ConnectedServers[key].DisconnectionTick() )
+                OpcDaConnectionState state;
+                if ( ConnectedServers.TryGetValue( key, out state ) && state.DisconnectionTick() )
                 {
                     OpcDaConnectionState removed;
                     ConnectedServers.TryRemove( key, out removed );
