@@ -131,17 +131,16 @@ namespace Plugin_Nancy.Modules.Bridging
             foreach (var bridge in body.Bridges)
             {
                 BridgeFlag flags = 0;
-                // Every Is... flag must be present; calling .Value on a null one throws, leaving
-                // the bridges already removed and only partly rebuilt.
-                flags |= bridge.IsClampMax.Value == true ? BridgeFlag.CLAMP_MAX : 0;
-                flags |= bridge.IsClampMin.Value == true ? BridgeFlag.CLAMP_MIN : 0;
-                flags |= bridge.IsDirectCopy.Value == true ? BridgeFlag.DIRECT : 0;
-                flags |= bridge.IsForceConsistency.Value == true ? BridgeFlag.FORCE_FORWARD : 0;
-                flags |= bridge.IsForward.Value == true ? BridgeFlag.FORWARD : 0;
-                flags |= bridge.IsInverse.Value == true ? BridgeFlag.INVERSE : 0;
-                flags |= bridge.IsLinearRangeMap.Value == true ? BridgeFlag.RANGE : 0;
-                flags |= bridge.IsLinearTransform.Value == true ? BridgeFlag.LINEAR : 0;
-                flags |= bridge.IsEnabled.Value == false ? BridgeFlag.DISABLED : 0;
+                // A missing Is... flag leaves its bit clear; a missing IsEnabled counts as enabled.
+                flags |= bridge.IsClampMax == true ? BridgeFlag.CLAMP_MAX : 0;
+                flags |= bridge.IsClampMin == true ? BridgeFlag.CLAMP_MIN : 0;
+                flags |= bridge.IsDirectCopy == true ? BridgeFlag.DIRECT : 0;
+                flags |= bridge.IsForceConsistency == true ? BridgeFlag.FORCE_FORWARD : 0;
+                flags |= bridge.IsForward == true ? BridgeFlag.FORWARD : 0;
+                flags |= bridge.IsInverse == true ? BridgeFlag.INVERSE : 0;
+                flags |= bridge.IsLinearRangeMap == true ? BridgeFlag.RANGE : 0;
+                flags |= bridge.IsLinearTransform == true ? BridgeFlag.LINEAR : 0;
+                flags |= bridge.IsEnabled == false ? BridgeFlag.DISABLED : 0;
 
                 // Source and destination are escaped as Lisp strings; the numbers are formatted by
                 // the current culture, so the token order must match what GetConfiguration reads
