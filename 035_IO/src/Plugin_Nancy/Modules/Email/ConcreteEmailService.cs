@@ -107,7 +107,7 @@ namespace Plugin_Nancy.Modules.Email
                 foreach (var actionX in loader.GetChildren(null, "EmailAction"))
                 {
                     // Each child block is optional; a missing block leaves its part of the action
-                    // null, which BuildEmailConfig later dereferences when the action is saved
+                    // null, and BuildEmailConfig omits that block when the action is saved
                     // back.
                     var specX = loader.GetChild(actionX, "EmailSpec");
                     var condX = loader.GetChild(actionX, "Condition");
@@ -195,8 +195,8 @@ namespace Plugin_Nancy.Modules.Email
 
             var cfgTxt = bld.ToString();
 
-            // The two file writes fail independently and are only logged, so the reload is still
-            // sent and the call still reports success even if neither file was written.
+            // A failed file write is logged and rethrown, so no reload is sent and the call does
+            // not report success.
             try
             {
                 // Write the global email settings to the plugin configuration file
@@ -209,13 +209,14 @@ namespace Plugin_Nancy.Modules.Email
                 LogLevel.ERR,
                 "Could not write email configuration: {0}",
                 ex.Message);
+                throw;
             }
 
             // Write actions to ODBC file
             try
             {
-                // Every action must carry non-null EmailSpec, Condition and EventTrigger, or
-                // building the text throws and the action file is left unwritten.
+                // A missing EmailSpec, Condition or EventTrigger is left out of the written
+                // text for that action.
                 var xmlbld = this.BuildEmailConfig(body);
                 // Utilize UTF8 encoding...but without the Byte-Order Mark (BOM), so that the LispEvaluator is not confused
                 var encoding = new System.Text.UTF8Encoding(false);
@@ -228,6 +229,7 @@ namespace Plugin_Nancy.Modules.Email
                     LogLevel.ERR,
                     "Could not write email configuration: {0}",
                     ex.Message);
+                throw;
             }
 
             // Tell Email Plugin to reload the email configuration
@@ -256,6 +258,8 @@ namespace Plugin_Nancy.Modules.Email
                 bld.Append("enabled", action.Enabled, true);
 
                 // Generate EmailSpec block
+                if (action.EmailSpec != null)
+                {
                 bld.Append("(emailspec . {EmailSpec \n");
                 bld.Append("attachment", action.EmailSpec.Attachment, true);
                 bld.Append("recipients", action.EmailSpec.Recipients, true);
@@ -267,8 +271,11 @@ namespace Plugin_Nancy.Modules.Email
                 bld.Append("subject", action.EmailSpec.Subject, true);
                 bld.Append("type", action.EmailSpec.Type, false, true);
                 bld.Append("})\n");
+                }
 
                 // Generate condition block
+                if (action.Condition != null)
+                {
                 bld.Append("(condexp . {Condition (clauses \n");
                 foreach (var clause in action.Condition.ConditionClauses)
                 {
@@ -282,7 +289,10 @@ namespace Plugin_Nancy.Modules.Email
                 }
 
                 bld.Append(")})");
+                }
 
+                if (action.EventTrigger != null)
+                {
                 bld.Append("(trigger . {");
                 // The trigger type becomes a bare class name inside the generated text, so it is
                 // checked to hold only letters, digits and underscores before it is written.
@@ -323,6 +333,7 @@ namespace Plugin_Nancy.Modules.Email
                 }
 
                 bld.Append("})\n");
+                }
                 bld.Append("}\n");
             }
             bld.Append("])\n");
