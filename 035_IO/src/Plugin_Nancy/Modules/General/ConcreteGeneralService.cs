@@ -55,8 +55,14 @@ namespace Plugin_Nancy.Modules.General
         gc.IgnoreOldData = lispLoad.ReadBool("ignore_old_data");
         gc.ShowDemoWarning = reg.ReadBool("WarnDemo");
         gc.ShowSplashScreen = reg.ReadBool("ShowSplash");
-        // The Run key is never read back here, so start-on-login always reports false.
+        // Start-on-login reports whether the per-user Run entry named after the product exists.
         gc.StartOnLogin = false;
+        RegistryKey rkRun = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", false);
+        if (rkRun != null)
+        {
+          gc.StartOnLogin = rkRun.GetValue(NancyThread.Current.PluginClassInstance.m_ProductName) != null;
+          rkRun.Close();
+        }
         gc.TransmitInsignificant = lispLoad.ReadBool("transmit_insignificant");
 
         // Each create_domain entry holds the domain name as its second element; entries without a
