@@ -223,6 +223,10 @@ namespace Plugin_Nancy.Modules.GeneralHistorian
         delegate ()
         {
           var generalHistorianMainThread = GeneralHistorianMain.Current;
+          if (generalHistorianMainThread == null)
+          {
+            return;
+          }
 
           foreach (var connection in generalHistorianMainThread.Config.Connections)
           {
@@ -248,8 +252,11 @@ namespace Plugin_Nancy.Modules.GeneralHistorian
       ConcreteHelper.CopySimilarTypes(cfg, body);
 
       //don't have these values in the API yet, so put the current ones back in the configuration object
-      var oldCfg = GeneralHistorianMain.Current.GetConfiguration();
-      cfg.WindowSettings = oldCfg.WindowSettings;
+      var oldCfg = GeneralHistorianMain.Current?.GetConfiguration();
+      if (oldCfg != null)
+      {
+        cfg.WindowSettings = oldCfg.WindowSettings;
+      }
 
       List<Valrotia.Historian.HistorianPluginType> historianTypes = Valrotia.Historian.Historian.GetHistorianTypes();
 
@@ -262,7 +269,7 @@ namespace Plugin_Nancy.Modules.GeneralHistorian
         // extra data of its previous settings.
         var curHistType = historianTypes.FirstOrDefault(x => x.Id == conn.HistorianType.Id);
 
-        var oldConn = oldCfg.Connections.FirstOrDefault(x => x.Label == conn.Label);
+        var oldConn = oldCfg?.Connections.FirstOrDefault(x => x.Label == conn.Label);
 
         // An unknown type falls back to a copy of the same-label connection. If no such connection
         // exists, the entry is dropped without an error.
