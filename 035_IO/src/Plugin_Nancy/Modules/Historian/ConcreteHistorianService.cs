@@ -120,8 +120,10 @@ namespace Plugin_Nancy.Modules.Historian
 
         private void AppendTimes(ConfigBuilder cb, string groupName, string command, HistoryGroupTimes times)
         {
-            // The field order days, hours, minutes must match ReadGroupTimes; null times throw
-            // here.
+            // The field order days, hours, minutes must match ReadGroupTimes; null times write no
+            // statement, as the reader returns null for a missing one.
+            if (times == null)
+                return;
             cb.AppendFormat("  ({0} {1} {2} {3} {4})\n", command, Valrotia.LispString.EscapedString(groupName), times.Days, times.Hours, times.Minutes);
         }
 
@@ -150,10 +152,13 @@ namespace Plugin_Nancy.Modules.Historian
                 grpFlags |= group.IsEnabled.Value ? 0 : GroupFlags.DISABLED;
                 grpFlags |= group.IsNameByDate.Value ? GroupFlags.NAME_BY_DATE : 0;
 
-                grpDeadbandFlags |= group.Deadbands.UseAbsoluteChange.Value ? GroupFlags.DEADBAND_ABSOLUTE : 0;
-                grpDeadbandFlags |= group.Deadbands.UsePercentChange.Value ? GroupFlags.DEADBAND_RELATIVE : 0;
-                grpDeadbandFlags |= group.Deadbands.UseMaxDeadbandTime.Value ? GroupFlags.DEADBAND_TIME : 0;
-                grpDeadbandFlags |= group.Deadbands.UseMaxSkippedValues.Value ? GroupFlags.DEADBAND_COUNT : 0;
+                if (group.Deadbands != null)
+                {
+                    grpDeadbandFlags |= group.Deadbands.UseAbsoluteChange.Value ? GroupFlags.DEADBAND_ABSOLUTE : 0;
+                    grpDeadbandFlags |= group.Deadbands.UsePercentChange.Value ? GroupFlags.DEADBAND_RELATIVE : 0;
+                    grpDeadbandFlags |= group.Deadbands.UseMaxDeadbandTime.Value ? GroupFlags.DEADBAND_TIME : 0;
+                    grpDeadbandFlags |= group.Deadbands.UseMaxSkippedValues.Value ? GroupFlags.DEADBAND_COUNT : 0;
+                }
 
                 // All string fields are Lisp-escaped so names with spaces or quotes round-trip
                 // through the loader.
@@ -163,6 +168,7 @@ namespace Plugin_Nancy.Modules.Historian
                 AppendTimes(cb, group.Name, "HistoryGroupStorageTimes", group.MaxStorageTimes);
                 AppendTimes(cb, group.Name, "HistoryGroupFlushTimes", group.FlushTimes);
                 // Argument order must match ReadDeadbandTimes fields 2 to 6.
+                if (group.Deadbands != null)
                 cb.AppendFormat("  (HistoryGroupDeadband {0} {1} {2} {3} {4} {5})\n", Valrotia.LispString.EscapedString(group.Name), (int)grpDeadbandFlags,
                         group.Deadbands.AbsoluteChange, group.Deadbands.PercentChange,
                         group.Deadbands.MaxDeadbandTime, group.Deadbands.MaxSkippedValues);
