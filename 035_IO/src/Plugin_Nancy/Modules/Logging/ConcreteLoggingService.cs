@@ -467,8 +467,8 @@ namespace Plugin_Nancy.Modules.Logging
             plpConfig.AppendFormat("(query {0} {1} {2})",
                 (int)queryFlags, body.QueryReconnectSecs, body.QueryMaxTransactions);
 
-            // Failure to write the plugin file or to send the reload is only logged. The response
-            // still reports ErrorCode.None.
+            // Failure to write the plugin file or to send the reload is logged and then passed on
+            // to the caller.
             try
             {
                 ConcreteHelper.WriteConfigFile(ConfigFileName, plpConfig.ToString());
@@ -480,6 +480,7 @@ namespace Plugin_Nancy.Modules.Logging
             {
                 ConcreteHelper.Log(LogFacility.ODBC, LogLevel.EMERG,
                     $"Could not apply logging configuration: {e.Message}");
+                throw;
             }
 
             return ApiResponse.Builder()
