@@ -117,6 +117,12 @@ namespace Plugin_Nancy.Modules.Modbus
 
         public ModbusStatusInformation GetStatusInformation(NancyContext context)
         {
+            if (Plugin_Modbus.ModbusMain.Current == null)
+            {
+                return ModbusStatusInformation.Builder()
+                    .ClientStatusList(new List<ClientConnectionStatus>())
+                    .Build();
+            }
             var clientStatus = Plugin_Modbus.ModbusMain.Current.Settings.ClientSettings.Clients.Select(x => ClientConnectionStatus.Builder()
                 .Status(x.Status)
                 .ConnectionName(x.Name)
