@@ -119,7 +119,11 @@ namespace Plugin_Nancy.Modules.MqttBroker
             // defaults.
             config.Server = serverConfig;
 
-            Plugin_MqttBroker.MqttBrokerMainThread.Current.ApplyConfiguration(config);
+            var broker = Plugin_MqttBroker.MqttBrokerMainThread.Current;
+            if (broker != null)
+            {
+                broker.ApplyConfiguration(config);
+            }
 
             return ApiResponse.Builder()
                 .Code(ErrorCode.None)
