@@ -153,7 +153,7 @@ namespace Plugin_Nancy.Modules.MqttClient
 
         /// <summary>
         /// Reads each connection's label and status inside RunInMainlineSync, so the list is built
-        /// on the plugin's main thread. It assumes Current is not null.
+        /// on the plugin's main thread. The list is empty when Current is null.
         /// </summary>
         public MqttClientStatusInformation GetStatusInformation(NancyContext context)
         {
@@ -164,7 +164,12 @@ namespace Plugin_Nancy.Modules.MqttClient
 
             // statusInfo already holds statusList, so the entries added inside this callback show
             // up in the object that is returned.
-            Plugin_Mqtt.MqttMainThread.Current.RunInMainlineSync(() =>
+            var mainThread = Plugin_Mqtt.MqttMainThread.Current;
+            if (mainThread == null)
+            {
+                return statusInfo;
+            }
+            mainThread.RunInMainlineSync(() =>
             {
                 foreach (var item in Plugin_Mqtt.MqttMainThread.Current.Config.Connections)
                 {
@@ -273,7 +278,7 @@ namespace Plugin_Nancy.Modules.MqttClient
             }
 
             // The config goes to the running plugin. Nothing is written to a file here.
-            Plugin_Mqtt.MqttMainThread.Current.ApplyConfiguration(config);
+            Plugin_Mqtt.MqttMainThread.Current?.ApplyConfiguration(config);
 
             return ApiResponse.Builder()
                 .Code(ErrorCode.None)
