@@ -8,7 +8,7 @@ namespace Plugin_Nancy.Modules
 {
     /// <summary>
     /// Calls odbc32.dll directly through P/Invoke. Each handle wrapper frees only a handle it
-    /// allocated with SQL_SUCCESS.
+    /// allocated.
     /// </summary>
     public static class NativeOdbcWrapper {
 
@@ -109,8 +109,8 @@ namespace Plugin_Nancy.Modules
         #endregion // imports from odbc32.dll
 
         /// <summary>
-        /// Accepts SQL_SUCCESS_WITH_INFO as well. The IsValid properties below compare against
-        /// SQL_SUCCESS alone.
+        /// Accepts SQL_SUCCESS_WITH_INFO as well. The OdbcEnv and OdbcStatement IsValid properties
+        /// below compare against SQL_SUCCESS alone.
         /// </summary>
         public static bool Success(int retcode) {
             return retcode == SQL_SUCCESS || retcode == SQL_SUCCESS_WITH_INFO;
@@ -179,8 +179,8 @@ namespace Plugin_Nancy.Modules
         }
 
         /// <summary>
-        /// Returns "Connected" only when allocating the environment and connection handles and
-        /// SQLConnect all return SQL_SUCCESS.
+        /// Returns "Connected" only when allocating the environment handle returns SQL_SUCCESS and
+        /// allocating the connection handle and SQLConnect both succeed.
         /// </summary>
         public static string GetDsnStatus(string dsn, string username, string password)
         {
@@ -285,7 +285,7 @@ namespace Plugin_Nancy.Modules
 
         }
         /// <summary>
-        /// IsValid becomes true only after both SQLAllocHandle and SQLConnect return SQL_SUCCESS.
+        /// IsValid becomes true only after both SQLAllocHandle and SQLConnect succeed.
         /// </summary>
         private class ImportedOdbcConnection : IDisposable
         {
@@ -293,7 +293,7 @@ namespace Plugin_Nancy.Modules
 
             public bool IsValid
             {
-                get { return ResultCode == SQL_SUCCESS; }
+                get { return Success(ResultCode); }
             }
             private short ResultCode = -1;
 
@@ -315,6 +315,9 @@ namespace Plugin_Nancy.Modules
                 {
                     // A connected handle cannot be freed, so disconnecting has to come first.
                     SQLDisconnect(Connection);
+                }
+                if (Connection != IntPtr.Zero)
+                {
                     SQLFreeHandle(SQL_HANDLE_DBC, Connection);
                 }
             }
@@ -375,8 +378,8 @@ namespace Plugin_Nancy.Modules
             }
 
             /// <summary>
-            /// Reads every column of every row as text (SQL_C_CHAR) into a 1024-char buffer. The
-            /// row array is sized from SQLRowCount, and column numbering starts at 0.
+            /// Reads every column of every row as text (SQL_C_CHAR) into a 1024-char buffer. Rows
+            /// are read until SQLFetch stops succeeding, and column numbering starts at 0.
             /// </summary>
             public string[][] ResultSet()
             {
@@ -386,20 +389,20 @@ namespace Plugin_Nancy.Modules
                 SQLNumResultCols(this, out colCount);
                 IntPtr StrLen_or_IndPtr;
 
-                string[][] results = new string[rowCount][];
-                for (int row = 0; row < rowCount; row++)
+                List<string[]> results = new List<string[]>();
+                while (Success(SQLFetch(this)))
                 {
-                    results[row] = new string[colCount];
-                    SQLFetch(this);
+                    string[] row = new string[colCount];
                     for (ushort col = 0; col < colCount; col++)
                     {
                         StringBuilder sb = new StringBuilder(1024);
                         IntPtr BufferLength = (IntPtr)1024;
                         SQLGetData(this, col, SQL_C_CHAR, sb, BufferLength, out StrLen_or_IndPtr);
-                        results[row][col] = sb.ToString();
+                        row[col] = sb.ToString();
                     }
+                    results.Add(row);
                 }
-                return results;
+                return results.ToArray();
             }
         }
 
