@@ -89,10 +89,13 @@ namespace Plugin_Nancy.Modules
         /// "dsn=Plant", and ("Plant", "op", "pw") gives "dsn=Plant;uid=op;pwd=pw".
         /// </summary>
         static private string ConnString(string dsn, string username, string password) {
-            string ret = "dsn=" + dsn;
-            if(!string.IsNullOrEmpty(username) && !string.IsNullOrEmpty(password))
-                ret += $";uid={username};pwd={password}";
-            return ret;
+            System.Text.StringBuilder ret = new System.Text.StringBuilder();
+            System.Data.Common.DbConnectionStringBuilder.AppendKeyValuePair(ret, "dsn", dsn, true);
+            if(!string.IsNullOrEmpty(username) && !string.IsNullOrEmpty(password)) {
+                System.Data.Common.DbConnectionStringBuilder.AppendKeyValuePair(ret, "uid", username, true);
+                System.Data.Common.DbConnectionStringBuilder.AppendKeyValuePair(ret, "pwd", password, true);
+            }
+            return ret.ToString();
         }
 
         /// <summary>
