@@ -206,9 +206,11 @@ namespace Plugin_Nancy.Modules.OpcAe
                 clientFlags |= ConcreteHelper.ToInt(conn.WriteDetailPoints, OPCAeClientFlags.UseDetails);
                 clientFlags |= ConcreteHelper.ToInt(conn.SourceNoArea, OPCAeClientFlags.SourceNoArea);
 
-                // Filters must be present for each connection, since their fields are read here
-                // without a null check.
+                // A connection without filters gets no filter entry, which GetConfiguration reads
+                // back as a null filter.
                 OpcAeFilterSpec filters = conn.Filters;
+                if (filters != null)
+                {
                 filterFlags |= ConcreteHelper.ToInt(filters.FilterByArea, OPCAeClientFlags.FilterByArea);
                 filterFlags |= ConcreteHelper.ToInt(filters.FilterByCategory, OPCAeClientFlags.FilterByCategory);
                 filterFlags |= ConcreteHelper.ToInt(filters.FilterByEventType, OPCAeClientFlags.FilterByType);
@@ -217,6 +219,7 @@ namespace Plugin_Nancy.Modules.OpcAe
                 filterTypes |= ConcreteHelper.ToInt(filters.FilterByConditionEvent, OPCAeEventTypes.Condition);
                 filterTypes |= ConcreteHelper.ToInt(filters.FilterBySimpleEvent, OPCAeEventTypes.Simple);
                 filterTypes |= ConcreteHelper.ToInt(filters.FilterByTrackingEvent, OPCAeEventTypes.Tracking);
+                }
 
                 builder.AppendFormat("(OPCAEAttach {0} {1} {2} {3} {4} {5} {6} {7} {8})\n",
                     stringc(conn.Label), 
@@ -230,6 +233,7 @@ namespace Plugin_Nancy.Modules.OpcAe
                     ((double)conn.ConnectWait) / 1000.0);
                 // The filter line reuses the connection label as its key; GetConfiguration pairs
                 // them by that label, so labels must be unique.
+                if (filters != null)
                 builder.AppendFormat("  (OPCAEFilter {0} {1} {2} {3} {4} {5} {6} {7})\n",
                     stringc(conn.Label),
                     ConcreteHelper.ToHex(filterFlags),
