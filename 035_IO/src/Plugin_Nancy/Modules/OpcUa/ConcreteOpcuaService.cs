@@ -1171,7 +1171,7 @@ namespace Plugin_Nancy.Modules.OpcUa
                     .Id(item.nodeId.ToString())
                     .Children(GetChildrenRecursive(session, item.children))
                     .ElementType((int)elementType)
-                    .Name(item.referenceDescription.BrowseName.Name)
+                    .Name(item.referenceDescription?.BrowseName?.Name)
                     .NamespaceId(namespaceIndex)
                     .PathElements(pathElements)
                     .NodeClass(item.referenceDescription == null ? "Unspecified" : item.referenceDescription.NodeClass.ToString())
