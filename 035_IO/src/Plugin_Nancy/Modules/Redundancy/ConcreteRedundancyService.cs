@@ -150,6 +150,7 @@ namespace Plugin_Nancy.Modules.Redundancy
             }
             catch (Exception)
             {
+                throw;
             }
 
             var response = ApiResponse.Builder()
