@@ -95,6 +95,7 @@ namespace Plugin_Nancy.Modules.WebServer
       }
       catch (Exception)
       {
+        throw;
       }
 
       return ApiResponse.Builder().Code(ErrorCode.None).Build();
