@@ -141,14 +141,14 @@ namespace Plugin_Nancy.Modules.WebView
             }
             string config = configBuilder.ToString();
 
-            // Write and reload failures are discarded, and the reply is ErrorCode.None either way.
+            // Write and reload failures are passed on to the caller; the reply is ErrorCode.None only on success.
             try {
                 ConcreteHelper.WriteConfigFile(ConfigFileName, config);
                 // Reload after writing so the plugin picks up the new file.
                 ConcreteHelper.SendReloadCommand(PluginClassName);
             }
             catch(System.Exception) {
-
+                throw;
             }
             return ApiResponse.Builder().Code(ErrorCode.None).Build();
         }
