@@ -296,6 +296,8 @@ namespace Valrotia.Controls
 
         private void DataHubAlarmControl_DefaultAlarmDomainChanged(object sender, DomainsChangedEventArgs e)
         {
+            if (string.IsNullOrEmpty(AlarmDomain))
+                DetachDomain();
             SetDomain(AlarmDomain);
         }
 
@@ -308,7 +310,7 @@ namespace Valrotia.Controls
         {
             if (CurrentDomain != domain)
             {
-                if (!string.IsNullOrEmpty(CurrentDomain))
+                if (AlarmModel != null)
                     DetachDomain();
                 CurrentDomain = domain;
 
