@@ -128,6 +128,7 @@ namespace Valrotia.Controls
         {
             var ctrl = sender as DataHubAlarmControl;
             ctrl.AreBothPanelsVisible = (ctrl.IsAlarmPanelVisible && ctrl.IsEventPanelVisible);
+            if (!ctrl.AreBothPanelsVisible) AreBothPanelsVisibleChanged(ctrl, new DependencyPropertyChangedEventArgs(AreBothPanelsVisibleProperty, false, false));
         }
 
         public static readonly DependencyProperty IsEventPanelVisibleProperty = DependencyProperty.Register("IsEventPanelVisible", typeof(bool), typeof(DataHubAlarmControl), new PropertyMetadata(true, IsEventPanelVisibleChanged));
@@ -147,6 +148,7 @@ namespace Valrotia.Controls
         {
             var ctrl = sender as DataHubAlarmControl;
             ctrl.AreBothPanelsVisible = (ctrl.IsAlarmPanelVisible && ctrl.IsEventPanelVisible);
+            if (!ctrl.AreBothPanelsVisible) AreBothPanelsVisibleChanged(ctrl, new DependencyPropertyChangedEventArgs(AreBothPanelsVisibleProperty, false, false));
         }
 
         public static readonly DependencyProperty AreBothPanelsVisibleProperty = DependencyProperty.Register("AreBothPanelsVisible", typeof(bool), typeof(DataHubAlarmControl), new PropertyMetadata(true, AreBothPanelsVisibleChanged));
