@@ -355,7 +355,7 @@ namespace Plugin_Mqtt
             jsonObject = null;
 
             // If there is an existing  check to make sure the message (json) validates against the schema
-            if (TopicParserLookup.TryGetValue(topic, out data))
+            if (TopicParserLookup.TryGetValue(topic, out data) && data.Parser != null)
             {
                 parser = data.Parser;
                 // if schema non-mismatch, eliminate association
@@ -399,10 +399,9 @@ namespace Plugin_Mqtt
                 // points are not emitted for a message that now follows another schema.
                 parserRuntime.Model = new DataModel<DataPoint>(OwnerThread);
                 parserRuntime.Vqts.Clear();
-                // This is a forced rerun even though force is false: the model reset above does
-                // not clear IsInitialized, so the script only runs when initialization had not yet
-                // succeeded.
-                parserRuntime.RunInitializationScript(false, out errorMessage);
+                // This is a forced rerun, because the model reset above does not clear
+                // IsInitialized.
+                parserRuntime.RunInitializationScript(true, out errorMessage);
                 if (!String.IsNullOrEmpty(errorMessage))
                     parserRuntime.Log(errorMessage + "\n");
             }
@@ -479,7 +478,7 @@ namespace Plugin_Mqtt
             var topic = inputTopic;
 
             // Look for topic match first
-            if (!TopicParserLookup.TryGetValue(topic, out var topicData))
+            if (!TopicParserLookup.TryGetValue(topic, out var topicData) || topicData.Parser == null)
             {
                 topicData = AssociateTopicWithParser(topic, message, true, out jsonObject);
             }
@@ -508,6 +507,7 @@ namespace Plugin_Mqtt
                     {
                         // broken!  message doesn't adhere to schema, try again...
                         topicData = AssociateTopicWithParser(topic, message, true, out jsonObject);
+                        runtime = GetRuntime(topicData?.Parser) ?? runtime;
                     }
                 }
 
