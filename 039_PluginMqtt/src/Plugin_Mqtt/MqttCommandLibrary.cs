@@ -193,6 +193,7 @@ namespace Plugin_Mqtt
         {
             PointNameModifier = null;
             TopicNameModifier = null;
+            PrePublishMessage = null;
             ObjectProcessor = null;
             ArrayProcessor = null;
             PropertyProcessor = null;
@@ -773,10 +774,10 @@ namespace Plugin_Mqtt
             {
                 result = jObject.Children().Where(x =>
                     {
-                        // Only properties whose value is an Integer count here. Floats, strings
-                        // and booleans are left out.
+                        // Properties whose value is an integer, float, string or boolean count
+                        // here.
                         return JsonParserData.IsTypeOf(x, JTokenType.Property) &&
-                               JsonParserData.IsTypeOf(((x as JProperty)?.Value), JTokenType.Integer);
+                               JsonParserData.IsTypeOf(((x as JProperty)?.Value), JTokenType.Integer, JTokenType.Float, JTokenType.String, JTokenType.Boolean);
                     }).Cast<JProperty>().ToList();
             }
 
