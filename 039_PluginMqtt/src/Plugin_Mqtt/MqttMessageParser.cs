@@ -6,6 +6,7 @@ using Valrotia;
 using System.Windows;
 using System.Runtime.CompilerServices;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
@@ -84,7 +85,8 @@ namespace Plugin_Mqtt
         {
             // Member paths are recomputed before the placeholder sets are rescanned, so both
             // reflect the new templates.
-            ParserConfig.UpdatePlaceholderMappings(this);
+            JsonToPointMap.Clear();
+            UpdatePlaceholderMappings();
             FindPlaceholders(HeaderMembers, ParserConfig.MessageHeaderFormat);
             FindPlaceholders(FooterMembers, ParserConfig.MessageTrailerFormat);
             FindPlaceholders(BodyMembers, ParserConfig.MessagePointFormat);
@@ -558,7 +560,7 @@ namespace Plugin_Mqtt
             {
                 var propertyValue = GetPointPropertyAsMqtt(point, propertyName);
                 var valueString = Stringify(propertyValue);
-                formattedString = formattedString.Replace("{" + propertyName + "}", valueString);
+                formattedString = Regex.Replace(formattedString, Regex.Escape("{" + propertyName + "}"), m => valueString, RegexOptions.IgnoreCase | RegexOptions.CultureInvariant);
             }
             return formattedString;
         }
@@ -636,10 +638,14 @@ namespace Plugin_Mqtt
                 var footer = GetMessageTrailer(parserConfig, sampleDataSourcePointForHeader);
                 if (maxLength > 0)
                 {
-                    // The header and trailer are always written, so their length is reserved up
-                    // front. If they alone exceed the limit, maxLength goes negative and no
-                    // message is produced.
-                    maxLength -= header.Length + footer.Length;
+                    // The trailer is always written, so its length is reserved up front; the
+                    // header is counted once it is in the builder. If they alone reach the limit,
+                    // maxLength goes negative and no message is produced.
+                    maxLength -= footer.Length;
+                    if (maxLength <= header.Length)
+                    {
+                        maxLength = -1;
+                    }
                 }
                 if (maxLength >= 0)
                 {
