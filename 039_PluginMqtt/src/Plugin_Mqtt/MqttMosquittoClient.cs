@@ -171,7 +171,7 @@ namespace Plugin_Mqtt {
 
                         // The temporary file is written beside the source certificate and may
                         // contain the private key. If writing fails, the catch below skips the
-                        // rest of the TLS setup, but Start still runs.
+                        // rest of the TLS setup and Start does not run.
                         tempPemFile = clientCert + ".tmp.pem";
                         File.WriteAllText(tempPemFile, clientCertPem);
 
@@ -204,9 +204,15 @@ namespace Plugin_Mqtt {
                         "DHE-RSA-AES256-SHA:DHE-RSA-AES128-SHA");
 
                 } catch (Exception ex) {
-                    // Any failure while preparing TLS is only logged, and the connection attempt
-                    // continues.
+                    // Any failure while preparing TLS is logged, and the connection attempt
+                    // is abandoned.
                     Owner.Log(LogLevel.Error, $"Could not create PEM from PFX certificate: {ex.Message}");
+                    if (!string.IsNullOrEmpty(tempPemFile)) {
+                        try {
+                            System.IO.File.Delete(tempPemFile);
+                        } catch { }
+                    }
+                    return new MqttClientConnectResult(false);
                 }
             }
 
