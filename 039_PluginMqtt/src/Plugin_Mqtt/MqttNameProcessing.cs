@@ -295,7 +295,7 @@ namespace Plugin_Mqtt
 				{
 					// Undoes the client prefix: "cloud/plant/a/b" gives "plant:a.b". A topic not
 					// starting with it keeps all segments: "other/a" gives "cloud:other.a".
-					if (prefixDomain == PrefixDomain)
+					if (prefixDomain == PrefixDomain && parts.Length > 1)
 					{
 						prefixDomain = parts[1];
 						parts = SubArray(parts, 2);
