@@ -109,7 +109,7 @@ namespace Plugin_Mqtt
     public int GetHashCode(MqttPublishFormat obj)
     {
       // Throws if Name or Text is null.
-      return Name.GetHashCode() ^ Text.GetHashCode() ^ IsMultiPoint.GetHashCode() ^ IsDefaultPublishFormat.GetHashCode();
+      return obj.Name.GetHashCode() ^ obj.Text.GetHashCode() ^ obj.IsMultiPoint.GetHashCode() ^ obj.IsDefaultPublishFormat.GetHashCode();
     }
 
     public bool Equals(MqttPublishFormat other)
