@@ -587,6 +587,17 @@ namespace Plugin_Mqtt
 
                     if (ConnectionConfig.UseSsl)
                     {
+                        if (!string.IsNullOrEmpty(ConnectionConfig.CACertificateFile))
+                        {
+                            try
+                            {
+                                CACertificate = new X509Certificate2(ConnectionConfig.CACertificateFile);
+                            }
+                            catch (Exception ex)
+                            {
+                                Log(LogLevel.Error, "Error loading CA certificate: {0}: {1}", ConnectionConfig.CACertificateFile, GetExceptionMessage(ex));
+                            }
+                        }
                         if (!string.IsNullOrEmpty(ConnectionConfig.ClientCertificateFile))
                         {
                             X509Certificate2 cert = null;
@@ -620,17 +631,6 @@ namespace Plugin_Mqtt
                             else
                                 combinedCertificateBytes = new byte[0];
 
-                            if (!string.IsNullOrEmpty(ConnectionConfig.CACertificateFile))
-                            {
-                                try
-                                {
-                                    CACertificate = new X509Certificate2(ConnectionConfig.CACertificateFile);
-                                }
-                                catch (Exception ex)
-                                {
-                                    Log(LogLevel.Error, "Error loading CA certificate: {0}: {1}", ConnectionConfig.CACertificateFile, GetExceptionMessage(ex));
-                                }
-                            }
                             // A null array means certificate loading failed above. TLS is then not
                             // configured, and the error is logged instead.
                             if (combinedCertificateBytes != null)
@@ -1433,9 +1433,9 @@ namespace Plugin_Mqtt
                     int pauseMs = ConnectionConfig.BrokerLimits.InterSubscriptionPauseMs;
                     if (ConnectionConfig.BrokerLimits.MaxSubscriptionsPerSecond > 0)
                     {
-                        // Example: 10 subscriptions per second and a set of 5 gives 1000 / 50 = 20
+                        // Example: 10 subscriptions per second and a set of 5 gives 1000 * 5 / 10 = 500
                         // ms, used only if longer than the configured pause.
-                        var suggestedPauseMs = (int)(1000.0 / (ConnectionConfig.BrokerLimits.MaxSubscriptionsPerSecond * subscriptionSet.Count));
+                        var suggestedPauseMs = (int)(1000.0 * subscriptionSet.Count / ConnectionConfig.BrokerLimits.MaxSubscriptionsPerSecond);
                         if (pauseMs < suggestedPauseMs)
                             pauseMs = suggestedPauseMs;
                     }
