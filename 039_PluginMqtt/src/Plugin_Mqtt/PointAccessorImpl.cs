@@ -13,7 +13,7 @@ namespace Plugin_Mqtt
 
         public override object Get(DataPoint point)
         {
-            return point.FullName;
+            return this.NameProcessing.PointNameToTopic(point.FullName);
         }
 
         public override object GetMqtt(DataPoint point)
