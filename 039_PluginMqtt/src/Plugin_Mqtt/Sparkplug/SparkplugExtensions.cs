@@ -66,12 +66,12 @@ namespace Plugin_Mqtt.Sparkplug
                 case Payload.Types.Metric.ValueOneofCase.IntValue: return a.IntValue == b.IntValue;
                 case Payload.Types.Metric.ValueOneofCase.LongValue: return a.LongValue == b.LongValue;
                 case Payload.Types.Metric.ValueOneofCase.StringValue: return a.StringValue == b.StringValue;
-                // For these message and bytes types, == depends on the equality those generated
+                // For these message and bytes types, equality depends on the equality those generated
                 // types define. It is not a field-by-field comparison written here.
                 case Payload.Types.Metric.ValueOneofCase.BytesValue: return a.BytesValue == b.BytesValue;
-                case Payload.Types.Metric.ValueOneofCase.DatasetValue: return a.DatasetValue == b.DatasetValue;
-                case Payload.Types.Metric.ValueOneofCase.ExtensionValue: return a.ExtensionValue == b.ExtensionValue;
-                case Payload.Types.Metric.ValueOneofCase.TemplateValue: return a.TemplateValue == b.TemplateValue;
+                case Payload.Types.Metric.ValueOneofCase.DatasetValue: return object.Equals(a.DatasetValue, b.DatasetValue);
+                case Payload.Types.Metric.ValueOneofCase.ExtensionValue: return object.Equals(a.ExtensionValue, b.ExtensionValue);
+                case Payload.Types.Metric.ValueOneofCase.TemplateValue: return object.Equals(a.TemplateValue, b.TemplateValue);
                 // Two metrics that both have no value count as equal.
                 case Payload.Types.Metric.ValueOneofCase.None: return true;
 
