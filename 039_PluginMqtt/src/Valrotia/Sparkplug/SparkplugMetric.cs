@@ -75,7 +75,7 @@ namespace Valrotia.Sparkplug
             }
             else
             {
-                var name = BasePointName(domain);
+                var name = GetPointName(domain);
 
                 VariantType type = VariantType.None;
                 // A data set becomes an array of the first column's type; with no columns the type
