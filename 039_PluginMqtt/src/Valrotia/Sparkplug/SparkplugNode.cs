@@ -201,6 +201,7 @@ namespace Valrotia.Sparkplug
         public void AddDevice(SparkplugDevice device)
         {
             Devices[device.Name] = device;
+            FindTemplates(device.DefinitionMetrics);
         }
 
         public SparkplugDevice GetDevice(string name)
