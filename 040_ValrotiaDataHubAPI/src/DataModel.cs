@@ -114,6 +114,9 @@ namespace Valrotia.DataHubAPI {
     public void SetMetadata(string pointname, PointMetaInfo info) {
       if (info != null) {
         DataPoint point = LookupOrCreatePoint(pointname);
+        if (point == null) {
+          return;
+        }
         if (point.MetaInfo == null) {
           point.MetaInfo = new PointMetaInfo();
         }
