@@ -251,9 +251,13 @@ namespace Valrotia.DataHubAPI
               {
                 fTerminate = true;
                 // A paren directly after a token ends that token, and the '(' is read again on the
-                // next pass so it can begin a nested list.
+                // next pass so it can begin a nested list; it is counted only then.
                 if (ch == '(')
+                {
                   fMustBacktrack = true;
+                  paren_level--;
+                  break;
+                }
               }
               else
               {
@@ -400,8 +404,8 @@ namespace Valrotia.DataHubAPI
     private static bool[] BSpecialTerminators = new bool[128];
     private static bool[] BSymbolTerminators = new bool[128];
     /// <summary>
-    /// Set inside the lock before the tables are filled, so a thread that checks it without the
-    /// lock could see it true while filling is still going on.
+    /// Set inside the lock once the tables are filled, so a thread that checks it without the
+    /// lock sees it true only after filling is done.
     /// </summary>
     private static bool TerminatorsConfigured = false;
 
@@ -413,7 +417,6 @@ namespace Valrotia.DataHubAPI
         {
           if (!TerminatorsConfigured)
           {
-            TerminatorsConfigured = true;
             foreach (char ch in NormalTerminators)
               BNormalTerminators[ch] = true;
             foreach (char ch in SpecialTerminators)
@@ -429,6 +432,7 @@ namespace Valrotia.DataHubAPI
             for (int cur = '0'; cur <= '9'; cur++)
               BSymbolTerminators[cur] = false;
             BSymbolTerminators['_'] = false;
+            TerminatorsConfigured = true;
           }
         }
       }
@@ -564,7 +568,7 @@ namespace Valrotia.DataHubAPI
     {
       // Takes the next expression as a list of pairs, each one a nested "(key value)" text.
       var retVal = new Dictionary<string, string>(caseInsensitive ? StringComparer.InvariantCultureIgnoreCase : StringComparer.InvariantCulture);
-      foreach (string cookie in GetNextExpression())
+      foreach (string cookie in GetNextExpression() ?? new string[0])
       {
         var quad = new LispString(cookie);
         string[] parts = quad.GetNextExpression();
