@@ -45,8 +45,8 @@ namespace Valrotia.DataHubAPI {
     }
 
     public bool IsDomain {
-      get { return ElementType.HasFlag(ElementType.Type); }
-      set { SetElementType(ElementType.Type, value); }
+      get { return ElementType.HasFlag(ElementType.Domain); }
+      set { SetElementType(ElementType.Domain, value); }
     }
 
     public string LeafName { get; set; }
