@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Globalization;
 
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -239,23 +240,23 @@ namespace Valrotia.DataHubAPI
 
       if (ValidFlags.HasFlag(MetadataFlags.EuLow))
       {
-        // Numbers are formatted with the current culture, so 0.5 may appear as 0,5.
-        sb.AppendFormat(" ({0} {1})", MetadataNames.EuLow, EuLow);
+        // Numbers are formatted with the invariant culture, so 0.5 always appears as 0.5.
+        sb.AppendFormat(CultureInfo.InvariantCulture, " ({0} {1})", MetadataNames.EuLow, EuLow);
       }
 
       if (ValidFlags.HasFlag(MetadataFlags.EuHigh))
       {
-        sb.AppendFormat(" ({0} {1})", MetadataNames.EuHigh, EuHigh);
+        sb.AppendFormat(CultureInfo.InvariantCulture, " ({0} {1})", MetadataNames.EuHigh, EuHigh);
       }
 
       if (ValidFlags.HasFlag(MetadataFlags.InstrLow))
       {
-        sb.AppendFormat(" ({0} {1})", MetadataNames.InstrLow, InstrumentLow);
+        sb.AppendFormat(CultureInfo.InvariantCulture, " ({0} {1})", MetadataNames.InstrLow, InstrumentLow);
       }
 
       if (ValidFlags.HasFlag(MetadataFlags.InstrHigh))
       {
-        sb.AppendFormat(" ({0} {1})", MetadataNames.InstrHigh, InstrumentHigh);
+        sb.AppendFormat(CultureInfo.InvariantCulture, " ({0} {1})", MetadataNames.InstrHigh, InstrumentHigh);
       }
 
       // Trim removes the leading space of the first entry. With no flags set, the result is an
