@@ -107,12 +107,12 @@ namespace Valrotia.DataHubAPI
 
     public DataPoint RegisterPoint(T point, bool create = true)
     {
-      return RegisterPoint(point.Name, create);
+      return RegisterPoint(point.FullName, create);
     }
 
     public bool UnregisterPoint(T point)
     {
-      return UnregisterPoint(point.Name);
+      return UnregisterPoint(point.FullName);
     }
 
     /// <summary>
@@ -199,11 +199,10 @@ namespace Valrotia.DataHubAPI
     {
       bool retVal = false;
 
-      // Patterns are used directly as regexes, not through MakePattern, and the match is
-      // unanchored.
+      // Patterns are converted through MakePattern before they are used as regexes.
       foreach (string pattern in PointPatterns)
       {
-        if (Regex.IsMatch(pointName, pattern))
+        if (Regex.IsMatch(pointName, DataPointBase.MakePattern(pattern)))
         {
           retVal = true;
           break;
