@@ -343,9 +343,9 @@ namespace Valrotia.DataHubAPI
     {
       get
       {
-        // T and Z are literal characters. The ':' characters take the current culture's time
-        // separator.
-        return (DateTime.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"));
+        // T and Z are literal characters. The invariant culture keeps ':' and the Gregorian
+        // calendar.
+        return (DateTime.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture));
       }
     }
     /// <summary>
@@ -436,8 +436,8 @@ namespace Valrotia.DataHubAPI
           return("\"" + DataPointBase.getStringValue(value) + "\"");
         }
         // Strings never reach this point, because numeric strings were already handled as strings
-        // above. The ToString call uses the current culture.
-        return(value.ToString());
+        // above. The conversion uses the invariant culture.
+        return(Convert.ToString(value, CultureInfo.InvariantCulture));
       }
 
       return(LispString.EscapedString(value.ToString(), true, true));
