@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 
@@ -934,15 +935,22 @@ namespace Plugin_Security
 				return "'" + EscapeSql(str, "'") + "'";
 			}
 
-			// Other types with a value are written unquoted with ToString, e.g. 5 becomes 5.
+			// Other types with a value are written unquoted with ToString, e.g. 5 becomes 5;
+			// text values and non-numeric strings are quoted, e.g. abc becomes 'abc'.
 			if (val != null)
+			{
+				double d;
+				if ((str != null) && (strVal.Equals("text", StringComparison.InvariantCultureIgnoreCase) ||
+					!double.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out d)))
+					return "'" + EscapeSql(str, "'") + "'";
 				return val.ToString();
+			}
 
 			if (strVal.Equals("integer", StringComparison.InvariantCultureIgnoreCase))
 				return "0";
-			// A null text value yields an empty string, not a quoted literal.
+			// A null text value yields an empty quoted literal.
 			if (strVal.Equals("text", StringComparison.InvariantCultureIgnoreCase))
-				return "";
+				return "''";
 
 			return "0";
 		}
