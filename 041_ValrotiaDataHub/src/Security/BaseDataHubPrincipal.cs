@@ -101,7 +101,7 @@ namespace Valrotia.DataHub.Security
 		/// </summary>
 		internal void ClearPermissionCache()
 		{
-			lock (new object())
+			lock (m_PermissionCacheLock)
 			{
 				m_DataHubPermissions.Clear();
 				m_DataHubPermissionsNeedToBeQueried = true;
@@ -120,6 +120,8 @@ namespace Valrotia.DataHub.Security
 			}
 		}
 
+		private readonly object m_PermissionCacheLock = new object();
+
 		private bool m_DataHubPermissionsNeedToBeQueried = true;
 		private List<Permission> m_DataHubPermissions = new List<Permission>();
 
@@ -132,43 +134,53 @@ namespace Valrotia.DataHub.Security
 
 		private void CacheDataHubPermissions(bool allowUnauthenticated)
 		{
-			if (m_DataHubPermissionsNeedToBeQueried)
+			lock (m_PermissionCacheLock)
 			{
-				m_DataHubPermissions.AddRange(BaseDataHubPrincipal.worker_GetPermissions(this, allowUnauthenticated, "DataHub"));
+				if (m_DataHubPermissionsNeedToBeQueried)
+				{
+					m_DataHubPermissions.AddRange(BaseDataHubPrincipal.worker_GetPermissions(this, allowUnauthenticated, "DataHub"));
+				}
+				int cnt = m_DataHubPermissions.Count;
+				if (this.Identity.IsAuthenticated || allowUnauthenticated) m_DataHubPermissionsNeedToBeQueried = false;
 			}
-			int cnt = m_DataHubPermissions.Count;
-			m_DataHubPermissionsNeedToBeQueried = false;
 		}
 
 		private void CacheDataPermissions(bool allowUnauthenticated)
 		{
-			if (m_DataPermissionsNeedToBeQueried)
+			lock (m_PermissionCacheLock)
 			{
-				m_DataPermissions.AddRange(BaseDataHubPrincipal.worker_GetPermissions(this, allowUnauthenticated, "Data"));
+				if (m_DataPermissionsNeedToBeQueried)
+				{
+					m_DataPermissions.AddRange(BaseDataHubPrincipal.worker_GetPermissions(this, allowUnauthenticated, "Data"));
+				}
+				if (this.Identity.IsAuthenticated || allowUnauthenticated) m_DataPermissionsNeedToBeQueried = false;
 			}
-			m_DataPermissionsNeedToBeQueried = false;
 		}
 
 		private void CacheWebPermissions(string path, bool allowUnauthenticated)
 		{
-			string webRootPath = PathHelper.CleanWebPath("/");
-			if (m_WebPermissions.ContainsKey(webRootPath) && m_WebPermissions[webRootPath] == null)
+			if (!this.Identity.IsAuthenticated && !allowUnauthenticated) return;
+			lock (m_PermissionCacheLock)
 			{
-				List<Permission> value;
-				m_WebPermissions.TryRemove(webRootPath, out value);
-			}
-			if (!m_WebPermissions.ContainsKey(webRootPath))
-			{
-				m_WebPermissions.TryAdd(webRootPath, BaseDataHubPrincipal.worker_GetPermissions(this, allowUnauthenticated, "Web"));
-			}
-			if (!m_WebPermissions.ContainsKey(path))
-			{
-				List<Permission> webPerms = new List<Permission>();
-				foreach (Permission permission in m_WebPermissions[webRootPath])
+				string webRootPath = PathHelper.CleanWebPath("/");
+				if (m_WebPermissions.ContainsKey(webRootPath) && m_WebPermissions[webRootPath] == null)
 				{
-					webPerms.Add(permission.CopyWithNewProperties(null, null, path, null)); // NOTE: Only the Path property changes.
+					List<Permission> value;
+					m_WebPermissions.TryRemove(webRootPath, out value);
 				}
-				m_WebPermissions.TryAdd(path, webPerms);
+				if (!m_WebPermissions.ContainsKey(webRootPath))
+				{
+					m_WebPermissions.TryAdd(webRootPath, BaseDataHubPrincipal.worker_GetPermissions(this, allowUnauthenticated, "Web"));
+				}
+				if (!m_WebPermissions.ContainsKey(path))
+				{
+					List<Permission> webPerms = new List<Permission>();
+					foreach (Permission permission in m_WebPermissions[webRootPath])
+					{
+						webPerms.Add(permission.CopyWithNewProperties(null, null, path, null)); // NOTE: Only the Path property changes.
+					}
+					m_WebPermissions.TryAdd(path, webPerms);
+				}
 			}
 		}
 
@@ -202,7 +214,7 @@ namespace Valrotia.DataHub.Security
 			{
 				foreach (IRole role in BaseDataHubPrincipal.worker_GetRoles(this, allowUnauthenticated))
 				{
-					string key = role.Organization + @"|" + role.Name;
+					string key = role.Name;
 					if (!m_DataHubRoles.ContainsKey(key)) m_DataHubRoles.TryAdd(key, role);
 				}
 
@@ -412,12 +424,20 @@ namespace Valrotia.DataHub.Security
 		public bool CanAssignAllPermissions(IEnumerable<Guid> permissionIds, out string missingPermission)
 		{
 			missingPermission = null;
+			foreach (Guid permissionId in permissionIds)
+			{
+				if (!this.CanAssignPermission(permissionId))
+				{
+					missingPermission = permissionId.ToString();
+					return false;
+				}
+			}
 			return true;
 		}
 
 		public bool CanAssignPermission(Guid permissionId)
 		{
-			return true;
+			return this.HasDataHubPermission(permissionId);
 		}
 		#endregion
 
@@ -731,11 +751,12 @@ namespace Valrotia.DataHub.Security
 
         public bool IsAuthorizedForWebPath(string path, bool allowUnauthenticated = false)
 		{
-			if (!m_IsAuthorizedForWebPath.ContainsKey(path))
+			string key = path + "|" + allowUnauthenticated;
+			if (!m_IsAuthorizedForWebPath.ContainsKey(key))
 			{
-				m_IsAuthorizedForWebPath.TryAdd(path, Permission.IsAuthorizedForWebPath(this, path, allowUnauthenticated));
+				m_IsAuthorizedForWebPath.TryAdd(key, Permission.IsAuthorizedForWebPath(this, path, allowUnauthenticated));
 			}
-			return m_IsAuthorizedForWebPath[path];
+			return m_IsAuthorizedForWebPath[key];
 		}
 
 		public IRole[] GetWebRoles(bool allowUnauthenticated = false)
