@@ -46,7 +46,7 @@ namespace Valrotia.DataHub.Security
                 }
                 else
                 {
-                    return System.Web.HttpUtility.UrlEncode(CharacterEncoding.GetString(outputBytes));
+                    return System.Web.HttpUtility.UrlEncode(outputBytes);
                 }
             }
             
@@ -66,7 +66,7 @@ namespace Valrotia.DataHub.Security
             }
             public string Decrypt(string text, byte[] key, byte[] iv)
             {
-                byte[] input = UseHexStringEncoding ? GetBytesFromHexString(text) : CharacterEncoding.GetBytes(System.Web.HttpUtility.UrlDecode(text));
+                byte[] input = UseHexStringEncoding ? GetBytesFromHexString(text) : System.Web.HttpUtility.UrlDecodeToBytes(text);
                 byte[] outputBytes = Transform(input, _cryptoService.CreateDecryptor(key, iv));
 
                 return CharacterEncoding.GetString(outputBytes);
