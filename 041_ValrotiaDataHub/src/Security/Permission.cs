@@ -1017,10 +1017,9 @@ namespace Valrotia.DataHub.Security
             // now combine the values.
             foreach (object value in values)
             {
-                int val; // might convert to double
-                // Each value is parsed as an Int32. Text with a fraction, such as "2.5", fails to
-                // parse and is skipped.
-                if (int.TryParse(value as string, out val))
+                double val;
+                // Each value is parsed as a double. Text that does not parse is skipped.
+                if (double.TryParse(value as string, out val))
                 {
                     switch (combineType)
                     {
@@ -1070,9 +1069,9 @@ namespace Valrotia.DataHub.Security
                         // string.Compare is culture-sensitive. Because any non-empty string sorts
                         // after "", the first non-empty value always becomes the Highest.
                         case "Highest": if (string.Compare(val, result) > 0) { result = val; } break;
-                        // Any non-empty value sorts after the starting "", so Lowest returns ""
-                        // whatever the values are.
-                        case "Lowest": if (string.Compare(val, result) < 0) { result = val; } break;
+                        // The first non-empty value replaces the starting "", then lower values
+                        // replace it.
+                        case "Lowest": if (result.Length == 0 || string.Compare(val, result) < 0) { result = val; } break;
                         // Values are joined with no separator. Example: "ab" and "cd" give "abcd".
                         case "Sum": result += val; break;
                         default: continue;
