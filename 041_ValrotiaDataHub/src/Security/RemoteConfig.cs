@@ -54,6 +54,8 @@ namespace Valrotia.DataHub.Security
         {
             string query = "delete from UserGroups where GroupID = " + SqlText.Number(groupId);
             SecurityDatabase.Instance.Query(query);
+            query = "delete from GroupPermissions where GroupID = " + SqlText.Number(groupId);
+            SecurityDatabase.Instance.Query(query);
             query = "delete from Groups where ID = " + SqlText.Number(groupId);
             SecurityDatabase.Instance.Query(query);
         }
@@ -77,6 +79,10 @@ namespace Valrotia.DataHub.Security
                 {
                     SecurityDatabase.Instance.Query($"insert into Groups (GroupName) values ('{SqlText.Quote(groupName)}')");
                     groupId = GetOneString($"select ID from Groups where GroupName = '{SqlText.Quote(groupName)}'");
+                }
+                else
+                {
+                    throw new InvalidOperationException("A group with this name already exists.");
                 }
             }
             else if( oldName != groupName )
@@ -112,6 +118,10 @@ namespace Valrotia.DataHub.Security
                 {
                     SecurityDatabase.Instance.Query($"insert into Users (UserName,Password) values ('{SqlText.Quote(userName)}','{SqlText.Quote(password)}')");
                     userId = GetOneString($"select ID from Users where UserName = '{SqlText.Quote(userName)}' collate nocase");
+                }
+                else
+                {
+                    throw new InvalidOperationException("A user with this name already exists.");
                 }
             }
             else
