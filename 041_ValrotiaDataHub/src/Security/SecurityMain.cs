@@ -1134,7 +1134,7 @@ namespace Valrotia.DataHub.Security
                 // An address change is allowed only for a session whose address is null or
                 // localhost and whose principal, if any, is special. Otherwise a real user's
                 // session could be moved to another IP.
-                if (!session.IpAddress.Equals(ipAddress))
+                if (!object.Equals(session.IpAddress, ipAddress))
                 {
                     if (session.Principal != null && session.Principal.Identity != null && !session.Principal.Identity.IsSpecial)
                         return String.Format(replyFormat, "Invalid request to upgrade ip address. New session principal is not special.");
