@@ -1254,7 +1254,7 @@ namespace Valrotia.DataHub.Security
          string openIdServiceUrl = string.Format("openid.{0}/openid", CloudServiceConfiguration.ServiceManager.ServiceDomain);
          string openIdCallbackUri = string.Format( "{0}/{1}{2}", "/Authentication", "openidlogincallback", ".dhreq" );
          var returnUri = new Uri(new Uri("https://" + m_Host), returnUrl);
-         string encodedOpenIdCallbackUrl = HttpUtility.UrlEncode(String.Format("https://{0}{1}?returnUrl={2}&retryOnFailure={3}", m_Host, openIdCallbackUri, returnUri, retryOnFailure));
+         string encodedOpenIdCallbackUrl = HttpUtility.UrlEncode(String.Format("https://{0}{1}?returnUrl={2}&retryOnFailure={3}", m_Host, openIdCallbackUri, HttpUtility.UrlEncode(returnUri.ToString()), retryOnFailure));
 
          string query = "https://" + openIdServiceUrl
             + "?openid.ns=http://specs.openid.net/auth/2.0"
