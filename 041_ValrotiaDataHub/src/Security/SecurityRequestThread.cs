@@ -1138,7 +1138,7 @@ namespace Valrotia.DataHub.Security
             }
 
             // Validate evidence parameters.
-            if (!string.IsNullOrEmpty(authenticationFactor) || !string.IsNullOrEmpty(evidence))
+            if (string.IsNullOrEmpty(authenticationFactor) != string.IsNullOrEmpty(evidence))
             {
                 errorMessage = string.IsNullOrEmpty(authenticationFactor) ? "Second authentication factor not specified, but evidence was passed." : $"Evidence is missing for second authentication factor ({authenticationFactor}).";
                 logMessage = "Unable to process 'flat' authentication request. " + (string.IsNullOrEmpty(authenticationFactor) ? "Second authentication factor not specified, but evidence was passed." : $"Evidence is missing for second authentication factor ({authenticationFactor}).");
@@ -1242,6 +1242,10 @@ namespace Valrotia.DataHub.Security
                     {
                         errorMessage = "Incorrect URQUi evidence.";
                         trustedIdentity.SetAuthenticationFactor("Urqui", false, errorMessage);
+
+                        SendRedirectResponse(returnUrl, authenticationFactor, AuthenticationRequestState.Failed, errorMessage);
+
+                        return;
                     }
                 }
                 #endregion
@@ -1257,6 +1261,8 @@ namespace Valrotia.DataHub.Security
 
                 #endregion
             }
+
+            SendRedirectResponse(returnUrl, string.IsNullOrEmpty(authenticationFactor) ? "Password" : authenticationFactor, AuthenticationRequestState.Complete, $"User {identity.FullUserName} has been authenticated.");
         }
         #endregion
     }
