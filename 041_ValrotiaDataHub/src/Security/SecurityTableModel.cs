@@ -92,7 +92,7 @@ namespace Valrotia.DataHub.Security
       }
 
       #region IListSource implementation
-      public bool ContainsListCollection { get { return true; } }
+      public bool ContainsListCollection { get { return false; } }
       public System.Collections.IList GetList()
       {
          return this.Rows;
