@@ -53,6 +53,7 @@ namespace DataHubPlugin.Helpers
             if (BadPasswords.Contains(password, StringComparer.InvariantCultureIgnoreCase)) return true;
             if (password.Length < 8) return true;
             if (IsAllLowerCase(password)) return true;
+            if (!password.Any(c => Char.IsUpper(c)) || !password.Any(c => Char.IsLower(c))) return true;
             if (IsOneCapital(password)) return true;
 
             return false;
