@@ -153,7 +153,10 @@ namespace Plugin_Mqtt
         public static DateTime DateFromIsoString(string iso)
         {
             DateTime newDate = DateTime.Now;
-            DateTime.TryParse(iso, out newDate);
+            if (!DateTime.TryParse(iso, out newDate))
+            {
+                newDate = DateTime.Now;
+            }
             return newDate;
         }
         public static DateTime DateFromUnixTime(double unixTime)
