@@ -325,7 +325,7 @@ namespace Plugin_Mqtt
             TopicData result = null;
             jsonObject = null;
             //fast path lookup
-            if (TopicParserLookup.TryGetValue(topic, out result))
+            if (TopicParserLookup.TryGetValue(topic, out result) && result.Parser != null)
             {
                 parser = result.Parser;
                 //Validate
@@ -431,7 +431,7 @@ namespace Plugin_Mqtt
             var rootTopic = inputTopic;
 
             //First lookup topic
-            if (!TopicParserLookup.TryGetValue(rootTopic, out var data))
+            if (!TopicParserLookup.TryGetValue(rootTopic, out var data) || data.Parser == null)
             {
                 //not found... try to associate a topic and parser
                 data = AssociateTopicWithParser(rootTopic, message, true, out jsonObject);
@@ -461,6 +461,7 @@ namespace Plugin_Mqtt
                     {
                         //JSON is not valid, association is bad; re-associate
                         data = AssociateTopicWithParser(rootTopic, message, true, out jsonObject);
+                        parserRuntime = GetRuntime(data?.Parser) ?? parserRuntime;
                     }
                 }
 
