@@ -242,6 +242,7 @@ namespace Plugin_Mqtt
             ValueProcessor = null;
             ArrayValueNamer = null;
             TopicInitialization = null;
+            PrePublishMessage = null;
             ExcludePaths = null;
         }
 
@@ -726,7 +727,7 @@ namespace Plugin_Mqtt
                 {
                     // When the topic already starts with the prefix domain, that part is dropped
                     // and the next part becomes the domain.
-                    if (tag1 == np.PrefixDomain) // 'ignore domain project index 0 domain name for point name'
+                    if (tag1 == np.PrefixDomain && topicParts.Length > 1) // 'ignore domain project index 0 domain name for point name'
                     {
                         tag1 = topicParts[1];
                         topicParts = SubArray(topicParts, 2);
