@@ -15,6 +15,6 @@ namespace RemoteConfig
         None = 0x0000,
         WaitCursor = 0x0001,
         ThrowError = 0x0002,
-        NoLog = WaitCursor | ThrowError,
+        NoLog = 0x0004,
     }
 }

@@ -303,7 +303,7 @@ namespace RemoteConfig
           var flags = ApiCallFlags.None;
           
           if (noLog)
-            flags |= ApiCallFlags.NoLog;
+            flags |= ApiCallFlags.NoLog | ApiCallFlags.WaitCursor | ApiCallFlags.ThrowError;
           
           var results = await Config.MakeApiCall(flags, () => { return Config.AppApi.GetRemoteFeaturesAsync(); });
           // A null result or a null Features list becomes an empty set, so RemoteFeatures is never

@@ -66,7 +66,7 @@ namespace RemoteConfig.Extras
                 if ( ConnectionConfig.AcceptInvalidCertificates ) {
                     ServicePointManager.ServerCertificateValidationCallback += CertificateErrorAccept;
                 }
-                isAuth = ( await Config.MakeApiCall<bool?> ( ApiCallFlags.NoLog, ( ) => Config.AppApi.AuthAsync ( ) ) ) ?? false;
+                isAuth = ( await Config.MakeApiCall<bool?> ( ApiCallFlags.NoLog | ApiCallFlags.WaitCursor | ApiCallFlags.ThrowError, ( ) => Config.AppApi.AuthAsync ( ) ) ) ?? false;
             } catch ( ApiException ex ) {
                 errorMessage = ex.ErrorContent?.ToString ( );
                 errorMessage = string.IsNullOrEmpty ( errorMessage ) ? ex.Message : errorMessage;

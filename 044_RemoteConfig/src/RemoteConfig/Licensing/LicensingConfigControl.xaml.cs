@@ -84,7 +84,7 @@ namespace RemoteConfig.Licensing
                     // untouched.
                     IsUpdating = true;
                     // Get the configuration from the server
-                    var config = await UiConfig.MakeApiCall(ApiCallFlags.NoLog, () => FeatureApi.GetConfigurationAsync());
+                    var config = await UiConfig.MakeApiCall(ApiCallFlags.NoLog | ApiCallFlags.WaitCursor | ApiCallFlags.ThrowError, () => FeatureApi.GetConfigurationAsync());
 
                     // Copy the active (or otherwise outside this usercontrol) key types to the UI config
                     this.UiFeatureConfig.Config.LicenseInfo.Types = config.LicenseInfo.Types;
