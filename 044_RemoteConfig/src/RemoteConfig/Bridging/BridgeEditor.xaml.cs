@@ -39,6 +39,8 @@ namespace RemoteConfig.Bridging {
             }
         }
 
+        BridgeTransform lastPickedTransform = null;
+
         Bridge selectedBridge = null;
         Bridge SelectedBridge {
             get { return selectedBridge; }
@@ -253,6 +255,7 @@ namespace RemoteConfig.Bridging {
                 CurrentBridge.Add = transform.Add;
                 CurrentBridge.SrcMax = transform.SrcMax;
                 CurrentBridge.SrcMin = transform.SrcMin;
+                lastPickedTransform = transform;
                 // Clearing the selection makes the combo a one-shot loader, so picking the same
                 // stored transform again still fires and reapplies it.
                 CBStoredTransforms.SelectedIndex = -1;
@@ -260,8 +263,10 @@ namespace RemoteConfig.Bridging {
         }
 
         private void BRemoveTransform_Click(object sender, RoutedEventArgs e) {
-            if (CBStoredTransforms.SelectedItem != null) {
-                FeatureConfig.Transforms.Remove(CBStoredTransforms.SelectedItem as BridgeTransform);
+            BridgeTransform toRemove = CBStoredTransforms.SelectedItem as BridgeTransform ?? lastPickedTransform;
+            if (toRemove != null) {
+                FeatureConfig.Transforms.Remove(toRemove);
+                lastPickedTransform = null;
             }
         }
 
