@@ -148,14 +148,16 @@ namespace RemoteConfig.Bridging
             var _outcome = importer.ShowDialog();
 			if (_outcome == true)
 			{
+				List<Bridge>	_savedBridges	= Bridges.ToList();
 				try
 				{
                     LoadCsvFile (_importSpec.Filename, _importSpec);
                 }
 				catch (Exception _ex)
 				{
-					// Any failure while reading the file is only logged; changes already applied
-					// to the bridges are not rolled back.
+					// Any failure while reading the file is logged and the bridges are restored
+					// to what they held before the import.
+					Bridges = new ObservableCollection<Bridge> (_savedBridges);
 					this.UiConfig.Log.Error (String.Format ("Error loading CSV file: {0}: {1}", _importSpec.Filename, _ex.Message));
 				}
 			}
@@ -218,8 +220,8 @@ namespace RemoteConfig.Bridging
             double	_result	= 0;
 
             // Text that does not parse gives 0 instead of throwing, so a bad number imports as
-            // zero. Parsing follows the current culture.
-            Double.TryParse (s, out _result);
+            // zero. Parsing uses the invariant culture.
+            Double.TryParse (s, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out _result);
             return _result;
         }
 
@@ -391,10 +393,11 @@ namespace RemoteConfig.Bridging
 	                            else
 	                            if (importSpec.ReplaceType == ImportReplaceType.ReplaceExisting)
 								{
-	                                // The old bridge is queued for removal and its key is freed,
-	                                // so a later row with the same pair is added as well and does
-	                                // not replace this one.
-	                                _itemsToRemove.Add(_currentItem);
+	                                // The old bridge is queued for removal and its key is freed;
+	                                // an earlier row from the file with the same pair is dropped
+	                                // so this row replaces it.
+	                                if (_itemsToAdd.Remove(_currentItem) == false)
+	                                    _itemsToRemove.Add(_currentItem);
 	                                _currentItems.Remove(_uniqueId);
 	                            }
 							}
@@ -405,8 +408,7 @@ namespace RemoteConfig.Bridging
 								// Add the bridge
 	                            _itemsToAdd.Add (_rec);
 	                            // The first row for a pair claims the key, so later rows with that
-	                            // pair are added again under ReplaceAll or when no existing bridge
-	                            // held it.
+	                            // pair are added again under ReplaceAll.
 	                            if (_currentItems.ContainsKey(_uniqueId) == false)
 	                            {
 	                                _currentItems.Add(_uniqueId, _rec);
