@@ -98,6 +98,8 @@ namespace RemoteConfig.Camera
       {
          var prefix = string.IsNullOrEmpty( camera.PointPrefix ) ? "" : camera.PointPrefix + ".";
          var pointName = GetProperty( camera, propertyName );
+         if (pointName == null)
+            return null;
          var reference = camera.DataDomain + ":" + prefix + pointName.PointName;
          return UiConfig.DataConnection.Model.LookupOrCreatePoint( reference );
       }
@@ -184,6 +186,7 @@ namespace RemoteConfig.Camera
             if (point != null)
             {
                UiConfig.DataConnection.Registrar.UnregisterPoint( point );
+               point.OnChanged -= CameraImageOnChanged;
                if (PointToWindowMap.ContainsKey( point.FullName ))
                   PointToWindowMap.Remove( point.FullName );
             }
