@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
@@ -194,7 +195,8 @@ namespace RemoteConfig
         private void ConfigControlBase_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             UiConfig = DataContext as UiConfig;
-            UiFeatureConfig.SetTranslation(TranslationDomain, UiConfig.CurrentConfiguration.SelectedLocale);
+            if (UiConfig != null)
+                UiFeatureConfig.SetTranslation(TranslationDomain, UiConfig.CurrentConfiguration.SelectedLocale);
         }
 
         private void ConfigControlBase_Loaded(object sender, RoutedEventArgs e)
@@ -410,7 +412,7 @@ namespace RemoteConfig
             // the item that contains them.
             if (menuItem is MenuItem)
             {
-                foreach (MenuItem subMenuItem in (menuItem as MenuItem).Items)
+                foreach (MenuItem subMenuItem in (menuItem as MenuItem).Items.OfType<MenuItem>())
                 {
                     TranslateMenu(subMenuItem);
                     TranslateControls(subMenuItem);
