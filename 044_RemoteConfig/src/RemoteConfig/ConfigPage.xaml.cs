@@ -192,7 +192,8 @@ namespace RemoteConfig
         await RefreshConfiguration("WebServer", sync: false, onlyIfFeatureAvailable: false); // Query so scripting pages know whether to enable features
         
         // Refresh the about, which will in turn refresh the configuration
-        if (await RefreshConfiguration("About", sync: false, onlyIfFeatureAvailable:false))
+        if (await RefreshConfiguration("About", sync: false, onlyIfFeatureAvailable:false)
+            || (GetAllConfigurationPanes().FirstOrDefault(x => x.FeatureName == "About")?.HaveConfiguration ?? false))
         {
           // Check whether this is cloud, and adjust UI accordingly
           dynamic datahub = Config.GetFeatureInstance("About").DataHubConfiguration;
