@@ -270,7 +270,7 @@ namespace RemoteConfig
             // raises PropertyChanged. Children, IsHost and the settings lists are fields or have
             // no XmlElement, so they are not copied here. When other is not of this type, only
             // ConfigurationBase's properties are used.
-            var properties = (GetType().IsInstanceOfType(other) ? other.GetType() : typeof(ConfigurationBase))
+            var properties = (GetType().IsInstanceOfType(other) ? GetType() : typeof(ConfigurationBase))
                 .GetProperties().Where(prop => prop.IsDefined(typeof(XmlElementAttribute), false)).ToList();
             foreach (var property in properties)
             {
@@ -286,7 +286,7 @@ namespace RemoteConfig
         /// </summary>
         public virtual ConfigurationBase SetDefaults()
         {
-            AcceptInvalidCertificates = true;
+            AcceptInvalidCertificates = false;
 
             DataPort = 80;
             HostName = "localhost";
