@@ -128,7 +128,7 @@ namespace RemoteConfig.Email
       /// </summary>
       private void ActionPane_ActionModify( object sender, EventArgs e )
       {
-         if (EditedEmailAction != null)
+         if (EditedEmailAction != null && SelectedEmailAction != null)
             SelectedEmailAction.CopyFrom( EditedEmailAction );
       }
 
