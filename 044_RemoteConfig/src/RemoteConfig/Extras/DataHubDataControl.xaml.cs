@@ -792,6 +792,7 @@ namespace RemoteConfig.Extras
             // CheckedPoints is rebuilt from the names every time. Names not found in the model get
             // an unattached view model so they still show as checked, and a null result is
             // skipped.
+            var previouslyChecked = CheckedPoints.ToList();
             CheckedPoints.Clear();
 
             if (CheckedPointNames != null && ViewModel != null)
@@ -817,6 +818,10 @@ namespace RemoteConfig.Extras
                     }
                 }
             }
+
+            // View models no longer in the list are unchecked.
+            foreach (var oldVm in previouslyChecked.Except(CheckedPoints))
+                oldVm.IsChecked = false;
         }
 
         // Updates the bindind for each of the header templates (domains and branches) of the view model.
@@ -1175,6 +1180,7 @@ namespace RemoteConfig.Extras
                         // back at the end of the list. If the new pattern duplicates another
                         // entry, the old one is simply removed.
                         CheckedPoints.RemoveAt(index);
+                        CheckedPointNames?.Remove(patterns[0].Name);
                         CreatePointFromPattern(pattern);
                     }
                 }
@@ -1264,6 +1270,7 @@ namespace RemoteConfig.Extras
                         foreach (var checkedPointVm in CheckedPoints.ToList())
                         {
                             checkedPointVm.IsChecked = false;
+                            CheckedPointNames?.Remove(checkedPointVm.Name);
                             ++removed;
                         }
                         this.CheckedPoints.Clear();
@@ -1332,6 +1339,11 @@ namespace RemoteConfig.Extras
                     // Removals are applied before additions, both in bulk after the whole file has
                     // been read.
                     this.CheckedPoints.AddRange(pointsToAdd);
+                    foreach (var removedVm in checkedPointsToRemove)
+                        CheckedPointNames?.Remove(removedVm.Name);
+                    foreach (var addedVm in pointsToAdd)
+                        if (CheckedPointNames?.Contains(addedVm.Name) == false)
+                            CheckedPointNames.Add(addedVm.Name);
                 }
             }
 
