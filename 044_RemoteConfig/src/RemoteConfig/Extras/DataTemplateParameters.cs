@@ -27,32 +27,32 @@ namespace RemoteConfig.Extras
         /// </summary>
         public static double GetUseDomainCheckboxes(DependencyObject obj)
         {
-            return (double)obj.GetValue(UseDomainCheckboxesProperty);
+            return (bool)obj.GetValue(UseDomainCheckboxesProperty) ? 1.0 : 0.0;
         }
 
         public static void SetUseDomainCheckboxes(DependencyObject obj, double value)
         {
-            obj.SetValue(UseDomainCheckboxesProperty, value);
+            obj.SetValue(UseDomainCheckboxesProperty, value != 0);
         }
 
         public static double GetUseLeafCheckboxes(DependencyObject obj)
         {
-            return (double)obj.GetValue(UseLeafCheckboxesProperty);
+            return (bool)obj.GetValue(UseLeafCheckboxesProperty) ? 1.0 : 0.0;
         }
 
         public static void SetUseLeafCheckboxes(DependencyObject obj, double value)
         {
-            obj.SetValue(UseLeafCheckboxesProperty, value);
+            obj.SetValue(UseLeafCheckboxesProperty, value != 0);
         }
 
         public static double GetUseBranchCheckboxes(DependencyObject obj)
         {
-            return (double)obj.GetValue(UseBranchCheckboxesProperty);
+            return (bool)obj.GetValue(UseBranchCheckboxesProperty) ? 1.0 : 0.0;
         }
 
         public static void SetUseBranchCheckboxes(DependencyObject obj, double value)
         {
-            obj.SetValue(UseBranchCheckboxesProperty, value);
+            obj.SetValue(UseBranchCheckboxesProperty, value != 0);
         }
 
     }
