@@ -64,10 +64,11 @@ namespace RemoteConfig.Extras
             var gridView = View as GridView;
             if (gridView == null) return;
 
-            // These two values are recorded but nothing here reads them; with an empty Columns
-            // list the index below would throw.
+            // These two values are recorded but nothing here reads them; the width is only
+            // recorded when at least one column exists.
             collapsedColumnIndex = (ushort)gridView.Columns.Count;
-            collapsedColumnWidth = (double)gridView.Columns[gridView.Columns.Count - 1].Width;
+            if (gridView.Columns.Count > 0)
+                collapsedColumnWidth = (double)gridView.Columns[gridView.Columns.Count - 1].Width;
             for (var i = 0; i < gridView.Columns.Count - 2; i++)
             {
                 var col = gridView.Columns[i];
