@@ -152,11 +152,15 @@ public partial class EventLogDialog: PersistentWindow
         ChangeLogWindowSettings( false );
         scrollToEndTimer?.Change(-1, -1);
         scrollToEndTimer?.Dispose();
+        if (Config?.EventLogMessages != null)
+            Config.EventLogMessages.CollectionChanged -= EventLogMessages_CollectionChanged;
     }
 
     private void EventLogDialog_DataContextChanged( object sender, DependencyPropertyChangedEventArgs e )
     {
         var dc = DataContext as UiConfig;
+        if (e.OldValue is UiConfig old && old.EventLogMessages != null)
+            old.EventLogMessages.CollectionChanged -= EventLogMessages_CollectionChanged;
         // Messages arrive only through UiConfig.EventLogMessages. Nothing is subscribed when the
         // context is not a UiConfig or has no collection.
         if (dc != null && dc.EventLogMessages != null)
