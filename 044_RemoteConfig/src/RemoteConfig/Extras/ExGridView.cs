@@ -101,7 +101,7 @@ namespace RemoteConfig.Extras {
             if (gridColumnInfo != null && Columns != null) {
                 foreach (var column in Columns) {
                     gridColumnInfo.Columns.Add(new ColumnInfo() {
-                        Header = column.Header.ToString(),
+                        Header = Convert.ToString(column.Header),
                         NewIndex = Columns.IndexOf(column),
                         Width = column.ActualWidth,
                     });
