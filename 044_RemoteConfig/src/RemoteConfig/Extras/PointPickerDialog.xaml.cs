@@ -64,8 +64,12 @@ namespace RemoteConfig.Extras
 
         private void PointPicker_PointSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // This closes the dialog with a true result but leaves SelectedPoint holding whatever
-            // it held before.
+            // This takes the newly selected point (the list holds DataPointBase items) and closes
+            // the dialog with a true result.
+            if (e.AddedItems.Count > 0 && e.AddedItems[0] is DataPointBase point)
+            {
+                SelectedPoint = PointPicker.ViewModel?.GetPointViewModel(point);
+            }
             DialogResult = true;
         }
 
