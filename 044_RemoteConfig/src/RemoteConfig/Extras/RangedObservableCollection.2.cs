@@ -50,16 +50,28 @@ namespace RemoteConfig.Extras
                     indexList = new Dictionary<T, int> ( comparer );
                 }
                 int ctr = 0;
+                int nullIndex = -1;
                 // generate index list
                 foreach ( var i in this ) {
-                    indexList.Add ( i, ctr++ );
+                    if ( i == null ) {
+                        if ( nullIndex < 0 )
+                            nullIndex = ctr;
+                    } else if ( ! indexList.ContainsKey ( i ) ) {
+                        indexList.Add ( i, ctr );
+                    }
+                    ctr++;
                 }
 
                 // figure out which we need to remove
                 List<int> removals = new List<int> ( );
                 foreach ( var i in list ) {
-                    if ( indexList.ContainsKey ( i ) && ! removals.Contains ( indexList[ i ] ) ) {
-                        removals.Add ( indexList[ i ] );
+                    int index;
+                    if ( i == null )
+                        index = nullIndex;
+                    else if ( ! indexList.TryGetValue ( i, out index ) )
+                        index = -1;
+                    if ( index >= 0 && ! removals.Contains ( index ) ) {
+                        removals.Add ( index );
                     }
                 }
 
