@@ -62,19 +62,17 @@ namespace RemoteConfig.Extras
                     if (itemList.Contains(this[i]))
                     {
                         newIndex = i;
-                        // With a null lastItemIndex the first match breaks; otherwise
-                        // itemList[lastMatchingItemIndex - 1] throws when lastMatchingItemIndex is
-                        // 0 or beyond itemList.
-                        if (lastItemIndex == null || i >= lastMatchingItemIndex || Comparer<T>.Default.Compare(this[i], itemList[lastMatchingItemIndex - 1]) > 0)
+                        // With a null lastItemIndex the first match breaks; otherwise the
+                        // comparison is skipped when lastMatchingItemIndex is beyond itemList.
+                        if (lastItemIndex == null || i >= lastMatchingItemIndex || (lastMatchingItemIndex <= itemList.Count && Comparer<T>.Default.Compare(this[i], itemList[lastMatchingItemIndex - 1]) > 0))
                         {
                             break;
                         }
                     }
                 }
 
-                // Items are removed only when the first match sits after index 0; a match at index
-                // 0 or no match removes nothing.
-                if (newIndex > 0)
+                // Items are removed only when a match was found; no match removes nothing.
+                if (newIndex >= 0)
                 {
                     //remove the items
                     foreach (var item in items)
@@ -138,8 +136,8 @@ namespace RemoteConfig.Extras
         {
             var insertItem = false;
 
-            // Scans from the end: a false result inserts after that item, true removes that item
-            // and stops, null keeps scanning; the passed index is ignored.
+            // Scans from the end: a false result inserts after that item, true and null keep
+            // scanning; the passed index is ignored.
             if (InsertionSort != null)
             {
                 
@@ -157,13 +155,12 @@ namespace RemoteConfig.Extras
                         }
                         else
                         {
-                            RemoveItem(i);
+                            continue;
                         }
                         break;
                     }
                 }
-                // Reached when no predicate answered false, including after a removal, so the item
-                // then goes to the front.
+                // Reached when no predicate answered false, so the item then goes to the front.
                 if (!insertItem)
                 {
                     base.InsertItem(0, item);
