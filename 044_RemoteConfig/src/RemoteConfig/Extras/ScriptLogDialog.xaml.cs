@@ -62,6 +62,7 @@ namespace RemoteConfig.Extras
             this.SetWindowConfiguration ( "ScriptLogDialogPosition" );
             this.Loaded += ScriptLogDialog_Loaded;
             this.Closing += ScriptLogDialog_Closing;
+            this.Closed += ScriptLogDialog_Closed;
             this.DataContextChanged += ScriptLogDialog_DataContextChanged;
             Editor.Margins[ 0 ].Width = 0;
             Editor.Margins[ 1 ].Width = 0;
@@ -81,10 +82,24 @@ namespace RemoteConfig.Extras
             UiConfig.Current.DataConnection?.Connector?.Send ( "(monitor_scripts 0 0)" );
         }
 
+        private void ScriptLogDialog_Closed ( object sender, EventArgs e )
+        {
+            if ( Config != null ) {
+                Config.ScriptLogMessages.CollectionChanged -= ScriptLogMessages_CollectionChanged;
+            }
+        }
+
         private void ScriptLogDialog_DataContextChanged ( object sender, DependencyPropertyChangedEventArgs e )
         {
-            Config.ScriptLogMessages.CollectionChanged += ScriptLogMessages_CollectionChanged;
-            AddScriptLogMessages ( Config.ScriptLogMessages );
+            var oldConfig = e.OldValue as UiConfig;
+            if ( oldConfig != null ) {
+                oldConfig.ScriptLogMessages.CollectionChanged -= ScriptLogMessages_CollectionChanged;
+            }
+            var newConfig = e.NewValue as UiConfig;
+            if ( newConfig != null ) {
+                newConfig.ScriptLogMessages.CollectionChanged += ScriptLogMessages_CollectionChanged;
+                AddScriptLogMessages ( newConfig.ScriptLogMessages );
+            }
         }
 
         private void ScriptLogMessages_CollectionChanged ( object sender, NotifyCollectionChangedEventArgs e )
