@@ -194,9 +194,9 @@ namespace RemoteConfig.Extras
 				}
 				else if (arguments[0] == "slog")
 				{
-					// double.Parse follows the current culture and throws FormatException on text
+					// double.Parse uses the invariant culture and throws FormatException on text
 					// that is not a number.
-					ScriptLogMessage msg = new ScriptLogMessage(double.Parse(arguments[1]), arguments[2]);
+					ScriptLogMessage msg = new ScriptLogMessage(double.Parse(arguments[1], System.Globalization.CultureInfo.InvariantCulture), arguments[2]);
 					ScriptLogMessageReceived?.Invoke(this, msg);
 				}
 				else if (arguments[0] == "trace")
