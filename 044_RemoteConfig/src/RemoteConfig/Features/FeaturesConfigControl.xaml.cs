@@ -283,7 +283,16 @@ namespace RemoteConfig.Features
 
         private async void UpdateAzureSecurityRules(string securityRules)
         {
-            AzureSecurityRules rules = (AzureSecurityRules)JsonConvert.DeserializeObject(securityRules, typeof(AzureSecurityRules));
+            AzureSecurityRules rules;
+            try
+            {
+                rules = (AzureSecurityRules)JsonConvert.DeserializeObject(securityRules, typeof(AzureSecurityRules));
+            }
+            catch (JsonException ex)
+            {
+                MessageBox.Show(ex.Message, string.Empty, MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
             var response = await ConfigPage.Current.UpdateAzureSecurityRules(rules);
         }
     }
