@@ -292,7 +292,8 @@ namespace RemoteConfig.GeneralHistorian {
             if (!string.IsNullOrEmpty(templateName)) {
                 var result = await UiConfig.Current.AppApi.DeleteTemplateAsync(Data.TemplateFolderName, templateName);
                 if (result.Code == Valrotia.NancyApi.Model.ErrorCode.None) {
-                    e.Parent.Remove(e);
+                    ScriptDocItem item = e ?? MyFormulasRoot?.Children.FirstOrDefault((x) => x.Name == templateName);
+                    item?.Parent.Remove(item);
                 }
             }
         }
@@ -339,7 +340,10 @@ namespace RemoteConfig.GeneralHistorian {
                 });
 
                 if (result.Code == Valrotia.NancyApi.Model.ErrorCode.None) {
-                    e.Body = SEditor.ScriptText;
+                    ScriptDocItem item = e ?? MyFormulasRoot?.Children.FirstOrDefault((x) => x.Name == templateName);
+                    if (item != null) {
+                        item.Body = SEditor.ScriptText;
+                    }
                 }
             }
         }
