@@ -194,6 +194,7 @@ namespace RemoteConfig.GeneralHistorian
             // The base reset replaces the UI config object, so the data contexts must be
             // re-pointed at the new instances.
             LayoutRoot.DataContext = UiFeatureConfig;
+            Config = UiFeatureConfig.Config;
             UCConnectionConfig.DataContext = UiFeatureConfig.Config;
         }
 
