@@ -25,7 +25,7 @@ namespace RemoteConfig.GeneralHistorian
             else
             {
                 // Comparing with true makes a null IsForwardingSource count as not a source.
-                connections = config.Connections.Where(x => x.HistorianType.IsForwardingSource == true).Select(x => x.Label).ToList();
+                connections = config.Connections.Where(x => x.HistorianType?.IsForwardingSource == true).Select(x => x.Label).ToList();
             }
             return connections;
         }
