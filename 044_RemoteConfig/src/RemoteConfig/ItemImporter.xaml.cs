@@ -220,6 +220,10 @@ namespace RemoteConfig
 			{
 				var stream = new MemoryStream(Encoding.UTF8.GetBytes(string.Join("\n", lines)));
 				rows = this.LoadCsvStream(stream, importSpec);
+				if (rows.Count == 0)
+				{
+					return rows;
+				}
 				// With a header, the first parsed row becomes Headers and is removed, leaving the
 				// sample row. Otherwise the names run Column0, Column1 and so on.
 				if (Config.HaveHeader == true)
