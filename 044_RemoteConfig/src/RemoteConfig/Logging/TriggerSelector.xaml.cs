@@ -46,11 +46,11 @@ namespace RemoteConfig.Logging
         /// <param name="e"></param>
         private void BPointNameSelect_Click(object sender, RoutedEventArgs e)
         {
-            // Only act if a point has been selected
-            if (SelectedPoint != null)
+            // Only act if a point has been selected and a trigger is bound
+            if (SelectedPoint != null && Trigger != null)
             {
-                // Trigger is null when the DataContext is not an EventTrigger; this line then
-                // throws.
+                // Trigger is null when the DataContext is not an EventTrigger; the click is then
+                // ignored.
                 Trigger.Point = SelectedPoint.FullName;
             }
         }
