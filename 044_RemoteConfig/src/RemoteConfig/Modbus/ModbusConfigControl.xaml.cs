@@ -333,6 +333,7 @@ namespace RemoteConfig.Modbus
                     // the temporary copy after it is discarded.
                     DetachClientFromPoints(newSpec);
                     spec.CopyFrom(newSpec);
+                    AssignClientToPoints(spec);
                 }
                 else
                     ClientSettings.Clients.Add(newSpec);
