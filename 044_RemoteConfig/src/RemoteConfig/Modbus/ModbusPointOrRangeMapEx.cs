@@ -364,7 +364,7 @@ namespace RemoteConfig.Modbus
                         errorMessage = _("Start and end of bit field must be numeric");
                         return false;
                     }
-                    if (bitStart < minAddr || bitEnd > maxAddr)
+                    if (bitStart < minAddr || bitEnd > maxAddr || bitEnd < bitStart)
                     {
                         errorMessage = string.Format(
                             _("Bit addresses must be in the range of {0} to {1}"), 
