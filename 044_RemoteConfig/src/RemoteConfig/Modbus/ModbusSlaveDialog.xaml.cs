@@ -361,9 +361,9 @@ namespace RemoteConfig.Modbus
 		double ToDouble(string s)
 		{
 			var dbl = 0.0;
-			// Text that does not parse gives 0. No format provider is passed, so the current
-			// culture decides the decimal separator.
-			Double.TryParse(s, out dbl);
+			// Text that does not parse gives 0. The invariant culture decides the decimal
+			// separator.
+			Double.TryParse(s, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out dbl);
 			return dbl;
 		}
 
@@ -469,16 +469,18 @@ namespace RemoteConfig.Modbus
 						// If we are to replace all existing points, mark them as such now
 						if (importSpec.ReplaceType == ImportReplaceType.ReplaceAll)
 						{
-							// ReplaceAll clears the list before the lookup table is built, so the
-							// table starts empty and every valid row is added. These removals
-							// happen at once and stay even if reading the file later throws.
-							removed += ClientSpec.Points.Count;
-							(ClientSpec.Points as RangedObservableCollection<ModbusPointOrRangeMap>).RemoveRange(ClientSpec.Points.ToList());
+							// ReplaceAll queues every existing point for removal and leaves the
+							// lookup table empty, so every valid row is added. The removals are
+							// applied with the others once the whole file is read.
+							toRemove.AddRange(ClientSpec.Points);
 						}
-
-						// Create a dictionary of existing points for quicker access (overrides don't create duplicates)
-						foreach (ModbusPointOrRangeMapEx point in ClientSpec.Points)
-							uniques.Add(UniqueId(point.PointName, point.AddressString), point);
+						else
+						{
+							// Create a dictionary of existing points for quicker access (overrides don't create duplicates)
+							foreach (ModbusPointOrRangeMapEx point in ClientSpec.Points)
+								if (!uniques.ContainsKey(UniqueId(point.PointName, point.AddressString)))
+									uniques.Add(UniqueId(point.PointName, point.AddressString), point);
+						}
 
 						// Read records
 						while (csv.Read())
@@ -603,8 +605,7 @@ namespace RemoteConfig.Modbus
 						}
 
 						// Removals and additions are applied in bulk only after the whole file is
-						// read. If a read error escapes the loop, the list stays as it was, apart
-						// from a ReplaceAll clear.
+						// read. If a read error escapes the loop, the list stays as it was.
 						removed += toRemove.Count;
 						added += toAdd.Count;
 
