@@ -313,6 +313,7 @@ namespace RemoteConfig.MqttClient
             // certificate.
             Config.Username = "";
             Config.Password = "";
+            TBPassword.Password = "";
             if (Config.QualityOfService > 1)
                 Config.QualityOfService = 1;
             if (Config.LastWillQos > 1)
