@@ -29,9 +29,11 @@ namespace RemoteConfig.Notifications
             // finds the text box it edits.
             var ioTextBox = ((sender as Button).Tag as IOTextBox);
             var action = parentWindow.DataContext as ActionDefinition;
-            // Throws if more than one template shares the action type. A null result, when none
-            // matches, is not handled.
+            // Throws if more than one template shares the action type. When none matches, the
+            // script is not opened for editing.
             var processor = parentWindow.Config.ProcessorTemplates.SingleOrDefault(x => x.ProcessorType.Id == action.ActionType);
+            if (processor == null)
+                return;
 
             // Only get new DocItems when needed
             bool refreshDocItems = false;
