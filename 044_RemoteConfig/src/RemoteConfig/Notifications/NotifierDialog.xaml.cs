@@ -113,6 +113,7 @@ namespace RemoteConfig.Notifications
             {
                 // changed the notifier type in the dialog
                 newNotifier = Config.NotifierTemplates.SingleOrDefault(x => x.NotifierType == SelectedNotifier.Id)?.Copy();
+                if ( newNotifier == null ) return;
                 newNotifier.Name = ThisNotifier?.Name;
                 // SetNotifier makes the new notifier ThisNotifier, so OK returns it and the caller
                 // sees a different instance.
