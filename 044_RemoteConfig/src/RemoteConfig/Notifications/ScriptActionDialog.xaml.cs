@@ -432,9 +432,9 @@ namespace RemoteConfig.Notifications
     /// <param name="actionBinding"></param>
     private void SynchronizePointBindings(ActionBinding actionBinding)
     {
-      // The order comes from the binding's own Definition, not from ThisAction, so bindings are
-      // synchronized against the point definitions held by that definition.
-      var ad = actionBinding.Definition;
+      // The order comes from ThisAction, so bindings are synchronized against the point
+      // definitions currently being edited.
+      var ad = ThisAction;
       var ordering = new Dictionary<string, int>();
       int i = 0;
       foreach (var p in ad.PointDefinitions)
@@ -764,9 +764,9 @@ namespace RemoteConfig.Notifications
       {
         if (destinationProperties.FirstOrDefault(x => x.Name == prop.Name) == null)
         {
-          // The template's own property instances are added, not copies, so any values set on them
-          // later are shared wherever the same template properties were added.
-          destinationProperties.Add(prop);
+          // Copies of the template's properties are added, so values set on them later are not
+          // shared with the template or other destinations.
+          destinationProperties.Add(prop.Copy());
         }
       }
 
