@@ -208,9 +208,9 @@ namespace RemoteConfig.OpcAe
 
                 // Ticks are reset from the saved filters so the tree always opens showing the
                 // connection's current filters.
-                SetChecks(baseNodeForAreas.Children, new HashSet<string>(Connection.Filters.AreaFilters));
-                SetChecks(baseNodeForSources.Children, new HashSet<string>(Connection.Filters.SourceFilters));
-                SetChecks(baseNodeForCategories.Children, new HashSet<string>(Connection.Filters.CategoryFilters));
+                SetChecks(baseNodeForAreas?.Children, new HashSet<string>(Connection.Filters.AreaFilters));
+                SetChecks(baseNodeForSources?.Children, new HashSet<string>(Connection.Filters.SourceFilters));
+                SetChecks(baseNodeForCategories?.Children, new HashSet<string>(Connection.Filters.CategoryFilters));
 
                 // Get a starting value for the ChildIsSelected value of all tree nodes.
                 ComputeAllSelectionStates(hierarchy.RootNode);
@@ -219,9 +219,10 @@ namespace RemoteConfig.OpcAe
                 if (result == true)
                 {
                     // Rebuild the filter lists from checked items!
-                    var areaFilters = CollectSelectedPaths(baseNodeForAreas);
-                    var sourceFilters = CollectSelectedPaths(baseNodeForSources);
-                    var categoryFilters = CollectSelectedPaths(baseNodeForCategories);
+                    // A missing branch keeps its saved filters.
+                    var areaFilters = baseNodeForAreas != null ? CollectSelectedPaths(baseNodeForAreas) : Connection.Filters.AreaFilters.ToList();
+                    var sourceFilters = baseNodeForSources != null ? CollectSelectedPaths(baseNodeForSources) : Connection.Filters.SourceFilters.ToList();
+                    var categoryFilters = baseNodeForCategories != null ? CollectSelectedPaths(baseNodeForCategories) : Connection.Filters.CategoryFilters.ToList();
 
                     // New collections are assigned rather than edited in place, so the filters
                     // change only when the dialog is confirmed with OK.
