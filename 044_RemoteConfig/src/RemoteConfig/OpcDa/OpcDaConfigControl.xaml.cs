@@ -105,13 +105,27 @@ namespace RemoteConfig.OpcDa
         {
             // Runs on a worker thread to keep the UI responsive; "*" targets all servers and false
             // requests a reload without reconnecting.
-            await System.Threading.Tasks.Task.Run(() => FeatureApi.ReloadServers("*", false));
+            try
+            {
+                await System.Threading.Tasks.Task.Run(() => FeatureApi.ReloadServers("*", false));
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
 
         private async void BReconnect_Click(object sender, RoutedEventArgs e)
         {
             // Same call as Reload, but true also forces every server to reconnect.
-            await System.Threading.Tasks.Task.Run(() => FeatureApi.ReloadServers("*", true));
+            try
+            {
+                await System.Threading.Tasks.Task.Run(() => FeatureApi.ReloadServers("*", true));
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
         }
     }
 }
