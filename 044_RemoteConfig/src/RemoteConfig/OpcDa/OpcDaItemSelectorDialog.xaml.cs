@@ -159,14 +159,23 @@ namespace RemoteConfig.OpcDa
         {
             var rootName = parentItem == null ? "" : parentItem.ItemName;
 
-            // In ClassicHda mode, every browse call replaces the API wrapper, opens a new
-            // connection and overwrites ConnectionId.
+            // In ClassicHda mode, a root browse closes any earlier connection, replaces the API
+            // wrapper, opens a new connection and overwrites ConnectionId. Child browses reuse it.
             if (DaConfig.Type == UiDaConfig.ParentType.ClassicHda)
             {
-                Config = UiConfig.Current;
-                var config = Config.CreateApiConfiguration();
-                ClassicHdaFeatureApi = new ClassicHdaApiWrapper() { Configuration = config };
-                ConnectionId = await Config.MakeApiCall(() => ClassicHdaFeatureApi.ConnectClassicHdaAsync(Server.Host, Server.ServerId));
+                if (ClassicHdaFeatureApi == null || parentItem == null)
+                {
+                    if (ClassicHdaFeatureApi != null && ConnectionId != null)
+                    {
+                        var oldApi = ClassicHdaFeatureApi;
+                        var oldId = ConnectionId;
+                        await Config.MakeApiCall(() => oldApi.DisconnectClassicHdaAsync(oldId));
+                    }
+                    Config = UiConfig.Current;
+                    var config = Config.CreateApiConfiguration();
+                    ClassicHdaFeatureApi = new ClassicHdaApiWrapper() { Configuration = config };
+                    ConnectionId = await Config.MakeApiCall(() => ClassicHdaFeatureApi.ConnectClassicHdaAsync(Server.Host, Server.ServerId));
+                }
                 var parentTreeItemBr = await Config.MakeApiCall(() => ClassicHdaFeatureApi.BrowseClassicHdaAsync(ConnectionId, rootName));
                 if (parentTreeItemBr != null)
                 {
@@ -559,12 +568,15 @@ namespace RemoteConfig.OpcDa
                             }
                         }
 
-                        // The dictionary is keyed by ItemId::PointName, so the list must not
-                        // already hold two items with the same pair, or Add throws. For example,
-                        // item "A" with point "B.C" gives the key "A::B.C".
+                        // The dictionary is keyed by ItemId::PointName, and only the first item
+                        // with a given pair is recorded. For example, item "A" with point "B.C"
+                        // gives the key "A::B.C".
                         foreach (var item in Server.Items)
                         {
-                            dict.Add(UniqueId(item.ItemName, item.PointName), item);
+                            if (!dict.ContainsKey(UniqueId(item.ItemName, item.PointName)))
+                            {
+                                dict.Add(UniqueId(item.ItemName, item.PointName), item);
+                            }
                         }
 
                         while (csv.Read())
