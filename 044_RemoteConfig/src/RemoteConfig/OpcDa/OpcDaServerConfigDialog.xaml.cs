@@ -137,13 +137,15 @@ namespace RemoteConfig.OpcDa {
 		/// Fire-and-forget async call: the host list runs after the dialog's handler has returned.
 		/// </summary>
 		private async void GetOpcDaHosts() {
-			if (OpcdaApi != null) {
+			if (OpcdaApi != null && DaConfig != null) {
 				// The host is saved and then set back, because replacing the host list can clear
 				// the bound host text.
-				var tmp= Server.Host;
+				var tmp= Server?.Host;
 				var result = await Config.MakeApiCall(() => OpcdaApi.ListOpcDaHostsAsync());
 				DaConfig.Hosts = result;
-				Server.Host = tmp;
+				if (Server != null) {
+					Server.Host = tmp;
+				}
 			}
 		}
 
