@@ -511,7 +511,7 @@ namespace RemoteConfig.OpcUa
         {
             // The direction is decided once, from the first node or first Variable, so a whole
             // subtree becomes all selected or all cleared.
-            if (!IsUnpopulated(nodes) && nodes.Count > 0)
+            if (nodes != null && !IsUnpopulated(nodes) && nodes.Count > 0)
             {
                 // figure out if we are adding or removing based the first value node.
                 if (!adding.HasValue)
@@ -1010,6 +1010,17 @@ namespace RemoteConfig.OpcUa
                         // successor is inserted.
                         RangedNodeCollection.RemoveRange(nodesToRemove);
                         RangedNodeCollection.AddRange(nodesToAdd);
+                        foreach (var removed in nodesToRemove)
+                        {
+                            SelectedNodeLookup.Remove(removed.FullPath);
+                        }
+                        foreach (var added in nodesToAdd)
+                        {
+                            if (!SelectedNodeLookup.ContainsKey(added.FullPath))
+                            {
+                                SelectedNodeLookup.Add(added.FullPath, added);
+                            }
+                        }
                     }
                 }
             }
