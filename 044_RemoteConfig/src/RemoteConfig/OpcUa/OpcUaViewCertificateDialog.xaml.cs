@@ -79,11 +79,7 @@ namespace RemoteConfig.OpcUa
         {
           try
           {
-            var sb = new StringBuilder();
-            sb.AppendLine("-----BEGIN CERTIFICATE-----");
-            sb.AppendLine(Convert.ToBase64String(Certificate.Export(X509ContentType.Cert), Base64FormattingOptions.InsertLineBreaks));
-            sb.AppendLine("-----END CERTIFICATE-----");
-            File.WriteAllText(certFilename, sb.ToString());
+            File.WriteAllBytes(certFilename, Certificate.Export(X509ContentType.Cert));
           }
           catch (Exception x)
           {
