@@ -7,6 +7,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO.Compression;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -251,7 +252,7 @@ namespace RemoteConfig
                 // window saves its measured size. Otherwise Width and Height are saved, because
                 // the measured size of a maximized window is the screen's size and not the size to
                 // come back to.
-                string pos = $"{WindowState}:{Left},{Top},{(WindowState == WindowState.Normal ? ActualWidth : Width)},{(WindowState == WindowState.Normal ? ActualHeight : Height)}";
+                string pos = string.Format(CultureInfo.InvariantCulture, "{0}:{1},{2},{3},{4}", WindowState, Left, Top, (WindowState == WindowState.Normal ? ActualWidth : Width), (WindowState == WindowState.Normal ? ActualHeight : Height));
                 ConfigSet.SetWindowSetting(PositionName, pos);
             }
         }
@@ -379,7 +380,7 @@ namespace RemoteConfig
                             string[] split = actual.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
                             // Missing or unparsable numbers throw. The catch below then returns
                             // false, and the next layout pass tries again.
-                            double[] nums = split.Select(x => double.Parse(x)).ToArray();
+                            double[] nums = split.Select(x => double.Parse(x, CultureInfo.InvariantCulture)).ToArray();
                             Left = nums[0];
                             Top = nums[1];
                             // A NoResize window keeps its designed size and restores only its
@@ -442,7 +443,7 @@ namespace RemoteConfig
                 foreach (var item in (menuItem as MenuItem).Items.OfType<MenuItem>())
                 {
                     TranslateMenu(item);
-                    TranslateControls(item, false);
+                    TranslateControls((DependencyObject)item);
                 }
             }
         }
