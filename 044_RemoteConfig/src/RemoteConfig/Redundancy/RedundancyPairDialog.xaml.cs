@@ -163,7 +163,7 @@ namespace RemoteConfig.Redundancy
 		private void CBPrefer1_Checked(object sender, RoutedEventArgs e)
 		{
             var rp = ContentRoot.DataContext as RedundancyPair;
-            if (rp.SwitchPrefer1 == true)
+            if (rp != null && rp.SwitchPrefer1 == true)
             {
                 rp.SwitchPrefer2 = false;
             }
@@ -172,7 +172,7 @@ namespace RemoteConfig.Redundancy
 		private void CBPrefer2_Checked(object sender, RoutedEventArgs e)
 		{
 			var rp = ContentRoot.DataContext as RedundancyPair;
-			if (rp.SwitchPrefer2 == true)
+			if (rp != null && rp.SwitchPrefer2 == true)
 			{
 				rp.SwitchPrefer1 = false;
 			}
