@@ -262,8 +262,8 @@ namespace RemoteConfig {
             if (SelectedConnection != null) {
                 // The editor's current contents are copied back into the selected profile before
                 // saving, so unsaved edits are kept on exit.
-                Config.Reset();
                 CopyEnteredData(SelectedConnection, Config.ConnectionConfig);
+                Config.Reset();
             }
             WriteConfigFile();
         }
@@ -288,7 +288,9 @@ namespace RemoteConfig {
         private void Login_EnterPressed(object sender, EventArgs e) {
             // Pressing Enter in the login control stores the entered data into the selected
             // profile and saves the file. The folder under APPDATA is created on first use.
-            CopyEnteredData(SelectedConnection, Config.ConnectionConfig);
+            if (SelectedConnection != null) {
+                CopyEnteredData(SelectedConnection, Config.ConnectionConfig);
+            }
 
             if (HostConfigurations != null) {
                 if (!Directory.Exists(ConfigFileDir)) {
