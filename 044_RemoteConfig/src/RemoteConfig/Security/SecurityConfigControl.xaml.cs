@@ -256,6 +256,8 @@ namespace RemoteConfig.Security
         {
             if (UiFeatureConfig.SelectedGroup != null)
             {
+                var oldName = UiFeatureConfig.SelectedGroup.GroupName;
+
                 // The result is ignored, because the dialog edits the group object directly.
                 EditGroup(UiFeatureConfig.SelectedGroup, _("Edit Group"));
 
@@ -263,8 +265,8 @@ namespace RemoteConfig.Security
                 foreach (var u in UiFeatureConfig.Config.Users)
                 {
                     // Membership rows hold a copy of the group name, so a rename must be pushed to
-                    // them by ID.
-                    var s = u.Groups.FirstOrDefault(g => g.GroupID == UiFeatureConfig.SelectedGroup.ID);
+                    // them by ID and previous name.
+                    var s = u.Groups.FirstOrDefault(g => g.GroupID == UiFeatureConfig.SelectedGroup.ID && g.GroupName == oldName);
                     if (s != null)
                     {
                         s.GroupName = UiFeatureConfig.SelectedGroup.GroupName;
