@@ -80,13 +80,13 @@ namespace Valrotia
 				if (env.OwnerThread == null)
 					throw new ArgumentException("OwnerThread is required to write a point value", "OwnerThread");
 
-				// A point object writes with the given quality and timestamp; a name writes with
-				// good quality and the current time, ignoring any quality and timestamp arguments.
+				// A point object or a point name writes with the given quality and timestamp,
+				// which default to good quality and the current time.
 				if (point != null)
 					env.OwnerThread.WritePoint(point.Name, value, quality, timestamp);
 				else
 					if (string.IsNullOrEmpty(pointName) == false)
-					env.OwnerThread.WritePoint(pointName, value);
+					env.OwnerThread.WritePoint(pointName, value, quality, timestamp);
 				else
 					throw new ArgumentException("Point is not valid: point or non-empty string required", "point");
 
