@@ -169,6 +169,9 @@ namespace Valrotia
 				errorMessage = ex.Message;
 				if (ex.InnerException != null)
 					errorMessage = errorMessage + "\n" + ex.InnerException.Message;
+				if (result != null)
+					result.Dispose();
+				result = null;
 			}
 
 			return result;
