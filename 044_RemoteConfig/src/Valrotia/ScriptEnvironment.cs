@@ -504,9 +504,9 @@ namespace Valrotia
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization memberSerialization)
             {
                 var result = base.CreateProperty(member, memberSerialization);
-                // Assumes the declaring type has a public property by this name; a field, or a
-                // renamed JSON property, makes GetProperty return null.
-                if (Attribute.IsDefined(result.DeclaringType.GetProperty(result.PropertyName), typeof(XmlIgnoreAttribute)))
+                // The attribute is read from the member itself, so fields and renamed JSON
+                // properties are handled as well.
+                if (Attribute.IsDefined(member, typeof(XmlIgnoreAttribute)))
                 {
                     result.ShouldDeserialize = (x) => false;
                     result.ShouldSerialize = (x) => false;
@@ -651,10 +651,10 @@ namespace Valrotia
             if (scriptContext.HasFunctionDefinition(eventName))
             {
                 // Backslashes are escaped before quotes so the quote escapes are not doubled. For
-                // example a"b becomes a\"b, giving Evt("a\"b").
+                // example a"b becomes a\"b, giving Evt("a\"b");.
                 var code = eventData==null?
                     string.Format("{0}();", eventName):
-                    string.Format("{0}(\"{1}\")",eventName, eventData.Replace("\\", "\\\\").Replace("\"", "\\\""));
+                    string.Format("{0}(\"{1}\");",eventName, eventData.Replace("\\", "\\\\").Replace("\"", "\\\""));
                 var expr = this.CreateScript(code, false);
                 if (expr.CompileException == null)
                 {
