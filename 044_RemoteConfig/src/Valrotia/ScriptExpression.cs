@@ -100,7 +100,7 @@ namespace Valrotia
 			scripttext = scripttext == null ? string.Empty : scripttext.Trim();
 			if (scripttext != ScriptText)
 			{
-				ScriptText = scripttext;
+				_ScriptText = scripttext;
 				// Dropping the compiled script forces Compile to rebuild it from the new text on
 				// the next run.
 				CompiledScript = null;
