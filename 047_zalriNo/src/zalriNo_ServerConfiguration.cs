@@ -229,10 +229,18 @@ namespace zalriNo
                 XmlDocument fileDoc = new XmlDocument();
                 // With no resolver, external entities and DTDs are not fetched while loading.
                 fileDoc.XmlResolver = null;
-                fileDoc.Load(fileStream);
-                // This loads from the same locked stream and leaves it positioned at the end,
-                // which is why the writer seeks back to 0.
-                LoadNodesFromXml(fileDoc, ref appNodes, nodeConfig, bRemoveNode);
+                try
+                {
+                    fileDoc.Load(fileStream);
+                    // This loads from the same locked stream and leaves it positioned at the end,
+                    // which is why the writer seeks back to 0.
+                    LoadNodesFromXml(fileDoc, ref appNodes, nodeConfig, bRemoveNode);
+                }
+                catch
+                {
+                    fileStream.Close();
+                    throw;
+                }
             }
             else // stream is empty
             {
