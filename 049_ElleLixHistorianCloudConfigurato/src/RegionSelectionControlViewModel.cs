@@ -178,7 +178,7 @@ namespace ElleLix.Historian.CloudConfigurator.ViewModels
             // the file text character for character.
             IEnumerable<Region> tempRegions = string.IsNullOrEmpty(value) 
                 ? this.regions 
-                : this.regions.Where(region => region.Type.Equals(value));
+                : this.regions.Where(region => string.Equals(region.Type, value));
 
             if (tempRegions == null)
             {
@@ -242,7 +242,9 @@ namespace ElleLix.Historian.CloudConfigurator.ViewModels
                 Logger.LogTrace(
                     string.Format(
                         CultureInfo.InvariantCulture, 
-                        $"Error loading Regions from: ({jsonUrl}): {ex.Message}, will load defaults instead"));
+                        "Error loading Regions from: ({0}): {1}, will load defaults instead",
+                        jsonUrl,
+                        ex.Message));
 
                 this.LoadDefaultRegions();
             }
