@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ServiceModel;
 
 namespace Valrotia.DataHub.Azure
@@ -21,6 +22,8 @@ namespace Valrotia.DataHub.Azure
     protected abstract string ServiceName { get; }
 
     protected IHttpStatusDataHubLogger Logger { get; set; }
+
+    private readonly Dictionary<Type, ChannelFactory> channelFactories = new Dictionary<Type, ChannelFactory>();
 
 
     /*
@@ -53,8 +56,17 @@ namespace Valrotia.DataHub.Azure
 
       // Instantiate the soap client.
       EndpointAddress endpoint = new EndpointAddress(ServiceHost);
-      // A new factory is built on every call and neither it nor the channel is closed here.
-      var factory = new ChannelFactory<TChannel>(binding, endpoint);
+      // One factory per channel type is kept for this client object; the channel is closed by the caller.
+      ChannelFactory<TChannel> factory;
+      lock (channelFactories) {
+        ChannelFactory cached;
+        if (!channelFactories.TryGetValue(typeof(TChannel), out cached) || cached.State == CommunicationState.Faulted || cached.State == CommunicationState.Closed) {
+          cached?.Abort();
+          cached = new ChannelFactory<TChannel>(binding, endpoint);
+          channelFactories[typeof(TChannel)] = cached;
+        }
+        factory = (ChannelFactory<TChannel>)cached;
+      }
       return factory.CreateChannel();
     }
   } // class LormelinAbstractServiceClient
