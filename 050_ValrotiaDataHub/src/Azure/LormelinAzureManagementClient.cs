@@ -4,6 +4,7 @@ using DataHubPlugin.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Net;
 using System.Text;
 using System.Threading.Tasks;
@@ -70,8 +71,8 @@ namespace Valrotia.DataHub.Azure
         errorReason = null;
       }
       var rules = new AzureSecurityRules();
-      // Payload is iterated even after an error, so a null payload throws here.
-      foreach (var webRule in task.Result.Payload) {
+      // Payload is iterated even after an error; a null payload yields no rules.
+      foreach (var webRule in task.Result.Payload ?? Enumerable.Empty<AzureManagementService.AzureSecurityRule>()) {
         rules.Items.Add(CreateAzureSecurityRule(webRule));
       }
       return rules;
