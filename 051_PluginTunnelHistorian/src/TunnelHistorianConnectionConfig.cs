@@ -191,10 +191,10 @@ namespace Plugin_TunnelHistorian
 
         public override IHistorianConnection Copy()
         {
-            // The cast picks the TunnelHistorianConnectionConfig overload; the virtual CopyFrom
+            // The cast picks the IHistorianConnection overload; the virtual CopyFrom
             // below then also copies Sender and Args.
             var result = new TunnelPullHistorianConnectionConfig();
-            ((TunnelHistorianConnectionConfig)result).CopyFrom((TunnelHistorianConnectionConfig)this);
+            result.CopyFrom((IHistorianConnection)this);
             return result;
         }
 
