@@ -208,10 +208,16 @@ namespace DataHubPlugin
                     Org.BouncyCastle.X509.X509Certificate bouncyCert = clientCertificate.Certificate;
                     StringBuilder sb = new StringBuilder();
                     PemWriter pw = new PemWriter(new StringWriter(sb));
-                    pw.WriteObject(bouncyCert);
+                    if (parts.HasFlag(CertificateParts.Certificate))
+                    {
+                        pw.WriteObject(bouncyCert);
+                    }
 
-                    AsymmetricKeyEntry key = store.GetKey(alias);
-                    pw.WriteObject(key.Key);
+                    if (parts.HasFlag(CertificateParts.Key))
+                    {
+                        AsymmetricKeyEntry key = store.GetKey(alias);
+                        pw.WriteObject(key.Key);
+                    }
                     pw.Writer.Flush();
 
                     text = sb.ToString();
@@ -219,6 +225,7 @@ namespace DataHubPlugin
             }
             catch (Exception)
             {
+                text = string.Empty;
             }
 
             return text;
