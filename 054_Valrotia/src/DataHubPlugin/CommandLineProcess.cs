@@ -43,6 +43,7 @@ namespace DataHubPlugin
             if (!string.IsNullOrEmpty(standardInput))
             {
                 proc.StandardInput.Write(standardInput);
+                proc.StandardInput.Close();
             }
 
             char[] bufferStdout = new char[1024];
@@ -82,6 +83,7 @@ namespace DataHubPlugin
                 AppendBlock(bufferStdout, stdoutRead, outputBuffer);
                 stdoutRead.Dispose();
             }
+            outputBuffer.Append(proc.StandardOutput.ReadToEnd());
 
             if (stderrRead != null)
             {
@@ -89,6 +91,7 @@ namespace DataHubPlugin
                 AppendBlock(bufferStderr, stderrRead, outputBuffer);
                 stderrRead.Dispose();
             }
+            outputBuffer.Append(proc.StandardError.ReadToEnd());
 
             proc.WaitForExit(); // Make sure we got proc.ExitCode correctly
             exitCode = proc.ExitCode;
