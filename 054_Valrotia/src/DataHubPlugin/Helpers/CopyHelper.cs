@@ -12,6 +12,9 @@ namespace DataHubPlugin.Helpers
     /// </summary>
     public class CopyHelper
     {
+        [ThreadStatic]
+        private static List<object> sourcesInProgress;
+
         /// <summary>
         /// Properties are copied first, then fields. A failure on one member is ignored, except
         /// OutOfMemoryException, so the remaining members still copy. Any other failure, such as a
@@ -19,6 +22,11 @@ namespace DataHubPlugin.Helpers
         /// </summary>
         public static void CopySimilarTypes(object dest, object src, bool copyCollections = false)
         {
+            if (sourcesInProgress == null)
+                sourcesInProgress = new List<object>();
+            if (src != null && sourcesInProgress.Any(o => ReferenceEquals(o, src)))
+                return;
+            sourcesInProgress.Add(src);
             try
             {
                 PropertyInfo[] srcProps = src.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.FlattenHierarchy);
@@ -65,6 +73,10 @@ namespace DataHubPlugin.Helpers
             catch (Exception)
             {
             }
+            finally
+            {
+                sourcesInProgress.RemoveAt(sourcesInProgress.Count - 1);
+            }
         }
 
         /// <summary>
@@ -100,7 +112,7 @@ namespace DataHubPlugin.Helpers
                         if (dstPropMatch.PropertyType.IsArray)
                         {
                             eltType = dstPropMatch.PropertyType.GetElementType();
-                            instanceCollection = Array.CreateInstance(eltType, (value as ICollection).Count);
+                            instanceCollection = Array.CreateInstance(eltType, (value as IEnumerable).Cast<object>().Count());
 
                         }
                         else
@@ -114,7 +126,7 @@ namespace DataHubPlugin.Helpers
                         if (dstPropMatch.PropertyType.IsArray || addMeth != null)
                         {
                             int i = 0;
-                            foreach (var val in (value as ICollection))
+                            foreach (var val in (value as IEnumerable))
                             {
                                 object instanceOfType;
                                 // Value types and strings are stored as they are. Other elements
@@ -238,9 +250,9 @@ namespace DataHubPlugin.Helpers
             }
             else if (baseDstType == typeof(string))
                 outVal = value.ToString();
-            else if (baseSrcType == typeof(string) && baseDstType != typeof(string) && baseDstType.GetMethod("Parse") != null)
+            else if (baseSrcType == typeof(string) && baseDstType != typeof(string) && baseDstType.GetMethod("Parse", new Type[] { typeof(string) }) != null)
             {
-                MethodInfo parseMethod = baseDstType.GetMethod("Parse");
+                MethodInfo parseMethod = baseDstType.GetMethod("Parse", new Type[] { typeof(string) });
                 outVal = parseMethod.Invoke(null, new object[] { value });
             }
             else if (baseDstType.GetInterface("ICollection") != null)
