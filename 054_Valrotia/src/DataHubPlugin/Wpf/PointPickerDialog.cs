@@ -36,7 +36,12 @@ namespace DataHubPlugin.Wpf
 
         private void PointPicker_PointSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            this.DialogResult = true;
+            DataPoint point = e.AddedItems.Count > 0 ? e.AddedItems[0] as DataPoint : null;
+            if (point != null)
+            {
+                this.SelectedPoint = point;
+                this.DialogResult = true;
+            }
         }
 
         private void PointPicker_TreeSelectionChanged(object sender, DataPoint e)
