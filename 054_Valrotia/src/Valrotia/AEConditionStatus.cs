@@ -155,12 +155,13 @@ namespace Valrotia
                         }
                     }
                     while ((vals != null) && (vals.Length != 0));
+                    flag = true;
                 }
             }
             catch (Exception)
             {
             }
-            // The flag is never set to true, so this returns false even when parsing succeeds; any
+            // The flag is set to true only when a condition record is parsed in full; any
             // exception is swallowed, leaving the fields partly filled.
             return flag;
         }
