@@ -13,11 +13,10 @@ namespace Valrotia
 		public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
 			// The value must be a boxed double, or the cast throws. FromOADate yields an
-			// Unspecified kind, which ToLocalTime treats as UTC. The hh format is a 12-hour clock
-			// with no AM/PM.
+			// Unspecified kind, which ToLocalTime treats as UTC. The HH format is a 24-hour clock.
 			DateTime ofInterest = DateTime.FromOADate((double)value);
 			ofInterest = ofInterest.ToLocalTime();
-			return ofInterest.ToString("MMM-dd hh:mm:ss.fff");
+			return ofInterest.ToString("MMM-dd HH:mm:ss.fff");
 		}
 
 		public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
