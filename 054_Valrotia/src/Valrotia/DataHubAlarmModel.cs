@@ -338,10 +338,9 @@ namespace Valrotia
 
             source.AddCondition(condition);
 
-            // This cast yields null unless the condition's model is exactly
-            // DataHubAlarmModel<DataPoint>.
-            string ackpointname = (
-                condition.Model as DataHubAlarmModel<DataPoint>).Domain + ":"  +
+            // The status point lives in this model's domain.
+            string ackpointname = 
+                this.Domain + ":"  +
                 "Status." + condition.Source.GetPath() + "." + condition.Name;
             DataPoint ackpoint = DataModel.LookupOrCreatePoint(ackpointname, null);
 
