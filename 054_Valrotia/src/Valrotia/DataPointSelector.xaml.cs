@@ -256,7 +256,7 @@ namespace Valrotia
             }
             else
             {
-                Selections = null;
+                Selections = new ObservableCollection<DataPoint>();
             }
             // The view model is rebuilt on each call, so the tree and list bindings switch to the
             // new collections together.
@@ -895,7 +895,7 @@ namespace Valrotia
             bool show = (bool)value;
             if(show)
                 return System.Convert.ToDouble(parameter);
-            return 0;
+            return 0.0;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
