@@ -356,7 +356,7 @@ namespace Valrotia.Historian {
             } else if (obj is DateTime || obj is Boolean || obj.IsNumeric()) {
                 // Dates, booleans and numbers all print as their double value, so true becomes
                 // "1".
-                result = ToDouble(obj).ToString();
+                result = ToDouble(obj).ToString(CultureInfo.InvariantCulture);
             } else if (obj is Array) {
                 Array array = obj as Array;
                 StringBuilder temp = new StringBuilder();
