@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Net;
+using System.ServiceModel;
 using System.Text;
 using System.Threading.Tasks;
 using AzureSecurityRule = Valrotia.DataHub.Serialization.Azure.AzureSecurityRule;
@@ -59,7 +60,9 @@ namespace Valrotia.DataHub.Azure
     {
       // Blocks on Result, so the calling thread waits for the SOAP round trip and transport faults
       // surface as AggregateException.
-      Task<ResultWrapperOfAzureSecurityRules> task = CreateServiceSoapClient<AzureManagementServiceSoap>().GetAzureSecurityRulesAsync(organizationName);
+      var client = CreateServiceSoapClient<AzureManagementServiceSoap>();
+      Task<ResultWrapperOfAzureSecurityRules> task = client.GetAzureSecurityRulesAsync(organizationName);
+      CloseWhenDone(client, task);
       // A service-side error is reported as InternalServerError, but any returned payload is still
       // converted below.
       if (task.Result.Error != null) {
@@ -114,6 +117,7 @@ namespace Valrotia.DataHub.Azure
       }
       var requestBody = new UpdateAzureSecurityRulesRequest(organizationName, rules.ToArray());
       Task<UpdateAzureSecurityRulesResponse> task = client.UpdateAzureSecurityRulesAsync(requestBody);
+      CloseWhenDone(client, task);
       // An error with a true payload counts as an applied update with warnings, logged as Info
       // with OK; a false payload counts as a partial failure, giving PartialContent.
       if (task.Result.UpdateAzureSecurityRulesResult.Error != null) {
@@ -140,6 +144,16 @@ namespace Valrotia.DataHub.Azure
       // The return value is the service's payload flag, independent of whether an error was
       // reported.
       return task.Result.UpdateAzureSecurityRulesResult.Payload;
+    }
+
+
+    /*
+     * Wait for the call, then close its channel; a failed call still throws from task.Result.
+     */
+    private static void CloseWhenDone(AzureManagementServiceSoap client, Task task)
+    {
+      Task.WaitAny(task);
+      ((ICommunicationObject)client).Abort();
     }
 
 
