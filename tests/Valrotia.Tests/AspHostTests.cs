@@ -16,6 +16,18 @@ using Xunit;
 namespace Valrotia.Tests
 {
     /// <summary>
+    /// A page that answers its form field "a" and the number of uploaded files.
+    /// </summary>
+    public class FormEchoThread : AspHostThread
+    {
+        protected override void Process(AspHostRequest request)
+        {
+            DecodeMultipartBody();
+            Send("HTTP/1.1 200 OK\r\n\r\n" + request.QueryParams["a"] + ";" + request.Files.Count);
+        }
+    }
+
+    /// <summary>
     /// The ASP host (031) and the web-app download manager (045) behind the host stand-in's web
     /// server on 127.0.0.1.
     /// </summary>
@@ -170,6 +182,19 @@ namespace Valrotia.Tests
 
             // The form's text field joins the query; the file part does not.
             Assert.Equal("q=2;a=1;", body);
+        }
+
+        [Fact]
+        public void FormWithARepeatedFieldAndFileNameIsDecoded()
+        {
+            host.Command(new[] { "declareasp", "/formecho", "", typeof(FormEchoThread).FullName, "t", "t" });
+            string part = "--b\r\nContent-Disposition: form-data; name=\"{0}\"{1}\r\n\r\n{2}\r\n";
+            byte[] form = Encoding.UTF8.GetBytes(string.Format(part, "a", "", "1") + string.Format(part, "a", "", "2")
+                + string.Format(part, "f", "; filename=\"x.txt\"", "x") + string.Format(part, "g", "; filename=\"x.txt\"", "y") + "--b--\r\n");
+
+            string response = Http("POST", "/formecho?a=0", "Content-Type: multipart/form-data; boundary=b\r\n", form);
+
+            Assert.EndsWith("\r\n\r\n2;1", response);
         }
     }
 }
