@@ -53,6 +53,17 @@ namespace Valrotia.Tests
                 new object[] { node.PipeName, node.Path, node.Argument, node.KeepAliveTimeout, node.KeepAliveMethod, node.Enable });
         }
 
+        [Fact]
+        public void HcapFileStaysFreeAfterAWriteThatFailsOnABadNumber()
+        {
+            string path = CAppManager.GetStartupConfigFilePath();
+            File.WriteAllText(path, "<hcapConfiguration><application pipeName=\"Pump\"><keepAliveTimeout>soon</keepAliveTimeout></application></hcapConfiguration>");
+            Assert.Throws<FormatException>(() => CAppManager.WriteNodeConfigToXml(new AppNode { PipeName = "Valve" }));
+
+            File.WriteAllText(path, "<hcapConfiguration />");
+            Assert.True(CAppManager.WriteNodeConfigToXml(new AppNode { PipeName = "Valve" }));
+        }
+
         public void Dispose()
         {
             File.Delete(ConfigurationHelper.PathOfConfigFile);
