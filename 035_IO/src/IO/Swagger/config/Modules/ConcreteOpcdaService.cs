@@ -78,9 +78,10 @@ namespace IO.Swagger.config.Modules
         {
             // Returns true only when the id was registered. Disconnect runs before removal, so the
             // state is closed before it leaves the map.
-            if ( ConnectedServers.ContainsKey( connectionId ) )
+            OpcDaConnectionState state;
+            if ( ConnectedServers.TryGetValue( connectionId, out state ) )
             {
-                ConnectedServers[connectionId].Disconnect();
+                state.Disconnect();
                 OpcDaConnectionState removed;
                 ConnectedServers.TryRemove( connectionId, out removed );
                 return true;
