@@ -163,14 +163,14 @@ namespace Plugin_Nancy.Modules.Bridging
             foreach (var transform in body.Transforms)
             {
                 BridgeFlag flags = 0;
-                flags |= transform.IsClampMax.Value == true ? BridgeFlag.CLAMP_MAX : 0;
-                flags |= transform.IsClampMin.Value == true ? BridgeFlag.CLAMP_MIN : 0;
-                flags |= transform.IsDirectCopy.Value == true ? BridgeFlag.DIRECT : 0;
-                flags |= transform.IsForceConsistency.Value == true ? BridgeFlag.FORCE_FORWARD : 0;
-                flags |= transform.IsForward.Value == true ? BridgeFlag.FORWARD : 0;
-                flags |= transform.IsInverse.Value == true ? BridgeFlag.INVERSE : 0;
-                flags |= transform.IsLinearRangeMap.Value == true ? BridgeFlag.RANGE : 0;
-                flags |= transform.IsLinearTransform.Value == true ? BridgeFlag.LINEAR : 0;
+                flags |= transform.IsClampMax == true ? BridgeFlag.CLAMP_MAX : 0;
+                flags |= transform.IsClampMin == true ? BridgeFlag.CLAMP_MIN : 0;
+                flags |= transform.IsDirectCopy == true ? BridgeFlag.DIRECT : 0;
+                flags |= transform.IsForceConsistency == true ? BridgeFlag.FORCE_FORWARD : 0;
+                flags |= transform.IsForward == true ? BridgeFlag.FORWARD : 0;
+                flags |= transform.IsInverse == true ? BridgeFlag.INVERSE : 0;
+                flags |= transform.IsLinearRangeMap == true ? BridgeFlag.RANGE : 0;
+                flags |= transform.IsLinearTransform == true ? BridgeFlag.LINEAR : 0;
 
                 bld.AppendFormat(
                     "(bridge_transform {0} {1} {2} {3} {4} {5} {6} {7})",
