@@ -115,6 +115,41 @@ namespace Valrotia.Tests
             Assert.DoesNotContain("parameter", Send("GET", "/config/logging/dsnlist?is64Bit=1", "admin").Body);
         }
 
+        [Fact]
+        public void BridgeWithoutTheOptionalFlagsIsSetAgain()
+        {
+            var answer = Send("POST", "/config/bridging", "admin", "{\"Enabled\":true,\"Bridges\":[{\"Source\":\"DataHub:a\",\"Destination\":\"DataHub:b\",\"Multiply\":1,\"Add\":0,\"SrcMin\":0,\"SrcMax\":1,\"DstMin\":0,\"DstMax\":1}],\"Transforms\":[]}");
+            Assert.Contains("\"Code\":\"None\"", answer.Body);
+            Assert.Contains(host.Messages.ToArray(), m => m.Contains("(bridge DataHub:a DataHub:b 0 1 0 0 1 0 1)"));
+        }
+
+        [Fact]
+        public void EmailActionWithoutAConditionIsSaved()
+        {
+            string file = Path.Combine(ConfigDir, "email.cfg");
+            File.Delete(file);
+            try {
+                var answer = Send("POST", "/config/email", "admin", "{\"IsEnabled\":true,\"Port\":25,\"Server\":\"127.0.0.1\",\"EmailActions\":{\"EmailActions\":[{\"Enabled\":true,\"EmailSpec\":{\"Subject\":\"Tank level\"},\"EventTrigger\":{\"Type\":\"TimerTrigger\",\"Repeatrate\":60}}]}}");
+                Assert.Contains("\"Code\":\"None\"", answer.Body);
+                Assert.Contains("(subject . \"Tank level\")", File.ReadAllText(file));
+            } finally {
+                File.Delete(file);
+                File.Delete(Path.Combine(ConfigDir, "Plugin_Email.cfg"));
+            }
+        }
+
+        [Fact]
+        public void WebServerConfigurationThatCannotBeWrittenIsNotReportedAsSaved()
+        {
+            string file = Path.Combine(ConfigDir, "Plugin_WebServer.cfg");
+            Directory.CreateDirectory(file);
+            try {
+                Assert.Equal(500, Send("POST", "/config/webserver", "admin", "{\"Enabled\":true,\"Port\":8082}").Status);
+            } finally {
+                Directory.Delete(file);
+            }
+        }
+
         internal class Answer
         {
             public int Status;
