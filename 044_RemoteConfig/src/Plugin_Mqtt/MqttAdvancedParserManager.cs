@@ -358,7 +358,7 @@ namespace Plugin_Mqtt
                 var runtime = GetRuntime(parser);
                 runtime.Model = new DataModel<DataPoint>();
                 runtime.Vqts.Clear();
-                runtime.RunInitializationScript(false, out var error);
+                runtime.RunInitializationScript(true, out var error);
                 if (!string.IsNullOrEmpty(error))
                 {
                     runtime.Log(error + "\n");
