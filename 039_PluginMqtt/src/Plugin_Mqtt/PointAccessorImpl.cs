@@ -150,7 +150,7 @@ namespace Plugin_Mqtt
         public override object Get(DataPoint point)
         {
             // Timestamp is an OLE Automation date. The output is UTC with milliseconds.
-            return DateTimeHelper.FromOADateUtc(point.Timestamp).ToString("yyyy-MM-ddTHH:mm:ss.fffZ");
+            return DateTimeHelper.FromOADateUtc(point.Timestamp).ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public override void Set(MqttVqt vqt, object value)
