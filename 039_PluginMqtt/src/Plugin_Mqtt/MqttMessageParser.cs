@@ -543,7 +543,7 @@ namespace Plugin_Mqtt
                     time.ToUniversalTime();
                     // Times are rendered as quoted ISO 8601 text with a Z suffix and millisecond
                     // precision.
-                    result = LispString.EscapedString(time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ"), true, true);
+                    result = LispString.EscapedString(time.ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture), true, true);
                 }
                 else
                 {
