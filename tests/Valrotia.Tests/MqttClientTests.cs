@@ -231,6 +231,16 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void LengthLimitCountsTheHeaderOnceAndAnExactFitIsNoMessage()
+        {
+            var several = new MqttParserConfig { MessageHeaderFormat = "[", MessagePointFormat = "{value}", MessagePointSeparator = ",", MessageTrailerFormat = "]" };
+            var parser = new MqttMessageParser(several, new MqttNameProcessing());
+            var points = new Valrotia.DequeNET.ConcurrentDeque<MqttVqt>(new[] { Vqt("DataHub:a", 1), Vqt("DataHub:b", 2), Vqt("DataHub:c", 3) });
+            Assert.Null(parser.MqttFormattedString(points, 2, out int count));
+            Assert.Equal("[1,2,3]", parser.MqttFormattedString(points, 8, out count));
+        }
+
+        [Fact]
         public void PointNamesMapToTopicsAndBackWithAndWithoutAPrefixDomain()
         {
             var client = new MqttNameProcessing();
