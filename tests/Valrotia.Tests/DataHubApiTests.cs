@@ -129,6 +129,14 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void ParenRightAfterATokenOpensANestedListAndTheExpressionStillCloses()
+        {
+            Api.LispString text = new Api.LispString("(point a(b c) d)(alive)");
+            Assert.Equal(new[] { "point", "a", "(b c)", "d" }, text.GetNextExpression());
+            Assert.Equal(new[] { "alive" }, text.GetNextExpression());
+        }
+
+        [Fact]
         public void LispStringSplitsExpressionsAndUndoesItsEscapes()
         {
             Api.LispString text = new Api.LispString("(point \"a b\\\"c\\n\" (x (y z)) d\\ e) ; note\n(alive)");
