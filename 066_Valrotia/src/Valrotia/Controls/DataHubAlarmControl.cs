@@ -226,7 +226,9 @@ namespace Valrotia.Controls
             }
 
             // When no model is returned, the collection views, DataContext and MaxEvents keep
-            // their earlier values.
+            // their earlier values. The old model's handler is removed first.
+            if (AlarmModel != null)
+                AlarmModel.ConditionChanged -= new DHSilverlightAPI.AlarmViewModel.ConditionChangedEventHandler(AlarmModel_ConditionChanged);
             AlarmModel = Valrotia.DHSilverlightAPI.DataHubAPI.getAlarmViewModel(domain);
             if (AlarmModel != null)
             {
@@ -238,8 +240,6 @@ namespace Valrotia.Controls
                 SetDefaultAlarmColumnSort();
                 SetDefaultEventColumnSort();
 
-                // A handler is added every time a model is obtained, and it is never removed here.
-                // Setting the same domain again adds it to that model once more.
                 AlarmModel.ConditionChanged += new DHSilverlightAPI.AlarmViewModel.ConditionChangedEventHandler(AlarmModel_ConditionChanged);
 
                 DataContext = AlarmModel;
