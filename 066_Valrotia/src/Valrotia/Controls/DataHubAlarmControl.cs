@@ -801,6 +801,7 @@ namespace Valrotia.Controls
             // either of them changes. Setting it directly gets overwritten on the next change of
             // either flag.
             owner.AreBothPanelsVisible = owner.IsAlarmPanelVisible && owner.IsEventPanelVisible;
+            if (!owner.AreBothPanelsVisible) AreBothPanelsVisibleChanged(owner, e);
         }
 
         public bool IsEventPanelVisible
@@ -816,6 +817,7 @@ namespace Valrotia.Controls
         {
             DataHubAlarmControl owner = sender as DataHubAlarmControl;
             owner.AreBothPanelsVisible = owner.IsAlarmPanelVisible && owner.IsEventPanelVisible;
+            if (!owner.AreBothPanelsVisible) AreBothPanelsVisibleChanged(owner, e);
         }
 
         public bool AreBothPanelsVisible
@@ -828,8 +830,8 @@ namespace Valrotia.Controls
                                                                    new PropertyChangedCallback(AreBothPanelsVisibleChanged)));
 
         /// <summary>
-        /// This runs only when the computed value actually changes. Switching from "alarm only" to
-        /// "event only" keeps it false, so no new layout is applied in that case.
+        /// This runs when the computed value changes, and the panel flags rerun it while it stays
+        /// false, so switching from "alarm only" to "event only" applies the new layout.
         /// </summary>
         private static void AreBothPanelsVisibleChanged(DependencyObject sender, DependencyPropertyChangedEventArgs e)
         {
@@ -848,7 +850,7 @@ namespace Valrotia.Controls
 
             // When both panels are visible the two outer rows share the height equally as 1* each,
             // e.g. a 600 pixel control gives 300 to each grid.
-            if ((bool)e.NewValue)
+            if (owner.AreBothPanelsVisible)
             {
                 bothGrid.RowDefinitions[0].Height = new GridLength(1, GridUnitType.Star);
                 bothGrid.RowDefinitions[1].Height = new GridLength(1, GridUnitType.Star);
