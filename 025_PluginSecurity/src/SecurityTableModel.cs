@@ -54,7 +54,7 @@ namespace Plugin_Security
             return typeof(String);
         }
 
-        public bool ContainsListCollection { get { return true; } }
+        public bool ContainsListCollection { get { return false; } }
 
         public IList GetList()
         {
