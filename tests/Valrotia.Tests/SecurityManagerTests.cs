@@ -263,6 +263,27 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void ALoggedInUserIsInTheRolesOfItsGroupsByTheirName()
+        {
+            string sid = SessionId(Login("admin", "admin"));
+            Valrotia.DataHub.Security.IDataHubPrincipal principal = Valrotia.DataHub.ManagerAccessor.SecurityManagerHelper.GetSessionInfo(sid, "127.0.0.1").Principal;
+            Assert.True(principal.IsInRole("BasicConnectivity", false));
+            Assert.False(principal.IsInRole("Operators", false));
+        }
+
+        [Fact]
+        public void ARemovedGroupTakesItsPermissionsWithIt()
+        {
+            GiveAdminGroup("Operators", "Admin:Shutdown", "1");
+            SQLiteResultSet groups = Valrotia.DataHub.Security.DataOperator.RemoteConfig.GetAllGroups();
+            string id = Convert.ToString(groups.GetColumnValue<long>(groups.Rows.Single(r => groups.GetColumnValue<string>(r, "GroupName") == "Operators"), "ID"));
+            Valrotia.DataHub.Security.DataOperator.RemoteConfig.RemoveGroup(id);
+            Sql("insert into Groups (ID, GroupName) values ($0, 'Later')", id);
+            Sql("insert into UserGroups (UserID, GroupID) select ID, $0 from Users where UserName = 'admin'", id);
+            Assert.StartsWith("(error", Command("AuthGetPermission", SessionId(Login("admin", "admin")), "", "Shutdown"));
+        }
+
+        [Fact]
         public void SessionIsBoundToItsAddressKeepsItsUserAndEndsWhenClosed()
         {
             string sid = StartSession("10.0.0.5");
