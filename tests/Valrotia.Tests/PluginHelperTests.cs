@@ -282,5 +282,19 @@ namespace Valrotia.Tests
             Assert.True(none.Add(At(1, 1)));
             Assert.Single(none.GetReadyValues());
         }
+
+        public class TextNode { public TextNode Parent { get; set; } public TextNode Child { get; set; } public string Count { get; set; } }
+        public class NumberNode { public NumberNode Parent { get; set; } public NumberNode Child { get; set; } public int Count { get; set; } }
+
+        [Fact]
+        public void CopyHelperCopiesAChildThatPointsBackToItsParentAndParsesTextIntoNumbers()
+        {
+            TextNode parent = new TextNode { Count = "2" };
+            parent.Child = new TextNode { Parent = parent, Count = "3" };
+            NumberNode copy = new NumberNode();
+            DataHubPlugin.Helpers.CopyHelper.CopySimilarTypes(copy, parent);
+            Assert.Equal(2, copy.Count);
+            Assert.Equal(3, copy.Child.Count);
+        }
     }
 }
