@@ -108,15 +108,15 @@ namespace Valrotia
                     throw new ArgumentException("OwnerThread is required to write a point value", "OwnerThread");
                 }
 
-                // Quality and timestamp are passed only when a DataPoint is given. A plain name
-                // writes only the value.
+                // A DataPoint or a plain name writes with the given quality and timestamp, which
+                // default to good quality and the current time.
                 if (point != null)
                 {
                     environment.OwnerThread.WritePoint(point.Name, value, quality, timestamp);
                 }
                 else if (!string.IsNullOrEmpty(name))
                 {
-                    environment.OwnerThread.WritePoint(name, value);
+                    environment.OwnerThread.WritePoint(name, value, quality, timestamp);
                 }
                 else
                 {
