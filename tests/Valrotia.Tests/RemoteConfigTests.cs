@@ -162,6 +162,27 @@ namespace Valrotia.Tests
         }
 
         /// <summary>
+        /// A sorted collection puts a new item before the greater ones and removes a first item.
+        /// </summary>
+        [Fact]
+        public void SortedCollectionKeepsItsItemsInOrder()
+        {
+            var list = new RangedObservableCollection<int> { InsertionSort = (existing, item) => item < existing };
+            list.AddRange(new[] { 1, 3, 2 });
+            Assert.Equal(new[] { 1, 2, 3 }, list);
+            list.RemoveRange(new[] { 1 }, (int?)null);
+            Assert.Equal(new[] { 2, 3 }, list);
+        }
+
+        [Fact]
+        public void RangeRemovalLeavesEqualItemsThatAreNotListed()
+        {
+            var list = new RangedObservableCollection<string>(new[] { "a", "b", "a" });
+            list.RemoveRange(new[] { "b" });
+            Assert.Equal(new[] { "a", "a" }, list);
+        }
+
+        /// <summary>
         /// The data browser's client connects to the host's data port, learns its domains and,
         /// once a domain is opened, shows its points in the browser's tree.
         /// </summary>
