@@ -242,6 +242,15 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void ScriptSetPointByNameWritesTheGivenQualityAndTime()
+        {
+            NotificationThread thread = Start();
+            thread.RunInThread(() => thread.ScriptEnvironment.RunScript(thread.ScriptEnvironment.CreateScript("setPoint(\"DataHub:Out\", 7, 0, 40000.5);", false)));
+            Assert.True(Wait.Until(() => host.Read("DataHub:Out") != null));
+            Assert.Equal(new object[] { PointQuality.BAD, 40000.5 }, new object[] { host.Read("DataHub:Out").Quality, host.Read("DataHub:Out").Timestamp });
+        }
+
+        [Fact]
         public void AConditionWithATypoIsLoggedAsAnErrorInTheScript()
         {
             NotificationThread thread = Start();
