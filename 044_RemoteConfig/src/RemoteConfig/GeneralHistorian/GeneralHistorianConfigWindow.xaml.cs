@@ -249,7 +249,7 @@ namespace RemoteConfig.GeneralHistorian
             {
                 if (connection.Label == label)
                 {
-                    if (connection.HistorianType.CanRead == true)
+                    if (connection.HistorianType?.CanRead == true)
                     {
                         connection.IsReadConnection = true;
                         ReadableConnection = connection.Label;
@@ -283,7 +283,7 @@ namespace RemoteConfig.GeneralHistorian
             {
                 foreach (HistorianConnection connection in Config.Connections)
                 {
-                    if (connection.HistorianType.CanRead == true)
+                    if (connection.HistorianType?.CanRead == true)
                     {
                         ReadableConnections.Add(connection.Label);
                     }
