@@ -213,7 +213,7 @@ namespace RemoteConfig.GeneralHistorian
 #pragma warning disable 8629
 #pragma warning disable 8619
                 //Command to make the browse possibilites good for round trips
-                if (copyCfg.HistorianType.Id == "HDAConnectionConfig")
+                if (copyCfg.HistorianType?.Id == "HDAConnectionConfig")
                 {
                     // For HDA connections, each browse property's Data.Data is cleared while its
                     // Value is kept. The lookups throw if either property is missing.
