@@ -337,6 +337,7 @@ namespace Plugin_Mqtt
 			Config.RetainMessages = false;
 			Config.Username = "";
 			Config.Password = "";
+			this.TBPassword.Password = "";
 
 			if (Config.QualityOfService > 1)
 				Config.QualityOfService = 1;
