@@ -170,7 +170,14 @@ namespace RemoteConfig.OpcAe
 		async void BReload_Click(object sender, RoutedEventArgs e)
 		{
 			// Runs on a worker thread so the reload call does not block the UI.
-			await Task.Run(() => FeatureApi.ReloadServers("*", true));
+			try
+			{
+				await Task.Run(() => FeatureApi.ReloadServers("*", true));
+			}
+			catch (Exception ex)
+			{
+				MessageBox.Show(ex.Message);
+			}
 		}
 
 		void ListViewItem_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
