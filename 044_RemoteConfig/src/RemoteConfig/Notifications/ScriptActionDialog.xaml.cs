@@ -500,9 +500,11 @@ namespace RemoteConfig.Notifications
     private void BAddState_Click(object sender, RoutedEventArgs e)
     {
       var state = new ActionState() { IsEnabled = true, Properties = new ObservableCollection<SettingsProperty>() };
-      // SingleOrDefault throws if two templates share the processor type; if none matches, factory
-      // is null and the next line throws.
+      // SingleOrDefault throws if two templates share the processor type; if none matches, no
+      // state is added.
       var factory = Config.ProcessorTemplates.SingleOrDefault(x => x.ProcessorType.Id == ThisAction.ActionType);
+      if (factory == null)
+        return;
       GetProcessorProperties(state.Properties, factory.StateProperties);
       // Assumes the template's state properties include one named "Name"; otherwise the result is
       // null and SetValue throws.
@@ -738,9 +740,11 @@ namespace RemoteConfig.Notifications
     /// <param name="e">Event data</param>
     private void CBActionType_SelectionChanged(object sender, SelectionChangedEventArgs e)
     {
-      // SingleOrDefault throws on duplicate processor types, and a missing template leaves
-      // template null and throws on the next line.
+      // SingleOrDefault throws on duplicate processor types; a missing template leaves the
+      // properties as they are.
       var template = Config.ProcessorTemplates.SingleOrDefault(x => x.ProcessorType.Id == ThisAction.ActionType);
+      if (template == null)
+        return;
       GetProcessorProperties(ThisAction.Properties, template.ActionProperties);
       foreach (var state in ThisAction.ActionStates)
       {
