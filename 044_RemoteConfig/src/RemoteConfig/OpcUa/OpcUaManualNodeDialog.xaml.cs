@@ -933,8 +933,11 @@ namespace RemoteConfig.OpcUa
                             // node whose names were split on another delimiter will not match an
                             // imported row.
                             var pointName = string.Join(".", node.PathElements.Select(x => x.Name));
-                            // Add throws on a duplicate key, which stops the import.
-                            existingNodes.Add(UniqueId(node.Id, pointName), node);
+                            // Only the first node with a given key is recorded.
+                            if (!existingNodes.ContainsKey(UniqueId(node.Id, pointName)))
+                            {
+                                existingNodes.Add(UniqueId(node.Id, pointName), node);
+                            }
                         }
 
                         // process implict ends because a row might be valid because it has at least one object
