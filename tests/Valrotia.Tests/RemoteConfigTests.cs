@@ -161,6 +161,15 @@ namespace Valrotia.Tests
             Assert.Equal(new[] { "Name|Address", "Tank.Level|40001", "Pump;1|40002" }, rows.Select(r => string.Join("|", r)));
         }
 
+        [Fact]
+        public void ModbusRunOfAddressesEndingBeforeItsStartIsRefused()
+        {
+            var point = new RemoteConfig.Modbus.ModbusPointOrRangeMapEx { DataType = RemoteConfig.Modbus.ModbusPointOrRangeMapEx.CreateDataType(Model.ModbusIoBlockType.MB_DI, "i2", out _) };
+            Assert.True(point.ParseAddress("3-7", 1, false, false, out _));
+            Assert.False(point.ParseAddress("7-3", 1, false, false, out _));
+            Assert.Equal(5, point.ArrayLength);
+        }
+
         /// <summary>
         /// A sorted collection puts a new item before the greater ones and removes a first item.
         /// </summary>
