@@ -121,6 +121,7 @@ namespace Valrotia.Tests
             var answer = Send("POST", "/config/bridging", "admin", "{\"Enabled\":true,\"Bridges\":[{\"Source\":\"DataHub:a\",\"Destination\":\"DataHub:b\",\"Multiply\":1,\"Add\":0,\"SrcMin\":0,\"SrcMax\":1,\"DstMin\":0,\"DstMax\":1}],\"Transforms\":[]}");
             Assert.Contains("\"Code\":\"None\"", answer.Body);
             Assert.Contains(host.Messages.ToArray(), m => m.Contains("(bridge DataHub:a DataHub:b 0 1 0 0 1 0 1)"));
+            Assert.Single(host.Messages.ToArray(), m => m.Contains("(bridge_remove_pattern * *)"));
         }
 
         [Fact]

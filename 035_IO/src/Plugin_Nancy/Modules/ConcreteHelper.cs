@@ -37,7 +37,10 @@ namespace Plugin_Nancy.Modules
 
         internal static string DataHubCommand(ConfigBuilder builder)
         {
-            return DataHubCommand(builder.ToString());
+            // Sends the builder's command and clears it, so the next command is sent alone.
+            string command = builder.ToString();
+            builder.Clear();
+            return DataHubCommand(command);
         }
 
         /// <summary>
