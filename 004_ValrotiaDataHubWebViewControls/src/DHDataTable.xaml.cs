@@ -275,9 +275,8 @@ namespace Valrotia.DataHubWebView.Controls
 
         private bool FilterByValue(object row)
         {
-            DHWebViewNetAPI.TableRow r = row as DHWebViewNetAPI.TableRow;
             // Keeps every table row; the table is generic, so no column value is assumed.
-            return r != null;
+            return row != null;
         }
 
         /// <summary>
