@@ -218,10 +218,10 @@ namespace Plugin_Mqtt.Sparkplug
                                 }
                                 else
                                 {
-                                    // A re-birth re-adds an existing device before its definition
-                                    // is replaced.
-                                    spNode.AddDevice(spDevice);
+                                    // A re-birth replaces an existing device's definition before it
+                                    // is re-added, so the templates of the new definition are found.
                                     spDevice.SetDefinition(spPayload, true);
+                                    spNode.AddDevice(spDevice);
                                 }
                                 points = spDevice.GetDataPoints(SparkplugDomain);
                                 if (Registrar != null)
