@@ -238,12 +238,8 @@ namespace Valrotia.DataHubWebView
         if ( double.IsNaN( x ) ) x = 0;
         if ( double.IsNaN( y ) ) y = 0;
 
-        // Only continue if the point is valid.
-        if ( !double.IsNaN( x ) && !double.IsNaN( y ) )
-        {
-          // Arrange the UIElement.
-          element.Arrange( new Rect( new Point( x, y ), element.DesiredSize ) );
-        }
+        // Arrange the UIElement.
+        element.Arrange( new Rect( new Point( x, y ), element.DesiredSize ) );
       }
       // Returns the full offered size regardless of where the children end up.
       return arrangeSize;

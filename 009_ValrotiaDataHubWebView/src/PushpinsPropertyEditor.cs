@@ -59,14 +59,13 @@ namespace Valrotia.DataHubWebView
             RemoveButton.Click += new System.Windows.RoutedEventHandler(RemoveButton_Click);
 
             // Remove starts disabled because no row is selected yet; SelectionChanged enables it.
-            AddButton.IsEnabled = !m_IsReadOnly;
+            AddButton.IsEnabled = true;
 
             RemoveButton.IsEnabled = false;
 
             if (m_IsReadOnly)
             {
-                OKButton.IsEnabled = false;
-                ApplyButton.IsEnabled = false;
+                IsReadOnly = true;
             }
 
             // Binding is requested only after the template parts exist, since Value_Changed fills

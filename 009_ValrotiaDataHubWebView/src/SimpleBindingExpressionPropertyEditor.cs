@@ -82,15 +82,13 @@ namespace Valrotia.DataHubWebView
 			base.OnApplyTemplate();
 
 			BindingExpressionTextBox = GetTemplateChild("BindingExpressionTextBox") as TextBox;
-			// IsReadOnly may have been set before the template loaded, so the stored flag is
-			// applied here.
-			BindingExpressionTextBox.IsReadOnly = m_IsReadOnly;
 			BindingExpressionTextBox.GotFocus += new RoutedEventHandler(BindingExpressionTextBox_GotFocus);
 			BindingExpressionTextBox.LostFocus += new RoutedEventHandler(BindingExpressionTextBox_LostFocus);
 			BindingExpressionTextBox.KeyUp += new KeyEventHandler(BindingExpressionTextBox_KeyUp);
 			ParameterPickerButton = GetTemplateChild("ParameterPickerButton") as Button;
-			ParameterPickerButton.IsEnabled = !m_IsReadOnly;
 			ParameterPickerButton.Click += new RoutedEventHandler(ParameterPickerButton_Click);
+			// IsReadOnly may have been set before the template loaded, so the stored flag is
+			// applied here.
 			SetControlTextAndVisibility();
 			// Binding is requested only after the parts exist and their handlers are attached.
 			FireBindingRequested(this);

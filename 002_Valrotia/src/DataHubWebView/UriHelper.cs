@@ -287,7 +287,7 @@ namespace Valrotia.DataHubWebView
         {
             // The "Organizations" branch consumes the single organization folder name that
             // follows "Organizations/", up to the next '/'.
-            string pattern = @"^/Content/(Common/|Organizations/[^/]+/)";
+            string pattern = Literals.Deployment.RegExPatterns.ContentCommonOrContentOrganization;
             if (target != null)
             {
                 // Only a prefix is replaced, and at most once because of the '^' anchor. Paths not

@@ -92,11 +92,6 @@ namespace Valrotia.DataHubWebView.Controls
 			m_BackgroundRect.MouseMove += new MouseEventHandler(GaugeFace_MouseMove);
 
 			RecomputeTicks();
-			if (FaceLabel != null)
-			{
-				Canvas.SetLeft(FaceLabel, TextPos.X);
-				Canvas.SetTop(FaceLabel, TextPos.Y);
-			}
 
 			// Set last so property changes made during load do not call RecomputeTicks before the
 			// paths and background exist.
@@ -324,6 +319,11 @@ namespace Valrotia.DataHubWebView.Controls
 			if (Needle != null)
 				LayoutRoot.Children.Add(Needle);
 			UpdateNeedle(NeedleValue);
+			if (FaceLabel != null)
+			{
+				Canvas.SetLeft(FaceLabel, TextPos.X);
+				Canvas.SetTop(FaceLabel, TextPos.Y);
+			}
 		}
 
 		private void UpdateNeedle(double value)
@@ -643,11 +643,6 @@ namespace Valrotia.DataHubWebView.Controls
 			if (gf.m_IsLoaded)
 			{
 				gf.RecomputeTicks();
-				if (gf.FaceLabel != null)
-				{
-					Canvas.SetLeft(gf.FaceLabel, gf.TextPos.X);
-					Canvas.SetTop(gf.FaceLabel, gf.TextPos.Y);
-				}
 			}
 		}
 

@@ -925,11 +925,8 @@ namespace Valrotia.DataHubWebView
 			}
 			else
 			{
-				if (m_BackgroundImage != null)
-				{
-					// Clearing the source releases the current bitmap through ImageHelper.
-					ImageHelper.ReleaseBitmapImage(m_BackgroundImage, m_BackgroundImage.Source);
-				}
+				// Clearing the source releases the current bitmap through ImageHelper.
+				ImageHelper.ReleaseBitmapImage(m_BackgroundImage, m_BackgroundImage.Source);
 			}
 		}
 		private void BackgroundBitmapImage_DownloadCompleted(object sender, EventArgs e)

@@ -131,7 +131,6 @@ namespace Valrotia.DataHubWebView
                 // The previous bitmap is released before a new one is created, also when the icon
                 // is about to be hidden, so a hidden icon holds no image.
                 ImageHelper.ReleaseBitmapImage(DataBindingIcon, DataBindingIcon.Source);
-                DataBindingIcon.Source = null;
 
                 if (showDataBindingIcon)
                 {

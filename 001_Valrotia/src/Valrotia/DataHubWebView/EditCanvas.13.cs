@@ -210,7 +210,7 @@ namespace Valrotia.DataHubWebView
             // selection and reported as no first element.
             m_SelectedElements = elements ?? new List<DynamicElement>();
 
-            var firstElement = m_SelectedElements == null || m_SelectedElements.Count == 0
+            var firstElement = m_SelectedElements.Count == 0
                 ? null
                 : m_SelectedElements.First();
 

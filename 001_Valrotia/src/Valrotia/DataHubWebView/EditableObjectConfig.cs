@@ -279,6 +279,17 @@ namespace Valrotia.DataHubWebView
     private IDictionary<DataPoint, IList<Parameter>> m_DataPointBindings = new Dictionary<DataPoint, IList<Parameter>>();
 
     /// <summary>
+    /// The point attributes whose bindings are listed under their point: the value, its string
+    /// form, the quality, its string form and the timestamp.
+    /// </summary>
+    private static bool IsListedPointAttribute(DataHubPointAttributes attribute)
+    {
+      return attribute == DataHubPointAttributes.Value || attribute == DataHubPointAttributes.ValueAsString ||
+             attribute == DataHubPointAttributes.Quality || attribute == DataHubPointAttributes.QualityAsString ||
+             attribute == DataHubPointAttributes.Timestamp;
+    }
+
+    /// <summary>
     /// Updates the data points bound to the parameters and the data binding state shown by the dynamic element.
     /// </summary>
     /// <param name="parameter">The parameter whose binding changed, or null to only refresh the state.</param>
@@ -288,11 +299,7 @@ namespace Valrotia.DataHubWebView
       if (parameter != null)
       {
         if (parameter.BindingType == ParameterBindingType.Point && parameter.DataPoint != null &&
-            (parameter.DataPointAttribute == DataHubPointAttributes.Value ||
-             parameter.DataPointAttribute == DataHubPointAttributes.ValueAsString ||
-             parameter.DataPointAttribute == DataHubPointAttributes.Quality ||
-             parameter.DataPointAttribute == DataHubPointAttributes.QualityAsString ||
-             parameter.DataPointAttribute == DataHubPointAttributes.Timestamp))
+            IsListedPointAttribute(parameter.DataPointAttribute))
         {
           // Each data point keeps one list of the parameters bound to it, so a point used by
           // several parameters counts once in the totals below. Only point bindings to the value,
@@ -322,9 +329,7 @@ namespace Valrotia.DataHubWebView
         if (m_DataPointBindings[point] != null)
           foreach (Parameter stale in m_DataPointBindings[point].Where(bp => bp.BindingType != ParameterBindingType.Point
                                                                             || !object.ReferenceEquals(bp.DataPoint, point)
-                                                                            || (bp.DataPointAttribute != DataHubPointAttributes.Value && bp.DataPointAttribute != DataHubPointAttributes.ValueAsString
-                                                                                && bp.DataPointAttribute != DataHubPointAttributes.Quality && bp.DataPointAttribute != DataHubPointAttributes.QualityAsString
-                                                                                && bp.DataPointAttribute != DataHubPointAttributes.Timestamp)).ToList())
+                                                                            || !IsListedPointAttribute(bp.DataPointAttribute)).ToList())
             m_DataPointBindings[point].Remove(stale);
       }
 
@@ -1075,7 +1080,7 @@ namespace Valrotia.DataHubWebView
             {
               // Parameters whose target path names no object are skipped. Every looked-up object
               // that implements IControlSupportedBehavior is queried.
-              string objectName = (p.TargetPath == null) ? null : p.GetObjectName(p.TargetPath);
+              string objectName = p.GetObjectName(p.TargetPath);
               if (!String.IsNullOrEmpty(objectName))
               {
                 ObservableCollection<System.Windows.DependencyObject> tmp = this.DynamicElement.LookupID(objectName);

@@ -139,11 +139,8 @@ namespace Valrotia.DataHubWebView
                 if (double.IsNaN(top)) top = 0;
 
                 // Children without Left or Top set are placed at 0 there, as a canvas places them.
-                if (!double.IsNaN(left) && !double.IsNaN(top))
-                {
-                    // Each child is placed at its own desired size, not stretched to the canvas.
-                    child.Arrange(new Rect(new Point(left, top), child.DesiredSize));
-                }
+                // Each child is placed at its own desired size, not stretched to the canvas.
+                child.Arrange(new Rect(new Point(left, top), child.DesiredSize));
             }
             // Reports the full offered size regardless of where the children ended up.
             return arrangeSize;

@@ -399,7 +399,7 @@ namespace Valrotia.DataHubWebView
         {
             if (this.Parent.Parent.DynamicElement != null)
             {
-                string dynamicElementID = (TargetPath == null) ? null : GetObjectName(TargetPath);
+                string dynamicElementID = GetObjectName(TargetPath);
                 if (!string.IsNullOrEmpty(dynamicElementID))
                 {
                     ObservableCollection<DependencyObject> targetedControls = Parent.Parent.DynamicElement.LookupID(dynamicElementID);

@@ -88,7 +88,7 @@ namespace Valrotia.DataHubWebView
             // must keep both uses identical.
             string infoStr = "UnsupportedBehavior: " + ResourceManagerHelper.GetResourceTextString("PROPERTYEXPLORER_INFO_ControlDoesNotSupportThisBehavior");
 
-            string propertyName = (this.TargetPath == null) ? null : GetPropertyName(this.TargetPath);
+            string propertyName = GetPropertyName(this.TargetPath);
             if (string.IsNullOrEmpty(propertyName))
                 return;
 
@@ -116,10 +116,12 @@ namespace Valrotia.DataHubWebView
 
         /// <summary>
         /// Splits at the first '.', e.g. "Text.Foreground" gives "Text". A leading '.' (i == 0) or
-        /// no '.' gives null. path must not be null.
+        /// no '.' gives null. A null path gives null.
         /// </summary>
         internal string GetObjectName(string path)
         {
+            if (path == null)
+                return null;
             int i = path.IndexOfAny(new char[] { '.' });
 
             if (i > 0)
@@ -130,10 +132,12 @@ namespace Valrotia.DataHubWebView
 
         /// <summary>
         /// Everything after the first '.', e.g. "a.b.c" gives "b.c" and ".X" gives "X". No '.'
-        /// gives null. path must not be null.
+        /// gives null. A null path gives null.
         /// </summary>
         internal string GetPropertyName(string path)
         {
+            if (path == null)
+                return null;
             int i = path.IndexOfAny(new char[] { '.' });
 
             if (i >= 0)

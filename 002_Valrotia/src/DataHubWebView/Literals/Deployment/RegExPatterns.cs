@@ -5,6 +5,6 @@ namespace Valrotia.DataHubWebView.Literals.Deployment
         /// <summary>
         /// Anchored with ^, so only paths that start with "/Content/" can match.
         /// </summary>
-        public const string ContentCommonOrContentOrganization = @"^/Content/(Common/|Organizations/\S.*/)";
+        public const string ContentCommonOrContentOrganization = @"^/Content/(Common/|Organizations/[^/]+/)";
     }
 }
