@@ -193,7 +193,7 @@ namespace RemoteConfig
         
         // Refresh the about, which will in turn refresh the configuration
         if (await RefreshConfiguration("About", sync: false, onlyIfFeatureAvailable:false)
-            || (GetAllConfigurationPanes().FirstOrDefault(x => x.FeatureName == "About")?.HaveConfiguration ?? false))
+            || (Config.GetFeatureInstance("About")?.HaveConfiguration ?? false))
         {
           // Check whether this is cloud, and adjust UI accordingly
           dynamic datahub = Config.GetFeatureInstance("About").DataHubConfiguration;

@@ -52,7 +52,6 @@ namespace DataHubPlugin.Helpers
             // IsOneCapital, which reads the first character.
             if (BadPasswords.Contains(password, StringComparer.InvariantCultureIgnoreCase)) return true;
             if (password.Length < 8) return true;
-            if (IsAllLowerCase(password)) return true;
             if (!password.Any(c => Char.IsUpper(c)) || !password.Any(c => Char.IsLower(c))) return true;
             if (IsOneCapital(password)) return true;
 

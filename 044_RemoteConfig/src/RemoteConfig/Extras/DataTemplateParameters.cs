@@ -25,34 +25,34 @@ namespace RemoteConfig.Extras
         /// The selector reads these properties through GetValue and casts the result to bool, so it
         /// does not go through these accessors.
         /// </summary>
-        public static double GetUseDomainCheckboxes(DependencyObject obj)
+        public static bool GetUseDomainCheckboxes(DependencyObject obj)
         {
-            return (bool)obj.GetValue(UseDomainCheckboxesProperty) ? 1.0 : 0.0;
+            return (bool)obj.GetValue(UseDomainCheckboxesProperty);
         }
 
-        public static void SetUseDomainCheckboxes(DependencyObject obj, double value)
+        public static void SetUseDomainCheckboxes(DependencyObject obj, bool value)
         {
-            obj.SetValue(UseDomainCheckboxesProperty, value != 0);
+            obj.SetValue(UseDomainCheckboxesProperty, value);
         }
 
-        public static double GetUseLeafCheckboxes(DependencyObject obj)
+        public static bool GetUseLeafCheckboxes(DependencyObject obj)
         {
-            return (bool)obj.GetValue(UseLeafCheckboxesProperty) ? 1.0 : 0.0;
+            return (bool)obj.GetValue(UseLeafCheckboxesProperty);
         }
 
-        public static void SetUseLeafCheckboxes(DependencyObject obj, double value)
+        public static void SetUseLeafCheckboxes(DependencyObject obj, bool value)
         {
-            obj.SetValue(UseLeafCheckboxesProperty, value != 0);
+            obj.SetValue(UseLeafCheckboxesProperty, value);
         }
 
-        public static double GetUseBranchCheckboxes(DependencyObject obj)
+        public static bool GetUseBranchCheckboxes(DependencyObject obj)
         {
-            return (bool)obj.GetValue(UseBranchCheckboxesProperty) ? 1.0 : 0.0;
+            return (bool)obj.GetValue(UseBranchCheckboxesProperty);
         }
 
-        public static void SetUseBranchCheckboxes(DependencyObject obj, double value)
+        public static void SetUseBranchCheckboxes(DependencyObject obj, bool value)
         {
-            obj.SetValue(UseBranchCheckboxesProperty, value != 0);
+            obj.SetValue(UseBranchCheckboxesProperty, value);
         }
 
     }

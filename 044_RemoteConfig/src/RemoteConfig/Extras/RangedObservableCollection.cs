@@ -10,8 +10,6 @@ namespace RemoteConfig.Extras
     {
         private bool _supressNotification;
 
-        private bool _listSorted;
-
         // default constructors
         public RangedObservableCollection() : base() { }
         public RangedObservableCollection(List<T> l) : base(l) { }
@@ -37,56 +35,15 @@ namespace RemoteConfig.Extras
         /// Removes an array of items from the collection.  Maintains list sort order.
         /// </summary>
         /// <param name="items">Items to remove.</param>
-        /// <param name="lastItemIndex">index of the last item in the list</param>
+        /// <param name="lastItemIndex">index of the last item in the list; not needed, as removal keeps the order</param>
         public void RemoveRange(IEnumerable<T> items, int? lastItemIndex)
         {
             SuppressNotification = true;
 
-            // The sorted branch is only taken once InsertItem has placed an item via
-            // InsertionSort.
-            if (_listSorted)
+            // Removing items keeps the order of the others, so a sorted list stays sorted.
+            foreach (var item in items)
             {
-                var itemList = items.ToList();
-                int lastMatchingItemIndex = lastItemIndex ?? -1;
-
-                // find index of first item that we match
-                int count = Count;
-
-                var newIndex = -1;
-                for (var i = 0; i < count; i++)
-                {
-                    // break on three conditions:
-                    // 1. we find a match
-                    // 2. a list index is supplied and this index is beyond that, and 
-                    // 3. the current Item is greater than the last matching Item found
-                    if (itemList.Contains(this[i]))
-                    {
-                        newIndex = i;
-                        // With a null lastItemIndex the first match breaks; otherwise the
-                        // comparison is skipped when lastMatchingItemIndex is beyond itemList.
-                        if (lastItemIndex == null || i >= lastMatchingItemIndex || (lastMatchingItemIndex <= itemList.Count && Comparer<T>.Default.Compare(this[i], itemList[lastMatchingItemIndex - 1]) > 0))
-                        {
-                            break;
-                        }
-                    }
-                }
-
-                // Items are removed only when a match was found; no match removes nothing.
-                if (newIndex >= 0)
-                {
-                    //remove the items
-                    foreach (var item in items)
-                    {
-                        Remove(item);
-                    }
-                }
-            }
-            else
-            {
-                foreach (var item in items)
-                {
-                    Remove(item);
-                }
+                Remove(item);
             }
 
             SuppressNotification = false;
@@ -145,18 +102,10 @@ namespace RemoteConfig.Extras
                 {
                     var insert = InsertionSort(this[i], item);
 
-                    if (insert != null)
+                    if (insert == false)
                     {
-                        _listSorted = true;
-                        if (insert == false)
-                        {
-                            base.InsertItem(i + 1, item);
-                            insertItem = true;
-                        }
-                        else
-                        {
-                            continue;
-                        }
+                        base.InsertItem(i + 1, item);
+                        insertItem = true;
                         break;
                     }
                 }

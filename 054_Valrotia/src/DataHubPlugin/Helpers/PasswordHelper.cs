@@ -52,7 +52,6 @@ namespace DataHubPlugin.Helpers
         {
             if (BadPasswords.Contains(password, System.StringComparer.InvariantCultureIgnoreCase) ||
                 password.Length < 8 ||
-                IsAllLowerCase(password) ||
                 !password.Any(char.IsUpper) || !password.Any(char.IsLower) ||
                 IsOneCapital(password))
                 return true;
