@@ -93,7 +93,6 @@ namespace Plugin_Modbus
 			Incoming.WriteBytes( Buffer, 0, recvd );
 			ByteArrayReader rev = Incoming.ToReader();
 			int index = 0;
-			bool decodeFailed = false;
 			ClientCommData response;
 			do {
 				response = new ClientCommData(Protocol);
@@ -103,7 +102,6 @@ namespace Plugin_Modbus
 				try {
 					commResponse = response.OwnerProtocol.Codec.ClientDecode(response);
 				} catch( Exception ) {
-					decodeFailed = true;
 					break;
 				}
 				if( commResponse != null ) {

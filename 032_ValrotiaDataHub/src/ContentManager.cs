@@ -1450,6 +1450,7 @@ namespace Valrotia.DataHub
                 if (IsInitializationComplete)
                 {
                     IContentCache cache = ContentCache.FindContentCache(di);
+                    string folderPrefix = di.FullName.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 
                     foreach (WebServerFileContentType key in Enum.GetValues(typeof(WebServerFileContentType)))
                     {
@@ -1467,7 +1468,7 @@ namespace Valrotia.DataHub
                                 {
                                     // Prefix match is case-sensitive and includes the trailing
                                     // separator, so sibling folders that share the prefix are not matched.
-                                    if (fileName.StartsWith(di.FullName.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar))
+                                    if (fileName.StartsWith(folderPrefix))
                                     {
                                         var fileInfo = files[fileName];
                                         if(fileInfo != null && fileInfo.FileInfo != null)

@@ -207,11 +207,7 @@ namespace Plugin_Mqtt {
                     // Any failure while preparing TLS is logged, and the connection attempt
                     // is abandoned.
                     Owner.Log(LogLevel.Error, $"Could not create PEM from PFX certificate: {ex.Message}");
-                    if (!string.IsNullOrEmpty(tempPemFile)) {
-                        try {
-                            System.IO.File.Delete(tempPemFile);
-                        } catch { }
-                    }
+                    DeleteTempFile(tempPemFile);
                     return new MqttClientConnectResult(false);
                 }
             }
@@ -242,14 +238,18 @@ namespace Plugin_Mqtt {
 
             // Delete failures are ignored so that a leftover file never changes the connection
             // result.
-            if (!string.IsNullOrEmpty(tempPemFile)) {
-                try {
-                    System.IO.File.Delete(tempPemFile);
-                } catch { }
-            }
+            DeleteTempFile(tempPemFile);
 
             // Return a dummy result
             return new MqttClientConnectResult(rc == (int)MosquittoError.SUCCESS);
+        }
+
+        private static void DeleteTempFile(string path) {
+            if (!string.IsNullOrEmpty(path)) {
+                try {
+                    System.IO.File.Delete(path);
+                } catch { }
+            }
         }
 
         public string GetTlsPassword() {

@@ -154,7 +154,7 @@ namespace Valrotia.DataHubWebView
         return null;
       }
 
-      this.currentNode = currentNode == null ? history.First : currentNode.Next;
+      this.currentNode = redoNode;
 
       // A redo that lands on an undo-marker entry removes that entry after returning it.
       if (redoNode.Value.CommandText == UNDO_MARKER)

@@ -56,12 +56,14 @@ namespace Valrotia.DataHubWebView
                 // be the only child of the expander. This should be possible as
                 // groups reside in their own table, even though the table is not
                 // physically visible.
+                if (!expander.IsExpanded)
+                    continue;
                 var expanderText = expander.GetVisualChildren<TextBlock>();
                 foreach (var textblock in expanderText)
                 {
                     // Matches on the text shown in any TextBlock within the expander, so a row
                     // text equal to the group name also counts as expanded.
-                    if (expander.IsExpanded && textblock.Text == group.Name.ToString())
+                    if (textblock.Text == group.Name.ToString())
                     {
                         return true;
                     }

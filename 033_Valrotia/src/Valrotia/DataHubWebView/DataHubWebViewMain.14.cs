@@ -1051,7 +1051,7 @@ namespace Valrotia.DataHubWebView
 
             // Folder and file name are URL-encoded before they are put into the form body, so
             // '&' or '=' in either name does not change the request fields.
-            string postInput = string.Format("folder={0}&file={1}", Uri.EscapeDataString(pc.Folder ?? string.Empty), Uri.EscapeDataString(pc.FileName ?? string.Empty));
+            string postInput = string.Format("folder={0}&file={1}", Valrotia.Helper.StringFunctions.UrlEncode(pc.Folder), Valrotia.Helper.StringFunctions.UrlEncode(pc.FileName));
             DataHubConnectionController.ReadXMLFromURL("WebView/DeletePage.dhreq", postInput, DeletePageRequest_Completed, pc, true);
             SayMessage(string.Format(ResourceManagerHelper.GetResourceTextString("STATUS_DeletingPage"), pc.PageName));
             // The pending delete is recorded after the request is queued.

@@ -96,9 +96,6 @@ namespace Plugin_Nancy.Modules
             out IntPtr StrLen_or_Ind);
 
         [DllImport("odbc32.dll", CharSet = CharSet.Ansi)]
-        private static extern short SQLRowCount(IntPtr StatementHandle, out long RowCount);
-
-        [DllImport("odbc32.dll", CharSet = CharSet.Ansi)]
         private static extern short SQLNumResultCols(IntPtr StatementHandle, out short ColCount);
 
         [DllImport("odbc32.dll", CharSet = CharSet.Ansi)]
@@ -383,8 +380,6 @@ namespace Plugin_Nancy.Modules
             /// </summary>
             public string[][] ResultSet()
             {
-                long rowCount;
-                SQLRowCount(this, out rowCount);
                 short colCount;
                 SQLNumResultCols(this, out colCount);
                 IntPtr StrLen_or_IndPtr;

@@ -143,15 +143,8 @@ namespace Plugin_Nancy.Modules.Redundancy
             }
 
             var cfgString = builder.ToString();
-            try
-            {
-                ConcreteHelper.WriteConfigFile(ConfigFileName, cfgString);
-                ConcreteHelper.SendReloadCommand(PluginClassName);
-            }
-            catch (Exception)
-            {
-                throw;
-            }
+            ConcreteHelper.WriteConfigFile(ConfigFileName, cfgString);
+            ConcreteHelper.SendReloadCommand(PluginClassName);
 
             var response = ApiResponse.Builder()
               .Code(ErrorCode.None)

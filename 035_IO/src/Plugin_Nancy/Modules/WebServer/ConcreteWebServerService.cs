@@ -88,15 +88,8 @@ namespace Plugin_Nancy.Modules.WebServer
 
       string contents = builder.ToString();
 
-      try
-      {
-        ConcreteHelper.WriteConfigFile(ConfigFileName, contents);
-        ConcreteHelper.SendReloadCommand(PluginClassName);
-      }
-      catch (Exception)
-      {
-        throw;
-      }
+      ConcreteHelper.WriteConfigFile(ConfigFileName, contents);
+      ConcreteHelper.SendReloadCommand(PluginClassName);
 
       return ApiResponse.Builder().Code(ErrorCode.None).Build();
     }

@@ -142,14 +142,9 @@ namespace Plugin_Nancy.Modules.WebView
             string config = configBuilder.ToString();
 
             // Write and reload failures are passed on to the caller; the reply is ErrorCode.None only on success.
-            try {
-                ConcreteHelper.WriteConfigFile(ConfigFileName, config);
-                // Reload after writing so the plugin picks up the new file.
-                ConcreteHelper.SendReloadCommand(PluginClassName);
-            }
-            catch(System.Exception) {
-                throw;
-            }
+            ConcreteHelper.WriteConfigFile(ConfigFileName, config);
+            // Reload after writing so the plugin picks up the new file.
+            ConcreteHelper.SendReloadCommand(PluginClassName);
             return ApiResponse.Builder().Code(ErrorCode.None).Build();
         }
     }
