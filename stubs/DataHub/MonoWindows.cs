@@ -6,7 +6,10 @@
 // skipped here and the scrolled window is repainted whole instead. Mono's X input method (XIM)
 // is not safe with several such threads either: one thread's XFilterEvent walks the display's
 // input-context filters while another creates the input context of a new window, and the process
-// dies (SIGSEGV); XIM is turned off before the first window is made.
+// dies (SIGSEGV); XIM is turned off before the first window is made. A thread that reads an
+// Expose event for another thread's window adds to that window's invalid area while the owner may
+// be clearing it after a paint; the enumeration then throws and ends the reading thread's message
+// loop. Such a lost expose is dropped instead: the owner has just painted the window.
 using System;
 using System.Reflection;
 using System.Windows.Forms;
@@ -29,13 +32,23 @@ namespace DataHub
             applied = true;
             try
             {
-                new Harmony("DataHub.MonoWindows").Patch(wait, prefix: new HarmonyMethod(typeof(MonoWindows).GetMethod(nameof(RepaintInstead), BindingFlags.NonPublic | BindingFlags.Static)));
+                Harmony harmony = new Harmony("DataHub.MonoWindows");
+                harmony.Patch(wait, prefix: new HarmonyMethod(typeof(MonoWindows).GetMethod(nameof(RepaintInstead), BindingFlags.NonPublic | BindingFlags.Static)));
+                MethodInfo addInvalidArea = typeof(Control).Assembly.GetType("System.Windows.Forms.Hwnd")?.GetMethod("AddInvalidArea", new[] { typeof(System.Drawing.Rectangle) });
+                if (addInvalidArea != null) {
+                    harmony.Patch(addInvalidArea, finalizer: new HarmonyMethod(typeof(MonoWindows).GetMethod(nameof(DropRacingExpose), BindingFlags.NonPublic | BindingFlags.Static)));
+                }
             }
             catch (Exception e)
             {
                 // Where the patch cannot be made, windows on plugin threads may hang as described.
                 Console.Error.WriteLine("DataHub: windows on plugin threads may hang: " + e.Message);
             }
+        }
+
+        static Exception DropRacingExpose(Exception __exception)
+        {
+            return __exception is InvalidOperationException ? null : __exception;
         }
 
         static bool RepaintInstead(object hwnd)
