@@ -139,11 +139,15 @@ namespace Valrotia.Historian
 
 
 		/// <summary>
-		/// Only the four Use flags are copied, and the numeric limits keep their values. Events
-		/// fire only for flags that differ.
+		/// The four Use flags and the numeric limits are copied. Events
+		/// fire only for values that differ.
 		/// </summary>
 		public void CopyFrom(HistorianDeadband other)
 		{
+			AbsoluteDeadband = other.AbsoluteDeadband;
+			PercentDeadband = other.PercentDeadband;
+			MaxSkippedValues = other.MaxSkippedValues;
+			MaxSecondsBetweenValues = other.MaxSecondsBetweenValues;
 			UseAbsoluteDeadband = other.UseAbsoluteDeadband;
 			UsePercentDeadband = other.UsePercentDeadband;
 			UseMaxSkippedValues = other.UseMaxSkippedValues;
