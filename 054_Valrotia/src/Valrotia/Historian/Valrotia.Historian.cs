@@ -257,12 +257,19 @@ namespace Valrotia.Historian
 
 
         /// <summary>
-        /// async void: CreateDatabase is not awaited in Run, and any failure surfaces outside Run.
+        /// async void: CreateDatabase is not awaited in Run, and any failure is logged here.
         /// The retention is 14 days.
         /// </summary>
         protected async void CreateDatabase(string name)
         {
-            await HistorianClient.CreateDatabase(name, new TimeSpan(14, 0, 0, 0));
+            try
+            {
+                await HistorianClient.CreateDatabase(name, new TimeSpan(14, 0, 0, 0));
+            }
+            catch (Exception e)
+            {
+                Log(LogLevel.DHTL_ERROR, "Could not create database {0}: {1}", name, e.Message);
+            }
         }
 
         protected void Flush() {
@@ -430,6 +437,7 @@ namespace Valrotia.Historian
         async void WriteWaitingPointsWorker(bool isTimerTick)
         {
             bool success = false;
+            int writtenCount = 0;
             List<PointVQT> points = null;
 
             Stopwatch sw = new Stopwatch();
@@ -492,6 +500,7 @@ namespace Valrotia.Historian
                     if(IsSorted)
                         points.Sort((x, y) => Math.Sign(x.Timestamp - y.Timestamp));
                     int count = await WriteToHistorian(points);
+                    writtenCount = count;
                     if (count == points.Count)
                     {
                         success = true;
@@ -515,20 +524,20 @@ namespace Valrotia.Historian
             }
             finally
             {
-                IEnumerable<PointVQT> toKeep = points;
+                IEnumerable<PointVQT> toKeep = points.Skip(writtenCount).ToList();
                 if (success)
                 {
                     IsSaturated = false;
                 }
                 else if (!success && points.Count > 0)
                 {
-                    if(points.Count > MaxBufferedValues)
+                    if(toKeep.Count() > MaxBufferedValues)
                     {
                         // When a failed batch is larger than MaxBufferedValues, only the newest
                         // MaxBufferedValues points are kept. Example: 1200 points with a limit of
                         // 1000 skips the oldest 200. IsSaturated then stops BufferPoint from
                         // starting early writes until a write succeeds.
-                        toKeep = points.Skip(points.Count - MaxBufferedValues);
+                        toKeep = toKeep.Skip(toKeep.Count() - MaxBufferedValues);
                         IsSaturated = true;
                     }
 
