@@ -53,8 +53,10 @@ namespace Valrotia.Plugins.Configuration
             if (Interlocked.Exchange(ref m_ProcessConfigurationJobLock, 1) == 0)
             {
                 // Each pass moves all pending jobs to the worker list, then runs at most one job.
-                while (m_ConfigurationJobQueue_Worker.Count > 0 || m_ConfigurationJobQueue_Pending.Count > 0)
+                bool retryQueued = false;
+                while (!retryQueued && (m_ConfigurationJobQueue_Worker.Count > 0 || m_ConfigurationJobQueue_Pending.Count > 0))
                 {
+                    ConfigurationJob currentConfigurationJob = null;
                     try
                     {
                         while (m_ConfigurationJobQueue_Pending.Count > 0)
@@ -90,7 +92,7 @@ namespace Valrotia.Plugins.Configuration
 
                         if (m_ConfigurationJobQueue_Worker.Count > 0)
                         {
-                            var currentConfigurationJob = m_ConfigurationJobQueue_Worker.First?.Value;
+                            currentConfigurationJob = m_ConfigurationJobQueue_Worker.First?.Value;
                             m_ConfigurationJobQueue_Worker.RemoveFirst();
 
                             if (currentConfigurationJob != null)
@@ -127,31 +129,52 @@ namespace Valrotia.Plugins.Configuration
                                 if (currentConfigurationJob.ExecutionState != ExecutionState.Success)
                                 {
                                     // A failed job with RetryOnError goes to the end of the worker
-                                    // list and is reported with state Queued. Without a limit, a
-                                    // job that always fails keeps the loop going.
+                                    // list and is reported with state Queued. The retry runs on a
+                                    // later timer tick.
                                     if (currentConfigurationJob.RetryOnError)
                                     {
                                         currentConfigurationJob.ErrorMessage += " (retry queued)";
                                         m_ConfigurationJobQueue_Worker.AddLast(currentConfigurationJob);
                                         currentConfigurationJob.ExecutionState = ExecutionState.Queued;
+                                        retryQueued = true;
                                     }
                                 }
 
                                 // Executed fires after every attempt, including retries that will
                                 // run again.
-                                currentConfigurationJob.Executed?.Invoke(currentConfigurationJob);
+                                var executedJob = currentConfigurationJob;
+                                currentConfigurationJob = null;
+                                executedJob.Executed?.Invoke(executedJob);
                             }
                         }
                     }
                     catch (Exception ex)
                     {
                         PluginClass.m_MainThread?.DataHubLog(LogFacility.DHF_GENERAL, LogLevel.DHTL_WARNING, "Error processing configuration job: " + ex.Message);
-                    }
-                    finally
-                    {
-                        // The flag is cleared after every pass while this call keeps looping, so
-                        // another tick can enter during the loop.
-                        Interlocked.Exchange(ref m_ProcessConfigurationJobLock, 0);
+
+                        // A job that threw is reported as failed and retried like any other failure.
+                        if (currentConfigurationJob != null)
+                        {
+                            currentConfigurationJob.ExecutionState = ExecutionState.Error;
+                            currentConfigurationJob.ErrorMessage = ex.Message;
+
+                            if (currentConfigurationJob.RetryOnError)
+                            {
+                                currentConfigurationJob.ErrorMessage += " (retry queued)";
+                                m_ConfigurationJobQueue_Worker.AddLast(currentConfigurationJob);
+                                currentConfigurationJob.ExecutionState = ExecutionState.Queued;
+                                retryQueued = true;
+                            }
+
+                            try
+                            {
+                                currentConfigurationJob.Executed?.Invoke(currentConfigurationJob);
+                            }
+                            catch (Exception callbackEx)
+                            {
+                                PluginClass.m_MainThread?.DataHubLog(LogFacility.DHF_GENERAL, LogLevel.DHTL_WARNING, "Error processing configuration job: " + callbackEx.Message);
+                            }
+                        }
                     }
                 }
 
@@ -159,6 +182,9 @@ namespace Valrotia.Plugins.Configuration
                 // back on.
                 lock (m_ConfigurationJobTimer)
                     m_ConfigurationJobTimer.Enabled = m_ConfigurationJobQueue_Worker.Count > 0 || m_ConfigurationJobQueue_Pending.Count > 0;
+
+                // The flag is cleared once the loop has finished.
+                Interlocked.Exchange(ref m_ProcessConfigurationJobLock, 0);
             }
         }
     }
