@@ -285,11 +285,11 @@ namespace Valrotia
                     }
                     if (point != null)
                     {
-                        // The domain is initialised before the point is added. This keeps
-                        // InitializeDomain from also adding this point when it scans the domain's
-                        // children.
+                        // The domain is initialised before the point is added. If InitializeDomain
+                        // already added this point when it scanned the domain's children, its count
+                        // is raised instead.
                         this.InitializeDomain(point.DomainName);
-                        this.RegisteredPoints.Add(pointName, 1);
+                        this.AddRegisteredPoint(pointName);
                     }
                 }
             }
