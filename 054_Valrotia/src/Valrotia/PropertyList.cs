@@ -204,7 +204,7 @@ namespace Valrotia
                     return "<hidden>";
                 return prop;
             }
-            set { this.Set(name, value); }
+            set { this.Set(name, value?.Value); }
         }
 
         public Int64 GetInt(string name)
@@ -684,7 +684,7 @@ namespace Valrotia
         public object GetEnumName(object value)
         {
             var values = GetEnumValues();
-            var kvp = values.FirstOrDefault(x => x.Value == value);
+            var kvp = values.FirstOrDefault(x => object.Equals(x.Value, value));
             var name = kvp.Key;
             return name;
         }
@@ -764,7 +764,7 @@ namespace Valrotia
             double.TryParse(value, out val);
             return val;
         }
-        private static double ParseInt64(string value)
+        private static long ParseInt64(string value)
         {
             long val = 0;
             long.TryParse(value, out val);
