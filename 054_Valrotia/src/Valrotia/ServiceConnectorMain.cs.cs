@@ -196,6 +196,7 @@ namespace Valrotia
 				{
 					if (oldEntry != null)
 					{
+						StopConnection(oldConfig, oldEntry.Id, false);
 						oldConfig.RemoveConnection(oldEntry);
 					}
 					oldEntry = Activator.CreateInstance(newEntry.GetType()) as IConnectionConfig<ConnectionConfigType, PointType>;
