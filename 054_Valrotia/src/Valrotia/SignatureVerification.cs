@@ -2,6 +2,7 @@ namespace Valrotia
 {
     using System;
     using System.Reflection;
+    using System.Runtime.InteropServices;
     using System.Security.Cryptography.X509Certificates;
 
     public static class SignatureVerification
@@ -22,7 +23,7 @@ namespace Valrotia
             try
             {
                 X509Certificate c = X509Certificate.CreateFromSignedFile(filename);
-                if (c.GetPublicKeyString().Equals(ValrotiaPK, StringComparison.InvariantCultureIgnoreCase))
+                if (VerifyFileSignature(filename) && c.GetPublicKeyString().Equals(ValrotiaPK, StringComparison.InvariantCultureIgnoreCase))
                 {
                     flag = true;
                 }
@@ -31,6 +32,29 @@ namespace Valrotia
             {
             }
             return flag;
+        }
+
+        [DllImport("wintrust.dll", CharSet = CharSet.Unicode)]
+        private static extern int WinVerifyTrust(IntPtr hwnd, [MarshalAs(UnmanagedType.LPStruct)] Guid pgActionID, ref WINTRUST_DATA pWVTData);
+
+        /// <summary>
+        /// Checks the file's embedded signature and its certificate chain without any UI and
+        /// without a revocation check.
+        /// </summary>
+        private static bool VerifyFileSignature(string filename)
+        {
+            using (WINTRUST_FILE_INFO fileInfo = new WINTRUST_FILE_INFO(filename, Guid.Empty))
+            {
+                WINTRUST_DATA data = new WINTRUST_DATA(fileInfo) { fdwRevocationChecks = 0, dwProvFlags = 0 };
+                try
+                {
+                    return WinVerifyTrust(IntPtr.Zero, new Guid("00AAC56B-CD44-11d0-8CC2-00C04FC295EE"), ref data) == 0;
+                }
+                finally
+                {
+                    data.Dispose();
+                }
+            }
         }
 
         /// <summary>
