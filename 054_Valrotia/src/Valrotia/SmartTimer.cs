@@ -283,7 +283,21 @@ namespace Valrotia
 				newDelay = (int)(nextTick - now).TotalMilliseconds;
 
 
-				InnerTimer.Change(newDelay, _interval);
+				System.Threading.Timer timer = InnerTimer;
+				if (timer == null)
+				{
+					Interlocked.Exchange(ref InternalSemaphore, 0);
+					return;
+				}
+				try
+				{
+					timer.Change(newDelay, _interval);
+				}
+				catch (ObjectDisposedException)
+				{
+					Interlocked.Exchange(ref InternalSemaphore, 0);
+					return;
+				}
 				DelayTime = newDelay;
 
 				CallUserCallback(sender);
