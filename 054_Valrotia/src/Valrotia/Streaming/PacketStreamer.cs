@@ -97,10 +97,14 @@ namespace Valrotia.Streaming
         {
             if (this.State == StreamState.InProgress)
             {
+                int txid = this.Txid;
                 this.Owner
                     .RunInThreadAsync(() =>
                     {
-                        this.TransmissionTimeout();
+                        if (this.State == StreamState.InProgress && this.Txid == txid)
+                        {
+                            this.TransmissionTimeout();
+                        }
                     });
             }
         }
