@@ -46,7 +46,7 @@ namespace Valrotia.Streaming
             // The opened file stream is owned by this object and closed by Dispose.
             if (File.Exists(fileName))
             {
-                InputStream = File.Open(fileName, FileMode.Open);
+                InputStream = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 retVal = true;
             }
 
