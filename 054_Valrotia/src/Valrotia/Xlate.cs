@@ -288,6 +288,10 @@ namespace Valrotia
 
                     if (propertyInfo != null)
                     {
+                        if (binding != null)
+                        {
+                            BindingOperations.GetBindingExpression(control, bindingTest.DependencyProperty)?.UpdateTarget();
+                        }
                         string text = propertyInfo.GetValue(control) as string;
 
                         //prepare for iteration by changing the original text for the object if it exists
@@ -296,10 +300,10 @@ namespace Valrotia
                         // equal hash codes share one remembered original; it also never expires,
                         // so the entry outlives the control.
                         string cacheKey = control.GetHashCode().ToString() + ":" + propertyInfo.Name;
-                        // Once a caption is remembered it is always translated from that value,
-                        // never from the currently shown text, which may already hold an earlier
-                        // translation.
-                        if (OriginalText.ContainsKey(cacheKey))
+                        // Once an unbound caption is remembered it is always translated from that
+                        // value, never from the currently shown text, which may already hold an
+                        // earlier translation.
+                        if (binding == null && OriginalText.ContainsKey(cacheKey))
                         {
                             originalText = OriginalText[cacheKey];
                         }
@@ -325,7 +329,7 @@ namespace Valrotia
                                 // replacement.
                                 tText = getTranslatedString(originalText, catalog);
 
-                                if (tText != originalText) //stop as soon as a translation is possible
+                                if (tText != originalText.Replace("&&", "&")) //stop as soon as a translation is possible
                                     break;
                             }
 
