@@ -17,7 +17,7 @@ namespace Valrotia.WebViewEmbedding
     {
         public static readonly DependencyProperty ApplicationExeProperty = DependencyProperty.Register("ApplicationExe",
             typeof(string), typeof(WebViewHost), new PropertyMetadata(
-                @"C:\DevelopmentV9\webdevel\dotnet\WebView\DataHubWebView\bin\Debug\DataHubWebView.exe"));
+                "DataHubWebView.exe"));
 
         /// <summary>
         /// WPF DependencyProperty that defines the name to application executable to launch
@@ -132,6 +132,7 @@ namespace Valrotia.WebViewEmbedding
             if (LicenseManager.UsageMode == LicenseUsageMode.Designtime)
                 return;
 
+            bool started = false;
             try
             {
                 // The default install folders are added only when the list is empty. A
@@ -183,6 +184,7 @@ namespace Valrotia.WebViewEmbedding
                 LayoutRoot.Children.Add(InnerControl);
                 InnerControl.Exited += InnerControl_Exited;
                 IsBrowser = false;
+                started = true;
 
             }
             catch (Exception ex)
@@ -197,9 +199,9 @@ namespace Valrotia.WebViewEmbedding
                 if (!string.IsNullOrEmpty(InnerControl?.ErrorMessage))
                     ErrorMessage += "\n" + InnerControl.ErrorMessage;
             }
-            // This runs on both success and failure, so IsRunning always reflects InnerControl's
-            // state.
-            IsRunning = InnerControl?.IsRunning ?? false;
+            // This runs on both success and failure. After a successful start IsRunning stays
+            // true until Exited clears it.
+            IsRunning = started;
         }
 
         void KillWebView()
