@@ -525,10 +525,10 @@ private ServiceResult OnAcknowledge(
 	// send acknowledged event.
 	if (ConditionAcknowledged != null)
 	{
-		// The user passed on is the condition's ClientUserId, not the session identity. This
+		// The user passed on is the identity of the calling session. This
 		// method does not change the acknowledged state itself; only the event subscribers can act
 		// on it.
-		ConditionAcknowledged(this, new SourceAcknowledgedEventArgs(condition as AEAlarmConditionState, condition.ClientUserId?.Value, comment?.Text));
+		ConditionAcknowledged(this, new SourceAcknowledgedEventArgs(condition as AEAlarmConditionState, GetUserName(context), comment?.Text));
 	}
 
 	// nothing more to do.
@@ -554,7 +554,7 @@ private ServiceResult OnConfirm(
 	{
 		// As with acknowledge, confirmation is only forwarded to subscribers, and the confirmed
 		// state is left as it is.
-		ConditionConfirmed(this, new SourceAcknowledgedEventArgs(condition as AEAlarmConditionState, condition.ClientUserId?.Value, comment?.Text));
+		ConditionConfirmed(this, new SourceAcknowledgedEventArgs(condition as AEAlarmConditionState, GetUserName(context), comment?.Text));
 	}
 
 	// nothing more to do.
