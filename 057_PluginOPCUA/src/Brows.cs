@@ -33,6 +33,7 @@ namespace Plugin_OPCUA {
         public Dictionary<NodeId, BrowseTreeItem> children;
         public int nodeLimit = 100000;
         public bool nodeLimitReached;
+        internal bool browseAborted;
 
         public BrowseTree(NodeId rootNode, int nodelimit) {
             // Keys are compared with NodeIdComparer so that equal NodeIds built as separate
@@ -152,7 +153,7 @@ namespace Plugin_OPCUA {
             // positive.
             int nodeBalance = prevCount / maxNodesPerBrowse + (((prevCount % maxNodesPerBrowse) == 0) ? 0 : 1);
             BrowseDescriptionCollection[] nodesToBrowseSet = new BrowseDescriptionCollection[nodeBalance];
-            if (tree.nodeLimitReached) {
+            if (tree.nodeLimitReached || tree.browseAborted) {
                 return;
             }
 
@@ -174,13 +175,16 @@ namespace Plugin_OPCUA {
                     // Each batch collects its own next level and recurses before the next batch is
                     // browsed, so the walk is not strictly level-ordered across batches.
                     List<BrowseTreeItem> browseNext = new List<BrowseTreeItem>();
+                    if (tree.browseAborted) {
+                        break;
+                    }
 
                 BrowseResultCollection results = null;
                 DiagnosticInfoCollection diagnosticsInfo = null;
                 OpcUaUtils.Browse(session, node, true, maxNodesPerBrowse, out results, out diagnosticsInfo);
 
 
-                for (int index = 0; index < results.Count && !tree.nodeLimitReached; index++) {
+                for (int index = 0; index < results.Count && !tree.nodeLimitReached && !tree.browseAborted; index++) {
 
                         BrowseDescription description = node[index];
 
@@ -197,6 +201,9 @@ namespace Plugin_OPCUA {
 
                     foreach (var reference in browseResult.References) {
                         NodeId childId = ExpandedNodeId.ToNodeId(reference.NodeId, session.NamespaceUris);
+                        if (childId == null) {
+                            continue;
+                        }
 
 
 
@@ -214,6 +221,7 @@ namespace Plugin_OPCUA {
                             }
                             //exit the callback return false
                             if (!(callback == null || callback(tree))) {
+                                tree.browseAborted = true;
                                 break;
                             }
                         } else {
@@ -345,6 +353,7 @@ namespace Plugin_OPCUA {
                     ClientBase.ValidateDiagnosticInfos(diagnosticsInfo, nodesToBrowse);
 
                     ByteStringCollection continuationPoints = new ByteStringCollection();
+                    List<ClientBrowseDescription> continuationSources = new List<ClientBrowseDescription>();
 
                     int ct = nodesToBrowse.Count;
                     for (int ii = 0; ii < ct; ii++) {
@@ -385,6 +394,7 @@ namespace Plugin_OPCUA {
                             // check for continuation point.
                             if (OpcUaUtils.IsValidContinuationPoint(results[ii])) {
                                 continuationPoints.Add(results[ii].ContinuationPoint);
+                                continuationSources.Add(nodesToBrowse[ii]);
                             }
                         }
                     }
@@ -392,6 +402,7 @@ namespace Plugin_OPCUA {
                     // process continuation points.
                     while (continuationPoints.Count > 0) {
                         ByteStringCollection revisedContinuationPoints = new ByteStringCollection();
+                        List<ClientBrowseDescription> revisedSources = new List<ClientBrowseDescription>();
 
                         session.BrowseNext(
                             null,
@@ -417,24 +428,24 @@ namespace Plugin_OPCUA {
 
                             // save results.
                             foreach (var result in results[ii].References) {
-                                // continuationPoints only keeps points from results that had one,
-                                // so index ii may not line up with the request that produced it;
-                                // the parent and direction taken here can belong to a different
-                                // node.
-                                if (ValidateBrowseResponse("BrowseNext", session, result, nodesToBrowse[ii].BrowseDirection)) {
+                                // continuationSources holds, at index ii, the request that
+                                // produced continuation point ii, so parent and direction match.
+                                if (ValidateBrowseResponse("BrowseNext", session, result, continuationSources[ii].BrowseDirection)) {
                                     if (!resultset.Contains<ReferenceDescription>(result)) {
-                                        resultset.Add(new ClientReferenceDescription(result, nodesToBrowse[ii]));
+                                        resultset.Add(new ClientReferenceDescription(result, continuationSources[ii]));
                                     }
                                 }
                             }
                             // check for continuation point.
                             if (OpcUaUtils.IsValidContinuationPoint(results[ii])) {
                                 revisedContinuationPoints.Add(results[ii].ContinuationPoint);
+                                revisedSources.Add(continuationSources[ii]);
                             }
                         }
 
                         // check if browsing must continue;
                         continuationPoints = revisedContinuationPoints;
+                        continuationSources = revisedSources;
                     }
 
                     // After the first pass nodesToBrowse is the retry list itself. The loop ends
