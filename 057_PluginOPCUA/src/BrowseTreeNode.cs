@@ -293,7 +293,7 @@ namespace Plugin_OPCUA
 			{
 				notifyParent = true;
 				m_nodeCheckState = newCheckState;
-				base.Checked = _nodeCheckState == CheckState.Checked;
+				base.Checked = false;
 				SetNodeFont(m_nodeCheckState);
 			}
 
