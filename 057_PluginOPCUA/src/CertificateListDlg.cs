@@ -90,6 +90,7 @@ namespace Plugin_OPCUA
 
             m_stores.Clear();
             m_storeNames.Clear();
+            m_storeAliasNames.Clear();
             StoreCB.Items.Clear();
 
             foreach (EnhancedCertificateStoreIdentifier store in stores)
