@@ -623,6 +623,7 @@ namespace Plugin_OPCUA
         if (node != null && !BrowseNodesTV.UncheckNode(node))
         {
           this.SelectedNodesLV.Items.Remove(item);
+          ListViewItems.Remove(item.Name);
           RemoveFromSelectedNodes(GetFullPathKey(node.Tag as OpcUaClientManuallySelectNode));
         }
       }
@@ -860,7 +861,7 @@ namespace Plugin_OPCUA
       }
       if (this.CopyItemCB.Checked)
       {
-        this.TargetNodeIdTB.Text = node.Id.ToString();
+        this.TargetNodeIdTB.Text = node.Id ?? "";
         this.LocalPointNameTB.Text = node.FullPath;
       }
     }
