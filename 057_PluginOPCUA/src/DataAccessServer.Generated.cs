@@ -1578,7 +1578,7 @@ namespace Plugin_OPCUA
                 throw new ServiceResultException(StatusCodes.BadServerHalted);
             }
 
-            for (int i = 0; i < nodesToRead.Count; i++)
+            for (int i = 0; i < nodesToProcess.Count; i++)
             {
                 byte accessLevel = 0;
                 if (nodesToProcess.Count > i)
@@ -1586,11 +1586,11 @@ namespace Plugin_OPCUA
                     OnReadUserAccessLevel(context, nodesToProcess[i].Node, ref accessLevel);
                     if ((accessLevel & Opc.Ua.AccessLevels.HistoryRead) == 0)
                     {
-                        errors[i] = StatusCodes.BadWriteNotSupported;
+                        errors[nodesToProcess[i].Index] = StatusCodes.BadWriteNotSupported;
                     }
                     else
                     {
-                        ProcessOneNode(context, details, timestampsToReturn, nodesToRead[i], nodesToProcess[i], details.StartTime, details.EndTime, results, errors, cache);
+                        ProcessOneNode(context, details, timestampsToReturn, nodesToRead[nodesToProcess[i].Index], nodesToProcess[i], details.StartTime, details.EndTime, results, errors, cache);
                     }
                 }
             }
@@ -1914,21 +1914,21 @@ namespace Plugin_OPCUA
                 throw new ServiceResultException(StatusCodes.BadServerHalted);
             }
 
-            for (int ii = 0; ii < nodesToRead.Count; ii++)
+            for (int ii = 0; ii < nodesToProcess.Count; ii++)
             {
                 byte accessLevel = 0;
                 OnReadUserAccessLevel(context, nodesToProcess[ii].Node, ref accessLevel);
                 if ((accessLevel & Opc.Ua.AccessLevels.HistoryRead) == 0)
                 {
-                    errors[ii] = StatusCodes.BadWriteNotSupported;
+                    errors[nodesToProcess[ii].Index] = StatusCodes.BadWriteNotSupported;
                 }
-                else if (details.AggregateType.Count <= ii || !Server.AggregateManager.IsSupported(details.AggregateType[ii]))
+                else if (details.AggregateType.Count <= nodesToProcess[ii].Index || !Server.AggregateManager.IsSupported(details.AggregateType[nodesToProcess[ii].Index]))
                 {
                     errors[nodesToProcess[ii].Index] = StatusCodes.BadAggregateNotSupported;
                 }
                 else
                 {
-                    ProcessOneNode(context, details, timestampsToReturn, nodesToRead[ii], nodesToProcess[ii], details.StartTime, details.EndTime, results, errors, cache);
+                    ProcessOneNode(context, details, timestampsToReturn, nodesToRead[nodesToProcess[ii].Index], nodesToProcess[ii], details.StartTime, details.EndTime, results, errors, cache);
                 }
             }
         }
