@@ -119,7 +119,7 @@ namespace Plugin_OPCUA
                     if ((points = m_Thread.ReadPoints(new string[] { point.Name }, true)) == null)
                     {
                         Utils.Trace(Utils.TraceMasks.StackTrace, "read failed of DataPoint list. name=" + point.Name);
-                        return null;
+                        return new ServiceResult(StatusCodes.Bad);
                     }
 
                     point = points[0];
@@ -254,11 +254,11 @@ namespace Plugin_OPCUA
                                     // and the nodes are built from those ids.
                                     if (!m_precessedExObjectTypes)
                                     {
+                                        DataType = uaValueContainer.DataType;
                                         AdjustNamespaceServer(m_Thread.OpcUaServerInstance, m_Thread.OpcUaApplication.ApplicationConfiguration, uaValueContainer);
                                         CreateReferenceNodes(uaValueContainer);
                                         m_precessedExObjectTypes = true;
                                     }
-                                    DataType = uaValueContainer.DataType;
                                 }
                                 else
                                 {
@@ -1604,7 +1604,7 @@ namespace Plugin_OPCUA
                                 case IdType.Guid:
                                     // Guid ids are replaced by a single fresh Guid. The format has
                                     // no placeholder, so every try produces the same id.
-                                    format = Guid.NewGuid().ToString();
+                                    format = "ns=" + nodeReference.NodeId.NamespaceIndex + ";g=" + Guid.NewGuid().ToString();
                                     break;
                                 default:
                                     continue;
