@@ -130,7 +130,7 @@ namespace Plugin_OPCUA
                 default:
                     if (-128 <= index && index <= 127)
                     {
-                        il.Emit(OpCodes.Ldc_I4_S, index);
+                        il.Emit(OpCodes.Ldc_I4_S, (sbyte)index);
                     }
                     else
                     {
