@@ -93,6 +93,8 @@ namespace Plugin_OPCUA
                         fieldValues[bitFieldValue.Name] = bitFieldValue;
                     }
                     isBitValue = false;
+                    bitList.Clear();
+                    bitMask = 0;
                 }
 
                 if (!FieldValue.IsEnableFieldValue(fieldValue, fieldValues))
@@ -117,9 +119,9 @@ namespace Plugin_OPCUA
                         }
                         else
                         {
-                            if (fieldValues.ContainsKey(fieldValue.Name))
+                            if (fieldValues.ContainsKey(fieldValue.LengthField))
                             {
-                                bitMask += (fieldValues[fieldValue.Name].Length == 0) ? 1 : fieldValues[fieldValue.Name].Length;
+                                bitMask += GetBitLength(fieldValue, fieldValues);
                             }
                             else
                             {
@@ -142,6 +144,11 @@ namespace Plugin_OPCUA
                     }
                 }
                 fieldValues[fieldValue.Name] = fieldValue;
+            }
+
+            if (isBitValue)
+            {
+                GetBitFiledValues(decoder, fieldValues, bitList, bitMask);
             }
 
             return new List<FieldValue>(fieldValues.Values);
@@ -174,6 +181,10 @@ namespace Plugin_OPCUA
             if (leftBit > 0)
             {
                 GetByteCount(8, leftBit, out byteCount, out leftBit);
+                if (leftBit > 0)
+                {
+                    byteCount++;
+                }
             }
 
 
@@ -193,26 +204,64 @@ namespace Plugin_OPCUA
             int index = 0;
             int length = 0;
 
-            long nextValue = (int)GetNextBitValues(index, bitValues).Value;
+            if (bitValues.Count == 0)
+            {
+                return;
+            }
+
+            long nextValue = Convert.ToInt64(GetNextBitValues(index, bitValues).Value);
             bool newCal = true;
-            uint offset = 1;
+            long offset = 1;
+            int position = 0;
 
             foreach (FieldValue item in bitFieldValue)
             {
                 if (!newCal)
                 {
-                    offset = 1;
-                    length = (int)((item.Length == 0) ? 1 : item.Length);
-                    offset = offset << length;
+                    position += length;
+                    while (position >= GetBitWidth(bitValues[index]) && index + 1 < bitValues.Count)
+                    {
+                        position -= GetBitWidth(bitValues[index]);
+                        index++;
+                        nextValue = Convert.ToInt64(GetNextBitValues(index, bitValues).Value);
+                    }
+                    offset = 1L << position;
                 }
+                length = (int)GetBitLength(item, fieldValues);
 
                 FieldValue bfV = fieldValues[item.Name];
-                bfV.Value = ((nextValue & offset) < 1) ? 0 : 1;
+                bfV.Value = ((nextValue & offset) == 0) ? 0 : 1;
 
                 newCal = false;
             }
         }
 
+
+        /// <summary>
+        /// The number of bits a bit field takes: its Length, or the value of its length field.
+        /// </summary>
+        private static uint GetBitLength(FieldValue item, IDictionary<string, FieldValue> fieldValues)
+        {
+            uint length = item.Length;
+
+            if (!string.IsNullOrEmpty(item.LengthField) && fieldValues.ContainsKey(item.LengthField))
+            {
+                FieldValue lengthFieldValue = fieldValues[item.LengthField];
+                if (lengthFieldValue.Length > 0) length = lengthFieldValue.Length;
+                else if (lengthFieldValue.Value != null) uint.TryParse(lengthFieldValue.Value.ToString(), out length);
+            }
+
+            return (length == 0) ? 1 : length;
+        }
+
+        /// <summary>
+        /// The number of bits in one value read for the bit fields (int64, int32 or byte).
+        /// </summary>
+        private static int GetBitWidth(FieldValue bitValue)
+        {
+            string typeName = bitValue.TypeName.Name;
+            return (typeName == "int64") ? 64 : (typeName == "int32") ? 32 : 8;
+        }
 
         private static FieldValue GetNextBitValues(int index, IList<FieldValue> bitValues)
         {
@@ -361,9 +410,9 @@ namespace Plugin_OPCUA
                                             if (v != 0 || isChr)
                                             {
                                                 chr.Append(Convert.ToChar(v));
-                                                index++;
                                                 isChr = true;
                                             }
+                                            index++;
                                         }
 
                                         chrArray.Add(chr.ToString());
