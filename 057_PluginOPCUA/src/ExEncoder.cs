@@ -221,7 +221,7 @@ namespace Plugin_OPCUA {
                             }
                             else
                             {
-                                encoder.WriteInt16(item.Name, Convert.ToInt16(chrArr[0]));
+                                encoder.WriteInt16(item.Name, unchecked((short)chrArr[0]));
                             }
 
                             break;
@@ -229,7 +229,7 @@ namespace Plugin_OPCUA {
 
                     case "string":
                         {
-                            encoder.WriteString(item.Name, item.Value.ToString());
+                            encoder.WriteString(item.Name, item.Value == null ? null : item.Value.ToString());
                             break;
                         }
 
@@ -289,7 +289,7 @@ namespace Plugin_OPCUA {
                                     }
                                     else
                                     {
-                                        encoder.WriteInt16(item.Name, Convert.ToInt16(tmp[0]));
+                                        encoder.WriteInt16(item.Name, unchecked((short)tmp[0]));
                                     }
                                 }
                             }
