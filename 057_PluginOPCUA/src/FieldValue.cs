@@ -176,6 +176,7 @@ namespace Plugin_OPCUA
             {
                 // The value switch values.
                 fieldValue = InnerGetSwitchFieldValue(value, fieldValues);
+                value = fieldValue;
             } while ((fieldValue != null)
                 && ((fieldValue.TypeName != null) && (!string.IsNullOrEmpty(fieldValue.TypeName.Name)) && !ExtensionObjectUtils.IsStandardType(fieldValue.TypeName.Name)));
 
@@ -219,6 +220,7 @@ namespace Plugin_OPCUA
             do
             {
                 fieldValue = InnerGetLenghFieldValue(value, fieldValues);
+                value = fieldValue;
             } while ((fieldValue != null)
                 && ((fieldValue.TypeName != null) && (!string.IsNullOrEmpty(fieldValue.TypeName.Name)) && !ExtensionObjectUtils.IsStandardType(fieldValue.TypeName.Name)));
 
@@ -266,6 +268,7 @@ namespace Plugin_OPCUA
             do
             {
                 fieldValue = InnerGetReferenceValue(value, fieldValues);
+                value = fieldValue;
             } while ((fieldValue != null)
                 && ((fieldValue.TypeName != null) && (!string.IsNullOrEmpty(fieldValue.TypeName.Name)) && !ExtensionObjectUtils.IsStandardType(fieldValue.TypeName.Name)));
 
