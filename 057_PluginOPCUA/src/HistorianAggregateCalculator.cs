@@ -37,10 +37,15 @@ namespace Plugin_OPCUA
             public override INodeManager NodeManger { get { return m_nodeManager; } set  { m_baseNodeManager = value; m_nodeManager = value as DataAccessServerNodeManager;  } }
 
             /// <summary>
-            /// Raw values are discarded; the historian computes from its own stored data.
+            /// Raw values are discarded; the historian computes from its own stored data. Without a
+            /// DataAccessServerNodeManager they go to the base calculator.
             /// </summary>
             public override bool QueueRawValue(DataValue value)
             {
+                if (m_nodeManager == null)
+                {
+                    return base.QueueRawValue(value);
+                }
                 return true;
             }
         public override DataValue GetProcessedValue(bool returnPartial)
@@ -85,6 +90,11 @@ namespace Plugin_OPCUA
 
         protected override DataValue ComputeValue(TimeSlice slice)
         {
+            if (m_nodeManager == null)
+            {
+                return base.ComputeValue(slice);
+            }
+
             // The slice length is passed in seconds, while the read details keep
             // ProcessingInterval in milliseconds; a 60000 ms slice sends 60. Only the first
             // returned value is used, and an empty or bad result becomes the no-data value.
@@ -159,16 +169,25 @@ namespace Plugin_OPCUA
         return this.CurrentSlice.EndTime <= currentTime;
     }
         /// <summary>
-        /// Slices are built only by CreateSlice2, and this override just hands back the current
-        /// one. UpdateSlice below never reports completion.
+        /// With a DataAccessServerNodeManager, slices are built only by CreateSlice2, and this
+        /// override just hands back the current one; UpdateSlice below never reports completion.
+        /// Without one, both are the base calculator's.
         /// </summary>
         protected override TimeSlice CreateSlice(TimeSlice previousSlice)
         {
+            if (m_nodeManager == null)
+            {
+                return base.CreateSlice(previousSlice);
+            }
             return m_currentSlice;
         }
 
         protected override bool UpdateSlice(TimeSlice slice)
         {
+            if (m_nodeManager == null)
+            {
+                return base.UpdateSlice(slice);
+            }
             return false;
         }
 
