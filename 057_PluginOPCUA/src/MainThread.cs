@@ -1181,8 +1181,9 @@ namespace Plugin_OPCUA
         }
 
         /// <summary>
-        /// Returns null for names it does not handle. args[1] is read without a length check, so
-        /// the minimum counts registered in AddDataHubCommands must stay in place.
+        /// Returns null for names it does not handle. The enable commands report the current state
+        /// when the flag is omitted, and the other minimum counts registered in AddDataHubCommands
+        /// must stay in place.
         /// </summary>
         public override string ProcessDataHubCommand(string[] args)
         {
@@ -1191,6 +1192,11 @@ namespace Plugin_OPCUA
             {
                 case "UAEnableServer":
                     {
+                        if (args.Length < 2)
+                        {
+                            returnVal = string.Format("({0} {1})", args[0], this.PluginConfiguration.OpcUaServer.IsEnabled ? 1 : 0);
+                            break;
+                        }
                         var flag = ToBool(args[1]);
                         if (flag)
                         {
@@ -1214,6 +1220,11 @@ namespace Plugin_OPCUA
                     }
                 case "UAEnableClient":
                     {
+                        if (args.Length < 2)
+                        {
+                            returnVal = string.Format("({0} {1})", args[0], this.PluginConfiguration.OpcUaClient.IsEnabled ? 1 : 0);
+                            break;
+                        }
                         var flag = ToBool(args[1]);
                         if (flag)
                         {
