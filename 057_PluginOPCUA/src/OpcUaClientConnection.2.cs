@@ -215,6 +215,13 @@ namespace Plugin_OPCUA
                         break;
                     }
                 }
+                for (int i = 0; result && i < Protocols.Count; i++)
+                {
+                    if (Protocols[i] != other.Protocols[i])
+                    {
+                        result = false;
+                    }
+                }
             }
 
             return result; 
