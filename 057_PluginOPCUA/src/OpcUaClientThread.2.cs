@@ -167,6 +167,7 @@ namespace Plugin_OPCUA {
                     byte[] choosenAccessLevel = GetAccessLevels(accessLevelNodeIds); //all the access levels of the to be written nodes
 
                     foreach (ClientPoint oneWritePoint in m_pendingWrites.Keys) {
+                        int levelIndex = NodeId.IsNull(oneWritePoint.NodeId) ? -1 : accessLevelsIndex++;
                         if (Valrotia.QualityExtensions.IsBad(oneWritePoint.Quality) && ConnectionConfig.IsTransmitOnlyGood) {
                             Utils.Trace(Utils.TraceMasks.StackTrace,
                                            _("UA Client: The setting to transmit only 'Good' quality. PointName={0}, Quality={1}"),
@@ -184,8 +185,13 @@ namespace Plugin_OPCUA {
                         }
                         else {
                             //~Is Good QualityAND No ReadOnly
-                            oneWritePoint.AccessLevels = choosenAccessLevel[accessLevelsIndex];
-                            accessLevelsIndex++;
+                            if (choosenAccessLevel == null || levelIndex < 0) {
+                                if (rejectedPoints.Contains(oneWritePoint) == false) {
+                                    rejectedPoints.Add(oneWritePoint);
+                                }
+                                continue;
+                            }
+                            oneWritePoint.AccessLevels = choosenAccessLevel[levelIndex];
                             // A node without the CurrentWrite bit in its user access level is not
                             // written. It is rejected and then re-read, so the local value goes
                             // back to the server's value.
