@@ -794,9 +794,8 @@ namespace Plugin_OPCUA
 			}
 			else
 			{
-				// This command sends the parent name with a leading space inside its quotes, and
-				// the instance command that follows names the parent, not the child.
-				DataHubCommand(string.Format("(subassembly \"{0}\" \" {1}\" \"{2}\" \"{3}\")", domainName, parentName, childName,childName));
+				// The instance command that follows this one names the parent, not the child.
+				DataHubCommand(string.Format("(subassembly \"{0}\" \"{1}\" \"{2}\" \"{3}\")", domainName, parentName, childName,childName));
 				DataHubCommand(string.Format("(instance \"{0}\" \"{1}\" \"{2}\")", domainName, parentName, parentName));
 			}
 		}
