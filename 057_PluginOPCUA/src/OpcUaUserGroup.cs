@@ -72,12 +72,12 @@ namespace Plugin_OPCUA
         /// Comparison of two objects
         /// </summary>
         /// <param name="other"></param>
-        /// <returns>0 when the group names are equal, otherwise -1</returns>
+        /// <returns>0 when the group names are equal, otherwise the ordinal order of the group names</returns>
         public int CompareTo(OpcUaUserGroup other)
         {
             if (this.GroupName == other.GroupName)
                 return 0;
-            return -1;
+            return string.Compare(this.GroupName, other.GroupName, StringComparison.Ordinal);
         }
 
         /// <summary>
