@@ -624,7 +624,7 @@ namespace Plugin_OPCUA
         public static int DataTypeToCanonicalType(NodeId dataType)
         {
             DataPointValueType type = DataPointValueType.VT_EMPTY;
-            switch ((uint)dataType.Identifier)
+            switch (dataType.Identifier is uint ? (uint)dataType.Identifier : 0u)
             {
                 case Opc.Ua.DataTypes.BaseDataType: type = DataPointValueType.VT_EMPTY; break;
 
@@ -3466,7 +3466,7 @@ namespace Plugin_OPCUA
             string[] arrSeperater = { "=", "," };
             string[] arrSplit = pointValue.Split(arrSeperater, StringSplitOptions.None);
 
-            PropertyInfo[] arrProp = exObj.GetType().GetProperties();
+            PropertyInfo[] arrProp = exObj.Body == null ? new PropertyInfo[0] : exObj.Body.GetType().GetProperties();
 
             Dictionary<string, PropertyInfo> dicProp = new Dictionary<string, PropertyInfo>();
             foreach (PropertyInfo prop in arrProp)
@@ -3495,7 +3495,7 @@ namespace Plugin_OPCUA
                         continue;
                     }
 
-                    object baseValue = dicProp[key].GetValue(exObj, null);
+                    object baseValue = dicProp[key].GetValue(exObj.Body, null);
 
                     if (baseValue == null || baseValue.GetType().IsArray)
                     {
@@ -3504,7 +3504,7 @@ namespace Plugin_OPCUA
                     }
 
                     string convertValue = arrSplit[++i];     // ex. "Low" + "10" // "DisplayName" + "{ "Locale": "null", "Text" : null }"
-                    dicProp[key].SetValue(exObj, System.Convert.ChangeType(convertValue, baseValue.GetType()), null);
+                    dicProp[key].SetValue(exObj.Body, System.Convert.ChangeType(convertValue, baseValue.GetType()), null);
                 }
                 catch
                 {
