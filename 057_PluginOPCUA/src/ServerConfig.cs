@@ -449,7 +449,7 @@ namespace Plugin_OPCUA
             }
             else if (ConnectionConfig.ConnectionName != m_PreviousConnectionName)
             {
-                if (!m_ownerWindow.IsUniqueConnectionName(ConnectionConfig.ConnectionName))
+                if (m_ownerWindow != null && !m_ownerWindow.IsUniqueConnectionName(ConnectionConfig.ConnectionName))
                 {
                     ShowError(string.Format(_("The selected connection name, '{0}', is not unique.")
                                             , ConnectionConfig.ConnectionName)
@@ -1718,7 +1718,6 @@ namespace Plugin_OPCUA
                         // Update available User Token Types
 
 
-                        UserTokenTypeCB.Items.Clear();
                         ConfiguredEndpoint cfEndpoint = new ConfiguredEndpoint(null, endpoint, configuration);
                         foreach (UserTokenPolicy policy in endpoint.UserIdentityTokens)
                         {
