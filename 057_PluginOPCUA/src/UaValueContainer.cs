@@ -180,12 +180,12 @@ namespace Plugin_OPCUA
 
             /// <summary>
             /// Returns everything cached for targetId plus the nodes newly read here. It returns
-            /// null when the thread, its session or the list is null. maxNodesPerMessage must be
-            /// above zero, because the batch count divides by it.
+            /// null when the thread, its session or the list is null. maxNodesPerMessage counts
+            /// items; six are read per node, so a read holds a sixth as many nodes, and at least one.
             /// </summary>
             private List<UaReferenceValue> GetNodeParameters(OpcUaClientThread thread, string targetId, List<NodeId> nodeIds2, uint maxNodesPerMessage, ref int nestCount)
             {
-                int maxNodes = (int)maxNodesPerMessage;
+                int maxNodes = Math.Max(1, (int)maxNodesPerMessage / 6);
                 if (thread == null || thread.Session == null || nodeIds2 == null) return null;
 
                 List<NodeId> nodeIds = new List<NodeId>();
@@ -444,6 +444,7 @@ namespace Plugin_OPCUA
                 for (int i = 0; i < nodeIds.Count; i++)
                 {
                     string id = nodeIds[i].ToString();
+                    nodesToBrowse = new ClientBrowseDescriptionCollection();
 
                     #region Build browse request.
 
