@@ -125,7 +125,7 @@ namespace Plugin_OPCUA
                         this.ForeColor = HelpColor;
                     }
                 }
-                else if ((string.IsNullOrEmpty(InputText) && (AllowBlankInput == false)) || InputText == HelpText)
+                else if (!focused && ((string.IsNullOrEmpty(InputText) && (AllowBlankInput == false)) || InputText == HelpText))
                 {
                     Text = m_helpText;
                     this.ForeColor = HelpColor;
