@@ -213,7 +213,7 @@ namespace Plugin_QuickTrend
                 if (entry is string)
                 {
                     // Grab the column widths from the saved string
-                    string[] widths = (entry as string).Split(new char[] { ',', ' ' });
+                    string[] widths = (entry as string).Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
                     int i = 0;
                     foreach (string width in widths)
                     {
@@ -252,9 +252,9 @@ namespace Plugin_QuickTrend
                 {
                     int value;
                     // Splitting on both ',' and ' ' turns "10, 20, 800, 600" into seven pieces
-                    // with empty strings between, so Length is 7, not 4, and this branch is
-                    // skipped for strings written in that format.
-                    string[] widths = (entry as string).Split(new char[] { ',', ' ' });
+                    // with empty strings between; the empty pieces are dropped so Length is 4
+                    // for strings written in that format.
+                    string[] widths = (entry as string).Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
                     if(widths.Length == 4)
                     {
                         if (int.TryParse(widths[0], out value))
