@@ -94,7 +94,7 @@ namespace Plugin_QuickTrend
         return;
       }
 
-      var mousePointRelativeToXAxis = this.GetPointRelativeTo(e.MousePoint, this.XAxis);
+      var mousePointRelativeToXAxis = this.GetPointRelativeTo(e.MousePoint, this.ModifierSurface);
       Rect axisBounds = this.XAxis.GetBoundsRelativeTo(this.RootGrid);
 
       if (!axisBounds.Contains(e.MousePoint))
@@ -163,7 +163,7 @@ namespace Plugin_QuickTrend
         if (this.ClipModeX != Abt.Controls.SciChart.ClipMode.None)
         {
           var maxRange = this.XAxis.GetMaximumRange();
-          var clippedRange = ((IRange)afterRange.Clone()).ClipTo(maxRange.GrowBy(this.XAxis.GrowBy.Min, this.XAxis.GrowBy.Max));
+          var clippedRange = ((IRange)afterRange.Clone()).ClipTo(this.XAxis.GrowBy != null ? maxRange.GrowBy(this.XAxis.GrowBy.Min, this.XAxis.GrowBy.Max) : maxRange);
           // If clipping to the maximum range, grown by GrowBy, would change the result, the range
           // from before this move is restored rather than a clipped one.
           if (clippedRange.Min.CompareTo(afterRange.Min) != 0 || clippedRange.Max.CompareTo(afterRange.Max) != 0)
