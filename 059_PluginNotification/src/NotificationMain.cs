@@ -149,7 +149,7 @@ namespace Plugin_Notification
                         }
                     });
                 }
-                else if (ProcessingThread != null)
+                else if ((ProcessingThread != null) && (Status != "StopPending"))
                 {
                     // The update runs on the processing thread so it does not race with that
                     // thread's own use of the configuration.
