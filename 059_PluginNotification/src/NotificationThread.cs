@@ -377,8 +377,8 @@ namespace Plugin_Notification
                 var np = point as NotificationPoint;
 
                 // go through each action binding that is bound to this point change
-                if (PointActionBindings.ContainsKey(point.Name))
-                    foreach (var actionBinding in PointActionBindings[point.Name])
+                if (PointActionBindings.ContainsKey(point.FullName))
+                    foreach (var actionBinding in PointActionBindings[point.FullName])
                         ProcessPointChange(point, previous, actionBinding);
 
                 // np is assumed non-null here. Every point passing through this thread is expected
@@ -387,9 +387,8 @@ namespace Plugin_Notification
                 foreach (var rb in regexBindings)
                     rb.Processor.OnPointChange(rb, np);
 
-                // Accumulators are keyed by full name, while trigger bindings above are keyed by
-                // Name. The key added by AddAccumulator must therefore be a full name for values
-                // to arrive.
+                // Accumulators, like trigger bindings above, are keyed by full name. The key added
+                // by AddAccumulator must therefore be a full name for values to arrive.
                 var bindingKey = point.FullName;
                 if (AccumulatorsByPoint.ContainsKey(bindingKey))
                 {
@@ -464,6 +463,7 @@ namespace Plugin_Notification
             if (RegexActionBindings.Count > 0 && !DomainsRegistered.Contains(domainName))
             {
                 DomainsRegistered.Add(domainName);
+                RegisterDomain(domainName, DomainRegister.Change | DomainRegister.Create | DomainRegister.Exception | DomainRegister.Metadata);
             }
         }
 
