@@ -278,12 +278,12 @@ namespace Plugin_Notification.Processors
                 actionBinding.Userdata = status;
                 var domain = actionBinding.ActionDefinition.Properties["Domain"]?.Value;
                 //Grab the current values of this condition
-                if (GetSource(actionBinding) != null)
+                if (GetSource(actionBinding) is string source)
                 {
                     var condition = actionBinding.ActionDefinition.Properties["ConditionName"]?.Value;
-                    // The source name is still unset here, so this path uses whatever
-                    // SourceToPoint returns for a fresh status.
-                    string statusPoint = $"{domain}:Status.{SourceToPoint(status)}.{condition}";
+                    // The source name is still unset on the status here, so this path is built
+                    // from the script's source, as InitialSetup builds it.
+                    string statusPoint = $"{domain}:Status.{NameToPoint(source)}.{NameToPoint(condition)}";
                     var retData = Owner.ReadPoints(new string[] { statusPoint }, false);
                     if (retData[0] != null)
                     {
