@@ -33,9 +33,8 @@ namespace Plugin_Notification.Processors
                 var domain = actionBinding.ActionDefinition.Properties["Domain"]?.Value;
                 var messageScript = state.GetScript("Message");
                 var sourceScript = state.GetScript("Source");
-                // Category is read from the state's properties, although the action settings hold
-                // the Category property.
-                var category = state.Properties["Category"]?.Value;
+                // Category is read from the action settings, which hold the Category property.
+                var category = actionBinding.ActionDefinition.Properties["Category"]?.Value;
                 var severity = System.Convert.ToInt32(state.Properties[Constants.Severity]?.RawValue);
                 var message = RunExpression(actionBinding, state, messageScript) as string;
                 var source = RunExpression(actionBinding, state, sourceScript) as string;
@@ -66,6 +65,8 @@ namespace Plugin_Notification.Processors
         private void InitialSetup(ActionBinding actionBinding)
         {
             var domain = actionBinding.ActionDefinition.Properties["Domain"]?.Value;
+            if (string.IsNullOrEmpty(domain))
+                domain = "OPCAE";
             var model = new DataModel<DataPoint>(Owner);
             // With '.' as separator, "OPCAE:EventHistory.LastEvent" is declared as LastEvent
             // inside the EventHistory folder.
