@@ -28,7 +28,7 @@ namespace Plugin_Notification
             {
                 if (string.Equals(ScriptText, value))
                     return;
-                SetScript(Env, value);
+                SetScript(null, value);
                 OnPropertyChanged("ScriptText");
             }
         }
