@@ -38,8 +38,11 @@ namespace Valrotia.DataHub
                 foreach (DirectoryInfo subDirectory in String.IsNullOrEmpty(searchPattern) ? directory.GetDirectories() : directory.GetDirectories(searchPattern))
                 {
                     directories.Add(subDirectory);
+                }
 
-                    if (searchOption == SearchOption.AllDirectories)
+                if (searchOption == SearchOption.AllDirectories)
+                {
+                    foreach (DirectoryInfo subDirectory in directory.GetDirectories())
                     {
                         AddDirectories(subDirectory, searchPattern, searchOption, ref directories);
                     }
