@@ -117,7 +117,7 @@ namespace Valrotia.DataHub
             {
                 callerMessage = callerMessage ?? "unknown request";
                 string message = $"Unable to process {callerMessage}: error waiting on Security Manager readiness lock";
-                message += SecurityManagerHelper.IsReady ? $" ({e.GetType().Name}: {e.Message})" : $" (initializion in progress)"; 
+                message += SecurityManagerHelper?.IsReady == true ? $" ({e.GetType().Name}: {e.Message})" : $" (initializion in progress)"; 
                 
                 LogAndMetadataHelper?.LogMessage(DataHubLogSeverity.Warning, message);
             }
