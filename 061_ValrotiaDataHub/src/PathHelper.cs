@@ -211,7 +211,7 @@ namespace Valrotia.DataHub
                 return CleanWebPath(fileInfo.Directory.FullName);
             }
 
-            return path;
+            return CleanWebPath(path);
         }
 
         public static string GetParentFilePath(string path)
