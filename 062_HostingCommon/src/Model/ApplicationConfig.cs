@@ -89,11 +89,15 @@ namespace Hosting.Common.Model
             ApplicationConfig a;
             if ((a = obj as ApplicationConfig) != null)
             {
-                // Each string is compared ignoring case and the three results are added.
+                // Each string is compared ignoring case, in turn, and the first difference decides.
                 // string.Compare places null below any non-null string.
-                int result = string.Compare(PipeName, a.PipeName, StringComparison.OrdinalIgnoreCase) +
-                             string.Compare(Arguments, a.Arguments, StringComparison.OrdinalIgnoreCase) +
-                             string.Compare(Path, a.Path, StringComparison.OrdinalIgnoreCase);
+                int result = string.Compare(PipeName, a.PipeName, StringComparison.OrdinalIgnoreCase);
+                if (result == 0)
+                    result = string.Compare(Arguments, a.Arguments, StringComparison.OrdinalIgnoreCase);
+                if (result == 0)
+                    result = string.Compare(Path, a.Path, StringComparison.OrdinalIgnoreCase);
+                if (result != 0)
+                    return result;
                 // A missing RestartCriteria sorts before a present one. When both are present, the
                 // ordering comes from RestartCriteria.CompareTo.
                 if (RestartCriteria != null)
@@ -103,8 +107,10 @@ namespace Hosting.Common.Model
                     if (a.RestartCriteria != null)
                         result--;
                 }
-                // InstanceId contributes its ordering last, added to the same running total.
-                result += InstanceId.CompareTo(a.InstanceId);
+                if (result != 0)
+                    return result;
+                // InstanceId contributes its ordering last, when all other fields tie.
+                result = InstanceId.CompareTo(a.InstanceId);
                 return result;
             }
             // Objects of any other type sort after this instance.
