@@ -72,7 +72,15 @@ namespace Hosting.Common.Model
         {
             if (Applications == null)
                 return 0;
-            return Applications.GetHashCode();
+            // Element hash codes are summed so that order does not matter and duplicates count,
+            // matching Equals.
+            unchecked
+            {
+                var hash = Applications.Count;
+                foreach (var application in Applications)
+                    hash += application?.GetHashCode() ?? 0;
+                return hash;
+            }
         }
 
         /// <summary>Returns a string that represents the current object.</summary>
