@@ -199,7 +199,7 @@ namespace Plugin_Camera.Configuration
             IsEnabled = other.IsEnabled;
             DataDomain = other.DataDomain;
             PointPrefix = other.PointPrefix;
-            Properties = other.Properties;
+            Properties = other.Properties == null ? null : new ObservableCollection<CameraProperty>(other.Properties);
             CameraType = other.CameraType;
             Moniker = other.Moniker;
             JpegUrl = other.JpegUrl;
