@@ -326,6 +326,10 @@ namespace RemoteConfig.Xlate
 
                     if (propertyInfo != null)
                     {
+                        if (myBinding != null)
+                        {
+                            BindingOperations.GetBindingExpression(control, dependencyPropertyDescriptor.DependencyProperty)?.UpdateTarget();
+                        }
                         // Get the current value
                         string value = propertyInfo.GetValue(control) as string;
                         // Null means nothing worth translating has been recorded for this element
@@ -335,7 +339,7 @@ namespace RemoteConfig.Xlate
                         // DependencyObject hash codes are identity-based, so the key is one per
                         // element instance and property, e.g. "43942917:Content".
                         var hash = control.GetHashCode().ToString() + ":" + propertyInfo.Name;
-                        if (OriginalText.ContainsKey(hash))
+                        if (myBinding == null && OriginalText.ContainsKey(hash))
                         {
                             // Fetch our previous original value, in case we end up clobbering our own text with a Set Operation
                             // We need to do this in the case where we're changing languages so that we go from our KEY -> new KEY
@@ -349,10 +353,10 @@ namespace RemoteConfig.Xlate
                             {
                                 // Save for future translation (and for live updates)
                                 origValue = value;
-                                // Recorded only on first sight. A live language switch then looks
-                                // up this original key again instead of the previous language's
-                                // text.
-                                OriginalText.Add(hash, origValue);
+                                // An unbound caption is recorded only on first sight. A live
+                                // language switch then looks up this original key again instead
+                                // of the previous language's text; a bound one is re-read above.
+                                OriginalText[hash] = origValue;
                             }
 
                         }
@@ -371,7 +375,7 @@ namespace RemoteConfig.Xlate
                                     // previous catalog's output.
                                     newValue = getTranslatedString(origValue, catalog);
 
-                                    if (newValue != origValue)
+                                    if (newValue != origValue.Replace("&&", "&"))
                                     {
                                         break;
                                     }
