@@ -283,6 +283,18 @@ namespace Valrotia.Tests
             Assert.Single(none.GetReadyValues());
         }
 
+        [Fact]
+        public void ADriftlessTimerTickThatTheThreadPoolRunsAfterStopEndsQuietly()
+        {
+            int calls = 0;
+            DriftlessTimer timer = new DriftlessTimer(60000, 60000, state => calls++);
+            timer.Start();
+            timer.Stop();
+            // A tick already handed to the thread pool when Stop ran.
+            typeof(DriftlessTimer).GetMethod("InternalTickHandler", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(timer, new object[] { null });
+            Assert.Equal(0, calls);
+        }
+
         public class TextNode { public TextNode Parent { get; set; } public TextNode Child { get; set; } public string Count { get; set; } }
         public class NumberNode { public NumberNode Parent { get; set; } public NumberNode Child { get; set; } public int Count { get; set; } }
 
