@@ -328,7 +328,8 @@ namespace Opc.Ua.Server
 
         #region History
         /// <summary>
-        /// Hands the nodes of this namespace to the history read of the kind of the details.
+        /// Hands the nodes of this namespace to the history read of the kind of the details, with
+        /// the whole request list, which their handles' Index points into (as the stack does).
         /// </summary>
         public virtual void HistoryRead(OperationContext context, HistoryReadDetails details, TimestampsToReturn timestampsToReturn, bool releaseContinuationPoints,
             IList<HistoryReadValueId> nodesToRead, IList<HistoryReadResult> results, IList<ServiceResult> errors)
@@ -336,7 +337,6 @@ namespace Opc.Ua.Server
             ServerSystemContext systemContext = m_systemContext.Copy(context);
             var cache = new NodeIdDictionary<NodeState>();
             var nodesToProcess = new List<NodeHandle>();
-            var readsOfThisManager = new List<HistoryReadValueId>();
             lock (Lock)
             {
                 for (int ii = 0; ii < nodesToRead.Count; ii++)
@@ -350,13 +350,12 @@ namespace Opc.Ua.Server
                     if (node == null) { errors[ii] = StatusCodes.BadNodeIdUnknown; continue; }
                     handle.Index = ii;
                     nodesToProcess.Add(handle);
-                    readsOfThisManager.Add(nodeToRead);
                 }
             }
             if (nodesToProcess.Count == 0) return;
-            if (details is ReadRawModifiedDetails) HistoryReadRawModified(systemContext, (ReadRawModifiedDetails)details, timestampsToReturn, readsOfThisManager, results, errors, nodesToProcess, cache);
-            else if (details is ReadProcessedDetails) HistoryReadProcessed(systemContext, (ReadProcessedDetails)details, timestampsToReturn, readsOfThisManager, results, errors, nodesToProcess, cache);
-            else if (details is ReadAtTimeDetails) HistoryReadAtTime(systemContext, (ReadAtTimeDetails)details, timestampsToReturn, readsOfThisManager, results, errors, nodesToProcess, cache);
+            if (details is ReadRawModifiedDetails) HistoryReadRawModified(systemContext, (ReadRawModifiedDetails)details, timestampsToReturn, nodesToRead, results, errors, nodesToProcess, cache);
+            else if (details is ReadProcessedDetails) HistoryReadProcessed(systemContext, (ReadProcessedDetails)details, timestampsToReturn, nodesToRead, results, errors, nodesToProcess, cache);
+            else if (details is ReadAtTimeDetails) HistoryReadAtTime(systemContext, (ReadAtTimeDetails)details, timestampsToReturn, nodesToRead, results, errors, nodesToProcess, cache);
             else foreach (NodeHandle handle in nodesToProcess) errors[handle.Index] = StatusCodes.BadHistoryOperationUnsupported;
         }
 
