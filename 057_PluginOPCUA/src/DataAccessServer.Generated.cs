@@ -1782,7 +1782,7 @@ namespace Plugin_OPCUA
                 OnReadUserAccessLevel(context,  handle.Node, ref accessLevel);
                 if ((accessLevel & Opc.Ua.AccessLevels.HistoryRead) == 0)
                 {
-                    errors[ii] = StatusCodes.BadWriteNotSupported;
+                    errors[handle.Index] = StatusCodes.BadWriteNotSupported;
                     continue;
                 }
                 
