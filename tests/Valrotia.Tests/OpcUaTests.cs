@@ -124,6 +124,29 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void RawHistoryReadAfterAnotherManagersNodeReadsThePointInItsOwnSlot()
+        {
+            host.Write(null, "Sim:Sine", 1.5, PointQuality.GOOD, 0);
+            MainThread plugin = Load(true, null);
+            UaSession session = null;
+            NodeId sine = null;
+            Assert.True(Wait.Until(() => (sine = SineNode(ref session)) != null));
+
+            // Objects belongs to the stack's own manager, so the point is the hub manager's only node
+            // but the second of the request.
+            var nodesToRead = new List<HistoryReadValueId> { new HistoryReadValueId { NodeId = ObjectIds.ObjectsFolder }, new HistoryReadValueId { NodeId = sine } };
+            var details = new ReadRawModifiedDetails { StartTime = DateTime.UtcNow.AddHours(-1), EndTime = DateTime.UtcNow, NumValuesPerNode = 10 };
+            var results = new HistoryReadResult[2];
+            var errors = new ServiceResult[2];
+            IServerInternal server = plugin.PluginConfiguration.OpcUaServer.MyThread.OpcUaServerInstance.ServerInstance;
+            server.NodeManager.HistoryRead(new OperationContext(server.SessionManager.GetSessions().Single(), RequestType.HistoryRead),
+                details, TimestampsToReturn.Both, nodesToRead, results, errors);
+            Assert.Equal(StatusCodes.BadHistoryOperationUnsupported, errors[0].StatusCode.Code);
+            Assert.True(StatusCode.IsGood(errors[1].StatusCode));
+            Assert.NotNull(results[1]);
+        }
+
+        [Fact]
         public void ClientConnectionMakesPointsOfTheServersNodesAndWritesThemBack()
         {
             host.Write(null, "Sim:Sine", 1.5, PointQuality.GOOD, 0);
