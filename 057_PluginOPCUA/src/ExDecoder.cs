@@ -363,7 +363,7 @@ namespace Plugin_OPCUA
                         }
                     case "widechar":
                         {
-                            value = Convert.ToChar(decoder.ReadInt16(item.Name));
+                            value = Convert.ToChar(decoder.ReadUInt16(item.Name));
                             break;
                         }
                     case "string":
@@ -468,7 +468,7 @@ namespace Plugin_OPCUA
 
                                 for (int i = 0; i < length; i++)
                                 {
-                                    Int16 v = decoder.ReadInt16(item.Name);
+                                    UInt16 v = decoder.ReadUInt16(item.Name);
                                     value1.Append(Convert.ToChar(v));
                                 }
                                 value = value1.ToString();
