@@ -165,6 +165,14 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void EnableCommandsWithoutTheirFlagReplyTheState()
+        {
+            Load(false, null);
+            Assert.Equal("(UAEnableServer 0)", host.Command(new[] { "UAEnableServer" }));
+            Assert.Equal("(UAEnableClient 1)", host.Command(new[] { "UAEnableClient" }));
+        }
+
+        [Fact]
         public void ConfigWindowShowsTheConnectionsAndAppliesAnEdit()
         {
             MainThread plugin = Load(true, Endpoint);
@@ -227,6 +235,31 @@ namespace Valrotia.Tests
                 Assert.Equal(quality, OpcUaUtils.StatusCodesToPointQuality(DataAccessServer.DAQualityToUAStatus(quality)));
             }
             Assert.Equal(PointQuality.WaitingForInitialData, OpcUaUtils.StatusCodesToPointQuality(StatusCodes.UncertainInitialValue));
+        }
+
+        /// <summary>
+        /// A structure from a server's dictionary with two groups of bit fields, each padded to a
+        /// byte, the second one last: every bit is read at its own position and the field after
+        /// the first group is read from the right bytes.
+        /// </summary>
+        [Fact]
+        public void BitFieldsOfAStructureDecodeInTheirOwnPositions()
+        {
+            Func<string, string, uint, Opc.Ua.Schema.Binary.FieldType> field = (name, type, length) => new Opc.Ua.Schema.Binary.FieldType
+            {
+                Name = name, TypeName = new System.Xml.XmlQualifiedName(type, "http://opcfoundation.org/BinarySchema/"), Length = length
+            };
+            var type = new Opc.Ua.Schema.Binary.StructuredType
+            {
+                Name = "Valve",
+                Field = new[] { field("Count", "Int32", 0), field("Run", "Bit", 0), field("Alarm", "Bit", 0), field("Manual", "Bit", 0),
+                    field("Reserved", "Bit", 5), field("Limit", "Int32", 0), field("Ack", "Bit", 0), field("Spare", "Bit", 7) }
+            };
+            byte[] body = { 7, 0, 0, 0, 0x05, 100, 0, 0, 0, 0x01 };
+
+            Dictionary<string, object> values = ExDecoder.Decode(null, type, body, ExtensionObjectEncoding.Binary).ToDictionary(v => v.Name, v => v.Value);
+            Assert.Equal(new object[] { 7, 1, 0, 1, 100, 1 },
+                new[] { "Count", "Run", "Alarm", "Manual", "Limit", "Ack" }.Select(name => (object)Convert.ToInt32(values[name])).ToArray());
         }
 
         [Fact]
