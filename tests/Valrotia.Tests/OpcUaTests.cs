@@ -263,6 +263,21 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void ADataTypeWithAStringIdHasNoCanonicalType()
+        {
+            Assert.Equal((int)VariantType.VT_EMPTY, OpcUaUtils.DataTypeToCanonicalType(new NodeId("MyStructure", 2)));
+        }
+
+        [Fact]
+        public void AnEditedStructureIsWrittenIntoTheFieldsOfItsBody()
+        {
+            var point = new ClientPoint { BuiltInTypeMap = BuiltInType.ExtensionObject, Value = "Low=1,High=5",
+                ExtensionObject = new ExtensionObject(new ExtensionObject(new Range(10, 0))) };
+            var written = (ExtensionObject)OpcUaUtils.ConvertDataPointToExObject(point);
+            Assert.Equal(new Range(5, 1), written.Body);
+        }
+
+        [Fact]
         public void AggregatesAskTheHistoriansFunctionSliceBySlice()
         {
             Assert.Equal("First", HistorianAggregators.GetNameForDataHubAggregate(ObjectIds.AggregateFunction_Start));
