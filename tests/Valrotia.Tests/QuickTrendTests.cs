@@ -172,6 +172,23 @@ namespace Valrotia.Tests
             Assert.True(Wait.Until(() => Values("DataHub:QtA").Contains(2.0)));
         }
 
+        /// <summary>
+        /// The window opens with the bounds and column widths that it saved on closing, in the
+        /// "a, b, c" form it writes them in.
+        /// </summary>
+        [Fact]
+        public void TheWindowOpensWithTheSizeAndColumnWidthsItSaved()
+        {
+            host.Write(null, "QtA", 1.0, PointQuality.GOOD, 0);
+            using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(@"Software\OSIsoft\DataHub\Plugin_QuickTrend\")) {
+                key.SetValue("Bounds", "30, 40, 800, 600");
+                key.SetValue("ColumnWidths", "20, 60, 91, 92, 93, 110, 120");
+            }
+            Open();
+            Assert.Equal(new System.Drawing.Size(800, 600), OnWindow(() => Window().Size));
+            Assert.Equal(92, OnWindow(() => Window().DetailGrid.Columns[3].Width));
+        }
+
         [Fact]
         public void ConfigDialogOpensATrendWindowAndAppliesTheTrendSets()
         {
