@@ -242,6 +242,22 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void AnAeEventActionWritesTheCategorySetOnTheAction()
+        {
+            NotificationThread thread = Start("AeEvent");
+            NotificationPoint level;
+            ActionBinding binding = Refused(thread, "OPC A&E Event", 72.5, out level);
+            thread.RunInThread(() => {
+                // The action's A&E settings, as the config page adds them for its type.
+                binding.ActionDefinition.ActionTypeChanged();
+                binding.ActionDefinition.Properties.Set("Category", "Process");
+                binding.GetProcessor(thread).ProcessAction(binding, level);
+            });
+            Assert.True(Wait.Until(() => host.Read("OPCAE:EventHistory.LastEvent") != null));
+            Assert.EndsWith(" \"Process\" 1 ())", host.Read("OPCAE:EventHistory.LastEvent").getStringValue());
+        }
+
+        [Fact]
         public void ScriptSetPointByNameWritesTheGivenQualityAndTime()
         {
             NotificationThread thread = Start();
