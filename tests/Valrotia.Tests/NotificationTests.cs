@@ -112,6 +112,21 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void APatternBindingTakesUpAPointOfADomainCreatedLater()
+        {
+            NotificationThread thread = Start();
+            thread.RunInThread(() => {
+                NotificationConfig config = thread.Config.Copy();
+                ActionBinding pattern = config.ActionDefinitions.Single().ActionBindings.Single();
+                pattern.IsRegex = true;
+                pattern.PointBindings[0].StringValue = @"Plant:Tank\d";
+                thread.UpdateConfig(config);
+            });
+            host.Write(null, "Plant:Tank1", 72.5, PointQuality.GOOD, 0);
+            Assert.True(Wait.Until(() => thread.RunInThread<bool>(() => thread.LiveActionBindings.Any(b => b.PointBindings[0].StringValue == "Plant:Tank1"))));
+        }
+
+        [Fact]
         public void EmailNotifierSendsTheMessageToTheSmtpServer()
         {
             NotificationThread thread = Start();
