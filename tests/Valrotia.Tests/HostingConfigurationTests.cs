@@ -37,6 +37,15 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void StartupConfigsHoldingTheSameApplicationsInAnotherOrderAreEqual()
+        {
+            // The pipe names sort these two one way, the arguments the other way.
+            var a = new ApplicationConfig { PipeName = "a", Arguments = "b" };
+            var b = new ApplicationConfig { PipeName = "b", Arguments = "a" };
+            Assert.Equal(new StartupConfig(new[] { a, b }), new StartupConfig(new[] { b, a }));
+        }
+
+        [Fact]
         public void HcapApplicationsAreWrittenReadMergedAndRemoved()
         {
             CAppManager.WriteNodeConfigToXml(new AppNode { PipeName = "Pump", Path = "pump.exe", KeepAliveTimeout = 30 });
