@@ -46,6 +46,14 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void AStartupConfigReadBackIsFoundInAHashSetOfTheOneWritten()
+        {
+            var written = new StartupConfig(new[] { new ApplicationConfig { Path = @"C:\Apps\Pump.exe", PipeName = "pump" } });
+            ConfigurationHelper.WriteConfiguration(written);
+            Assert.Contains(ConfigurationHelper.ApplicationConfig, new HashSet<StartupConfig> { written });
+        }
+
+        [Fact]
         public void HcapApplicationsAreWrittenReadMergedAndRemoved()
         {
             CAppManager.WriteNodeConfigToXml(new AppNode { PipeName = "Pump", Path = "pump.exe", KeepAliveTimeout = 30 });
