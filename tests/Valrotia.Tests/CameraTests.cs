@@ -306,6 +306,15 @@ namespace Valrotia.Tests
             }
         }
 
+        [Fact]
+        public void ACopiedSetupHasAPropertyListOfItsOwn()
+        {
+            CameraSetup setup = new CameraSetup { Name = "Snap" };
+            CameraSetup copy = setup.Copy();
+            copy.AddDefaultProperties();
+            Assert.Empty(setup.Properties);
+        }
+
         static VideoCapabilities Resolution(int width, int height)
         {
             string moniker = new FilterInfoCollection(FilterCategory.VideoInputDevice).Cast<FilterInfo>().Single().MonikerString;
