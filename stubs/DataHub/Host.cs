@@ -233,13 +233,18 @@ namespace DataHub
             HostPoint point;
             if (!points.TryGetValue(name, out point)) {
                 point = new HostPoint { Name = name, Quality = PointQuality.BAD };
-                points[name] = point;
                 string domain = name.Substring(0, name.IndexOf(':'));
+                bool newDomain = !points.Keys.Any(n => n.StartsWith(domain + ":"));
+                points[name] = point;
                 lock (Threads)
                 {
                     foreach (HostThread thread in Threads.Values.Where(t => t.FutureDomains.Contains(domain))) {
                         point.Listeners.Add(thread);
                         notices.Add(() => thread.Enqueue(t => t.DispatchPointCreated(name)));
+                    }
+                    // A new domain is announced to every thread, after the point is in it.
+                    foreach (HostThread thread in Threads.Values.Where(t => newDomain)) {
+                        notices.Add(() => thread.Enqueue(t => t.DispatchDomainCreated(domain)));
                     }
                 }
             }
