@@ -40,6 +40,13 @@ namespace Valrotia.Tests
         public void SetStatus(string status) { Status = status; }
     }
 
+    /// <summary>
+    /// A connection of another type, with the same thread.
+    /// </summary>
+    public class OtherTestConnection : TestConnection
+    {
+    }
+
     public class TestConnectorConfig : ConnectorConfigImpl<TestConnection, DataPoint>
     {
     }
@@ -177,6 +184,32 @@ namespace Valrotia.Tests
 
             Assert.True(Wait.Until(() => host.Read("Test:a").Value as string == "2" && host.Read("Test:b").Quality == PointQuality.NotConnected));
             Assert.Equal("2", plugin.ReadConfigFile<TestConnectorConfig>(plugin.m_ConfigFile).Connections.Single().Value);
+        }
+
+        /// <summary>
+        /// Loads the connector test plugin with one connection and waits for its thread.
+        /// </summary>
+        TestConnectorMain LoadConnector(string label)
+        {
+            TestConnectorConfig config = new TestConnectorConfig();
+            config.Connections.Add(new TestConnection { Label = label, Value = "1" });
+            Directory.CreateDirectory(Path.GetDirectoryName(ConfigFile("TestConnector")));
+            using (StreamWriter w = new StreamWriter(ConfigFile("TestConnector")))
+                new XmlSerializer(typeof(TestConnectorConfig)).Serialize(w, config);
+            TestConnectorMain plugin = (TestConnectorMain)host.Load(typeof(TestConnectorMain).FullName);
+            Assert.True(Wait.Until(() => host.Read("Test:" + label)?.Value as string == "1"));
+            return plugin;
+        }
+
+        [Fact]
+        public void ConnectorStopsTheThreadOfAConnectionWhoseTypeChanges()
+        {
+            TestConnectorMain plugin = LoadConnector("t");
+            TestConnectorConfig changed = new TestConnectorConfig();
+            changed.Connections.Add(new OtherTestConnection { Id = plugin.Config.Connections.Single().Id, Label = "u", Value = "2" });
+            plugin.RunInMainlineSync(() => plugin.ApplyConfiguration(changed));
+
+            Assert.True(Wait.Until(() => host.Read("Test:u")?.Value as string == "2" && host.Read("Test:t").Quality == PointQuality.NotConnected));
         }
 
         [Fact]
