@@ -213,6 +213,19 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void RegistrarRegistersAPointOfANewDomainThatARegisteredPatternMatches()
+        {
+            ThreadClass thread = LoadConnector("r").Config.Connections.Single().Thread;
+            bool registered = false;
+            thread.RunInThread(() => {
+                PointRegistrar registrar = new PointRegistrar(thread, "test");
+                registrar.RegisterPattern("^Tanks:.*$");
+                registered = registrar.RegisterPoint("Tanks:Level") != null && registrar.HasPoint("Tanks:Level");
+            });
+            Assert.True(registered);
+        }
+
+        [Fact]
         public void WithoutALicenceForItsHistorianTypeTheHistorianThreadStopsBeforeConnecting()
         {
             int created = TestHistorian.Created;
