@@ -56,7 +56,6 @@ namespace Valrotia.Plugins.Configuration
                 bool retryQueued = false;
                 while (!retryQueued && (m_ConfigurationJobQueue_Worker.Count > 0 || m_ConfigurationJobQueue_Pending.Count > 0))
                 {
-                    ConfigurationJob currentConfigurationJob = null;
                     try
                     {
                         while (m_ConfigurationJobQueue_Pending.Count > 0)
@@ -92,7 +91,7 @@ namespace Valrotia.Plugins.Configuration
 
                         if (m_ConfigurationJobQueue_Worker.Count > 0)
                         {
-                            currentConfigurationJob = m_ConfigurationJobQueue_Worker.First?.Value;
+                            var currentConfigurationJob = m_ConfigurationJobQueue_Worker.First?.Value;
                             m_ConfigurationJobQueue_Worker.RemoveFirst();
 
                             if (currentConfigurationJob != null)
@@ -100,30 +99,40 @@ namespace Valrotia.Plugins.Configuration
                                 currentConfigurationJob.ExecutionState = ExecutionState.PreparingToExecute;
                                 currentConfigurationJob.ErrorMessage = null;
 
-                                // With no CanExecute callback the job runs.
-                                if (currentConfigurationJob.CanExecute?.Invoke(currentConfigurationJob) ?? true)
+                                try
                                 {
-                                    currentConfigurationJob.ExecutionState = ExecutionState.Executing;
-
-                                    if (currentConfigurationJob.Worker == null)
-                                        throw new Exception("Worker callback is missing.");
-
-                                    if (currentConfigurationJob.Worker())
+                                    // With no CanExecute callback the job runs.
+                                    if (currentConfigurationJob.CanExecute?.Invoke(currentConfigurationJob) ?? true)
                                     {
-                                        currentConfigurationJob.ExecutionState = ExecutionState.Success;
+                                        currentConfigurationJob.ExecutionState = ExecutionState.Executing;
+
+                                        if (currentConfigurationJob.Worker == null)
+                                            throw new Exception("Worker callback is missing.");
+
+                                        if (currentConfigurationJob.Worker())
+                                        {
+                                            currentConfigurationJob.ExecutionState = ExecutionState.Success;
+                                        }
+                                        else
+                                        {
+                                            currentConfigurationJob.ExecutionState = ExecutionState.Error;
+
+                                            if (string.IsNullOrEmpty(currentConfigurationJob.ErrorMessage))
+                                                currentConfigurationJob.ErrorMessage = "Unknown error!";
+                                        }
                                     }
                                     else
                                     {
                                         currentConfigurationJob.ExecutionState = ExecutionState.Error;
-
-                                        if (string.IsNullOrEmpty(currentConfigurationJob.ErrorMessage))
-                                            currentConfigurationJob.ErrorMessage = "Unknown error!";
+                                        currentConfigurationJob.ErrorMessage = "CanExecute returned false";
                                     }
                                 }
-                                else
+                                catch (Exception ex)
                                 {
+                                    // A job whose CanExecute or Worker throws fails like any other failure.
+                                    PluginClass.m_MainThread?.DataHubLog(LogFacility.DHF_GENERAL, LogLevel.DHTL_WARNING, "Error processing configuration job: " + ex.Message);
                                     currentConfigurationJob.ExecutionState = ExecutionState.Error;
-                                    currentConfigurationJob.ErrorMessage = "CanExecute returned false";
+                                    currentConfigurationJob.ErrorMessage = ex.Message;
                                 }
 
                                 if (currentConfigurationJob.ExecutionState != ExecutionState.Success)
@@ -142,39 +151,13 @@ namespace Valrotia.Plugins.Configuration
 
                                 // Executed fires after every attempt, including retries that will
                                 // run again.
-                                var executedJob = currentConfigurationJob;
-                                currentConfigurationJob = null;
-                                executedJob.Executed?.Invoke(executedJob);
+                                currentConfigurationJob.Executed?.Invoke(currentConfigurationJob);
                             }
                         }
                     }
                     catch (Exception ex)
                     {
                         PluginClass.m_MainThread?.DataHubLog(LogFacility.DHF_GENERAL, LogLevel.DHTL_WARNING, "Error processing configuration job: " + ex.Message);
-
-                        // A job that threw is reported as failed and retried like any other failure.
-                        if (currentConfigurationJob != null)
-                        {
-                            currentConfigurationJob.ExecutionState = ExecutionState.Error;
-                            currentConfigurationJob.ErrorMessage = ex.Message;
-
-                            if (currentConfigurationJob.RetryOnError)
-                            {
-                                currentConfigurationJob.ErrorMessage += " (retry queued)";
-                                m_ConfigurationJobQueue_Worker.AddLast(currentConfigurationJob);
-                                currentConfigurationJob.ExecutionState = ExecutionState.Queued;
-                                retryQueued = true;
-                            }
-
-                            try
-                            {
-                                currentConfigurationJob.Executed?.Invoke(currentConfigurationJob);
-                            }
-                            catch (Exception callbackEx)
-                            {
-                                PluginClass.m_MainThread?.DataHubLog(LogFacility.DHF_GENERAL, LogLevel.DHTL_WARNING, "Error processing configuration job: " + callbackEx.Message);
-                            }
-                        }
                     }
                 }
 
