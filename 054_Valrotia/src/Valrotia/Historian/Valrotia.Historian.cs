@@ -524,20 +524,20 @@ namespace Valrotia.Historian
             }
             finally
             {
-                IEnumerable<PointVQT> toKeep = points.Skip(writtenCount).ToList();
+                IEnumerable<PointVQT> toKeep = points.Skip(writtenCount);
                 if (success)
                 {
                     IsSaturated = false;
                 }
                 else if (!success && points.Count > 0)
                 {
-                    if(toKeep.Count() > MaxBufferedValues)
+                    if(points.Count - writtenCount > MaxBufferedValues)
                     {
-                        // When a failed batch is larger than MaxBufferedValues, only the newest
-                        // MaxBufferedValues points are kept. Example: 1200 points with a limit of
+                        // When the unwritten part of a failed batch is larger than
+                        // MaxBufferedValues, only the newest MaxBufferedValues points are kept. Example: 1200 points with a limit of
                         // 1000 skips the oldest 200. IsSaturated then stops BufferPoint from
                         // starting early writes until a write succeeds.
-                        toKeep = toKeep.Skip(toKeep.Count() - MaxBufferedValues);
+                        toKeep = points.Skip(points.Count - MaxBufferedValues);
                         IsSaturated = true;
                     }
 
