@@ -244,11 +244,14 @@ namespace Plugin_OPCUA
         {
             uint length = item.Length;
 
-            if (!string.IsNullOrEmpty(item.LengthField) && fieldValues.ContainsKey(item.LengthField))
+            if (!string.IsNullOrEmpty(item.LengthField))
             {
-                FieldValue lengthFieldValue = fieldValues[item.LengthField];
-                if (lengthFieldValue.Length > 0) length = lengthFieldValue.Length;
-                else if (lengthFieldValue.Value != null) uint.TryParse(lengthFieldValue.Value.ToString(), out length);
+                FieldValue lengthFieldValue = FieldValue.GetLenghFieldValue(item, fieldValues);
+                if (lengthFieldValue != null)
+                {
+                    if (lengthFieldValue.Length > 0) length = lengthFieldValue.Length;
+                    else if (lengthFieldValue.Value != null) uint.TryParse(lengthFieldValue.Value.ToString(), out length);
+                }
             }
 
             return (length == 0) ? 1 : length;
