@@ -47,6 +47,7 @@ namespace DataHub
         static int LastId;
 
         readonly Dictionary<string, HostPoint> points = new Dictionary<string, HostPoint>();
+        readonly HashSet<string> domains = new HashSet<string>();
         readonly Dictionary<string, HostPlugin> commands = new Dictionary<string, HostPlugin>(StringComparer.OrdinalIgnoreCase);
         readonly List<HostPlugin> loaded = new List<HostPlugin>();
         readonly Thread mainThread;
@@ -233,9 +234,8 @@ namespace DataHub
             HostPoint point;
             if (!points.TryGetValue(name, out point)) {
                 point = new HostPoint { Name = name, Quality = PointQuality.BAD };
-                string domain = name.Substring(0, name.IndexOf(':'));
-                bool newDomain = !points.Keys.Any(n => n.StartsWith(domain + ":"));
                 points[name] = point;
+                string domain = name.Substring(0, name.IndexOf(':'));
                 lock (Threads)
                 {
                     foreach (HostThread thread in Threads.Values.Where(t => t.FutureDomains.Contains(domain))) {
@@ -243,8 +243,10 @@ namespace DataHub
                         notices.Add(() => thread.Enqueue(t => t.DispatchPointCreated(name)));
                     }
                     // A new domain is announced to every thread, after the point is in it.
-                    foreach (HostThread thread in Threads.Values.Where(t => newDomain)) {
-                        notices.Add(() => thread.Enqueue(t => t.DispatchDomainCreated(domain)));
+                    if (domains.Add(domain)) {
+                        foreach (HostThread thread in Threads.Values) {
+                            notices.Add(() => thread.Enqueue(t => t.DispatchDomainCreated(domain)));
+                        }
                     }
                 }
             }
