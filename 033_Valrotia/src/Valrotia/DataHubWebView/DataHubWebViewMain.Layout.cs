@@ -8,7 +8,7 @@ namespace Valrotia.DataHubWebView
 {
     /// <summary>
     /// Loads the main layout (DataHubWebViewMain.xaml) into the main view: each element field of
-    /// DataHubWebViewMain.6.xaml.cs gets the layout element of its name, then the layout events are attached.
+    /// DataHubWebViewMain.LayoutElements.cs gets the layout element of its name, then the layout events are attached.
     /// </summary>
     public partial class DataHubWebViewMain
     {
