@@ -244,7 +244,7 @@ namespace Valrotia.DataHubWebView.Controls
         #endregion
         #region XAxisMaxSeconds
         /// <summary>
-        /// Registered, with its default and change callback, in the static constructor (TrendChart.7.cs).
+        /// Registered, with its default and change callback, in the static constructor (TrendChart.PropertyRegistration.cs).
         /// </summary>
         public static readonly DependencyProperty XAxisMaxSecondsProperty;
         // The following variables are used to recall the non-scrolled state
@@ -253,7 +253,7 @@ namespace Valrotia.DataHubWebView.Controls
         #endregion
         #region XRange
         /// <summary>
-        /// X is the start and Y is the end of the visible time window. Registered, with its default and change callback, in the static constructor (TrendChart.7.cs).
+        /// X is the start and Y is the end of the visible time window. Registered, with its default and change callback, in the static constructor (TrendChart.PropertyRegistration.cs).
         /// </summary>
         public static readonly DependencyProperty XRangeProperty;
         #endregion
@@ -337,7 +337,7 @@ namespace Valrotia.DataHubWebView.Controls
         #endregion
         #region AxisLabelFormatX
         /// <summary>
-        /// Registered, with its default and change callback, in the static constructor (TrendChart.7.cs).
+        /// Registered, with its default and change callback, in the static constructor (TrendChart.PropertyRegistration.cs).
         /// </summary>
         public static readonly DependencyProperty AxisLabelFormatXProperty;
 
@@ -370,13 +370,13 @@ namespace Valrotia.DataHubWebView.Controls
         #endregion
 #region MajorTickSeconds
 /// <summary>
-/// Registered, with its default and change callback, in the static constructor (TrendChart.7.cs).
+/// Registered, with its default and change callback, in the static constructor (TrendChart.PropertyRegistration.cs).
 /// </summary>
 public static readonly DependencyProperty MajorTickSecondsProperty;
         #endregion
         #region MinorTickSeconds
         /// <summary>
-        /// Registered, with its default and change callback, in the static constructor (TrendChart.7.cs).
+        /// Registered, with its default and change callback, in the static constructor (TrendChart.PropertyRegistration.cs).
         /// </summary>
         public static readonly DependencyProperty MinorTickSecondsProperty;
         #endregion
@@ -428,7 +428,7 @@ public static readonly DependencyProperty MajorTickSecondsProperty;
 
         #region UpdateRateMs
         /// <summary>
-        /// The refresh period is in milliseconds. Registered, with its default and change callback, in the static constructor (TrendChart.7.cs).
+        /// The refresh period is in milliseconds. Registered, with its default and change callback, in the static constructor (TrendChart.PropertyRegistration.cs).
         /// </summary>
         public static readonly DependencyProperty UpdateRateMsProperty;
 
@@ -440,7 +440,7 @@ public static readonly DependencyProperty MajorTickSecondsProperty;
         #endregion
         #region SetPenLabelOnPointBinding
         /// <summary>
-        /// Registered, with its default and change callback, in the static constructor (TrendChart.7.cs).
+        /// Registered, with its default and change callback, in the static constructor (TrendChart.PropertyRegistration.cs).
         /// </summary>
         public static readonly DependencyProperty SetPenLabelOnPointBindingProperty;
 
