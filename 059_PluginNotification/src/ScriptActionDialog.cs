@@ -94,8 +94,7 @@ namespace Plugin_Notification
 			}
 			set
 			{
-				bool flag = object.Equals(this.selectedState, value);
-				if (!flag)
+				if (!object.Equals(this.selectedState, value))
 				{
 					this.selectedState = value;
 					this.OnPropertyChanged("SelectedState");
@@ -111,8 +110,7 @@ namespace Plugin_Notification
 			}
 			set
 			{
-				bool flag = object.Equals(this.selectedPointDefinition, value);
-				if (!flag)
+				if (!object.Equals(this.selectedPointDefinition, value))
 				{
 					this.selectedPointDefinition = value;
 					this.OnPropertyChanged("SelectedPointDefinition");
@@ -128,8 +126,7 @@ namespace Plugin_Notification
 			}
 			set
 			{
-				bool flag = object.Equals(this.selectedActionBinding, value);
-				if (!flag)
+				if (!object.Equals(this.selectedActionBinding, value))
 				{
 					this.selectedActionBinding = value;
 					this.OnPropertyChanged("SelectedActionBinding");
@@ -145,8 +142,7 @@ namespace Plugin_Notification
 			}
 			set
 			{
-				bool flag = object.Equals(this.selectedPointBinding, value);
-				if (!flag)
+				if (!object.Equals(this.selectedPointBinding, value))
 				{
 					this.selectedPointBinding = value;
 					this.OnPropertyChanged("SelectedPointBinding");
@@ -162,8 +158,7 @@ namespace Plugin_Notification
 			}
 			set
 			{
-				bool flag = object.Equals(this.templates, value);
-				if (!flag)
+				if (!object.Equals(this.templates, value))
 				{
 					this.templates = value;
 					this.OnPropertyChanged("Templates");
@@ -179,8 +174,7 @@ namespace Plugin_Notification
 			}
 			set
 			{
-				bool flag = object.Equals(this.selectedTemplate, value);
-				if (!flag)
+				if (!object.Equals(this.selectedTemplate, value))
 				{
 					this.selectedTemplate = value;
 					this.OnPropertyChanged("SelectedTemplate");
@@ -204,8 +198,7 @@ namespace Plugin_Notification
 			}
 			set
 			{
-				bool flag = object.Equals(this.regexTestBindings, value);
-				if (!flag)
+				if (!object.Equals(this.regexTestBindings, value))
 				{
 					this.regexTestBindings = value;
 					this.OnPropertyChanged("RegexTestBindings");
@@ -221,8 +214,7 @@ namespace Plugin_Notification
 			}
 			private set
 			{
-				bool flag = object.Equals(this.ownerThread, value);
-				if (!flag)
+				if (!object.Equals(this.ownerThread, value))
 				{
 					this.ownerThread = value;
 					this.OnPropertyChanged("OwnerThread");
@@ -253,42 +245,38 @@ namespace Plugin_Notification
 
 		private void BOk_Click(object sender, RoutedEventArgs e)
 		{
-			string[] array = (from x in this.ThisAction.ActionStates
-			select x.Name).ToArray<string>();
-			string[] array2 = array.Intersect(array).ToArray<string>();
-			bool flag = false;
-			string @string = this.ThisAction.Properties.GetString("ConditionName");
-			bool flag2 = @string != null;
-			if (flag2)
+			string[] stateNames = (from x in this.ThisAction.ActionStates
+			select x.Name).ToArray();
+			string[] distinctStateNames = stateNames.Intersect(stateNames).ToArray();
+			bool conditionNameTaken = false;
+			string conditionName = this.ThisAction.Properties.GetString("ConditionName");
+			if (conditionName != null)
 			{
-				flag = (from x in this.OwnerThread.Config.ActionDefinitions
-				where x.Properties.GetString("ConditionName") == @string && x.Id != this.ThisAction.Id
-				select x).FirstOrDefault<ActionDefinition>() != null;
+				conditionNameTaken = (from x in this.OwnerThread.Config.ActionDefinitions
+				where x.Properties.GetString("ConditionName") == conditionName && x.Id != this.ThisAction.Id
+				select x).FirstOrDefault() != null;
 			}
-			bool flag3 = array.Length != array2.Length;
-			if (flag3)
+			if (stateNames.Length != distinctStateNames.Length)
 			{
 				MessageBox.Show("State names must be unique", "State Error", MessageBoxButton.OK);
 			}
 			else
 			{
-				bool flag4 = (from x in this.OwnerThread.Config.ActionDefinitions
+				if ((from x in this.OwnerThread.Config.ActionDefinitions
 				where x.Id != this.ThisAction.Id && x.Name == this.ThisAction.Name
-				select x).FirstOrDefault<ActionDefinition>() != null;
-				if (flag4)
+				select x).FirstOrDefault() != null)
 				{
 					MessageBox.Show("Template names must be unique", "Template Error", MessageBoxButton.OK);
 				}
 				else
 				{
-					bool flag5 = flag;
-					if (flag5)
+					if (conditionNameTaken)
 					{
 						MessageBox.Show("Condition names must be unique", "Condition Error", MessageBoxButton.OK);
 					}
 					else
 					{
-						base.DialogResult = new bool?(true);
+						base.DialogResult = true;
 					}
 				}
 			}
@@ -296,28 +284,27 @@ namespace Plugin_Notification
 
 		private void BCancel_Click(object sender, RoutedEventArgs e)
 		{
-			base.DialogResult = new bool?(false);
+			base.DialogResult = false;
 		}
 
 		private void BAddVariable_Click(object sender, RoutedEventArgs e)
 		{
-			int num = 1;
-			string text = "NewVariable";
+			int suffix = 1;
+			string variableName = "NewVariable";
 			for (;;)
 			{
-				bool flag = (from x in this.ThisAction.PointDefinitions
-				where x.VariableName == text
-				select x).FirstOrDefault<PointDefinition>() == null;
-				if (flag)
+				if ((from x in this.ThisAction.PointDefinitions
+				where x.VariableName == variableName
+				select x).FirstOrDefault() == null)
 				{
 					break;
 				}
-				text = "NewVariable" + num;
-				num++;
+				variableName = "NewVariable" + suffix;
+				suffix++;
 			}
 			PointDefinition pointDefinition = new PointDefinition
 			{
-				VariableName = text,
+				VariableName = variableName,
 				VariableType = VariableType.Point
 			};
 			this.ThisAction.PointDefinitions.Add(pointDefinition);
@@ -330,20 +317,17 @@ namespace Plugin_Notification
 
 		private void BRemoveVariable_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.SelectedPointDefinition != null;
-			if (flag)
+			if (this.SelectedPointDefinition != null)
 			{
-				int num = this.ThisAction.PointDefinitions.IndexOf(this.SelectedPointDefinition);
+				int index = this.ThisAction.PointDefinitions.IndexOf(this.SelectedPointDefinition);
 				this.ThisAction.PointDefinitions.Remove(this.SelectedPointDefinition);
-				bool flag2 = num >= this.ThisAction.PointDefinitions.Count;
-				if (flag2)
+				if (index >= this.ThisAction.PointDefinitions.Count)
 				{
-					num--;
+					index--;
 				}
-				bool flag3 = num >= 0;
-				if (flag3)
+				if (index >= 0)
 				{
-					this.SelectedPointDefinition = this.ThisAction.PointDefinitions[num];
+					this.SelectedPointDefinition = this.ThisAction.PointDefinitions[index];
 				}
 				this.UpdateAllPointBindings(this.ThisAction.ActionBindings, this.ThisAction.PointDefinitions);
 			}
@@ -351,16 +335,14 @@ namespace Plugin_Notification
 
 		private void BMoveUpVariable_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.SelectedPointDefinition != null;
-			if (flag)
+			if (this.SelectedPointDefinition != null)
 			{
 				PointDefinition selectedPointDefinition = this.SelectedPointDefinition;
-				int num = this.ThisAction.PointDefinitions.IndexOf(selectedPointDefinition);
-				bool flag2 = num > 0;
-				if (flag2)
+				int index = this.ThisAction.PointDefinitions.IndexOf(selectedPointDefinition);
+				if (index > 0)
 				{
-					this.ThisAction.PointDefinitions.RemoveAt(num);
-					this.ThisAction.PointDefinitions.Insert(num - 1, selectedPointDefinition);
+					this.ThisAction.PointDefinitions.RemoveAt(index);
+					this.ThisAction.PointDefinitions.Insert(index - 1, selectedPointDefinition);
 					this.SelectedPointDefinition = selectedPointDefinition;
 					this.UpdateAllPointBindings(this.ThisAction.ActionBindings, this.ThisAction.PointDefinitions);
 				}
@@ -369,16 +351,14 @@ namespace Plugin_Notification
 
 		private void BMoveDownVariable_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.SelectedPointDefinition != null;
-			if (flag)
+			if (this.SelectedPointDefinition != null)
 			{
 				PointDefinition selectedPointDefinition = this.SelectedPointDefinition;
-				int num = this.ThisAction.PointDefinitions.IndexOf(selectedPointDefinition);
-				bool flag2 = num < this.ThisAction.PointDefinitions.Count - 1;
-				if (flag2)
+				int index = this.ThisAction.PointDefinitions.IndexOf(selectedPointDefinition);
+				if (index < this.ThisAction.PointDefinitions.Count - 1)
 				{
-					this.ThisAction.PointDefinitions.RemoveAt(num);
-					this.ThisAction.PointDefinitions.Insert(num + 1, selectedPointDefinition);
+					this.ThisAction.PointDefinitions.RemoveAt(index);
+					this.ThisAction.PointDefinitions.Insert(index + 1, selectedPointDefinition);
 					this.SelectedPointDefinition = selectedPointDefinition;
 					this.UpdateAllPointBindings(this.ThisAction.ActionBindings, this.ThisAction.PointDefinitions);
 				}
@@ -387,10 +367,9 @@ namespace Plugin_Notification
 
 		private void UpdatePointBinding(ActionBinding actionBinding, PointDefinition pointDefinition)
 		{
-			bool flag = (from x in actionBinding.PointBindings
+			if ((from x in actionBinding.PointBindings
 			where x.VariableName == pointDefinition.VariableName
-			select x).FirstOrDefault<PointBinding>() == null;
-			if (flag)
+			select x).FirstOrDefault() == null)
 			{
 				actionBinding.PointBindings.Add(new PointBinding
 				{
@@ -416,24 +395,23 @@ namespace Plugin_Notification
 		{
 			ActionDefinition actionDefinition = actionBinding.ActionDefinition;
 			Dictionary<string, int> ordering = new Dictionary<string, int>();
-			int num = 0;
+			int position = 0;
 			foreach (PointDefinition pointDefinition in actionDefinition.PointDefinitions)
 			{
-				ordering[pointDefinition.VariableName] = num++;
+				ordering[pointDefinition.VariableName] = position++;
 			}
-			foreach (PointBinding item in (from x in actionBinding.PointBindings
+			foreach (PointBinding staleBinding in (from x in actionBinding.PointBindings
 			where !ordering.ContainsKey(x.VariableName)
-			select x).ToList<PointBinding>())
+			select x).ToList())
 			{
-				actionBinding.PointBindings.Remove(item);
+				actionBinding.PointBindings.Remove(staleBinding);
 			}
 			foreach (PointDefinition definition in actionDefinition.PointDefinitions)
 			{
 				PointBinding pointBinding = (from x in actionBinding.PointBindings
 				where x.VariableName == definition.VariableName
-				select x).FirstOrDefault<PointBinding>();
-				bool flag = pointBinding == null;
-				if (flag)
+				select x).FirstOrDefault();
+				if (pointBinding == null)
 				{
 					pointBinding = new PointBinding
 					{
@@ -445,20 +423,18 @@ namespace Plugin_Notification
 					actionBinding.PointBindings.Add(pointBinding);
 				}
 			}
-			PointBinding[] array = new PointBinding[actionDefinition.PointDefinitions.Count];
-			foreach (PointBinding pointBinding2 in actionBinding.PointBindings)
+			PointBinding[] orderedBindings = new PointBinding[actionDefinition.PointDefinitions.Count];
+			foreach (PointBinding binding in actionBinding.PointBindings)
 			{
-				array[ordering[pointBinding2.VariableName]] = pointBinding2;
+				orderedBindings[ordering[binding.VariableName]] = binding;
 			}
 			actionBinding.PointBindings.Clear();
-			PointBinding[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			for (int i = 0; i < orderedBindings.Length; i++)
 			{
-				PointBinding pointBinding3 = array2[i];
-				bool flag2 = pointBinding3 != null;
-				if (flag2)
+				PointBinding orderedBinding = orderedBindings[i];
+				if (orderedBinding != null)
 				{
-					actionBinding.PointBindings.Add(pointBinding3);
+					actionBinding.PointBindings.Add(orderedBinding);
 				}
 			}
 		}
@@ -474,20 +450,17 @@ namespace Plugin_Notification
 
 		private void BRemoveState_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.SelectedState != null;
-			if (flag)
+			if (this.SelectedState != null)
 			{
-				int num = this.ThisAction.ActionStates.IndexOf(this.SelectedState);
+				int index = this.ThisAction.ActionStates.IndexOf(this.SelectedState);
 				this.ThisAction.ActionStates.Remove(this.SelectedState);
-				bool flag2 = num >= this.ThisAction.ActionStates.Count;
-				if (flag2)
+				if (index >= this.ThisAction.ActionStates.Count)
 				{
-					num--;
+					index--;
 				}
-				bool flag3 = num >= 0;
-				if (flag3)
+				if (index >= 0)
 				{
-					this.SelectedState = this.ThisAction.ActionStates[num];
+					this.SelectedState = this.ThisAction.ActionStates[index];
 				}
 			}
 		}
@@ -509,20 +482,17 @@ namespace Plugin_Notification
 
 		private void BRemoveBindings_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.SelectedActionBinding != null;
-			if (flag)
+			if (this.SelectedActionBinding != null)
 			{
-				int num = this.ThisAction.ActionBindings.IndexOf(this.SelectedActionBinding);
+				int index = this.ThisAction.ActionBindings.IndexOf(this.SelectedActionBinding);
 				this.ThisAction.ActionBindings.Remove(this.SelectedActionBinding);
-				bool flag2 = num >= this.ThisAction.ActionBindings.Count;
-				if (flag2)
+				if (index >= this.ThisAction.ActionBindings.Count)
 				{
-					num--;
+					index--;
 				}
-				bool flag3 = num >= 0;
-				if (flag3)
+				if (index >= 0)
 				{
-					this.SelectedActionBinding = this.ThisAction.ActionBindings[num];
+					this.SelectedActionBinding = this.ThisAction.ActionBindings[index];
 				}
 			}
 		}
@@ -540,40 +510,37 @@ namespace Plugin_Notification
 		private void TBVariableName_LostFocus(object sender, RoutedEventArgs e)
 		{
 			TextBox textBox = sender as TextBox;
-			string text = textBox.Tag as string;
-			string text2 = textBox.Text;
-			textBox.Tag = text2;
+			string oldName = textBox.Tag as string;
+			string newName = textBox.Text;
+			textBox.Tag = newName;
 			foreach (ActionBinding actionBinding in this.ThisAction.ActionBindings)
 			{
 				PointBinding pointBinding = (from x in actionBinding.PointBindings
-				where x.VariableName == text
-				select x).FirstOrDefault<PointBinding>();
-				bool flag = pointBinding != null;
-				if (flag)
+				where x.VariableName == oldName
+				select x).FirstOrDefault();
+				if (pointBinding != null)
 				{
-					pointBinding.VariableName = text2;
+					pointBinding.VariableName = newName;
 				}
 			}
 		}
 
 		private void TBVariableValue_TextChanged(object sender, TextChangedEventArgs e)
 		{
-			bool flag = this.SelectedActionBinding != null && this.SelectedActionBinding.IsRegex;
-			if (flag)
+			if (this.SelectedActionBinding != null && this.SelectedActionBinding.IsRegex)
 			{
 				object dataContext = (sender as FrameworkElement).DataContext;
-				string text = (sender as TextBox).Text;
+				string enteredText = (sender as TextBox).Text;
 				this.ThisAction.SyncExampleBindings();
                 if (dataContext is PointBinding)
                 {
-                    (dataContext as PointBinding).StringValue = text;
+                    (dataContext as PointBinding).StringValue = enteredText;
                 }
                 else if (dataContext is ActionDefinition)
 				{
-					bool flag2 = ((this.ThisAction != null) ? this.ThisAction.ExamplePointBindings : null) != null && this.ThisAction.ExamplePointBindings.Count > 0;
-					if (flag2)
+					if (((this.ThisAction != null) ? this.ThisAction.ExamplePointBindings : null) != null && this.ThisAction.ExamplePointBindings.Count > 0)
 					{
-						this.ThisAction.ExamplePointBindings[0].StringValue = text;
+						this.ThisAction.ExamplePointBindings[0].StringValue = enteredText;
 					}
 				}
 				this.UpdateRegexExamples();
@@ -582,47 +549,43 @@ namespace Plugin_Notification
 
 		private void UpdateRegexExamples()
 		{
-			bool flag = (this.SelectedActionBinding != null) ? this.SelectedActionBinding.IsRegex : false;
-			if (flag)
+			if ((this.SelectedActionBinding != null) ? this.SelectedActionBinding.IsRegex : false)
 			{
-				bool flag2 = ((this.SelectedActionBinding != null) ? this.SelectedActionBinding.PointBindings : null) != null && this.SelectedActionBinding.PointBindings.Count > 0;
-				if (flag2)
+				if (((this.SelectedActionBinding != null) ? this.SelectedActionBinding.PointBindings : null) != null && this.SelectedActionBinding.PointBindings.Count > 0)
 				{
 					this.ThisAction.SyncExampleBindings();
 					this.ThisAction.SyncBindings(this.RegexTestBindings);
 					try
 					{
-						string stringValue = this.SelectedActionBinding.PointBindings[0].StringValue;
-						string stringValue2 = this.ThisAction.ExamplePointBindings[0].StringValue;
-						string text;
-						DataPointBase.unqualifyName(stringValue, out text);
-						bool flag3 = PointRegistrar.IsValidPattern(text);
-						Match match = Regex.Match(stringValue2, stringValue);
-						bool success = match.Success;
-						if (success)
+						string namePattern = this.SelectedActionBinding.PointBindings[0].StringValue;
+						string exampleName = this.ThisAction.ExamplePointBindings[0].StringValue;
+						string domainPattern;
+						DataPointBase.unqualifyName(namePattern, out domainPattern);
+						bool domainPatternValid = PointRegistrar.IsValidPattern(domainPattern);
+						Match match = Regex.Match(exampleName, namePattern);
+						if (match.Success)
 						{
-							List<string> list = new List<string>();
+							List<string> captures = new List<string>();
 							for (int i = 1; i < match.Groups.Count; i++)
 							{
-								Group group = match.Groups[i];
-								list.AddRange(from x in @group.Captures.Cast<Capture>()
+								Group matchGroup = match.Groups[i];
+								captures.AddRange(from x in matchGroup.Captures.Cast<Capture>()
 								select x.Value);
 							}
-							object[] array = list.Cast<object>().ToArray<object>();
+							object[] formatArgs = captures.Cast<object>().ToArray();
 							this.RegexTestBindings[0].StringValue = this.ThisAction.ExamplePointBindings[0].StringValue;
 							for (int j = 1; j < this.SelectedActionBinding.PointBindings.Count; j++)
 							{
 								PointBinding pointBinding = this.RegexTestBindings[j];
-								bool flag4 = !flag3;
-								if (flag4)
+								if (!domainPatternValid)
 								{
-									pointBinding.StringValue = "Invalid domain pattern: " + text;
+									pointBinding.StringValue = "Invalid domain pattern: " + domainPattern;
 								}
 								else
 								{
 									try
 									{
-										pointBinding.StringValue = string.Format(this.SelectedActionBinding.PointBindings[j].StringValue, array);
+										pointBinding.StringValue = string.Format(this.SelectedActionBinding.PointBindings[j].StringValue, formatArgs);
 									}
 									catch (Exception ex)
 									{
@@ -633,17 +596,17 @@ namespace Plugin_Notification
 						}
 						else
 						{
-							foreach (PointBinding pointBinding2 in this.RegexTestBindings)
+							foreach (PointBinding testBinding in this.RegexTestBindings)
 							{
-								pointBinding2.StringValue = "";
+								testBinding.StringValue = "";
 							}
 						}
 					}
-					catch (Exception ex2)
+					catch (Exception ex)
 					{
-						foreach (PointBinding pointBinding3 in this.RegexTestBindings)
+						foreach (PointBinding testBinding in this.RegexTestBindings)
 						{
-							pointBinding3.StringValue = ex2.Message.Replace('\r', ' ').Replace('\n', ' ');
+							testBinding.StringValue = ex.Message.Replace('\r', ' ').Replace('\n', ' ');
 						}
 					}
 				}
@@ -657,8 +620,7 @@ namespace Plugin_Notification
 
 		private void CBTemplate_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			bool flag = this.SelectedTemplate != null;
-			if (flag)
+			if (this.SelectedTemplate != null)
 			{
 				this.ThisAction.CopyFrom(this.SelectedTemplate.ActionDefinition);
 			}
@@ -667,12 +629,11 @@ namespace Plugin_Notification
 		private void LoadTemplates(string currentName)
 		{
 			this.Templates = NotificationMain.Current.LoadTemplates();
-			bool flag = !string.IsNullOrEmpty(currentName);
-			if (flag)
+			if (!string.IsNullOrEmpty(currentName))
 			{
 				this.SelectedTemplate = (from x in this.Templates
 				where x.TemplateName == currentName
-				select x).FirstOrDefault<ActionTemplate>();
+				select x).FirstOrDefault();
 			}
 		}
 
@@ -684,30 +645,25 @@ namespace Plugin_Notification
 		private void BSaveTemplate_Click(object sender, RoutedEventArgs e)
 		{
 			TextPromptDialog textPromptDialog = new TextPromptDialog(this, "Template Name", "Enter template name", "MyTemplate", "");
-			bool? flag = textPromptDialog.ShowDialog();
-			bool flag2 = flag == true;
-			if (flag2)
+			if (textPromptDialog.ShowDialog() == true)
 			{
 				try
 				{
-					string text = textPromptDialog.Text;
-					string templateFullPath = NotificationMain.Current.GetTemplateFullPath(text);
-					bool flag3 = templateFullPath != null;
-					if (flag3)
+					string templateName = textPromptDialog.Text;
+					string templateFullPath = NotificationMain.Current.GetTemplateFullPath(templateName);
+					if (templateFullPath != null)
 					{
-						bool flag4 = true;
-						bool flag5 = File.Exists(templateFullPath) && MessageBox.Show("Do you want to overwrite file: " + templateFullPath + "?", "Overwrite File", MessageBoxButton.YesNo) == MessageBoxResult.No;
-						if (flag5)
+						bool save = true;
+						if (File.Exists(templateFullPath) && MessageBox.Show("Do you want to overwrite file: " + templateFullPath + "?", "Overwrite File", MessageBoxButton.YesNo) == MessageBoxResult.No)
 						{
-							flag4 = false;
+							save = false;
 						}
-						bool flag6 = flag4;
-						if (flag6)
+						if (save)
 						{
 							ActionDefinition actionDefinition = this.ThisAction.Copy();
 							actionDefinition.ActionBindings.Clear();
-							NotificationMain.Current.SaveTemplate(text, templateFullPath, actionDefinition);
-							this.LoadTemplates(text);
+							NotificationMain.Current.SaveTemplate(templateName, templateFullPath, actionDefinition);
+							this.LoadTemplates(templateName);
 						}
 					}
 				}
@@ -720,12 +676,10 @@ namespace Plugin_Notification
 
 		private void BDeleteTemplate_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.SelectedTemplate != null;
-			if (flag)
+			if (this.SelectedTemplate != null)
 			{
 				string templateFullPath = NotificationMain.Current.GetTemplateFullPath(this.SelectedTemplate.TemplateName);
-				bool flag2 = File.Exists(templateFullPath);
-				if (flag2)
+				if (File.Exists(templateFullPath))
 				{
 					File.Delete(templateFullPath);
 					this.SelectedTemplate = null;
@@ -740,16 +694,14 @@ namespace Plugin_Notification
 
 		private void BMoveStateUp_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.SelectedState != null;
-			if (flag)
+			if (this.SelectedState != null)
 			{
 				ActionState selectedState = this.SelectedState;
-				int num = this.ThisAction.ActionStates.IndexOf(this.SelectedState);
-				bool flag2 = num > 0;
-				if (flag2)
+				int index = this.ThisAction.ActionStates.IndexOf(this.SelectedState);
+				if (index > 0)
 				{
-					this.ThisAction.ActionStates.RemoveAt(num);
-					this.ThisAction.ActionStates.Insert(num - 1, selectedState);
+					this.ThisAction.ActionStates.RemoveAt(index);
+					this.ThisAction.ActionStates.Insert(index - 1, selectedState);
 					this.SelectedState = selectedState;
 				}
 			}
@@ -757,16 +709,14 @@ namespace Plugin_Notification
 
 		private void BMoveStateDown_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.SelectedState != null;
-			if (flag)
+			if (this.SelectedState != null)
 			{
 				ActionState selectedState = this.SelectedState;
-				int num = this.ThisAction.ActionStates.IndexOf(this.SelectedState);
-				bool flag2 = num < this.ThisAction.ActionStates.Count - 1;
-				if (flag2)
+				int index = this.ThisAction.ActionStates.IndexOf(this.SelectedState);
+				if (index < this.ThisAction.ActionStates.Count - 1)
 				{
-					this.ThisAction.ActionStates.RemoveAt(num);
-					this.ThisAction.ActionStates.Insert(num + 1, selectedState);
+					this.ThisAction.ActionStates.RemoveAt(index);
+					this.ThisAction.ActionStates.Insert(index + 1, selectedState);
 					this.SelectedState = selectedState;
 				}
 			}
@@ -774,24 +724,22 @@ namespace Plugin_Notification
 
 		private void BCopyState_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.SelectedState != null;
-			if (flag)
+			if (this.SelectedState != null)
 			{
 				ActionState actionState = this.SelectedState.Copy();
-				int num = this.ThisAction.ActionStates.IndexOf(this.SelectedState);
-				this.ThisAction.ActionStates.Insert(num + 1, actionState);
+				int index = this.ThisAction.ActionStates.IndexOf(this.SelectedState);
+				this.ThisAction.ActionStates.Insert(index + 1, actionState);
 				this.SelectedState = actionState;
 			}
 		}
 
 		private void BCopyBindings_Click(object sender, RoutedEventArgs e)
 		{
-			bool flag = this.SelectedActionBinding != null;
-			if (flag)
+			if (this.SelectedActionBinding != null)
 			{
 				ActionBinding actionBinding = this.SelectedActionBinding.Copy();
-				int num = this.ThisAction.ActionBindings.IndexOf(this.SelectedActionBinding);
-				this.ThisAction.ActionBindings.Insert(num + 1, actionBinding);
+				int index = this.ThisAction.ActionBindings.IndexOf(this.SelectedActionBinding);
+				this.ThisAction.ActionBindings.Insert(index + 1, actionBinding);
 				this.SelectedActionBinding = actionBinding;
 			}
 		}
@@ -799,8 +747,7 @@ namespace Plugin_Notification
 		private void CBIsRegex_Checked(object sender, RoutedEventArgs e)
 		{
 			CheckBox checkBox = sender as CheckBox;
-			bool flag = checkBox != null && checkBox.Tag != null && checkBox.Tag as ActionBinding == this.SelectedActionBinding;
-			if (flag)
+			if (checkBox != null && checkBox.Tag != null && checkBox.Tag as ActionBinding == this.SelectedActionBinding)
 			{
 				this.UpdateRegexExamples();
 			}
@@ -833,15 +780,12 @@ namespace Plugin_Notification
 
         private void TabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
-			bool flag = e.AddedItems.Count > 0;
-			if (flag)
+			if (e.AddedItems.Count > 0)
 			{
 				TabItem tabItem = e.AddedItems[0] as TabItem;
-				bool flag2 = tabItem != null;
-				if (flag2)
+				if (tabItem != null)
 				{
-					bool isLoaded = tabItem.IsLoaded;
-					if (isLoaded)
+					if (tabItem.IsLoaded)
 					{
 						this.TabControl_Loaded(tabItem.Content, e);
 					}
@@ -856,8 +800,7 @@ namespace Plugin_Notification
 		private void TabControl_Loaded(object sender, RoutedEventArgs e)
 		{
 			(sender as FrameworkElement).Loaded -= this.TabControl_Loaded;
-			bool flag = sender is TabItem;
-			if (flag)
+			if (sender is TabItem)
 			{
 				sender = (sender as TabItem).Content;
 			}
@@ -871,8 +814,7 @@ namespace Plugin_Notification
 		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
 		public void InitializeComponent()
 		{
-			bool contentLoaded = this._contentLoaded;
-			if (!contentLoaded)
+			if (!this._contentLoaded)
 			{
 				this._contentLoaded = true;
 				Uri uri = new Uri("/Valrotia;component/059_pluginnotification/src/scriptactiondialog.xaml", UriKind.Relative);
@@ -1015,8 +957,7 @@ namespace Plugin_Notification
 		public virtual void OnPropertyChanged(string propertyName)
 		{
 			PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
-			bool flag = propertyChanged != null;
-			if (flag)
+			if (propertyChanged != null)
 			{
 				propertyChanged(this, new PropertyChangedEventArgs(propertyName));
 			}
