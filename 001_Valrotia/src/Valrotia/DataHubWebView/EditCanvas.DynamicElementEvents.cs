@@ -180,25 +180,25 @@ namespace Valrotia.DataHubWebView
 
         private void FireZoomFocalPointCapturedEvent(Point p)
         {
-            if (ee != null)
+            if (m_ZoomFocalPointCaptured != null)
             {
-                ee(this, new MouseCaptureEventArgs(p));
+                m_ZoomFocalPointCaptured(this, new MouseCaptureEventArgs(p));
             }
         }
 
         private void FireTargetDynamicElementCapturedEvent(DynamicElement element, MouseEventArgs e)
         {
-            if (ef != null)
+            if (m_TargetDynamicElementCaptured != null)
             {
-                ef(element, e);
+                m_TargetDynamicElementCaptured(element, e);
             }
         }
 
         private void FireSelectedElementsMovingEvent()
         {
-            if (eg != null)
+            if (m_SelectedElementsMoving != null)
             {
-                eg(this, new EventArgs());
+                m_SelectedElementsMoving(this, new EventArgs());
             }
         }
 
@@ -247,9 +247,9 @@ namespace Valrotia.DataHubWebView
             DynamicElementToolTipEventArgs eventArgs =
                 new DynamicElementToolTipEventArgs(element, reason, toolTipTextIn);
 
-            if (es != null)
+            if (m_ShowDynamicElementToolTipRequested != null)
             {
-                es(this, eventArgs);
+                m_ShowDynamicElementToolTipRequested(this, eventArgs);
             }
 
             toolTipTextOut = eventArgs.ToolTipText;
@@ -257,17 +257,17 @@ namespace Valrotia.DataHubWebView
 
         private void FirePlatformSupportChangedEvent()
         {
-            if (eh != null)
+            if (m_PlatformSupportChanged != null)
             {
-                eh(this, new EventArgs());
+                m_PlatformSupportChanged(this, new EventArgs());
             }
         }
 
         private void FirePagePropertiesChangedEvent()
         {
-            if (ei != null)
+            if (m_PagePropertiesChanged != null)
             {
-                ei(this, new EventArgs());
+                m_PagePropertiesChanged(this, new EventArgs());
             }
         }
 
@@ -281,50 +281,50 @@ namespace Valrotia.DataHubWebView
 
         private void FirePageLoadStartedEvent()
         {
-            if (ej != null)
+            if (m_PageLoadStarted != null)
             {
-                ej(this, new EventArgs());
+                m_PageLoadStarted(this, new EventArgs());
             }
         }
 
         private void FirePageLoadProgressChangedEvent(int progressPercentage)
         {
-            if (ek != null)
+            if (m_PageLoadProgressChanged != null)
             {
-                ek(this, new ProgressChangedEventArgs(progressPercentage, null));
+                m_PageLoadProgressChanged(this, new ProgressChangedEventArgs(progressPercentage, null));
             }
         }
 
         private void FirePageLoadReadyToBindEvent()
         {
-            if (el != null)
+            if (m_PageLoadReadyToBind != null)
             {
-                el(this, new EventArgs());
+                m_PageLoadReadyToBind(this, new EventArgs());
             }
         }
 
         private void FirePageLoadCompleteEvent()
         {
-            if (em != null)
+            if (m_PageLoadComplete != null)
             {
-                em(this, new EventArgs());
+                m_PageLoadComplete(this, new EventArgs());
             }
         }
 
         private void FireCommandStateChangedEvent(string commandName = null, Object parameter = null)
         {
-            if (eo != null)
+            if (m_CommandStateChanged != null)
             {
-                eo(this, new Controls.CommandEventArgs(commandName, parameter));
+                m_CommandStateChanged(this, new Controls.CommandEventArgs(commandName, parameter));
             }
         }
 
         private void FireMousePositionEvent(MouseMoveMode mode, Point relativeToCanvas,
             Point relativeToElement, Size lassoSize, DynamicElement element)
         {
-            if (eq != null)
+            if (m_MousePositionChanged != null)
             {
-                eq(this, new MousePositionEventArgs(mode, relativeToCanvas,
+                m_MousePositionChanged(this, new MousePositionEventArgs(mode, relativeToCanvas,
                     relativeToElement, lassoSize, element));
             }
         }
@@ -332,9 +332,9 @@ namespace Valrotia.DataHubWebView
         public void FireCommandRequestedEvent(
                 Controls.CommandRequestedEventArgs e)
         {
-            if (ep != null)
+            if (m_CommandRequested != null)
             {
-                ep(this, e);
+                m_CommandRequested(this, e);
             }
         }
 

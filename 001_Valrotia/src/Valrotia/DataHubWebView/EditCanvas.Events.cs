@@ -6,83 +6,83 @@ namespace Valrotia.DataHubWebView {
         /// so subscribe and unsubscribe on the UI thread that owns this canvas. Adding or removing
         /// a null handler leaves the list unchanged.
         /// </summary>
-        private System.EventHandler<MouseCaptureEventArgs> ee;
+        private System.EventHandler<MouseCaptureEventArgs> m_ZoomFocalPointCaptured;
         public event System.EventHandler<MouseCaptureEventArgs> ZoomFocalPointCaptured {
-            add { ee += value; }
-            remove { ee -= value; }
+            add { m_ZoomFocalPointCaptured += value; }
+            remove { m_ZoomFocalPointCaptured -= value; }
         }
         /// <summary>
         /// Adding the same handler twice makes it run twice per raise. Each removal takes off only
         /// its last matching occurrence, and removing a handler that was never added does nothing.
         /// </summary>
-        private System.Windows.Input.MouseEventHandler ef;
+        private System.Windows.Input.MouseEventHandler m_TargetDynamicElementCaptured;
         public event System.Windows.Input.MouseEventHandler TargetDynamicElementCaptured {
-            add { ef += value; }
-            remove { ef -= value; }
+            add { m_TargetDynamicElementCaptured += value; }
+            remove { m_TargetDynamicElementCaptured -= value; }
         }
-        private System.EventHandler eg;
+        private System.EventHandler m_SelectedElementsMoving;
         public event System.EventHandler SelectedElementsMoving {
-            add { eg += value; }
-            remove { eg -= value; }
+            add { m_SelectedElementsMoving += value; }
+            remove { m_SelectedElementsMoving -= value; }
         }
-        private System.EventHandler eh;
+        private System.EventHandler m_PlatformSupportChanged;
         public event System.EventHandler PlatformSupportChanged {
-            add { eh += value; }
-            remove { eh -= value; }
+            add { m_PlatformSupportChanged += value; }
+            remove { m_PlatformSupportChanged -= value; }
         }
-        private System.EventHandler ei;
+        private System.EventHandler m_PagePropertiesChanged;
         public event System.EventHandler PagePropertiesChanged {
-            add { ei += value; }
-            remove { ei -= value; }
+            add { m_PagePropertiesChanged += value; }
+            remove { m_PagePropertiesChanged -= value; }
         }
-        private System.EventHandler ej;
+        private System.EventHandler m_PageLoadStarted;
         public event System.EventHandler PageLoadStarted {
-            add { ej += value; }
-            remove { ej -= value; }
+            add { m_PageLoadStarted += value; }
+            remove { m_PageLoadStarted -= value; }
         }
-        private System.EventHandler<System.ComponentModel.ProgressChangedEventArgs> ek;
+        private System.EventHandler<System.ComponentModel.ProgressChangedEventArgs> m_PageLoadProgressChanged;
         public event System.EventHandler<System.ComponentModel.ProgressChangedEventArgs> PageLoadProgressChanged {
-            add { ek += value; }
-            remove { ek -= value; }
+            add { m_PageLoadProgressChanged += value; }
+            remove { m_PageLoadProgressChanged -= value; }
         }
-        private System.EventHandler el;
+        private System.EventHandler m_PageLoadReadyToBind;
         public event System.EventHandler PageLoadReadyToBind {
-            add { el += value; }
-            remove { el -= value; }
+            add { m_PageLoadReadyToBind += value; }
+            remove { m_PageLoadReadyToBind -= value; }
         }
-        private System.EventHandler em;
+        private System.EventHandler m_PageLoadComplete;
         public event System.EventHandler PageLoadComplete {
-            add { em += value; }
-            remove { em -= value; }
+            add { m_PageLoadComplete += value; }
+            remove { m_PageLoadComplete -= value; }
         }
-        private System.EventHandler en;
+        private System.EventHandler m_PageUnloading;
         public event System.EventHandler PageUnloading {
-            add { en += value; }
-            remove { en -= value; }
+            add { m_PageUnloading += value; }
+            remove { m_PageUnloading -= value; }
         }
-        private System.EventHandler<CommandEventArgs> eo;
+        private System.EventHandler<CommandEventArgs> m_CommandStateChanged;
         public event System.EventHandler<CommandEventArgs> CommandStateChanged {
-            add { eo += value; }
-            remove { eo -= value; }
+            add { m_CommandStateChanged += value; }
+            remove { m_CommandStateChanged -= value; }
         }
-        private System.EventHandler<CommandRequestedEventArgs> ep;
+        private System.EventHandler<CommandRequestedEventArgs> m_CommandRequested;
         public event System.EventHandler<CommandRequestedEventArgs> CommandRequested {
-            add { ep += value; }
-            remove { ep -= value; }
+            add { m_CommandRequested += value; }
+            remove { m_CommandRequested -= value; }
         }
-        private System.EventHandler<MousePositionEventArgs> eq;
+        private System.EventHandler<MousePositionEventArgs> m_MousePositionChanged;
         public event System.EventHandler<MousePositionEventArgs> MousePositionChanged {
-            add { eq += value; }
-            remove { eq -= value; }
+            add { m_MousePositionChanged += value; }
+            remove { m_MousePositionChanged -= value; }
         }
         /// <summary>
         /// Handlers share one event argument object, so with several subscribers each can see and
         /// overwrite what an earlier one set.
         /// </summary>
-        private System.EventHandler<IsRunModeEventArgs> er;
+        private System.EventHandler<IsRunModeEventArgs> m_IsRunModeRequested;
         public event System.EventHandler<IsRunModeEventArgs> IsRunModeRequested {
-            add { er += value; }
-            remove { er -= value; }
+            add { m_IsRunModeRequested += value; }
+            remove { m_IsRunModeRequested -= value; }
         }
     }
 }

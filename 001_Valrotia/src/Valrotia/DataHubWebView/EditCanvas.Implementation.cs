@@ -10,11 +10,11 @@ namespace Valrotia.DataHubWebView
     {
         #region Events
 
-        private EventHandler<DynamicElementToolTipEventArgs> es;
+        private EventHandler<DynamicElementToolTipEventArgs> m_ShowDynamicElementToolTipRequested;
         public event EventHandler<DynamicElementToolTipEventArgs> ShowDynamicElementToolTipRequested
         {
-            add { es += value; }
-            remove { es -= value; }
+            add { m_ShowDynamicElementToolTipRequested += value; }
+            remove { m_ShowDynamicElementToolTipRequested -= value; }
         }
 
         #endregion

@@ -88,8 +88,8 @@ namespace Valrotia.DataHubWebView
 		public void SetInterfaceLayoutChildConfigs(InterfaceLayout cfg)
 		{
 			// Let listeners know that the dynamic elements are being replaced.
-			if (en != null)
-				en(this, EventArgs.Empty);
+			if (m_PageUnloading != null)
+				m_PageUnloading(this, EventArgs.Empty);
 
 			// Clear the children.
 			DeleteAllElements();

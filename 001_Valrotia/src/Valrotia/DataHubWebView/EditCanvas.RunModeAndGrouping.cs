@@ -139,10 +139,10 @@ namespace Valrotia.DataHubWebView
         {
             // Run mode is decided by whichever handler is subscribed. With no subscriber the
             // canvas counts as being in run mode.
-            if (er != null)
+            if (m_IsRunModeRequested != null)
             {
                 IsRunModeEventArgs e = new IsRunModeEventArgs();
-                er(this, e);
+                m_IsRunModeRequested(this, e);
                 return e.IsRunMode;
             }
             return true;
