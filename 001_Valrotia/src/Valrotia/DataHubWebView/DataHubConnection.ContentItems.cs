@@ -126,8 +126,8 @@ namespace Valrotia.DataHubWebView
                 // succeeds; there is no retry limit here. The filter is null when userdata carried
                 // only the type.
                 StaticDispatcher.BeginInvokeWithDelay(NORMAL_RETRY_INTERVAL, new MethodInvokerWithContentItemTypeAndFilterArguments(ReReadContentItemList), contentItemType, filter);
-                if (nk != null)
-                    nk(this, new EventArgs());
+                if (m_ContentListRequested != null)
+                    m_ContentListRequested(this, new EventArgs());
             }
         }
 

@@ -19,12 +19,12 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Event raised when login fails.
         /// </summary>
-        private EventHandler<LoginArgs> mz;
+        private EventHandler<LoginArgs> m_LoginFailed;
         public event EventHandler<LoginArgs> LoginFailed
         {
             add
             {
-                EventHandler<LoginArgs> eventHandler = this.mz;
+                EventHandler<LoginArgs> eventHandler = this.m_LoginFailed;
                 EventHandler<LoginArgs> eventHandler2;
                 do
                 {
@@ -36,13 +36,13 @@ namespace Valrotia.DataHubWebView
                     // loop retries with the value it found, so concurrent subscribers never
                     // overwrite each other. The same pattern is used by every event accessor
                     // below.
-                    eventHandler = Interlocked.CompareExchange<EventHandler<LoginArgs>>(ref this.mz, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<LoginArgs>>(ref this.m_LoginFailed, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
             remove
             {
-                EventHandler<LoginArgs> eventHandler = this.mz;
+                EventHandler<LoginArgs> eventHandler = this.m_LoginFailed;
                 EventHandler<LoginArgs> eventHandler2;
                 do
                 {
@@ -51,7 +51,7 @@ namespace Valrotia.DataHubWebView
                     // Removal uses the same compare-and-retry loop. Removing a handler that was
                     // never added leaves the list unchanged, and removing the last handler leaves
                     // the field null.
-                    eventHandler = Interlocked.CompareExchange<EventHandler<LoginArgs>>(ref this.mz, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<LoginArgs>>(ref this.m_LoginFailed, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
@@ -59,30 +59,30 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Event raised when userprofile successfully loaded.
         /// </summary>
-        private EventHandler<UserProfileArgs> na;
+        private EventHandler<UserProfileArgs> m_UserProfileLoaded;
         public event EventHandler<UserProfileArgs> UserProfileLoaded
         {
             add
             {
-                EventHandler<UserProfileArgs> eventHandler = this.na;
+                EventHandler<UserProfileArgs> eventHandler = this.m_UserProfileLoaded;
                 EventHandler<UserProfileArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<UserProfileArgs> value2 = (EventHandler<UserProfileArgs>)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<UserProfileArgs>>(ref this.na, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<UserProfileArgs>>(ref this.m_UserProfileLoaded, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
             remove
             {
-                EventHandler<UserProfileArgs> eventHandler = this.na;
+                EventHandler<UserProfileArgs> eventHandler = this.m_UserProfileLoaded;
                 EventHandler<UserProfileArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<UserProfileArgs> value2 = (EventHandler<UserProfileArgs>)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<UserProfileArgs>>(ref this.na, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<UserProfileArgs>>(ref this.m_UserProfileLoaded, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
@@ -90,30 +90,30 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Event raised when permissions fail to load.
         /// </summary>
-        private EventHandler<PermissionsLoadedArgs> nb;
+        private EventHandler<PermissionsLoadedArgs> m_PermissionsFailed;
         public event EventHandler<PermissionsLoadedArgs> PermissionsFailed
         {
             add
             {
-                EventHandler<PermissionsLoadedArgs> eventHandler = this.nb;
+                EventHandler<PermissionsLoadedArgs> eventHandler = this.m_PermissionsFailed;
                 EventHandler<PermissionsLoadedArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<PermissionsLoadedArgs> value2 = (EventHandler<PermissionsLoadedArgs>)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<PermissionsLoadedArgs>>(ref this.nb, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<PermissionsLoadedArgs>>(ref this.m_PermissionsFailed, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
             remove
             {
-                EventHandler<PermissionsLoadedArgs> eventHandler = this.nb;
+                EventHandler<PermissionsLoadedArgs> eventHandler = this.m_PermissionsFailed;
                 EventHandler<PermissionsLoadedArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<PermissionsLoadedArgs> value2 = (EventHandler<PermissionsLoadedArgs>)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<PermissionsLoadedArgs>>(ref this.nb, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<PermissionsLoadedArgs>>(ref this.m_PermissionsFailed, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
@@ -121,30 +121,30 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Event raised when user password change succeeded
         /// </summary>
-        private EventHandler nc;
+        private EventHandler m_UserPasswordChangeSucceeded;
         public event EventHandler UserPasswordChangeSucceeded
         {
             add
             {
-                EventHandler eventHandler = this.nc;
+                EventHandler eventHandler = this.m_UserPasswordChangeSucceeded;
                 EventHandler eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler value2 = (EventHandler)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler>(ref this.nc, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler>(ref this.m_UserPasswordChangeSucceeded, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
             remove
             {
-                EventHandler eventHandler = this.nc;
+                EventHandler eventHandler = this.m_UserPasswordChangeSucceeded;
                 EventHandler eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler value2 = (EventHandler)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler>(ref this.nc, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler>(ref this.m_UserPasswordChangeSucceeded, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
@@ -152,30 +152,30 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Event raised when user password change failed
         /// </summary>
-        private EventHandler<StatusEventArgs> nd;
+        private EventHandler<StatusEventArgs> m_UserPasswordChangeFailed;
         public event EventHandler<StatusEventArgs> UserPasswordChangeFailed
         {
             add
             {
-                EventHandler<StatusEventArgs> eventHandler = this.nd;
+                EventHandler<StatusEventArgs> eventHandler = this.m_UserPasswordChangeFailed;
                 EventHandler<StatusEventArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<StatusEventArgs> value2 = (EventHandler<StatusEventArgs>)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<StatusEventArgs>>(ref this.nd, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<StatusEventArgs>>(ref this.m_UserPasswordChangeFailed, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
             remove
             {
-                EventHandler<StatusEventArgs> eventHandler = this.nd;
+                EventHandler<StatusEventArgs> eventHandler = this.m_UserPasswordChangeFailed;
                 EventHandler<StatusEventArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<StatusEventArgs> value2 = (EventHandler<StatusEventArgs>)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<StatusEventArgs>>(ref this.nd, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<StatusEventArgs>>(ref this.m_UserPasswordChangeFailed, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
@@ -184,30 +184,30 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Raised when ContentItemList has been loaded.
         /// </summary>
-        private EventHandler<ContentItemListLoadedArgs> ne;
+        private EventHandler<ContentItemListLoadedArgs> m_ContentItemListLoaded;
         public event EventHandler<ContentItemListLoadedArgs> ContentItemListLoaded
         {
             add
             {
-                EventHandler<ContentItemListLoadedArgs> eventHandler = this.ne;
+                EventHandler<ContentItemListLoadedArgs> eventHandler = this.m_ContentItemListLoaded;
                 EventHandler<ContentItemListLoadedArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<ContentItemListLoadedArgs> value2 = (EventHandler<ContentItemListLoadedArgs>)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<ContentItemListLoadedArgs>>(ref this.ne, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<ContentItemListLoadedArgs>>(ref this.m_ContentItemListLoaded, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
             remove
             {
-                EventHandler<ContentItemListLoadedArgs> eventHandler = this.ne;
+                EventHandler<ContentItemListLoadedArgs> eventHandler = this.m_ContentItemListLoaded;
                 EventHandler<ContentItemListLoadedArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<ContentItemListLoadedArgs> value2 = (EventHandler<ContentItemListLoadedArgs>)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<ContentItemListLoadedArgs>>(ref this.ne, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<ContentItemListLoadedArgs>>(ref this.m_ContentItemListLoaded, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
@@ -215,30 +215,30 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Raised when content item has been loaded.
         /// </summary>
-        private EventHandler<ContentItemLoadedArgs> nf;
+        private EventHandler<ContentItemLoadedArgs> m_ContentItemLoaded;
         public event EventHandler<ContentItemLoadedArgs> ContentItemLoaded
         {
             add
             {
-                EventHandler<ContentItemLoadedArgs> eventHandler = this.nf;
+                EventHandler<ContentItemLoadedArgs> eventHandler = this.m_ContentItemLoaded;
                 EventHandler<ContentItemLoadedArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<ContentItemLoadedArgs> value2 = (EventHandler<ContentItemLoadedArgs>)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<ContentItemLoadedArgs>>(ref this.nf, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<ContentItemLoadedArgs>>(ref this.m_ContentItemLoaded, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
             remove
             {
-                EventHandler<ContentItemLoadedArgs> eventHandler = this.nf;
+                EventHandler<ContentItemLoadedArgs> eventHandler = this.m_ContentItemLoaded;
                 EventHandler<ContentItemLoadedArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<ContentItemLoadedArgs> value2 = (EventHandler<ContentItemLoadedArgs>)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<ContentItemLoadedArgs>>(ref this.nf, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<ContentItemLoadedArgs>>(ref this.m_ContentItemLoaded, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
@@ -246,30 +246,30 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Raised when Pages have been loaded.
         /// </summary>
-        private EventHandler<PagesLoadedArgs> ng;
+        private EventHandler<PagesLoadedArgs> m_PagesLoaded;
         public event EventHandler<PagesLoadedArgs> PagesLoaded
         {
             add
             {
-                EventHandler<PagesLoadedArgs> eventHandler = this.ng;
+                EventHandler<PagesLoadedArgs> eventHandler = this.m_PagesLoaded;
                 EventHandler<PagesLoadedArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<PagesLoadedArgs> value2 = (EventHandler<PagesLoadedArgs>)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<PagesLoadedArgs>>(ref this.ng, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<PagesLoadedArgs>>(ref this.m_PagesLoaded, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
             remove
             {
-                EventHandler<PagesLoadedArgs> eventHandler = this.ng;
+                EventHandler<PagesLoadedArgs> eventHandler = this.m_PagesLoaded;
                 EventHandler<PagesLoadedArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<PagesLoadedArgs> value2 = (EventHandler<PagesLoadedArgs>)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<PagesLoadedArgs>>(ref this.ng, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<PagesLoadedArgs>>(ref this.m_PagesLoaded, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
@@ -277,30 +277,30 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Raised when ControlList has been loaded.
         /// </summary>
-        private EventHandler<ControlsLoadedArgs> nh;
+        private EventHandler<ControlsLoadedArgs> m_ControlListLoaded;
         public event EventHandler<ControlsLoadedArgs> ControlListLoaded
         {
             add
             {
-                EventHandler<ControlsLoadedArgs> eventHandler = this.nh;
+                EventHandler<ControlsLoadedArgs> eventHandler = this.m_ControlListLoaded;
                 EventHandler<ControlsLoadedArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<ControlsLoadedArgs> value2 = (EventHandler<ControlsLoadedArgs>)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<ControlsLoadedArgs>>(ref this.nh, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<ControlsLoadedArgs>>(ref this.m_ControlListLoaded, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
             remove
             {
-                EventHandler<ControlsLoadedArgs> eventHandler = this.nh;
+                EventHandler<ControlsLoadedArgs> eventHandler = this.m_ControlListLoaded;
                 EventHandler<ControlsLoadedArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<ControlsLoadedArgs> value2 = (EventHandler<ControlsLoadedArgs>)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<ControlsLoadedArgs>>(ref this.nh, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<ControlsLoadedArgs>>(ref this.m_ControlListLoaded, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
@@ -308,30 +308,30 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Raised when user settings have been loaded.
         /// </summary>
-        private EventHandler<UserSettingsLoadedArgs> ni;
+        private EventHandler<UserSettingsLoadedArgs> m_UserSettingsLoaded;
         public event EventHandler<UserSettingsLoadedArgs> UserSettingsLoaded
         {
             add
             {
-                EventHandler<UserSettingsLoadedArgs> eventHandler = this.ni;
+                EventHandler<UserSettingsLoadedArgs> eventHandler = this.m_UserSettingsLoaded;
                 EventHandler<UserSettingsLoadedArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<UserSettingsLoadedArgs> value2 = (EventHandler<UserSettingsLoadedArgs>)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<UserSettingsLoadedArgs>>(ref this.ni, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<UserSettingsLoadedArgs>>(ref this.m_UserSettingsLoaded, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
             remove
             {
-                EventHandler<UserSettingsLoadedArgs> eventHandler = this.ni;
+                EventHandler<UserSettingsLoadedArgs> eventHandler = this.m_UserSettingsLoaded;
                 EventHandler<UserSettingsLoadedArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<UserSettingsLoadedArgs> value2 = (EventHandler<UserSettingsLoadedArgs>)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<UserSettingsLoadedArgs>>(ref this.ni, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<UserSettingsLoadedArgs>>(ref this.m_UserSettingsLoaded, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
@@ -340,30 +340,30 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Raised whenever a message is received on the connection (message may be directed to remote UI or internal developer command)
         /// </summary>
-        private EventHandler<DataHubMessageEventArgs> nj;
+        private EventHandler<DataHubMessageEventArgs> m_ConnectionMessageReceived;
         public event EventHandler<DataHubMessageEventArgs> ConnectionMessageReceived
         {
             add
             {
-                EventHandler<DataHubMessageEventArgs> eventHandler = this.nj;
+                EventHandler<DataHubMessageEventArgs> eventHandler = this.m_ConnectionMessageReceived;
                 EventHandler<DataHubMessageEventArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<DataHubMessageEventArgs> value2 = (EventHandler<DataHubMessageEventArgs>)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<DataHubMessageEventArgs>>(ref this.nj, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<DataHubMessageEventArgs>>(ref this.m_ConnectionMessageReceived, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
             remove
             {
-                EventHandler<DataHubMessageEventArgs> eventHandler = this.nj;
+                EventHandler<DataHubMessageEventArgs> eventHandler = this.m_ConnectionMessageReceived;
                 EventHandler<DataHubMessageEventArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<DataHubMessageEventArgs> value2 = (EventHandler<DataHubMessageEventArgs>)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<DataHubMessageEventArgs>>(ref this.nj, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<DataHubMessageEventArgs>>(ref this.m_ConnectionMessageReceived, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
@@ -372,30 +372,30 @@ namespace Valrotia.DataHubWebView
         /// <summary>
         /// Raised when there is a request for a content list
         /// </summary>
-        private EventHandler<System.EventArgs> nk;
+        private EventHandler<System.EventArgs> m_ContentListRequested;
         public event EventHandler<System.EventArgs> ContentListRequested
         {
             add
             {
-                EventHandler<System.EventArgs> eventHandler = this.nk;
+                EventHandler<System.EventArgs> eventHandler = this.m_ContentListRequested;
                 EventHandler<System.EventArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<System.EventArgs> value2 = (EventHandler<System.EventArgs>)Delegate.Combine(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<System.EventArgs>>(ref this.nk, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<System.EventArgs>>(ref this.m_ContentListRequested, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }
             remove
             {
-                EventHandler<System.EventArgs> eventHandler = this.nk;
+                EventHandler<System.EventArgs> eventHandler = this.m_ContentListRequested;
                 EventHandler<System.EventArgs> eventHandler2;
                 do
                 {
                     eventHandler2 = eventHandler;
                     EventHandler<System.EventArgs> value2 = (EventHandler<System.EventArgs>)Delegate.Remove(eventHandler2, value);
-                    eventHandler = Interlocked.CompareExchange<EventHandler<System.EventArgs>>(ref this.nk, value2, eventHandler2);
+                    eventHandler = Interlocked.CompareExchange<EventHandler<System.EventArgs>>(ref this.m_ContentListRequested, value2, eventHandler2);
                 }
                 while (eventHandler != eventHandler2);
             }

@@ -83,8 +83,8 @@ namespace Valrotia.DataHubWebView
                         // The new password is cached only after the server accepts it, so a failed
                         // change leaves the old credentials in place.
                         m_Conn.SetUser ( m_Organization, m_Username, m_Password, false );
-                        if ( nc != null )
-                            nc ( this, EventArgs.Empty );
+                        if ( m_UserPasswordChangeSucceeded != null )
+                            m_UserPasswordChangeSucceeded ( this, EventArgs.Empty );
                         return;
                     }
 
@@ -93,8 +93,8 @@ namespace Valrotia.DataHubWebView
             }
 
             // Every failure path ends here; only the success path returns early.
-            if ( nd != null )
-                nd ( this, new StatusEventArgs ( StatusSeverity.Warning, errMessage ) );
+            if ( m_UserPasswordChangeFailed != null )
+                m_UserPasswordChangeFailed ( this, new StatusEventArgs ( StatusSeverity.Warning, errMessage ) );
         }
 
         private Uri GetUriFromUrlFragment ( string urlFragment, bool forceRefresh = true )

@@ -518,64 +518,64 @@ namespace Valrotia.DataHubWebView
             // The flag is cleared before the handlers run, including when no one subscribes.
             IsHttpSessionAuthenticated = false;
 
-			if (mz != null)
-				mz(this, new LoginArgs(organization, userName, reason));
+			if (m_LoginFailed != null)
+				m_LoginFailed(this, new LoginArgs(organization, userName, reason));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireUserProfileLoaded(UserProfile userProfile)
 		{
-			if (na != null)
-				na(this, new UserProfileArgs(userProfile));
+			if (m_UserProfileLoaded != null)
+				m_UserProfileLoaded(this, new UserProfileArgs(userProfile));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FirePermissionsFailed(Exception e)
 		{
-			if (nb != null)
-				nb(this, new PermissionsLoadedArgs(null, e));
+			if (m_PermissionsFailed != null)
+				m_PermissionsFailed(this, new PermissionsLoadedArgs(null, e));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireContentItemListLoaded(ContentItemType contentItemType, ContentItemList contentItemList, Exception e)
 		{
-			if (ne != null)
-				ne(this, new ContentItemListLoadedArgs(contentItemType, contentItemList, e));
+			if (m_ContentItemListLoaded != null)
+				m_ContentItemListLoaded(this, new ContentItemListLoadedArgs(contentItemType, contentItemList, e));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireContentItemLoaded(ContentItemType contentItemType, ContentItemFileInfo contentItemFileInfo, Exception e)
 		{
-			if (nf != null)
-				nf(this, new ContentItemLoadedArgs(contentItemType, contentItemFileInfo, e));
+			if (m_ContentItemLoaded != null)
+				m_ContentItemLoaded(this, new ContentItemLoadedArgs(contentItemType, contentItemFileInfo, e));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FirePagesLoaded(PageList pages, Exception e)
 		{
-			if (ng != null)
-				ng(this, new PagesLoadedArgs(pages, e));
+			if (m_PagesLoaded != null)
+				m_PagesLoaded(this, new PagesLoadedArgs(pages, e));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireControlListLoaded(ControlList controls, Exception e)
 		{
-			if (nh != null)
-				nh(this, new ControlsLoadedArgs(controls, e));
+			if (m_ControlListLoaded != null)
+				m_ControlListLoaded(this, new ControlsLoadedArgs(controls, e));
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireConnectionMessageReceived(object sender, DataHubMessageEventArgs e)
 		{
-			if (nj != null)
-				nj(sender, e);
+			if (m_ConnectionMessageReceived != null)
+				m_ConnectionMessageReceived(sender, e);
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void FireUserSettingsLoaded(IDictionary<string, string> userSettings, Exception e)
 		{
-			if (ni != null)
-				ni(this, new UserSettingsLoadedArgs(userSettings, e));
+			if (m_UserSettingsLoaded != null)
+				m_UserSettingsLoaded(this, new UserSettingsLoadedArgs(userSettings, e));
 		}
 
 		#endregion
@@ -605,8 +605,8 @@ namespace Valrotia.DataHubWebView
 
 			// This is raised after ReadContentItemList returns, which is not necessarily when the
 			// list has arrived.
-			if (nk != null)
-				nk(this, new EventArgs());
+			if (m_ContentListRequested != null)
+				m_ContentListRequested(this, new EventArgs());
 		}
 
 		/// <summary>
