@@ -223,18 +223,18 @@ namespace Valrotia.DataHubWebView
         ///     This property represents the list of expanded property explorer
         ///     groups that exist in the current DynamicElement.
         /// </summary>
-        private List<string> qh;
-        private double qi;
-        private double qj;
+        private List<string> m_ExpandedPropertyGroups;
+        private double m_ScrollViewerVerticalOffset;
+        private double m_ScrollViewerHorizontalOffset;
 
         public List<string> ExpandedPropertyGroups
         {
             // Plain fields back the groups and scroll offsets, so changes here raise no
             // property-change callbacks and reach no bindings.
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return qh; }
+            get { return m_ExpandedPropertyGroups; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { qh = value; }
+            set { m_ExpandedPropertyGroups = value; }
         }
 
         /// <summary>
@@ -245,9 +245,9 @@ namespace Valrotia.DataHubWebView
         {
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return qi; }
+            get { return m_ScrollViewerVerticalOffset; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { qi = value; }
+            set { m_ScrollViewerVerticalOffset = value; }
         }
 
         /// <summary>
@@ -258,9 +258,9 @@ namespace Valrotia.DataHubWebView
         {
 
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return qj; }
+            get { return m_ScrollViewerHorizontalOffset; }
             [MethodImpl(MethodImplOptions.NoInlining)]
-            set { qj = value; }
+            set { m_ScrollViewerHorizontalOffset = value; }
         }
 
         /// <summary>
