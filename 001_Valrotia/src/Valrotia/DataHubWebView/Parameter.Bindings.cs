@@ -17,7 +17,7 @@ namespace Valrotia.DataHubWebView
     {
         #region Indexer
 
-        private object kq;
+        private object m_DummyBindingTarget;
 
         [XmlIgnore]
         public object _dummyBindingTarget
@@ -25,12 +25,12 @@ namespace Valrotia.DataHubWebView
             [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
-                return kq;
+                return m_DummyBindingTarget;
             }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                kq = value;
+                m_DummyBindingTarget = value;
             }
         }
 
