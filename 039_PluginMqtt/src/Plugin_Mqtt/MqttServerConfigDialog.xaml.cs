@@ -16,49 +16,49 @@ namespace Plugin_Mqtt
 		private MqttConnectionConfig Config;
 		public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
 		private MqttServerConfigThread OwnerThread;
-		private ObservableCollection<MqttQosMap> qm;
+		private ObservableCollection<MqttQosMap> qosOptions;
 
 		public ObservableCollection<MqttQosMap> QosOptions
 		{
-			get { return qm; }
+			get { return qosOptions; }
 			set
 			{
-				if (object.Equals(qm, value))
+				if (object.Equals(qosOptions, value))
 					return;
 
-				qm = value;
+				qosOptions = value;
 				this.OnPropertyChanged(nameof(QosOptions));
 			}
 		}
 
-		private ObservableCollection<String> qn;
+		private ObservableCollection<String> forwarders;
 
 		public ObservableCollection<String> Forwarders
 		{
-			get { return qn; }
+			get { return forwarders; }
 			set
 			{
-				if (object.Equals(qn, value))
+				if (object.Equals(forwarders, value))
 					return;
 
-				qn = value;
+				forwarders = value;
 				this.OnPropertyChanged(nameof(Forwarders));
 			}
 		}
 
-		private string qo;
+		private string selectedTopic;
 
 		public string SelectedTopic
 		{
-			get { return qo; }
+			get { return selectedTopic; }
 			set
 			{
 				// Ordinal comparison, so topics differing only in case count as different and
 				// still raise the change.
-				if (string.Equals(qo, value, StringComparison.Ordinal))
+				if (string.Equals(selectedTopic, value, StringComparison.Ordinal))
 					return;
 
-				qo = value;
+				selectedTopic = value;
 				this.OnPropertyChanged(nameof(SelectedTopic));
 			}
 		}
