@@ -24,7 +24,7 @@ namespace RemoteConfig
 {
     public class PersistentWindow : Window, INotifyPropertyChanged, ITranslatable
     {
-        private Catalog zf;
+        private Catalog i18n;
         private List<ListViewPersistor> SavedListViews;
         private string PositionName;
 
@@ -47,14 +47,14 @@ namespace RemoteConfig
         {
             get
             {
-                return this.zf;
+                return this.i18n;
             }
             set
             {
                 // PropertyChanged is raised only when the catalog actually changes.
-                if (!Equals(this.zf, value))
+                if (!Equals(this.i18n, value))
                 {
-                    this.zf = value;
+                    this.i18n = value;
                     this.OnPropertyChanged("I18N");
                 }
             }
