@@ -19,9 +19,9 @@ namespace Valrotia
         /// </summary>
         private static Dictionary<string, string> m_ExtensionLabels = new Dictionary<string, string>();
         private static Dictionary<string, string> m_ModuleLabels = new Dictionary<string, string>();
-        private string pt;
-        private string pu;
-        private string pv;
+        private string m_ExtensionName;
+        private string m_DllName;
+        private string m_ModuleName;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -81,12 +81,12 @@ namespace Valrotia
         public string DllName
         {
             get => 
-                this.pu;
+                this.m_DllName;
             set
             {
-                if (!string.Equals(this.pu, value, StringComparison.Ordinal))
+                if (!string.Equals(this.m_DllName, value, StringComparison.Ordinal))
                 {
-                    this.pu = value;
+                    this.m_DllName = value;
                     this.OnPropertyChanged(nameof(DllName));
                 }
             }
@@ -103,12 +103,12 @@ namespace Valrotia
         public string ExtensionName
         {
             get => 
-                this.pt;
+                this.m_ExtensionName;
             set
             {
-                if (!string.Equals(this.pt, value, StringComparison.Ordinal))
+                if (!string.Equals(this.m_ExtensionName, value, StringComparison.Ordinal))
                 {
-                    this.pt = value;
+                    this.m_ExtensionName = value;
                     // The label is derived from the name, so bindings to the label are told that
                     // it changed too.
                     this.OnPropertyChanged(nameof(ExtensionLabel));
@@ -125,12 +125,12 @@ namespace Valrotia
         public string ModuleName
         {
             get => 
-                this.pv;
+                this.m_ModuleName;
             set
             {
-                if (!string.Equals(this.pv, value, StringComparison.Ordinal))
+                if (!string.Equals(this.m_ModuleName, value, StringComparison.Ordinal))
                 {
-                    this.pv = value;
+                    this.m_ModuleName = value;
                     // The label is derived from the name, so bindings to the label are told that
                     // it changed too.
                     this.OnPropertyChanged(nameof(ModuleLabel));
