@@ -489,6 +489,6 @@ namespace Valrotia.DataHubWebView.Controls
         /// <summary>
         /// Raised for consumers of the chart's refresh cycle, whose period is set by UpdateRateMs.
         /// </summary>
-        public event EventHandler Tick;
+        public event EventHandler Tick { add { m_Tick += value; } remove { m_Tick -= value; } }
     }
 }

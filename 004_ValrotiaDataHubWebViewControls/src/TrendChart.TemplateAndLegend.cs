@@ -60,8 +60,8 @@ namespace Valrotia.DataHubWebView.Controls
 
       // The event fires after the pens are extended but before scrolling, so listeners see the new
       // latest time while the view may still show the old range.
-      if (el != null)
-        el(this, new EventArgs());
+      if (m_Tick != null)
+        m_Tick(this, new EventArgs());
 
       // scroll to end if not already there
       if (IsScrolled == false)

@@ -826,7 +826,7 @@ public static readonly DependencyProperty MajorTickSecondsProperty;
         #endregion
 
         #region Synchronization Helpers
-        private EventHandler el = null;
+        private EventHandler m_Tick = null;
         #endregion
         #region XSpan
         /// <summary>
