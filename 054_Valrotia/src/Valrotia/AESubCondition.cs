@@ -174,8 +174,7 @@ namespace Valrotia
             // The handler is copied first so that a subscriber leaving between the check and the
             // call cannot cause a null call.
             PropertyChangedEventHandler handler = this.PropertyChanged;
-            bool flag = handler == null;
-            if (!flag)
+            if (handler != null)
             {
                 handler(this, new PropertyChangedEventArgs(propertyName));
             }
