@@ -426,7 +426,10 @@ namespace Valrotia.DataHubWebView
                     {
                         if ( cbd.ReturnRawStream )
                         {
-                            endDeliverable = responseStream;
+                            // Copied, because the using blocks dispose the reply before the callback runs.
+                            endDeliverable = new MemoryStream();
+                            responseStream.CopyTo(endDeliverable);
+                            endDeliverable.Position = 0;
                         }
                         else
                         {

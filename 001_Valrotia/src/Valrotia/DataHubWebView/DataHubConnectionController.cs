@@ -3047,7 +3047,10 @@ namespace Valrotia.DataHubWebView
           {
             if (callbackData.ReturnRawStream)
             {
-              rStream = responseStream;
+              // Copied, because the using blocks dispose the reply before the callback runs.
+              rStream = new MemoryStream();
+              responseStream.CopyTo(rStream);
+              rStream.Position = 0;
             }
             else
             {
