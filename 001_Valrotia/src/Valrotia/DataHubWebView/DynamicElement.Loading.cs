@@ -324,14 +324,13 @@ namespace Valrotia.DataHubWebView
 
 			if (ed != null)
 			{
-				// On a failed read every waiting element is reloaded before the cache flags are
-				// cleared, so each one sees XamlRequested still true and joins the waiting list
-				// again rather than starting its own request.
-				ed.WaitingList.Values.ToList().ForEach(dynelem => dynelem.ReloadChildControl());
-
 				// Clearing both fields lets the next LoadMyControl call request the markup again.
 				ed.XamlCache = null;
 				ed.XamlRequested = false;
+
+				// The cache flags are cleared before the waiting elements are reloaded, so the
+				// first of them requests the markup again and the others wait for that request.
+				ed.WaitingList.Values.ToList().ForEach(dynelem => dynelem.ReloadChildControl());
 			}
 
 			string configFileName;
