@@ -269,8 +269,6 @@ namespace Valrotia.DataHubWebView
 								// next mouse move then measures from the snapped edge, and the gap
 								// between the cursor and the snapped edge does not build up.
 								newSizeStart.X += snapDeltaLeft;
-
-								width -= snapDeltaLeft;
 							}
 
 							if (m_DragRight)
@@ -288,8 +286,6 @@ namespace Valrotia.DataHubWebView
 								snapDeltaTop = SnapTo(offsetY, gridSize) - offsetY;
 
 								newSizeStart.Y += snapDeltaTop;
-
-								height -= snapDeltaTop;
 							}
 
 							if (m_DragBottom)
@@ -303,12 +299,15 @@ namespace Valrotia.DataHubWebView
 						}
 
 						// These apply the snap deltas to every selected element, the first one
-						// included. For the first element, width was already reduced by
-						// snapDeltaLeft above, so moving its left edge keeps the right edge in
-						// place.
+						// included. A left or top edge that moves also shrinks the size by the
+						// same amount, so the right or bottom edge stays in place.
 						offsetX += snapDeltaLeft;
 
+						width -= snapDeltaLeft;
+
 						offsetY += snapDeltaTop;
+
+						height -= snapDeltaTop;
 
 						width += snapDeltaRight;
 
