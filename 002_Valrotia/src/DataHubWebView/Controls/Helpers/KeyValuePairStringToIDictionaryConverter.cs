@@ -14,11 +14,12 @@ namespace Valrotia.DataHubWebView.Controls.Helpers
         #region fields
 
         /// <summary>
-        /// These are never assigned in this class; each subclass decides the separators and whether
-        /// values are url-encoded.
+        /// This class reads and writes comma-separated key=value pairs ("a=5,b=hello"), the form
+        /// of page data and initialization strings; a subclass may set other separators and
+        /// url-encoded values.
         /// </summary>
-        protected string ASSIGNMENT_OPERATOR; // '=' or ':' or other
-        protected string PAIR_DELIMITER; // ';' or ',' or '|' or other
+        protected string ASSIGNMENT_OPERATOR = "="; // '=' or ':' or other
+        protected string PAIR_DELIMITER = ","; // ';' or ',' or '|' or other
         protected bool VALUE_MUST_BE_URL_ENCODED;
         #endregion fields
 
@@ -99,7 +100,15 @@ namespace Valrotia.DataHubWebView.Controls.Helpers
         #endregion IValueConverter Members
     }
     
+    /// <summary>
+    /// Url args: "a=5&amp;b=hello+world", values url-encoded.
+    /// </summary>
     public class UrlEncodedKeyValuePairStringToIDictionaryConverter : KeyValuePairStringToIDictionaryConverter
     {
+        public UrlEncodedKeyValuePairStringToIDictionaryConverter()
+        {
+            PAIR_DELIMITER = "&";
+            VALUE_MUST_BE_URL_ENCODED = true;
+        }
     }
 }
