@@ -7,15 +7,14 @@ using System.Windows.Media.Animation;
 namespace Valrotia.DataHubWebView.Controls
 {
  /// <summary>
- /// Every property is private, so code outside this class can neither set nor read a status;
- /// entries returned by GetCommandStatus carry no readable data to callers.
+ /// One command's status, as an entry returned by GetCommandStatus.
  /// </summary>
  public class CommandStatus
  {
-  private string CommandName { get; set; }
-  private string Label { get; set; }
-  private bool CanExecute { get; set; }
-  private bool IsExecuting { get; set; }
+  public string CommandName { get; set; }
+  public string Label { get; set; }
+  public bool CanExecute { get; set; }
+  public bool IsExecuting { get; set; }
  }
 
  /// <summary>
