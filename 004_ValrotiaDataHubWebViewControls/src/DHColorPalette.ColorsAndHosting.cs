@@ -768,10 +768,10 @@ namespace Valrotia.DataHubWebView.Controls
 
             if (m_HostingApplication != null)
             {
-                // The state name is the host's ToString(). It takes effect only when it matches a
-                // template state such as "Design" or "Run"; otherwise GoToState returns false and
+                // The state name is the host's editor mode, "Design" or "Run". It takes effect only
+                // when the template defines that state; otherwise GoToState returns false and
                 // nothing changes.
-                VisualStateManager.GoToState(this, m_HostingApplication.ToString(), true);
+                VisualStateManager.GoToState(this, m_HostingApplication.EditorMode.ToString(), true);
             }
         }
 
