@@ -154,14 +154,14 @@ namespace Valrotia.DataHubWebView.Controls
         }
 
         /// <summary>
-        /// Blocks are hidden by opacity rather than Visibility, so they keep their layout size and
-        /// still take hit tests while authoring. With no host the opacity is left unchanged.
+        /// Blocks are shown while authoring and hidden at run time by opacity rather than
+        /// Visibility, so they keep their layout size. With no host the opacity is left unchanged.
         /// </summary>
         private void UpdateVisualState()
         {
             if (m_Host != null)
             {
-                Opacity = m_Host.EditorMode == EditorModes.Design ? 0 : 1;
+                Opacity = m_Host.EditorMode == EditorModes.Design ? 1 : 0;
             }
         }
 
