@@ -745,15 +745,17 @@ namespace Plugin_Mqtt
         }
 
         /// <summary>
-        /// Accepts any certificate when configured to. With a CA file, the chain must build with
-        /// unknown roots allowed and must contain that CA by thumbprint. Without one, the system
-        /// store is used.
+        /// Accepts any certificate when configured to. Otherwise the certificate must be issued
+        /// for the host connected to; with a CA file, the chain must build with unknown roots
+        /// allowed and must contain that CA by thumbprint. Without one, the system store is used.
         /// </summary>
         private bool CustomCertificateValidator(X509Certificate clientCert, X509Chain certChain, SslPolicyErrors policyErrors, IMqttClientOptions clientOptions)
         {
             bool isValid = false;
             if (ConnectionConfig.AcceptInvalidCertificate)
                 isValid = true;
+            else if ((policyErrors & SslPolicyErrors.RemoteCertificateNameMismatch) != 0)
+                isValid = false;
             else if (CACertificate != null)
             {
                 var trusted = CACertificate;
