@@ -185,6 +185,23 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void ForwardedForNamesTheClientOnlyWhenTheProxyIsOnThisMachine()
+        {
+            // A client at 192.0.2.7 comes through its office's proxy, which names the browser
+            // behind it; the hub knows nothing of that proxy, so the session address is 192.0.2.7.
+            AspHostRequest office = new AspHostRequest();
+            office.HttpParams["REMOTE_ADDR"] = "192.0.2.7";
+            office.HttpParams["X-Forwarded-For"] = "10.1.1.1";
+            // A proxy on this machine names the client it took the request from.
+            AspHostRequest local = new AspHostRequest();
+            local.HttpParams["REMOTE_ADDR"] = "127.0.0.1";
+            local.HttpParams["X-Forwarded-For"] = "192.0.2.7";
+
+            Assert.Equal("192.0.2.7", Valrotia.DataHub.Security.HttpHelper.GetClientIpAddress(office));
+            Assert.Equal("192.0.2.7", Valrotia.DataHub.Security.HttpHelper.GetClientIpAddress(local));
+        }
+
+        [Fact]
         public void FormWithARepeatedFieldAndFileNameIsDecoded()
         {
             host.Command(new[] { "declareasp", "/formecho", "", typeof(FormEchoThread).FullName, "t", "t" });

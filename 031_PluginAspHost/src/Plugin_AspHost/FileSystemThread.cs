@@ -154,10 +154,12 @@ namespace Plugin_AspHost
             string ip = null;
 
             // Get public client ip from middle proxy's forwarded-for header, or local client's IP address.
-            if (request.HttpParams.ContainsKey("X-Forwarded-For"))
+            System.Net.IPAddress peer;
+            if (request.HttpParams.ContainsKey("X-Forwarded-For") && request.SafeHttpParams("REMOTE_ADDR").TryParseIpAddress(out peer) && System.Net.IPAddress.IsLoopback(peer))
             {
-                // If supplied, always use "X-Forwarded-For" generally supplied by a middle proxy like IIS,
-                // because the server will hide the client and server; IIS to dhWebServer instead.
+                // Use "X-Forwarded-For" only when a middle proxy on this machine, like IIS, sent it,
+                // because that server hides the client and server; IIS to dhWebServer instead.
+                // Any other client could send the header with an address of its own choosing.
                 ip = request.HttpParams["X-Forwarded-For"];
             }
             else if (request.HttpParams.ContainsKey("REMOTE_ADDR"))

@@ -24,7 +24,10 @@ namespace Valrotia.DataHub.Security
         public static string GetClientIpAddress(AspHostRequest request)
         {
             string address = null;
-            if (request.HttpParams.ContainsKey("X-Forwarded-For"))
+            // Only a proxy on this machine is trusted to name the client; any other caller could
+            // send the header with an address of its own choosing.
+            System.Net.IPAddress peer;
+            if (request.HttpParams.ContainsKey("X-Forwarded-For") && request.SafeHttpParams("REMOTE_ADDR").TryParseIpAddress(out peer) && System.Net.IPAddress.IsLoopback(peer))
             {
                 address = request.HttpParams["X-Forwarded-For"];
             }
