@@ -516,13 +516,15 @@ namespace Plugin_MqttBroker
           ConcurrentDeque<MqttVqt> pointDequeProtoTopic = new ConcurrentDeque<MqttVqt>();
           count = 0;
           MqttVqt singlePoint = null;
-          if (pointDeque.TryPopLeft(out singlePoint))
+          if (pointDeque.TryPeekLeft(out singlePoint))
           {
             pointDequeProtoTopic.PushLeft(singlePoint);
-            // Only one point is handed to the formatter at a time. If the formatted result exceeds
-            // MaxMessageLength, count comes back as zero and the point is handled as too long
-            // below.
+            // Only one point is handed to the formatter at a time. It leaves the deque only once
+            // formatted; if the formatted result exceeds MaxMessageLength, count comes back as
+            // zero and the point, still at the head, is handled as too long below.
             payload = MessageParser.MqttFormattedString(pointDequeProtoTopic, ServerConfig.MaxMessageLength, out count);
+            if (count > 0)
+              pointDeque.TryPopLeft(out singlePoint);
           }
         }
 
