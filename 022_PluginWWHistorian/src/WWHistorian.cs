@@ -217,8 +217,8 @@ namespace Plugin_WWHistorian
                 // Ensure that store and forward has completed transferring everything
                 for(int i = 0; i < 30; i++)
                 {
-                    _Status = new HistorianConnectionStatus();
-                    _StoreForwardStatus = new HistorianStoreForwardStatus();
+                    EllelixHistorian.GetConnectionStatus(ref _Status);
+                    EllelixHistorian.GetStoreForwardStatus(ref _StoreForwardStatus);
 
                     if (_Status.ConnectedToStoreForward || _StoreForwardStatus.Storing || _StoreForwardStatus.Length > 0)
                     {
