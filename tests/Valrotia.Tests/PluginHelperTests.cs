@@ -202,6 +202,21 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void AtomicStreamedContentSendsAllOfItsBytesInOneCommand()
+        {
+            HostTunnel tunnel = host.AddTunnel("peer");
+            TestConnectorMain plugin = LoadConnector("s");
+            using (Streaming.StreamedContent content = new Streaming.StreamedContent(host.ThreadsOf(plugin).Single(), tunnel.ClientInfo()[0]))
+            {
+                content.SetContent(new byte[150000]);
+                content.Transmit(Streaming.StreamFlags.Atomic, "streamtest", "ack");
+            }
+            string reply = null;
+            Assert.True(Wait.Until(() => (reply = host.Messages.ToArray().FirstOrDefault(m => m.StartsWith("tunnel peer: streamtest"))) != null));
+            Assert.Contains("150000", reply);
+        }
+
+        [Fact]
         public void ConnectorStopsTheThreadOfAConnectionWhoseTypeChanges()
         {
             TestConnectorMain plugin = LoadConnector("t");

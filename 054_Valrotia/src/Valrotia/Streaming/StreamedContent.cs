@@ -70,9 +70,9 @@ namespace Valrotia.Streaming
         }
 
         /// <summary>
-        /// Reads at most one chunk per call. Returns true only once a read returns no bytes, so the
-        /// last call sends an empty chunk. Example: 250000 bytes need four calls, sending 102400,
-        /// 102400, 45200 and 0.
+        /// Reads at most one chunk per call (with Atomic, the whole stream). Returns true only once
+        /// a read returns no bytes, so the last call sends an empty chunk. Example: 250000 bytes
+        /// need four calls, sending 102400, 102400, 45200 and 0.
         /// </summary>
         public bool Continue()
         {
@@ -94,8 +94,8 @@ namespace Valrotia.Streaming
                 length = (int)this.InputStream.Length;
             }
 
-            byte[] buffer = new byte[ChunkSize];
-            int bytesRead = InputStream.Read(buffer, 0, ChunkSize);
+            byte[] buffer = new byte[length];
+            int bytesRead = InputStream.Read(buffer, 0, length);
 
             data.Add(bytesRead.ToString());
             data.Add(LispString.EscapedString(Convert.ToBase64String(buffer, 0, bytesRead)));
