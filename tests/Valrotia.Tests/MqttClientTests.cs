@@ -241,6 +241,17 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void AListenerToTheSchemaReadsTheSchemaParsedFromTheEditedText()
+        {
+            var parser = new MqttAdvancedParser { JsonSchema = "{\"title\":\"old\"}" };
+            Assert.Equal("old", parser.Schema.Title);
+            string seen = null;
+            parser.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(MqttAdvancedParser.Schema)) seen = parser.Schema?.Title; };
+            parser.JsonSchema = "{\"title\":\"new\"}";
+            Assert.Equal("new", seen);
+        }
+
+        [Fact]
         public void PointNamesMapToTopicsAndBackWithAndWithoutAPrefixDomain()
         {
             var client = new MqttNameProcessing();

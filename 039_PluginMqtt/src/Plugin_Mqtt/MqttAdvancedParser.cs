@@ -47,11 +47,11 @@ public class MqttAdvancedParser : IEquatable<MqttAdvancedParser>,
       }
 
       _JsonSchema = value;
+      // Clearing the cache makes the next Schema read parse the new text.
+      _Schema = null;
       // Schema is reported as changed too, because it is parsed from this text.
       OnPropertyChanged(nameof(Schema));
       OnPropertyChanged(nameof(JsonSchema));
-      // Clearing the cache makes the next Schema read parse the new text.
-      _Schema = null;
     }
   }
 
