@@ -159,6 +159,31 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void HttpNotifierSignsInWithTheConfiguredUsernameAndPassword()
+        {
+            NotificationThread thread = Start();
+            HttpNotifier notifier = Notifier<HttpNotifier>(thread);
+            notifier.Settings.Set("Username", "ops");
+            notifier.Settings.Set("Password", "pw1");
+            using (HttpListener server = new HttpListener { AuthenticationSchemes = AuthenticationSchemes.Basic })
+            {
+                string url = "http://127.0.0.1:" + MqttPeer.FreePort() + "/";
+                server.Prefixes.Add(url);
+                server.Start();
+                string signedIn = null;
+                new Thread(() => {
+                    HttpListenerContext context = server.GetContext();
+                    HttpListenerBasicIdentity identity = (HttpListenerBasicIdentity)context.User.Identity;
+                    signedIn = identity.Name + ":" + identity.Password;
+                    context.Response.Close();
+                }) { IsBackground = true }.Start();
+                notifier.Send(url + "alert", "", "", "{}");
+                Assert.True(Wait.Until(() => signedIn != null));
+                Assert.Equal("ops:pw1", signedIn);
+            }
+        }
+
+        [Fact]
         public void WhatsAppNotifierPostsToTheServiceWithItsChannelPrefix()
         {
             NotificationThread thread = Start();

@@ -64,7 +64,7 @@ namespace Plugin_Notification.Notifiers
                 string headers = Settings.GetString("Headers");
                 string [] headersList = null;
                 string username = Settings.GetString("Username");
-                string password = Settings.GetString("Password");
+                string password = Settings.GetPasswordString("Password");
 
                 // Headers are one per line, with CR and LF both treated as separators and blank
                 // lines dropped. WebClient.Add throws on a line that is not in "Name: value" form,
