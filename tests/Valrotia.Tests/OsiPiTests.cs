@@ -38,7 +38,7 @@ namespace Valrotia.Tests
         {
             historians.host.Write(null, "DataHub:pi1", 10.0, PointQuality.Good, T0.ToOADate());
             historians.Start(() => {
-                PiConnectionConfig pi = GeneralHistorianTests.Connection<PiConnectionConfig>("pi", "Address", address, "DataServer", "PISRV");
+                PiConnectionConfig pi = GeneralHistorianTests.Connection<PiConnectionConfig>("pi", "Address", address, "DataServer", "PISRV", "Username", "ops", "Password", "pw1");
                 pi.Settings.Points.Add("DataHub:pi1");
                 return new HistorianConnection[] { pi };
             }, typeof(PiMainThread));
@@ -60,6 +60,7 @@ namespace Valrotia.Tests
                 Assert.True(historian.Write(Values("DataHub:pi1", 0, 10, 10, 20, 20, 40)).Result);
                 Assert.Equal("Float64", (string)pi.Points["DataHub:pi1"]["PointType"]);
                 Assert.Equal(3, pi.Values["P1"].Count);
+                Assert.Equal("Basic " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("ops:pw1")), pi.Authorization);
 
                 string start = Unix(T0);
                 Assert.Equal(new double[] { 10, 20, 40 }, Numbers(historian.Query(new[] { "DataHub:pi1", "NoInterpolator", start, "30", "0" })));

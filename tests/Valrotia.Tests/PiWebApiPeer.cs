@@ -14,7 +14,7 @@ namespace Valrotia.Tests
     /// points and recorded values are kept in memory; it answers the point lookups and creation,
     /// the stream set write, and the recorded, interpolated, summary (Count, Average, Minimum,
     /// Maximum), recorded-at-time and end reads of a stream. Requests lists each request's
-    /// method, resource and query.
+    /// method, resource and query; Authorization holds the last request's credentials.
     /// </summary>
     public sealed class PiWebApiPeer : IDisposable
     {
@@ -22,6 +22,7 @@ namespace Valrotia.Tests
         public readonly Dictionary<string, JObject> Points = new Dictionary<string, JObject>();
         public readonly Dictionary<string, List<JObject>> Values = new Dictionary<string, List<JObject>>();
         public readonly List<string> Requests = new List<string>();
+        public string Authorization;
 
         public PiWebApiPeer()
         {
@@ -79,6 +80,7 @@ namespace Valrotia.Tests
             string[] parts = resource.Split('/');
             lock (this)
             {
+                Authorization = request.Headers["Authorization"];
                 Requests.Add(request.HttpMethod + " " + resource + " " + Uri.UnescapeDataString(request.Url.Query));
                 if (resource == "dataservers")
                     return Items(new[] { new JObject { ["WebId"] = "S1", ["Name"] = "PISRV" } });

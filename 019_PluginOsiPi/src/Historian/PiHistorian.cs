@@ -106,7 +106,7 @@ namespace Plugin_OsiPi.Historian
                         String server = Settings.GetString("Address");
                         String dataServer = Settings.GetString("DataServer");
                         String username = Settings.GetString("Username");
-                        String password = Settings.GetString("Password");
+                        String password = Settings.GetPasswordString("Password");
                         // A value of zero or less keeps the default page size of 100000.
                         int maxPoints = Convert.ToInt32(Settings.GetInt("MaxPointsPerRead"));
                         if (maxPoints > 0)
