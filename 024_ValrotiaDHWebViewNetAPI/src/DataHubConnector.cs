@@ -624,7 +624,7 @@ namespace Valrotia.DHWebViewNetAPI
 
                 MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
                 x.ComputeHash(Encoding.UTF8.GetBytes(Password));
-                return (Encoding.UTF8.GetString(x.Hash));
+                return BitConverter.ToString(x.Hash).Replace("-", "").ToLower();
             }
         }
 

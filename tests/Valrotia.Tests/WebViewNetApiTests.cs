@@ -114,5 +114,20 @@ namespace Valrotia.Tests
             Assert.Equal("Pump1", alarms.Events[0].Source.Name);
             Assert.Equal(700, alarms.ActiveConditions[0].Severity);
         }
+
+        [Fact]
+        public void PasswordHashIsTheHexMd5TheHubChecks()
+        {
+            string kept = hub.Connector.Options.Password;
+            hub.Connector.Options.Password = "admin";
+            try
+            {
+                Assert.Equal("21232f297a57a5a743894a0e4a801fc3", hub.Connector.PasswordHash);
+            }
+            finally
+            {
+                hub.Connector.Options.Password = kept;
+            }
+        }
     }
 }
