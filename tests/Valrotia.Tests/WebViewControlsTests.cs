@@ -109,5 +109,20 @@ namespace Valrotia.Tests
             model.ProcessAlarmModelPoint(new Api.DataPoint("AE:Status.Tank1.HiAlarm") { Value = Status("Tank1", "HiAlarm", 900, "Enabled|Acked", 0, 40) });
             Assert.Equal(3, alarms.ActiveConditions.Count);
         }
+
+        [Fact]
+        public void CultureInvariantTextKeepsTheDotUnderAGermanCulture()
+        {
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("2.5", Valrotia.DataHubWebView.Controls.Helpers.StringExtensions.ToStringCultureInvariant(2.5));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }

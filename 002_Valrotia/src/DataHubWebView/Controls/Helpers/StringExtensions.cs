@@ -3,8 +3,8 @@ namespace Valrotia.DataHubWebView.Controls.Helpers
     using System;
 
     /// <summary>
-    /// Returns null, not an empty string, for null input; otherwise the object's parameterless
-    /// ToString() result.
+    /// Returns null, not an empty string, for null input; otherwise the object's text in the
+    /// invariant culture (a formattable value's, such as a number or date), else its ToString().
     /// </summary>
     public static class StringExtensions
     {
@@ -15,7 +15,7 @@ namespace Valrotia.DataHubWebView.Controls.Helpers
 
             if (value != null)
             {
-                s = value.ToString();
+                s = value is IFormattable ? ((IFormattable)value).ToString(null, System.Globalization.CultureInfo.InvariantCulture) : value.ToString();
             }
 
             return (s);
