@@ -26,6 +26,13 @@ namespace Valrotia.DataHubWebView.Controls
 		IPageElement m_HostingElement;
 		#endregion
 
+		public DHSlideShow()
+		{
+			m_NextPageTimer = new DispatcherTimer();
+			m_NextPageTimer.Interval = new TimeSpan(0, 0, IntervalInSeconds);
+			m_NextPageTimer.Tick += new EventHandler(NextPageTimer_Tick);
+		}
+
 		#region Properties
 
 		public static readonly DependencyProperty IsPlayingProperty =
