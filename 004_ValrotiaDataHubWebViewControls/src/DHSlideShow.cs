@@ -448,10 +448,10 @@ namespace Valrotia.DataHubWebView.Controls
 
 					//update time last requested
 					m_LastPageOpenRequest = DateTime.Now;
-					// Every successful page request sets IsPlaying to false, which stops the
-					// timer. Playback therefore continues only if something sets IsPlaying back to
-					// true. When neither is reached, m_LastPageOpenRequest is left unchanged.
-					IsPlaying = false;
+					// IsPlaying is left as it is, so a playing slideshow's timer keeps running: its
+					// first tick more than IntervalInSeconds + 10 seconds after this request opens
+					// the following page. When no page is requested, m_LastPageOpenRequest is left
+					// unchanged.
 				}
 			}
 		}
