@@ -408,6 +408,7 @@ namespace Valrotia.DataHubWebView.Controls
 							if (!LoopPlay)
 							{
 								IsPlaying = false;
+								newIndex = currentIndex;
 							}
 							else
 							{
@@ -427,9 +428,9 @@ namespace Valrotia.DataHubWebView.Controls
 					newIndex = requestedIndex;
 				}
 
-				// When the computed index equals the current one, nothing is requested and
-				// IsPlaying is left as it is. That happens when looping is off at either end,
-				// because newIndex stays 0. It also happens with a single page and looping on,
+				// When the computed index equals the current one, nothing is requested. That
+				// happens when looping is off at either end, where newIndex stays the current
+				// index (0 at the start). It also happens with a single page and looping on,
 				// since the wrap target is the current page.
 				if (currentIndex != newIndex)
 				{
