@@ -133,6 +133,7 @@ namespace Valrotia.DataHubWebView
             // The lookup uses the full target path. It must run before the page's Folder and
             // FileName are overwritten below, because the check is against the new location.
             var existingPage = FindPageByUrl(before, true);
+            string oldPageName = pageToSave.PageName;
             // Path.GetDirectoryName returns the folder with backslashes, so Folder may use a
             // different separator from the one used to build "before".
             pageToSave.Folder = Path.GetDirectoryName(before);
@@ -162,6 +163,10 @@ namespace Valrotia.DataHubWebView
                 {
                     message = string.Format(ResourceManagerHelper.GetResourceTextString("WARNING_PageOwnedByOtherUser"), existingPage.Owner);
                     ShowMessageBoxAsync(title, message, null, DialogIconType.Warning, DialogButtons.OK, null, false, null, true, true, null, null, null, null);
+                    pageToSave.FileName = pageToSave.OldFileName;
+                    pageToSave.Folder = pageToSave.OldFolder;
+                    pageToSave.PageName = oldPageName;
+                    pageToSave.OldFileName = pageToSave.OldFolder = null;
                     return;
                 }
 
@@ -169,6 +174,10 @@ namespace Valrotia.DataHubWebView
                 {
                     message = ResourceManagerHelper.GetResourceTextString("WARNING_NoPermissionToSavePage");
                     ShowMessageBoxAsync(title, message, null, DialogIconType.Warning, DialogButtons.OK, null, false, null, true, true, null, null, null, null);
+                    pageToSave.FileName = pageToSave.OldFileName;
+                    pageToSave.Folder = pageToSave.OldFolder;
+                    pageToSave.PageName = oldPageName;
+                    pageToSave.OldFileName = pageToSave.OldFolder = null;
                     return;
                 }
 
