@@ -562,10 +562,6 @@ namespace Valrotia.DataHubWebView
             global::DataHubWebView.Core.PopupDialogProperties popParm = new global::DataHubWebView.Core.PopupDialogProperties(title, caption, message, icon, contentType, contentSource, buttons, dialogArgument, isModal, isAsync, asyncState, overrideRunSilently, showImmediately, isCritical, callback, showWaitCancelButton, cancelCallback, noCallback, custom1ButtonText, custom1Callback, custom2ButtonText, custom2Callback, custom3ButtonText, custom3Callback);
             popParm.enqueueTimestamp = DateTime.Now;
 
-            // Enqueuing clears the busy flag unconditionally, so a new request can let the next
-            // timer tick dequeue even while a previous dialog is still being shown.
-            m_PopupDialogIsBusy = false;
-
             // A request marked showImmediately is placed at the head of the queue. The queue is
             // rebuilt as the new item followed by the old items in their original order. It is
             // never deduplicated, so an identical pending request can remain behind it.
