@@ -547,9 +547,9 @@ namespace Valrotia.DataHubWebView
         /// </summary>
         private void ShowPopupDialogAsync_Common(string title, string caption, string message, DialogIconType icon, DialogContentType contentType, object contentSource, DialogButtons buttons, object dialogArgument, bool isModal, bool isAsync, object asyncState, bool overrideRunSilently = true, bool showImmediately = false, bool isCritical = false, System.Action<object> callback = null, bool showWaitCancelButton = false, System.Action<object> cancelCallback = null, System.Action<object> noCallback = null, string custom1ButtonText = null, System.Action<object> custom1Callback = null, string custom2ButtonText = null, System.Action<object> custom2Callback = null, string custom3ButtonText = null, System.Action<object> custom3Callback = null)
         {
-            // The queue and its 100 ms DispatcherTimer are created lazily on the first request.
+            // The 100 ms DispatcherTimer, with a fresh queue, is created lazily on the first request.
             // The timer then runs for the rest of the control's life and polls the queue.
-            if (m_ShowPopupDialogPendingQueue == null)
+            if (m_ShowPopupDialogPendingQueueTimer == null)
             {
                 m_ShowPopupDialogPendingQueue = new Queue<global::DataHubWebView.Core.PopupDialogProperties>();
 
