@@ -72,14 +72,14 @@ namespace RemoteConfig
                 switch ((int) value)
                 {
                     case ((int) UiConfig.ConnectionStatusType.DataAndHttpError):
-                    case ((int) UiConfig.ConnectionStatusType.HttpError):
+                    case ((int) UiConfig.ConnectionStatusType.DataError):
                         // Each brush is created on first use and then shared by every later
                         // conversion that needs the same color.
                         DataConnectionErrorBrush = DataConnectionErrorBrush ?? new SolidColorBrush(DataConnectionErrorColor);
                         result = DataConnectionErrorBrush;
                         break;
 
-                    case ((int) UiConfig.ConnectionStatusType.DataError):
+                    case ((int) UiConfig.ConnectionStatusType.HttpError):
                         HttpConnectionErrorBrush = HttpConnectionErrorBrush ?? new SolidColorBrush(HttpConnectionErrorColor);
                         result = HttpConnectionErrorBrush;
                         break;
