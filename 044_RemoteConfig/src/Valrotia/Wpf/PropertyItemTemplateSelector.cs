@@ -26,21 +26,11 @@ namespace Valrotia.Wpf
         private Dictionary<string, DataTemplate> PropertyDataTemplates = new Dictionary<string, DataTemplate>();
 
         /// <summary>
-        /// The built-in template properties are read before the registered controls' resources are
-        /// scanned, so they stay null unless set afterwards, for example from XAML.
+        /// The built-in template properties are read after the registered controls' resources are
+        /// scanned; XAML may set them afterwards.
         /// </summary>
         public PropertyItemTemplateSelector()
         {
-            IntegerTemplate = GetTemplate("Integer");
-            RealTemplate = GetTemplate("Real");
-            StringTemplate = GetTemplate("String");
-            IdentifierTemplate = GetTemplate("Identifier");
-            BooleanTemplate = GetTemplate("Boolean");
-            EnumTemplate = GetTemplate("Enum");
-            FolderTemplate = GetTemplate("Folder");
-            FileTemplate = GetTemplate("File");
-            PasswordTemplate = GetTemplate("Password");
-
             foreach (var key in DataTemplateControlTypes.Keys)
             {
                 // Each registered type needs a public parameterless constructor. Types that are
@@ -59,6 +49,16 @@ namespace Valrotia.Wpf
                     }
                 }
             }
+
+            IntegerTemplate = GetTemplate("Integer");
+            RealTemplate = GetTemplate("Real");
+            StringTemplate = GetTemplate("String");
+            IdentifierTemplate = GetTemplate("Identifier");
+            BooleanTemplate = GetTemplate("Boolean");
+            EnumTemplate = GetTemplate("Enum");
+            FolderTemplate = GetTemplate("Folder");
+            FileTemplate = GetTemplate("File");
+            PasswordTemplate = GetTemplate("Password");
         }
 
         private DataTemplate GetTemplate(string typeName)
