@@ -29,12 +29,13 @@ namespace Plugin_QuickTrend
             mCancelText = cancelText;
         }
 
-        public static DialogResult Show(string title, string prompt, string defaultText, string oKText, string cancelText)
+        public static DialogResult Show(string title, string prompt, string defaultText, string oKText, string cancelText, out string result)
         {
             DialogResult r;
             InputBox i = new InputBox(title, prompt, defaultText, oKText, cancelText);
 
             r = i.ShowDialog();
+            result = i.Result;
             return r;
         }
 

@@ -201,6 +201,30 @@ namespace Valrotia.Tests
             Assert.Contains("<TrendConfigurations Name=\"QuickTrend1\"", File.ReadAllText(ConfigFile));
         }
 
+        /// <summary>
+        /// The text typed into the prompt comes back from the static Show. A timer on the same
+        /// thread stands in for the user: it types a name and clicks OK.
+        /// </summary>
+        [Fact]
+        public void InputBoxShowGivesBackTheTypedText()
+        {
+            string text = null;
+            DialogResult result = host.OnMain(() => {
+                var user = new System.Windows.Forms.Timer { Interval = 100 };
+                user.Tick += (s, e) => {
+                    Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Rename Chart");
+                    if (box == null) return;
+                    user.Stop();
+                    box.Controls.OfType<TextBox>().First().Text = "Boiler";
+                    ((Button)box.AcceptButton).PerformClick();
+                };
+                user.Start();
+                return InputBox.Show("Rename Chart", "Name:", "Set1", "OK", "Cancel", out text);
+            });
+            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal("Boiler", text);
+        }
+
         [Fact]
         public void AnUnknownPointIsAnEmptyPenBesideTheOthers()
         {
