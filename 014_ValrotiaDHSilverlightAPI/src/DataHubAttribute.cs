@@ -105,8 +105,8 @@ namespace Valrotia.DHSilverlightAPI
 			// Add it to their attributes
 			parent.AddAttribute(newmp);
 
-			// Attributes build only their properties; any subassemblies or attributes they hold
-			// are not turned into points.
+			// Its sub-attributes and properties are turned into points below it.
+			InstantiateAttributes(newmp, domainName);
 			InstantiateProperties(newmp, domainName);
 
 			return newmp;
