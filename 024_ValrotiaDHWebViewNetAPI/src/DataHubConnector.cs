@@ -622,9 +622,7 @@ namespace Valrotia.DHWebViewNetAPI
             get
             {
 
-                MD5CryptoServiceProvider x = new MD5CryptoServiceProvider();
-                x.ComputeHash(Encoding.UTF8.GetBytes(Password));
-                return BitConverter.ToString(x.Hash).Replace("-", "").ToLower();
+                return DataHubAPI.EncodePassword(Password);
             }
         }
 
