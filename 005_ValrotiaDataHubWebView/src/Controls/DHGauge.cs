@@ -100,9 +100,9 @@ namespace Valrotia.DataHubWebView.Controls
     static void onIsDataContextChanged( DependencyObject obj, DependencyPropertyChangedEventArgs e )
     {
       var g = obj as DHGauge;
-      // Writes the new value back to the same property, which is then unchanged and raises no
-      // further callback.
-      g.IsDataContext = ( bool )e.NewValue;
+      // Writes the new value back to the same property as its current value, which keeps a
+      // binding in place, leaves the value unchanged and raises no further callback.
+      g.SetCurrentValue( IsDataContextProperty, e.NewValue );
     }
     #endregion Properties
 
