@@ -343,8 +343,9 @@ namespace Valrotia.DataHubWebView
 			// changed and an exception is raised.
 			if(parameter == null) throw new Exception("Unable to apply changes. Parameter is null.");
 
-			// After the dialog closes, the parameter's Value is set to null.
-			parameter.Value = null;
+			// The dialog's editor has written the edited value to the parameter's Value; it is
+			// kept and applied to the bound point and target, as a change of Value is.
+			parameter.SetBindings(false, false, false);
 		}//	end of method
 
 		public void EnableOrDisableDataPointUpdatesBasedOnEditorMode(EditorModes? editorMode = null)
