@@ -146,10 +146,9 @@ namespace Valrotia.DataHubWebView
             {
                 case ExplorerComponent.PageExplorer:
 
-                    // If smart navigation is in force, the panel is not visible and you are 
-                    // using this method to toggle visibility, we do not wish to hide the panel.
-                    if (!toggle || (!pageExplorerPanel.IsVisible && 
-                        Literals.Configuration.UI.Explorer.UseSmartExplorerNavigation))
+                    // A toggle shows the panel when it is not visible, whether or not smart
+                    // navigation is in force, and hides it when it is.
+                    if (!toggle || !pageExplorerPanel.IsVisible)
                     {
                         pageExplorerPanel.Show();
                         pageExplorerPanel.IsActive = true;
@@ -162,10 +161,9 @@ namespace Valrotia.DataHubWebView
 
                 case ExplorerComponent.ControlExplorer:
 
-                    // If smart navigation is in force, the panel is not visible and you are 
-                    // using this method to toggle visibility, we do not wish to hide the panel.
-                    if (!toggle || (!controlsPanel.IsVisible &&
-                        Literals.Configuration.UI.Explorer.UseSmartExplorerNavigation))
+                    // A toggle shows the panel when it is not visible, whether or not smart
+                    // navigation is in force, and hides it when it is.
+                    if (!toggle || !controlsPanel.IsVisible)
                     {
                         controlsPanel.IsActive = true;
                         controlsPanel.Show();
@@ -186,10 +184,9 @@ namespace Valrotia.DataHubWebView
 
                 case ExplorerComponent.MessageExplorer:
 
-                    // If smart navigation is in force, the panel is not visible and you are 
-                    // using this method to toggle visibility, we do not wish to hide the panel.
-                    if (!toggle || (!messagesPanel.IsVisible &&
-                        Literals.Configuration.UI.Explorer.UseSmartExplorerNavigation))
+                    // A toggle shows the panel when it is not visible, whether or not smart
+                    // navigation is in force, and hides it when it is.
+                    if (!toggle || !messagesPanel.IsVisible)
                     {
                         messagesPanel.IsActive = true;
                         messagesPanel.Show();
@@ -202,10 +199,9 @@ namespace Valrotia.DataHubWebView
 
                 case ExplorerComponent.ScriptExplorer:
 
-                    // If smart navigation is in force, the panel is not visible and you are 
-                    // using this method to toggle visibility, we do not wish to hide the panel.
-                    if (!toggle || (!scriptsPanel.IsVisible &&
-                        Literals.Configuration.UI.Explorer.UseSmartExplorerNavigation))
+                    // A toggle shows the panel when it is not visible, whether or not smart
+                    // navigation is in force, and hides it when it is.
+                    if (!toggle || !scriptsPanel.IsVisible)
                     {
                         scriptsPanel.IsActive = true;
                         scriptsPanel.Show();
