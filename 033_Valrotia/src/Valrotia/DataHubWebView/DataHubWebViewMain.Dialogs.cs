@@ -142,9 +142,11 @@ namespace Valrotia.DataHubWebView
             pageToSave.PageName = Path.GetFileNameWithoutExtension(pageToSave.FileName);
 
             // When no page exists at the target path, the page is saved directly with an
-            // auto-assigned page name and no prompt.
+            // auto-assigned page name and no prompt. As on Yes below, the old location is cleared
+            // first, so a later Save As starts over from the new location.
             if (existingPage == null)
             {
+                pageToSave.OldFolder = pageToSave.OldFileName = null;
                 var command = new SavePageCommand();
                 command.AutoAssignPageName = true;
                 command.PermissionContext = pageToSave.GetPermissionContext();
