@@ -108,9 +108,6 @@ namespace Valrotia.DataHubWebView.Controls
             // Makes the theme look up the default style and template for this type, so the
             // template must be defined under the DHDataPager key.
             this.DefaultStyleKey = typeof(DHDataPager);
-            // Template bindings to the commands and paging properties resolve against the control
-            // itself, not against an inherited data context.
-            this.DataContext = this;
             this.NextCommand = new RelayCommand(() => this.MoveToNext());
             this.PreviousCommand = new RelayCommand(() => this.MoveToPrevious());
             this.FirstCommand = new RelayCommand(() => this.MoveToFirst());
@@ -125,6 +122,13 @@ namespace Valrotia.DataHubWebView.Controls
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
+            // Template bindings to the commands and paging properties resolve against the control
+            // itself through the template root; the control keeps its inherited data context, so
+            // bindings the hosting page sets on it resolve against the page's data.
+            if (VisualTreeHelper.GetChildrenCount(this) > 0 && VisualTreeHelper.GetChild(this, 0) is FrameworkElement templateRoot)
+            {
+                templateRoot.DataContext = this;
+            }
             // The text box is an optional template part; without it, typed page entry is simply
             // unavailable.
             TextBox textbox = this.GetTemplateChild("txtCurrentPage") as TextBox;
