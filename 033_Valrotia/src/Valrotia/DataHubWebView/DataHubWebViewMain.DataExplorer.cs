@@ -972,6 +972,9 @@ namespace Valrotia.DataHubWebView
                 {
                     SayMessage(string.Format(ResourceManagerHelper.GetResourceTextString(
                         "STATUS_RenamingPageSucceeded"), pc.FileName));
+                    // The renamed page now lives at its new location, so a later Save As records
+                    // that one as the location to restore.
+                    pc.OldFolder = pc.OldFileName = null;
                 }
 
                 // This is a bit of a performance hit, but it ensures that the

@@ -185,8 +185,8 @@ namespace Valrotia.DataHubWebView
 
                 message = string.Format(ResourceManagerHelper.GetResourceTextString("WARNING_PageExistsSavingWillOverwrite"), before);
                 // The three delegates handle Yes, No and Cancel in that order. Yes clears the old
-                // location and overwrites. No restores the old name and folder. Cancel runs the
-                // Save As command again so the user can pick another name.
+                // location and overwrites. No restores the old file name, page name and folder.
+                // Cancel runs the Save As command again so the user can pick another name.
                 ShowMessageBoxAsync(title, message, null, DialogIconType.Question, DialogButtons.Yes | DialogButtons.No | DialogButtons.Cancel, null, true,
                 pageToSave, true, true, delegate(object o)
                 {
@@ -203,6 +203,7 @@ namespace Valrotia.DataHubWebView
                 {
                     pageToSave.FileName = pageToSave.OldFileName;
                     pageToSave.Folder = pageToSave.OldFolder;
+                    pageToSave.PageName = oldPageName;
                     pageToSave.OldFileName = pageToSave.OldFolder = null;
                 }, delegate(object o)
                 {
