@@ -100,8 +100,8 @@ namespace Valrotia.DHSilverlightAPI
         }
         public DataHubModel this[string s] {
             get {
-                // Gives null for unknown domains instead of throwing.
-                if (DomainModels.ContainsKey(s)) return DomainModels[s];
+                // Gives null for unknown domains, and for no domain, instead of throwing.
+                if (s != null && DomainModels.ContainsKey(s)) return DomainModels[s];
                 else return null;
             }
         }
@@ -201,7 +201,7 @@ namespace Valrotia.DHSilverlightAPI
             timestamp.ToString("MMM dd HH:mm:ss.fff");
 
             // With no domain given, the domain is the text before the first ':' of the point name.
-            // A name without ':' gives null, and the indexer then fails on the null key.
+            // A name without ':' gives null, which names no domain, so nothing is updated.
             if (domain == null) domain = GetPointDomain(qualifiedpointname);
 
             var m = this[domain];

@@ -83,5 +83,12 @@ namespace Valrotia.Tests
             Assert.Equal("Shop", dataSet.DataSetName);
             Assert.Equal(4, dataSet.Copy().Tables["Items"].Rows.Count);
         }
+
+        [Fact]
+        public void HubDataSetIgnoresAPointNameWithoutADomain()
+        {
+            // 014's DataHubDataSet: a name without "domain:" names no domain, so there is nothing to update.
+            new Valrotia.DHSilverlightAPI.DataHubDataSet().UpdatePointValue(null, "x", DateTime.Now, "Good", "R8", 1.0);
+        }
     }
 }
