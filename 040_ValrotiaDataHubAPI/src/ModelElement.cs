@@ -127,7 +127,8 @@ namespace Valrotia.DataHubAPI {
     /// <summary>
     /// An attribute that already exists under this assembly is updated in place. The domain indexes
     /// attributes by unqualified name. If that name is already registered under another assembly,
-    /// the registered one is detached from that assembly.
+    /// the registered one is detached from that assembly, unless it is this very attribute (a
+    /// sub-assembly shares its template's attributes).
     /// </summary>
     public static ModelElement CreatePrivateAttribute(ModelElement domain, string assemblyName, string attributName, string variantType, string accessFlags, string defaultValue, string defaultConfidence) {
       ModelElement att;
@@ -146,7 +147,7 @@ namespace Valrotia.DataHubAPI {
         domain.GlobalAttributes.Add(att.GetUnqualifiedName(), att);
       } else {
         var r = domain.GlobalAttributes[uname];
-        if (r.Parent != asm) {
+        if (r != att && r.Parent != asm) {
           r.Parent.RemoveChild(r);
         }
       }

@@ -167,6 +167,19 @@ namespace Valrotia.Tests
             Assert.Same(level, changed);
         }
 
+        [Fact]
+        public void AttributeNamedAgainOnASubAssemblyStaysInItsTemplate()
+        {
+            Api.DataModel<Api.DataPoint> model = new Api.DataModel<Api.DataPoint>();
+            model.ProcessCommand("assembly", "D", "Pump");
+            model.ProcessCommand("assembly", "D", "Plant");
+            model.ProcessCommand("private_attribute", "D", "Pump", "Flow", "R8", "rw", "0", "100");
+            model.ProcessCommand("subassembly", "D", "Plant", "Pump", "P1");
+            model.ProcessCommand("private_attribute", "D", "Pump:P1", "Flow", "R8", "rw", "0", "100");
+            model.ProcessCommand("instance", "D", "Pump1", "Pump");
+            Assert.NotNull(model.LookupPoint("D:Pump1.Flow"));
+        }
+
         public class Consumer : Api.IDataHubEventConsumer
         {
             public volatile int Status;
