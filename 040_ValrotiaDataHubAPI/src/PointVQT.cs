@@ -48,6 +48,7 @@ namespace Valrotia.DataHubAPI
       Value = value;
       Quality = quality;
       Timestamp = timestamp;
+      ValueType = DataPointBase.GetPointType(value);
       // The four-argument form marks value, quality, timestamp and type all valid.
       Flags = PointVQTFlags.ValueValid | PointVQTFlags.QualityValid | PointVQTFlags.TimestampValid
               | PointVQTFlags.ValueTypeValid;

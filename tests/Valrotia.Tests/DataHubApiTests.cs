@@ -180,6 +180,12 @@ namespace Valrotia.Tests
             Assert.NotNull(model.LookupPoint("D:Pump1.Flow"));
         }
 
+        [Fact]
+        public void VqtMadeFromAValueTellsItsType()
+        {
+            Assert.Equal(Api.PointType.REAL, new Api.PointVQT("D:x", 1.5, Api.PointQuality.GOOD, 0).ValueType);
+        }
+
         public class Consumer : Api.IDataHubEventConsumer
         {
             public volatile int Status;
