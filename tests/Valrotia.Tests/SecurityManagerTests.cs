@@ -305,6 +305,15 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void SessionGivenItsFirstAddressGivesItToItsPrincipal()
+        {
+            string data = Regex.Match(Command("AuthStartSession"), "\"([^\"]+)\"").Groups[1].Value;
+            // The primary is not logged in: the handover stops once the data session has taken 10.0.0.5.
+            Assert.Contains("must be an authenticated", Command("AuthAssociateWithSessionPrincipal", StartSession("10.0.0.5"), data, "10.0.0.5"));
+            Assert.Equal("(AuthAuthenticateSession \"" + data + "\" \"Anonymous\" \"10.0.0.5\")", Command("AuthAuthenticateSession", data, "Internal", "Anonymous", "10.0.0.5", "", "0"));
+        }
+
+        [Fact]
         public void ContentManagerListsThePagesAndControlsOfTheWebRootAndPicksUpANewPage()
         {
             string session = "X-Session-ID: " + SessionId(Login("admin", "admin")) + "\r\n";

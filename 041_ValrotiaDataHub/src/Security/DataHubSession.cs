@@ -192,7 +192,8 @@ namespace Valrotia.DataHub.Security
             }
 
             // Rules: null principals and identities are rejected. The same FullUserName
-            // (case-sensitive) returns early with no change or event, and its IP is not checked. A
+            // (case-sensitive) at the target's IP returns early with no change or event; at another
+            // IP it replaces the target once that IP passes the session check below. A
             // different user replaces the target only if the current target's account type is not
             // User.
             set
@@ -214,8 +215,9 @@ namespace Valrotia.DataHub.Security
                 {
                     if (m_TargetPrincipal.Identity.FullUserName.Equals(value.Identity.FullUserName))
                     {
-                        // trying to set the same principal -- allow it.
-                        return;
+                        // trying to set the same principal -- allow it; at a new ip address it takes that address.
+                        if (Equals(m_TargetPrincipal.IpAddress, value.IpAddress))
+                            return;
                     }
                     else if (m_TargetPrincipal.Identity.AccountType == DataHubAccountType.User)
                     {
