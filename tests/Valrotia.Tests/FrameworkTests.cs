@@ -67,6 +67,18 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void PointCacheFindsAPointWhileAnotherThreadAddsNames()
+        {
+            PointCache<DataPoint> cache = new PointCache<DataPoint>();
+            DataPoint point = cache.LookupOrCreate("D:a");
+            System.Threading.Thread adder = new System.Threading.Thread(() => { for (int i = 0; i < 200000; i++) cache.LookupOrCreate("D:p" + i); });
+            adder.Start();
+            bool found = true;
+            while (adder.IsAlive) found &= cache.Lookup("D:a") == point;
+            Assert.True(found);
+        }
+
+        [Fact]
         public void PointNamesValuesAndTimesFollowTheDataHubRules()
         {
             DataPoint point = new DataPoint("Plant:Tank1.Level.Value");

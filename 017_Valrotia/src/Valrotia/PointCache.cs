@@ -4,8 +4,8 @@ using System.Linq;
 namespace Valrotia
 {
     /// <summary>
-    /// Keyed store of data points, one per PointName. Add and LookupOrCreate lock on the cache
-    /// instance.
+    /// Keyed store of data points, one per PointName. Lookup, Add and LookupOrCreate lock on the
+    /// cache instance.
     /// </summary>
     public class PointCache<T> : IEnumerable<T>
         where T : DataPoint, new()
@@ -38,16 +38,18 @@ namespace Valrotia
         }
 
         /// <summary>
-        /// Takes no lock. It returns null for an unknown name, and a null name throws
-        /// ArgumentNullException.
+        /// It returns null for an unknown name, and a null name throws ArgumentNullException.
         /// </summary>
         public T Lookup(string name)
         {
-            if (m_Hash.ContainsKey(name)) {
-                return m_Hash[name];
-            }
+            lock (this)
+            {
+                if (m_Hash.ContainsKey(name)) {
+                    return m_Hash[name];
+                }
 
-            return null;
+                return null;
+            }
         }
 
         /// <summary>
