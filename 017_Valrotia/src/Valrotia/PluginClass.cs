@@ -321,8 +321,9 @@ namespace Valrotia
         /// <summary>
         /// Runs d on the thread recorded in m_MainThreadId and, despite the name, blocks the caller
         /// until d finishes or 120000 ms (two minutes) pass. It returns false only when an
-        /// exception is caught. After a timeout it logs and still returns true, so callers then
-        /// hand back whatever defaults their captured variables held.
+        /// exception is caught. After a timeout it queues a log line to the main thread without
+        /// waiting for it and still returns true, so callers then hand back whatever defaults
+        /// their captured variables held.
         /// </summary>
         [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public bool RunInMainlineAsync(Valrotia.lambdaExpression d)
@@ -353,7 +354,8 @@ namespace Valrotia
                         const int timeoutMs = 120000;
                         bool signaled = waitHandle.WaitOne(timeoutMs, false);
                         if (!signaled) {
-                            this.DataHubLog(PluginClass.Constants.PluginLogFacility, PluginClass.Constants.LogSeverityError, PluginClass.Constants.TimeoutMessagePrefix + 120000 + PluginClass.Constants.TimeoutMessageSuffix);
+                            // Queued, not waited for: DataHubLog would wait on the blocked main thread again.
+                            this.m_InvokeForm.BeginInvoke(invoker, new object[] { (Valrotia.lambdaExpression)(() => this.m_Callback.DataHubLog(PluginClass.Constants.PluginLogFacility, PluginClass.Constants.LogSeverityError, PluginClass.Constants.TimeoutMessagePrefix + 120000 + PluginClass.Constants.TimeoutMessageSuffix)), null });
                         }
                     }
                 }
@@ -406,7 +408,8 @@ namespace Valrotia
                         return syncObject.Result;
                     }
 
-                    this.DataHubLog(PluginClass.Constants.PluginLogFacility, PluginClass.Constants.LogSeverityError, PluginClass.Constants.TimeoutMessagePrefix + timeoutMs + PluginClass.Constants.TimeoutMessageSuffix);
+                    // Queued, not waited for: DataHubLog would wait on the blocked main thread again.
+                    this.m_InvokeForm.BeginInvoke(invoker, new object[] { (Valrotia.lambdaExpression)(() => this.m_Callback.DataHubLog(PluginClass.Constants.PluginLogFacility, PluginClass.Constants.LogSeverityError, PluginClass.Constants.TimeoutMessagePrefix + timeoutMs + PluginClass.Constants.TimeoutMessageSuffix)), null });
                 }
                 finally
                 {
