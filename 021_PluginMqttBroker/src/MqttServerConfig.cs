@@ -157,9 +157,10 @@ namespace Plugin_MqttBroker
             AcceptWebSocket = src.AcceptWebSocket;
             DisableEchoes = src.DisableEchoes;
             Enabled = src.Enabled;
-            // This takes a fresh copy instead of sharing src's object, so later edits to src's
-            // name processing do not reach this instance. src.NameProcessing must not be null.
-            NameProcessing = src.NameProcessing.Copy();
+            // This copies into the existing object instead of sharing src's, so later edits to
+            // src's name processing do not reach this instance, and MessageParser, built from this
+            // object, names points with the copied settings. src.NameProcessing must not be null.
+            NameProcessing.CopyFrom(src.NameProcessing);
             PlainTcpPort = src.PlainTcpPort;
             RequireAuthentication = src.RequireAuthentication;
             SslTcpPort = src.SslTcpPort;

@@ -69,5 +69,15 @@ namespace Valrotia.Tests
             Assert.True(Logged("[MQTT Broker] Could not authenticate"));
             Assert.False(Logged("licence request refused: MQBL"));
         }
+
+        [Fact]
+        public void ACopysMessageParserNamesPointsWithTheCopiedNameProcessing()
+        {
+            var config = new MqttServerConfig();
+            config.NameProcessing.UsePrefixDomain = true;
+            config.NameProcessing.PrefixDomain = "Plant";
+            MqttServerConfig copy = config.Copy();
+            Assert.Equal("Plant:Tank.Level", copy.MessageParser.ParseStringUsingJson("Tank/Level", "{ \"Value\": 1 }").Single().Name);
+        }
     }
 }
