@@ -582,11 +582,11 @@ namespace Plugin_WWHistorian
                         }
                     }
 
-                    // When readPoint is null, _LastError may still be null and this log line would
-                    // then throw.
+                    // When readPoint is null, _LastError may still be null; the log line then shows
+                    // empty fields.
                     if ((readPoint == null) || (EllelixHistorian.AddTag(tag, out tagId, out _LastError) == false))
                     {
-                        Log(LogLevel.Critical, "Could not add tag to historian: {0}: {1}", _LastError.ErrorCode, _LastError.ErrorDescription);
+                        Log(LogLevel.Critical, "Could not add tag to historian: {0}: {1}", _LastError?.ErrorCode, _LastError?.ErrorDescription);
                         tag = null;
                     }
                     else
