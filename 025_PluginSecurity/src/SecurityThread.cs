@@ -598,6 +598,7 @@ namespace Plugin_Security
             AddPermissionType(db, "Data", "CreatePoint", "boolean", 1, "AnyTrue", "User can create a new point in an existing domain");
             AddPermissionType(db, "Data", "CreateDomain", "boolean", 1, "AnyTrue", "User can create a new domain");
             AddPermissionType(db, "Data", "ChangeModel", "boolean", 1, "AnyTrue", "User can modify the data hierarchy");
+            AddPermissionType(db, "Data", "HistoryRead", "boolean", 1, "AnyTrue", "User can read historical values");
 
             AddPermissionType(db, "Admin", "DeletePoint", "boolean", 1, "AnyTrue", "User can delete an existing point");
             AddPermissionType(db, "Admin", "LoadConfig", "boolean", 1, "AnyTrue", "User can load a configuration file");

@@ -136,7 +136,7 @@ namespace Valrotia.Tests
             Assert.Equal(AdminHash, Password("admin"));
             Assert.Equal(new[] { "BasicConnectivity", "HTTPUser", "WebView" }, Column("select g.GroupName from Groups g join UserGroups ug on ug.GroupID = g.ID"
                 + " join Users u on u.ID = ug.UserID where u.UserName = $0 order by 1", "admin"));
-            Assert.Equal(new[] { "Connection:Connect=1", "Data:ChangeModel=1", "Data:CreateDomain=1", "Data:CreatePoint=1", "Data:Force=1", "Data:Read=1", "Data:Write=1" },
+            Assert.Equal(new[] { "Connection:Connect=1", "Data:ChangeModel=1", "Data:CreateDomain=1", "Data:CreatePoint=1", "Data:Force=1", "Data:HistoryRead=1", "Data:Read=1", "Data:Write=1" },
                 Permissions("BasicConnectivity"));
             Assert.Equal(new[] { "HTTP:Connect=1" }, Permissions("HTTPUser"));
             Assert.Equal(22, Permissions("WebView").Count(p => p.StartsWith("WebView:")));
@@ -164,7 +164,7 @@ namespace Valrotia.Tests
             Click("BResetDefaults");
             Assert.True(Wait.Until(() => Reloads() == 2));
             Assert.Equal(AdminHash, Password("admin"));
-            Assert.Equal(7, Permissions("BasicConnectivity").Length);
+            Assert.Equal(8, Permissions("BasicConnectivity").Length);
             Assert.Single(Column("select ID from Users where UserName = $0", "bob"));
         }
 
