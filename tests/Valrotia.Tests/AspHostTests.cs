@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Windows.Forms;
@@ -212,6 +213,44 @@ namespace Valrotia.Tests
             string response = Http("POST", "/formecho?a=0", "Content-Type: multipart/form-data; boundary=b\r\n", form);
 
             Assert.EndsWith("\r\n\r\n2;1", response);
+        }
+
+        [DllImport("__Internal")]
+        static extern void mono_dllmap_insert(IntPtr assembly, string dll, string func, string tdll, string tfunc);
+        [DllImport("libssl.so.3")]
+        static extern IntPtr TLS_client_method();
+        [DllImport("libssl.so.3")]
+        static extern IntPtr SSL_CTX_new(IntPtr method);
+        [DllImport("libssl.so.3")]
+        static extern IntPtr SSL_new(IntPtr ctx);
+        [DllImport("libssl.so.3")]
+        static extern int SSL_set_fd(IntPtr ssl, int fd);
+        [DllImport("libssl.so.3")]
+        static extern void SSL_set_connect_state(IntPtr ssl);
+
+        /// <summary>
+        /// A TLS session handed over as the web server hands it, whose peer drops the connection.
+        /// </summary>
+        [Fact]
+        public void SslReadOnAConnectionThePeerDroppedThrows()
+        {
+            mono_dllmap_insert(IntPtr.Zero, "libssl-1_1", null, "libssl.so.3", null);
+            mono_dllmap_insert(IntPtr.Zero, "libcrypto-1_1", null, "libcrypto.so.3", null);
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            using (Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+            {
+                socket.Connect(listener.LocalEndpoint);
+                listener.AcceptSocket().Close();
+                listener.Stop();
+                IntPtr ssl = SSL_new(SSL_CTX_new(TLS_client_method()));
+                SSL_set_fd(ssl, socket.Handle.ToInt32());
+                SSL_set_connect_state(ssl);
+                using (OpenSslStream stream = new OpenSslStream(socket, ssl))
+                {
+                    Assert.Throws<IOException>(() => stream.Read(new byte[10], 0, 10));
+                }
+            }
         }
     }
 }

@@ -228,7 +228,7 @@ namespace Plugin_AspHost
             int readCount, error;
 
             // WANT_READ and WANT_WRITE mean the same call has to be repeated. Any other error ends
-            // the loop, and the negative count is returned.
+            // the loop and is thrown as an IOException.
             do
             {
                 // try to read... if it was unsuccessful check whether there is data at all... 
@@ -243,6 +243,8 @@ namespace Plugin_AspHost
                 }                               
             } while (error == (int)OpenSslErrors.SSL_ERROR_WANT_READ
                   || error == (int)OpenSslErrors.SSL_ERROR_WANT_WRITE);
+
+            if (readCount < 0) throw new IOException("SSL_read failed with SSL error " + error);
 
             // we now need to copy the data if we got any...
             if (readCount >= 0 && offset > 0)
