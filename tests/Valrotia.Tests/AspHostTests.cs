@@ -232,7 +232,7 @@ namespace Valrotia.Tests
         /// A TLS session handed over as the web server hands it, whose peer drops the connection.
         /// </summary>
         [Fact]
-        public void SslReadOnAConnectionThePeerDroppedThrows()
+        public void SslReadAndWriteOnAConnectionThePeerDroppedThrow()
         {
             mono_dllmap_insert(IntPtr.Zero, "libssl-1_1", null, "libssl.so.3", null);
             mono_dllmap_insert(IntPtr.Zero, "libcrypto-1_1", null, "libcrypto.so.3", null);
@@ -249,6 +249,7 @@ namespace Valrotia.Tests
                 using (OpenSslStream stream = new OpenSslStream(socket, ssl))
                 {
                     Assert.Throws<IOException>(() => stream.Read(new byte[10], 0, 10));
+                    Assert.Throws<IOException>(() => stream.Write(new byte[10], 0, 10));
                 }
             }
         }

@@ -292,6 +292,8 @@ namespace Plugin_AspHost
             }
             while (error == (int)OpenSslErrors.SSL_ERROR_WANT_READ
                 || error == (int)OpenSslErrors.SSL_ERROR_WANT_WRITE);
+
+            if (bytesWritten < 0) throw new IOException("SSL_write failed with SSL error " + error);
         }
         #endregion
     }
