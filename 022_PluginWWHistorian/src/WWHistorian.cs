@@ -113,10 +113,10 @@ namespace Plugin_WWHistorian
         /// </summary>
         private void Owner_MetadataChanged(object sender, DataPoint e)
         {
-            // The key here is the full point name, while the table is filled with cleaned names,
-            // so only names that cleaning leaves unchanged are evicted.
+            // The table is filled with cleaned names, so the full point name is cleaned the same
+            // way before it is evicted.
             lock (TagIdTable)
-                TagIdTable.Remove(e.FullName);
+                TagIdTable.Remove(ValidTagName(e.FullName));
         }
 
         /// <summary>
