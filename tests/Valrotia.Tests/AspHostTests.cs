@@ -236,6 +236,8 @@ namespace Valrotia.Tests
         {
             mono_dllmap_insert(IntPtr.Zero, "libssl-1_1", null, "libssl.so.3", null);
             mono_dllmap_insert(IntPtr.Zero, "libcrypto-1_1", null, "libcrypto.so.3", null);
+            // Write's call to WSAGetLastError, whose result it drops, finds no ws2_32 here.
+            mono_dllmap_insert(IntPtr.Zero, "ws2_32.dll", "WSAGetLastError", "libc.so.6", "getpid");
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             using (Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
