@@ -255,15 +255,15 @@ namespace RemoteConfig.GeneralHistorian
         {
             Browser = sender as OpcDaItemSelectorDialog;
             CheckHdaConfig();
+            if (!String.IsNullOrWhiteSpace(Browser.HdaMachineName))
+            {
+                ClassicHdaConfig.SelectedServer.Host = Browser.HdaMachineName;
+            }
+
             // The server list is fetched only once here; later loads reuse it.
             if (ClassicHdaConfig.Servers == null)
             {
                 await GetClassicHdaServers(ClassicHdaConfig.SelectedServer.Host);
-            }
-
-            if (!String.IsNullOrWhiteSpace(Browser.HdaMachineName))
-            {
-                ClassicHdaConfig.SelectedServer.Host = Browser.HdaMachineName;
             }
 
             if (!String.IsNullOrWhiteSpace(Browser.HdaServerName))
