@@ -51,7 +51,7 @@ namespace RemoteConfig.OpcUa
       {
         var request = new ApiRequestData(ErrorCode.None, SelectedSession.SessionId, null);
         var statusResponse = await UiConfig.MakeApiCall(true,() => FeatureApi.KillSessionAsync(request));
-        if (statusResponse.Code != ErrorCode.None)
+        if (statusResponse != null && statusResponse.Code != ErrorCode.None)
           MessageBox.Show(statusResponse.Message, _("Kill Session"), MessageBoxButton.OK, MessageBoxImage.Information);
         RefreshSessions(false);
       }
