@@ -356,6 +356,16 @@ namespace Valrotia.Tests
             Assert.Equal(0, calls);
         }
 
+        [Fact]
+        public void PemDataWithACertificateAndItsKeyGivesACertificateWithThatKey()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "Valrotia.Tests.pem"), key = Path.Combine(folder, "key.pem"), cert = Path.Combine(folder, "cert.pem");
+            Directory.CreateDirectory(folder);
+            Command.Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 2 -subj /CN=Valrotia.Tests -keyout " + key + " -out " + cert);
+            var certificate = new DataHubPlugin.CertificateHelper().PemDataToCertificate(File.ReadAllText(cert) + File.ReadAllText(key), "");
+            Assert.True(certificate.HasPrivateKey);
+        }
+
         public class TextNode { public TextNode Parent { get; set; } public TextNode Child { get; set; } public string Count { get; set; } }
         public class NumberNode { public NumberNode Parent { get; set; } public NumberNode Child { get; set; } public int Count { get; set; } }
 

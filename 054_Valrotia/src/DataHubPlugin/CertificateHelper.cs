@@ -304,7 +304,19 @@ namespace DataHubPlugin
                 }
 
                 X509CertificateEntry caCert = store.GetCertificate("test");
-                cert = new X509Certificate2(caCert.Certificate.GetEncoded());
+                if (privateCertificate == null)
+                {
+                    cert = new X509Certificate2(caCert.Certificate.GetEncoded());
+                }
+                else
+                {
+                    // The key comes along only in the store's PFX form.
+                    using (MemoryStream pfx = new MemoryStream())
+                    {
+                        store.Save(pfx, new char[0], new Org.BouncyCastle.Security.SecureRandom());
+                        cert = new X509Certificate2(pfx.ToArray(), string.Empty, X509KeyStorageFlags.Exportable);
+                    }
+                }
             }
 
             return cert;
