@@ -201,6 +201,7 @@ namespace Plugin_OPCUA
                 || PublishingEnabled != other.PublishingEnabled
                 || Nodes.Count != other.Nodes.Count
                 || !Certificate.Equals(other.Certificate)
+                || !CertificateValidation.Equals(other.CertificateValidation)
                 || Protocols.Count != other.Protocols.Count)
             {
                 result = false;
