@@ -252,6 +252,12 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void APresentDayOleDateIsReadAsThatDate()
+        {
+            Assert.Equal(new DateTime(2023, 3, 15, 12, 0, 0), JsonExtensions.GetDate(new JValue(45000.5)));
+        }
+
+        [Fact]
         public void PointNamesMapToTopicsAndBackWithAndWithoutAPrefixDomain()
         {
             var client = new MqttNameProcessing();

@@ -843,14 +843,14 @@ namespace Plugin_Mqtt
             var dt = DateTime.UtcNow;
             // Thresholds pick the unit by magnitude: above 21474836470 (ten times the largest
             // signed 32-bit value) the number is taken as milliseconds since the Unix epoch, above
-            // 20000 as Unix seconds, and above zero as an OLE date. For example, 1.7e12 is read as
-            // milliseconds, 1.7e9 as seconds and 45000.5 as seconds (not an OLE day count), so an
-            // OLE date is only recognised up to 20000.
+            // the largest OLE date (2958465, the end of year 9999) as Unix seconds, and above zero
+            // as an OLE date. For example, 1.7e12 is read as milliseconds, 1.7e9 as seconds and
+            // 45000.5 as an OLE day count.
             if (value > 21474836470.0)
             {
                 dt = DateFromJsonTime(value);
             }
-            else if (value > 20000)
+            else if (value > DateTime.MaxValue.ToOADate())
             {
                 dt = DateFromUnixTime(value);
             }

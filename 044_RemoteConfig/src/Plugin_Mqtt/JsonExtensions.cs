@@ -82,9 +82,9 @@ namespace Plugin_Mqtt
 
         /// <summary>
         /// Picks the unit by size. Above Int32.MaxValue*10 (about 2.1e10) the value is milliseconds
-        /// since the Unix epoch. Above 20000 it is seconds since that epoch. Above 0 it is OLE
-        /// Automation days. Anything else gives the epoch itself. So 1.5e12 is read as 1.5e9
-        /// seconds, and 45000 as seconds rather than days.
+        /// since the Unix epoch. Above the largest OLE date (2958465, the end of year 9999) it is
+        /// seconds since that epoch. Above 0 it is OLE Automation days. Anything else gives the
+        /// epoch itself. So 1.5e12 is read as 1.5e9 seconds, and 45000 as days.
         /// </summary>
         static DateTime DoubleToDateTime(double value)
         {
@@ -94,7 +94,7 @@ namespace Plugin_Mqtt
             {
                 newDate = DateFromJsonTime(value);
             }
-            else if (value > 20000)
+            else if (value > DateTime.MaxValue.ToOADate())
             {
                 newDate = DateFromUnixTime(value);
             }
