@@ -179,9 +179,8 @@ namespace RemoteConfig.GeneralHistorian
             CheckHdaConfig();
             var prop = (sender as ComboBox).DataContext as SettingsProperty;
             await GetClassicHdaHosts();
-            // Hosts is read without a null check; a failed or empty call that leaves it null
-            // throws here.
-            prop.Data.Data = ClassicHdaConfig.Hosts.Hosts;
+            // A failed call leaves Hosts null, which gives an empty list.
+            prop.Data.Data = ClassicHdaConfig.Hosts?.Hosts;
         }
 
         private void ComputersComboBox_TextChanged(object sender, TextChangedEventArgs e)
@@ -209,8 +208,9 @@ namespace RemoteConfig.GeneralHistorian
             {
                 await GetClassicHdaServers(ClassicHdaConfig.SelectedServer.Host);
             }
-            // Servers is dereferenced even when SelectedServer was null and no call was made.
-            prop.Data.Data = ClassicHdaConfig.Servers.Servers;
+            // A failed call, or none when SelectedServer was null, leaves Servers null, which gives
+            // an empty list.
+            prop.Data.Data = ClassicHdaConfig.Servers?.Servers;
         }
 
         /// <summary>
@@ -270,7 +270,7 @@ namespace RemoteConfig.GeneralHistorian
             {
                 // The browser stores the server name, but the connection needs the URL; no match
                 // yields a null ServerId.
-                ClassicHdaConfig.SelectedServer.ServerId = ClassicHdaConfig.Servers.Servers.FirstOrDefault(x => x.Name == Browser.HdaServerName)?.Url;
+                ClassicHdaConfig.SelectedServer.ServerId = ClassicHdaConfig.Servers?.Servers.FirstOrDefault(x => x.Name == Browser.HdaServerName)?.Url;
             }
 
             // The saved selection is an XML list of BrowseInformation; each item path uses '/'
