@@ -102,6 +102,12 @@ namespace Valrotia.DHSilverlightAPI
                             if (dc != null && dp != null)
                                 dc.SetValue(dp, p.Value);
                         }
+                        if (dc != null)
+                        {
+                            // Clearing Tag means later Write calls find no target property on this
+                            // element.
+                            dc.ClearValue(FrameworkElement.TagProperty);
+                        }
                     };
 
                     // The setter converts the incoming point value to the type read from the
