@@ -240,13 +240,11 @@ namespace Valrotia.DataHubWebView
                 return;
             }
 
-            // A null result text never equals the current file name, so the comparison below does
-            // not return early and the rename goes ahead with a null name.
             string toTitle = viewModel?.ResultText?.Trim();
             string fileExtension = ".xml";
-            // Renaming to the same name, with or without the ".xml" extension and ignoring case,
-            // does nothing. For example, "a.xml" to "A" returns here.
-            if (pageToRename.FileName.Equals(toTitle, StringComparison.InvariantCultureIgnoreCase) ||
+            // Renaming to an empty name, or to the same name, with or without the ".xml" extension
+            // and ignoring case, does nothing. For example, "a.xml" to "A" returns here.
+            if (string.IsNullOrEmpty(toTitle) || pageToRename.FileName.Equals(toTitle, StringComparison.InvariantCultureIgnoreCase) ||
                 StringFunctions.TrimEndsWith(pageToRename.FileName, fileExtension).Equals(toTitle != null ? StringFunctions.TrimEndsWith(toTitle, fileExtension) : null, StringComparison.InvariantCultureIgnoreCase))
             {
                 return;
