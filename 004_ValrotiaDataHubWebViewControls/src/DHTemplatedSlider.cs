@@ -138,9 +138,8 @@ namespace Valrotia.DataHubWebView.Controls
             DHTemplatedSlider uc = (DHTemplatedSlider)obj;
             double value = (double)args.NewValue;
 
-            // Before the template is applied there is no slider. The value is pushed to it only
-            // when UpdateStates or a later change runs, and OnApplyTemplate does not copy
-            // SliderValue into a new slider.
+            // Before the template is applied there is no slider; the PART_Slider setter gives a
+            // new slider the current SliderValue.
             if (uc.slider != null)
             {
                 uc.slider.Value = value;
@@ -564,6 +563,7 @@ namespace Valrotia.DataHubWebView.Controls
 
                 if (slider != null)
                 {
+                    slider.Value = SliderValue;
                     slider.ValueChanged += new RoutedPropertyChangedEventHandler<double>(slider_ValueChanged);
                 }
             }
