@@ -239,9 +239,6 @@ namespace Valrotia.DataHubWebView.Controls
         public event FrameworkElementChangedEventHandler ErrorIndicatorChanged;
         public event FrameworkElementChangedEventHandler ErrorIndicatorShapeChanged;
 
-        /// <summary>
-        /// No constructor is shown that sets _value, so Value reads as the type's default.
-        /// </summary>
         public class ValueChangedEventArgs : EventArgs
         {
             private double _value;
