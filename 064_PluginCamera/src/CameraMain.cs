@@ -45,6 +45,7 @@ namespace Plugin_Camera
             {
                 // Applies the configuration before starting the thread so Run begins with the
                 // chosen camera.
+                _CameraThread = new AccordCameraThread();
                 _CameraThread.ApplyConfig(cam);
                 ((IManagedThread)_CameraThread).Start();
             }
