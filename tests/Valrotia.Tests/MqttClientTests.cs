@@ -258,6 +258,21 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void AnUnregisteredPointJoinsTheDefaultPublishersExistingTopic()
+        {
+            var parser = new MqttAdvancedParser { IsDefaultPublisher = true };
+            var config = new MqttAdvancedParserConfig();
+            config.ParserDefinitions.Add(parser);
+            var manager = new MqttAdvancedFormatManager(config, null, null);
+            string topic = manager.GetRuntime(parser).Commands.TopicFromPointName("DataHub:Tank.Level");
+            TopicData existing = manager.AddTopicData(topic, parser);
+            manager.AddPointData(existing, null, "DataHub:Tank.Flow", null, false);
+            manager.MqttFormattedString(Vqt("DataHub:Tank.Level", 1), 0, out int count);
+            Assert.Same(existing, manager.LookupTopicData(topic));
+            Assert.NotNull(existing.GetPointData("DataHub:Tank.Level"));
+        }
+
+        [Fact]
         public void PointNamesMapToTopicsAndBackWithAndWithoutAPrefixDomain()
         {
             var client = new MqttNameProcessing();

@@ -572,7 +572,7 @@ namespace Plugin_Mqtt
                     var topic = runtime?.Commands?.TopicFromPointName(point.Name);
                     if (!String.IsNullOrEmpty(topic))
                     {
-                        var topicData = AddTopicData(topic, parser);
+                        var topicData = LookupTopicData(topic) ?? AddTopicData(topic, parser);
                         var publishFormat = parser.PublishFormats.FirstOrDefault(x => x.IsDefaultPublishFormat);
                         AddPointData(topicData, null, point.Name, publishFormat?.Name, false);
                         // The index lookup is valid because AddPointData above always creates the
