@@ -62,7 +62,7 @@ namespace Plugin_OPCUA {
                             bool value = false;
                             if(item.Value == null || !bool.TryParse(item.Value.ToString(), out value))
                             {
-                                continue;
+                                value = false;
                             }
                             encoder.WriteBoolean(item.Name, value);
                             break;
@@ -73,7 +73,7 @@ namespace Plugin_OPCUA {
                             sbyte value = 0;
                             if (item.Value == null || !sbyte.TryParse(item.Value.ToString(), out value))
                             {
-                                continue;
+                                value = 0;
                             }
                             encoder.WriteSByte(item.Name, value);
                             break;
@@ -84,7 +84,7 @@ namespace Plugin_OPCUA {
                             byte value = 0;
                             if (item.Value == null || !byte.TryParse(item.Value.ToString(), out value))
                             {
-                                continue;
+                                value = 0;
                             }
                             encoder.WriteByte(item.Name, value);
                             break;
@@ -94,7 +94,7 @@ namespace Plugin_OPCUA {
                             short value = 0;
                             if (item.Value == null || !short.TryParse(item.Value.ToString(), out value))
                             {
-                                continue;
+                                value = 0;
                             }
                             encoder.WriteInt16(item.Name, value);
                             break;
@@ -104,7 +104,7 @@ namespace Plugin_OPCUA {
                             ushort value = 0;
                             if (item.Value == null || !ushort.TryParse(item.Value.ToString(), out value))
                             {
-                                continue;
+                                value = 0;
                             }
                             encoder.WriteUInt16(item.Name, value);
                             break;
@@ -114,7 +114,7 @@ namespace Plugin_OPCUA {
                             int value = 0;
                             if (item.Value == null || !int.TryParse(item.Value.ToString(), out value))
                             {
-                                continue;
+                                value = 0;
                             }
                             encoder.WriteInt32(item.Name, value);
                             break;
@@ -124,7 +124,7 @@ namespace Plugin_OPCUA {
                             uint value = 0;
                             if (item.Value == null || !uint.TryParse(item.Value.ToString(), out value))
                             {
-                                continue;
+                                value = 0;
                             }
                             encoder.WriteUInt32(item.Name, value);
                             break;
@@ -135,7 +135,7 @@ namespace Plugin_OPCUA {
                             long value = 0;
                             if (item.Value == null || !long.TryParse(item.Value.ToString(), out value))
                             {
-                                continue;
+                                value = 0;
                             }
                             encoder.WriteInt64(item.Name, value);
                             break;
@@ -146,7 +146,7 @@ namespace Plugin_OPCUA {
                             ulong value = 0;
                             if (item.Value == null || !ulong.TryParse(item.Value.ToString(), out value))
                             {
-                                continue;
+                                value = 0;
                             }
                             encoder.WriteUInt64(item.Name, value);
                             break;
@@ -157,7 +157,7 @@ namespace Plugin_OPCUA {
                             float value = 0;
                             if (item.Value == null || !float.TryParse(item.Value.ToString(), out value))
                             {
-                                continue;
+                                value = 0;
                             }
                             encoder.WriteFloat(item.Name, value);
                             break;
@@ -168,7 +168,7 @@ namespace Plugin_OPCUA {
                             double value = 0;
                             if (item.Value == null || !double.TryParse(item.Value.ToString(), out value))
                             {
-                                continue;
+                                value = 0;
                             }
                             encoder.WriteDouble(item.Name, value);
                             break;
@@ -178,7 +178,8 @@ namespace Plugin_OPCUA {
                         {
                             if (item.Value == null)
                             {
-                                continue;
+                                encoder.WriteByte(item.Name, (byte)0);
+                                break;
                             }
 
                             if (string.IsNullOrEmpty(item.Value.ToString()))
@@ -204,7 +205,8 @@ namespace Plugin_OPCUA {
                         {
                             if (item.Value == null)
                             {
-                                continue;
+                                encoder.WriteInt16(item.Name, 0);
+                                break;
                             }
 
                             if (string.IsNullOrEmpty(item.Value.ToString()))
@@ -237,7 +239,8 @@ namespace Plugin_OPCUA {
                         {
                             if(item.Value == null)
                             {
-                                continue;
+                                encoder.WriteInt32(item.Name, 0);
+                                break;
                             }
                             char[] chrArr = item.Value.ToString().ToCharArray();
                             encoder.WriteInt32(item.Name, chrArr.Length);
@@ -268,7 +271,8 @@ namespace Plugin_OPCUA {
                         {
                             if (item.Value == null)
                             {
-                                continue;
+                                encoder.WriteInt32(item.Name, 0);
+                                break;
                             }
                             char[] chrArr = item.Value.ToString().ToCharArray();
                             encoder.WriteInt32(item.Name, chrArr.Length);
@@ -302,7 +306,7 @@ namespace Plugin_OPCUA {
 
                             if (item.Value == null || !DateTime.TryParse(item.Value.ToString(), out value))
                             {
-                                continue;
+                                value = new DateTime();
                             }
                             encoder.WriteDateTime(item.Name, value);
                             break;
@@ -312,7 +316,8 @@ namespace Plugin_OPCUA {
                         {
                             if (item.Value == null || !(item.Value is byte[]))
                             {
-                                continue;
+                                encoder.WriteByteString(item.Name, null);
+                                break;
                             }
                             encoder.WriteByteString(item.Name, (byte[])item.Value);
                             break;
@@ -325,6 +330,10 @@ namespace Plugin_OPCUA {
                             if (item.Value != null && Guid.TryParse(item.Value.ToString(), out value))
                             {
                                 encoder.WriteGuid(item.Name, value);
+                            }
+                            else
+                            {
+                                encoder.WriteGuid(item.Name, Guid.Empty);
                             }
                             break;
                         }

@@ -263,6 +263,15 @@ namespace Valrotia.Tests
         }
 
         [Fact]
+        public void AnUnreadableNumberIsEncodedAsZeroSoTheNextFieldKeepsItsPlace()
+        {
+            Func<string, object, FieldValue> field = (name, value) => new FieldValue { Name = name, Value = value,
+                TypeName = new System.Xml.XmlQualifiedName("Int32", "http://opcfoundation.org/BinarySchema/") };
+            byte[] body = ExEncoder.Encode(new BinaryEncoder(ServiceMessageContext.GlobalContext), new[] { field("Count", "many"), field("Limit", 100) });
+            Assert.Equal(new byte[] { 0, 0, 0, 0, 100, 0, 0, 0 }, body);
+        }
+
+        [Fact]
         public void ADataTypeWithAStringIdHasNoCanonicalType()
         {
             Assert.Equal((int)VariantType.VT_EMPTY, OpcUaUtils.DataTypeToCanonicalType(new NodeId("MyStructure", 2)));
