@@ -25,12 +25,25 @@ namespace Valrotia.Tests
             Directory.CreateDirectory(folder);
             keypairsBefore = Directory.Exists(keypairs) ? Directory.GetFiles(keypairs) : new string[0];
             string key = Path.Combine(folder, "key.pem"), cert = Path.Combine(folder, "cert.pem"), pfx = Path.Combine(folder, "cert.pfx");
-            Command.Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 2 -subj /CN=Valrotia.Tests -keyout " + key + " -out " + cert);
-            // Mono reads only the older PKCS#12 ciphers.
-            Command.Run("openssl", "pkcs12 -export -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1 -passout pass:test -inkey " + key + " -in " + cert + " -out " + pfx);
-            certificate = new X509Certificate2(pfx, "test");
-            // Mono's X509Store.Add keeps no private key; its certmgr stores the key with the certificate.
-            Command.Run("certmgr", "-add -c -p test My " + pfx);
+            // Mono's store gives back no private key for some stored keys (about one in ten); such a
+            // certificate is taken out again and another one made.
+            for (int attempt = 0; ; attempt++)
+            {
+                Command.Run("openssl", "req -x509 -newkey rsa:2048 -nodes -days 2 -subj /CN=Valrotia.Tests -keyout " + key + " -out " + cert);
+                // Mono reads only the older PKCS#12 ciphers.
+                Command.Run("openssl", "pkcs12 -export -certpbe PBE-SHA1-3DES -keypbe PBE-SHA1-3DES -macalg sha1 -passout pass:test -inkey " + key + " -in " + cert + " -out " + pfx);
+                certificate = new X509Certificate2(pfx, "test");
+                // Mono's X509Store.Add keeps no private key; its certmgr stores the key with the certificate.
+                Command.Run("certmgr", "-add -c -p test My " + pfx);
+                var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+                store.Open(OpenFlags.ReadWrite);
+                bool keyed = store.Certificates.Find(X509FindType.FindByThumbprint, certificate.Thumbprint, false).Cast<X509Certificate2>().Any(c => c.HasPrivateKey);
+                if (!keyed && attempt < 9)
+                    store.Remove(certificate);
+                store.Close();
+                if (keyed || attempt >= 9)
+                    break;
+            }
         }
 
         [Fact]
