@@ -245,7 +245,7 @@ namespace Valrotia.DataHubWebView
             // Renaming to an empty name, or to the same name, with or without the ".xml" extension
             // and ignoring case, does nothing. For example, "a.xml" to "A" returns here.
             if (string.IsNullOrEmpty(toTitle) || pageToRename.FileName.Equals(toTitle, StringComparison.InvariantCultureIgnoreCase) ||
-                StringFunctions.TrimEndsWith(pageToRename.FileName, fileExtension).Equals(toTitle != null ? StringFunctions.TrimEndsWith(toTitle, fileExtension) : null, StringComparison.InvariantCultureIgnoreCase))
+                StringFunctions.TrimEndsWith(pageToRename.FileName, fileExtension).Equals(StringFunctions.TrimEndsWith(toTitle, fileExtension), StringComparison.InvariantCultureIgnoreCase))
             {
                 return;
             }
