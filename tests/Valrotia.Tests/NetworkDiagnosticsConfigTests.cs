@@ -35,14 +35,13 @@ namespace Valrotia.Tests
                 certificate = new X509Certificate2(pfx, "test");
                 // Mono's X509Store.Add keeps no private key; its certmgr stores the key with the certificate.
                 Command.Run("certmgr", "-add -c -p test My " + pfx);
-                var store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-                store.Open(OpenFlags.ReadWrite);
-                bool keyed = store.Certificates.Find(X509FindType.FindByThumbprint, certificate.Thumbprint, false).Cast<X509Certificate2>().Any(c => c.HasPrivateKey);
-                if (!keyed && attempt < 9)
+                using (var store = new X509Store(StoreName.My, StoreLocation.CurrentUser))
+                {
+                    store.Open(OpenFlags.ReadWrite);
+                    if (attempt == 9 || store.Certificates.Find(X509FindType.FindByThumbprint, certificate.Thumbprint, false).Cast<X509Certificate2>().Any(c => c.HasPrivateKey))
+                        break;
                     store.Remove(certificate);
-                store.Close();
-                if (keyed || attempt >= 9)
-                    break;
+                }
             }
         }
 
